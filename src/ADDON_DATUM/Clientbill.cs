@@ -1,0 +1,155 @@
+using System;
+using System.Data;
+using Brokerage;
+
+namespace Clientbill
+{
+    public class Clientbill
+    {
+
+
+        public Clientbill()
+        {
+
+
+        }
+
+
+        public DataTable getclientbill( DateTime tdTransactiondate,  Velmera.branomex loVelmera,
+        AldeRia.branomex loAldeRia,Cytarel.branomex Ldmaster, int tnEntireclient, string tcClientcode,
+int tnEntireExchange, string tcExchange)
+        {
+          
+            string lcRowData = null;
+
+            DataTable ldtBilldata=new DataTable();
+            
+
+            
+            try
+            {
+                if (loVelmera.gcConn.State != ConnectionState.Open)
+                {
+                    loVelmera.gcErrormessage = ResourceStringTable.ReadString(1);
+                    return null;
+                }
+
+                if (Environment.Is64BitOperatingSystem == true)
+                {
+                    if (Environment.Is64BitProcess == false)
+                    {
+                        loVelmera.gcErrormessage = ResourceStringTable.ReadString(205);
+                        if (loVelmera.gcConn.State == ConnectionState.Open)
+                            loVelmera.gcConn.Close();
+                        return null;
+                    }
+                }
+
+                DataTable ldtBrokeragemaster = new DataTable(), ldtClientdetail;
+                ldtBrokeragemaster = loAldeRia.getSettlementmaster(1, 9, "", "", 0, tdTransactiondate, loVelmera);
+                if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
+                {
+                    if (loVelmera.gcConn.State == ConnectionState.Open)
+                        loVelmera.gcConn.Close();
+                    return null;
+                }
+
+                if (ldtBrokeragemaster.Rows.Count == 0)
+                {
+                    loVelmera.gcErrormessage = ResourceStringTable.ReadString(2276828);
+                    if (loVelmera.gcConn.State == ConnectionState.Open)
+                        loVelmera.gcConn.Close();
+                    return null;
+                }
+
+                if (tcClientcode != null)
+                {
+                    if (tcClientcode.Trim().Length > 0)
+                    {
+                        ldtClientdetail = new DataTable();
+                        ldtClientdetail = loAldeRia.getClientlisttable(17, 1, ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(1965578) + tcClientcode.Replace("'", "''") + ResourceStringTable.ReadString(386), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(356258), loVelmera);
+                        if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
+                        {
+                            if (loVelmera.gcConn.State == ConnectionState.Open)
+                                loVelmera.gcConn.Close();
+                            return null;
+                        }
+                        if (ldtClientdetail.Rows.Count == 0)
+                        {
+                            loVelmera.gcErrormessage = ResourceStringTable.ReadString(1965623) + tcClientcode + ResourceStringTable.ReadString(1965654);
+                            if (loVelmera.gcConn.State == ConnectionState.Open)
+                                loVelmera.gcConn.Close();
+                            return null;
+                        }
+                        string lcClientcode = Convert.ToString(ldtClientdetail.Rows[0][ResourceStringTable.ReadString(355584)]);
+                    }
+                }
+
+                bool llEquity = false;
+                string lcInclause = string.Empty;
+                int lvI;
+                for (lvI = 0; lvI <= ldtBrokeragemaster.Rows.Count - 1; lvI++)
+                {
+                    if (llEquity)
+                    {
+                        lcInclause = lcInclause + ResourceStringTable.ReadString(391);
+                    }
+                    else
+                    {
+                        lcInclause = lcInclause + ResourceStringTable.ReadString(403);
+                    }
+
+
+                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744836) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(353711)]) + ResourceStringTable.ReadString(168322);
+                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744877) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(2276941)]) + ResourceStringTable.ReadString(168322);
+                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744914) + Convert.ToString(Convert.ToDouble(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
+                    llEquity = true;
+                }
+
+                if (llEquity)
+                {
+                    lcInclause = lcInclause + ResourceStringTable.ReadString(17334);
+                }
+
+                ldtBrokeragemaster.Clear();
+
+                int lnCentreont = 1;
+
+
+                string lcInclausetmp = lcInclause.Replace(ResourceStringTable.ReadString(167839), ResourceStringTable.ReadString(773235));
+
+                lcInclausetmp = lcInclausetmp.Replace(ResourceStringTable.ReadString(353711), ResourceStringTable.ReadString(167811));
+                lcInclausetmp = lcInclausetmp.Replace(ResourceStringTable.ReadString(353662), ResourceStringTable.ReadString(167762));
+
+
+                ldtBilldata = loAldeRia.Billsummary(String.Empty, 0, String.Empty, 0, lnCentreont, lcInclause, lcInclausetmp, tdTransactiondate, loVelmera);
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + Convert.ToString(ldtBilldata.Rows.Count);
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                    loVelmera.gcConn.Close();
+
+
+
+
+                return ldtBilldata.DefaultView.ToTable();
+
+            }
+            catch (Exception ex)
+            {
+                string lvError = String.Empty;
+                if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
+                {
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
+                    {
+                        lvError = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                    }
+                }
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lvError;
+                loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, string.Empty, ResourceStringTable.ReadString(13298), lcRowData);
+
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                    loVelmera.gcConn.Close();
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Shortage;
+
+namespace Shortage
+{
+    public partial class Shortdelivery
+    {
+        public Shortdelivery()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace tranpluspos
+{
+    public partial class tranposplus
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Security.Cryptography;
+
+namespace globalreports
+{
+    public partial class  globaldetails
+    {
+
+        public globaldetails()
+	    {
+	    }
+    }
+}

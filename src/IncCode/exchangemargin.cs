@@ -1,0 +1,12 @@
+using CommonFunctions;
+using spanmarginclient;
+
+namespace spanmargin
+{
+    public partial class exchangemargin
+    {
+        public exchangemargin()
+        {
+        }
+    }
+}

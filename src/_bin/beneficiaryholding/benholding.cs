@@ -1,0 +1,16 @@
+using Oracle.DataAccess.Client;
+using melvobex.Datum;
+using System.Net.Mail;
+using System.Security.Authentication;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+
+
+
+
+namespace beneficiaryholding
+{
+    public partial class benholding
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using Velmera;
+using System.Data;
+using Oracle.DataAccess.Client;
+using Microsoft.VisualBasic;
+using System.Text.RegularExpressions;
+using System.Reflection;
+namespace Billdetails
+{
+    public partial class clientbill
+    {
+        public DataTable getExchangemaster(int tnDatasessionid, string tcDbfalias, branomex lobranomex)
+        {
+            string lcSelstr = "";
+
+            DataTable ldTable;
+            try
+            {
+                if (lobranomex.gcConn.State != ConnectionState.Open)
+                {
+                    lobranomex.gcErrormessage = "Error. No Connection Estabslished.";
+                    return null;
+                }
+
+                if (Environment.Is64BitOperatingSystem) { if (Environment.Is64BitProcess == false) { lobranomex.gcErrormessage = "Please run OASIS Software using 64 Bit version"; if (lobranomex.gcConn.State == ConnectionState.Open) { lobranomex.gcConn.Close(); } return null; } }
+
+                ldTable = new DataTable();
+                ldTable.TableName = "Exchangemaster";
+                lcSelstr = "";
+                lcSelstr = lcSelstr + "Select ";
+                lcSelstr = lcSelstr + "Exmcode, ";
+                lcSelstr = lcSelstr + "Exrate, ";
+                lcSelstr = lcSelstr + "Update_dat, ";
+                lcSelstr = lcSelstr + "Update_usr ";
+                lcSelstr = lcSelstr + "From Exchangemaster Where ";
+                lcSelstr = lcSelstr + "Firm_nm=:Firm_nm" + " ";
+
+                lobranomex.moDataadapter = new OracleDataAdapter(lcSelstr, lobranomex.gcConn);
+                lobranomex.moDataadapter.SelectCommand.Parameters.Add("Firm_nm", lobranomex.gcFirmnumber);
+                lobranomex.moDataadapter.Fill(ldTable);
+                
+                lobranomex.gcErrormessage = "The SQL Table `Exchangemaster` Returned Rows : " + ldTable.Rows.Count.ToString();
+
+                return ldTable;
+            }
+            catch (System.Exception loerr)
+            {
+                int lnerrorlinenumber = 0;
+                if (Regex.IsMatch(loerr.StackTrace, "Line\\s[0-9]"))
+                {
+                    if (Conversion.Val((System.Text.RegularExpressions.Regex.Match(loerr.StackTrace, "Line\\s[0-9]")).Index) > 0) { lnerrorlinenumber = Convert.ToInt32(loerr.StackTrace.Substring(loerr.StackTrace.IndexOf("Line", 0) + 6)); }
+                }
+                lobranomex.gcErrormessage = "Error : " + loerr.Message + Environment.NewLine + "Module : " + MethodBase.GetCurrentMethod().Name + " ; Line Number : " + lnerrorlinenumber;
+                if (lobranomex.gcConn.State == ConnectionState.Open) { lobranomex.gcConn.Close(); }
+                lobranomex.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, loerr.StackTrace, lobranomex.gcErrormessage, lobranomex.gcFirmnumber, lobranomex.gcUserid + lobranomex.gcLoginipaddress, lcSelstr);
+                return null;
+            }
+        }
+
+
+
+    }
+}
