@@ -13,7 +13,7 @@ using Brokerage;
 
 namespace Velrevel
 {
-    public class Brisalioexternal
+    public partial class Brisalioexternal
     {
 
         public DataTable getRMreport(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, string tcClientfilter, string tcFirmfilter, string tcFirstexchange, string tcSecondexchange, string tcThirdexchange, int tnEntirezone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, int tnEntiredealer, string tcDealerfilter, branomex loVelmera, int tnIgnoresubbroker, DateTime tdPoaorIlliquiddate, int tnLoginfirm)

@@ -14,6 +14,9 @@ namespace tranpluspos
     #region tranposplus
     public partial class tranposplus
     {
+        private const string lQuotes = "\"";
+        private const string lDisplaystackscript = @":line \d+$";
+        private const string lScriptName = "Method: ";
 //------------------------------------------------------------------------------------
 // Function		:  Strikemodification
 // This routine is called to peform the strike order register

@@ -7,7 +7,7 @@ namespace AldeRia
     using System.Text.RegularExpressions;
     using Brokerage;
 
-    public class branomex
+    public partial class branomex
     {
         public DataTable getExchangeparameter(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcDbfalias, string tcExchangecode, string tcOperation, Velmera.branomex loVelmera)
         {

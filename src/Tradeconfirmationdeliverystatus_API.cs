@@ -5,7 +5,7 @@ using Oracle.DataAccess.Client;
 
 namespace Velrevel
 {
-    public class Brisalioexternal
+    public partial class Brisalioexternal
     {
         public DataTable NetFinaldelivery
         (

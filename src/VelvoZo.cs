@@ -6,7 +6,7 @@ using Oracle.DataAccess.Client;
 using Brokerage;
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
 
         public DataTable InternalmarketShortage(int tnAngleselection, int tnDatasessionid,

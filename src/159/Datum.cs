@@ -10,7 +10,7 @@ using Chilkat;
 
 namespace AldeRia
 {
-    public class branomex
+    public partial class branomex
     {
         /// <summary>
         /// To Get Client details
@@ -214,7 +214,7 @@ namespace AldeRia
                 lnErrornumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loException.StackTrace, @"line"))
                 {
-                    if (Strings.Val(System.Text.RegularExpressions.Regex.Match(loException.StackTrace, @"line").Index) > 0)
+                    if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(loException.StackTrace, @"line").Index) > 0)
                     {
                         lnErrornumber = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(@"line", 0) + 6));
                     }

@@ -15,7 +15,7 @@ namespace AldeRia
    /// <summary>
    /// LD Branch Master Class Library 
    /// </summary>
-    public class branomex
+    public partial class branomex
     {
         public System.Data.DataTable getBranchmaster(int tnAngleselection,int tnDatasessionid, string tcDbfalias,string tcMainstring,string tcSubstring,string tcBackend,Velmera.branomex loVelmera)
         {

@@ -10,7 +10,7 @@ using Brokerage;
 
 namespace Velrevel
 {
-   public class  Brisalioexternal
+   public partial class  Brisalioexternal
    {
        public DataTable getExchdetails(int tnAngleselection, Velmera.branomex loVelmera)
         {

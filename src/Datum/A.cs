@@ -51,5 +51,47 @@ namespace Velmera
 		public string gcRunningbalance = string.Empty;
 		public string gcGlobalosonly = string.Empty;
 		public string gcFinancialsorting = string.Empty;
+		public string gnSchema = string.Empty;
+		public string gcCompanyprefix = string.Empty;
+		public string gclanguage = string.Empty;
+		public string gcDatepattern = "dd/MMM/yyyy";
+		public string gcNsdlDummyrajivisin = string.Empty;
+		public string gcNSDLDPname = string.Empty;
+		public string gcCDSLDummyrajivisin = string.Empty;
+		public string gcCDSLDPname = string.Empty;
+		public string gcCmptable = string.Empty;
+		public string gcStatemst = string.Empty;
+		public string gcPartymst = string.Empty;
+		public string gcClientother = string.Empty;
+		public string gcClientbeneficiary = string.Empty;
+		public string gnDpmaster = string.Empty;
+		public string GscreenCaptions = string.Empty;
+
+		public string getMessage(int tnId)
+		{
+			return Brokerage.ResourceStringTable.ReadString(tnId);
+		}
+
+		public string getErrorKeyValues(int tnId)
+		{
+			return Brokerage.ResourceStringTable.ReadString(tnId);
+		}
+
+		// The login's own filter for a query: tnType 1 gives the login id; otherwise, for a
+		// login from a sub branch, the condition that keeps the rows to the login's branches
+		// (tcTable names the table, or its prefix ending in a dot; tcColumn the branch column).
+		public string Loginoperatorfilter(string tcTable, string tcColumn, int tnType, bool tlAnd)
+		{
+			if (tnType == 1)
+			{
+				return gcUserid;
+			}
+			if (gnSubho != 1 || gaSubbranchho == null)
+			{
+				return string.Empty;
+			}
+			string lcColumn = tcTable.EndsWith(".") ? tcTable + "Branchcode" : tcTable + "." + tcColumn;
+			return (tlAnd ? " AND " : " ") + lcColumn + " IN ('" + string.Join("','", gaSubbranchho) + "') ";
+		}
 	}
 }

@@ -7,7 +7,7 @@ using Oracle.DataAccess.Client;
 
 namespace beneficiaryholding
 {
-    public class benholding
+    public partial class benholding
     {
         public DataTable getPersonalPoatransaction(Int32 tnAngleselection, Int32 tnEntireexchange, String tcExchangecode, DateTime tdStartdate, DateTime tdEnddate, Velmera.branomex lobranomex,String tcBeneficiaryfilter,String tcScripfilter,String tcClientfilter,Int32 tnEntirebranch,String tcBranchfilter,Int32 tnEntireregion,String tcRegionfilter,Int32 tnEntirezone,String tcZonefilter)
         {

@@ -8,7 +8,7 @@ using em = Velmera;
 namespace AldeRia
 {
     #region branomex
-    public class branomex
+    public partial class branomex
     {
         #region TaxPayable
      public DataTable getServicetaxPayable(DateTime tdFromdate, DateTime tdTodate, string tcScripcharges,string tcTrxcharge,string tcSebiFees,string tcMultiFirm, string tcFinancialyear, Velmera.branomex loVelmera)

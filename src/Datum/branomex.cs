@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace AldeRia
 {
-    public class branomex
+    public partial class branomex
     {
         public DataTable getBenmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend, Velmera.branomex Velmera)
         {

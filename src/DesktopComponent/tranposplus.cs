@@ -7,7 +7,7 @@ namespace tranpluspos
     using System.IO;
     using System.Text.RegularExpressions;
 
-    public class tranposplus
+    public partial class tranposplus
     {
         public DataSet focloseout(int tnAngleselection, string tcClientfilter, string tcScripfilter, DateTime tdCloseoutdate, string tcFohavingfilter, string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcFilepath, branomex loVelmera, int tnSeperatefile)
         {

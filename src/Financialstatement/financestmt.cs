@@ -8,7 +8,7 @@ using Brokerage;
 
 namespace financialstatement
 {
-    public class financestmt
+    public partial class financestmt
     {
         private static readonly int[] maSelectcolumnids =
         {

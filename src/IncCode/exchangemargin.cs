@@ -1,5 +1,3 @@
-using CommonFunctions;
-using spanmarginclient;
 
 namespace spanmargin
 {

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         public DataTable ShortageTradefile(int tnAngleselection, string tcMainstring, string tcSubstring, string tcFilepath, string tcInternalfilter, Velmera.branomex loVelmera, AldeRia.branomex loAldeRia, out DataTable tblImportfile, int tnIncludeinternalshort, DateTime tdAuctiondate)
         {

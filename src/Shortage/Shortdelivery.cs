@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 using Brokerage;
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         #region buy reversal
         public DataTable Buyreversal(Int32 tnAngleselection, Int32 tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, Int32 tnDratleastavg, Velmera.branomex loVelmera, AldeRia.branomex loAldeRia, double tnMarkuppercentage, DateTime tdTransactiondate, DateTime tdReversaldate,               Int32 tnApplystdrate, Int32 tnInternalshortage,string tcBuyincode, string tcBseTerminalnumber, Int32 tnReversalTime, string tcStartTime, string tcEndTime, string tcNseTerminalnumber)

@@ -7,7 +7,7 @@ using Oracle.DataAccess.Client;
 using System.Text.RegularExpressions;
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         public string SaveDematreversal(Velmera.branomex loVelmera, string tcXmlFilename, DateTime tdTransactiondate, string tcInternalcode, AldeRia.branomex loaldeRia, string tcRevExchange, string tcReverseBooktype, string tnRevSettlement)
         {

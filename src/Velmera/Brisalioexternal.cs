@@ -9,7 +9,7 @@ using Oracle.DataAccess.Client;
 using Brokerage;
 namespace Velrevel
 {
-    public class Brisalioexternal
+    public partial class Brisalioexternal
     {
         public Brisalioexternal()
         {

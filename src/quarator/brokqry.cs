@@ -8,7 +8,7 @@ using Oracle.DataAccess.Client;
 using Brokerage;
 namespace brokerage
 {
-    public class brokqry
+    public partial class brokqry
     {
         private static string ReadText(params int[] tnIds)
         {
@@ -20,7 +20,7 @@ namespace brokerage
             return loBuilder.ToString();
         }
 
-        public DataTable getClientBrokslabdtl(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, DateTime tdStartdate, DateTime tdEnddate, string tcTransactiontype, int tnEntireproduct, string tcProductfilter, string tcMainstring, string tcSubstring, brokerage.Velmera.branomex loVelmera, int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, string tcFirmFilter)
+        public DataTable getClientBrokslabdtl(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, DateTime tdStartdate, DateTime tdEnddate, string tcTransactiontype, int tnEntireproduct, string tcProductfilter, string tcMainstring, string tcSubstring, Velmera.branomex loVelmera, int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, string tcFirmFilter)
         {
             string lcSqlStrFinal;
             string lcProductfilter;

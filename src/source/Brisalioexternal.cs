@@ -7,7 +7,7 @@ using Brokerage;
 
 namespace Velrevel
 {
-    public class Brisalioexternal
+    public partial class Brisalioexternal
     {
         public DataTable Grossledgerplusnetposition(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcClientfilter, string tcFirmfilter, string tcFirstexchange, string tcSecondexchange, string tcThirdexchange, string tcFourthexchange, string tcFifthexchange, string tcSixthexchange, string tcSeventhexchange, string tcEightexchange, string tcNinethexchange, string tcTenthexchange, int tnEntirezone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, branomex loVelmera, int tnIgnoresubbroker, DateTime tdPoaorIlliquiddate, int tnLoginfirm, DateTime tdFopayindate, int tnIgnorespan)
         {

@@ -18,7 +18,7 @@ using System.Data.OleDb;
 
 namespace spanmargin
 {
-    public class exchangemargin
+    public partial class exchangemargin
     {
 
 

@@ -8,7 +8,7 @@ using Brokerage;
 
 namespace tranpluspos
 {
-    public class tranposplus
+    public partial class tranposplus
     {
         private static string SqlParts(params int[] tnIds)
         {

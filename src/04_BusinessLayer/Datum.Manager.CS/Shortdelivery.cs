@@ -1,5 +1,4 @@
 #pragma warning disable 648,652
-using Datum.Manager.My;
 using System; 
 using System.Data;
 using System.Data.OleDb;

@@ -10,7 +10,7 @@ namespace Shortage
     /// <summary>
     /// Class having function for saving Challan Based Purchase Reversal
     /// </summary>
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         /// <summary>
         /// New Purchase Reversal Supporting Challan Based Purchase Entry

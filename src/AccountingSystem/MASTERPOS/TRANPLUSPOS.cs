@@ -25,7 +25,7 @@ using System.Reflection;
 using ResourceStringTable = Brokerage.ResourceStringTable;
 
     /// <summary>Generates the PS04 output file from the PS03 and PS04 source files.</summary>
-    public class tranposplus
+    public partial class tranposplus
     {
         /// <summary>Reads the PS03 and PS04 source files, writes the PS04 output file and returns the processed tables.</summary>
         /// <remarks>Returns null and sets the error message of the common library when processing fails.</remarks>

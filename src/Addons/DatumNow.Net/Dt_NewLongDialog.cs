@@ -16,7 +16,7 @@ using OdbcCommand = System.Data.Odbc.OdbcCommand;
 using Oracle.DataAccess.Client;
 namespace AldeRia
 {
-    public class branomex
+    public partial class branomex
     {
         public DataTable getcompanylisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring, Velmera.branomex loVelmera)
         {

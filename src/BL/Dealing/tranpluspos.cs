@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace tranpluspos
 {
-    public class tranposplus
+    public partial class tranposplus
     {
         public Boolean CopyTradeFiletoServer(string tcSymbol, Velmera.branomex lobranomex, string tcExchangecode, string tcBooktypecode, Int32 tnVallan, DateTime tdTransactiondate, double tnAdjustFactor)
         {

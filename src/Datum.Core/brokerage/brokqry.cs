@@ -9,7 +9,7 @@ using Brokerage;
 
 namespace brokerage
 {
-    public class brokqry
+    public partial class brokqry
     {
         //---------Exchange or Entire exchnage false---------
 

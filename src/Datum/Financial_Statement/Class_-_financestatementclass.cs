@@ -11,7 +11,7 @@ using Brokerage;
 
 namespace financialstatement
 {
-    public class financestmt
+    public partial class financestmt
     {
         public System.Data.DataTable getClientsubInformation(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, Velmera.branomex loVelmera)
         {

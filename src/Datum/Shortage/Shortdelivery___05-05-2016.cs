@@ -12,7 +12,7 @@ using Oracle.DataAccess.Client;
 
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         public DataTable Notionaldematfile(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcShortagecriteria, string tcExchangecode, string tcBooktypecode, int tnStartsettlement, string tcNodelfilter, string tcPhysicalfilter, string tcDematfilter, Velmera.branomex loVelmera, string tcSettlementfilter, AldeRia.branomex loAldeRia, out DataTable tblFilename, string tcFilepath, DateTime tdTransactiondate)
         {

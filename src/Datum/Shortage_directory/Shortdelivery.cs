@@ -9,7 +9,7 @@ using Brokerage;
 
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         public DataTable Deliveryposition(
 

@@ -8,7 +8,7 @@ using Brokerage;
 // Shortdelivery
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {        
         #region DematReversalhides
         // @Accessible: Public

@@ -10,7 +10,6 @@ using AldeRia;/* for common ldclass methods*/
 using System.Data.SqlClient;
 using System.Reflection;
 using Oracle.DataAccess.Client;/*for oracle connection*/
-using NcdexDataServer;
 using Brokerage;
 
 

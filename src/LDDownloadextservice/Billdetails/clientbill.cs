@@ -10,7 +10,7 @@ using System.Diagnostics;
 
 namespace Billdetails
 {
-    public class clientbill
+    public partial class clientbill
     {
 
         public System.Data.DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcBillfilter, string tcBackend, branomex loVelmera, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcClientfilter, Int32 tnPrintbouncedcontract, Int32 tnOnlyfailures, string tcDigitalfilter)

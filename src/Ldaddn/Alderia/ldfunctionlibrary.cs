@@ -13,7 +13,7 @@ namespace AldeRia
     using System.Collections.Concurrent;
   
     
-    public class branomex
+    public partial class branomex
     {
         /// <summary>
         /// Get slipbook records

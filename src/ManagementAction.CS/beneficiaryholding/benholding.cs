@@ -9,7 +9,7 @@ using Brokerage;
 
 namespace beneficiaryholding
 {
-    public class benholding
+    public partial class benholding
     {
         public System.Data.DataTable DematholdingReconciliation(int tnAngleselection,  DateTime tdStartdate, DateTime tdEnddate, Velmera.branomex lobranomex, string tcBeneficiaryfilter, string tcScripfilter)
         {

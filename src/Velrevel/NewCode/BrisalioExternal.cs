@@ -6,7 +6,7 @@ using Brokerage;
 
 namespace Velrevel
 {
-    public class Brisalioexternal
+    public partial class Brisalioexternal
     {
         public DataTable getCurrentandfuturedrcr(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring, DateTime tdLastdate, int tnIgnoreexchange, string tcSegmentselection, string tcFirmfilter, string tcProductfilter, int tnEntirezone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, int tnEntireexchange, string tcExchangecode, Velmera.branomex loVelmera, DateTime tdPoaorIlliquiddate, int tnLoginfirm, DateTime tdFopayindate, int tnIgnorespan)
         {

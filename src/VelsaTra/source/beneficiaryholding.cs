@@ -9,7 +9,7 @@ using Brokerage;
 
 namespace beneficiaryholding
 {
-    public class benholding
+    public partial class benholding
     {
         public DataTable getStockAgeing(int tnAngleselection, int tnEntireexchange, String tcExchangecode, DateTime tdHoldingupto, Velmera.branomex lobranomex, String tcBeneficiaryfilter, int tnEntirebranch, String tcBranchfilter, int tnEntireregion, string tcRegionfilter, int tnEntirezone, string tcZonefilter)
         {

@@ -1,5 +1,4 @@
 using Oracle.DataAccess.Client;
-using melvobex.Datum;
 using System.Net.Mail;
 using System.Security.Authentication;
 using System.Net.Security;

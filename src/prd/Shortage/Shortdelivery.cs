@@ -13,7 +13,7 @@ using Brokerage;
 
 namespace Shortage
 {
-public class Shortdelivery
+public partial class Shortdelivery
 {
 public bool Positioncloseoutadd(string tcCloseoutxmlfile,Velmera.branomex loVelmera,AldeRia.branomex loAldeRia,DateTime tdTransactiondate, string tcCloseoutbooktypecode)
 {

@@ -5,7 +5,7 @@ using Brokerage;
 
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
 
 

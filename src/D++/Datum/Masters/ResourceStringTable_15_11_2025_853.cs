@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace beneficiaryholding
 {
-	public class benholding
+	public partial class benholding
 	{
 
 		public System.Data.DataTable DematStockvalue(int tnAngleselection, System.DateTime tdHoldingupto, Velmera.branomex lobranomex)

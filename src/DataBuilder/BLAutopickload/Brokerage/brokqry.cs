@@ -9,7 +9,7 @@ using Brokerage;
 
 namespace brokerage 
 {
-    public class brokqry
+    public partial class brokqry
     {
         public DataTable getAutojvEntry(Velmera.branomex loVelmera, DateTime tdStartdate, DateTime tdEnddate) 
         {

@@ -10,7 +10,7 @@ using Brokerage;
 
 namespace AldeRia
 {
-    public class branomex
+    public partial class branomex
     {
         private static string EscapeLiteral(string tcValue)
         {

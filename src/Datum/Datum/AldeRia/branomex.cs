@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 
 namespace AldeRia
 {
-    public class branomex
+    public partial class branomex
     {
         private static readonly int[] AngleFourHead = new int[]
         {

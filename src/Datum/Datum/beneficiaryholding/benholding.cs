@@ -6,7 +6,7 @@ using Oracle.DataAccess.Client;
 
 namespace beneficiaryholding
 {
-    public class benholding
+    public partial class benholding
     {
         
 		public System.Data.DataTable PoolTransactionReconciliation(Int32 tnAngleselection, DateTime tdStartdate, DateTime tdEnddate, branomex lobranomex, string tcScripfilter)

@@ -8,7 +8,7 @@ using Oracle.DataAccess.Client;
 using System.Data;
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
 
         public string SaveProvauctiondr(branomex loVelmera, string tcXmlFilename, string tcReversalbooktype, int tnRevStockexchange, DateTime tdReversalDate, DateTime tdTransactiondate)

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace spanmargin
 {
-    public class exchangemargin
+    public partial class exchangemargin
     {
         public DataTable getSpanmarginVerification(DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection, branomex loVelmera)
         {

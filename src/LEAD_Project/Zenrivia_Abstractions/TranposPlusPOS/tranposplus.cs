@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace tranpluspos
 {
-    public class tranposplus
+    public partial class tranposplus
     {
         public bool Updatecommoditydeliverymarking(Velmera.branomex loVelmera, string tcXmlFilename, double tnRateofDelivery, string tcFiltercriteria)
         {

@@ -4,7 +4,7 @@ using Oracle.DataAccess.Client;
 using Brokerage;
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         public DataTable NetFinaldelivery(int tnAngleselection, String tcFirmFilter, DateTime tdPoaorIlliquiddate, int tnProductgroup, String tcClientfilter, String tcScripfilter, Velmera.branomex loVelmera, int tnLoginfirm, String tcProductfilter, AldeRia.branomex loAldeRia)
         {

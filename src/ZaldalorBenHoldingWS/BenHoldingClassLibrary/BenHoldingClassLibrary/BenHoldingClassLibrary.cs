@@ -13,7 +13,7 @@ using Brokerage;
 
 namespace beneficiaryholding
 {
-    public class benholding
+    public partial class benholding
     {
         public DataTable DematTransactionReconciliation(
             int tnAngleselection, DateTime tdStartdate, DateTime tdEnddate,

@@ -13,7 +13,7 @@ using Brokerage;
 
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
 
         public DataTable demattransaction(string tcDematsettlementfilter,int tnAngleselection, string tcClientfilter, string tcScripfilter, branomex loVelmera, string tcStartclientname, string tcEndclientname, string tcStartclientcode, string tcEndclientcode, string tcStartscripcode, string tcEndscripcode, string tcStartscripname, string tcEndscripname)

@@ -6,7 +6,7 @@ using Brokerage;
 
 namespace Shortage // Set the namespace
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     { 
         public DataTable Positioncloseout(int tnAngleselection,int tnDatasessionid,string tcBackend,string tcMainstring, string tcSubstring, Int32 tnDratleastavg, string tcInternalfilter, string tcCashsettlementfilter, Velmera.branomex loVelmera, AldeRia.branomex loAldeRia, double tnMarkuppercentage, DateTime tdTransactiondate)
         {

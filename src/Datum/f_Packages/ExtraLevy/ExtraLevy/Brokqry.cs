@@ -11,7 +11,7 @@ using Brokerage;
 
 namespace brokerage
 {
-    public class brokqry
+    public partial class brokqry
     {
         public DataTable getExtralevies(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype,
             string tcBooktypecode, int tnStartsettlement, int tnEndSettlement, DateTime tdStartdate, DateTime tdEnddate,

@@ -5,7 +5,7 @@ using Oracle.DataAccess.Client;
 
 namespace beneficiaryholding
 {
-    public class benholding
+    public partial class benholding
     {    
         public DataTable getPooltransaction(int tnAngleselection, int tnEntireexchange,  string tcExchangecode, string tcTransactiontype, DateTime tdStartdate, DateTime tdEnddate, Velmera.branomex lobranomex, string tcDepository, int tnIncludedirectpayout, string tcScripfilter, string tcClientfilter, int tnEntirebranch, string tcBranchfilter, int tnEntireregion, string tcRegionfilter, int tnEntirezone, string tcZonefilter) 
         {

@@ -14,7 +14,7 @@ using System.Reflection;
 
 namespace AldeRia
 {
-    public class branomex
+    public partial class branomex
     {
         public branomex()
         {

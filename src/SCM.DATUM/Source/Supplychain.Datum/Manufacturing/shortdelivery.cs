@@ -11,7 +11,7 @@ using Oracle.DataAccess.Client;
 using Microsoft.VisualBasic;
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         public DataTable updateInternalMktShortage(branomex loVelmera,string tcXmlfilename, string tcFilepath, string tcInternalcode)
         {

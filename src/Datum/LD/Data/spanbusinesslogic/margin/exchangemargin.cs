@@ -13,7 +13,7 @@ using AldeRia;
 namespace spanmargin
 {
 
-    public class exchangemargin
+    public partial class exchangemargin
     {
         public bool ImportMvmmargin(Velmera.branomex loVelmeRa, string tcExchangecode,
                 string tcBooktypecode, string tcExchangeOperation, DateTime tdTransactiondate, 

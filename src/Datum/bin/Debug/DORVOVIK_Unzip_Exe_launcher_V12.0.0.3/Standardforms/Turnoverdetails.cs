@@ -7,7 +7,7 @@ using Brokerage;
 
 namespace Turnoverdetails
 {
-    public class Turnover
+    public partial class Turnover
     {
         public DataTable getClientlisttable( int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, Velmera.branomex lobranomex, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcClientfilter )
         {

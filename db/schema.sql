@@ -1,0 +1,2 @@
+-- Datum's own tables, views and database code that the jobs read (PostgreSQL with orafce;
+-- plain DDL that Oracle also takes where possible).

@@ -1,0 +1,54 @@
+using System;
+using System.Data;
+using Oracle.DataAccess.Client;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Datum.Tests
+{
+    // The local database (db/start) and a logged-in session for the tests. One setting,
+    // DATUM_DB, names the data source; the user and password are the ones db/start makes.
+    public static class Db
+    {
+        public static readonly string Source = Environment.GetEnvironmentVariable("DATUM_DB") ?? "127.0.0.1:5432/datum";
+        public const string User = "datum";
+        public const string Password = "datum";
+        public const string Firm = "0001";
+        public const string Year = "20242025";
+
+        // Runs plain SQL statements (separated by ';' at line ends) on a connection of its own.
+        public static void Exec(string tcSql)
+        {
+            using (OracleConnection loConn = new OracleConnection("Data Source=" + Source + "; User ID=" + User + "; Password=" + Password))
+            {
+                loConn.Open();
+                OracleCommand loCmd = loConn.CreateCommand();
+                loCmd.CommandText = tcSql;
+                loCmd.ExecuteNonQuery();
+            }
+        }
+
+        public static DataTable Query(string tcSql)
+        {
+            using (OracleConnection loConn = new OracleConnection("Data Source=" + Source + "; User ID=" + User + "; Password=" + Password))
+            {
+                DataTable loTable = new DataTable();
+                new OracleDataAdapter(tcSql, loConn).Fill(loTable);
+                return loTable;
+            }
+        }
+
+        // Writes the login rows (Login.sql) and logs in through Initconnection as a head-office user.
+        public static Velmera.branomex Login(string tcBranchid = "", bool tlOleclass = false)
+        {
+            Exec(Login_Sql);
+            Velmera.branomex loVelmera = new Velmera.branomex();
+            string lcResult = loVelmera.Initconnection(Source, User, Password, Firm, Year, "", "", 1, new DateTime(2024, 6, 28), tcBranchid, tlOleclass, "127.0.0.1", 0);
+            Assert.True(lcResult == "LOGIN", "Initconnection: " + lcResult + " " + loVelmera.gcErrormessage);
+            return loVelmera;
+        }
+
+        public static string Login_Sql = "";
+    }
+}
