@@ -49,6 +49,11 @@ namespace Datum.Tests
             return loVelmera;
         }
 
-        public static string Login_Sql = "";
+        // The head-office user "datum" of firm 0001 and the firm's options (no branch login, no filters).
+        public static string Login_Sql =
+            "delete from dt_loginusers where firmnumber = '0001';\n" +
+            "delete from dt_firmoptions where firmnumber = '0001';\n" +
+            "insert into dt_loginusers (firmnumber, userkey, username, active) values ('0001', 'datum', 'Datum head office', 1);\n" +
+            "insert into dt_firmoptions (firmnumber, reportorder, ignoredecimal, runningbalance, globalonmarket, globalosonly, financialsorting) values ('0001', 'C', 'N', 'Y', 'N', 'N', 'Y');\n";
     }
 }
