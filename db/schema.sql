@@ -369,7 +369,13 @@ create table admn$echkmkr (
   nchk_surrat numeric(18,4),
   ctrx_surind varchar(1),
   ccpm_id varchar(20),
-  cgrp_id varchar(20)
+  cgrp_id varchar(20),
+  datasessionid numeric(10),
+  coperation varchar(10),
+  mainstring varchar(200),
+  substring varchar(200),
+  backend varchar(20),
+  dbfalias varchar(20)
 );
 
 create table itemtable (
@@ -1242,7 +1248,7 @@ begin
 end;
 $$ language plpgsql;
 
-create or replace view all_tables as select upper(n.nspname)::varchar(128) as owner, upper(c.relname)::varchar(128) as table_name, s.last_analyze::date as last_analyzed from pg_class c join pg_namespace n on n.oid = c.relnamespace left join pg_stat_all_tables s on s.relid = c.oid where c.relkind in ('r', 'p');
+create or replace view all_tables as select upper(n.nspname)::varchar(128) as owner, upper(c.relname)::varchar(128) as table_name, to_char(s.last_analyze, 'YYYY-MM-DD HH24:MI:SS')::varchar(19) as last_analyzed from pg_class c join pg_namespace n on n.oid = c.relnamespace left join pg_stat_all_tables s on s.relid = c.oid where c.relkind in ('r', 'p');
 
 create or replace function sil_ir_recd_code(tnRecctyp numeric) returns varchar as $$
 begin

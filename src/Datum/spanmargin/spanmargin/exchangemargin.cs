@@ -168,8 +168,8 @@ namespace spanmargin
                 lcSqlstrnew += "From Msajag.PROCESS_MARGIN_SUMMARY A inner join MSAJAG.ACCBILLVALUEVW_NEW B ON (A.PARTY_CODE = B.PARTYCODE) ";
                 lcSqlstrnew += "LEFT OUTER JOIN (Select Filename, Exchange, Segment, Run_No,Busdate From Msajag.process_run) F on toDate(A.Summarydate) = toDate(F.Busdate) ";
                 lcSqlstrnew += "And A.Run_No = F.Run_No and F.Exchange = B.Exchange and F.Segment = B.Segment ";
-                lcSqlstrnew += "left outer join (Select Distinct Trunc(A.Start_Date) as Summarydate,B.Exchange, B.Party_Code  From POA_Mapping A ";
-                lcSqlstrnew += "Inner Join POA_Segments B on A.Display_Id = B.Display_Id Where A.End_Date is null) POA on trunc(T.Summarydate) = POA.Summarydate ";
+                lcSqlstrnew += "left outer join (Select Distinct Trunc(A.Start_Date) as Summarydate,B.Exchange, B.Segment, B.Party_Code  From POA_Mapping A ";
+                lcSqlstrnew += "Inner Join POA_Segments B on A.Display_Id = B.Display_Id Where A.End_Date is null) POA on trunc(A.Summarydate) = POA.Summarydate ";
                 lcSqlstrnew += "And POA.Exchange = Trim(B.Exchange) And POA.Party_Code = Trim(B.Party_Code) ";
 
                 lcSqlstrnew += "Inner Join Msajag.Client2 t on t.party_code = a.party_code and t.sebi_dp_flag = 'S' ";
@@ -198,11 +198,11 @@ namespace spanmargin
                 lcSqlstrnew += "And A.Firmnumber = '" + SqlText(loVelmera.gcFirmnumber) + "' ";
                 lcSqlstrnew += "And A.Summarydate Between '" + tdStartdate.ToString("dd-MMM-yyyy") + "' And '" + tdEnddate.ToString("dd-MMM-yyyy") + "' ";
                 lcSqlstrnew += lcSubbranchho + lcSubbranchcode + "";
-                lcSqlstrnew += "Group By A.Summarydate, A.Party_Code, Run_No, A.Branchcode ";
+                lcSqlstrnew += "Group By A.Summarydate, A.Party_Code, A.Run_No, A.Branchcode ";
                 lcSqlstrnew += ",b.exchange,b.segment,PartyNamee,a.T1_Dummy,F.Filename,A.SpreadCredit,A.CollapseMarginFlag ";
                 lcSqlstrnew += ",A.T1_Dummy,Go_Premium_Margin,A.credits,T1_Dummy,curr_Liq_Gross_Credits,t1.netdueamount ";
-                lcSqlstrnew += ",NTPCCPaid,OptionELM,OptionPremium,t2.premiummargin ";
-                lcSqlstrnew += " Order By A.Summarydate, A.Party_Code, Run_No, A.Branchcode,b.exchange,b.segment, A.PartyNamee ";
+                lcSqlstrnew += ",NTPCCPaid,OptionELM,OptionPremium,t2.premiummargin,OrderMargin ";
+                lcSqlstrnew += " Order By A.Summarydate, A.Party_Code, A.Run_No, A.Branchcode,b.exchange,b.segment, A.PartyNamee ";
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstrnew, loVelmera.gcConn);
                 loVelmera.moDataadapter.Fill(sqldtView);

@@ -206,7 +206,7 @@ namespace spanmargin
                     lcSql += "0 Callputind,";
                     lcSql += "0 Eodrandom, ";
                     lcSql += "0 Callputexerciseprice,";
-                    lcSql += "0 Cpvalue From Dual ) Mvmdata ";
+                    lcSql += "'0' Cpvalue From Dual ) Mvmdata ";
                     lcSql += "On ";
                     lcSql += "(DATA.FIRMNUMBER =Mvmdata.Firmnumber AND DATA.EXCHANGECODE =Mvmdata.Exchangecode AND DATA.SUBSEGMENTCODE=Mvmdata.Subsegmentcode  And DATA.TRANSACTIONDATE=Mvmdata.Transactiondate AND DATA.INSTRRECCODE =Mvmdata.Instrreccode AND  NVL(DATA.CALLPUTIND,0) = NVL(Mvmdata.CALLPUTIND,0) AND NVL(DATA.EODRANDOM,'0') = NVL(Mvmdata.EODRANDOM,'0') AND  NVL(DATA.CALLPUTEXERCISEPRICE,0) = NVL(Mvmdata.CALLPUTEXERCISEPRICE,0) AND NVL(DATA.CPVALUE,' ') = NVL(Mvmdata.CPVALUE,' ')  AND DATA.YEARNO=Mvmdata.YEARNO )   ";
                     lcSql += "WHEN NOT MATCHED THEN ";
