@@ -11,8 +11,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using Microsoft.VisualBasic.Devices;
-using Microsoft.VisualBasic.FileIO;
 using Oracle.DataAccess.Client;
 using Brokerage;
 

@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Security;
 using Velmera;
 using AldeRia;
-using Microsoft.VisualBasic.FileIO;
 using System.Diagnostics;
 using Oracle.DataAccess.Client;
 
