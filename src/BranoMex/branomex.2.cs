@@ -221,8 +221,9 @@ namespace Cytarel
                 lcSqlcmd = lcSqlcmd + " Isinapv.instrumentid as Instrumentid,";
                 lcSqlcmd = lcSqlcmd + " Isinapv.isin,";
                 lcSqlcmd = lcSqlcmd + " Isinapv.descript as descript,";
-                lcSqlcmd = lcSqlcmd + " nvl(isinapv.lotsize_is,1) as lotsize";
+                lcSqlcmd = lcSqlcmd + " nvl(isinapv.lotsize_uc,1) as lotsize";
                 lcSqlcmd = lcSqlcmd + " from (select ";
+                lcSqlcmd = lcSqlcmd + " contract.firmcode,";
                 lcSqlcmd = lcSqlcmd + " contract.id as instrumentid,";
                 lcSqlcmd = lcSqlcmd + " contract.symbol,";
 
@@ -241,7 +242,7 @@ namespace Cytarel
                 lcSqlcmd = lcSqlcmd + " from contract";
                 lcSqlcmd = lcSqlcmd + " where  contract.ex_dt >= sysdate - 120";
 
-                lcSqlcmd = lcSqlcmd + " union select id.id as instrumentid,";
+                lcSqlcmd = lcSqlcmd + " union select id.firmcode, id.id as instrumentid,";
                 lcSqlcmd = lcSqlcmd + " id.symbol,";
 
                 lcSqlcmd = lcSqlcmd + " id.underly,";
@@ -349,7 +350,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " and gnhead.t_u = '******' ";
                         lcSqlcmd = lcSqlcmd + " and gnhead.branch_cd = '******' ";
                         lcSqlcmd = lcSqlcmd + " and gnhead.S_TYPE in ('C','U','F')  and gnhead.multiplier in (3.5,96,3.4,3.2)   ";
-                        lcSqlcmd = lcSqlcmd + "'" + Velmera.gnFinancialyear + "'";
+                        lcSqlcmd = lcSqlcmd + " and gnhead.finyear = '" + Velmera.gnFinancialyear + "'";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + " " + tcSubstring;
                         break;
                     case 2:
@@ -362,7 +363,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " and gnhead.t_u = '******' ";
                         lcSqlcmd = lcSqlcmd + " and gnhead.branch_cd = '******' ";
                         lcSqlcmd = lcSqlcmd + " and nvl(gnhead.s_type,'Z') not in ( 'C','U','F') and gnhead.multiplier not in (3.5,96,3.4,3.2) ";
-                        lcSqlcmd = lcSqlcmd + "'" + Velmera.gnFinancialyear + "'";
+                        lcSqlcmd = lcSqlcmd + " and gnhead.finyear = '" + Velmera.gnFinancialyear + "'";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + tcSubstring;
                         break;
                     case 3:
@@ -374,12 +375,13 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " and gnhead.ORDERNO = '1' ";
                         lcSqlcmd = lcSqlcmd + " and gnhead.t_u = '******' ";
                         lcSqlcmd = lcSqlcmd + " and gnhead.branch_cd = '******' ";
-                        lcSqlcmd = lcSqlcmd + "'" + Velmera.gnFinancialyear + "'";
+                        lcSqlcmd = lcSqlcmd + " and gnhead.finyear = '" + Velmera.gnFinancialyear + "'";
                         lcSqlcmd = lcSqlcmd + " and nvl(gnhead.s_type,'Z') not in ( 'C','U','F') and gnhead.multiplier not in (3.5,96,3.4,3.2) ";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + tcSubstring;
                         break;
 
                 }
+                lcSqlcmd = "select distinct gnhead.* from gnhead, id_m where " + lcSqlcmd;
 
                 Velmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, Velmera.gcConn);
                 Velmera.moDataadapter.Fill(dtBillprefix);
@@ -962,7 +964,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where upper(iford)='Y' and codes='I' and firmcode=" + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and tb_iforder.intsubbr_cd in ('******')";
                         lcSqlcmd = lcSqlcmd + " and tb_iforder.intbrok_cd in ('******')";
-                        lcSqlcmd = lcSqlcmd + " and freeze<>'2010-01-01' and freeze<>to_date(sysdate)";
+                        lcSqlcmd = lcSqlcmd + " and tb_iforder.freeze<>'2010-01-01' and tb_iforder.freeze<>to_date(sysdate)";
                         lcSqlcmd = lcSqlcmd + " and nvl(tb_iforder.dprefer_incentive,0) in ( '0' , '1' )";
                         lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' ";
                         break;
@@ -1016,7 +1018,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " tb_iforder.intbrok_cd";
                         lcSqlcmd = lcSqlcmd + " from tb_iforder,angademand";
                         lcSqlcmd = lcSqlcmd + " where upper(iford) = 'Y' and codes = 'I'";
-                        lcSqlcmd = lcSqlcmd + " and freeze<>'2010-01-01' and freeze<>to_date(sysdate)";
+                        lcSqlcmd = lcSqlcmd + " and tb_iforder.freeze<>'2010-01-01' and tb_iforder.freeze<>to_date(sysdate)";
                         break;
 
                 }
@@ -1390,7 +1392,7 @@ namespace Cytarel
                 lcSqlcmd = lcSqlcmd + " and (client1.firmcode <> 9999 and client1.firm_block <>'Y' and client1.firm_lock <> 'F')";
                 lcSqlcmd = lcSqlcmd + " and client1.cl_type='MF' and (client1.poaslipbvalid ='T' or client1.poaslipbvalid = 'F')";
                 lcSqlcmd = lcSqlcmd + " and to_date(client1.frozen_dt) >=to_date(sysdate) ";
-                lcSqlcmd = lcSqlcmd + " and finyear = '" + Velmera.gnFinancialyear + "' ";
+                lcSqlcmd = lcSqlcmd + " and client1.finyear = '" + Velmera.gnFinancialyear + "' ";
 
 
                 Velmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, Velmera.gcConn);
@@ -2136,7 +2138,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " and exg.group_cd in ('28','1','2')";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + " ";
                         lcSqlcmd = lcSqlcmd + tcBranch;
-                        lcSqlcmd = lcSqlcmd + " and exg.zflag matches 'T'";
+                        lcSqlcmd = lcSqlcmd + " and exg.zflag like 'T'";
                         break;
                     case 2:
                         lcSqlcmd = "select distinct exg.branch_cd as branch_cd,";
@@ -2145,7 +2147,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where exg.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + " ";
                         lcSqlcmd = lcSqlcmd + tcBranch;
-                        lcSqlcmd = lcSqlcmd + " and exg.zflag matches 'T'";
+                        lcSqlcmd = lcSqlcmd + " and exg.zflag like 'T'";
                         break;
                     case 3:
                         lcSqlcmd = "select distinct exg.branch_cd as branch_cd,";
@@ -2153,7 +2155,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from exg";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + " ";
                         lcSqlcmd = lcSqlcmd + tcBranch;
-                        lcSqlcmd = lcSqlcmd + " and exg.zflag matches 'T'";
+                        lcSqlcmd = lcSqlcmd + " and exg.zflag like 'T'";
                         break;
 
                 }
@@ -2290,7 +2292,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where exg.firmcode=" + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + tcBranch + tcMainstring + " ";
                         lcSqlcmd = lcSqlcmd + " and exg.group_cd in ('84','81','DE','2','28')";
-                        lcSqlcmd = lcSqlcmd + " and exg.flag matches 'R'";
+                        lcSqlcmd = lcSqlcmd + " and exg.flag like 'R'";
                         break;
                     case 2:
                         lcSqlcmd = "select distinct exg.hocode as hocode,";
@@ -2301,7 +2303,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from exg";
                         lcSqlcmd = lcSqlcmd + " where exg.firmcode=" + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + "";
-                        lcSqlcmd = lcSqlcmd + " and exg.group_cd in ('84','81','DE','2','28'";
+                        lcSqlcmd = lcSqlcmd + " and exg.group_cd in ('84','81','DE','2','28')";
                         lcSqlcmd = lcSqlcmd + tcBranch;
                         break;
                     case 3:
@@ -2986,7 +2988,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " client1.cl_type as cl_type,";
                         lcSqlcmd = lcSqlcmd + " client1.base_cat as base_cat,";
                         lcSqlcmd = lcSqlcmd + " client1.mandatorysebifetchd as mandatorysebifetch";
-                        lcSqlcmd = lcSqlcmd + " from pro_cli_m";
+                        lcSqlcmd = lcSqlcmd + " from client1";
                         lcSqlcmd = lcSqlcmd + " where client1.firmcode=" + Velmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and cl_type = 'TL'";
                         lcSqlcmd = lcSqlcmd + " and  ((frozen_dt <> to_date('2010-01-01','yyyy-mm-dd')  and  frozen_dt > sysdate ) or (frozen_dt = to_date('2010-01-01','yyyy-mm-dd')))";
