@@ -141,9 +141,8 @@ namespace Datum.Tests
                 Assert.Equal("No of Records fetched = " + loTable.Rows.Count, loVelmera.gcErrormessage);
         }
 
-        // The lookups that read Microsoft.VisualBasic's Conversion.Val (in their error handler): Mono here has no
-        // Microsoft.VisualBasic runtime, so these methods cannot be compiled at run time (FileNotFoundException).
-        [Theory(Skip = "Microsoft.VisualBasic 10.0.0.0 is not installed for Mono on this machine")]
+        // The lookups that read Microsoft.VisualBasic's Conversion.Val in their error handler (stubs/Microsoft.VisualBasic).
+        [Theory]
         [InlineData("Bankmaster", 1, "banker", "11,12")]
         [InlineData("Bankmaster", 2, "banker", "12")]
         [InlineData("Chqbook", 1, "bankcode", "HDFC,ICICI")]
