@@ -60,11 +60,11 @@ namespace Datum.Tests
 
             Assert.Equal(new object[] { "C01", "01", 1, 1, 1, 1 },
                 new object[] { loVelmera.gcBranchid, loVelmera.gcBranchcode, loVelmera.gnSubho, loVelmera.gnIndividuallogin, loVelmera.gnFamilyfilter, loVelmera.gnClientfilter });
-            Assert.Equal(new[] { "FAM1", "FAM2", "00" }, loVelmera.gaSubbranchcode);
-            Assert.Equal(new[] { "01", "02", "00" }, loVelmera.gaSubbranchho);
-            Assert.Equal(new[] { "CL1", "CL2", "00" }, loVelmera.gaSubbranchclient);
-            Assert.Equal(new[] { "NORTH", "WEST", "00" }, loVelmera.gaRegionfilter);
-            Assert.Equal(new[] { "Z1", "Z2", "00" }, loVelmera.gaZonalfilter);
+            Assert.Equal(new[] { "FAM1", "FAM2", "" }, loVelmera.gaSubbranchcode);
+            Assert.Equal(new[] { "01", "02", "" }, loVelmera.gaSubbranchho);
+            Assert.Equal(new[] { "CL1", "CL2", "" }, loVelmera.gaSubbranchclient);
+            Assert.Equal(new[] { "NORTH", "WEST", "" }, loVelmera.gaRegionfilter);
+            Assert.Equal(new[] { "Z1", "Z2", "" }, loVelmera.gaZonalfilter);
         }
     }
 }

@@ -252,7 +252,7 @@ namespace Velmera
                                     gaSubbranchcode[internalCode] = dtFilter.Rows[internalCode]["IMEINO"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchcode[internalCode] = "00";
+                                gaSubbranchcode[internalCode] = "";
                                 dtFilter.Clear();
                             }
 
@@ -288,7 +288,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -319,7 +319,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -347,7 +347,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -377,7 +377,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else if (Convert.ToInt16(dtLoginfrom.Rows[0]["INTRODUCERFILTER"]) == 1)
                             {
@@ -411,7 +411,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -442,7 +442,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -470,7 +470,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -500,7 +500,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else if (Convert.ToInt16(dtLoginfrom.Rows[0]["RELATIONSHIPFILTER"]) == 1)
                             {
@@ -534,7 +534,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -565,7 +565,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -593,7 +593,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -623,7 +623,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else if (Convert.ToInt16(dtLoginfrom.Rows[0]["TEAMLEADERFILTER"]) == 1)
                             {
@@ -657,7 +657,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -688,7 +688,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -716,7 +716,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -746,7 +746,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else if (Convert.ToInt16(dtLoginfrom.Rows[0]["DEALERFILTER"]) == 1)
                             {
@@ -780,7 +780,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -811,7 +811,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -839,7 +839,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -869,7 +869,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else if (Convert.ToInt16(dtLoginfrom.Rows[0]["CURDEALERFILTER"]) == 1)
                             {
@@ -903,7 +903,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -935,7 +935,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -963,7 +963,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -993,7 +993,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else if (Convert.ToInt16(dtLoginfrom.Rows[0]["CROSSDEALERFILTER"]) == 1)
                             {
@@ -1032,7 +1032,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -1069,7 +1069,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -1102,7 +1102,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -1132,7 +1132,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else if (Convert.ToInt16(dtLoginfrom.Rows[0]["SUBFAMILYFILTER"]) == 1)
                             {
@@ -1166,7 +1166,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = Strings.ReadString(1660756);
@@ -1197,7 +1197,7 @@ namespace Velmera
                                     gaSubbranchclient[internalCode] = dtFilter.Rows[internalCode]["CLIENTKEYNAME"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchclient[internalCode] = "00";
+                                gaSubbranchclient[internalCode] = "";
                                 gnClientfilter = 1;
                                 dtFilter.Clear();
 
@@ -1225,7 +1225,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -1255,7 +1255,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                             else
                             {
@@ -1299,7 +1299,7 @@ namespace Velmera
                                     gaSubbranchho[internalCode] = dtFilter.Rows[internalCode]["BRANCHCODE"].ToString();
                                 }
                                 //Blank value
-                                gaSubbranchho[internalCode] = "00";
+                                gaSubbranchho[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -1326,7 +1326,7 @@ namespace Velmera
                                     gaRegionfilter[internalCode] = dtFilter.Rows[internalCode]["Region"].ToString();
                                 }
                                 //Blank value
-                                gaRegionfilter[internalCode] = "00";
+                                gaRegionfilter[internalCode] = "";
                                 dtFilter.Clear();
 
                                 lcQuery = string.Empty;
@@ -1358,7 +1358,7 @@ namespace Velmera
                                     gaZonalfilter[internalCode] = dtFilter.Rows[internalCode]["Zone"].ToString();
                                 }
                                 //Blank value
-                                gaZonalfilter[internalCode] = "00";
+                                gaZonalfilter[internalCode] = "";
                             }
                         }
                         else
