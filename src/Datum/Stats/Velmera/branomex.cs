@@ -198,9 +198,9 @@ namespace Velmera
                         lcsql = lcsql + "    To_Char(Round(c_val,4),'9999999999999999.9999') as c_val,    To_Char(Round(c_price,4),'9999999999999999.9999') as c_price,";
                         lcsql = lcsql + "    To_Char(Round(weeks_high,4),'9999999999999999.9999') as weeks_high ,    To_Char(Round(weeks_low,4),'9999999999999999.9999') as weeks_low,";
                         lcsql = lcsql + "    To_Char(Round(ldfxrate,4),'9999999999999999.9999') as ldfxrate,    To_char(m.emr_tstamp,'dd-MM-yyyy hh:mm:ss','nls_date_language=english') as emrts,";
-                        lcsql = lcsql + "    To_Char(Round(nvl(trbc_sector, 0), 0), '9999999999999999') AS trbc_sector,    To_Char(Round(nvl(trbc_industry_gp, 0), 0), '9999999999999999') AS trbc_industry_gp,";
-                        lcsql = lcsql + "    To_Char(Round(nvl(trbc_industry, 0), 0), '9999999999999999') AS trbc_industry,    To_Char(Round(nvl(trbc_activity, 0), 0), '9999999999999999') AS trbc_activity,";
-                        lcsql = lcsql + "    To_Char(Round(nvl(msci_sectorcode, 0), 0), '9999999999999999') AS msci_sectorcode,    To_Char(Round(nvl(msci_activitycode, 0), 0), '9999999999999999') AS msci_activitycode,";
+                        lcsql = lcsql + "    To_Char(Round(nvl(cu.trbc_sector, 0), 0), '9999999999999999') AS trbc_sector,    To_Char(Round(nvl(cu.trbc_industry_gp, 0), 0), '9999999999999999') AS trbc_industry_gp,";
+                        lcsql = lcsql + "    To_Char(Round(nvl(cu.trbc_industry, 0), 0), '9999999999999999') AS trbc_industry,    To_Char(Round(nvl(cu.trbc_activity, 0), 0), '9999999999999999') AS trbc_activity,";
+                        lcsql = lcsql + "    To_Char(Round(nvl(cu.msci_sectorcode, 0), 0), '9999999999999999') AS msci_sectorcode,    To_Char(Round(nvl(cu.msci_activitycode, 0), 0), '9999999999999999') AS msci_activitycode,";
                         lcsql = lcsql + "    ac_conv.get_isocode_name(CCY1_BCODE) ISOCODE,    CCY1_BCODE CURR_ID ";
                         lcsql = lcsql + "    from md_history_ccy m, md_dataprovider_key fd, md_cu_fundamentalfd cu    Where m.FIRMNUMBER = fd.FIRMNUMBER    And m.SESSION_KEY = fd.SESSION_KEY    And m.EQUITY_KEY = fd.EQUITY_KEY";
                         lcsql = lcsql + "    And m.FIRMNUMBER = cu.FIRMNUMBER(+)    And m.SESSION_KEY = cu.SESSION_KEY(+)    And m.EQUITY_KEY = cu.EQUITY_KEY(+)    order by m.equity_key";

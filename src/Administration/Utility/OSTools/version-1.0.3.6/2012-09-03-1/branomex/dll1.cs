@@ -27,7 +27,7 @@ namespace Velmera
                     strSql = (strSql
                             + (Brokerage.ResourceStringTable.ReadString(1690139) + (this.QuoteSqlValue(tcExchange) + (Brokerage.ResourceStringTable.ReadString(1690192) + (tnVallan + Brokerage.ResourceStringTable.ReadString(13298))))));
                     strSql = (strSql
-                            + (Brokerage.ResourceStringTable.ReadString(1690251) + (this.QuoteSqlValue(tcBooktypecode) + (Brokerage.ResourceStringTable.ReadString(168322) + (tcFieldname + Brokerage.ResourceStringTable.ReadString(1690320))))));
+                            + (Brokerage.ResourceStringTable.ReadString(1690251) + (this.QuoteSqlValue(tcBooktypecode) + (Brokerage.ResourceStringTable.ReadString(388049) + (tcFieldname + Brokerage.ResourceStringTable.ReadString(1690320))))));
                 }
                 else {
                     strSql = (Brokerage.ResourceStringTable.ReadString(150949) + (tcFieldname + Brokerage.ResourceStringTable.ReadString(1689997)));
