@@ -74,6 +74,7 @@ namespace Datum.Tests
 
             Assert.Null(loVelmera.CompanyForExchange_Booktype("NSE", "EQTY", 1, "", 1, 1, " and A.NOSUCHCOLUMN = 1", 1));
             Assert.StartsWith("CompanyForExchange_Booktype: ", loVelmera.gcErrormessage);
+            Assert.Contains("SQL Query : Select A.SECURITYFULLCODE, A.COMPANYNAME", File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "logfiles\\errorlog.txt"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
 
             Assert.Null(loVelmera.CompanyForExchange_Booktype("NSE", "EQTY", 1, "", 1, 1, "", 1));
