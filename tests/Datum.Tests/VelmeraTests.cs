@@ -81,7 +81,7 @@ namespace Datum.Tests
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
-        [Fact(Skip = "Mono here has no Microsoft.VisualBasic runtime assembly (Conversion.Val in the method): waits for its stand-in")]
+        [Fact]
         public void Checklockstatus_LockedSettlementAndFinanceLockDates()
         {
             Db.Exec("delete from booklock;\n" +
@@ -271,7 +271,7 @@ namespace Datum.Tests
             Assert.Equal("ERROR- Record not found in Security Description File", loVelmera.getdescription("LDSEC", new DataTable(), loActions));
         }
 
-        [Fact(Skip = "Mono here has no Microsoft.VisualBasic runtime assembly (Conversion.Val in the method): waits for its stand-in")]
+        [Fact]
         public void Qtytounitconversion_ConvertsByUnitOfTradingAndMeasurement()
         {
             Velmera.branomex loVelmera = Db.Login();
