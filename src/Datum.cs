@@ -63,7 +63,7 @@ namespace ftpservertransfer
                 if (lobranomex.gcFirmnumber.Substring(0, 3) == "DIE" || lobranomex.gcFirmnumber.Substring(0, 3) == "JAN" || lobranomex.gcFirmnumber.Substring(0, 3) == "WHA")
                 {
                     loDatatable.Clear();
-                    fcQuery = "Select key_value as printer_path from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
+                    fcQuery = "Select key_value as fname from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
                     lobranomex.moDataadapter = new OracleDataAdapter(fcQuery, lobranomex.gcConn);
                     lobranomex.moDataadapter.Fill(loDatatable);
 
@@ -79,7 +79,7 @@ namespace ftpservertransfer
                 if (lcPort == 22 || lcPort == 999)
                 {
                     CopyFileusingSFTP(tcSourcefile, tcSourcefile, tcFilename, lcPort, lcMacaddress, lcUsername2, lcPassword2, lobranomex);
-                    if (lobranomex.gcErrormessage.Substring(0, 2) != ".0")
+                    if (lobranomex.gcErrormessage.Substring(0, 1) == "Y")
                     {
                         lobranomex.gcErrormessage = "Y";
                         return;
@@ -259,7 +259,7 @@ namespace ftpservertransfer
                         if (string.IsNullOrWhiteSpace(lcMacaddress) || (lobranomex.gcFirmnumber.Substring(0, 3) == "DIE" || lobranomex.gcFirmnumber.Substring(0, 3) == "JAN" || lobranomex.gcFirmnumber.Substring(0, 3) == "WHA"))
                         {
                             loDatatable.Clear();
-                            fcQuery = "Select key_value as printer_path from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
+                            fcQuery = "Select key_value as fname from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
                             lobranomex.moDataadapter = new OracleDataAdapter(fcQuery, lobranomex.gcConn);
                             lcount = lobranomex.moDataadapter.Fill(loDatatable);
                             if (loDatatable.Rows.Count > 0)
@@ -295,7 +295,7 @@ namespace ftpservertransfer
                             }
                             else
                             {
-                                lofileObj = new StreamWriter(tcWritefilename + tcFilename);
+                                lofileObj = new StreamWriter(tcFilepath + tcFilename);
                             }
                             lofileObj.Write(new StreamReader(response.GetResponseStream()).ReadToEnd().ToString());
                             lofileObj.Close();
