@@ -168,6 +168,7 @@ create table md_dataprovider_key (
   firmnumber numeric(10),
   session_key numeric(10),
   equity_key numeric(10),
+  dataprovider_key numeric(10),
   ccy1_bcode numeric(6),
   emr_tstamp timestamp,
   trbc_sector numeric(10),
@@ -556,6 +557,122 @@ create table st01_lmhasexplanation (
   descrshort varchar(100),
   descrlong varchar(100),
   isdeleted varchar(1)
+);
+
+create table exchangeparameter (
+  firmnumber varchar(10),
+  cfinyear varchar(8),
+  excode varchar(10),
+  capptype varchar(10),
+  cstatus varchar(50),
+  centrymode varchar(50),
+  cbillflag varchar(50),
+  cactive varchar(50),
+  cexname varchar(50),
+  csegment varchar(50),
+  cmembercode varchar(50),
+  cclearingno varchar(50),
+  nsttbuy numeric(18,4),
+  nsttsell numeric(18,4),
+  nsttdelbuy numeric(18,4),
+  nsttdelsell numeric(18,4),
+  nturnoverchg numeric(18,4),
+  nsebifee numeric(18,4),
+  cstampstate varchar(50),
+  cstamptype varchar(50),
+  cgststate varchar(50),
+  cgstno varchar(50),
+  csaccode varchar(50),
+  ccontractprefix varchar(50),
+  ncontractstartno numeric(18,4),
+  cbillprefix varchar(50),
+  croundoff varchar(50),
+  csetttype varchar(50),
+  cclgbank varchar(50),
+  cclgaccno varchar(50),
+  npayindays numeric(18,4),
+  npayoutdays numeric(18,4),
+  csettcycle varchar(50),
+  nmaxbrokper numeric(18,4),
+  nminbrokpaise numeric(18,4),
+  nmaxbrokdel numeric(18,4),
+  nminbrokdel numeric(18,4),
+  ncttrate numeric(18,4),
+  nipftrate numeric(18,4),
+  nclearingchg numeric(18,4),
+  ndpcharge numeric(18,4),
+  csttround varchar(50),
+  nstampdutybuy numeric(18,4),
+  nstampdutysell numeric(18,4),
+  nstampdutydel numeric(18,4),
+  nstampmaxamt numeric(18,4),
+  ngstrate numeric(18,4),
+  ncgstrate numeric(18,4),
+  nsgstrate numeric(18,4),
+  csttaccode varchar(50),
+  cturnaccode varchar(50),
+  cstampaccode varchar(50),
+  nsebirate numeric(18,4),
+  neducess numeric(18,4),
+  csebiaccode varchar(50),
+  cgstaccode varchar(50),
+  cclgaccode varchar(50),
+  nmarginper numeric(18,4),
+  nexposureper numeric(18,4),
+  cmargintype varchar(50),
+  nvarmargin numeric(18,4),
+  nelmmargin numeric(18,4),
+  nadhocmargin numeric(18,4),
+  cinteropflag varchar(50),
+  cccpcode varchar(50),
+  ctradinghours varchar(50),
+  nlotsize numeric(18,4),
+  nticksize numeric(18,4),
+  npriceband numeric(18,4),
+  cfilepath varchar(50),
+  cfileprefix varchar(50),
+  cftphost varchar(50),
+  cftpuser varchar(50),
+  cftppassword varchar(50),
+  cuploadfmt varchar(50),
+  cdownloadfmt varchar(50),
+  cbhavfmt varchar(50),
+  ndeliveryper numeric(18,4),
+  nauctionper numeric(18,4),
+  ncloseoutper numeric(18,4),
+  nshortpenalty numeric(18,4),
+  nintrate numeric(18,4),
+  ngracedays numeric(18,4),
+  cholidaycal varchar(50),
+  nsttmax numeric(18,4),
+  ntranmax numeric(18,4),
+  nbrokround numeric(18,4),
+  nratedecimal numeric(18,4),
+  ccontractfmt varchar(50),
+  cbillfmt varchar(50),
+  cprintflag varchar(50),
+  cemailflag varchar(50),
+  ncopies numeric(18,4),
+  cmaker varchar(50),
+  cchecker varchar(50),
+  nversion numeric(18,4),
+  cremarks varchar(50),
+  nseqno numeric(18,4),
+  cuserid varchar(50),
+  nsttoption numeric(18,4),
+  nsttfut numeric(18,4),
+  ntofut numeric(18,4),
+  ntoopt numeric(18,4),
+  nstampfut numeric(18,4),
+  nstampopt numeric(18,4),
+  ccreatedby varchar(50),
+  dcreatedon date,
+  cmodifiedby varchar(50),
+  dmodifiedon date,
+  cipaddress varchar(50),
+  cnarration varchar(50),
+  cbranchcode varchar(50),
+  cdefaultflag varchar(50)
 );
 
 create table id_m (
@@ -1236,6 +1353,23 @@ create table dmat.clientprofile (
   profiletype varchar(1)
 );
 
+create table exchangemaster (
+  firm_nm varchar(10),
+  exmcode varchar(10),
+  exrate numeric(18,4),
+  update_dat date,
+  update_usr varchar(20)
+);
+
+create table clientsegment (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  segment varchar(10),
+  subheadcode varchar(10),
+  activationdate date,
+  deactivationdate date
+);
+
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
@@ -1484,6 +1618,28 @@ create table cmpscrips (
   scrips_subbroker varchar(10),
   scrips_clientcode varchar(20),
   scrips_scripirevl varchar(20)
+);
+
+create table exchtab (
+  exch_code varchar(10),
+  exch_name varchar(100),
+  company_code varchar(10)
+);
+
+create table bookhdr (
+  firm_number varchar(10),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10)
+);
+
+create table delhold (
+  settid varchar(10),
+  setmid varchar(10),
+  drcr numeric(10),
+  acctrno varchar(20),
+  scrip_code varchar(20),
+  qty numeric(18,4)
 );
 
 create or replace function ac_conv.get_isocode_name(p_bcode numeric) returns varchar as $$

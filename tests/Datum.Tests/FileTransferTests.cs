@@ -142,9 +142,8 @@ namespace Datum.Tests
             Assert.Equal("Please enter Data connection FTP,PORT,UNAME,PASSWORD values !!", loVelmera.gcErrormessage);
         }
 
-        // The catch writes the code's message, then WriteToErrorLog (Velmera.branomex, issue 4)
-        // overwrites it under Mono, where the registry keys it reads are missing.
-        [Fact(Skip = "needs Velmera.branomex.WriteToErrorLog to run under Mono (issue 4)")]
+        // WriteToErrorLog runs after the message is set: it needs the registry keys db/start gives Mono (branch i04).
+        [Fact]
         public void A_server_that_refuses_gives_the_error_and_closes_the_connection()
         {
             Velmera.branomex loVelmera = Login("127.0.0.1", "user", "wrong", moFtp.Port);
