@@ -1422,6 +1422,19 @@ create table clientsegment (
   deactivationdate date
 );
 
+create table arremast (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  cclientcode varchar(20),
+  choldername varchar(100),
+  cagentcode varchar(20),
+  cagentname varchar(100),
+  cbranchcode varchar(10),
+  cfamilyincl integer,
+  cstatus varchar(1),
+  copendate date
+);
+
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
