@@ -1,25 +1,16 @@
 using System;
-using System.Data;
-using Oracle.DataAccess.Client;
 
 namespace Getfirm
 {
     // The firms a report may take together when it ignores the firm number: every firm
-    // of the session's financial year, as a quoted list for an IN (...) clause.
+    // of the session's financial year, as a subquery for an IN (...) clause. It holds no
+    // quote, so it stays whole whether a caller doubles the quotes of the list (Marketprice,
+    // BD) or strips them (Clientwisedetails).
     public class Getfirm
     {
         public string Getfirmlist(Velmera.branomex loVelmera)
         {
-            DataTable loFirms = new DataTable();
-            OracleDataAdapter loAdapter = new OracleDataAdapter("select distinct firmnumber from sequence where financialyear = :financialyear order by firmnumber", loVelmera.gcConn);
-            loAdapter.SelectCommand.Parameters.Add(new OracleParameter("financialyear", loVelmera.gcFinancialyear));
-            loAdapter.Fill(loFirms);
-            string lcFirmlist = string.Empty;
-            foreach (DataRow loRow in loFirms.Rows)
-            {
-                lcFirmlist += (lcFirmlist.Length == 0 ? "" : ",") + "'" + Convert.ToString(loRow["firmnumber"]).Trim() + "'";
-            }
-            return lcFirmlist;
+            return "select distinct firmnumber from sequence where financialyear = cast(" + Convert.ToInt64(loVelmera.gcFinancialyear) + " as varchar(8))";
         }
     }
 }

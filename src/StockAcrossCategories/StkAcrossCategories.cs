@@ -709,7 +709,7 @@ namespace Stockacrosscategories
             try
             {
 
-                lcQuery = " select firmcode,accode,scripcode,tranrdate from ldlimitbal_tmp where firmcode = '" + loVelmera.gcFirmnumber + "'  and tranrdate = " + tdTransactionDate.ToString("dd/MMM/yyyy") + " and LOGINID = '"+loVelmera.Loginoperatorfilter("", "", 1, true) + "'";
+                lcQuery = " select firmcode,accode,scripcode,tranrdate from ldlimitbal_tmp where firmcode = '" + loVelmera.gcFirmnumber + "'  and tranrdate = to_date('" + tdTransactionDate.ToString("dd/MMM/yyyy") + "','DD/MON/YYYY') and LOGINID = '"+loVelmera.Loginoperatorfilter("", "", 1, true) + "'";
 
 
                 /**Filling the primary datatable **/

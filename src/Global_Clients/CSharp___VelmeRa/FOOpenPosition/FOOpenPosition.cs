@@ -108,11 +108,11 @@ namespace foopenposition
                         if (llexception == true)
                         {
 
-                            lcCategoryexcept = lcCategoryexcept + ",";
+                            lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(391);
                         }
                         else
                         {
-                            lcCategoryexcept = lcCategoryexcept + "";
+                            lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(403);
                         }
                         lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2276960) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER1"]) + ResourceStringTable.ReadString(168322);
                         lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2277001) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER2"]) + ResourceStringTable.ReadString(168322);
@@ -125,11 +125,11 @@ namespace foopenposition
                         if (llcategory == true)
                         {
 
-                            lcCategoryfilter = lcCategoryfilter + ",";
+                            lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(391);
                         }
                         else
                         {
-                            lcCategoryfilter = lcCategoryfilter + "";
+                            lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(403);
                         }
                         lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277071) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER1"]) + ResourceStringTable.ReadString(168322);
                         lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277108) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER2"]) + ResourceStringTable.ReadString(168322);
@@ -143,12 +143,12 @@ namespace foopenposition
                 //To check whether categoty is empty
                 if (lcCategoryfilter == string.Empty)
                 {
-                    lcCategoryfilter = lcCategoryfilter + "('0','0')";
+                    lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277170);
                 }
 
                 if (lcCategoryexcept == string.Empty)
                 {
-                    lcCategoryexcept = lcCategoryexcept + "('0','0')";
+                    lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2277308);
                 }
 
                 if (llexception == true)
