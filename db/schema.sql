@@ -1054,7 +1054,8 @@ create table cashtrades (
   tradetype char(1),
   quantity numeric(18,4),
   marketrate numeric(18,4),
-  brokerage numeric(18,4)
+  brokerage numeric(18,4),
+  scripcode varchar(20)
 );
 
 create table gttaxable_exposure_bm (
@@ -1096,6 +1097,50 @@ create table ldlimitbal_tmp (
   scripcode varchar(20),
   tranrdate date,
   loginid varchar(20)
+);
+
+create table settlementmaster (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  settlementtype varchar(10),
+  startdate date,
+  enddate date,
+  opentime varchar(8),
+  closetime varchar(8),
+  workdate date,
+  payindate date,
+  payoutdate date,
+  auctiondate date,
+  closingdate date,
+  description varchar(100),
+  closeflag numeric(1),
+  status char(1),
+  tradestarttime varchar(8),
+  tradeendtime varchar(8),
+  deliverydate date,
+  remarks varchar(100)
+);
+
+create table fotrades (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  scripcode varchar(20),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4),
+  bfflag numeric(1)
 );
 
 create table cldbf_acct (
