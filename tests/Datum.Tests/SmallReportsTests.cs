@@ -21,8 +21,8 @@ namespace Datum.Tests
         static Velmera.branomex MarketSetup()
         {
             Velmera.branomex loVelmera = Db.Login();
-            Db.Exec("delete from tmarketrates;\ndelete from sequence where firmnumber in ('0002', '0009');\n" +
-                "insert into sequence (firmid, firmnumber, financialyear) values (2, '0002', '" + Db.Year + "');\n" +
+            Db.Exec("delete from tmarketrates;\ndelete from sequence where firmnumber in ('0001', '0002', '0009');\n" +
+                "insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '" + Db.Year + "'), (2, '0002', '" + Db.Year + "');\n" +
                 "insert into tmarketrates values ('0001', 'INE001A01011', date '2024-06-10', 100, 0, '002'), ('0001', 'INE001A01011', date '2024-06-20', 110, 0, '002'), " +
                 "('0001', 'INE002A01012', date '2024-06-15', 50, 0, '002'), ('0001', 'INE002A01012', date '2024-06-18', 55, 1, '002'), ('0001', 'INE002A01012', date '2024-06-19', 56, 0, '001'), " +
                 "('0001', 'INE001A01011', date '2024-07-01', 120, 0, '002'), ('0002', 'INE001A01011', date '2024-06-25', 999, 0, '002'), ('0009', 'INE003A01013', date '2024-06-12', 7, 0, '002')");
