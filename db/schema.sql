@@ -1,6 +1,8 @@
 -- Datum's own tables, views and database code that the jobs read (PostgreSQL with orafce;
 -- plain DDL that Oracle also takes where possible).
 
+create schema if not exists ac_conv;
+
 create schema if not exists dpmaster;
 
 create schema if not exists msajag;
@@ -100,6 +102,140 @@ create table sparemst (
   module_type varchar(20),
   submodule_type varchar(50),
   key_value varchar(200)
+);
+
+create table registeredclinic (
+  ccliniccode varchar(10),
+  ccompcode varchar(8),
+  cregnumber varchar(20),
+  cclinicname varchar(100),
+  cclinictype varchar(10),
+  cvendor varchar(50),
+  cstreetaddress1 varchar(100),
+  cstreetaddress2 varchar(100),
+  caddress3 varchar(100),
+  ccounty1 varchar(50),
+  cwebsite varchar(100),
+  ccontactname varchar(100),
+  ccontacttitle varchar(50),
+  cemailaddress varchar(100),
+  cstarttime varchar(8),
+  cendtime varchar(8),
+  ctimezone varchar(10),
+  cautoappointment varchar(1),
+  cappointmenttype varchar(10),
+  cappointmentbackdate varchar(1),
+  cprimarylanguage varchar(20),
+  csecondarylanguage varchar(20),
+  cworkswithotherlabresult varchar(1),
+  creportedtogovt varchar(1),
+  cremarksonsticker varchar(100),
+  cbloodresultinterface varchar(1),
+  curineresultinterface varchar(1),
+  cstoolresultinterface varchar(1),
+  casthmaalgo varchar(1),
+  ccadalgo varchar(1)
+);
+
+create table md_history_ccy (
+  firmnumber numeric(10),
+  session_key numeric(10),
+  equity_key numeric(10),
+  c_val numeric(20,6),
+  c_price numeric(20,6),
+  weeks_high numeric(20,6),
+  weeks_low numeric(20,6),
+  ldfxrate numeric(20,6),
+  ptfsycldelta numeric(20,6),
+  emr_tstamp timestamp
+);
+
+create table md_dataprovider_key (
+  firmnumber numeric(10),
+  session_key numeric(10),
+  equity_key numeric(10),
+  ccy1_bcode numeric(6),
+  emr_tstamp timestamp,
+  trbc_sector numeric(10),
+  trbc_industry_gp numeric(10),
+  trbc_industry numeric(10),
+  trbc_activity numeric(10),
+  msci_sectorcode numeric(10),
+  msci_activitycode numeric(10)
+);
+
+create table md_cu_fundamentalfd (
+  firmnumber numeric(10),
+  session_key numeric(10),
+  equity_key numeric(10),
+  trbc_sector numeric(10),
+  trbc_industry_gp numeric(10),
+  trbc_industry numeric(10),
+  trbc_activity numeric(10),
+  msci_sectorcode numeric(10),
+  msci_activitycode numeric(10)
+);
+
+create table ac_currency (
+  ccy_bcode numeric(6),
+  isocode varchar(3),
+  ccy_name varchar(50)
+);
+
+create table companymaster (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  securityfullcode varchar(20),
+  usersecuritycode varchar(20),
+  companyname varchar(100),
+  isincode varchar(12),
+  securitytypecode varchar(4),
+  scripcode varchar(20),
+  series varchar(4),
+  facevalue numeric(12,4),
+  marketlot numeric(10),
+  ticksize numeric(12,4),
+  groupcode varchar(4),
+  industrycode varchar(10),
+  listingdate date,
+  tradestatus varchar(1)
+);
+
+create table booktypemaster (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  booktypename varchar(50),
+  settlementtype varchar(4)
+);
+
+create table booklock (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  vallan numeric(10),
+  finance varchar(1),
+  locked varchar(1),
+  lockeddate date,
+  finalised varchar(1),
+  finalisedate date
+);
+
+create table usersecurity (
+  firmnumber varchar(10),
+  userid varchar(20),
+  username varchar(100),
+  seclevel numeric(2),
+  supervisorid varchar(20),
+  branchcode varchar(10),
+  familycode varchar(10),
+  regioncode varchar(10),
+  zonalcode varchar(10),
+  dealercode varchar(10),
+  subbrokercode varchar(10),
+  introducercode varchar(10),
+  active varchar(1)
 );
 
 create table vw_beninstructionmaster (
@@ -1286,6 +1422,21 @@ create table cmpscrips (
   scrips_clientcode varchar(20),
   scrips_scripirevl varchar(20)
 );
+
+create or replace function ac_conv.get_isocode_name(p_bcode numeric) returns varchar as $$
+declare
+  lc_isocode varchar(3);
+begin
+  select isocode into lc_isocode from ac_currency where ccy_bcode = p_bcode;
+  return lc_isocode;
+end;
+$$ language plpgsql;
+
+create or replace function to_char(p_date timestamp, p_format text, p_nls text) returns text as $$
+begin
+  return pg_catalog.to_char(p_date, p_format);
+end;
+$$ language plpgsql;
 
 create or replace function getdate() returns timestamp as $$
 begin

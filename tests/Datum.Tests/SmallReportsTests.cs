@@ -81,5 +81,69 @@ namespace Datum.Tests
             Assert.Empty(loLimits.Rows);
             Assert.Equal("No stock limit details found", loVelmera.gcErrormessage);
         }
+            // Settlements of firm 0001 on 28 June 2024: NSE cash 101 and NSE F&O 201 open, BSE 102 closed, NSE 100 paid out;
+        // client C1 active, C2 inactive; their cash and F&O trades in those settlements.
+        static Velmera.branomex TradeSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from settlementmaster;\ndelete from clientmst;\ndelete from cashtrades;\ndelete from fotrades;\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, closeflag, status) values " +
+                "('0001', 2024, 'NSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O'), ('0001', 2024, 'NSE', 'F', 201, 'FO', date '2024-06-01', date '2024-06-27', date '2024-06-30', 0, 'O'), " +
+                "('0001', 2024, 'BSE', '1', 102, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 1, 'O'), ('0001', 2024, 'NSE', '1', 100, 'CSH', date '2024-06-17', date '2024-06-21', date '2024-06-25', 0, 'C'), " +
+                "('0002', 2024, 'BSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O');\n" +
+                "insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchcode, cststatus) values ('0001', 2024, 'C1', 'Alpha', 'B1', 'A'), ('0001', 2024, 'C2', 'Beta', 'B1', 'I');\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage) values " +
+                "('0001', 'NSE', '1', 101, date '2024-06-25', 'C1', 'INFY', 'B', 'N', 100, 10, 1), ('0001', 'NSE', '1', 101, date '2024-06-26', 'C1', 'INFY', 'S', 'N', 40, 12, 0.5), ('0001', 'NSE', '1', 101, date '2024-06-26', 'C1', 'TCS', 'B', 'N', 10, 300, 2), " +
+                "('0001', 'NSE', '1', 100, date '2024-06-18', 'C1', 'INFY', 'B', 'N', 5, 9, 0), ('0001', 'BSE', '1', 102, date '2024-06-25', 'C1', 'INFY', 'B', 'N', 7, 9, 0), ('0001', 'NSE', '1', 101, date '2024-06-25', 'C2', 'INFY', 'B', 'N', 1, 1, 0);\n" +
+                "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, brokerage, bfflag) values " +
+                "('0001', 'NSE', 'F', 201, date '2024-06-20', 'C1', 'NIFTY', date '2024-07-25', 0, 'FF', 'B', 50, 100, 1, 0), ('0001', 'NSE', 'F', 201, date '2024-06-21', 'C1', 'NIFTY', date '2024-07-25', 0, 'FF', 'S', 50, 105, 1, 0), " +
+                "('0001', 'NSE', 'F', 201, date '2024-06-21', 'C1', 'BANKNIFTY', date '2024-07-25', 0, 'FF', 'S', 25, 200, 1, 0)");
+            return loVelmera;
+        }
+
+        [Fact]
+        public void TradedetailsOfAClientInTheOpenSettlements()
+        {
+            Velmera.branomex loVelmera = TradeSetup();
+            DataTable loTrades = new tradeconfirm.confirmation().Tradedetails(Jun28, loVelmera, new AldeRia.branomex(), "C1");
+            Assert.Equal("No of Records : 6", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "CASH", "CASH", "CASH", "FO", "FO", "FO" }, Column(loTrades, "segment"));
+            Assert.Equal(new[] { "101", "101", "101", "201", "201", "201" }, Column(loTrades, "settlementno"));
+            Assert.Equal(3000m, Convert.ToDecimal(loTrades.Select("scripcode = 'TCS'")[0]["tradevalue"]));
+        }
+
+        [Fact]
+        public void TradedetailsAndOpenpositionRejectAnInactiveClientAndADayWithoutSettlements()
+        {
+            Velmera.branomex loVelmera = TradeSetup();
+            Assert.Null(new tradeconfirm.confirmation().Tradedetails(Jun28, loVelmera, new AldeRia.branomex(), "C2"));
+            Assert.Equal("Client : C2 not Active!.", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(new foopenposition.FOposition().geFOOpenposition(Jun28, loVelmera, new AldeRia.branomex(), "C2", false));
+            Assert.Equal("Client : C2 not Active!.", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(new foopenposition.FOposition().geFOOpenposition(new DateTime(2024, 5, 2), loVelmera, new AldeRia.branomex(), "C1", false));
+            Assert.Equal("Settlement dates starting from and greater than 05/02/2024", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void FOOpenpositionByPositionAndSummary()
+        {
+            Velmera.branomex loVelmera = TradeSetup();
+            foopenposition.FOposition loPosition = new foopenposition.FOposition();
+            DataTable loOpen = loPosition.geFOOpenposition(Jun28, loVelmera, new AldeRia.branomex(), "C1", false);
+            Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "BANKNIFTY", "INFY", "TCS" }, Column(loOpen, "scripcode").OrderBy(x => x).ToArray());
+            Assert.Equal(60m, Convert.ToDecimal(loOpen.Select("scripcode = 'INFY'")[0]["netqty"]));
+            Assert.Equal(-25m, Convert.ToDecimal(loOpen.Select("scripcode = 'BANKNIFTY'")[0]["netqty"]));
+
+            loVelmera = Db.Login();
+            DataTable loSummary = loPosition.geFOOpenposition(Jun28, loVelmera, new AldeRia.branomex(), "C1", true);
+            Assert.Equal(new[] { "CASH", "FO" }, Column(loSummary, "segment"));
+            Assert.Equal(new[] { 2m, 1m }, loSummary.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["positions"])).ToArray());
+            Assert.Equal(new[] { 3520m, -5000m }, loSummary.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["netvalue"])).ToArray());
+        }
     }
 }
