@@ -7,6 +7,10 @@ create schema if not exists dpmaster;
 
 create schema if not exists msajag;
 
+create schema if not exists dmat;
+
+create schema if not exists globalsharedb;
+
 create schema if not exists mstapp;
 
 create table dt_loginusers (
@@ -60,7 +64,17 @@ create table dt_i_usermaster (
   introducer varchar(20),
   relationshipmgr varchar(20),
   region varchar(20),
-  zone varchar(20)
+  zone varchar(20),
+  clientname varchar(100),
+  clienttype varchar(10),
+  address1 varchar(100),
+  address2 varchar(100),
+  city varchar(50),
+  pincode varchar(10),
+  phone varchar(20),
+  email varchar(100),
+  pan varchar(10),
+  activeflag char(1)
 );
 
 create table dt_branchmaster (
@@ -1149,28 +1163,77 @@ create table rep_initial_margin (
   tot_spread_credit numeric(18,2)
 );
 
-create table clientmaster (
+create table globalsharedb.scripmaster (
+  seriescode varchar(20),
+  scripname varchar(100),
+  instrumenttype varchar(10),
+  active varchar(1)
+);
+
+create table dmat.custposition (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  custname varchar(100),
+  seriescode varchar(20),
+  positiondate date,
+  qty numeric(18,4),
+  pledgeqty numeric(18,4),
+  marginqty numeric(18,4)
+);
+
+create table dmat.custholding (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  custname varchar(100),
+  holdingdate date,
+  freeqty numeric(18,4),
+  pledgeqty numeric(18,4),
+  lockinflag varchar(1)
+);
+
+create table dmat.custobligation (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  custname varchar(100),
+  transactiondate date,
+  obligationqty numeric(18,4),
+  settled varchar(1)
+);
+
+create table dmat.clientdpmaster (
   firmnumber varchar(10),
   financialyear numeric(8),
-  clientcode varchar(20),
-  clientname varchar(100),
+  dpacct varchar(20),
+  codeoriginalcode varchar(20),
+  branchcode varchar(10),
   familycode varchar(20),
   subfamilycode varchar(20),
-  clienttype varchar(10),
-  branchcode varchar(20),
   dealercode varchar(20),
   curdealercode varchar(20),
-  teamleader varchar(20),
-  introducer varchar(20),
-  relationship varchar(20),
-  address1 varchar(100),
-  address2 varchar(100),
-  city varchar(50),
-  pincode varchar(10),
-  phone varchar(20),
-  email varchar(100),
-  pan varchar(10),
-  activeflag char(1)
+  crossdealercode varchar(20),
+  teamcode varchar(20),
+  introducercode varchar(20),
+  accountstatus varchar(1),
+  openingdate date,
+  closingdate date
+);
+
+create table dmat.clientspanmargin (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  clientname varchar(100),
+  margindate date,
+  spanmargin numeric(18,2),
+  exposuremargin numeric(18,2),
+  totalmargin numeric(18,2),
+  marginpaid numeric(18,2)
+);
+
+create table dmat.clientprofile (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  dpacct varchar(20),
+  profiletype varchar(1)
 );
 
 create table familymaster (
@@ -1421,6 +1484,28 @@ create table cmpscrips (
   scrips_subbroker varchar(10),
   scrips_clientcode varchar(20),
   scrips_scripirevl varchar(20)
+);
+
+create table exchtab (
+  exch_code varchar(10),
+  exch_name varchar(100),
+  company_code varchar(10)
+);
+
+create table bookhdr (
+  firm_number varchar(10),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10)
+);
+
+create table delhold (
+  settid varchar(10),
+  setmid varchar(10),
+  drcr numeric(10),
+  acctrno varchar(20),
+  scrip_code varchar(20),
+  qty numeric(18,4)
 );
 
 create or replace function ac_conv.get_isocode_name(p_bcode numeric) returns varchar as $$

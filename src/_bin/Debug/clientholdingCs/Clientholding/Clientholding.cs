@@ -109,11 +109,11 @@ namespace Clientholding
                         {
                             sqlstring = sqlstring + Brokerage.ResourceStringTable.ReadString(403);
                         }
-                    }
                     sqlstring = sqlstring + Brokerage.ResourceStringTable.ReadString(2743880) + System.Convert.ToString(ldt_Settlementmaster.Rows[counter][Brokerage.ResourceStringTable.ReadString(353711)]) + Brokerage.ResourceStringTable.ReadString(168322);
                     sqlstring = sqlstring + Brokerage.ResourceStringTable.ReadString(2743917) + System.Convert.ToString(ldt_Settlementmaster.Rows[counter][Brokerage.ResourceStringTable.ReadString(2276941)]) + Brokerage.ResourceStringTable.ReadString(168322);
                     sqlstring = sqlstring + Brokerage.ResourceStringTable.ReadString(2743950) + System.Convert.ToString(System.Convert.ToDouble(ldt_Settlementmaster.Rows[counter][Brokerage.ResourceStringTable.ReadString(167962)])) + Brokerage.ResourceStringTable.ReadString(17334);
                     isAnd = true;
+                    }
                     counter = counter + 1;
                 }
                 if (isAnd == true)
