@@ -110,6 +110,11 @@ namespace Datum.Tests
             Assert.Equal(new[] { "CASH", "CASH", "CASH", "FO", "FO", "FO" }, Column(loTrades, "segment"));
             Assert.Equal(new[] { "101", "101", "101", "201", "201", "201" }, Column(loTrades, "settlementno"));
             Assert.Equal(3000m, Convert.ToDecimal(loTrades.Select("scripcode = 'TCS'")[0]["tradevalue"]));
+
+            // on 1 July only the cash settlement is still open: the F&O part takes no settlement
+            loVelmera = Db.Login();
+            loTrades = new tradeconfirm.confirmation().Tradedetails(new DateTime(2024, 7, 1), loVelmera, new AldeRia.branomex(), "C1");
+            Assert.Equal(new[] { "CASH", "CASH", "CASH" }, Column(loTrades, "segment"));
         }
 
         [Fact]
