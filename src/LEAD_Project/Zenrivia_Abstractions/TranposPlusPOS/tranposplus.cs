@@ -83,19 +83,19 @@ namespace tranpluspos
 Set 
 Ship_ind=:ldelivary, 
 delivery_rate =:delivery_rate,
-b.timestamp_chr = to_char(sysdate,'YYYYMMDDHH24MISS'),b.Lupdate_dat = sysdate
+timestamp_chr = to_char(sysdate,'YYYYMMDDHH24MISS'),Lupdate_dat = sysdate
 Where 
 b.firmnumber_str = :firmnumber  
 and b.keyfield_str= (case when :alt_barcode=0 and (:defaultpack = 0 or :defaultpack is null) then b.parent_str 
 when :alt_barcode=0 and :defaultpack = 1 then :barcode 
 when :alt_barcode=0 and :defaultpack = 1 then :barcode 
-else  concat(concat(:prefix,invstr(concat(:alt_barcode,lpad(:barcode,15,'0'))#,2,length(concat(:alt_barcode,lpad(:barcode,15,'0')))-2#)) ) end)
+else  concat(concat(:prefix,substr(concat(:alt_barcode,lpad(:barcode,15,'0')),2,length(concat(:alt_barcode,lpad(:barcode,15,'0')))-2)) ) end)
 and b.sellind_num = :sell_price ";
                     mycmdstr = mycmdstr + @" and  not 
     ( ( b.keyfield_str= (case when :alt_barcode=0 and (:defaultpack = 0 or :defaultpack is null) then b.parent_str 
           when :alt_barcode=0 and :defaultpack = 1 then :barcode
           when :alt_barcode=0 and :defaultpack = 1 then :barcode
-         else  concat(concat(:prefix,invstr(concat(:alt_barcode,lpad(:barcode,15,'0'))#,2,length(concat(:alt_barcode,lpad(:barcode,15,'0')))-2#)) ) end))and b.ship_ind = :ldelivary  and Delivery_rate = :Delivery_rate )";
+         else  concat(concat(:prefix,substr(concat(:alt_barcode,lpad(:barcode,15,'0')),2,length(concat(:alt_barcode,lpad(:barcode,15,'0')))-2)) ) end))and b.ship_ind = :ldelivary  and Delivery_rate = :Delivery_rate )";
 
                     mycmd.CommandText = mycmdstr;
                     mycmd.CommandType = System.Data.CommandType.Text;
