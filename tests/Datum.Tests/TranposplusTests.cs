@@ -66,5 +66,35 @@ namespace Datum.Tests
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/i15_none.xml", 0, "RATE"));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
+
+        // Futures of NIFTY expiring on the day: client C1 long 15 (two buys, one sell), C2 short 5, C3 flat;
+        // an option and a future of another expiry stay out. Adjust factor 2 doubles the quantity, halves the rate.
+        [Fact]
+        public void CopyTradeFiletoServerCopiesTheExpiringPositionsAsDeliveryTrades()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from fotrades;\ndelete from cashtrades;\n" +
+                "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, brokerage, bfflag) values " +
+                "('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 100, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-21', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 130, 0, 0), " +
+                "('0001', 'NFO', 'FO', 7, date '2024-06-22', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'S', 5, 120, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-22', 'C2', 'NIFTY', date '2024-06-27', 0, 'XX', 'S', 5, 90, 0, 0), " +
+                "('0001', 'NFO', 'FO', 7, date '2024-06-22', 'C3', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 5, 90, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-23', 'C3', 'NIFTY', date '2024-06-27', 0, 'XX', 'S', 5, 95, 0, 0), " +
+                "('0001', 'NFO', 'FO', 7, date '2024-06-22', 'C1', 'NIFTY', date '2024-06-27', 22000, 'CE', 'B', 50, 10, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-22', 'C1', 'NIFTY', date '2024-07-25', 0, 'XX', 'B', 50, 10, 0, 0)");
+            tranpluspos.tranposplus loPos = new tranpluspos.tranposplus();
+
+            Assert.True(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 2), loVelmera.gcErrormessage);
+            Assert.Equal("File Copied successfully.", loVelmera.gcErrormessage);
+            DataTable loRows = Db.Query("select clientcode, buysell, tradetype, quantity, marketrate, settlementno from cashtrades order by clientcode");
+            Assert.Equal(new[] { "C1 B L 30 56.67", "C2 S L 10 45" }, loRows.Rows.Cast<DataRow>().Select(r => r["clientcode"] + " " + r["buysell"] + " " + r["tradetype"] + " " + Convert.ToDecimal(r["quantity"]).ToString("0.##") + " " + Convert.ToDecimal(r["marketrate"]).ToString("0.##")).ToArray());
+
+            // a second run replaces the copied rows; an adjust factor of 0 is refused by the procedure and rolled back
+            Assert.True(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 1), loVelmera.gcErrormessage);
+            Assert.Equal("15 5", string.Join(" ", Db.Query("select quantity from cashtrades order by clientcode").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0]).ToString("0.##"))));
+            Assert.False(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 0));
+            Assert.Equal("No_Data exists", loVelmera.gcErrormessage);
+            Assert.Equal(2, Db.Query("select * from cashtrades").Rows.Count);
+            // the connection is closed now
+            Assert.False(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 1));
+            Assert.StartsWith("Error in TRANSPLUSPOS / ", loVelmera.gcErrormessage);
+        }
     }
 }

@@ -59,6 +59,7 @@ namespace tranpluspos
                 loOracommand.Parameters.Add(loAdjustFactor);
 
                 int lnResult = loOracommand.ExecuteNonQuery();
+                loOratransaction.Commit();
 
                 lobranomex.gcErrormessage = "File Copied successfully.";
                 return true;
