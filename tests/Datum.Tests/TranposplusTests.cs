@@ -96,5 +96,78 @@ namespace Datum.Tests
             Assert.False(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 1));
             Assert.StartsWith("Error in TRANSPLUSPOS / ", loVelmera.gcErrormessage);
         }
+
+        // Contracts of three clients under the firm's collateral ('CE') location: A1 (margin sell only), B1 (no buy
+        // lock), B2 (settled for F&O: left out). The SQL does not link a contract to its security (view_security
+        // sp): one security row at a time keeps the rows apart.
+        static Velmera.branomex ContractSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from tranposplus.view_location_firm;\ndelete from tranposplus.view_contract;\ndelete from tranposplus.firm_location;\ndelete from tranposplus.view_client;\n" +
+                "delete from tranposplus.view_client_location_contract;\ndelete from tranposplus.view_family;\ndelete from tranposplus.view_lov;\ndelete from tranposplus.view_security;\n" +
+                "delete from tranposplus.client_location_contract__c;\ndelete from tranposplus.instrument_type__c;\ndelete from tranposplus.view_client_location_limits;\ndelete from lov;\ndelete from suspense;\n" +
+                "insert into tranposplus.view_location_firm values (1, 'Firm one');\n" +
+                "insert into tranposplus.view_client_location_contract values (1, 'MAIN', 'CE', date '2024-01-01', null);\n" +
+                "insert into tranposplus.client_location_contract__c values (1, 'MAIN', 'CE');\n" +
+                "insert into tranposplus.instrument_type__c values (1, 'EQ'), (1, 'FUT');\n" +
+                "insert into tranposplus.firm_location (firm_id, fcbranchcode, fnquantity, fncompanycode, fnbranchho) values ('F1', 'BR1', 0, 'CO1', 'HO1'), ('F1', 'MAIN', 40, 'CO0', 'HO1');\n" +
+                "insert into tranposplus.view_family values ('F01', 'Family one', 'PA1'), ('F02', 'Family two', 'PB1');\n" +
+                "insert into tranposplus.view_lov values ('ORD1', 'NORMAL');\n" +
+                "insert into lov values ('ORDERTYPE', 'ORD1', 1, " + loVelmera.gnFinancialyear + ", 'E');\n" +
+                "insert into tranposplus.view_client values ('A1', 'Client A', 'FA1', 'CPMF01', 'N', '1', 'Y', 'Y'), ('B1', 'Client B', 'FB1', 'CPMF02', null, '0', 'N', 'N'), ('B2', 'Client C', 'FB2', 'CPMF02', 'Y', '1', 'N', 'N');\n" +
+                "insert into tranposplus.view_client_location_limits values ('A1', 'M', 'Y'), ('B1', 'M', 'Y'), ('B2', 'M', 'Y');\n" +
+                "insert into tranposplus.view_security (fcfirmnumber, fnyear, fcinstrcode, fcclasscode, fc_instrument_type__c, fcupdownpercent, fncircuitlower__c, fccircuitlower__c, fcindexvalue) values " +
+                "(1, " + loVelmera.gnFinancialyear + ", 'INFY', 'C', 'EQ', 0, 0, 0, 0);\n" +
+                "insert into suspense values ('NIFTYFUT', date '2024-06-01', date '2024-06-30');\n" +
+                "insert into tranposplus.view_contract (fcfirmnumber, fcfirmcode, fcbranchcode, fcmainclient, fcfilenumber, fdcontractdate, fccontractno, fcshare, fcexchcode, fnquantity, fnquantityorg, fnrateperunit, frpremium, fddeliverydate, fcrus_leg_lock) values " +
+                "(1, 'F1', 'BR1', 'MAIN', 'FA1', date '2024-06-10', 'CN00000001ORD1', 'INFY', 'NSE', 100, 100, 1500, 0, date '2024-06-12', 'N'), " +
+                "(1, 'F1', 'BR1', 'MAIN', 'FB1', date '2024-06-11', 'CN00000002ORD1', 'NIFTYFUT', 'NSE', 50, 50, 120, 7.5, date '2024-06-27', 'N'), " +
+                "(1, 'F1', 'BR1', 'MAIN', 'FB2', date '2024-06-11', 'CN00000003ORD1', 'NIFTYFUT', 'NSE', 70, 70, 120, 7.5, date '2024-06-27', 'N')");
+            return loVelmera;
+        }
+
+        static DataTable Contracts(Velmera.branomex loVelmera, int tnAngleselection, string tcStartclientcode = "", string tcEndclientcode = "")
+        {
+            return new tranpluspos.tranposplus().Contractdetails(tnAngleselection, "", " and lc.fdcontractdate <= date '2024-06-28'", loVelmera, tcStartclientcode, tcEndclientcode, "", "", "lc.fcexchcode = 'NSE'", "lc.fddeliverydate >= date '2024-06-01'");
+        }
+
+        [Fact]
+        public void ContractdetailsOfTheCollateralLocation()
+        {
+            Velmera.branomex loVelmera = ContractSetup();
+            DataTable loTable = Contracts(loVelmera, 1);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            // A1 margin sell only: 100 less the main client's 40
+            Assert.Equal(new[] { "A1 INFY 60 1500 Family one NORMAL", "B1 NIFTYFUT 50 120 Family two NORMAL" }, loTable.Rows.Cast<DataRow>().Select(r => r["fcclientcode"] + " " + r["fcshare"] + " " + Convert.ToDecimal(r["fnquantityavail"]).ToString("0.##") + " " + Convert.ToDecimal(r["fnrateperunit"]).ToString("0.##") + " " + r["fcfamilyname"] + " " + r["fcsettlementtype"]).OrderBy(x => x).ToArray());
+            loTable = Contracts(loVelmera, 1, "B1", "B9");
+            Assert.Equal("B1", Convert.ToString(loTable.Rows.Cast<DataRow>().Single()["fcclientcode"]));
+        }
+
+        // Angles 5/6/7 take F&O securities and the clients with the buy lock of an order type of the list;
+        // 6 leaves out suspended instruments, 7 takes only them. The future has a 5% band and a lower circuit of 95.5.
+        [Fact]
+        public void ContractdetailsOfFuturesBySuspension()
+        {
+            Velmera.branomex loVelmera = ContractSetup();
+            Db.Exec("update tranposplus.view_security set fcinstrcode = 'NIFTYFUT', fcclasscode = 'F', fc_instrument_type__c = 'FUT', fcupdownpercent = 5, fncircuitlower__c = 95.5, fccircuitlower__c = 95.5, fcindexvalue = 100");
+            Assert.Null(Contracts(loVelmera, 6));
+            Assert.Equal("No contract pending for delivery against cash settlement further!", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            DataTable loTable = Contracts(loVelmera, 7);
+            DataRow loRow = loTable.Rows.Cast<DataRow>().Single();
+            Assert.Equal("A1 95.50 95.5 105.00 0.0000", loRow["fcclientcode"] + " " + loRow["fnrateperunit"] + " " + Convert.ToDecimal(loRow["lowcircuit"]).ToString("0.##") + " " + loRow["upcircuit"] + " " + loRow["fnorderrate"] + "");
+            Assert.Single(Contracts(loVelmera, 5).Rows);
+        }
+
+        [Fact]
+        public void ContractdetailsNeedsTheContractFilterAndAConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new tranpluspos.tranposplus().Contractdetails(1, "", "", loVelmera, "", "", "", "", "1=1", "1=1"));
+            Assert.Equal("tcContractsettlementfilter is null!", loVelmera.gcErrormessage);
+            loVelmera.gcErrormessage = "";
+            Assert.Null(Contracts(loVelmera, 1));
+            Assert.Equal("Connection Failure!", loVelmera.gcErrormessage);
+        }
     }
 }

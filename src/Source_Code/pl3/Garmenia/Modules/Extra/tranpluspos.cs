@@ -158,8 +158,8 @@ namespace tranpluspos
 
                 lcSQL = "select lc.fdcontractdate, lc.fccontractno, lc.fcshare, lc.fcexchcode, lcc.fcclientcode, sp.fcclasscode ,lc.fnquantity as fnquantity,lc.fdevaldate,clw.fccollateraltype, ";
                 lcSQL = lcSQL + "case when sp.fcclasscode='C' and MARGEN_SELL_ONLY='Y' then (lc.fnquantity-mn.fnquantity) else lc.fnquantity end as fnquantityavail, ";
-                lcSQL = lcSQL + "case when sp.fcclasscode='F' then (case when sp.fcupdownpercent<>0 then cast(case when (sp.fncircuitlower__c<>0 and sp.fncircuitlower__c is not null) then sp.fncircuitlower__c else sp.fncircuitlower end as number(20,2)) else lc.fnrateperunit end) else lc.fnrateperunit end as fnrateperunit,";
-                lcSQL = lcSQL + "case when sp.fcclasscode='F' then (case when sp.fcupdownpercent<>0 then cast(case when (sp.fncircuitlower__c<>0 and sp.fncircuitlower__c is not null) then sp.fncircuitlower__c else sp.fncircuitlower end as number(20,2)) else lc.fnrateperunit end) else lc.fnrateperunit end as fnrateperunitorg,";
+                lcSQL = lcSQL + "case when sp.fcclasscode='F' then (case when sp.fcupdownpercent<>0 then cast(case when (sp.fncircuitlower__c<>0 and sp.fncircuitlower__c is not null) then sp.fncircuitlower__c else sp.fncircuitlower end as numeric(20,2)) else lc.fnrateperunit end) else lc.fnrateperunit end as fnrateperunit,";
+                lcSQL = lcSQL + "case when sp.fcclasscode='F' then (case when sp.fcupdownpercent<>0 then cast(case when (sp.fncircuitlower__c<>0 and sp.fncircuitlower__c is not null) then sp.fncircuitlower__c else sp.fncircuitlower end as numeric(20,2)) else lc.fnrateperunit end) else lc.fnrateperunit end as fnrateperunitorg,";
                 lcSQL = lcSQL + "0 as fnrateperunitrevised,";
                 lcSQL = lcSQL + "lc.fddeliverydate,lc.fnquantity as fnquantitydummy,lcc.fccpid,cpm.fcname as fcfamilyname,cpm.fcprettyclientcode,lsm.fcSettlementType__c as fcsettlementtype,case when sp.fcclasscode='F' then (case when sp.fcupdownpercent<>0 then (case when (sp.fncircuitlower__c<>0 and sp.fncircuitlower__c is not null) then abs(sp.fccircuitlower__c) else abs(round(sp.fcindexvalue-(sp.fcindexvalue*sp.fcupdownpercent/100),2)) end)  else '0.00' end) else '0.00' end as lowcircuit,case when sp.fcclasscode='F' then (case when sp.fcupdownpercent<>0 then (case when (sp.fncircuitupper__c<>0 and sp.fncircuitupper__c is not null) then abs(sp.fccircuitupper__c) else abs(round(sp.fcindexvalue+(sp.fcindexvalue*sp.fcupdownpercent/100),2))end) else '0.00' end) else '0.00' end as upcircuit,case when sp.fcclasscode='F' then (case when sp.fdexpirydate__c is not null and to_date(to_char(sp.fdexpirydate__c,'yyyy/mm/dd'),'yyyy/mm/dd') < to_date(to_char(lc.fddeliverydate,'yyyy/mm/dd'),'yyyy/mm/dd') AND sp.fddlvyexpirymth__c is not null then sp.fddlvyexpirymth__c else lc.fddeliverydate end ) else null end as fddlvyexpirymth__c ,";
                 lcSQL = lcSQL + "mst.fncompanycode,lc.fccontract_source__c";
@@ -202,14 +202,13 @@ namespace tranpluspos
                 lcSQL = lcSQL + " and clw1.fcfirmnumber=" + loVelmera.gcFirmnumber + "";
                 lcSQL = lcSQL + " and (" + tcFosettlementfilter + ")";
                 lcSQL = lcSQL + " and (lcc.fcsettforfocli='N' or lcc.fcsettforfocli is null)";
-                lcSQL = lcSQL + "'";
                 if (tnAngleselection == 5 || tnAngleselection == 6 || tnAngleselection == 7)
                 {
                     lcSQL = lcSQL + " and sp.fcclasscode in ('F','O')";
                 }
                 lcSQL = lcSQL + " and sp.fcfirmnumber=" + loVelmera.gcFirmnumber + "";
-                lcSQL = lcSQL + " and sp.fnyear=" + loVelmera.gnFinancialyear + "'";
-                lcSQL = lcSQL + tcContractsettlementfilter + "'" + lcFilter + "'" + lcBranchcodes + "'" + lcFamilyCodes + "'";
+                lcSQL = lcSQL + " and sp.fnyear=" + loVelmera.gnFinancialyear + "";
+                lcSQL = lcSQL + tcContractsettlementfilter + lcFilter + lcBranchcodes + lcFamilyCodes;
 
                 if (tnAngleselection == 5 || tnAngleselection == 6 || tnAngleselection == 7)
                 {
