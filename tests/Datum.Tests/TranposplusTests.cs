@@ -86,10 +86,10 @@ namespace Datum.Tests
             DataTable loRows = Db.Query("select clientcode, buysell, tradetype, quantity, marketrate, settlementno from cashtrades order by clientcode");
             Assert.Equal(new[] { "C1 B L 30 56.67", "C2 S L 10 45" }, loRows.Rows.Cast<DataRow>().Select(r => r["clientcode"] + " " + r["buysell"] + " " + r["tradetype"] + " " + Convert.ToDecimal(r["quantity"]).ToString("0.##") + " " + Convert.ToDecimal(r["marketrate"]).ToString("0.##")).ToArray());
 
-            // a second run replaces the copied rows; an adjust factor of 0 is refused by the procedure and rolled back
+            // a second run replaces the copied rows; a negative adjust factor is refused by the procedure and rolled back
             Assert.True(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 1), loVelmera.gcErrormessage);
             Assert.Equal("15 5", string.Join(" ", Db.Query("select quantity from cashtrades order by clientcode").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0]).ToString("0.##"))));
-            Assert.False(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 0));
+            Assert.False(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), -1));
             Assert.Equal("No_Data exists", loVelmera.gcErrormessage);
             Assert.Equal(2, Db.Query("select * from cashtrades").Rows.Count);
             // the connection is closed now
@@ -168,6 +168,55 @@ namespace Datum.Tests
             loVelmera.gcErrormessage = "";
             Assert.Null(Contracts(loVelmera, 1));
             Assert.Equal("Connection Failure!", loVelmera.gcErrormessage);
+        }
+
+        // Existing positions of NIFTY futures (C1 long 10, C2 short 5, closing rate 200) and the adjusted ones after a
+        // 1:1 bonus (opening rate 100, same value): adjust factor 200 / 100 = 2, with which the expiring futures
+        // positions are copied to the cash trades (CopyTradeFiletoServer). A third row (BANKNIFTY) is unchanged.
+        static readonly string[] Existing = { "2024-06-27,C,C1,BR1,FO,FUTIDXNIFTY,0,XX,NIFTY,10,1,0,0,0,10,2000,200,2000,0,0,1900,190",
+            "2024-06-27,C,C2,BR1,FO,FUTIDXNIFTY,0,XX,NIFTY,-5,1,0,0,0,-5,-1000,200,-1000,0,0,-950,190",
+            "2024-06-27,C,C1,BR1,FO,FUTIDXBANK,0,XX,BANKNIFTY,2,1,0,0,0,2,800,400,800,0,0,800,400" };
+        static readonly string[] Adjusted = { "2024-06-27,C,C1,BR1,FO,FUTIDXNIFTY,0,XX,NIFTY,10,1,0,0,0,20,2000,100,2000,5,1.5,2000,100,A,B",
+            "2024-06-27,C,C2,BR1,FO,FUTIDXNIFTY,0,XX,NIFTY,-5,1,0,0,0,-10,-1000,100,-1000,0,0,-1000,100,A,B",
+            "2024-06-27,C,C1,BR1,FO,FUTIDXBANK,0,XX,BANKNIFTY,2,1,0,0,0,2,800,400,800,0,0,800,400,A,B" };
+
+        [Fact]
+        public void AutoStrikemodificationFindsTheAdjustFactorAndCopiesThePositions()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from commpsdata;\ndelete from fotrades;\ndelete from cashtrades;\n" +
+                "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, brokerage, bfflag) values " +
+                "('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 200, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C2', 'NIFTY', date '2024-06-27', 0, 'XX', 'S', 5, 200, 0, 0)");
+            string lcExisting = TempFile("existpos.csv", string.Join("\n", Existing) + "\n"), lcAdjusted = TempFile("adjpos.csv", string.Join("\n", Adjusted) + "\n");
+            DataTable loPositions;
+
+            Assert.True(new tranpluspos.tranposplus().AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions), loVelmera.gcErrormessage);
+            Assert.Equal("3", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1 NIFTY 2 100 5", "C2 NIFTY 2 100 0", "C1 BANKNIFTY 0 400 0" }, loPositions.Rows.Cast<DataRow>().Select(r => r["partycode"] + " " + r["symbol"] + " " + Convert.ToDecimal(r["adjustfactor"]).ToString("0.##") + " " + Convert.ToDecimal(r["openingrate"]).ToString("0.##") + " " + Convert.ToDecimal(r["developmentvalue"]).ToString("0.##")).ToArray());
+            Assert.Equal(new[] { "C1 B 20 100", "C2 S 10 100" }, Db.Query("select clientcode, buysell, quantity, marketrate from cashtrades order by clientcode").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1] + " " + Convert.ToDecimal(r[2]).ToString("0.##") + " " + Convert.ToDecimal(r[3]).ToString("0.##")).ToArray());
+        }
+
+        [Fact]
+        public void AutoStrikemodificationChecksTheFiles()
+        {
+            tranpluspos.tranposplus loPos = new tranpluspos.tranposplus();
+            DataTable loPositions;
+            string lcExisting = TempFile("existpos.csv", string.Join("\n", Existing) + "\n"), lcAdjusted = TempFile("adjpos.csv", string.Join("\n", Adjusted) + "\n");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), "", lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
+            Assert.Equal("Existing position file  not given. Aborting process...", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, "/tmp/i15_none.csv", new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
+            Assert.Equal("Adjusted position file /tmp/i15_none.csv was not found. Aborting process...", loVelmera.gcErrormessage);
+            // a file of another day; an adjusted file of 22 fields
+            loVelmera = Db.Login();
+            Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 28), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
+            Assert.StartsWith("Position file of exchange NFO has a different Date.", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcExisting, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
+            Assert.Equal("Position file of exchange NFO file structure not valid.", loVelmera.gcErrormessage);
+            Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
+            Assert.Equal("The connection is not open", loVelmera.gcErrormessage);
         }
     }
 }
