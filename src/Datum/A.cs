@@ -60,11 +60,11 @@ namespace Velmera
 		public string gcCDSLDummyrajivisin = string.Empty;
 		public string gcCDSLDPname = string.Empty;
 		public string gcCmptable = string.Empty;
-		public string gcStatemst = string.Empty;
-		public string gcPartymst = string.Empty;
-		public string gcClientother = string.Empty;
-		public string gcClientbeneficiary = string.Empty;
-		public string gnDpmaster = string.Empty;
+		public string gcStatemst = "statemst";
+		public string gcPartymst = "partymst";
+		public string gcClientother = "clientother";
+		public string gcClientbeneficiary = "clientbeneficiary";
+		public string gnDpmaster = "dpmaster";
 		public string GscreenCaptions = string.Empty;
 
 		public string getMessage(int tnId)

@@ -196,12 +196,12 @@ namespace AldeRia
             catch (Exception loError)
             {
                 int lnLineNumber = 0;
-                if (Regex.IsMatch(loError.StackTrace, @"(\d+)"))
+                if (Regex.IsMatch(loError.StackTrace, @":line (\d+)"))
                 {
-                    var loMatch = Regex.Match(loError.StackTrace, @"(\d+)");
+                    var loMatch = Regex.Match(loError.StackTrace, @":line (\d+)");
                     if (Conversion.Val(loMatch.Index) > 0)
                     {
-                        lnLineNumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(".cs:line", 0) + 6));
+                        lnLineNumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
                     }
                 }
 

@@ -51,7 +51,7 @@ namespace AldeRia
 	                    lcStrsql = lcStrsql + "(SELECT branchname FROM BANKBRANCH WHERE  priorityserialnum = :firmnumber and  finyear = :finyear) AND ";
 	                    lcStrsql = lcStrsql + "(SELECT branchname FROM BANKBRANCH WHERE  priorityserialnum = :firmnumber and  finyear = :finyear) AND ";
 	                    lcStrsql = lcStrsql + "priorityserialnum = :firmnumber and ";
-                        lcStrsql = lcStrsql + "finyear = :finyear and ";
+                        lcStrsql = lcStrsql + "finyear = :finyear ";
 				                   break ;
                     }
 

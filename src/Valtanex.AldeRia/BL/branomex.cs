@@ -100,7 +100,7 @@ namespace AldeRia
                             vcSqlstring = vcSqlstring + "nchk_surrat," + System.Environment.NewLine;
                             vcSqlstring = vcSqlstring + "ctrx_surind," + System.Environment.NewLine;
                             vcSqlstring = vcSqlstring + "ccpm_id," + System.Environment.NewLine;
-                            vcSqlstring = vcSqlstring + "cgrp_id,cclg_clg_id ";
+                            vcSqlstring = vcSqlstring + "cgrp_id,cclg_clg_id,datasessionid,cexchange_cd,coperation,mainstring,substring,year,backend,dbfalias ";
                             vcSqlstring = vcSqlstring + System.Environment.NewLine;
                             vcSqlstring = vcSqlstring + "FROM ADMN$ECHKMKR ";
                             vcSqlstring = vcSqlstring + System.Environment.NewLine;
@@ -150,7 +150,7 @@ namespace AldeRia
                             vcSqlstring = vcSqlstring + "nchk_surrat," + System.Environment.NewLine;
                             vcSqlstring = vcSqlstring + "ctrx_surind," + System.Environment.NewLine;
                             vcSqlstring = vcSqlstring + "ccpm_id," + System.Environment.NewLine;
-                            vcSqlstring = vcSqlstring + "cgrp_id,cclg_clg_id ";
+                            vcSqlstring = vcSqlstring + "cgrp_id,cclg_clg_id,datasessionid,cexchange_cd,coperation,mainstring,substring,year,backend,dbfalias ";
                             vcSqlstring = vcSqlstring + System.Environment.NewLine;
                             vcSqlstring = vcSqlstring + "FROM ADMN$ECHKMKR ";
                             vcSqlstring = vcSqlstring + System.Environment.NewLine;
@@ -257,7 +257,7 @@ namespace AldeRia
                         vcSqlstring = vcSqlstring + "nchk_surrat," + System.Environment.NewLine;
                         vcSqlstring = vcSqlstring + "ctrx_surind," + System.Environment.NewLine;
                         vcSqlstring = vcSqlstring + "ccpm_id," + System.Environment.NewLine;
-                        vcSqlstring = vcSqlstring + "cgrp_id,cclg_clg_id ";
+                        vcSqlstring = vcSqlstring + "cgrp_id,cclg_clg_id,datasessionid,cexchange_cd,coperation,mainstring,substring,year,backend,dbfalias ";
                         vcSqlstring = vcSqlstring + System.Environment.NewLine;
 
                         vcSqlstring = vcSqlstring + "FROM ADMN$ECHKMKR ";
