@@ -57,7 +57,7 @@ insert into vw_ncicpackcodechgexception (firmno, yearmonth, deldate, interview_i
         }
 
         [Fact]
-        public void Branchlimit_gives_the_firms_bank_branch_and_fails_on_an_unknown_angle()
+        public void Branchlimit_gives_the_firms_bank_branch_of_the_year()
         {
             Db.Exec(@"delete from bankbranch;
 insert into bankbranch values ('SAV', 'BR1', 'HDFC FORT', '0001', 2024);
@@ -68,8 +68,9 @@ insert into bankbranch values ('CUR', 'BR3', 'SBI ANDHERI', '0002', 2024);");
             Assert.Equal(new[] { "BR1" }, Col(loTable, "BRANCHCODE"));
             Assert.Equal("SAV", loTable.Rows[0]["BANKTYPE"]);
             Assert.Equal("Total Records Selected------1", loVelmera.gcErrormessage);
-            Assert.Null(loAldeRia.getBranchlimit(2, 1, "", "", "", loVelmera));
-            Assert.StartsWith("ERROR MESSAGE       :", loVelmera.gcErrormessage);
+            Velmera.branomex loClosed = Closed();
+            Assert.Null(loAldeRia.getBranchlimit(1, 1, "", "", "", loClosed));
+            Assert.Equal("Connection is not open,Check network", loClosed.gcErrormessage);
         }
 
         [Fact]
@@ -89,6 +90,21 @@ insert into rb_ld_branchmaster (day_id, firm_id, branchcode, description) values
             Velmera.branomex loClosed = Closed();
             Assert.Null(loAldeRia.getBranchmaster(1, 1, "", "", "", "ORACLE", loClosed));
             Assert.Equal("No Connection with database : Datum", loClosed.gcErrormessage);
+        }
+
+        [Fact]
+        public void Branchmaster_keeps_a_sub_branch_login_to_its_branches()
+        {
+            Db.Exec(@"delete from rb_ld_branchmaster; delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_i_usermaster; delete from dt_branchmaster; delete from dt_regionmaster;
+insert into rb_ld_branchmaster (day_id, firm_id, branchcode, description) values (1, 1, '01', 'FORT'), (1, 1, '02', 'ANDHERI'), (1, 1, '05', 'PUNE');
+insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 1, 1, 0, 0, 0, 0, 0, 0, 0);
+insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'FAM1');
+insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, familycode) values ('0001', 202400, 'CL1', '01', 'FAM1'), ('0001', 202400, 'CL2', '02', 'FAM1');
+insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST');
+insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2');");
+            Velmera.branomex loVelmera = Db.Login("C01", true);
+            Assert.Equal(new[] { "01", "02" }, Col(loAldeRia.getBranchmaster(7, 1, "", "", "", "ORACLE", loVelmera), "BRANCHCODE"));
+            Db.Exec("delete from dt_branchlogin;");
         }
 
         [Fact]
@@ -195,7 +211,7 @@ insert into itemtable values ('V2', 'V1', 'RVERSCD_IRECCTYP', 1, 0, 99, 50, 100)
         }
 
         [Fact]
-        public void Companylisttable_filters_by_business_class_and_reports_an_unknown_angle()
+        public void Companylisttable_filters_by_business_class_and_reports_a_bad_filter()
         {
             Db.Exec(@"delete from structureversionlookup; delete from st01_lmhasexplanation;
 insert into structureversionlookup values ('0001', 'e011', 'C1', ' ALPHA '), ('0001', 'e012', 'C2', 'BETA'), ('0001', 'e015', 'C3', 'GAMMA'), ('0002', 'e011', 'C9', 'OTHER');
@@ -207,7 +223,7 @@ insert into st01_lmhasexplanation values ('C1', 'ALPHA LTD', '0001', null), ('C2
             Assert.Equal("ROWS RETURNED: 1", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1", "C2" }, Col(loAldeRia.getcompanylisttable(5, 1, "", "", " ORDER BY 1", "", loVelmera), "COMPANYCODE"));
             Assert.Equal(new[] { "ALPHA LTD" }, Col(loAldeRia.getcompanylisttable(99, 1, "", "", "", "", loVelmera), "COMPANYNAME"));
-            Assert.Null(loAldeRia.getcompanylisttable(14, 1, "", "", "", "", loVelmera));
+            Assert.Null(loAldeRia.getcompanylisttable(1, 1, "", "", " AND nosuchcolumn = 1", "", loVelmera));
             Assert.StartsWith("CATCH ERROR: ", loVelmera.gcErrormessage);
         }
     }
