@@ -118,7 +118,7 @@ insert into partymst values ('P1', 'PUNE');
 insert into statemst values ('MH', 'MAHARASHTRA'), ('KA', 'KARNATAKA');
 insert into intb values ('HDFC', 'HDFC BANK');
 insert into inte values ('HDFC', '001', 'FORT BRANCH');
-insert into dpmaster.cltstock values ('IN3', 'C1', 'VERIFIED', '2024-04-01');
+insert into dpmaster.cltstock values ('C', '1', 'VERIFIED', '2024-04-01');
 insert into vierstpr values ('REMISIER_TYPE', 'R1', 'RETAIL');
 insert into tblcity values ('MUM', 'MUMBAI');
 insert into clientbeneficiary (cstaccno, cstbenname, cstbensex, cstbencity, cstbranchcode) values ('C1', ' LAXMI ', 'F', 'MUM', 'B1');");
