@@ -226,5 +226,29 @@ insert into st01_lmhasexplanation values ('C1', 'ALPHA LTD', '0001', null), ('C2
             Assert.Null(loAldeRia.getcompanylisttable(1, 1, "", "", " AND nosuchcolumn = 1", "", loVelmera));
             Assert.StartsWith("CATCH ERROR: ", loVelmera.gcErrormessage);
         }
+
+        [Fact]
+        public void Exchangeparameter_lists_the_years_parameters_or_a_blank_row_and_the_unchecked_ones()
+        {
+            Db.Exec(@"delete from exchangeparameter;
+insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker, cchecker) values ('0001', '20242025', 'NSE', 'A', 0.1, 'U1', null);
+insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker, cchecker) values ('0001', '20242025', 'BSE', 'A', 0.2, 'U1', 'U2');
+insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker) values ('0001', '20232024', 'NSE', 'A', 0.3, 'U1');
+insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker) values ('0002', '20242025', 'NSE', 'A', 0.4, 'U1');");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Equal(new[] { "BSE", "NSE" }, Col(loAldeRia.getExchangeparameter(1, 1, " order by excode", "", "ORACLE", "", "", "A", loVelmera), "EXCODE"));
+            DataTable loNse = loAldeRia.getExchangeparameter(1, 1, "", "", "ORACLE", "", "NSE", "A", loVelmera);
+            Assert.Equal(0.1m, loNse.Rows[0]["NSTTBUY"]);
+            DataTable loBlank = loAldeRia.getExchangeparameter(1, 1, "", "", "ORACLE", "", "MCX", "M", loVelmera);
+            Assert.Equal(new object[] { "MCX", "M", "20242025", "A", "ADD", "Y", 0m },
+                new[] { "EXCODE", "CAPPTYPE", "CFINYEAR", "CSTATUS", "CENTRYMODE", "CACTIVE", "NSTTBUY" }.Select(c => loBlank.Rows[0][c]).ToArray());
+            Assert.Equal("DataTable Loaded with 1", loVelmera.gcErrormessage);
+            DataTable loUnchecked = loAldeRia.getExchangeparameter(2, 1, "", "", "ORACLE", "", "", "A", loVelmera);
+            Assert.Equal(new[] { "NSE" }, Col(loUnchecked, "EXCODE"));
+            Assert.Equal("Y", loUnchecked.Rows[0]["CSELECT"]);
+            Velmera.branomex loClosed = Closed();
+            Assert.Null(loAldeRia.getExchangeparameter(1, 1, "", "", "ORACLE", "", "NSE", "A", loClosed));
+            Assert.Equal("No database Connection Found.", loClosed.gcErrormessage);
+        }
     }
 }
