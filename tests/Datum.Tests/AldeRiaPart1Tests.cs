@@ -250,5 +250,39 @@ insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, 
             Assert.Null(loAldeRia.getExchangeparameter(1, 1, "", "", "ORACLE", "", "NSE", "A", loClosed));
             Assert.Equal("No database Connection Found.", loClosed.gcErrormessage);
         }
+
+        const string Accounts_Sql = @"delete from acmaster; delete from acgroup; delete from acbranchmap; delete from acbalance;
+insert into acgroup values ('0001', 'G1', 'CLIENTS', 'L', null), ('0001', 'G2', 'BANKS', 'A', null);
+insert into acmaster (firmnumber, accode, acname, actype, groupcode, branchcode, active) values ('0001', 'C1', 'RAM', 'C', 'G1', '01', 'Y'), ('0001', 'C2', 'SITA', 'C', 'G1', '02', 'Y'), ('0001', 'B1', 'HDFC BANK', 'B', 'G2', '01', 'Y'), ('0002', 'B9', 'OTHER BANK', 'B', 'G2', '01', 'Y');
+insert into acbranchmap values ('0001', 'C1', '01');
+insert into acbalance values ('0001', 2024, '01', 'C1', 0, 100, 0, 100), ('0001', 2024, '02', 'C2', 0, 50, 50, 0), ('0001', 2023, '01', 'C1', 0, 70, 0, 70);";
+
+        [Fact]
+        public void Accountlisttable_lists_banks_mapped_accounts_and_the_years_balances()
+        {
+            Db.Exec(Accounts_Sql);
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Equal(new[] { "B1" }, Col(loAldeRia.getAccountlisttable(12, 1, "", "", "", "", loVelmera), "ACCODE"));
+            Assert.Equal("No of Records : 1", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1" }, Col(loAldeRia.getAccountlisttable(1, 1, "", "", "", "", loVelmera), "ACCODE"));
+            DataTable loBalances = loAldeRia.getAccountlisttable(5, 1, "", "", "", "", loVelmera);
+            Assert.Equal(new[] { "C1" }, Col(loBalances, "ACCODE"));
+            Assert.Equal(100m, loBalances.Rows[0]["CLOSING"]);
+            Assert.Equal(new[] { "C1", "C2" }, Col(loAldeRia.getAccountlisttable(42, 1, "", "", " order by b.accode", "", loVelmera), "ACCODE"));
+            Velmera.branomex loClosed = Closed();
+            Assert.Null(loAldeRia.getAccountlisttable(12, 1, "", "", "", "", loClosed));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
+        }
+
+        [Fact]
+        public void Accountlisttable_keeps_a_branch_login_to_its_branch()
+        {
+            Db.Exec(Accounts_Sql + @"delete from dt_branchlogin; delete from dt_branchmaster;
+insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '02', 0, 0, 0, 0, 0, 0, 0, 0, 0);");
+            Velmera.branomex loVelmera = Db.Login("C02", true);
+            Db.Exec("delete from dt_branchlogin;");
+            Assert.Equal(new[] { "C2" }, Col(loAldeRia.getAccountlisttable(42, 1, "", "", "", "", loVelmera), "ACCODE"));
+            Assert.Empty(loAldeRia.getAccountlisttable(5, 1, "", "", "", "", loVelmera).Rows);
+        }
     }
 }
