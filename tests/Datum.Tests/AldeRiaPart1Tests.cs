@@ -284,5 +284,34 @@ insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyf
             Assert.Equal(new[] { "C2" }, Col(loAldeRia.getAccountlisttable(42, 1, "", "", "", "", loVelmera), "ACCODE"));
             Assert.Empty(loAldeRia.getAccountlisttable(5, 1, "", "", "", "", loVelmera).Rows);
         }
+
+        const string Clients_Sql = @"delete from clientmst;
+insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchcode, cstfmcode, cststatus, cstpan) values ('0001', 2024, 'C1', 'RAM', '01', 'F1', 'A', 'ABCDE1234F'), ('0001', 2024, 'C2', 'SITA', '02', 'F1', 'I', null), ('0002', 2024, 'C9', 'OTHER', '01', 'F9', 'A', null);";
+
+        [Fact]
+        public void Clientlisttable_lists_the_firms_clients_and_the_active_ones()
+        {
+            Db.Exec(Clients_Sql);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loAll = loAldeRia.getClientlisttable(2, 1, "", "", " order by party_code", "", "ORACLE", loVelmera);
+            Assert.Equal(new[] { "C1", "C2" }, Col(loAll, "PARTY_CODE"));
+            Assert.Equal(new[] { "1", "0" }, Col(loAll, "ACTIVE"));
+            Assert.Equal("ABCDE1234F", loAll.Rows[0]["PAN"]);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1" }, Col(loAldeRia.getClientlisttable(3, 1, "", "", "", "", "ORACLE", loVelmera), "PARTY_CODE"));
+            Velmera.branomex loClosed = Closed();
+            Assert.Null(loAldeRia.getClientlisttable(2, 1, "", "", "", "", "ORACLE", loClosed));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
+        }
+
+        [Fact]
+        public void Clientlisttable_keeps_a_branch_login_to_its_branch()
+        {
+            Db.Exec(Clients_Sql + @"delete from dt_branchlogin;
+insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '02', 0, 0, 0, 0, 0, 0, 0, 0, 0);");
+            Velmera.branomex loVelmera = Db.Login("C02", true);
+            Db.Exec("delete from dt_branchlogin;");
+            Assert.Equal(new[] { "C2" }, Col(loAldeRia.getClientlisttable(9, 1, "", "", "", "", "ORACLE", loVelmera), "PARTY_CODE"));
+        }
     }
 }
