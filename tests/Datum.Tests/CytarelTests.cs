@@ -204,6 +204,18 @@ namespace Datum.Tests
             }
         }
 
+        // getderivunderlyingposlimit's SQL closes its first inline view before its GROUP BY and names views it never
+        // aliases, so Oracle and the stand-in both refuse it: the job gives null, its "Error" message, a closed connection.
+        [Fact]
+        public void Derivunderlyingposlimit_ReportsItsSqlError()
+        {
+            Db.Exec(Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(Cytarel.getderivunderlyingposlimit(loVelmera, "'NSE'", DateTime.Today.AddDays(10)));
+            Assert.StartsWith("Error ORA-", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
         // A branch login ("B" branch, not "BK") sees its own zone and region, or the zones of its sub-branch list.
         [Fact]
         public void BranchLogin_FiltersZonesAndRegions()
