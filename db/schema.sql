@@ -1256,7 +1256,7 @@ create table dt_i_mdtan (
   clientcode varchar(20),
   bk_nsecode varchar(10),
   segment varchar(10),
-  settlement_no varchar(10),
+  settlement_no numeric(10),
   trade_date date,
   post_dt date,
   settlement_date date,
