@@ -218,5 +218,64 @@ namespace Datum.Tests
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("The connection is not open", loVelmera.gcErrormessage);
         }
+
+        // Clients C1 (cash and F&O trades), C2 (cash), C3 (F&O, in a closed settlement), C4 (no trades) of the year.
+        static Velmera.branomex ClientlistSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from dt_i_usermaster;\ndelete from cashtrades;\ndelete from fotrades;\ndelete from settlementmaster;\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, clienttype, familycode, dealercode, activeflag, subfamilycode) values " +
+                "('0001', 202425, 'C1', 'Zeta', 'B1', 'I', 'F1', 'D1', 'Y', 'S1'), ('0001', 202425, 'C2', 'Alpha', 'B1', 'I', 'F1', null, 'Y', 'S1'), ('0001', 202425, 'C3', 'Beta', 'B2', 'I', 'F2', 'D2', 'Y', 'S2'), ('0001', 202425, 'C4', 'Gamma', 'B2', 'I', 'F2', 'D2', 'Y', 'S2');\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, closeflag, status) values ('0001', " + loVelmera.gnFinancialyear + ", 'NSE', '1', 101, 0, 'O'), ('0001', " + loVelmera.gnFinancialyear + ", 'NFO', 'F', 201, 0, 'O'), ('0001', " + loVelmera.gnFinancialyear + ", 'NFO', 'F', 200, 1, 'C');\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate) values " +
+                "('0001', 'NSE', '1', 101, date '2024-06-27', 'C1', 'INFY', 'B', 10, 1500), ('0001', 'NSE', '1', 101, date '2024-06-27', 'C1', 'TCS', 'B', 5, 3500), ('0001', 'NSE', '1', 101, date '2024-06-27', 'C2', 'INFY', 'S', 3, 1500);\n" +
+                "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate, bfflag) values " +
+                "('0001', 'NFO', 'F', 201, date '2024-06-27', 'C1', 'NIFTY', 'B', 50, 100, 0), ('0001', 'NFO', 'F', 200, date '2024-06-20', 'C3', 'NIFTY', 'S', 50, 100, 0)");
+            return loVelmera;
+        }
+
+        static DataTable Clients(Velmera.branomex loVelmera, int tnAngleselection, string tcOrder = "CODE", string tcClientfilter = "", string tcCash = " and ct.settlementno = 101", string tcFo = " and ft.exchange = 'NFO'")
+        {
+            return new tranpluspos.tranposplus().getClientlisttable(tnAngleselection, 1, "", tcOrder, tcCash, tcFo, "", loVelmera, "", "", "", "", tcClientfilter, 0, 0, "", 0, new DateTime(2024, 6, 27));
+        }
+
+        static string[] Rows(DataTable loTable, params string[] taColumns)
+        {
+            return loTable.Rows.Cast<DataRow>().Select(r => string.Join(" ", taColumns.Select(c => Convert.ToString(r[c]).Trim()))).ToArray();
+        }
+
+        [Fact]
+        public void GetClientlisttableOfTheClientsWithTrades()
+        {
+            Velmera.branomex loVelmera = ClientlistSetup();
+            DataTable loTable = Clients(loVelmera, 1);
+            Assert.Equal("No of Records : 4", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1 Zeta CASH", "C1 Zeta FO", "C2 Alpha CASH", "C3 Beta FO" }, Rows(loTable, "clientcode", "clientname", "segment"));
+            // by name, a client list ("?~" between the codes), angle 4 (family, subfamily and dealer needed), the clients only (3), F&O clients (6)
+            Assert.Equal(new[] { "C2 CASH", "C3 FO", "C1 CASH", "C1 FO" }, Rows(Clients(loVelmera, 1, "NAME"), "clientcode", "segment"));
+            Assert.Equal(new[] { "C2 CASH", "C3 FO" }, Rows(Clients(loVelmera, 1, "CODE", "C2?~C3"), "clientcode", "segment"));
+            Assert.Equal(new[] { "C1 CASH", "C1 FO", "C3 FO" }, Rows(Clients(loVelmera, 4), "clientcode", "segment"));
+            Assert.Equal(new[] { "C1 Zeta", "C2 Alpha", "C3 Beta" }, Rows(Clients(loVelmera, 3), "clientcode", "clientname"));
+            Assert.Equal(new[] { "C1", "C3" }, Rows(Clients(loVelmera, 6), "clientcode"));
+        }
+
+        // Angles 7/8/9: trades of the open settlements of the year only (C3's F&O settlement is closed).
+        [Fact]
+        public void GetClientlisttableOfTheOpenSettlements()
+        {
+            Velmera.branomex loVelmera = ClientlistSetup();
+            Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201", "C2 CASH 101" }, Rows(Clients(loVelmera, 7), "clientcode", "segment", "settlementno"));
+            Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201" }, Rows(Clients(loVelmera, 9), "clientcode", "segment", "settlementno"));
+        }
+
+        [Fact]
+        public void GetClientlisttableNeedsASettlementFilterAndAConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(Clients(loVelmera, 1, "CODE", "", "", ""));
+            Assert.Equal("Select the cash or F&O settlements first", loVelmera.gcErrormessage);
+            Assert.Null(Clients(loVelmera, 1));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
