@@ -257,6 +257,8 @@ namespace Datum.Tests
             Assert.Equal(new[] { "C1 CASH", "C1 FO", "C3 FO" }, Rows(Clients(loVelmera, 4), "clientcode", "segment"));
             Assert.Equal(new[] { "C1 Zeta", "C2 Alpha", "C3 Beta" }, Rows(Clients(loVelmera, 3), "clientcode", "clientname"));
             Assert.Equal(new[] { "C1", "C3" }, Rows(Clients(loVelmera, 6), "clientcode"));
+            // angle 2: the client master by segment, the filters on the clients (no cash filter: all active clients)
+            Assert.Equal(new[] { "C1 D1 CASH", "C2  CASH", "C3 D2 CASH", "C3 D2 FO", "C4 D2 CASH", "C4 D2 FO" }, Rows(Clients(loVelmera, 2, "CODE", "", "", " and a.branchid = 'B2'"), "clientcode", "dealercode", "segment").OrderBy(x => x).ToArray());
         }
 
         // Angles 7/8/9: trades of the open settlements of the year only (C3's F&O settlement is closed).
