@@ -261,13 +261,15 @@ namespace Datum.Tests
             Assert.Equal(new[] { "C1 D1 CASH", "C2  CASH", "C3 D2 CASH", "C3 D2 FO", "C4 D2 CASH", "C4 D2 FO" }, Rows(Clients(loVelmera, 2, "CODE", "", "", " and a.branchid = 'B2'"), "clientcode", "dealercode", "segment").OrderBy(x => x).ToArray());
         }
 
-        // Angles 7/8/9: trades of the open settlements of the year only (C3's F&O settlement is closed).
+        // Angles 7/8/9: trades of the open settlements of the year only (C3's F&O settlement is closed); 9 with a dealer,
+        // 8 of active clients, here of codes C2 to C3 and names A to B.
         [Fact]
         public void GetClientlisttableOfTheOpenSettlements()
         {
             Velmera.branomex loVelmera = ClientlistSetup();
             Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201", "C2 CASH 101" }, Rows(Clients(loVelmera, 7), "clientcode", "segment", "settlementno"));
             Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201" }, Rows(Clients(loVelmera, 9), "clientcode", "segment", "settlementno"));
+            Assert.Equal(new[] { "C2 CASH 101" }, Rows(new tranpluspos.tranposplus().getClientlisttable(8, 1, "", "NAME", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera, "C2", "C3", "A", "B", "", 0, 0, "", 0, new DateTime(2024, 6, 27)), "clientcode", "segment", "settlementno"));
         }
 
         [Fact]
