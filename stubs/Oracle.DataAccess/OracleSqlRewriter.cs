@@ -11,6 +11,8 @@
 //                                     every other condition stays in WHERE.
 //   - WHERE ... rownum <= n / rownum < n / rownum = 1 (a top-level AND term) -> LIMIT n at the end of that
 //                                     query block (note: after its ORDER BY, unlike Oracle).
+//   - a subquery in FROM / JOIN (or after a comma) with no alias -> the alias sq1, sq2, ... (Oracle needs
+//                                     none; PostgreSQL 15 does).
 // Text inside string literals, quoted identifiers and comments is never touched; "::" casts are kept.
 // A query block whose shape is not understood (top-level OR in WHERE, ANSI joins mixed with (+), a (+)
 // on an unknown alias, ...) is left as written, and PostgreSQL reports the error.
@@ -45,6 +47,7 @@ namespace Oracle.DataAccess.Client
             if (string.IsNullOrEmpty(sql)) return sql;
             List<Tok> toks = Lex(sql);
             bool changed = RewriteSysdateAndSequences(toks);
+            changed |= AliasSubqueries(toks);
             if (toks.Any(t => t.Kind == TokKind.OuterJoin || (t.Kind == TokKind.Ident && t.Is("rownum"))))
             {
                 toks = ProcessRange(toks);
@@ -240,6 +243,32 @@ namespace Oracle.DataAccess.Client
                         changed = true;
                     }
                 }
+            }
+            return changed;
+        }
+
+        // ---------------------------------------------------------------- subqueries in FROM without an alias
+
+        static bool AliasSubqueries(List<Tok> t)
+        {
+            bool changed = false;
+            int alias = 0;
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (!(t[i].Kind == TokKind.Op && t[i].Text == "(")) continue;
+                int prev = PrevSig(t, i), next = NextSig(t, i);
+                if (prev < 0 || next < 0 || !t[next].Is("select")) continue;
+                bool comma = t[prev].Text == ",";
+                if (!(t[prev].Is("from") || t[prev].Is("join") || comma)) continue;
+                int close = MatchParen(t, i);
+                if (close < 0) continue;
+                int after = NextSig(t, close);
+                bool needs = after < 0 || (!comma && (t[after].Text == ")" || t[after].Text == ",")) || t[after].Text == ";"
+                    || t[after].Is("where") || t[after].Is("left") || t[after].Is("right") || t[after].Is("inner")
+                    || t[after].Is("join") || t[after].Is("full") || t[after].Is("cross") || IsBlockTerminator(t[after]);
+                if (!needs) continue;
+                t[close].Text = ") sq" + (++alias);
+                changed = true;
             }
             return changed;
         }
