@@ -5,7 +5,8 @@ using Oracle.DataAccess.Client;
 namespace Getfirm
 {
     // The firms a report may take together when it ignores the firm number: every firm
-    // of the session's financial year, as a quoted list for an IN (...) clause.
+    // of the session's financial year, as a plain comma list (0001,0002): the callers escape or strip
+    // quotes (Replace("'", "''") / Replace("'", "")) and quote the items themselves (Replace(",", "','")).
     public class Getfirm
     {
         public string Getfirmlist(Velmera.branomex loVelmera)
@@ -17,7 +18,7 @@ namespace Getfirm
             string lcFirmlist = string.Empty;
             foreach (DataRow loRow in loFirms.Rows)
             {
-                lcFirmlist += (lcFirmlist.Length == 0 ? "" : ",") + "'" + Convert.ToString(loRow["firmnumber"]).Trim() + "'";
+                lcFirmlist += (lcFirmlist.Length == 0 ? "" : ",") + Convert.ToString(loRow["firmnumber"]).Trim();
             }
             return lcFirmlist;
         }

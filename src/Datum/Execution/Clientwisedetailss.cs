@@ -44,7 +44,7 @@ namespace Clientwisedetails
                 {
                     Getfirm.Getfirm loGetfirm = new Getfirm.Getfirm();
                     lcfirmlist = loGetfirm.Getfirmlist(loVelmera);
-                    lcFirmFilter = @" WHERE Cldbf_acct.firm_cd IN ( " + lcfirmlist.Replace("'", "") + " ) ";
+                    lcFirmFilter = @" AND Cldbf_acct.firm_cd IN ( " + lcfirmlist.Replace("'", "") + " ) ";
                 }
                 else
                 {
@@ -66,11 +66,11 @@ namespace Clientwisedetails
      AND Party_mst.Acc_Cd                 = Cldbf_acct.Cl_Code 
      AND Party_mst.Eff_Fr_Dt              < SYSDATE
      AND Party_mst.Eff_To_Dt+1            > SYSDATE
-     AND g.Firm_Cd                       = Cldbf_acct.Firm_Cd
+     AND g.Firm_Cd                       = Cldbf_acct.Firm_Cd " + lcFirmFilter + @"
      GROUP BY  Cldbf_acct.firm_cd,
      g.Firm_Name,
      Pqr_Acct_b.Branch_Name
-     ORDER BY  Cldbf_acct.firm_cd " + lcFirmFilter;
+     ORDER BY  Cldbf_acct.firm_cd ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
                 int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
 
@@ -158,9 +158,9 @@ namespace Clientwisedetails
 FROM
  (SELECT Pqr_Cm_Master.firm_cd ,
    g.FirmName Firm_Name,
-   Pqr_Cm_Master.indcd Trn_Zonecd,
-   Pqr_Cm_Master.branch_cd Trn_Branchcd,
-   Pqr_Cm_Master.branch_name Trn_BranchName,
+   Pqr_Cm_Master.indcd Zone_code,
+   Pqr_Cm_Master.branch_cd,
+   Pqr_Cm_Master.branch_name,
    Pqr_Cm_Master.Invisible,
    Pqr_Cm_Master.Exchdisplay
    
@@ -760,8 +760,10 @@ Party_Br_Type Brtyp,
 Party_General Cldbf_General,
 Cldbf_Acct,
 Party_mst,
-Pqr_Acct_b
+Pqr_Acct_b,
+Mstapp.Mst_Firm g
 WHERE Cldbf_acct.cl_code = Cldbf_General.party_code (+) 
+AND g.Firm_Cd = Cldbf_acct.Firm_Cd AND Party_mst.Acc_Cd (+) = Cldbf_Acct.Cl_Code 
 AND Cldbf_Acct.Cl_Code = Brmast.Party_Code 
 AND Cldbf_acct.Branch_Cd = Pqr_Acct_b.Acc_Code 
 AND Pqr_Acct_b.Eff_Fr_Dt  < SYSDATE
@@ -871,14 +873,15 @@ Bank_Upd b,
 Party_General Cldbf_General,
 Cldbf_Acct,
 Party_mst,
-Pqr_Acct_b
-
+Pqr_Acct_b,
+Mstapp.Mst_Firm g
 WHERE Cldbf_acct.cl_code = Cldbf_General.party_code (+) 
+AND g.Firm_Cd = Cldbf_acct.Firm_Cd AND Party_mst.Acc_Cd (+) = Cldbf_Acct.Cl_Code 
 AND Cldbf_Acct.Cl_Code = a.Party_Code 
 AND Cldbf_Acct.Branch_Cd = Pqr_Acct_b.Acc_Code 
 AND Pqr_Acct_b.Eff_Fr_Dt (+) < SYSDATE
 AND Pqr_Acct_b.Eff_To_Dt (+)+1 > SYSDATE
-AND Bank_Upd.Ac_Cd(+) = a.MICR_No 
+AND b.Ac_Cd(+) = a.MICR_No 
 AND party_mst.Eff_Fr_Dt (+) < SYSDATE
 AND party_mst.Eff_To_Dt (+)+1 > SYSDATE
 AND Cldbf_acct.Exp_Dt_Date < SYSDATE";
