@@ -43,7 +43,7 @@ namespace Actualdelivery
                 {
                     ldtClientmastnew = new System.Data.DataTable();
                     ldtClientmastnew = loAldeRia.getClientlisttable(17, 1, "16885", "16885", " And Dpmdpcltcode.Accno = '" + tcClientcode.Replace("'", "''") + "'", "16885", "0", loVelmera);
-                    if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
+                    if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
                         if (loVelmera.gcConn.State == ConnectionState.Open)
                         {
@@ -66,7 +66,7 @@ namespace Actualdelivery
                 loSettmasterdt = new System.Data.DataTable();
                 loSettmasterdt = loAldeRia.getSettlementmaster(1, 9, "", "", 0, tdTransactiondate, loVelmera);
 
-                if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
+                if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {
@@ -95,7 +95,7 @@ namespace Actualdelivery
                     {
                         if (llFirst == true)
                         {
-                            lcSql = lcSql + " Union ";
+                            lcSql = lcSql + " Or ";
                         }
                         else
                         {
@@ -122,7 +122,7 @@ namespace Actualdelivery
                 System.Data.DataTable loDelholdNewDT;
                 loDelholdNewDT = new System.Data.DataTable();
                 loDelholdNewDT = loAldeRia.getActualdeliverydetails(tnEntireExchange, tcExchange, 0, "", 0, 0, lnDelbasis, 0, "0", "", lcSql, loVelmera);
-                if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
+                if (loVelmera.gcErrormessage.Substring(0, 2) != "RE")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {

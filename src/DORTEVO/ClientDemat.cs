@@ -34,7 +34,7 @@ namespace ClientDemat
                 System.Data.DataTable loSettmasterdt;
                 loSettmasterdt = new System.Data.DataTable();
                 loSettmasterdt = loAldeRia.getSettlementmaster(1, 9, "", "", 0, tdTransactiondate, loVelmera);
-                if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
+                if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {
@@ -56,7 +56,7 @@ namespace ClientDemat
                     System.Data.DataTable ldtClientmastnew;
                     ldtClientmastnew = new System.Data.DataTable();
                     ldtClientmastnew = loAldeRia.getClientlisttable(17, 1, "16885", "16885", " And Dpmdpcltcode.Accno = '" + tcClientcode.Replace("'", "''") + "'", "16885", "0", loVelmera);
-                    if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
+                    if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
                         if (loVelmera.gcConn.State == ConnectionState.Open)
                         {
@@ -86,7 +86,7 @@ namespace ClientDemat
                     {
                         if (llFirst == true)
                         {
-                            lcSql = lcSql + " Union ";
+                            lcSql = lcSql + " Or ";
                         }
                         else
                         {

@@ -58,7 +58,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchangecode)
 
                     lobd = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
 
-                    if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
+                    if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
                         if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                         {
