@@ -369,7 +369,13 @@ create table admn$echkmkr (
   nchk_surrat numeric(18,4),
   ctrx_surind varchar(1),
   ccpm_id varchar(20),
-  cgrp_id varchar(20)
+  cgrp_id varchar(20),
+  datasessionid numeric(10),
+  coperation varchar(10),
+  mainstring varchar(200),
+  substring varchar(200),
+  backend varchar(20),
+  dbfalias varchar(20)
 );
 
 create table itemtable (
@@ -1048,7 +1054,8 @@ create table cashtrades (
   tradetype char(1),
   quantity numeric(18,4),
   marketrate numeric(18,4),
-  brokerage numeric(18,4)
+  brokerage numeric(18,4),
+  scripcode varchar(20)
 );
 
 create table gttaxable_exposure_bm (
@@ -1090,6 +1097,50 @@ create table ldlimitbal_tmp (
   scripcode varchar(20),
   tranrdate date,
   loginid varchar(20)
+);
+
+create table settlementmaster (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  settlementtype varchar(10),
+  startdate date,
+  enddate date,
+  opentime varchar(8),
+  closetime varchar(8),
+  workdate date,
+  payindate date,
+  payoutdate date,
+  auctiondate date,
+  closingdate date,
+  description varchar(100),
+  closeflag numeric(1),
+  status char(1),
+  tradestarttime varchar(8),
+  tradeendtime varchar(8),
+  deliverydate date,
+  remarks varchar(100)
+);
+
+create table fotrades (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  scripcode varchar(20),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4),
+  bfflag numeric(1)
 );
 
 create table cldbf_acct (
@@ -1242,7 +1293,7 @@ begin
 end;
 $$ language plpgsql;
 
-create or replace view all_tables as select upper(n.nspname)::varchar(128) as owner, upper(c.relname)::varchar(128) as table_name, s.last_analyze::date as last_analyzed from pg_class c join pg_namespace n on n.oid = c.relnamespace left join pg_stat_all_tables s on s.relid = c.oid where c.relkind in ('r', 'p');
+create or replace view all_tables as select upper(n.nspname)::varchar(128) as owner, upper(c.relname)::varchar(128) as table_name, to_char(s.last_analyze, 'YYYY-MM-DD HH24:MI:SS')::varchar(19) as last_analyzed from pg_class c join pg_namespace n on n.oid = c.relnamespace left join pg_stat_all_tables s on s.relid = c.oid where c.relkind in ('r', 'p');
 
 create or replace function sil_ir_recd_code(tnRecctyp numeric) returns varchar as $$
 begin
