@@ -159,6 +159,14 @@ insert into mbrokslab values ('SL1', 0, 1000, 0, 100000, 0.05)");
             Assert.Equal("Please connect to DB", loVelmera.gcErrormessage);
             Assert.Null(new Actualdelivery.Actualdel().getActualdel(Start, loVelmera, null, 1, "", 1, ""));
             Assert.Equal("Database connection has been closed.", loVelmera.gcErrormessage);
+            Assert.Null(new ClientDemat.ClientDematdet().getclientdemat(Start, loVelmera, null, null, 1, "", 1, ""));
+            Assert.Equal("Database connection has been closed.", loVelmera.gcErrormessage);
+            loVelmera.gcErrormessage = "";
+            Assert.Null(new getsubbrokerage.getbrokerage().getclientsubbrok(loVelmera, null, 1, "", Start, End, 0, "", "", 1, ""));
+            Assert.Equal("Please connect to DB", loVelmera.gcErrormessage);
+            loVelmera.gcErrormessage = "";
+            Assert.Null(new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, null, 1, "", Start, End, 0, "", "", 1, ""));
+            Assert.Equal("Please connect to DB", loVelmera.gcErrormessage);
         }
 
         static string Row(DataRow loRow, params string[] taColumns)
