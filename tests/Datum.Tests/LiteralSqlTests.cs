@@ -45,6 +45,18 @@ insert into cldbf_acct (firm_cd, fin_year, branch_cd, cl_code, custodyclient, ex
         }
 
         [Fact]
+        public void Branchdetail_ignoring_the_firm_takes_every_firm_of_the_year()
+        {
+            Clients();
+            Db.Exec(@"delete from sequence where firmnumber in ('0001', '0002');
+insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '20242025'), (2, '0002', '20242025')");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new Clientwisedetails.clientwisedetails().getbranchdetail(loVelmera, "", 1);
+            Assert.Equal("No of Records fetched = 3", loVelmera.gcErrormessage);
+            Assert.Equal("0002|Beta Securities|Pune|1", Row(loTable.Select("trn_firmcd = '0002'")[0], "trn_firmcd", "firm_name1", "trn_branchname", "clients"));
+        }
+
+        [Fact]
         public void Branchdetail_of_a_firm_without_clients_says_no_records()
         {
             Clients();
@@ -135,16 +147,44 @@ insert into mbrokslab values ('SL1', 0, 1000, 0, 100000, 0.05)");
             Assert.Equal(1, loNone.Rows.Count);
         }
 
-        // Every path ends in WriteToErrorLog, which under Mono (no Windows registry keys) replaces
-        // gcErrormessage with its own "Error: ..." text; the connection shows which path was taken.
+        // Two open settlements (NSE N 100, BSE B 200) and a closed one (NSE N 99), with their deliveries.
         [Fact]
-        public void Oracle_error_texts_keep_the_session_open_but_a_broken_ORA_28556_text_closes_it()
+        public void Actual_delivery_of_the_open_settlements()
+        {
+            Db.Exec(@"delete from settlementmaster; delete from bookhdr; delete from exchtab; delete from delhold;
+insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, status, closeflag) values ('0001', 2024, 'NSE', 'N', 100, 'CM', date '2024-06-24', date '2024-06-28', date '2024-07-01', 'O', 0);
+insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, status, closeflag) values ('0001', 2024, 'BSE', 'B', 200, 'CM', date '2024-06-27', date '2024-06-28', date '2024-07-02', 'O', 0);
+insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, status, closeflag) values ('0001', 2024, 'NSE', 'N', 99, 'CM', date '2024-06-17', date '2024-06-21', date '2024-06-25', 'C', 0);
+insert into exchtab values ('NSE', 'National', 'N1'); insert into exchtab values ('BSE', 'Bombay', 'B1');
+insert into bookhdr values ('0001', 'NSE', 'N', 100); insert into bookhdr values ('0001', 'BSE', 'B', 200); insert into bookhdr values ('0001', 'NSE', 'N', 99);
+insert into delhold values ('NSE', 'N', 100, 'C1', 'INFY', 10); insert into delhold values ('BSE', 'B', 200, 'C2', 'TCS', 5);
+insert into delhold values ('NSE', 'N', 99, 'C3', 'SBIN', 7)");
+            Actualdelivery.Actualdel loActual = new Actualdelivery.Actualdel();
+            DataTable loAll = loActual.getActualdel(new DateTime(2024, 6, 28), Db.Login(), new AldeRia.branomex(), 1, "", 1, "");
+            loAll.DefaultView.Sort = "acctrno";
+            loAll = loAll.DefaultView.ToTable();
+            Assert.Equal(new[] { "C1|NSE|100|INFY|10", "C2|BSE|200|TCS|5" }, new[] { Row(loAll.Rows[0], "acctrno", "exch_code", "book_no", "scrip_code", "qty"), Row(loAll.Rows[1], "acctrno", "exch_code", "book_no", "scrip_code", "qty") });
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loNse = loActual.getActualdel(new DateTime(2024, 6, 28), loVelmera, new AldeRia.branomex(), 1, "", 0, "NSE");
+            Assert.Equal("RESULTSET:1", loVelmera.gcErrormessage);
+            Assert.Equal("C1|National", Row(loNse.Rows[0], "acctrno", "exch_name"));
+            // a date after every settlement: the settlement master says so and nothing comes back
+            loVelmera = Db.Login();
+            Assert.Null(loActual.getActualdel(new DateTime(2024, 8, 30), loVelmera, new AldeRia.branomex(), 1, "", 1, ""));
+            Assert.Equal("Settlement dates starting from and greater than 08/30/2024", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void Oracle_error_texts_map_to_the_session_message()
         {
             Velmera.branomex loVelmera = Db.Login();
             OracleErrortrap.oraerror.Oraclegenericerror("ORA-00942: table or view does not exist", loVelmera);
+            Assert.Equal("No_Data exists", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Open, loVelmera.gcConn.State);
             // ORA-28556 goes to the ORA-28557 branch, which cuts the text before an ORA-28558 it lacks
             OracleErrortrap.oraerror.Oraclegenericerror("ORA-28556: authorization insufficient", loVelmera);
+            Assert.StartsWith("Message: ", loVelmera.gcErrormessage);
+            Assert.Contains("Oraclegenericerror", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
