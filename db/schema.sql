@@ -1074,6 +1074,60 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table ets_client (
+  firmnumber varchar(10),
+  date1 date,
+  particularscode varchar(20),
+  vouchnumber varchar(20),
+  remarks varchar(100),
+  quantity numeric(18,3),
+  reserved7 numeric(18,3),
+  statuscode varchar(5),
+  cliacccode varchar(20),
+  name varchar(100),
+  agent varchar(10),
+  dealercode varchar(10),
+  groupcode_sett varchar(10),
+  userid varchar(10),
+  donors varchar(20),
+  client2 varchar(20),
+  client3 varchar(20)
+);
+
+create table identifier (
+  firmnumber varchar(10),
+  identifiercode varchar(10),
+  name varchar(100),
+  codetype varchar(5)
+);
+
+create table dealer (
+  firmnumber varchar(10),
+  dealercode varchar(10),
+  name varchar(100)
+);
+
+create table saudsecityterri (
+  firmnumber varchar(10),
+  saudsecityterricode varchar(10),
+  saudsecityterriname varchar(100)
+);
+
+create table poatransaction (
+  firmnumber varchar(10),
+  poatransactioncode varchar(20),
+  dispname varchar(100),
+  deletestatus varchar(1),
+  yearperiodcode numeric(4)
+);
+
+create table countrymaster (
+  firmnumber varchar(10),
+  countrycode varchar(10),
+  countryname varchar(100),
+  deletestatus varchar(1)
+);
+
 create table curmarg (
   clcode varchar(20),
   marginscan numeric(18,2),
@@ -1417,6 +1471,7 @@ create table clientsegment (
   firmnumber varchar(10),
   clientcode varchar(20),
   segment varchar(10),
+  branchcode varchar(10),
   subheadcode varchar(10),
   activationdate date,
   deactivationdate date

@@ -139,6 +139,14 @@ insert into mbrokslab values ('SL1', 0, 1000, 0, 100000, 0.05)");
             DataTable loSorted = loSlabs.DefaultView.ToTable();
             Assert.Equal(new[] { "C1|0.3", "C2|0", "z|0" }, new[] { Row(loSorted.Rows[0], "scrips_clientcode", "brokerage_rate"), Row(loSorted.Rows[1], "scrips_clientcode", "brokerage_rate"), Row(loSorted.Rows[2], "scrips_clientcode", "brokerage_rate") });
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            // ignoring the firm takes firm 0002's slab too
+            Db.Exec(@"delete from sequence where firmnumber in ('0001', '0002');
+insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '20242025'), (2, '0002', '20242025')");
+            loVelmera = Db.Login();
+            loVelmera.gcCmptable = "cmpscrips";
+            DataTable loFirms = loBrok.getclientwisebrokslab(loVelmera, null, 1, "", Start, End, 1, "", "");
+            Assert.Equal(4, loFirms.Rows.Count);
+            Assert.Equal("C4|B2|0.3", Row(loFirms.Select("scrips_clientcode = 'C4'")[0], "scrips_clientcode", "scrips_branchcode", "brokerage_rate"));
             // a client filter without a client code: only the catch-all row
             loVelmera = Db.Login();
             loVelmera.gcCmptable = "cmpscrips";
