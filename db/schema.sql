@@ -69,6 +69,7 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
+  subbroker varchar(20),
   clientname varchar(100),
   clienttype varchar(10),
   address1 varchar(100),
@@ -821,6 +822,46 @@ create table slipbook0001 (
   cremarks varchar(100)
 );
 
+create table demattrans (
+  firmnumber varchar(10),
+  dpfirmnumber varchar(10),
+  exchgseg_code varchar(10),
+  booktype varchar(10),
+  sett_no numeric(10),
+  billdate date,
+  orderdate date,
+  party_code varchar(20),
+  scrip_cd varchar(20),
+  qty numeric(18,4),
+  trans_cat char(1),
+  scheme_code numeric(10),
+  posted_branch numeric(10),
+  tmcode numeric(4),
+  dptype varchar(10),
+  regn_type1 varchar(20),
+  transtable varchar(20),
+  cursplscmcode varchar(20),
+  deslcmcode varchar(20),
+  consaddress numeric(10),
+  suppressdpid numeric(10),
+  stt_type varchar(10),
+  coordinationflag varchar(10),
+  unitissuewef date,
+  incomfrom varchar(20),
+  pay_date date,
+  filler2 varchar(20),
+  mtmamt numeric(18,4),
+  cordnflag varchar(10),
+  marginuni varchar(10),
+  trade_plus_filler3 varchar(20),
+  sub_broker varchar(20),
+  trader varchar(20),
+  branch_cd varchar(20),
+  iaccountmanager varchar(20),
+  sub_broker_cd varchar(20),
+  remisier_code varchar(20)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1248,6 +1289,41 @@ create table autojvsetup (
   stampaccount varchar(20),
   stampname varchar(100),
   active char(1)
+);
+
+create table dt_i_mdtan (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  bk_nsecode varchar(10),
+  segment varchar(10),
+  settlement_no numeric(10),
+  trade_date date,
+  post_dt date,
+  settlement_date date,
+  delvry_dt date,
+  brokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
+  othercharges numeric(18,4),
+  cancelled char(1)
+);
+
+create table dt_i_subbroker (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  pannumber varchar(10),
+  active char(1),
+  fromyear numeric(4),
+  toyear numeric(4)
+);
+
+create table dt_i_subbrokershare (
+  firmnumber varchar(10),
+  subbrokercode varchar(20),
+  exchange varchar(10),
+  sharepercent numeric(6,2)
 );
 
 create table barinvntry (
@@ -1712,6 +1788,102 @@ create table dpholding (
   holdingdate char(8),
   quantity numeric(18),
   status char(1)
+);
+
+create table stockholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
+create table beneficiarymst (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  active char(1)
+);
+
+create table scripmst (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table closingrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dptransactions (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate date,
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpmch (
+  mch_firmnumber varchar(10),
+  mch_clientcode varchar(20),
+  mch_clientname varchar(100),
+  mch_isin varchar(12),
+  mch_branch varchar(10),
+  mch_region varchar(10),
+  mch_zone varchar(10),
+  mch_trx_date date,
+  mch_dpid varchar(20),
+  mch_quantity numeric(18)
+);
+
+create table isindetail (
+  isd_firmnumber varchar(10),
+  isd_isin varchar(12),
+  isd_icode varchar(20),
+  isd_name varchar(100)
+);
+
+create table dptrx (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  trxdate char(8),
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpbeneficiary (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10)
+);
+
+create table dprates (
+  firmnumber varchar(10),
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
 );
 
 create table curmarg (
