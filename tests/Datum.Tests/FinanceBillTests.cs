@@ -1,0 +1,71 @@
+using System;
+using System.Data;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // financialstatement.financestmt and Billdetails.clientbill jobs.
+    public class FinanceBillTests
+    {
+        // Clients of the login's client master (finyear is the year and "00"), one of an old year and one of another firm.
+        private const string Clients_Sql =
+            "delete from dt_i_usermaster;\ndelete from familymaster;\n" +
+            "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, familycode, subfamilycode, branchid, dealercode, teamleadercode) values " +
+            "('0001', 202400, 'C1', 'Asha Rao', 'F1', 'SF1', '01', 'D1', 'T1'), ('0001', 202400, 'C2', 'Bala Iyer', 'F2', 'SF2', '02', 'D2', 'T2'), " +
+            "('0001', 202300, 'C3', 'Old Year', 'F1', 'SF1', '01', 'D1', 'T1'), ('0002', 202400, 'C4', 'Other Firm', 'F1', 'SF1', '01', 'D1', 'T1');\n" +
+            "insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F1', 'Rao Family'), ('0002', 'F2', 'Other firm family');\n";
+
+        [Fact]
+        public void GetClientsubInformation_ListsTheYearsClientsWithTheirFamilyName()
+        {
+            Db.Exec(Clients_Sql);
+            Velmera.branomex loVelmera = Db.Login();
+
+            DataTable loTable = new financialstatement.financestmt().getClientsubInformation(6, 1, "", "", "", loVelmera);
+
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            DataRow loRow = loTable.Select("clientcode = 'C1'")[0];
+            Assert.Equal(new object[] { "Asha Rao", "Rao Family", "01", "T1" }, new[] { loRow["clientname"], loRow["familyname"], loRow["branchid"], loRow["teamleadercode"] });
+            Assert.Equal(DBNull.Value, loTable.Select("clientcode = 'C2'")[0]["familyname"]);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            loVelmera = Db.Login();
+            Assert.Single(new financialstatement.financestmt().getClientsubInformation(6, 1, "", " and a.clientkeyname = 'C2'", "", loVelmera).Rows);
+
+            // the job closes the session's connection: a second call without a new login is refused
+            Assert.Null(new financialstatement.financestmt().getClientsubInformation(6, 1, "", "", "", loVelmera));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void GetClientsegactivate_ActivationsAndDeactivationsInThePeriodWithPriorActiveClients()
+        {
+            Db.Exec(Clients_Sql + "delete from clientsegment;\n" +
+                "insert into clientsegment (firmnumber, clientcode, segment, subheadcode, activationdate, deactivationdate) values " +
+                "('0001', 'C1', 'NSE', '01', date '2024-05-10', null), ('0001', 'C2', 'BSE', '02', date '2023-01-15', null), " +
+                "('0001', 'C2', 'FO', '02', date '2023-02-01', date '2024-06-20'), ('0001', 'C1', 'MCX', '01', date '2024-09-01', null), " +
+                "('0002', 'C4', 'NSE', '01', date '2024-05-10', null);\n");
+            Velmera.branomex loVelmera = Db.Login();
+            DateTime ldStart = new DateTime(2024, 4, 1), ldEnd = new DateTime(2024, 6, 30);
+
+            DataTable loTable = new financialstatement.financestmt().getClientsegactivate(2, 1, "", "", "", "", loVelmera, ldStart, ldEnd);
+
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal("C1 NSE 0|C2 BSE 1", Rows(loTable));
+
+            loVelmera = Db.Login();
+            loTable = new financialstatement.financestmt().getClientsegactivate(3, 1, "", "", "", "", loVelmera, ldStart, ldEnd);
+            Assert.Equal("C2 BSE 1|C2 FO 0", Rows(loTable));
+            Assert.Equal(new DateTime(2024, 6, 20), Convert.ToDateTime(loTable.Select("segment = 'FO'")[0]["deactivationdate"]));
+
+            loVelmera = Db.Login();
+            Assert.Equal("C2 BSE 1", Rows(new financialstatement.financestmt().getClientsegactivate(2, 1, "", " and a.clientkeyname = 'C2'", "", "", loVelmera, ldStart, ldEnd)));
+        }
+
+        private static string Rows(DataTable toTable)
+        {
+            DataRow[] laRows = toTable.Select("", "clientcode, segment");
+            return string.Join("|", Array.ConvertAll(laRows, r => r["clientcode"] + " " + r["segment"] + " " + r["priorflag"]));
+        }
+    }
+}
