@@ -16,6 +16,24 @@ namespace Datum.Tests
             "insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F1', 'Rao Family'), ('0002', 'F2', 'Other firm family');\n";
 
         [Fact]
+        public void GetExchangemaster_ReturnsTheFirmsRatesAndChecksTheConnection()
+        {
+            Db.Exec("delete from exchangemaster;\n" +
+                "insert into exchangemaster (firm_nm, exmcode, exrate, update_dat, update_usr) values " +
+                "('0001', 'USD', 83.25, date '2024-06-01', 'datum'), ('0001', 'EUR', 90.10, date '2024-06-01', 'datum'), ('0002', 'USD', 82, date '2024-06-01', 'x');\n");
+            Velmera.branomex loVelmera = Db.Login();
+
+            DataTable loTable = new Billdetails.clientbill().getExchangemaster(1, "", loVelmera);
+
+            Assert.Equal("The SQL Table `Exchangemaster` Returned Rows : 2", loVelmera.gcErrormessage);
+            Assert.Equal(83.25m, Convert.ToDecimal(loTable.Select("exmcode = 'USD'")[0]["exrate"]));
+
+            loVelmera.gcConn.Close();
+            Assert.Null(new Billdetails.clientbill().getExchangemaster(1, "", loVelmera));
+            Assert.Equal("Error. No Connection Estabslished.", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
         public void GetClientsubInformation_ListsTheYearsClientsWithTheirFamilyName()
         {
             Db.Exec(Clients_Sql);
