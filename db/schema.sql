@@ -675,6 +675,58 @@ create table exchangeparameter (
   cdefaultflag varchar(50)
 );
 
+create table acmaster (
+  firmnumber varchar(10),
+  accode varchar(20),
+  acname varchar(100),
+  actype varchar(2),
+  groupcode varchar(10),
+  branchcode varchar(10),
+  subbrokercode varchar(20),
+  familycode varchar(20),
+  address1 varchar(100),
+  address2 varchar(100),
+  city varchar(50),
+  state varchar(50),
+  pincode varchar(10),
+  phone varchar(20),
+  mobile varchar(20),
+  email varchar(100),
+  pan varchar(10),
+  gstno varchar(20),
+  bankname varchar(100),
+  bankacno varchar(30),
+  ifsc varchar(11),
+  active char(1),
+  opbalance numeric(18,2),
+  createdon date
+);
+
+create table acgroup (
+  firmnumber varchar(10),
+  groupcode varchar(10),
+  groupname varchar(100),
+  grouptype char(1),
+  parentgroup varchar(10)
+);
+
+create table acbranchmap (
+  firmnumber varchar(10),
+  accode varchar(20),
+  branchcode varchar(10)
+);
+
+create table acbalance (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  branchid varchar(10),
+  accode varchar(20),
+  opening numeric(18,2),
+  debit numeric(18,2),
+  credit numeric(18,2),
+  closing numeric(18,2)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1368,6 +1420,19 @@ create table clientsegment (
   subheadcode varchar(10),
   activationdate date,
   deactivationdate date
+);
+
+create table arremast (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  cclientcode varchar(20),
+  choldername varchar(100),
+  cagentcode varchar(20),
+  cagentname varchar(100),
+  cbranchcode varchar(10),
+  cfamilyincl integer,
+  cstatus varchar(1),
+  copendate date
 );
 
 create table familymaster (

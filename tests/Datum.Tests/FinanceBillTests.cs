@@ -15,6 +15,13 @@ namespace Datum.Tests
             "('0001', 202300, 'C3', 'Old Year', 'F1', 'SF1', '01', 'D1', 'T1'), ('0002', 202400, 'C4', 'Other Firm', 'F1', 'SF1', '01', 'D1', 'T1');\n" +
             "insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F1', 'Rao Family'), ('0002', 'F2', 'Other firm family');\n";
 
+        // A user who logs in from branch C01 (a sub-branch login, family filter).
+        private const string BranchLogin_Sql =
+            "delete from dt_branchlogin;\ndelete from dt_loginfilter;\ndelete from dt_branchmaster;\n" +
+            "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 1, 1, 0, 0, 0, 0, 0, 0, 0);\n" +
+            "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'F1');\n" +
+            "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH');\n";
+
         [Fact]
         public void GetExchangemaster_ReturnsTheFirmsRatesAndChecksTheConnection()
         {
@@ -78,6 +85,34 @@ namespace Datum.Tests
 
             loVelmera = Db.Login();
             Assert.Equal("C2 BSE 1", Rows(new financialstatement.financestmt().getClientsegactivate(2, 1, "", " and a.clientkeyname = 'C2'", "", "", loVelmera, ldStart, ldEnd)));
+        }
+
+        [Fact]
+        public void GetClientlisttable_AccountHoldersByAngle()
+        {
+            Db.Exec(Clients_Sql + "delete from arremast;\n" +
+                "insert into arremast (firmnumber, financialyear, cclientcode, choldername, cagentcode, cagentname, cbranchcode, cfamilyincl, cstatus, copendate) values " +
+                "('0001', 2024, 'C1', 'Asha R', 'AG1', 'Agent One', '00', 1, 'A', date '2024-04-02'), ('0001', 2024, 'C2', 'Bala I', 'AG2', 'Agent Two', '02', 0, 'A', date '2024-04-03'), " +
+                "('0001', 2024, 'C3', 'Closed', 'AG1', 'Agent One', '00', 1, 'C', date '2024-04-04');\n" + BranchLogin_Sql);
+            financialstatement.financestmt loStmt = new financialstatement.financestmt();
+
+            // a branch login (C01): no branch filter
+            Velmera.branomex loVelmera = Db.Login("C01", true);
+            DataTable loTable = loStmt.getClientlisttable(18, 1, "", "", "", "", "", loVelmera);
+            Assert.Equal("Retreived - 2", loVelmera.gcErrormessage);
+            Assert.Equal(new object[] { "C1", "AG1", "F1", "Asha Rao" }, new[] { loTable.Rows[0]["clientcode"], loTable.Rows[0]["cagentcode"], loTable.Rows[0]["familycode"], loTable.Rows[0]["clientname"] });
+            Assert.Equal("C1", loStmt.getClientlisttable(88, 1, "", "", "", "", "", loVelmera).Rows[0]["clientcode"]);
+            Assert.Equal("C2", ((DataRow)Assert.Single(loStmt.getClientlisttable(50, 1, "", "", "", "", "", loVelmera).Rows))["clientcode"]);
+
+            // the head office (branch id 00) filters angle 86 by the agent's branch 00
+            loVelmera = Db.Login();
+            Assert.Equal("C1", ((DataRow)Assert.Single(loStmt.getClientlisttable(86, 1, "", "", "", "", "", loVelmera).Rows))["clientcode"]);
+            Assert.Equal(2, loStmt.getClientlisttable(33, 1, "", "", "", "", "", loVelmera).Rows.Count);
+            Assert.Equal("Agent Two", ((DataRow)Assert.Single(loStmt.getClientlisttable(33, 1, "", "", " and a.familycode = 'F2'", "", "", loVelmera).Rows))["cagentname"]);
+
+            loVelmera.gcConn.Close();
+            Assert.Null(loStmt.getClientlisttable(18, 1, "", "", "", "", "", loVelmera));
+            Assert.Equal("Connection isn't opened yet, please restart the application.", loVelmera.gcErrormessage);
         }
 
         private static string Rows(DataTable toTable)
