@@ -22,6 +22,17 @@ namespace Datum.Tests
             "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'F1');\n" +
             "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH');\n";
 
+        // Statement settings of C1 and C2 (advisor 00 = the head office), their segments and C1's family membership.
+        private const string Statement_Sql =
+            Clients_Sql + "delete from ldclientmaster;\ndelete from clientsegment;\ndelete from ldfamilyclient;\ndelete from digitalstatement;\n" +
+            "insert into ldclientmaster (firmnumber, financialyear, clientcode, advisecode, branchho, curbranchcode, curch, cursmncode, cfamsmncode, printflag, digitalflag) values " +
+            "('0001', 2024, 'C1', '00', '01', 'B1', 'CH1', 'S1', 'FS1', 'Y', 'Y'), ('0001', 2024, 'C2', '00', '02', 'B2', 'CH2', 'S2', 'FS2', 'Y', 'Y');\n" +
+            "insert into clientsegment (firmnumber, clientcode, segment, branchcode, subheadcode, activationdate, deactivationdate) values " +
+            "('0001', 'C1', 'NSE', '00', '01', date '2024-05-10', null), ('0001', 'C2', 'BSE', '00', '02', date '2023-01-15', null), " +
+            "('0001', 'C2', 'FO', '00', '02', date '2023-02-01', date '2024-06-20'), ('0001', 'C1', 'MCX', '00', '01', date '2024-09-01', null), " +
+            "('0002', 'C4', 'NSE', '00', '01', date '2024-05-10', null);\n" +
+            "insert into ldfamilyclient (firmnumber, clientcode, familycode, branchcode, familydate) values ('0001', 'C1', 'F1', '00', date '2024-05-01'), ('0001', 'C2', 'F2', '00', date '2024-11-01');\n";
+
         [Fact]
         public void GetExchangemaster_ReturnsTheFirmsRatesAndChecksTheConnection()
         {
@@ -65,11 +76,7 @@ namespace Datum.Tests
         [Fact]
         public void GetClientsegactivate_ActivationsAndDeactivationsInThePeriodWithPriorActiveClients()
         {
-            Db.Exec(Clients_Sql + "delete from clientsegment;\n" +
-                "insert into clientsegment (firmnumber, clientcode, segment, subheadcode, activationdate, deactivationdate) values " +
-                "('0001', 'C1', 'NSE', '01', date '2024-05-10', null), ('0001', 'C2', 'BSE', '02', date '2023-01-15', null), " +
-                "('0001', 'C2', 'FO', '02', date '2023-02-01', date '2024-06-20'), ('0001', 'C1', 'MCX', '01', date '2024-09-01', null), " +
-                "('0002', 'C4', 'NSE', '01', date '2024-05-10', null);\n");
+            Db.Exec(Statement_Sql);
             Velmera.branomex loVelmera = Db.Login();
             DateTime ldStart = new DateTime(2024, 4, 1), ldEnd = new DateTime(2024, 6, 30);
 
@@ -113,6 +120,63 @@ namespace Datum.Tests
             loVelmera.gcConn.Close();
             Assert.Null(loStmt.getClientlisttable(18, 1, "", "", "", "", "", loVelmera));
             Assert.Equal("Connection isn't opened yet, please restart the application.", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void GetClientprintinformation_ClientsFamiliesAndFamilyHeads()
+        {
+            Db.Exec(Statement_Sql);
+            financialstatement.financestmt loStmt = new financialstatement.financestmt();
+            DateTime ldStart = new DateTime(2024, 1, 1), ldEnd = new DateTime(2024, 12, 12);
+
+            // 1: clients with a segment closed in the period or open from before it (C2); a client filter drops that condition
+            DataTable loTable = loStmt.getClientprintinformation(Db.Login(), "", 1, ldStart, ldEnd, 0, 1, "");
+            Assert.Equal(new object[] { "C2", "Bala Iyer", "B2", "02" }, new[] { loTable.Rows[0]["clientcode"], loTable.Rows[0]["clientname"], loTable.Rows[0]["curbranchcode"], loTable.Rows[0]["inbranch"] });
+            Assert.Single(loTable.Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Equal("C1", loStmt.getClientprintinformation(loVelmera, "C1", 1, ldStart, ldEnd, 1, 1, "").Rows[0]["clientcode"]);
+            Assert.Equal("No of Records : 1", loVelmera.gcErrormessage);
+
+            // 2: clients opened in the period or before it, and the members of a family statement
+            loTable = loStmt.getClientprintinformation(Db.Login(), "", 1, ldStart, ldEnd, 0, 2, "");
+            Assert.Equal("1 C1|1 C2|2 C1|2 C2", string.Join("|", Array.ConvertAll(loTable.Select("", "recordtype, clientcode"), r => r["recordtype"] + " " + r["clientcode"])));
+
+            // 3: as 1, for clients of a family, with the family's member count
+            loTable = loStmt.getClientprintinformation(Db.Login(), "", 1, ldStart, ldEnd, 0, 3, "");
+            Assert.Equal(new object[] { "C2", 1m }, new[] { loTable.Rows[0]["clientcode"], Convert.ToDecimal(loTable.Rows[0]["familymembers"]) });
+
+            loVelmera.gcConn.Close();
+            Assert.Null(loStmt.getClientprintinformation(loVelmera, "", 1, ldStart, ldEnd, 0, 1, ""));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void Financedigitalclifilter_StatementFilesOfTheHeadOfficesClients()
+        {
+            Db.Exec(Statement_Sql);
+            financialstatement.financestmt loStmt = new financialstatement.financestmt();
+            DateTime ldStart = new DateTime(2024, 4, 1), ldEnd = new DateTime(2024, 6, 30);
+            string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i18digital") + "/";
+            System.IO.Directory.CreateDirectory(lcPath);
+            System.IO.File.WriteAllText(lcPath + "Statement_20240630C2.pdf", "x");
+
+            // 1: C2 (segment closed in the period, another open from before), its file is there
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = loStmt.Financedigitalclifilter(loVelmera, "", 1, ldStart, ldEnd, 0, 1, "", "ND01", lcPath, new AldeRia.branomex());
+            DataRow loRow = Assert.Single(loTable.Select());
+            Assert.Equal(new object[] { "C2", "Bala Iyer", "STATEMENT", lcPath + "Statement_20240630C2.pdf", "02", "B2", "S2", "FS2", "Transferred", "0001", "20242025" },
+                new[] { loRow["zsubscri"], loRow["zcompname"], loRow["doctype"], loRow["filename"], loRow["inbranch"], loRow["curbranch"], loRow["cursmn"], loRow["cfamsmn"], loRow["filemoved"], loRow["firmnumber"], loRow["financialyear"] });
+
+            // 2: clients opened in the period or before it, and family members who joined in the period; files not there
+            loTable = loStmt.Financedigitalclifilter(Db.Login(), "", 1, ldStart, ldEnd, 0, 2, "", "ND48", lcPath, new AldeRia.branomex());
+            Assert.Equal(3, loTable.Rows.Count);
+            Assert.Equal(lcPath + "Familyone\\C1\\20240630\\C1.pdf", loTable.Select("zsubscri = 'C1'")[0]["filename"]);
+            Assert.Equal("Not Transferred", loTable.Rows[0]["filemoved"]);
+
+            // no client matches the filter
+            loVelmera = Db.Login();
+            Assert.Null(loStmt.Financedigitalclifilter(loVelmera, "ZZ", 1, ldStart, ldEnd, 0, 1, "", "ND01", lcPath, new AldeRia.branomex()));
+            Assert.Equal("There are no records", loVelmera.gcErrormessage);
         }
 
         private static string Rows(DataTable toTable)
