@@ -5,6 +5,8 @@ create schema if not exists ac_conv;
 
 create schema if not exists dpmaster;
 
+create schema if not exists pkg_fut_demat_processing;
+
 create schema if not exists msajag;
 
 create schema if not exists dmat;
@@ -367,6 +369,7 @@ create table clientmst (
   cstleadscode varchar(20),
   cststatus varchar(10),
   cstmobile varchar(20),
+  cstemail varchar(100),
   cstmisc18 varchar(20)
 );
 
@@ -720,7 +723,7 @@ create table acbalance (
   firmnumber varchar(10),
   finyear numeric(4),
   branchid varchar(10),
-  accode varchar(20),
+  accountcode varchar(20),
   opening numeric(18,2),
   debit numeric(18,2),
   credit numeric(18,2),
@@ -1315,6 +1318,99 @@ create table transreceipts (
   customeraccountnumber varchar(20)
 );
 
+create table afacmst (
+  firmnumber varchar(10),
+  acno varchar(20),
+  dpid varchar(20),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10),
+  marketerid varchar(10),
+  trantype numeric(3),
+  familyid varchar(20),
+  subfamilyid varchar(20),
+  dealercode varchar(20),
+  curdealer varchar(20),
+  teamleaderno varchar(20),
+  dealerid varchar(20),
+  accmanager varchar(20)
+);
+
+create table isinmst (
+  isin varchar(12),
+  isinname varchar(100),
+  bsecode varchar(10)
+);
+
+create table anxproducttype (
+  colvalue varchar(10),
+  entityname varchar(100)
+);
+
+create table dptran (
+  firmnumber varchar(10),
+  acno varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  quantity numeric(18),
+  trantype numeric(3),
+  systemdate varchar(20),
+  slipdate date
+);
+
+create table branchmst (
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table regionmst (
+  regioncode varchar(10),
+  regionname varchar(100)
+);
+
+create table zonemst (
+  zonecode varchar(10),
+  zonename varchar(100)
+);
+
+create table smstran (
+  prikey varchar(20),
+  shname varchar(100),
+  displ_accsync varchar(1),
+  systemdate varchar(20),
+  active varchar(1),
+  seqno numeric(5),
+  gcomment varchar(200),
+  topic_id numeric(3)
+);
+
+create table anxmktgroup (
+  marketerid varchar(10),
+  groupname varchar(100)
+);
+
+create table anxmktstruct (
+  marketerid varchar(10),
+  structname varchar(100)
+);
+
+create table anxrelationdetails (
+  marketerid varchar(10),
+  relationname varchar(100)
+);
+
+create table aspuser (
+  marketerid varchar(10),
+  username varchar(100)
+);
+
+create table fmsmsdetails (
+  firmnumber varchar(10),
+  acno varchar(20),
+  seqno numeric(5),
+  trandate date
+);
+
 create table curmarg (
   clcode varchar(20),
   marginscan numeric(18,2),
@@ -1749,6 +1845,73 @@ create table digitalstatement (
   filemoved varchar(30)
 );
 
+create table clientdatafull (
+  firmnumber varchar(10),
+  clientkeyname varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  stbnumber varchar(20),
+  subhonumber varchar(10),
+  sbuid varchar(10),
+  hoid varchar(10),
+  smlcode varchar(20),
+  smlname varchar(100),
+  dealercode varchar(20),
+  dealername varchar(100),
+  rmcode varchar(20),
+  rmname varchar(100),
+  curdlrcode varchar(20),
+  curdlrsmlno varchar(20),
+  papdno varchar(20),
+  clientstatus integer,
+  subscriberstat varchar(2),
+  dighseponln varchar(1),
+  chfromad varchar(1),
+  dealernumber varchar(20),
+  familynumber varchar(20),
+  subfamilynumber varchar(20),
+  branchlevel1 varchar(20),
+  branchlevel2 varchar(20),
+  branchlevel3 varchar(20)
+);
+
+create table ldbranch (
+  branchid varchar(10),
+  sbudetid varchar(10),
+  sbudetvcode varchar(20),
+  hoid varchar(10),
+  branchlvalue varchar(50),
+  branchlvaluecode varchar(20),
+  branchlevel integer,
+  mapbranch varchar(10)
+);
+
+create table zsubscri (
+  campcd varchar(10),
+  clientkeyname varchar(20),
+  zsubscri varchar(20),
+  zcompname varchar(100),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  billdata varchar(200),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10),
+  cursmn varchar(20),
+  zbilltyp varchar(10)
+);
+
+create table zdealmbr (
+  ecode varchar(20),
+  faname varchar(20)
+);
+
+create table zbilltyp (
+  zbilltyp varchar(10),
+  family varchar(20),
+  subfmly varchar(20)
+);
+
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
@@ -2055,6 +2218,37 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create or replace function to_char(p_text text) returns text as $$
+begin
+  return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') || coalesce($2, '') end $$;
+
+create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumber varchar, tcfinancialyear varchar, tcsegmentcode varchar, tcbooktypecode varchar, tnvallan numeric, tcsymbol varchar, tdtransactiondate date, tnadjustfactor numeric) returns integer language plpgsql as $$
+declare
+  lnrows integer;
+begin
+  if coalesce(tnadjustfactor, 0) <= 0 then
+    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must be greater than zero', tnadjustfactor, trim(tcsymbol);
+  end if;
+  delete from cashtrades where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+    and settlementno = tnvallan and scripcode = trim(tcsymbol) and transactiondate = tdtransactiondate and tradetype = 'L';
+  insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage)
+  select firmnumber, exchange, booktype, tnvallan, tdtransactiondate, clientcode, scripcode,
+         case when sum(case when buysell = 'B' then quantity else -quantity end) > 0 then 'B' else 'S' end, 'L',
+         abs(sum(case when buysell = 'B' then quantity else -quantity end)) * tnadjustfactor,
+         round(abs(sum(case when buysell = 'B' then quantity * marketrate else -quantity * marketrate end) / sum(case when buysell = 'B' then quantity else -quantity end)) / tnadjustfactor, 4), 0
+    from fotrades
+   where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+     and settlementno = tnvallan and scripcode = trim(tcsymbol) and expirydate = tdtransactiondate and coalesce(strikeprice, 0) = 0
+   group by firmnumber, exchange, booktype, clientcode, scripcode
+  having sum(case when buysell = 'B' then quantity else -quantity end) <> 0;
+  get diagnostics lnrows = row_count;
+  return lnrows;
+end $$;
 
 create or replace function to_date(text, text) returns oracle.date language sql immutable as $$ select case when $1 = '' then null else oracle.to_date($1, $2) end $$;
 

@@ -179,6 +179,52 @@ namespace Datum.Tests
             Assert.Equal("There are no records", loVelmera.gcErrormessage);
         }
 
+        [Fact]
+        public void ClientbillGetClientlisttable_BillDeliveryClients()
+        {
+            Db.Exec(Clients_Sql + "delete from clientdatafull;\ndelete from ldbranch;\n" +
+                "insert into clientdatafull (firmnumber, clientkeyname, clientcode, clientname, subhonumber, dealercode, smlcode) values " +
+                "('0001', 'C1', 'C1', 'Asha Rao', 'B1', 'D1', null), ('0001', 'C2', 'C2', 'Bala Iyer', 'B2', null, 'S2'), ('0001', 'C3', 'C3', 'Old Year', 'B1', null, null);\n" +
+                "insert into ldbranch (branchid, branchlvaluecode, hoid) values ('B1', 'Z9', 'H1'), ('B2', 'A1', null);\n");
+            Billdetails.clientbill loBill = new Billdetails.clientbill();
+            Velmera.branomex loVelmera = Db.Login();
+
+            DataTable loTable = loBill.getClientlisttable(1, 1, "", "", " and clientdatafull.clientstatus is null", "", loVelmera, "", "", "", "", "", 0, 0, "");
+            Assert.Equal("Total Bills are 2", loVelmera.gcErrormessage);
+            Assert.Equal("C2|C1", loTable.Rows[0]["clientcode"] + "|" + loTable.Rows[1]["clientcode"]);
+            Assert.Equal(new object[] { "*NA", "H1", "D1", "T1" }, new[] { loTable.Rows[1]["smlcode"], loTable.Rows[1]["hoid"], loTable.Rows[1]["dealercode"], loTable.Rows[1]["teamleadercode"] });
+            Assert.Equal("C2", loBill.getClientlisttable(1, 1, "", "clientname", " and 1 = 1", "", loVelmera, "C2", "C9", "", "", "Iyer", 0, 0, "").Rows[0]["clientcode"]);
+
+            Assert.Null(loBill.getClientlisttable(1, 1, "", "", "", "", loVelmera, "", "", "", "", "", 0, 0, ""));
+            Assert.Equal("Error in querying data, invalid filter selected", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void Billdetaildigfilter_DigitalBillFilesOfTheSubscribers()
+        {
+            Db.Exec(Clients_Sql + "delete from zsubscri;\ndelete from zdealmbr;\ndelete from zbilltyp;\ndelete from digitalstatement;\n" +
+                "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata, inbranch, curbranch, curch, cursmn, zbilltyp) values " +
+                "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'N', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ'), " +
+                "('0001', 'C3', 'C3', 'OLD YEAR', 'RB3', 'N', 'bill 3', '01', 'B1', 'CH1', 'S1', 'EQ');\n" +
+                "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\ninsert into zbilltyp (zbilltyp, family) values ('EQ', 'F1');\n");
+            string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i18bills");
+            System.IO.Directory.CreateDirectory(lcPath);
+            System.IO.File.WriteAllText(lcPath + "\\C1_ASHA RAO_RB1_2024-06-28_Y.pdf", "x");
+            Billdetails.clientbill loBill = new Billdetails.clientbill();
+            Velmera.branomex loVelmera = Db.Login();
+
+            DataTable loTable = loBill.Billdetaildigfilter(1, 1, "", "Client Name", " and zsubscri.billdata is not null", "", loVelmera, "", "", "", "", "", 0, 0, "", lcPath, new DateTime(2024, 6, 28));
+            Assert.Equal("Total Count: 2", loVelmera.gcErrormessage);
+            Assert.Equal("C1 File Founded|C2 File Not Founded", loTable.Rows[0]["zsubscri"] + " " + loTable.Rows[0]["filestatus"] + "|" + loTable.Rows[1]["zsubscri"] + " " + loTable.Rows[1]["filestatus"]);
+            Assert.Equal(new object[] { "BILL", "B1", "S1", "FS1", "EQ", "0001", "20242025" }, new[] { loTable.Rows[0]["doctype"], loTable.Rows[0]["curbranch"], loTable.Rows[0]["cursmn"], loTable.Rows[0]["cfamsmn"], loTable.Rows[0]["zbilltyp"], loTable.Rows[0]["campcd"], loTable.Rows[0]["zfyear"] });
+
+            loVelmera = Db.Login();
+            Assert.Single(loBill.Billdetaildigfilter(4, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "Client in ('C2", 0, 0, "", lcPath, new DateTime(2024, 6, 28)).Rows);
+            loVelmera = Db.Login();
+            Assert.Null(loBill.Billdetaildigfilter(1, 1, "", "", "", "", loVelmera, "", "", "", "", "", 0, 0, "", lcPath, new DateTime(2024, 6, 28)));
+            Assert.Equal("Bill Filter Cannot Be Empty", loVelmera.gcErrormessage);
+        }
+
         private static string Rows(DataTable toTable)
         {
             DataRow[] laRows = toTable.Select("", "clientcode, segment");

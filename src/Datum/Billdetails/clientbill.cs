@@ -225,10 +225,10 @@ namespace Billdetails
                     switch (tcOrdercriteria)
                     {
                         case "Client Code":
-                            lcSQLCommand += " ORDER BY zsubscri.zsubscri";
+                            lcSQLCommand += " zsubscri.zsubscri";
                             break;
                         case "Client Name":
-                            lcSQLCommand += " ORDER BY zsubscri.zcompname";
+                            lcSQLCommand += " zsubscri.zcompname";
                             break;
                         default:
                             lcSQLCommand += ResourceStringTable.ReadString(290866);
