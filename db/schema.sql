@@ -7,6 +7,8 @@ create schema if not exists dpmaster;
 
 create schema if not exists pkg_fut_demat_processing;
 
+create schema if not exists tranposplus;
+
 create schema if not exists msajag;
 
 create schema if not exists dmat;
@@ -1145,6 +1147,130 @@ create table barinvntry (
   lupdate_dat timestamp
 );
 
+create table tranposplus.view_location_firm (
+  fcfirmnumber numeric(4),
+  fcname varchar(60)
+);
+
+create table tranposplus.view_contract (
+  fcfirmnumber numeric(4),
+  fcfirmcode varchar(10),
+  fcbranchcode varchar(10),
+  fcmainclient varchar(10),
+  fcfilenumber varchar(20),
+  fdcontractdate date,
+  fccontractno varchar(20),
+  fcshare varchar(20),
+  fcexchcode varchar(10),
+  fnquantity numeric(18,4),
+  fnquantityorg numeric(18,4),
+  fncliquantity numeric(18,4),
+  fncoverdquantity numeric(18,4),
+  fdevaldate date,
+  fnrateperunit numeric(18,4),
+  frpremium numeric(18,4),
+  fddeliverydate date,
+  fccontract_source__c varchar(20),
+  fcrus_leg_lock char(1)
+);
+
+create table tranposplus.firm_location (
+  firm_id varchar(10),
+  fcbranchcode varchar(10),
+  fnquantity numeric(18,4),
+  fncompanycode varchar(10),
+  fnbranchho varchar(10),
+  fnfamily varchar(10),
+  fnsubfamily varchar(10),
+  fndealer varchar(10),
+  fntransfertype__c varchar(10),
+  fncrossdealer varchar(10),
+  fnteamleader varchar(10),
+  fnintroducer varchar(10),
+  issue_dlr varchar(10)
+);
+
+create table tranposplus.view_client (
+  fcclientcode varchar(20),
+  fcclientname varchar(60),
+  fcfilenumber varchar(20),
+  fccpid varchar(20),
+  fcsettforfocli char(1),
+  fcbuylock__c char(1),
+  cshyryes__c char(1),
+  margen_sell_only char(1)
+);
+
+create table tranposplus.view_client_location_contract (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10),
+  fddatefrom date,
+  fddateto date
+);
+
+create table tranposplus.view_family (
+  fncode varchar(20),
+  fcname varchar(60),
+  fcprettyclientcode varchar(20)
+);
+
+create table tranposplus.view_lov (
+  fncode varchar(10),
+  fcsettlementtype__c varchar(20)
+);
+
+create table tranposplus.view_security (
+  fcfirmnumber numeric(4),
+  fnyear numeric(8),
+  fcinstrcode varchar(20),
+  fcclasscode char(1),
+  fc_instrument_type__c varchar(10),
+  fcupdownpercent numeric(10,4),
+  fncircuitlower numeric(18,4),
+  fncircuitlower__c numeric(18,4),
+  fccircuitlower__c numeric(18,4),
+  fncircuitupper__c numeric(18,4),
+  fccircuitupper__c numeric(18,4),
+  fcindexvalue numeric(18,4),
+  fdexpirydate__c date,
+  fddlvyexpirymth__c date,
+  fdbcdate date,
+  fccircuitratiolower numeric(10,4),
+  fccircuitratioupper numeric(10,4)
+);
+
+create table tranposplus.client_location_contract__c (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10)
+);
+
+create table tranposplus.instrument_type__c (
+  fcfirmnumber numeric(4),
+  fc_instrument_type__c varchar(10)
+);
+
+create table tranposplus.view_client_location_limits (
+  fcclientcode varchar(20),
+  fcmain_or_sub char(1),
+  fc_yes_no__c char(1)
+);
+
+create table lov (
+  fclovname varchar(30),
+  fncode varchar(10),
+  fnfirmnumber numeric(4),
+  fnyear numeric(8),
+  instrument_type varchar(10)
+);
+
+create table suspense (
+  fcinstrcode varchar(20),
+  fdfrom date,
+  fdto date
+);
+
 create table ets_client (
   firmnumber varchar(10),
   date1 date,
@@ -1910,6 +2036,33 @@ create table zbilltyp (
   zbilltyp varchar(10),
   family varchar(20),
   subfmly varchar(20)
+);
+
+create table billaddress (
+  firmnumber varchar(10),
+  cl_code varchar(20),
+  long_name varchar(100),
+  addr1 varchar(100),
+  addr2 varchar(100),
+  addr3 varchar(100),
+  stt_flag varchar(1),
+  stamp_flag varchar(1),
+  stax_flag varchar(1)
+);
+
+create table billtransactions (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  exchange_cd varchar(10),
+  recordno numeric(10),
+  settlement_no numeric(10),
+  book_type varchar(10),
+  cl_code varchar(20),
+  security_cd varchar(20),
+  buy_sell varchar(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  trade_date date
 );
 
 create table familymaster (

@@ -43,7 +43,7 @@ namespace Datum.Tests
 
             DataTable loTable = new Billdetails.clientbill().getExchangemaster(1, "", loVelmera);
 
-            Assert.Equal("The SQL Table `Exchangemaster` Returned Rows : 2", loVelmera.gcErrormessage);
+            Assert.Equal("No Errors. The SQL Table `Exchangemaster` Returned Rows : 2", loVelmera.gcErrormessage);
             Assert.Equal(83.25m, Convert.ToDecimal(loTable.Select("exmcode = 'USD'")[0]["exrate"]));
 
             loVelmera.gcConn.Close();
@@ -223,6 +223,22 @@ namespace Datum.Tests
             loVelmera = Db.Login();
             Assert.Null(loBill.Billdetaildigfilter(1, 1, "", "", "", "", loVelmera, "", "", "", "", "", 0, 0, "", lcPath, new DateTime(2024, 6, 28)));
             Assert.Equal("Bill Filter Cannot Be Empty", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void GetFinancialstatementAndOlebilldisplay_ClosedConnectionAndTheStatementsMalformedQuery()
+        {
+            // the literal query of getFinancialstatement does not parse (see the report): the job answers with its error
+            Velmera.branomex loVelmera = Db.Login();
+            DateTime ldDate = new DateTime(2024, 6, 30);
+            Assert.Null(new financialstatement.financestmt().getFinancialstatement(ldDate, ldDate, 0, 3, 1, "", "", "", "", 1, 0, 0, "", 0, "", "", loVelmera));
+            Assert.StartsWith("Error in ", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            Assert.Null(new financialstatement.financestmt().getFinancialstatement(ldDate, ldDate, 0, 3, 1, "", "", "", "", 1, 0, 0, "", 0, "", "", loVelmera));
+            Assert.Equal("x0007", loVelmera.gcErrormessage);
+            Assert.Null(new Billdetails.clientbill().Olebilldisplay(0, "NSE", 0, "N", 1, 1, 0, 1, 1, "", "", "", 0, false, false, "C1", "", loVelmera, new AldeRia.branomex(), new Cytarel.branomex()));
+            Assert.Equal("Please Login again", loVelmera.gcErrormessage);
         }
 
         private static string Rows(DataTable toTable)

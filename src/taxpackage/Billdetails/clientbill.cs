@@ -40,7 +40,7 @@ namespace Billdetails
                 lobranomex.moDataadapter.SelectCommand.Parameters.Add("Firm_nm", lobranomex.gcFirmnumber);
                 lobranomex.moDataadapter.Fill(ldTable);
                 
-                lobranomex.gcErrormessage = "The SQL Table `Exchangemaster` Returned Rows : " + ldTable.Rows.Count.ToString();
+                lobranomex.gcErrormessage = "No Errors. The SQL Table `Exchangemaster` Returned Rows : " + ldTable.Rows.Count.ToString();
 
                 return ldTable;
             }

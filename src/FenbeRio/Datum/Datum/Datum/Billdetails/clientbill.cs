@@ -76,7 +76,7 @@ namespace Billdetails
                     return null;
                 }
 
-                loCommontable.PrimaryKey = new DataColumn[] { loCommontable.Columns["exchange_cd"] };
+                loCommontable.PrimaryKey = new DataColumn[] { loCommontable.Columns["exmcode"] };
 
                 lcStockexch = loVelmera.getStockexchangecode(tcOperationtype);
 
