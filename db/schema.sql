@@ -1136,6 +1136,31 @@ create table vouchdetail (
   orderstatus varchar(100)
 );
 
+create table clientbrokerage (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  clientcode varchar(20),
+  billdate date,
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stampduty numeric(18,4),
+  jvposted char(1)
+);
+
+create table autojvsetup (
+  firmnumber varchar(10),
+  yearcode varchar(8),
+  exchange varchar(10),
+  brokerageaccount varchar(20),
+  brokeragename varchar(100),
+  taxaccount varchar(20),
+  taxname varchar(100),
+  stampaccount varchar(20),
+  stampname varchar(100),
+  active char(1)
+);
+
 create table barinvntry (
   firmnumber_str varchar(10),
   keyfield_str varchar(40),
@@ -1535,6 +1560,42 @@ create table fmsmsdetails (
   acno varchar(20),
   seqno numeric(5),
   trandate date
+);
+
+create table udiacses (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  cancelflag char(1)
+);
+
+create table branchwise (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1),
+  closuredate char(8)
+);
+
+create table dpmovement (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  status char(1)
+);
+
+create table dpholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  holdingdate char(8),
+  quantity numeric(18),
+  status char(1)
 );
 
 create table curmarg (
