@@ -732,6 +732,95 @@ create table acbalance (
   closing numeric(18,2)
 );
 
+create table cm_firm (
+  firm_id varchar(10),
+  firm_typecode varchar(10),
+  phone varchar(20),
+  fax varchar(20),
+  directphone varchar(20),
+  directfax varchar(20),
+  emailaddr varchar(100),
+  collection varchar(20),
+  showonportal numeric(1),
+  letterhead varchar(100),
+  timezone varchar(50),
+  tz_standardname varchar(50),
+  tz_daylightname varchar(50),
+  tz_offsetminutes numeric(4),
+  tz_offsethours numeric(4),
+  tz_offsetmonths numeric(4),
+  tz_offsetdays numeric(4),
+  defaultcity varchar(50),
+  defaultstate varchar(50),
+  defaultcountry varchar(50),
+  active numeric(1),
+  settingsoptions varchar(100)
+);
+
+create table clientscripbrokerage (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  scripcode varchar(20),
+  fromdate date,
+  todate date,
+  tradebrokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  minimumbrokerage numeric(18,4),
+  active numeric(1)
+);
+
+create table cashtrades (
+  scripcode varchar(20),
+  tradetype char(1),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4)
+);
+
+create table family_segactivate (
+  col_firm_no varchar(10),
+  col_fincyrfor varchar(8),
+  col_family_code varchar(20),
+  col_family_name varchar(100),
+  col_client_code varchar(20),
+  col_segment varchar(10),
+  col_activedate date,
+  col_activecmbrk numeric(1),
+  col_process_isempty varchar(1)
+);
+
+create table actrights (
+  firm_number varchar(10),
+  user_id varchar(20),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10),
+  active numeric(1)
+);
+
+create table slipbook0001 (
+  cunicodenumber varchar(20),
+  cpeillnumber varchar(20),
+  cdeductibleexplanation varchar(100),
+  crecordtype varchar(10),
+  cclientcode varchar(20),
+  nfromslipno numeric(10),
+  ntoslipno numeric(10),
+  dissuedate date,
+  cstatus varchar(20),
+  cissuedby varchar(20),
+  cremarks varchar(100)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -2130,21 +2219,6 @@ create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
   familyname varchar(100)
-);
-
-create table cashtrades (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  buysell char(1),
-  tradetype char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  brokerage numeric(18,4),
-  scripcode varchar(20)
 );
 
 create table gttaxable_exposure_bm (

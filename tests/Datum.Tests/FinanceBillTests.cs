@@ -204,7 +204,7 @@ namespace Datum.Tests
         {
             Db.Exec(Clients_Sql + "delete from zsubscri;\ndelete from zdealmbr;\ndelete from zbilltyp;\ndelete from digitalstatement;\n" +
                 "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata, inbranch, curbranch, curch, cursmn, zbilltyp) values " +
-                "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'N', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ'), " +
+                "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'B', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ'), " +
                 "('0001', 'C3', 'C3', 'OLD YEAR', 'RB3', 'N', 'bill 3', '01', 'B1', 'CH1', 'S1', 'EQ');\n" +
                 "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\ninsert into zbilltyp (zbilltyp, family) values ('EQ', 'F1');\n");
             string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i18bills");
@@ -220,6 +220,9 @@ namespace Datum.Tests
 
             loVelmera = Db.Login();
             Assert.Single(loBill.Billdetaildigfilter(4, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "Client in ('C2", 0, 0, "", lcPath, new DateTime(2024, 6, 28)).Rows);
+            // failures (no response Y) of the filtered clients
+            loVelmera = Db.Login();
+            Assert.Single(loBill.Billdetaildigfilter(1, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "Client in ('C1','C2", 0, 1, " and zsubscri.curch = 'CH2'", lcPath, new DateTime(2024, 6, 28)).Rows);
             loVelmera = Db.Login();
             Assert.Null(loBill.Billdetaildigfilter(1, 1, "", "", "", "", loVelmera, "", "", "", "", "", 0, 0, "", lcPath, new DateTime(2024, 6, 28)));
             Assert.Equal("Bill Filter Cannot Be Empty", loVelmera.gcErrormessage);
