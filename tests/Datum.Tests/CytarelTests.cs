@@ -141,9 +141,8 @@ namespace Datum.Tests
                 Assert.Equal("No of Records fetched = " + loTable.Rows.Count, loVelmera.gcErrormessage);
         }
 
-        // The lookups that read Microsoft.VisualBasic's Conversion.Val (in their error handler): Mono here has no
-        // Microsoft.VisualBasic runtime, so these methods cannot be compiled at run time (FileNotFoundException).
-        [Theory(Skip = "Microsoft.VisualBasic 10.0.0.0 is not installed for Mono on this machine")]
+        // The lookups that read Microsoft.VisualBasic's Conversion.Val in their error handler (stubs/Microsoft.VisualBasic).
+        [Theory]
         [InlineData("Bankmaster", 1, "banker", "11,12")]
         [InlineData("Bankmaster", 2, "banker", "12")]
         [InlineData("Chqbook", 1, "bankcode", "HDFC,ICICI")]
@@ -203,6 +202,18 @@ namespace Datum.Tests
                 Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
                 loVelmera = Db.Login();
             }
+        }
+
+        // getderivunderlyingposlimit's SQL closes its first inline view before its GROUP BY and names views it never
+        // aliases, so Oracle and the stand-in both refuse it: the job gives null, its "Error" message, a closed connection.
+        [Fact]
+        public void Derivunderlyingposlimit_ReportsItsSqlError()
+        {
+            Db.Exec(Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(Cytarel.getderivunderlyingposlimit(loVelmera, "'NSE'", DateTime.Today.AddDays(10)));
+            Assert.StartsWith("Error ORA-", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
         // A branch login ("B" branch, not "BK") sees its own zone and region, or the zones of its sub-branch list.
