@@ -110,6 +110,7 @@ namespace Datum.Tests
             Assert.Equal(new object[] { "C1", "AG1", "F1", "Asha Rao" }, new[] { loTable.Rows[0]["clientcode"], loTable.Rows[0]["cagentcode"], loTable.Rows[0]["familycode"], loTable.Rows[0]["clientname"] });
             Assert.Equal("C1", loStmt.getClientlisttable(88, 1, "", "", "", "", "", loVelmera).Rows[0]["clientcode"]);
             Assert.Equal("C2", ((DataRow)Assert.Single(loStmt.getClientlisttable(50, 1, "", "", "", "", "", loVelmera).Rows))["clientcode"]);
+            loVelmera.gcConn.Close();
 
             // the head office (branch id 00) filters angle 86 by the agent's branch 00
             loVelmera = Db.Login();
