@@ -822,6 +822,46 @@ create table slipbook0001 (
   cremarks varchar(100)
 );
 
+create table demattrans (
+  firmnumber varchar(10),
+  dpfirmnumber varchar(10),
+  exchgseg_code varchar(10),
+  booktype varchar(10),
+  sett_no numeric(10),
+  billdate date,
+  orderdate date,
+  party_code varchar(20),
+  scrip_cd varchar(20),
+  qty numeric(18,4),
+  trans_cat char(1),
+  scheme_code numeric(10),
+  posted_branch numeric(10),
+  tmcode numeric(4),
+  dptype varchar(10),
+  regn_type1 varchar(20),
+  transtable varchar(20),
+  cursplscmcode varchar(20),
+  deslcmcode varchar(20),
+  consaddress numeric(10),
+  suppressdpid numeric(10),
+  stt_type varchar(10),
+  coordinationflag varchar(10),
+  unitissuewef date,
+  incomfrom varchar(20),
+  pay_date date,
+  filler2 varchar(20),
+  mtmamt numeric(18,4),
+  cordnflag varchar(10),
+  marginuni varchar(10),
+  trade_plus_filler3 varchar(20),
+  sub_broker varchar(20),
+  trader varchar(20),
+  branch_cd varchar(20),
+  iaccountmanager varchar(20),
+  sub_broker_cd varchar(20),
+  remisier_code varchar(20)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1256,7 +1296,7 @@ create table dt_i_mdtan (
   clientcode varchar(20),
   bk_nsecode varchar(10),
   segment varchar(10),
-  settlement_no varchar(10),
+  settlement_no numeric(10),
   trade_date date,
   post_dt date,
   settlement_date date,
@@ -1747,6 +1787,52 @@ create table dpholding (
   scripcode varchar(20),
   holdingdate char(8),
   quantity numeric(18),
+  status char(1)
+);
+
+create table stockholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
+create table beneficiarymst (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  active char(1)
+);
+
+create table scripmst (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table closingrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dptransactions (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate date,
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
   status char(1)
 );
 
