@@ -67,6 +67,8 @@ namespace Datum.Tests
 
             loVelmera = Db.Login();
             Assert.Single(new financialstatement.financestmt().getClientsubInformation(6, 1, "", " and a.clientkeyname = 'C2'", "", loVelmera).Rows);
+            Db.Exec(BranchLogin_Sql);
+            Assert.Equal("C1", Assert.Single(new financialstatement.financestmt().getClientsubInformation(6, 1, "", "", "", Db.Login("C01", true)).Select())["clientcode"]);
 
             // the job closes the session's connection: a second call without a new login is refused
             Assert.Null(new financialstatement.financestmt().getClientsubInformation(6, 1, "", "", "", loVelmera));
@@ -92,6 +94,10 @@ namespace Datum.Tests
 
             loVelmera = Db.Login();
             Assert.Equal("C2 BSE 1", Rows(new financialstatement.financestmt().getClientsegactivate(2, 1, "", " and a.clientkeyname = 'C2'", "", "", loVelmera, ldStart, ldEnd)));
+
+            // a sub-branch login (branch 01, family F1) sees its branch's segments and its family's clients
+            Db.Exec(BranchLogin_Sql);
+            Assert.Equal("C1 NSE 0", Rows(new financialstatement.financestmt().getClientsegactivate(2, 1, "", "", "", "", Db.Login("C01", true), ldStart, ldEnd)));
         }
 
         [Fact]
