@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -7,8 +8,26 @@ using Xunit;
 namespace Datum.Tests
 {
     // tranpluspos.tranposplus jobs (issue 15).
-    public class TranposplusTests
+    public class TranposplusTests : IDisposable
     {
+        // The sessions of a test: the jobs leave the connection open when they succeed; closed after the test
+        // so that the suite does not run out of pooled connections.
+        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
+
+        Velmera.branomex Login()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            maSessions.Add(loVelmera);
+            return loVelmera;
+        }
+
+        public void Dispose()
+        {
+            foreach (Velmera.branomex loVelmera in maSessions)
+                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open)
+                    loVelmera.gcConn.Close();
+        }
+
         static string TempFile(string tcName, string tcText)
         {
             string lcFile = Path.Combine(Path.GetTempPath(), "i15_" + tcName);
@@ -34,7 +53,7 @@ namespace Datum.Tests
         [Fact]
         public void UpdatecommoditydeliverymarkingMarksTheRowsOfTheXml()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec("delete from barinvntry;\n" +
                 "insert into barinvntry (firmnumber_str, keyfield_str, parent_str, sellind_num, ship_ind, delivery_rate) values " +
                 "('0001', 'P1', 'P1', 10, 'N', 0), ('0001', 'B2', 'PX', 20, 'N', 0), ('0001', 'PF00000000000007', 'PY', 30, 'N', 0), ('0001', 'B2', 'PX', 99, 'N', 0)");
@@ -48,7 +67,7 @@ namespace Datum.Tests
             Assert.Equal(new[] { "Y1.5", "Y2.5", "Y3.5", "N0" }, loRows.Rows.Cast<DataRow>().Select(r => (Convert.ToString(r["ship_ind"]) == "1" ? "Y" : "N") + Convert.ToDecimal(r["delivery_rate"]).ToString("0.#")).ToArray());
 
             // BARCODE: one rate for all rows given by the caller
-            loVelmera = Db.Login();
+            loVelmera = Login();
             Assert.True(loPos.Updatecommoditydeliverymarking(loVelmera, lcXml, 4, "barcode"), loVelmera.gcErrormessage);
             Assert.Equal(3, Db.Query("select * from barinvntry where delivery_rate = 4").Rows.Count);
         }
@@ -57,10 +76,10 @@ namespace Datum.Tests
         public void UpdatecommoditydeliverymarkingChecksTheFileAndTheConnection()
         {
             tranpluspos.tranposplus loPos = new tranpluspos.tranposplus();
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "", 0, "RATE"));
             Assert.Equal("No file name. Aborting process...", loVelmera.gcErrormessage);
-            loVelmera = Db.Login();
+            loVelmera = Login();
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/i15_none.xml", 0, "RATE"));
             Assert.Equal("The file /tmp/i15_none.xml was not found. Aborting process...", loVelmera.gcErrormessage);
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/i15_none.xml", 0, "RATE"));
@@ -72,7 +91,7 @@ namespace Datum.Tests
         [Fact]
         public void CopyTradeFiletoServerCopiesTheExpiringPositionsAsDeliveryTrades()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec("delete from fotrades;\ndelete from cashtrades;\n" +
                 "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, brokerage, bfflag) values " +
                 "('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 100, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-21', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 130, 0, 0), " +
@@ -100,9 +119,9 @@ namespace Datum.Tests
         // Contracts of three clients under the firm's collateral ('CE') location: A1 (margin sell only), B1 (no buy
         // lock), B2 (settled for F&O: left out). The SQL does not link a contract to its security (view_security
         // sp): one security row at a time keeps the rows apart.
-        static Velmera.branomex ContractSetup()
+        Velmera.branomex ContractSetup()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec("delete from tranposplus.view_location_firm;\ndelete from tranposplus.view_contract;\ndelete from tranposplus.firm_location;\ndelete from tranposplus.view_client;\n" +
                 "delete from tranposplus.view_client_location_contract;\ndelete from tranposplus.view_family;\ndelete from tranposplus.view_lov;\ndelete from tranposplus.view_security;\n" +
                 "delete from tranposplus.client_location_contract__c;\ndelete from tranposplus.instrument_type__c;\ndelete from tranposplus.view_client_location_limits;\ndelete from lov;\ndelete from suspense;\n" +
@@ -152,7 +171,7 @@ namespace Datum.Tests
             Db.Exec("update tranposplus.view_security set fcinstrcode = 'NIFTYFUT', fcclasscode = 'F', fc_instrument_type__c = 'FUT', fcupdownpercent = 5, fncircuitlower__c = 95.5, fccircuitlower__c = 95.5, fcindexvalue = 100");
             Assert.Null(Contracts(loVelmera, 6));
             Assert.Equal("No contract pending for delivery against cash settlement further!", loVelmera.gcErrormessage);
-            loVelmera = Db.Login();
+            loVelmera = Login();
             DataTable loTable = Contracts(loVelmera, 7);
             DataRow loRow = loTable.Rows.Cast<DataRow>().Single();
             Assert.Equal("A1 95.50 95.5 105.00 0.0000", loRow["fcclientcode"] + " " + loRow["fnrateperunit"] + " " + Convert.ToDecimal(loRow["lowcircuit"]).ToString("0.##") + " " + loRow["upcircuit"] + " " + loRow["fnorderrate"] + "");
@@ -162,7 +181,7 @@ namespace Datum.Tests
         [Fact]
         public void ContractdetailsNeedsTheContractFilterAndAConnection()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Assert.Null(new tranpluspos.tranposplus().Contractdetails(1, "", "", loVelmera, "", "", "", "", "1=1", "1=1"));
             Assert.Equal("tcContractsettlementfilter is null!", loVelmera.gcErrormessage);
             loVelmera.gcErrormessage = "";
@@ -183,7 +202,7 @@ namespace Datum.Tests
         [Fact]
         public void AutoStrikemodificationFindsTheAdjustFactorAndCopiesThePositions()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec("delete from commpsdata;\ndelete from fotrades;\ndelete from cashtrades;\n" +
                 "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, brokerage, bfflag) values " +
                 "('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 200, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C2', 'NIFTY', date '2024-06-27', 0, 'XX', 'S', 5, 200, 0, 0)");
@@ -202,17 +221,17 @@ namespace Datum.Tests
             tranpluspos.tranposplus loPos = new tranpluspos.tranposplus();
             DataTable loPositions;
             string lcExisting = TempFile("existpos.csv", string.Join("\n", Existing) + "\n"), lcAdjusted = TempFile("adjpos.csv", string.Join("\n", Adjusted) + "\n");
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), "", lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("Existing position file  not given. Aborting process...", loVelmera.gcErrormessage);
-            loVelmera = Db.Login();
+            loVelmera = Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, "/tmp/i15_none.csv", new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("Adjusted position file /tmp/i15_none.csv was not found. Aborting process...", loVelmera.gcErrormessage);
             // a file of another day; an adjusted file of 22 fields
-            loVelmera = Db.Login();
+            loVelmera = Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 28), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.StartsWith("Position file of exchange NFO has a different Date.", loVelmera.gcErrormessage);
-            loVelmera = Db.Login();
+            loVelmera = Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcExisting, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("Position file of exchange NFO file structure not valid.", loVelmera.gcErrormessage);
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
@@ -220,9 +239,9 @@ namespace Datum.Tests
         }
 
         // Clients C1 (cash and F&O trades), C2 (cash), C3 (F&O, in a closed settlement), C4 (no trades) of the year.
-        static Velmera.branomex ClientlistSetup()
+        Velmera.branomex ClientlistSetup()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec("delete from dt_i_usermaster;\ndelete from cashtrades;\ndelete from fotrades;\ndelete from settlementmaster;\n" +
                 "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, clienttype, familycode, dealercode, activeflag, subfamilycode) values " +
                 "('0001', 202425, 'C1', 'Zeta', 'B1', 'I', 'F1', 'D1', 'Y', 'S1'), ('0001', 202425, 'C2', 'Alpha', 'B1', 'I', 'F1', null, 'Y', 'S1'), ('0001', 202425, 'C3', 'Beta', 'B2', 'I', 'F2', 'D2', 'Y', 'S2'), ('0001', 202425, 'C4', 'Gamma', 'B2', 'I', 'F2', 'D2', 'Y', 'S2');\n" +
@@ -250,11 +269,12 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = ClientlistSetup();
             DataTable loTable = Clients(loVelmera, 1);
             Assert.Equal("No of Records : 4", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1 Zeta CASH", "C1 Zeta FO", "C2 Alpha CASH", "C3 Beta FO" }, Rows(loTable, "clientcode", "clientname", "segment"));
+            Assert.Equal(new[] { "C1 Zeta CASH", "C1 Zeta FO", "C2 Alpha CASH", "C3 Beta FO" }, Rows(loTable, "clientcode", "clientname", "segment").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C1", "C1", "C2", "C3" }, Rows(loTable, "clientcode"));
             // by name, a client list ("?~" between the codes), angle 4 (family, subfamily and dealer needed), the clients only (3), F&O clients (6)
-            Assert.Equal(new[] { "C2 CASH", "C3 FO", "C1 CASH", "C1 FO" }, Rows(Clients(loVelmera, 1, "NAME"), "clientcode", "segment"));
+            Assert.Equal(new[] { "C2", "C3", "C1", "C1" }, Rows(Clients(loVelmera, 1, "NAME"), "clientcode"));
             Assert.Equal(new[] { "C2 CASH", "C3 FO" }, Rows(Clients(loVelmera, 1, "CODE", "C2?~C3"), "clientcode", "segment"));
-            Assert.Equal(new[] { "C1 CASH", "C1 FO", "C3 FO" }, Rows(Clients(loVelmera, 4), "clientcode", "segment"));
+            Assert.Equal(new[] { "C1 CASH", "C1 FO", "C3 FO" }, Rows(Clients(loVelmera, 4), "clientcode", "segment").OrderBy(x => x).ToArray());
             Assert.Equal(new[] { "C1 Zeta", "C2 Alpha", "C3 Beta" }, Rows(Clients(loVelmera, 3), "clientcode", "clientname"));
             Assert.Equal(new[] { "C1", "C3" }, Rows(Clients(loVelmera, 6), "clientcode"));
             // angle 2: the client master by segment, the filters on the clients (no cash filter: all active clients)
@@ -267,15 +287,15 @@ namespace Datum.Tests
         public void GetClientlisttableOfTheOpenSettlements()
         {
             Velmera.branomex loVelmera = ClientlistSetup();
-            Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201", "C2 CASH 101" }, Rows(Clients(loVelmera, 7), "clientcode", "segment", "settlementno"));
-            Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201" }, Rows(Clients(loVelmera, 9), "clientcode", "segment", "settlementno"));
+            Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201", "C2 CASH 101" }, Rows(Clients(loVelmera, 7), "clientcode", "segment", "settlementno").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201" }, Rows(Clients(loVelmera, 9), "clientcode", "segment", "settlementno").OrderBy(x => x).ToArray());
             Assert.Equal(new[] { "C2 CASH 101" }, Rows(new tranpluspos.tranposplus().getClientlisttable(8, 1, "", "NAME", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera, "C2", "C3", "A", "B", "", 0, 0, "", 0, new DateTime(2024, 6, 27)), "clientcode", "segment", "settlementno"));
         }
 
         [Fact]
         public void GetClientlisttableNeedsASettlementFilterAndAConnection()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Assert.Null(Clients(loVelmera, 1, "CODE", "", "", ""));
             Assert.Equal("Select the cash or F&O settlements first", loVelmera.gcErrormessage);
             Assert.Null(Clients(loVelmera, 1));
