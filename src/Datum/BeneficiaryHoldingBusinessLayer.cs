@@ -151,7 +151,7 @@ namespace beneficiaryholding
                 lcsqlcmd += " SD.SAUDSECITYTERRICODE AS ZONECODE, SD.SAUDSECITYTERRINAME AS ZONENAME, ";
                 lcsqlcmd += " RM.COUNTRYCODE AS REGIONCODE, RM.COUNTRYNAME AS REGIONNAME, ";
                 lcsqlcmd += " S.DISPNAME AS SCRIPNAME, CA.CLIENT2, CA.CLIENT3 ";
-                lcsqlcmd += " FROM ETS_CLIENT CA inner join ETS_CLIENT C on CA.FIRMNUMBER = C.FIRMNUMBER"; 
+                lcsqlcmd += " FROM ETS_CLIENT CA inner join ETS_CLIENT C on CA.FIRMNUMBER = C.FIRMNUMBER and CA.CLIACCCODE = C.CLIACCCODE"; 
                 lcsqlcmd += " left join IDENTIFIER I on I.FIRMNUMBER = C.FIRMNUMBER and I.IDENTIFIERCODE = C.AGENT  AND I.CODETYPE = '05' "; 
                 lcsqlcmd += " left join DEALER D on CA.FIRMNUMBER = D.FIRMNUMBER and CA.DEALERCODE = D.DEALERCODE";
                 lcsqlcmd += " left join SAUDSECITYTERRI SD on CA.FIRMNUMBER = SD.FIRMNUMBER  and CA.GROUPCODE_SETT = SD.SAUDSECITYTERRICODE";
@@ -171,12 +171,12 @@ namespace beneficiaryholding
                 lcsqlcmd += " AND A.DATE1 = B.DATE1  AND  A.VOUCHNUMBER = B.VOUCHNUMBER ";
                 lcsqlcmd += " WHERE A.PARTICULARSCODE = 'TRFERINJ' AND A.QUANTITY > B.QUANTITY " + tcBeneficiaryfilter;
                 lcsqlcmd = lcsqlcmd + ") " + lcExchange + lcclientfilter + lcExchange + lcClientepo + lcbranchfilter;
-                lcsqlcmd = lcsqlcmd + ") " + lcClientho + lcregionfilter + lcscripfilter + lczonefilter;
+                lcsqlcmd = lcsqlcmd + " " + lcClientho + lcregionfilter + lcscripfilter + lczonefilter;
                 lcsqlcmd += " ORDER BY DATE1,STARTDATE,";
-                lcsqlcmd += " PARTICULARSCODE, I.IDENTIFIERCODE AS EXCHANGECODE, I.NAME AS IDENTIFIERNAME, ";
+                lcsqlcmd += " PARTICULARSCODE, EXCHANGECODE, IDENTIFIERNAME, ";
                 lcsqlcmd += " VOUCHNUMBER, REMARKS, QUANTITY, ";
-                lcsqlcmd += " STATUSCODE,CLIACCCODE, NAME AS CLIENTNAME, ";
-                lcsqlcmd += " DEALERCODE, NAME AS BRANCHNAME, ";
+                lcsqlcmd += " STATUSCODE,CLIACCCODE, CLIENTNAME, ";
+                lcsqlcmd += " DEALERCODE, BRANCHNAME, ";
                 lcsqlcmd += " ZONECODE, ZONENAME, ";
                 lcsqlcmd += " REGIONCODE, REGIONNAME, ";
                 lcsqlcmd += " SCRIPNAME, CLIENT2, CLIENT3 ";
