@@ -35,5 +35,45 @@ insert into countrymaster values ('0001', 'R1', 'Region one', '0');");
             Assert.Equal("Injection", loRows.Rows[0]["SCRIPNAME"]);
             Assert.Equal(40m, loRows.Rows[1]["QUANTITY"]);
         }
+
+        [Fact]
+        public void GetPooltransaction_lists_pending_settled_direct_payout_trades_and_receipts()
+        {
+            Db.Exec(@"delete from transactiondata; delete from securitymaster; delete from introducermaster; delete from accounttypemaster; delete from branchmaster; delete from ldmaster;
+delete from transpayinpayout; delete from transactionpayout; delete from accountpayout; delete from transreceipts;
+insert into transactiondata (firmnumber, transactiontype, buysell, tradedate, transactionnumber, scripcode, accounttype, clientname, tradequantity, relationshipfeesmodeofpayment, taxationclientcode, introducerid, exchangecode, branchcode, nsdldate) values
+ ('0001', 2, 1, date '2024-06-05', 'T1', 'S1', 'A1', 'Client one', 10, 'BB', 'C1', 'I1', 'NSE', 'B1', null),
+ ('0001', 2, 1, date '2024-06-06', 'T2', 'S1', 'A1', 'Client one', 20, 'BB', 'C1', 'I1', 'NSE', 'B1', date '2024-06-07'),
+ ('0001', 2, 1, date '2024-06-08', 'T3', 'S1', 'A1', 'Client one', 30, 'DP', 'C1', 'I1', 'NSE', 'B1', null),
+ ('0001', 2, 1, date '2024-07-08', 'T4', 'S1', 'A1', 'Client one', 40, 'BB', 'C1', 'I1', 'NSE', 'B1', null);
+insert into securitymaster values ('0001', 'NSE', 'S1', 'Scrip one');
+insert into introducermaster values ('0001', 'I1', 'Introducer one', 'i1@firm');
+insert into accounttypemaster values ('0001', 'A1', 'Pool account'), ('0001', 'A9', 'Holding account');
+insert into branchmaster values ('0001', 'B1', 'Branch one');
+insert into ldmaster (firmnumber, clientcode, clientname, branchcode, subbranchcode, ciacode) values ('0001', 'C1', 'Client one', 5, 5, ''), ('0001', 'A1', 'Pool', 5, 5, ''), ('0001', 'H1', 'Holding client', 2, 2, 'A9');
+insert into transpayinpayout values ('0001', 'T3', 2, null, date '2024-06-09', 7), ('0001', 'T2', 2, date '2024-06-07', date '2024-06-07', 8);
+insert into transactionpayout values ('0001', 'T2', 2, 'P1');
+insert into accountpayout values ('0001', 'P1', '18', 'A9');
+insert into transreceipts (firmnumber, receipttype, receiptdate, receiptnumber, clientcode, introducercode, bankcode, chequenumber, branchcode) values ('0001', 5, date '2024-06-20', 'R1', 'A1', 'I1', 9, 'CQ1', 'B1');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.getPooltransaction(1, 1, "", "ALL", gdFrom, gdTo, loVelmera, "ALL", 1, "", "", 1, "", 1, "", 1, "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("ROWS Selected: 6", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "Pending Trades|T1", "Settled Trades|T2", "Settled Trades|T2", "Pending Trades|T3", "Direct Payout Trades|T3", "Settled Trades|R1" }, Rowkeys(loRows, "REPORTHEADER", "TRANSACTIONNUMBER"));
+            Assert.Single(loRows.Select("ACCOUNTTYPENAME = 'Holding account' and CLIENTNAME = 'Holding client' and BANKCODE = 8"));
+            Assert.Equal("Pool account", loRows.Rows[5]["ACCOUNTTYPENAME"]);
+
+            loVelmera = Db.Login();
+            Assert.Equal(4, goBen.getPooltransaction(1, 1, "", "ALL", gdFrom, gdTo, loVelmera, "ALL", 0, "", "", 1, "", 1, "", 1, "").Rows.Count);
+        }
+
+        // The rows' values of two columns, "a|b" a row, in the order they came back.
+        private static string[] Rowkeys(DataTable toRows, string tcFirst, string tcSecond)
+        {
+            string[] laKeys = new string[toRows.Rows.Count];
+            for (int i = 0; i < laKeys.Length; i++)
+                laKeys[i] = Convert.ToString(toRows.Rows[i][tcFirst]) + "|" + Convert.ToString(toRows.Rows[i][tcSecond]);
+            return laKeys;
+        }
     }
 }

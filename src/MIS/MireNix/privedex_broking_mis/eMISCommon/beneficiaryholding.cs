@@ -427,10 +427,10 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " on (brn.firmnumber=rct.firmnumber and brn.branchcode=rct.branchcode)";
                 lcSqlstatement = lcSqlstatement + " inner join ldmaster";
                 lcSqlstatement = lcSqlstatement + " on rct.firmnumber=ldmaster.firmnumber and rct.clientcode=ldmaster.clientcode ";
-                lcSqlstatement = lcSqlstatement + " left outer join accounttypemaster accm";
-                lcSqlstatement = lcSqlstatement + " on(accm.firmnumber=rct.firmnumber and accm.accounttype=rct.clientcode)";
-                lcSqlstatement = lcSqlstatement + " left outer join accounttypemaster accm ";
-                lcSqlstatement = lcSqlstatement + " on(accm.firmnumber=rct.firmnumber and accm.accounttype=rct.vaccountcode)";
+                lcSqlstatement = lcSqlstatement + " left outer join accounttypemaster accbro";
+                lcSqlstatement = lcSqlstatement + " on(accbro.firmnumber=rct.firmnumber and accbro.accounttype=rct.clientcode)";
+                lcSqlstatement = lcSqlstatement + " left outer join ldmaster ldm ";
+                lcSqlstatement = lcSqlstatement + " on(ldm.firmnumber=rct.firmnumber and ldm.clientcode=rct.vaccountcode)";
                 lcSqlstatement = lcSqlstatement + " left outer join accounttypemaster accmb";
                 lcSqlstatement = lcSqlstatement + " on(accmb.firmnumber=rct.firmnumber and accmb.accounttype=rct.billaccountcode)";
                 lcSqlstatement = lcSqlstatement + " left outer join accounttypemaster accch";
@@ -446,7 +446,7 @@ namespace beneficiaryholding
                 //'= Exciute Query
                 //'=============================================================
                 lcSqlstatement = lcSqlstatement + lcZonefilter + lcRegionfilter + lcBranchfilter;
-                lcSqlstatement = lcSqlstatement + " order by trx.introducerid,trx.tradedate,trx.transactionnumber";
+                lcSqlstatement = lcSqlstatement + " order by introducercode,tradedate,TransactionNumber";
             
  
                 loCommand.CommandText = lcSqlstatement;
