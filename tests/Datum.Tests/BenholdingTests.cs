@@ -67,6 +67,35 @@ insert into transreceipts (firmnumber, receipttype, receiptdate, receiptnumber, 
             Assert.Equal(4, goBen.getPooltransaction(1, 1, "", "ALL", gdFrom, gdTo, loVelmera, "ALL", 0, "", "", 1, "", 1, "", 1, "").Rows.Count);
         }
 
+        private const string Dematbenrows = @"delete from afacmst; delete from isinmst; delete from anxproducttype; delete from dptran; delete from branchmst; delete from regionmst; delete from zonemst;
+delete from smstran; delete from anxmktgroup; delete from anxmktstruct; delete from anxrelationdetails; delete from aspuser; delete from fmsmsdetails;
+insert into afacmst (firmnumber, acno, dpid, branchcode, regioncode, zonecode, marketerid, trantype) values ('0001', 'AC1', 'IN300', 'B1', 'R1', 'Z1', 'M1', 0), ('0002', 'AC2', 'IN300', 'B1', 'R1', 'Z1', 'M1', 0);
+insert into isinmst values ('INE1', 'Isin one', 'NSE'); insert into anxproducttype values ('NSE', 'Equity');
+insert into dptran values ('0001', 'AC1', 'INE1', 'IN300', 10, 2, '2024-06-05 10:00', date '2024-06-05'), ('0001', 'AC1', 'INE1', 'IN300', 5, 2, '2024-06-05 10:00', date '2024-06-05'),
+ ('0001', 'AC1', 'INE1', 'IN300', 7, 3, '2024-06-07 10:00', date '2024-06-07'), ('0001', 'AC1', 'INE1', 'IN300', 9, 80, '2024-06-07 10:00', date '2024-06-07'), ('0001', 'AC1', 'INE1', 'IN300', 9, 2, '2024-07-07 10:00', date '2024-07-07');
+insert into branchmst values ('B1', 'Branch one'); insert into regionmst values ('R1', 'Region one'); insert into zonemst values ('Z1', 'Zone one');
+insert into smstran values ('P1', 'SMS one', 'N', '2024-06-06 09:00', 'Y', 1, 'Sent', 0);
+insert into anxmktgroup values ('M1', 'G'); insert into anxmktstruct values ('M1', 'S'); insert into anxrelationdetails values ('M1', 'R'); insert into aspuser values ('M1', 'U');
+insert into fmsmsdetails values ('0001', 'AC1', 15, date '2024-06-06'), ('0001', 'AC1', 3, date '2024-06-06');";
+
+        [Fact]
+        public void GetDematbentransaction_sums_dp_transactions_and_adds_the_sms_log()
+        {
+            Db.Exec(Dematbenrows);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "RD", "", "", 1, "", 1, "", 1, "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("Total No. of Records=3", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "SMS|0", "DEMAT|15", "DEMAT|7" }, Rowkeys(loRows, "TYPEOFTRANASCTION", "QUANTITY"));
+            Assert.Equal("Equity", loRows.Rows[1]["SCID_SEGMENT_DESC"]);
+            Assert.Equal("SMS one", loRows.Rows[0]["SH_NAME"]);
+
+            loVelmera = Db.Login();
+            Assert.Equal(2, goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 1, "RD", "", "", 1, "", 1, "", 1, "").Rows.Count);
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "SMS|0" }, Rowkeys(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "SMS", "", "", 1, "", 1, "", 1, ""), "TYPEOFTRANASCTION", "QUANTITY"));
+        }
+
         // The rows' values of two columns, "a|b" a row, in the order they came back.
         private static string[] Rowkeys(DataTable toRows, string tcFirst, string tcSecond)
         {

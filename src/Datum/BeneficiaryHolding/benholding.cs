@@ -225,8 +225,8 @@ namespace beneficiaryholding
                 lcCommand = lcCommand + " ,gcomment,effchrg,gplinterest,gplstcg,gpltcg,glinterest,glstcg,gltcg";
                 lcCommand = lcCommand + " ,plbf,plaf,gainonkit,lossonkit";
                 lcCommand = lcCommand + " from (";
-                lcCommand = lcCommand + "select sum(d.quantity) quantity,'" + lobranomex.gcFirmnumber + "' scid_exchcd,isnull(c.entityname,'') scid_segment_desc";
-                lcCommand = lcCommand + " ,isnull(b.isinname,'') scrip_cd,'' sh_name,a.acno sc_no,'' sc_name";
+                lcCommand = lcCommand + "select sum(d.quantity) quantity,'" + lobranomex.gcFirmnumber + "' scid_exchcd,nvl(c.entityname,'') scid_segment_desc";
+                lcCommand = lcCommand + " ,nvl(b.isinname,'') scrip_cd,'' sh_name,a.acno sc_no,'' sc_name";
                 lcCommand = lcCommand + " ,'DEMAT' typeoftranasction ,'' prikey,a.acno,a.dpid,'" + tcBeneficiaryfilter + "'beneficiaryfilter,'' transerialno,'' displ_accsync";
                 lcCommand = lcCommand + " ,d.systemdate  trandate,b.isin sc_isin,b.isin instruction,d.trantype,0 topic_id,d.systemdate trandatetime,'' active,0 seqno,'"+lobranomex.gcFirmnumber+"' firmnumber";
                 lcCommand = lcCommand + " ,'' gcomment,0 effchrg,0 gplinterest,0 gplstcg,0 gpltcg,0 glinterest,0 glstcg,0 gltcg";
@@ -239,12 +239,12 @@ namespace beneficiaryholding
                 //branch
                 lcCommand = lcCommand + " )d,branchmst k,regionmst l,zonemst m";
                 lcCommand = lcCommand + " where a.branchcode=k.branchcode and a.regioncode=l.regioncode and a.zonecode=m.zonecode ";
-                lcCommand = lcCommand + " and a.accno=d.acno and b.isin=d.isin and (b.bsecode=c.colvalue) ";
+                lcCommand = lcCommand + " and a.acno=d.acno and b.isin=d.isin and (b.bsecode=c.colvalue) ";
                 lcCommand = lcCommand + " and a.firmnumber='" + lobranomex.gcFirmnumber + "' " + lcClientfilter + tcBeneficiaryfilter + lcScripfilter + lcExchangefilter;
                 lcCommand = lcCommand + " " + lcZonefilter + lcRegionfilter + lcBranchfilter;
                 //Branch
                 lcCommand = lcCommand + " group by a.acno,a.dpid,b.isinname,b.isin,c.entityname,d.systemdate,d.trantype ";
-                lcCommand = lcCommand +" )aa";
+                lcCommand = lcCommand +" )a";
                 lcCommand = lcCommand + " where 1=1 " + lctrantypefilter + lcExchangefilter + lcScripfilter + lcClientfilter;
                 lcCommand = lcCommand+ " group by scid_exchcd,scid_segment_desc,scrip_cd,sh_name,sc_no,sc_name";
                 lcCommand = lcCommand + " ,prikey,acno,dpid,beneficiaryfilter,transerialno,displ_accsync";
@@ -255,9 +255,8 @@ namespace beneficiaryholding
                 if (tnInclDirectpayout == 0)
                 {
                     lcCommand = lcCommand + " union";
-                }
-                lcCommand = lcCommand + " select '"+lobranomex.gcFirmnumber+"' scid_exchcd,'" + lobranomex.gcFirmnumber + "-" + tdStartdate.ToString("dd/MM/yyyy") + "-" + tdEnddate.ToString("dd/MM/yyyy") + "' scid_segment_desc";
-                lcCommand = lcCommand + " ,'' scrip_cd,isnull(shname,'') sh_name,'" + lobranomex.gcFirmnumber + "' sc_no,'' sc_name";
+                lcCommand = lcCommand + " select 0 quantity,'"+lobranomex.gcFirmnumber+"' scid_exchcd,'" + lobranomex.gcFirmnumber + "-" + tdStartdate.ToString("dd/MM/yyyy") + "-" + tdEnddate.ToString("dd/MM/yyyy") + "' scid_segment_desc";
+                lcCommand = lcCommand + " ,'' scrip_cd,nvl(shname,'') sh_name,'" + lobranomex.gcFirmnumber + "' sc_no,'' sc_name";
                 lcCommand = lcCommand + " ,'SMS' typeoftranasction,'' prikey,a.acno,a.dpid,'" + tcBeneficiaryfilter + "' beneficiaryfilter,prikey transerialno,displ_accsync displ_accsync";
                 lcCommand = lcCommand + " ,'" + tdStartdate.ToString("dd/MM/yyyy") + "' trandate,'' sc_isin,'' instruction,0 trantype";
                 lcCommand = lcCommand + " ,0 topic_id,systemdate trandatetime,active,seqno seqno,firmnumber";
@@ -270,6 +269,7 @@ namespace beneficiaryholding
                 lcCommand = lcCommand + " and (a.firmnumber,a.acno) in (select f.firmnumber,f.acno from fmsmsdetails f where ";
                 lcCommand = lcCommand + " f.seqno between 14 and 17 and trandate  between to_date('" + tdStartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')  ";
                 lcCommand = lcCommand + " and to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')  and f.firmnumber='" + lobranomex.gcFirmnumber + "')" + lctrantypefilter;
+                }
                 //branch
                 lcCommand = lcCommand + " order by trantype,topic_id,trandatetime,seqno";
 
