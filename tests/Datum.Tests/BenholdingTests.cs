@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace Datum.Tests
@@ -94,6 +95,27 @@ insert into fmsmsdetails values ('0001', 'AC1', 15, date '2024-06-06'), ('0001',
             Assert.Equal(2, goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 1, "RD", "", "", 1, "", 1, "", 1, "").Rows.Count);
             loVelmera = Db.Login();
             Assert.Equal(new[] { "SMS|0" }, Rowkeys(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "SMS", "", "", 1, "", 1, "", 1, ""), "TYPEOFTRANASCTION", "QUANTITY"));
+        }
+
+        [Fact]
+        public void DematholdingReconciliation_sets_book_holdings_against_dp_movements_and_last_statement()
+        {
+            Db.Exec(@"delete from udiacses; delete from branchwise; delete from dpmovement; delete from dpholding;
+insert into branchwise values ('0001', 'C1', 'Client one', 'B1', 'Y', null), ('0001', 'C2', 'Client two', 'B1', 'Y', null), ('0001', 'C3', 'Closed', 'B1', 'Y', '20240101');
+insert into udiacses values ('0001', 'C1', 'S1', '20240510', 100, 'N'), ('0001', 'C1', 'S1', '20240610', 50, 'N'), ('0001', 'C1', 'S1', '20240620', -30, 'N'), ('0001', 'C1', 'S1', '20240705', 5, 'N'),
+ ('0001', 'C1', 'S1', '20240611', 999, 'Y'), ('0001', 'C2', 'S2', '20240615', 10, null), ('0001', 'C3', 'S1', '20240615', 7, 'N'), ('0002', 'C1', 'S1', '20240615', 7, 'N');
+insert into dpmovement values ('0001', 'C1', 'S1', '20240610', 50, 'A'), ('0001', 'C1', 'S1', '20240620', -30, 'A'), ('0001', 'C1', 'S1', '20240505', 100, 'A'), ('0001', 'C2', 'S2', '20240615', 10, 'A');
+insert into dpholding values ('0001', 'C1', 'S1', '20240531', 100, 'A'), ('0001', 'C1', 'S1', '20240628', 115, 'A'), ('0001', 'C1', 'S1', '20240701', 999, 'A'), ('0001', 'C2', 'S2', '20240630', 10, 'A');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.DematholdingReconciliation(1, gdFrom, gdTo, loVelmera, "", "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("The number of rows returned was 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1|S1", "C2|S2" }, Rowkeys(loRows, "CLIENTCODE", "SCRIPCODE"));
+            Assert.Equal(new object[] { "Client one", 100m, 20m, 120m, 20m, 115m, 5m }, new[] { "CLIENTNAME", "BOOKOPENING", "BOOKMOVEMENT", "BOOKCLOSING", "DPMOVEMENT", "DPCLOSING", "DIFFERENCE" }.Select(c => loRows.Rows[0][c]));
+            Assert.Equal(0m, loRows.Rows[1]["DIFFERENCE"]);
+
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "C2|S2" }, Rowkeys(goBen.DematholdingReconciliation(1, gdFrom, gdTo, loVelmera, " and udiacses.clientcode = 'C2'", "'S2'"), "CLIENTCODE", "SCRIPCODE"));
         }
 
         // The rows' values of two columns, "a|b" a row, in the order they came back.
