@@ -118,6 +118,32 @@ insert into dpholding values ('0001', 'C1', 'S1', '20240531', 100, 'A'), ('0001'
             Assert.Equal(new[] { "C2|S2" }, Rowkeys(goBen.DematholdingReconciliation(1, gdFrom, gdTo, loVelmera, " and udiacses.clientcode = 'C2'", "'S2'"), "CLIENTCODE", "SCRIPCODE"));
         }
 
+        [Fact]
+        public void GetStockAgeing_values_holdings_and_ages_them_by_this_years_dp_credits()
+        {
+            Db.Exec(@"delete from stockholding; delete from beneficiarymst; delete from scripmst; delete from closingrates; delete from dptransactions;
+insert into stockholding values ('0001', 'C1', 'S1', 'NSE', date '2024-06-28', 100, 'B1', 'R1', 'Z1'), ('0001', 'C2', 'S1', 'NSE', date '2024-06-28', 50, 'B1', 'R1', 'Z1'),
+ ('0001', 'C1', 'S1', 'NSE', date '2024-06-27', 999, 'B1', 'R1', 'Z1'), ('0002', 'C1', 'S1', 'NSE', date '2024-06-28', 999, 'B1', 'R1', 'Z1');
+insert into beneficiarymst values ('0001', 'C1', 'Client one', 'Y'), ('0001', 'C2', 'Client two', 'Y');
+insert into scripmst values ('NSE', 'S1', 'Scrip one', 'Y');
+insert into closingrates values ('NSE', 'S1', date '2024-06-28', 10.5), ('NSE', 'S1', date '2024-06-27', 9);
+insert into dptransactions values ('0001', 2024, 'C1', 'S1', date '2024-06-18', 'C', 30, 10, 'SL1', 'A'), ('0001', 2024, 'C1', 'S1', date '2024-04-20', 'C', 40, 10, 'SL2', 'A'),
+ ('0001', 2024, 'C1', 'S1', date '2024-04-20', 'D', 10, 10, 'SL3', 'A'), ('0001', 2024, 'C1', 'S1', date '2024-06-20', 'P', 5, 0, 'SL4', 'A'), ('0001', 2024, 'C1', 'S1', date '2024-07-01', 'C', 7, 10, 'SL5', 'A');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.getStockAgeing(1, 1, "", new DateTime(2024, 6, 28), loVelmera, "", 1, "", 1, "", 1, "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1|Client one", "C2|Client two" }, Rowkeys(loRows, "CLIENTCODE", "CLIENTNAME"));
+            Assert.Equal(new object[] { 100m, 1050m, 30m, 30m, 0m, 60m, -5m, 35m, 367.5m }, new[] { "HOLDINGQTY", "HOLDINGVALUE", "AGE0TO30", "AGE31TO90", "AGE91TO180", "AGEDQTY", "PLEDGEQTY", "UNAGEDQTY", "UNAGEDVALUE" }.Select(c => loRows.Rows[0][c]));
+            Assert.Equal(50m, loRows.Rows[1]["UNAGEDQTY"]);
+
+            loVelmera = Db.Login();
+            Assert.Single(goBen.getStockAgeing(1, 1, "", new DateTime(2024, 6, 28), loVelmera, " and clientcode = 'C2'", 1, "", 1, "", 1, "").Rows);
+            loVelmera = Db.Login();
+            Assert.Null(goBen.getStockAgeing(1, 1, "", new DateTime(2024, 5, 31), loVelmera, "", 1, "", 1, "", 1, ""));
+            Assert.Equal("There was no records exists", loVelmera.gcErrormessage);
+        }
+
         // The rows' values of two columns, "a|b" a row, in the order they came back.
         private static string[] Rowkeys(DataTable toRows, string tcFirst, string tcSecond)
         {
