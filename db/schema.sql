@@ -1836,6 +1836,56 @@ create table dptransactions (
   status char(1)
 );
 
+create table dpmch (
+  mch_firmnumber varchar(10),
+  mch_clientcode varchar(20),
+  mch_clientname varchar(100),
+  mch_isin varchar(12),
+  mch_branch varchar(10),
+  mch_region varchar(10),
+  mch_zone varchar(10),
+  mch_trx_date date,
+  mch_dpid varchar(20),
+  mch_quantity numeric(18)
+);
+
+create table isindetail (
+  isd_firmnumber varchar(10),
+  isd_isin varchar(12),
+  isd_icode varchar(20),
+  isd_name varchar(100)
+);
+
+create table dptrx (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  trxdate char(8),
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpbeneficiary (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10)
+);
+
+create table dprates (
+  firmnumber varchar(10),
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
 create table curmarg (
   clcode varchar(20),
   marginscan numeric(18,2),

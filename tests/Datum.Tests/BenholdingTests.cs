@@ -144,6 +144,31 @@ insert into dptransactions values ('0001', 2024, 'C1', 'S1', date '2024-06-18', 
             Assert.Equal("There was no records exists", loVelmera.gcErrormessage);
         }
 
+        [Fact]
+        public void GetDematholding_adds_this_years_dp_transactions_to_the_carried_holding()
+        {
+            Db.Exec(@"delete from dpmch; delete from isindetail; delete from dptrx; delete from dpbeneficiary; delete from dprates;
+insert into dpmch values ('0001', 'C1', 'Client one', 'INE1', 'B1', 'R1', 'Z1', date '2024-03-31', 'IN30', 100), ('0001', 'C2', 'Client two', 'INE1', 'B1', 'R1', 'Z1', date '2024-03-31', 'IN30', 20),
+ ('0001', 'C1', 'Client one', 'INE2', 'B1', 'R1', 'Z1', date '2024-07-05', 'IN30', 50);
+insert into isindetail values ('0001', 'INE1', '500001', 'Isin one'), ('0001', 'INE2', '500002', 'Isin two');
+insert into dpbeneficiary values ('0001', 'C1', 'Client one', 'B1', 'R1', 'Z1'), ('0001', 'C2', 'Client two', 'B1', 'R1', 'Z1');
+insert into dptrx values ('0001', 2024, 'C1', 'INE1', 'IN30', '20240610', 'C', 30, 10, 'S1', 'A'), ('0001', 2024, 'C1', 'INE1', 'IN30', '20240612', 'D', 10, 10, 'S2', 'A'),
+ ('0001', 2024, 'C1', 'INE1', 'IN30', '20240615', 'P', 5, 0, 'S3', 'A'), ('0001', 2024, 'C1', 'INE1', 'IN30', '20240616', 'L', 8, 0, 'S4', 'A'), ('0001', 2024, 'C1', 'INE1', 'IN30', '20240617', 'U', 3, 0, 'S5', 'A'),
+ ('0001', 2024, 'C1', 'INE1', 'IN30', '20240701', 'C', 99, 10, 'S6', 'A'), ('0001', 2024, 'C2', 'INE1', 'IN30', '20240615', 'F', 4, 0, 'S7', 'A');
+insert into dprates values ('0001', 'INE1', date '2024-06-27', 10), ('0001', 'INE1', date '2024-06-28', 12);");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.getDematholding(1, 1, "", new DateTime(2024, 6, 28), loVelmera, "", 1, "", 1, "", 1, "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("Clarify - Total no of rows retrieved 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1|INE1", "C2|INE1" }, Rowkeys(loRows, "CLIENTCODE", "ISIN"));
+            Assert.Equal(new object[] { "Isin one", 100m, 20m, 120m, 5m, 5m, 1440m, 110m, 1320m }, new[] { "ISINNAME", "OPENINGQTY", "MOVEMENTQTY", "HOLDINGQTY", "PLEDGEQTY", "LOCKINQTY", "HOLDINGVALUE", "FREEQTY", "FREEVALUE" }.Select(c => loRows.Rows[0][c]));
+            Assert.Equal(16m, loRows.Rows[1]["FREEQTY"]);
+
+            loVelmera = Db.Login();
+            Assert.Null(goBen.getDematholding(1, 1, "", new DateTime(2024, 1, 1), loVelmera, "", 1, "", 1, "", 1, ""));
+            Assert.Equal("Clarify - No data to display", loVelmera.gcErrormessage);
+        }
+
         // The rows' values of two columns, "a|b" a row, in the order they came back.
         private static string[] Rowkeys(DataTable toRows, string tcFirst, string tcSecond)
         {
