@@ -705,7 +705,10 @@ create table acmaster (
   ifsc varchar(11),
   active char(1),
   opbalance numeric(18,2),
-  createdon date
+  createdon date,
+  subfamilycode varchar(20),
+  teamleadercode varchar(20),
+  dealercode varchar(20)
 );
 
 create table acgroup (
@@ -860,6 +863,32 @@ create table demattrans (
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
   remisier_code varchar(20)
+);
+
+create table bills (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  billno numeric(10),
+  billdate date,
+  duedate date,
+  billamount numeric(18,2),
+  brokerage numeric(18,2),
+  servicetax numeric(18,2),
+  stt numeric(18,2),
+  stampduty numeric(18,2),
+  branchcode varchar(10),
+  billdata varchar(200)
+);
+
+create table openingbalances (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  openingbalance numeric(18,2),
+  balancetype char(1)
 );
 
 create table id_m (
