@@ -50,7 +50,7 @@ insert into transactiondata (firmnumber, transactiontype, buysell, tradedate, tr
 insert into securitymaster values ('0001', 'NSE', 'S1', 'Scrip one');
 insert into introducermaster values ('0001', 'I1', 'Introducer one', 'i1@firm');
 insert into accounttypemaster values ('0001', 'A1', 'Pool account'), ('0001', 'A9', 'Holding account');
-insert into branchmaster values ('0001', 'B1', 'Branch one');
+insert into branchmaster (firmnumber, branchcode, branchname) values ('0001', 'B1', 'Branch one');
 insert into ldmaster (firmnumber, clientcode, clientname, branchcode, subbranchcode, ciacode) values ('0001', 'C1', 'Client one', 5, 5, ''), ('0001', 'A1', 'Pool', 5, 5, ''), ('0001', 'H1', 'Holding client', 2, 2, 'A9');
 insert into transpayinpayout values ('0001', 'T3', 2, null, date '2024-06-09', 7), ('0001', 'T2', 2, date '2024-06-07', date '2024-06-07', 8);
 insert into transactionpayout values ('0001', 'T2', 2, 'P1');
@@ -167,6 +167,40 @@ insert into dprates values ('0001', 'INE1', date '2024-06-27', 10), ('0001', 'IN
             loVelmera = Db.Login();
             Assert.Null(goBen.getDematholding(1, 1, "", new DateTime(2024, 1, 1), loVelmera, "", 1, "", 1, "", 1, ""));
             Assert.Equal("Clarify - No data to display", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void DematStockvalue_values_stock_by_status_and_source_per_client_and_per_isin()
+        {
+            Db.Exec(@"delete from demstock; delete from demrate; delete from dpinstruction; delete from poolstock; delete from poolaccount;
+insert into demrate values ('INE1', date '2024-06-27', 10), ('INE1', date '2024-06-28', 12), ('INE2', date '2024-06-28', 5);
+insert into demstock (firmnumber, finyear, clientcode, clientname, isin, isinname, source, status, pledgetype, lockinupto, asondate, quantity, branchcode) values
+ ('0001', 2024, 'C1', 'Client one', 'INE1', 'Isin one', 'DP', 'F', null, null, date '2024-06-01', 100, 'B1'), ('0001', 2024, 'C1', 'Client one', 'INE1', 'Isin one', 'DP', 'P', 'M', null, date '2024-06-02', 20, 'B1'),
+ ('0001', 2024, 'C1', 'Client one', 'INE1', 'Isin one', 'DP', 'L', null, date '2024-12-31', date '2024-06-03', 10, 'B1'), ('0001', 2024, 'C1', 'Client one', 'INE1', 'Isin one', 'DP', 'F', null, null, date '2024-07-01', 7, 'B1'),
+ ('0001', 2024, 'C2', 'Client two', 'INE2', 'Isin two', 'BEN', 'F', null, null, date '2024-06-05', 50, 'B1'), ('0001', 2024, 'C2', 'Client two', 'INE2', 'Isin two', 'CM', 'U', null, null, date '2024-06-05', 5, 'B1');
+insert into dpinstruction (firmnumber, finyear, clientcode, clientname, isin, isinname, instructiontype, asondate, quantity, branchcode) values
+ ('0001', 2024, 'C1', 'Client one', 'INE1', 'Isin one', 'U', date '2024-06-20', 3, 'B1'), ('0001', 2024, 'C1', 'Client one', 'INE1', 'Isin one', 'R', date '2024-06-21', 2, 'B1');
+insert into poolstock values ('0001', 2024, 'POOL1', 'Pool account', 'INE1', 'Isin one', 'CM', 'M', date '2024-06-01', 40, 'N');
+insert into poolaccount values ('0001', 'POOL1', 'POOL', 'Y');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.DematStockvalue(1, new DateTime(2024, 6, 28), loVelmera);
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 4", loVelmera.gcErrormessage);
+            DataRow loHolding = loRows.Select("CLIENTCODE = 'C1' and HOLDINGQTY > 0")[0];
+            Assert.Equal(new[] { 100m, 20m, 20m, 10m, 130m, 12m, 1560m }, new[] { "FREEQTY", "PLEDGEQTY", "MARGINPLEDGEQTY", "LOCKINQTY", "HOLDINGQTY", "CLOSERATE", "HOLDINGVALUE" }.Select(c => Convert.ToDecimal(loHolding[c])));
+            DataRow loInstruction = loRows.Select("CLIENTCODE = 'C1' and HOLDINGQTY = 0")[0];
+            Assert.Equal(new[] { 3m, 36m, 2m }, new[] { "PENDINGQTY", "PENDINGVALUE", "REMATQTY" }.Select(c => Convert.ToDecimal(loInstruction[c])));
+            Assert.Equal(new[] { 50m, 5m, 0m }, new[] { "BENQTY", "PENDINGQTY", "CMQTY" }.Select(c => Convert.ToDecimal(loRows.Select("CLIENTCODE = 'C2'")[0][c])));
+            Assert.Equal(480m, Convert.ToDecimal(loRows.Select("CLIENTCODE = 'POOL1'")[0]["CMMARGINVALUE"]));
+
+            loVelmera = Db.Login();
+            loRows = goBen.DematStockvalue(2, new DateTime(2024, 6, 28), loVelmera);
+            Assert.Equal(new[] { "INE1", "INE1", "INE1", "INE2" }, loRows.Rows.Cast<DataRow>().Select(r => (string)r["ISIN"]).ToArray());
+            Assert.Equal(250m, Convert.ToDecimal(loRows.Select("ISIN = 'INE2'")[0]["BENVALUE"]));
+
+            loVelmera.gcConn.Close();
+            Assert.Null(goBen.DematStockvalue(1, new DateTime(2024, 6, 28), loVelmera));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
         // The rows' values of two columns, "a|b" a row, in the order they came back.
