@@ -203,6 +203,37 @@ insert into poolaccount values ('0001', 'POOL1', 'POOL', 'Y');");
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
+        [Fact]
+        public void PoolTransactionReconciliation_sets_pool_book_against_dp_statement_in_four_angles()
+        {
+            Db.Exec(@"delete from pooltran; delete from dppooltran; delete from poolopening; delete from poolscrip; delete from poolclient; delete from poolaccount;
+insert into poolscrip values ('0001', 'S1', 'Scrip one', 'Y'), ('0001', 'S2', 'Scrip two', 'Y');
+insert into poolclient values ('0001', 'C1', 'Client one', 'B1', 'Y'), ('0001', 'C2', 'Client two', 'B1', 'Y');
+insert into poolaccount values ('0001', 'POOL1', 'POOL', 'Y');
+insert into pooltran values ('0001', date '2024-06-05', 'ST1', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 100, 10, 'C', 'A'), ('0001', date '2024-06-06', 'ST1', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 30, 10, 'D', 'A'),
+ ('0001', date '2024-06-10', 'ST2', 'S2', 'INE2', 'Scrip two', 'C2', 'Client two', 'B1', 50, 20, 'C', 'A'), ('0001', date '2024-07-05', 'ST3', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 999, 10, 'C', 'A');
+insert into dppooltran values ('0001', '20242025', 2024, date '2024-06-05', 'ST1', 'S1', 'INE1', 'C1', 100, 10, 'C', 'A'), ('0001', '20242025', 2024, date '2024-06-11', 'ST2', 'S2', 'INE2', 'C2', 40, 20, 'C', 'A');
+insert into poolopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 'ST0', date '2024-04-01', 5, 'A', 'POOL', 'N');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.PoolTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "S1|-30", "S2|10" }, Rowkeys(loRows, "SCRIPCODE", "DIFFERENCEQTY"));
+            Assert.Equal(new[] { 70m, 100m, 5m, 75m, 105m }, new[] { "BOOKQTY", "DPQTY", "OPENQTY", "BOOKCLOSING", "DPCLOSING" }.Select(c => Convert.ToDecimal(loRows.Rows[0][c])));
+
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "C1|0", "C1|-30", "C2|10" }, Rowkeys(goBen.PoolTransactionReconciliation(2, gdFrom, gdTo, loVelmera, ""), "CLIENTCODE", "UNMATCHEDQTY"));
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "ST0|0", "ST1|70", "ST2|50" }, Rowkeys(goBen.PoolTransactionReconciliation(3, gdFrom, gdTo, loVelmera, ""), "SETTLEMENTNO", "UNMATCHEDQTY"));
+            loVelmera = Db.Login();
+            loRows = goBen.PoolTransactionReconciliation(4, gdFrom, gdTo, loVelmera, "");
+            Assert.Equal(new[] { "ST1|N", "ST2|N" }, Rowkeys(loRows, "SETTLEMENTNO", "MATCHED").Skip(1).ToArray());
+            Assert.Equal(new[] { 700m, 1000m, -300m, 10m }, new[] { "BOOKVALUE", "DPVALUE", "DIFFERENCEVALUE", "BOOKRATE" }.Select(c => Convert.ToDecimal(loRows.Rows[1][c])));
+
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "S1|0", "S2|50" }, Rowkeys(goBen.PoolTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "S2"), "SCRIPCODE", "BOOKQTY"));
+        }
+
         // The rows' values of two columns, "a|b" a row, in the order they came back.
         private static string[] Rowkeys(DataTable toRows, string tcFirst, string tcSecond)
         {
