@@ -234,6 +234,34 @@ insert into poolopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client
             Assert.Equal(new[] { "S1|0", "S2|50" }, Rowkeys(goBen.PoolTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "S2"), "SCRIPCODE", "BOOKQTY"));
         }
 
+        [Fact]
+        public void DematTransactionReconciliation_sets_book_deliveries_against_dp_transactions_and_openings()
+        {
+            Db.Exec(@"delete from dtrclient; delete from dtrscrip; delete from dtrbook; delete from dtrdp; delete from demopening;
+insert into dtrclient values ('0001', 'C1', 'Client one', 'B1', 'Y'), ('0001', 'C2', 'Client two', 'B1', 'Y');
+insert into dtrscrip values ('0001', 'S1', 'Scrip one', 'Y'), ('0001', 'S2', 'Scrip two', 'Y');
+insert into dtrbook (firmnumber, finyear, trandate, holdingdate, settlementno, scripcode, isin, scripname, clientcode, clientname, branchcode, quantity, rate, drcr, source) values
+ ('0001', 2024, date '2024-06-05', date '2024-06-30', 'ST1', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 100, 10, 'C', 'CLIENT'),
+ ('0001', 2024, date '2024-06-06', date '2024-06-30', 'ST1', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 30, 10, 'D', 'CLIENT'),
+ ('0001', 2024, date '2024-06-10', date '2024-06-29', 'ST2', 'S2', 'INE2', 'Scrip two', 'C2', 'Client two', 'B1', 50, 20, 'C', 'TRANSFER'),
+ ('0001', 2024, date '2024-07-05', date '2024-07-05', 'ST3', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 999, 10, 'C', 'CLIENT');
+insert into dtrdp (firmnumber, finyear, trandate, settlementno, scripcode, isin, clientcode, quantity, rate, drcr, source) values
+ ('0001', 2024, date '2024-06-05', 'ST1', 'S1', 'INE1', 'C1', 100, 10, 'C', 'CLIENT'), ('0001', 2024, date '2024-06-11', 'ST2', 'S2', 'INE2', 'C2', 40, 20, 'C', 'TRANSFER');
+insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 'ST0', date '2024-04-01', 5, 'A', 'CLIENT', 'N'),
+ ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', 'B1', 'ST9', date '2024-04-01', 3, 'A', 'TRANSFER', 'N');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loRows = goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "S1|-30", "S2|10" }, Rowkeys(loRows, "SCRIPCODE", "DIFFERENCEQTY"));
+            Assert.Equal(new[] { 8m, 70m, 100m, 78m, 108m, 700m, 1000m }, new[] { "OPENQTY", "BOOKQTY", "DPQTY", "BOOKCLOSING", "DPCLOSING", "BOOKVALUE", "DPVALUE" }.Select(c => Convert.ToDecimal(loRows.Rows[0][c])));
+
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "S1|-30", "S2|-40" }, Rowkeys(goBen.DematTransactionReconciliation(2, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "DIFFERENCEQTY"));
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "S1|0", "S2|50" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "S2", ""), "SCRIPCODE", "BOOKQTY"));
+        }
+
         // The rows' values of two columns, "a|b" a row, in the order they came back.
         private static string[] Rowkeys(DataTable toRows, string tcFirst, string tcSecond)
         {
