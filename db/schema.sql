@@ -5,6 +5,8 @@ create schema if not exists ac_conv;
 
 create schema if not exists dpmaster;
 
+create schema if not exists telraria;
+
 create schema if not exists pkg_fut_demat_processing;
 
 create schema if not exists tranposplus;
@@ -705,7 +707,14 @@ create table acmaster (
   ifsc varchar(11),
   active char(1),
   opbalance numeric(18,2),
-  createdon date
+  createdon date,
+  subfamilycode varchar(20),
+  teamleadercode varchar(20),
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20),
+  activeflag char(1)
 );
 
 create table acgroup (
@@ -860,6 +869,55 @@ create table demattrans (
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
   remisier_code varchar(20)
+);
+
+create table bills (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  billno numeric(10),
+  billdate date,
+  duedate date,
+  billamount numeric(18,2),
+  brokerage numeric(18,2),
+  servicetax numeric(18,2),
+  stt numeric(18,2),
+  stampduty numeric(18,2),
+  branchcode varchar(10),
+  billdata varchar(200),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10)
+);
+
+create table openingbalances (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  openingbalance numeric(18,2),
+  balancetype char(1)
+);
+
+create table ledger (
+  firmnumber varchar(10),
+  accode varchar(20),
+  voucherdate date,
+  debit numeric(18,2),
+  credit numeric(18,2),
+  subheadcode varchar(20),
+  voucherstatus char(1)
+);
+
+create table companydetails (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  companyname varchar(100),
+  mailformat numeric(2),
+  mailtemplate varchar(4000)
 );
 
 create table id_m (
@@ -1081,7 +1139,22 @@ create table client2 (
   rmaddname varchar(100),
   frozen_dt date,
   firm_block varchar(1),
-  firm_lock varchar(1)
+  firm_lock varchar(1),
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_code varchar(10),
+  partyfirmcode varchar(20),
+  professionaltag varchar(20),
+  commodity_invstype varchar(20),
+  invstment_priority varchar(20),
+  sebiregn varchar(30),
+  sttflag varchar(1),
+  dispatch_mode varchar(1),
+  familycode varchar(20),
+  subfamilycode varchar(20),
+  subbroker varchar(20),
+  cntlanciallead varchar(20),
+  introducer varchar(20)
 );
 
 create table dpmstg (
@@ -1209,6 +1282,181 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table dglite_connection (
+  dglitecode varchar(10),
+  pathname varchar(500)
+);
+
+create table transit_revoke (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  revokedrecid varchar(20),
+  company_id numeric(10),
+  shorttype varchar(1),
+  shortwt numeric(18,4),
+  internalshortwt numeric(18,4),
+  settflag varchar(5),
+  ereject_flag varchar(4),
+  auctionremarks varchar(100),
+  receiptslipno varchar(20),
+  bookno varchar(20),
+  pledged_pouch varchar(20),
+  torevno numeric(18,4)
+);
+
+create table schememaster (
+  caseno varchar(20),
+  casereccode varchar(20),
+  company_id numeric(10),
+  dglitecode varchar(10)
+);
+
+create table loanmaster (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  company_id numeric(10),
+  companyrefno varchar(20),
+  branchcode varchar(10),
+  internalfilter varchar(10),
+  loanidwithoutseg varchar(20),
+  loantype varchar(1),
+  dealerno varchar(10),
+  currentdealerno varchar(10),
+  currentdealercode varchar(10),
+  dealercode varchar(10),
+  teamleadercode varchar(10),
+  introducercode varchar(10),
+  appraisercode varchar(10),
+  relationship varchar(10),
+  familycode varchar(10),
+  subfamilycode varchar(10)
+);
+
+create table branchmaster (
+  firmno varchar(10),
+  codeno varchar(10),
+  brnid varchar(10),
+  branch_code varchar(10),
+  branch_name varchar(100),
+  branch_acronym varchar(20),
+  subregion_code varchar(10),
+  region_code varchar(10),
+  zonal_code varchar(10),
+  jrcode varchar(20),
+  branchact varchar(1),
+  fmcode varchar(10),
+  yearcode numeric(8),
+  cpbasic numeric(18,4),
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table ldx_mas1010 (
+  firmcode varchar(10),
+  bookcode varchar(10),
+  incode varchar(20),
+  invserial numeric(10),
+  custcode varchar(20)
+);
+
+create table ldx_fin0070 (
+  billbookcode varchar(10),
+  finbook varchar(2),
+  finyear numeric(4)
+);
+
+create table zonalmaster (
+  acode varchar(10),
+  aname varchar(60),
+  cactive varchar(1),
+  zonal_code varchar(10),
+  zonal_name varchar(60)
+);
+
+create table regionmaster (
+  rcode varchar(10),
+  rname varchar(60),
+  cactive varchar(1),
+  region_code varchar(10),
+  region_name varchar(60)
+);
+
+create table subregionmaster (
+  region_code varchar(10),
+  subregion_code varchar(10),
+  subregion_name varchar(60)
+);
+
+create table branchdistmap (
+  brnid varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100),
+  sapcode varchar(20),
+  dummy_branchcode varchar(10),
+  active varchar(1)
+);
+
+create table distributormaster (
+  distcode varchar(10),
+  distname varchar(100),
+  active varchar(1)
+);
+
+create table awmexchange (
+  exch_cd varchar(10),
+  exch_name varchar(60),
+  segment varchar(10),
+  active varchar(1)
+);
+
+create table awmclient (
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_cd varchar(10),
+  active_status varchar(1),
+  accopendt date
+);
+
+create table awmbranch (
+  branch_cd varchar(10),
+  branch_name varchar(100),
+  region_code varchar(10)
+);
+
+create table awmregioncode (
+  region_code varchar(10),
+  region_name varchar(60),
+  zoneregcode varchar(10)
+);
+
+create table awmclientsegment (
+  party_code varchar(20),
+  segment varchar(10),
+  active varchar(1),
+  activedate date
+);
+
+create table client_others (
+  party_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table multiclisubsmapping (
+  mtparty_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table product_pool_groups (
+  user_id varchar(20),
+  brok_id varchar(20),
+  product_id varchar(30),
+  trade_codes varchar(20),
+  cd_dt_tm_add timestamp
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -1324,6 +1572,240 @@ create table dt_i_subbrokershare (
   subbrokercode varchar(20),
   exchange varchar(10),
   sharepercent numeric(6,2)
+);
+
+create table contractmemo (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4)
+);
+
+create table contractmemo_prevyear (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4)
+);
+
+create table contractexcdetail (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table contractexcdetail_prevyear (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table telraria.endorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport_prevyear (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table products (
+  productcode integer,
+  productdescription varchar(100),
+  frontofficetag varchar(10),
+  frontoffice_billinghead varchar(50),
+  dispitem varchar(50)
+);
+
+create table gl_updownmacmapping (
+  financialyear integer,
+  jvmacname varchar(20),
+  jvmaccode varchar(20),
+  parentcode varchar(20)
+);
+
+create table clients_sebidetail (
+  party_code varchar(20),
+  sebiregndate date,
+  regclosedton date
+);
+
+create table branch (
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table zone (
+  zonecode varchar(10),
+  zonedesc varchar(100)
+);
+
+create table brokprodmapping (
+  productcode integer,
+  partycode varchar(20),
+  clienttype varchar(2)
+);
+
+create table exdocdate (
+  docno varchar(20),
+  sbaceumn_tag varchar(1)
+);
+
+create table vw_brokeragetransaction (
+  firmnumber numeric(10),
+  exchange varchar(10),
+  setttype varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branch varchar(10),
+  brokercode varchar(20),
+  family_head_code varchar(20),
+  subhead_code varchar(20),
+  dealer_code varchar(20),
+  cur_dealer_code varchar(20),
+  tl_code varchar(20),
+  introducer_code varchar(20),
+  saudatype varchar(10),
+  deal_brok numeric(18,4),
+  aggr_deal_brok numeric(18,4),
+  tradingdate date,
+  mapled_status varchar(1)
+);
+
+create table vw_exchange_wise_summary_m (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary_ms (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
+);
+
+create table vw_exchange_wise_summary_y (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
+);
+
+create table chargesdetail (
+  firmnumber varchar(10),
+  branchcode numeric(10),
+  subbranchho varchar(10),
+  exchangecode varchar(10),
+  booktype varchar(10),
+  settlementnumber integer,
+  segment varchar(10),
+  clearingyear integer,
+  clearingmonth integer,
+  transactiondate date,
+  chargecode varchar(10),
+  chargeamount numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table tradecalendar (
+  tradedate date,
+  calexchange varchar(10)
 );
 
 create table barinvntry (
@@ -1591,12 +2073,6 @@ create table accounttypemaster (
   firmnumber varchar(10),
   accounttype varchar(20),
   accounttypename varchar(100)
-);
-
-create table branchmaster (
-  firmnumber varchar(10),
-  branchcode varchar(10),
-  branchname varchar(100)
 );
 
 create table ldmaster (
@@ -1884,6 +2360,65 @@ create table dprates (
   isin varchar(12),
   ratedate date,
   closerate numeric(18,2)
+);
+
+create table demstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  source varchar(5),
+  status char(1),
+  pledgetype char(1),
+  lockinupto date,
+  asondate date,
+  quantity numeric(18),
+  branchcode varchar(10),
+  cancelled char(1)
+);
+
+create table demrate (
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dpinstruction (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  instructiontype char(1),
+  asondate date,
+  quantity numeric(18),
+  executed char(1),
+  status char(1),
+  branchcode varchar(10)
+);
+
+create table poolstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  accountcode varchar(20),
+  accountname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  category varchar(5),
+  pledgetype char(1),
+  asondate date,
+  quantity numeric(18),
+  blocked char(1)
+);
+
+create table poolaccount (
+  firmnumber varchar(10),
+  accountcode varchar(20),
+  accounttype varchar(5),
+  active char(1)
 );
 
 create table curmarg (
@@ -2705,6 +3240,8 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create sequence ldx_log1010_id_seq;
 
 create or replace function to_char(p_text text) returns text as $$
 begin

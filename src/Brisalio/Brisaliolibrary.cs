@@ -346,7 +346,7 @@ Line No :" + lnlineno;
                         lcSqlcmd += "FROM  ";
                         lcSqlcmd += " REGIONMASTER  ";
                         lcSqlcmd += " WHERE upper(";
-                        lcSqlcmd = lcSqlcmd + lcGetRegionCondition + tcMainstring + ") ";
+                        lcSqlcmd = lcSqlcmd + tcMainstring + ") " + lcGetRegionCondition;
 
 
                         lcSqlcmd += " ORDER BY  ";
