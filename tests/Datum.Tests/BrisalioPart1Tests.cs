@@ -63,6 +63,11 @@ namespace Datum.Tests
             Assert.Equal("Zone one", loData.Rows[0]["REF_DESC"]);
             Assert.Equal("Record count = 2", loVelmera.gcErrormessage);
 
+            loVelmera.gnSubho = 0;
+            loVelmera.gcZonalcode = "Z3";
+            Assert.Equal("Z3", Values(Brisalio.getZonalmaster(1, 1, "", "ACODE", "", loVelmera), "REF_CODE"));
+
+            loVelmera.gnSubho = 1;
             loVelmera.gaZonalfilter = new[] { "Z9", "" };
             AssertError(Brisalio.getZonalmaster(1, 1, "", "ACODE", "", loVelmera), loVelmera, "Data not found");
             AssertError(Brisalio.getZonalmaster(1, 1, "", "ACODE", "", loVelmera), loVelmera, "Connection state is close, pls try again");
@@ -79,6 +84,9 @@ namespace Datum.Tests
             DataTable loData = Brisalio.getRegionmaster(1, 1, "", "RCODE", "", loVelmera);
             Assert.Equal("NORTH,WEST", Values(loData, "REF_CODE"));
             Assert.Equal("Record count = 2", loVelmera.gcErrormessage);
+            loVelmera.gnSubho = 0;
+            loVelmera.gcRegioncode = "SOUTH";
+            Assert.Equal("SOUTH", Values(Brisalio.getRegionmaster(1, 1, "", "RCODE", "", loVelmera), "REF_CODE"));
 
             loVelmera = HeadOfficeLogin();
             AssertError(Brisalio.getRegionmaster(1, 1, "", "RCODE", "", loVelmera), loVelmera, "Error Message  : ORA-00604: argument of WHERE must be type boolean");
