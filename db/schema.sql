@@ -1368,6 +1368,38 @@ create table ldx_fin0070 (
   finyear numeric(4)
 );
 
+create table books (
+  maxbooknum numeric(10),
+  lastbooknum numeric(10)
+);
+
+create table opbook (
+  booktype numeric(10),
+  oldbooknum numeric(10),
+  newbooknum numeric(10),
+  tran_reference varchar(20),
+  internalcode varchar(20),
+  rate numeric(18,4),
+  marketrate numeric(18,4),
+  acccode varchar(20),
+  counter_engcode varchar(20),
+  type varchar(2),
+  clientname varchar(100),
+  clientengcode varchar(20),
+  clientcenter varchar(20),
+  booktype_english varchar(1),
+  taxapplicable numeric(3),
+  notesbookflag numeric(3),
+  note_slipnum numeric(10),
+  dematexchange varchar(10),
+  reversebooktype varchar(10),
+  use_id varchar(20),
+  write_date timestamp,
+  firm_number varchar(10),
+  trandate date,
+  funct varchar(1)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1806,6 +1838,35 @@ create table chargesdetail (
 create table tradecalendar (
   tradedate date,
   calexchange varchar(10)
+);
+
+create table csrmtrade (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table clientreg (
+  clientcode varchar(20),
+  firmnumber varchar(10),
+  introducer varchar(20),
+  ldb_yesno varchar(1)
+);
+
+create table fotradingdays (
+  tradedate date,
+  holiday varchar(1)
 );
 
 create table barinvntry (
