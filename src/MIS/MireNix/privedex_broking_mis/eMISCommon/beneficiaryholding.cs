@@ -439,7 +439,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " on (ldh.firmnumber=rct.firmnumber and ldh.clientcode=rct.customeraccountnumber)";
                 lcSqlstatement = lcSqlstatement + " where rct.firmnumber=:firmnumber "; 
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcTransactiontypefilter + lcBuySellselection;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter;
                 lcSqlstatement = lcSqlstatement + " and rct.receiptdate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
                 //'=============================================================
