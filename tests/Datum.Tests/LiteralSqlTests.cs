@@ -227,5 +227,23 @@ insert into delhold values ('NSE', 'N', 99, 'C3', 'SBIN', 7)");
             }
             return string.Join("|", laValues);
         }
+
+        // Three detail reports whose literal SQL Oracle refuses too (tables outside their FROM, "FROM ( 2024"):
+        // each takes the code's own error path.
+        [Fact]
+        public void Malformed_detail_reports_take_their_error_path()
+        {
+            Clients();
+            Clientwisedetails.clientwisedetails loDetails = new Clientwisedetails.clientwisedetails();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loDetails.getclmastdetail(loVelmera, new AldeRia.branomex(), 1, "", "", Start, End, 0));
+            Assert.StartsWith("Error : ORA-", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loDetails.getclExchsegmentdetail(loVelmera, 1, "", "", Start, End, 1, "", 0));
+            Assert.StartsWith("Error : ORA-", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loDetails.getScripVardetail(loVelmera, "", 0));
+            Assert.StartsWith("Error : ORA-", loVelmera.gcErrormessage);
+        }
     }
 }
