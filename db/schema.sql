@@ -710,7 +710,11 @@ create table acmaster (
   createdon date,
   subfamilycode varchar(20),
   teamleadercode varchar(20),
-  dealercode varchar(20)
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20),
+  activeflag char(1)
 );
 
 create table acgroup (
@@ -864,7 +868,8 @@ create table demattrans (
   branch_cd varchar(20),
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
-  remisier_code varchar(20)
+  remisier_code varchar(20),
+  finyear numeric(4)
 );
 
 create table bills (
@@ -883,7 +888,12 @@ create table bills (
   stt numeric(18,2),
   stampduty numeric(18,2),
   branchcode varchar(10),
-  billdata varchar(200)
+  billdata varchar(200),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10)
 );
 
 create table openingbalances (
@@ -891,6 +901,30 @@ create table openingbalances (
   clientcode varchar(20),
   openingbalance numeric(18,2),
   balancetype char(1)
+);
+
+create table ledger (
+  firmnumber varchar(10),
+  accode varchar(20),
+  voucherdate date,
+  debit numeric(18,2),
+  credit numeric(18,2),
+  subheadcode varchar(20),
+  voucherstatus char(1)
+);
+
+create table companydetails (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  companyname varchar(100),
+  mailformat numeric(2),
+  mailtemplate varchar(4000)
+);
+
+create table ldjobtotal (
+  jobcode varchar(20),
+  name varchar(100),
+  jobtotal numeric(18,2)
 );
 
 create table id_m (
@@ -1255,6 +1289,355 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table scrip2 (
+  scrip_cd varchar(20),
+  long_name varchar(100)
+);
+
+create table members (
+  firmnumber varchar(10),
+  membercode varchar(20),
+  accno varchar(20),
+  name varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  address3 varchar(100),
+  svccharge numeric(18,2),
+  branchnumber varchar(10)
+);
+
+create table branch (
+  branchnumber varchar(10),
+  branchname varchar(100),
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table poadata (
+  finyear numeric(4),
+  accno varchar(20),
+  poadate date,
+  poastatus varchar(10),
+  inldgvalue numeric(18,2),
+  pospullvalue numeric(18,2),
+  okconslntval numeric(18,2)
+);
+
+create table internalmktshortage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  markettype varchar(2),
+  shortqty numeric(18),
+  deliveredqty numeric(18),
+  buyqty numeric(18),
+  sellqty numeric(18),
+  updatedon timestamp
+);
+
+create table dglite_connection (
+  dglitecode varchar(10),
+  pathname varchar(500)
+);
+
+create table transit_revoke (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  revokedrecid varchar(20),
+  company_id numeric(10),
+  shorttype varchar(1),
+  shortwt numeric(18,4),
+  internalshortwt numeric(18,4),
+  settflag varchar(5),
+  ereject_flag varchar(4),
+  auctionremarks varchar(100),
+  receiptslipno varchar(20),
+  bookno varchar(20),
+  pledged_pouch varchar(20),
+  torevno numeric(18,4)
+);
+
+create table schememaster (
+  caseno varchar(20),
+  casereccode varchar(20),
+  company_id numeric(10),
+  dglitecode varchar(10)
+);
+
+create table loanmaster (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  company_id numeric(10),
+  companyrefno varchar(20),
+  branchcode varchar(10),
+  internalfilter varchar(10),
+  loanidwithoutseg varchar(20),
+  loantype varchar(1),
+  dealerno varchar(10),
+  currentdealerno varchar(10),
+  currentdealercode varchar(10),
+  dealercode varchar(10),
+  teamleadercode varchar(10),
+  introducercode varchar(10),
+  appraisercode varchar(10),
+  relationship varchar(10),
+  familycode varchar(10),
+  subfamilycode varchar(10)
+);
+
+create table branchmaster (
+  firmno varchar(10),
+  codeno varchar(10),
+  brnid varchar(10),
+  branch_code varchar(10),
+  branch_name varchar(100),
+  branch_acronym varchar(20),
+  subregion_code varchar(10),
+  region_code varchar(10),
+  zonal_code varchar(10),
+  jrcode varchar(20),
+  branchact varchar(1),
+  fmcode varchar(10),
+  yearcode numeric(8),
+  cpbasic numeric(18,4),
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table ldx_mas1010 (
+  firmcode varchar(10),
+  bookcode varchar(10),
+  incode varchar(20),
+  invserial numeric(10),
+  custcode varchar(20)
+);
+
+create table ldx_fin0070 (
+  billbookcode varchar(10),
+  finbook varchar(2),
+  finyear numeric(4)
+);
+
+create table books (
+  maxbooknum numeric(10),
+  lastbooknum numeric(10)
+);
+
+create table opbook (
+  booktype numeric(10),
+  oldbooknum numeric(10),
+  newbooknum numeric(10),
+  tran_reference varchar(20),
+  internalcode varchar(20),
+  rate numeric(18,4),
+  marketrate numeric(18,4),
+  acccode varchar(20),
+  counter_engcode varchar(20),
+  type varchar(2),
+  clientname varchar(100),
+  clientengcode varchar(20),
+  clientcenter varchar(20),
+  booktype_english varchar(1),
+  taxapplicable numeric(3),
+  notesbookflag numeric(3),
+  note_slipnum numeric(10),
+  dematexchange varchar(10),
+  reversebooktype varchar(10),
+  use_id varchar(20),
+  write_date timestamp,
+  firm_number varchar(10),
+  trandate date,
+  funct varchar(1)
+);
+
+create table positioncloseout (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  newrecord numeric(10),
+  exchange varchar(10),
+  recordno numeric(10),
+  booktypecode varchar(10),
+  transactiondate date,
+  transactiontype varchar(10),
+  accountnumber varchar(100),
+  transactionamount numeric(18,4),
+  ctrlunit varchar(1),
+  quantity numeric(18,4),
+  linequantity numeric(18,4),
+  articlecode varchar(2),
+  articlename varchar(5),
+  salespunit numeric(18,4),
+  salesptotclass varchar(2),
+  salespt numeric(18,4),
+  idclusterflag varchar(2),
+  slipno varchar(100),
+  rowno numeric(10)
+);
+
+create table positionoccurrence (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  recordno numeric(10),
+  occurno varchar(20),
+  occurregister varchar(16),
+  baleno varchar(8),
+  baleorderno varchar(8),
+  accountnumber varchar(100)
+);
+
+create table invsys (
+  cfieldname varchar(10),
+  p1 numeric(10),
+  p2 numeric(10)
+);
+
+create table provauctiondr (
+  nstockexchange numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  dvoucherdate date,
+  cstockexcode varchar(20),
+  p2access numeric(10)
+);
+
+create table provauctionstock (
+  nposted numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  lsvoucherno varchar(20),
+  dvoucherdate date
+);
+
+create table provauctionmodule (
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  nuniqueid numeric(10),
+  ciedisno varchar(30),
+  cmoduledel varchar(30),
+  cvoucherdate varchar(1),
+  cfirmnumber varchar(10),
+  cstockexcode varchar(20)
+);
+
+create table zonalmaster (
+  acode varchar(10),
+  aname varchar(60),
+  cactive varchar(1),
+  zonal_code varchar(10),
+  zonal_name varchar(60)
+);
+
+create table regionmaster (
+  rcode varchar(10),
+  rname varchar(60),
+  cactive varchar(1),
+  region_code varchar(10),
+  region_name varchar(60)
+);
+
+create table subregionmaster (
+  region_code varchar(10),
+  subregion_code varchar(10),
+  subregion_name varchar(60)
+);
+
+create table branchdistmap (
+  brnid varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100),
+  sapcode varchar(20),
+  dummy_branchcode varchar(10),
+  active varchar(1)
+);
+
+create table distributormaster (
+  distcode varchar(10),
+  distname varchar(100),
+  active varchar(1)
+);
+
+create table awmexchange (
+  exch_cd varchar(10),
+  exch_name varchar(60),
+  segment varchar(10),
+  active varchar(1)
+);
+
+create table awmclient (
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_cd varchar(10),
+  active_status varchar(1),
+  accopendt date
+);
+
+create table awmbranch (
+  branch_cd varchar(10),
+  branch_name varchar(100),
+  region_code varchar(10)
+);
+
+create table awmregioncode (
+  region_code varchar(10),
+  region_name varchar(60),
+  zoneregcode varchar(10)
+);
+
+create table awmclientsegment (
+  party_code varchar(20),
+  segment varchar(10),
+  active varchar(1),
+  activedate date
+);
+
+create table client_others (
+  party_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table multiclisubsmapping (
+  mtparty_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table product_pool_groups (
+  user_id varchar(20),
+  brok_id varchar(20),
+  product_id varchar(30),
+  trade_codes varchar(20),
+  cd_dt_tm_add timestamp
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -1377,6 +1760,7 @@ create table contractmemo (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),
@@ -1411,7 +1795,8 @@ create table contractmemo (
   swachh numeric(18,4),
   krishna numeric(18,4),
   pc numeric(18,4),
-  iir numeric(18,4)
+  iir numeric(18,4),
+  productcode integer
 );
 
 create table contractmemo_prevyear (
@@ -1419,6 +1804,7 @@ create table contractmemo_prevyear (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),
@@ -1512,14 +1898,6 @@ create table clients_sebidetail (
   regclosedton date
 );
 
-create table branch (
-  branchcode varchar(10),
-  branchdesc varchar(100),
-  zonecode varchar(10),
-  regioncode varchar(10),
-  gstin varchar(20)
-);
-
 create table zone (
   zonecode varchar(10),
   zonedesc varchar(100)
@@ -1583,6 +1961,233 @@ create table vw_exchange_wise_summary_y (
   script_name varchar(50),
   scriptdesc varchar(100),
   tradedate date
+);
+
+create table chargesdetail (
+  firmnumber varchar(10),
+  branchcode numeric(10),
+  subbranchho varchar(10),
+  exchangecode varchar(10),
+  booktype varchar(10),
+  settlementnumber integer,
+  segment varchar(10),
+  clearingyear integer,
+  clearingmonth integer,
+  transactiondate date,
+  chargecode varchar(10),
+  chargeamount numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table tradecalendar (
+  tradedate date,
+  calexchange varchar(10)
+);
+
+create table csrmtrade (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table clientreg (
+  clientcode varchar(20),
+  firmnumber varchar(10),
+  introducer varchar(20),
+  ldb_yesno varchar(1)
+);
+
+create table fotradingdays (
+  tradedate date,
+  holiday varchar(1)
+);
+
+create table extralevy (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  party_code varchar(20),
+  party_name varchar(100),
+  branchcode varchar(10),
+  productcode integer,
+  levydate date,
+  cancelled varchar(1),
+  levytotal numeric(18,4),
+  turnover numeric(18,4),
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stt numeric(18,4),
+  stampduty numeric(18,4),
+  transcharges numeric(18,4),
+  sebifee numeric(18,4),
+  clearingcharges numeric(18,4),
+  ipftcharges numeric(18,4),
+  cgst numeric(18,4),
+  sgst numeric(18,4),
+  igst numeric(18,4),
+  utgst numeric(18,4),
+  kkcess numeric(18,4),
+  sbcess numeric(18,4),
+  netamount numeric(18,4),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
+);
+
+create table levyadjust (
+  firmnumber varchar(10),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
 );
 
 create table barinvntry (
@@ -1850,12 +2455,6 @@ create table accounttypemaster (
   firmnumber varchar(10),
   accounttype varchar(20),
   accounttypename varchar(100)
-);
-
-create table branchmaster (
-  firmnumber varchar(10),
-  branchcode varchar(10),
-  branchname varchar(100)
 );
 
 create table ldmaster (
@@ -2143,6 +2742,196 @@ create table dprates (
   isin varchar(12),
   ratedate date,
   closerate numeric(18,2)
+);
+
+create table demstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  source varchar(5),
+  status char(1),
+  pledgetype char(1),
+  lockinupto date,
+  asondate date,
+  quantity numeric(18),
+  branchcode varchar(10),
+  cancelled char(1)
+);
+
+create table demrate (
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dpinstruction (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  instructiontype char(1),
+  asondate date,
+  quantity numeric(18),
+  executed char(1),
+  status char(1),
+  branchcode varchar(10)
+);
+
+create table poolstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  accountcode varchar(20),
+  accountname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  category varchar(5),
+  pledgetype char(1),
+  asondate date,
+  quantity numeric(18),
+  blocked char(1)
+);
+
+create table poolaccount (
+  firmnumber varchar(10),
+  accountcode varchar(20),
+  accounttype varchar(5),
+  active char(1)
+);
+
+create table pooltran (
+  firmnumber varchar(10),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table dppooltran (
+  firmnumber varchar(10),
+  finyear varchar(8),
+  yearcode numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table poolopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(5),
+  blocked char(1)
+);
+
+create table poolscrip (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table poolclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrbook (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  holdingdate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpaccount varchar(20)
+);
+
+create table dtrdp (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpid varchar(20)
+);
+
+create table demopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(10),
+  blocked char(1)
+);
+
+create table dtrclient (
+  firmcode varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrscrip (
+  firmcode varchar(10),
+  scode varchar(20),
+  sname varchar(100),
+  active char(1)
 );
 
 create table curmarg (
@@ -2964,6 +3753,8 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create sequence ldx_log1010_id_seq;
 
 create or replace function to_char(p_text text) returns text as $$
 begin
