@@ -74,6 +74,7 @@ create table dt_i_usermaster (
   emailflag char(1),
   subbroker varchar(20),
   clientname varchar(100),
+  opco varchar(10),
   clienttype varchar(10),
   address1 varchar(100),
   address2 varchar(100),
@@ -1364,6 +1365,20 @@ create table clientdelivery (
   marketrate numeric(18,4),
   deliverydate date,
   nodelivery numeric(1)
+);
+
+create table shortagesetup (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  brokerage numeric(18,4)
+);
+
+create table scripmst (
+  minimum numeric(18),
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
 );
 
 create table dglite_connection (
@@ -2747,13 +2762,6 @@ create table beneficiarymst (
   firmnumber varchar(10),
   clientcode varchar(20),
   clientname varchar(100),
-  active char(1)
-);
-
-create table scripmst (
-  exchangecode varchar(10),
-  scripcode varchar(20),
-  scripname varchar(100),
   active char(1)
 );
 
