@@ -1367,20 +1367,6 @@ create table clientdelivery (
   nodelivery numeric(1)
 );
 
-create table shortagesetup (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  brokerage numeric(18,4)
-);
-
-create table scripmst (
-  minimum numeric(18),
-  exchangecode varchar(10),
-  scripcode varchar(20),
-  scripname varchar(100),
-  active char(1)
-);
-
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -2762,6 +2748,13 @@ create table beneficiarymst (
   firmnumber varchar(10),
   clientcode varchar(20),
   clientname varchar(100),
+  active char(1)
+);
+
+create table scripmst (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
   active char(1)
 );
 
