@@ -5,6 +5,8 @@ create schema if not exists ac_conv;
 
 create schema if not exists dpmaster;
 
+create schema if not exists pkg_fut_demat_processing;
+
 create schema if not exists msajag;
 
 create schema if not exists dmat;
@@ -367,6 +369,7 @@ create table clientmst (
   cstleadscode varchar(20),
   cststatus varchar(10),
   cstmobile varchar(20),
+  cstemail varchar(100),
   cstmisc18 varchar(20)
 );
 
@@ -720,7 +723,7 @@ create table acbalance (
   firmnumber varchar(10),
   finyear numeric(4),
   branchid varchar(10),
-  accode varchar(20),
+  accountcode varchar(20),
   opening numeric(18,2),
   debit numeric(18,2),
   credit numeric(18,2),
@@ -1074,6 +1077,340 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table acccodes (
+  firmcode varchar(10),
+  finyear integer,
+  seqnumber numeric(12),
+  vouchercode varchar(20),
+  vouchdetailno numeric(6),
+  exchange varchar(100),
+  booktype varchar(100),
+  family varchar(20),
+  subfamily varchar(20),
+  dealer varchar(20),
+  curdealer varchar(20),
+  branchteamleader varchar(20),
+  branchintroducer varchar(20),
+  relation varchar(20),
+  branchho varchar(20),
+  branchhoc varchar(20),
+  authoriseddate date,
+  forexchange varchar(10),
+  scriptname varchar(100),
+  contractsize numeric(18,4),
+  optiontype varchar(10),
+  patype varchar(10),
+  instrument varchar(20),
+  assetcode varchar(20),
+  strategy varchar(20),
+  entrydescript varchar(100),
+  expdate date,
+  constitution varchar(50),
+  noofcontracts numeric(18,4),
+  bookvalue_cur numeric(18,4),
+  close_rate numeric(18,4),
+  diffvalue_cur numeric(18,4),
+  pmfpmdiff_cur numeric(18,4),
+  mtmvaluefor numeric(18,4),
+  totalbrokerage numeric(18,4),
+  narration varchar(200),
+  remarks varchar(200),
+  orderstatus varchar(100),
+  audited integer,
+  balanceqty numeric(18,4)
+);
+
+create table vouchdetail (
+  vouchercode varchar(20),
+  vouchdetailno numeric(6),
+  voucherdate date,
+  deliverydate varchar(11),
+  valuedate date,
+  hddcbranchcode varchar(20),
+  hddcbuysell varchar(10),
+  qty numeric(18,4),
+  brokerage1 numeric(18,4),
+  narration varchar(200),
+  orderstatus varchar(100)
+);
+
+create table barinvntry (
+  firmnumber_str varchar(10),
+  keyfield_str varchar(40),
+  parent_str varchar(40),
+  sellind_num numeric(16,4),
+  ship_ind varchar(1),
+  delivery_rate numeric(16,4),
+  timestamp_chr varchar(14),
+  lupdate_dat timestamp
+);
+
+create table ets_client (
+  firmnumber varchar(10),
+  date1 date,
+  particularscode varchar(20),
+  vouchnumber varchar(20),
+  remarks varchar(100),
+  quantity numeric(18,3),
+  reserved7 numeric(18,3),
+  statuscode varchar(5),
+  cliacccode varchar(20),
+  name varchar(100),
+  agent varchar(10),
+  dealercode varchar(10),
+  groupcode_sett varchar(10),
+  userid varchar(10),
+  donors varchar(20),
+  client2 varchar(20),
+  client3 varchar(20)
+);
+
+create table identifier (
+  firmnumber varchar(10),
+  identifiercode varchar(10),
+  name varchar(100),
+  codetype varchar(5)
+);
+
+create table dealer (
+  firmnumber varchar(10),
+  dealercode varchar(10),
+  name varchar(100)
+);
+
+create table saudsecityterri (
+  firmnumber varchar(10),
+  saudsecityterricode varchar(10),
+  saudsecityterriname varchar(100)
+);
+
+create table poatransaction (
+  firmnumber varchar(10),
+  poatransactioncode varchar(20),
+  dispname varchar(100),
+  deletestatus varchar(1),
+  yearperiodcode numeric(4)
+);
+
+create table countrymaster (
+  firmnumber varchar(10),
+  countrycode varchar(10),
+  countryname varchar(100),
+  deletestatus varchar(1)
+);
+
+create table transactiondata (
+  firmnumber varchar(10),
+  transactiontype numeric(3),
+  internaltransfertype numeric(3),
+  buysell numeric(2),
+  tradedate date,
+  transactionnumber varchar(20),
+  scripcode varchar(20),
+  accounttype varchar(20),
+  clientname varchar(100),
+  marketrate numeric(18,4),
+  tradequantity numeric(18,3),
+  brokeragerate numeric(18,4),
+  relationshipfeesmodeofpayment varchar(5),
+  settleddate date,
+  settlednumber varchar(20),
+  taxationclientcode varchar(20),
+  depositoryid varchar(20),
+  dpid varchar(20),
+  clientid varchar(20),
+  introducerid varchar(20),
+  settlementnumber varchar(20),
+  exchangecode varchar(10),
+  segment varchar(10),
+  depository varchar(10),
+  dpinternalcode varchar(20),
+  branchcode varchar(10),
+  nsdldate date,
+  cdsldate date
+);
+
+create table securitymaster (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  securityname varchar(100)
+);
+
+create table introducermaster (
+  firmnumber varchar(10),
+  introducercode varchar(20),
+  introducername varchar(100),
+  emailid varchar(100)
+);
+
+create table accounttypemaster (
+  firmnumber varchar(10),
+  accounttype varchar(20),
+  accounttypename varchar(100)
+);
+
+create table branchmaster (
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table ldmaster (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode numeric(5),
+  subbranchcode numeric(5),
+  ciacode varchar(20),
+  regioncode varchar(10),
+  zonecode varchar(10),
+  familyid varchar(20),
+  subfamilyid varchar(20),
+  dealercode varchar(20),
+  taxationdealercode varchar(20),
+  teamleader varchar(20),
+  introducer varchar(20),
+  relationshipmanager varchar(20)
+);
+
+create table transpayinpayout (
+  firmnumber varchar(10),
+  transactionnumber varchar(20),
+  transactiontype numeric(3),
+  nsdldate date,
+  payindate date,
+  bankcode numeric(5)
+);
+
+create table transactionpayout (
+  firmnumber varchar(10),
+  transactionnumber varchar(20),
+  transactiontype numeric(3),
+  amountpayfrom varchar(20)
+);
+
+create table accountpayout (
+  firmnumber varchar(10),
+  internalaccountnumber varchar(20),
+  clientcode varchar(20),
+  subclientcode varchar(20)
+);
+
+create table transreceipts (
+  firmnumber varchar(10),
+  receipttype numeric(3),
+  receiptdate date,
+  receiptnumber varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  posinstruction varchar(1),
+  relationshipfeesmodeofpayment varchar(5),
+  introducercode varchar(20),
+  vdate date,
+  bankcode numeric(5),
+  chequenumber varchar(20),
+  customerbankaccountnumber varchar(30),
+  instrumentnumber varchar(20),
+  branchcode varchar(10),
+  vaccountcode varchar(20),
+  billaccountcode varchar(20),
+  customeraccountnumber varchar(20)
+);
+
+create table afacmst (
+  firmnumber varchar(10),
+  acno varchar(20),
+  dpid varchar(20),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10),
+  marketerid varchar(10),
+  trantype numeric(3),
+  familyid varchar(20),
+  subfamilyid varchar(20),
+  dealercode varchar(20),
+  curdealer varchar(20),
+  teamleaderno varchar(20),
+  dealerid varchar(20),
+  accmanager varchar(20)
+);
+
+create table isinmst (
+  isin varchar(12),
+  isinname varchar(100),
+  bsecode varchar(10)
+);
+
+create table anxproducttype (
+  colvalue varchar(10),
+  entityname varchar(100)
+);
+
+create table dptran (
+  firmnumber varchar(10),
+  acno varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  quantity numeric(18),
+  trantype numeric(3),
+  systemdate varchar(20),
+  slipdate date
+);
+
+create table branchmst (
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table regionmst (
+  regioncode varchar(10),
+  regionname varchar(100)
+);
+
+create table zonemst (
+  zonecode varchar(10),
+  zonename varchar(100)
+);
+
+create table smstran (
+  prikey varchar(20),
+  shname varchar(100),
+  displ_accsync varchar(1),
+  systemdate varchar(20),
+  active varchar(1),
+  seqno numeric(5),
+  gcomment varchar(200),
+  topic_id numeric(3)
+);
+
+create table anxmktgroup (
+  marketerid varchar(10),
+  groupname varchar(100)
+);
+
+create table anxmktstruct (
+  marketerid varchar(10),
+  structname varchar(100)
+);
+
+create table anxrelationdetails (
+  marketerid varchar(10),
+  relationname varchar(100)
+);
+
+create table aspuser (
+  marketerid varchar(10),
+  username varchar(100)
+);
+
+create table fmsmsdetails (
+  firmnumber varchar(10),
+  acno varchar(20),
+  seqno numeric(5),
+  trandate date
+);
+
 create table curmarg (
   clcode varchar(20),
   marginscan numeric(18,2),
@@ -1417,6 +1754,7 @@ create table clientsegment (
   firmnumber varchar(10),
   clientcode varchar(20),
   segment varchar(10),
+  branchcode varchar(10),
   subheadcode varchar(10),
   activationdate date,
   deactivationdate date
@@ -1433,6 +1771,78 @@ create table arremast (
   cfamilyincl integer,
   cstatus varchar(1),
   copendate date
+);
+
+create table ldclientmaster (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  clientcode varchar(20),
+  advisecode varchar(20),
+  branchho varchar(10),
+  familygroup varchar(20),
+  subfamilygroup varchar(20),
+  curdealer varchar(20),
+  introducercode varchar(20),
+  curbranchcode varchar(10),
+  curch varchar(10),
+  cursmncode varchar(20),
+  cfamsmncode varchar(20),
+  printflag varchar(1),
+  digitalflag varchar(1),
+  statementmode varchar(1),
+  digitalprovider varchar(10),
+  digitalid varchar(50)
+);
+
+create table ldadvisor (
+  advisecode varchar(20),
+  familycode varchar(20),
+  subfamily varchar(20),
+  curadvisecode varchar(20),
+  teamleader varchar(20),
+  introducerid varchar(20)
+);
+
+create table ldrelmgrbranch (
+  mbbranchcode varchar(10),
+  relmgrcode varchar(20)
+);
+
+create table ldfamilyclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  familycode varchar(20),
+  branchcode varchar(10),
+  familydate date
+);
+
+create table digitalstatement (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  campcd varchar(10),
+  zfyear varchar(8),
+  zsubscri varchar(20),
+  zcompname varchar(100),
+  zrawbill varchar(100),
+  doctype varchar(20),
+  dbilldt date,
+  response_received varchar(20),
+  billdata varchar(200),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  filename varchar(400),
+  filelink varchar(400),
+  remarks varchar(200),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10),
+  msproc numeric(1),
+  cursmn varchar(20),
+  cfamsmn varchar(20),
+  email varchar(100),
+  zbilltyp varchar(10),
+  filestatus varchar(30),
+  filemoved varchar(30)
 );
 
 create table familymaster (
@@ -1741,6 +2151,39 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create or replace function to_char(p_text text) returns text as $$
+begin
+  return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') || coalesce($2, '') end $$;
+
+create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumber varchar, tcfinancialyear varchar, tcsegmentcode varchar, tcbooktypecode varchar, tnvallan numeric, tcsymbol varchar, tdtransactiondate date, tnadjustfactor numeric) returns integer language plpgsql as $$
+declare
+  lnrows integer;
+begin
+  if coalesce(tnadjustfactor, 0) <= 0 then
+    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must be greater than zero', tnadjustfactor, trim(tcsymbol);
+  end if;
+  delete from cashtrades where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+    and settlementno = tnvallan and scripcode = trim(tcsymbol) and transactiondate = tdtransactiondate and tradetype = 'L';
+  insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage)
+  select firmnumber, exchange, booktype, tnvallan, tdtransactiondate, clientcode, scripcode,
+         case when sum(case when buysell = 'B' then quantity else -quantity end) > 0 then 'B' else 'S' end, 'L',
+         abs(sum(case when buysell = 'B' then quantity else -quantity end)) * tnadjustfactor,
+         round(abs(sum(case when buysell = 'B' then quantity * marketrate else -quantity * marketrate end) / sum(case when buysell = 'B' then quantity else -quantity end)) / tnadjustfactor, 4), 0
+    from fotrades
+   where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+     and settlementno = tnvallan and scripcode = trim(tcsymbol) and expirydate = tdtransactiondate and coalesce(strikeprice, 0) = 0
+   group by firmnumber, exchange, booktype, clientcode, scripcode
+  having sum(case when buysell = 'B' then quantity else -quantity end) <> 0;
+  get diagnostics lnrows = row_count;
+  return lnrows;
+end $$;
+
+create or replace function to_date(text, text) returns oracle.date language sql immutable as $$ select case when $1 = '' then null else oracle.to_date($1, $2) end $$;
 
 create or replace function todate(date) returns date language sql immutable as $$ select $1 $$;
 

@@ -138,7 +138,7 @@ namespace brokerage
 					}
 					else
 					{
-						lcRptfilter2 += " ' and acccodes.firmcode= '" + EscapeSqlValue(tcFirmfilter.Replace("P", " ")) + "'";
+						lcRptfilter2 += " and acccodes.firmcode= '" + EscapeSqlValue(tcFirmfilter.Replace("P", "")) + "'";
 						lcFirmfilter += " and acccodes.firmcode='" + EscapeSqlValue(tcFirmfilter.Replace("P", "")) + "'";
 						lcRptfilter += " and acccodes.firmcode='" + EscapeSqlValue(tcFirmfilter.Replace("P", "")) + "'";
 						lcFirmfilter2 += " and acccodes.firmcode='" + EscapeSqlValue(tcFirmfilter.Replace("P", "")) + "'";
@@ -146,15 +146,15 @@ namespace brokerage
 				}
 				else
 				{
-					lcRptfilter2 += " ' and acccodes.firmcode= '" + EscapeSqlValue(loVelmera.gcFirmnumber) + "' ";
+					lcRptfilter2 += " and acccodes.firmcode= '" + EscapeSqlValue(loVelmera.gcFirmnumber) + "' ";
 					lcFirmfilter += " and acccodes.firmcode='" + EscapeSqlValue(loVelmera.gcFirmnumber) + "' ";
 					lcRptfilter += " and acccodes.firmcode='" + EscapeSqlValue(loVelmera.gcFirmnumber) + "' ";
 					lcFirmfilter2 += " and acccodes.firmcode='" + EscapeSqlValue(loVelmera.gcFirmnumber) + "' ";
 				}
 				if (tnEntiredate == 0)
 				{
-					lcRptfilter += " and vouchdetail.dvoucherdate>= to_date('" + tdStartdate.ToString("yyyy-MM-dd") + "','yyyy-mm-dd')";
-					lcRptfilter += " and vouchdetail.dvoucherdate<= to_date('" + tdEnddate.ToString("yyyy-MM-dd") + "','yyyy-mm-dd') ";
+					lcRptfilter += " and acccodes.authoriseddate>= to_date('" + tdStartdate.ToString("yyyy-MM-dd") + "','yyyy-mm-dd')";
+					lcRptfilter += " and acccodes.authoriseddate<= to_date('" + tdEnddate.ToString("yyyy-MM-dd") + "','yyyy-mm-dd') ";
 
 					lcFirmfilter += " and acccodes.authoriseddate>= to_date('" + tdStartdate.ToString("yyyy-MM-dd") + "','yyyy-mm-dd')";
 					lcFirmfilter += " and acccodes.authoriseddate<= to_date('" + tdEnddate.ToString("yyyy-MM-dd") + "','yyyy-mm-dd') ";
@@ -187,11 +187,11 @@ namespace brokerage
 
 				if (tnOptTurn == 0)
 				{
-					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + tcKeypress + "','" + tcKeyup + "') and acccodes.optiontype not in ('AP','AC','AS','AW')";
+					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "','" + tcKeyup + "') and acccodes.optiontype not in ('AP','AC','AS','AW')";
 				}
 				else
 				{
-					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + tcKeypress + "','" + tcKeyup + "') and acccodes.optiontype in ('AP','AC','AS','AW')";
+					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "','" + tcKeyup + "') and acccodes.optiontype in ('AP','AC','AS','AW')";
 				}
 
 				lcSql = string.Empty;
@@ -207,7 +207,7 @@ namespace brokerage
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, 0 totalbrokerage, '' narration, 1 row_order, 0 distinctord, '' curmaturity,";
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from dual ";
 				lcSql += " union all ";
-				lcSql += " select 2 as record_no, 2 as rectype, 1 datesort, '" + tcParameter2 + "' voucher_no, '" + tdtag + "' family, trunc(sysdate) trandate, '' deliverydate, '" + trtag + "' trantype,";
+				lcSql += " select 2 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, '" + tdtag + "' family, trunc(sysdate) trandate, '' deliverydate, '" + trtag + "' trantype,";
 				lcSql += " '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, TO_CHAR(' ') firmcode,";
 				lcSql += " '' strategy, '' strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, '' scriptname, 0 contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -220,15 +220,15 @@ namespace brokerage
 				lcSql += " acccodes.scriptname, acccodes.contractsize contract_size, acccodes.noofcontracts Buycontractqty, acccodes.bookvalue_cur Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, acccodes.noofcontracts contractqty,";
 				lcSql += " 0 Closecontractqty, nvl(acccodes.close_rate,0) close_rate, 0 Closebookvalue, nvl(acccodes.diffvalue_cur,0) exchange_rate_difference, nvl(acccodes.pmfpmdiff_cur,0) variation_difference, nvl(acccodes.mtmvaluefor,0) mtm_difference,";
 				lcSql += " nvl(acccodes.totalbrokerage,0) totalbrokerage, acccodes.narration, 1 row_order, acccodes.seqnumber distinctord, '' curmaturity,";
-				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where acccodes.booktype<>'" + tcStyle + "' and acccodes.exchange<>'" + tcParameter + "'";
+				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where acccodes.booktype<>'" + EscapeSqlValue(tcStyle) + "' and acccodes.exchange<>'" + EscapeSqlValue(tcParameter) + "'";
 				lcSql += " " + lcBranchcode1;
-				lcSql += " and nvl(acccodes.orderstatus,'*')<>'" + tcParameter3 + "' ";
+				lcSql += " and nvl(acccodes.orderstatus,'*')<>'" + EscapeSqlValue(tcParameter3) + "' ";
 				lcSql += " and nvl(acccodes.orderstatus,'*')<>'" + tcCommonBack + "' " + lcRptfilter;
 				lcSql += " and acccodes.audited in (0,1) ";
 				lcSql += " and acccodes.family is not null" + tcTrail2 + "";
 				lcSql += " and acccodes.balanceqty>0 ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + tcParameter2 + "' voucher_no, 'Future' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Future' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, acccodes.scriptname particulars, acccodes.optiontype, acccodes.patype, acccodes.instrument, acccodes.assetcode, acccodes.firmcode,";
 				lcSql += " acccodes.strategy, acccodes.entrydescript strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, acccodes.scriptname, acccodes.contractsize contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -236,7 +236,7 @@ namespace brokerage
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
 				lcSql += " and acccodes.orderstatus<>'C' ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + tcParameter2 + "' voucher_no, 'Option' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Option' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, acccodes.scriptname particulars, acccodes.optiontype, acccodes.patype, acccodes.instrument, acccodes.assetcode, acccodes.firmcode,";
 				lcSql += " acccodes.strategy, acccodes.entrydescript strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, acccodes.scriptname, acccodes.contractsize contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -244,7 +244,7 @@ namespace brokerage
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
 				lcSql += " and acccodes.orderstatus<>'C' ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + tcParameter2 + "' voucher_no, 'Sub Brokerage' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Sub Brokerage' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, acccodes.firmcode,";
 				lcSql += " '' strategy, '' strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, '' scriptname, 0 contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -252,7 +252,7 @@ namespace brokerage
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
 				lcSql += " and acccodes.orderstatus<>'C' ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + tcParameter2 + "' voucher_no, 'Brokerage Charges' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Brokerage Charges' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, acccodes.firmcode,";
 				lcSql += " '' strategy, '' strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, '' scriptname, 0 contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -265,9 +265,9 @@ namespace brokerage
 				lcSql += " acccodes.strategy, acccodes.entrydescript strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, acccodes.scriptname, acccodes.contractsize contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, vouchdetail.qty contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, nvl(vouchdetail.BROKERAGE1,0) totalbrokerage, vouchdetail.narration, 2 row_order, 777 distinctord, '' curmaturity,";
-				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes inner join vouchdetail on vouchdetail.vouchercode=acccodes.vouchercode and vouchdetail.vouchdetailno=acccodes.vouchdetailno where acccodes.booktype<>'" + tcStyle + "' and acccodes.exchange<>'" + tcParameter + "'";
+				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes inner join vouchdetail on vouchdetail.vouchercode=acccodes.vouchercode and vouchdetail.vouchdetailno=acccodes.vouchdetailno where acccodes.booktype<>'" + EscapeSqlValue(tcStyle) + "' and acccodes.exchange<>'" + EscapeSqlValue(tcParameter) + "'";
 				lcSql += " " + lcBranchcode;
-				lcSql += " and nvl(vouchdetail.orderstatus,'*')<>'" + tcParameter3 + "' ";
+				lcSql += " and nvl(vouchdetail.orderstatus,'*')<>'" + EscapeSqlValue(tcParameter3) + "' ";
 				lcSql += " and nvl(vouchdetail.orderstatus,'*')<>'" + tcCommonBack + "' " + lcRptfilter2;
 				lcSql += " and acccodes.audited in (0,1) ";
 				lcSql += " and vouchdetail.narration is not null" + tcTrail1 + "";
@@ -277,7 +277,7 @@ namespace brokerage
 				lcSql += " " + lcFirmfilter2;
 				lcSql += " and finyear=" + loVelmera.gnFinancialyear + "";
 				lcSql += " ) ";
-				lcSql += " ) ";
+				lcSql += " ) turn ";
 				lcSql += " order by record_no ";
 				loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
 				loVelmera.moDataadapter.Fill(loDatatable);
