@@ -7,6 +7,8 @@ create schema if not exists dpmaster;
 
 create schema if not exists pkg_fut_demat_processing;
 
+create schema if not exists tranposplus;
+
 create schema if not exists msajag;
 
 create schema if not exists dmat;
@@ -1134,6 +1136,31 @@ create table vouchdetail (
   orderstatus varchar(100)
 );
 
+create table clientbrokerage (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  clientcode varchar(20),
+  billdate date,
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stampduty numeric(18,4),
+  jvposted char(1)
+);
+
+create table autojvsetup (
+  firmnumber varchar(10),
+  yearcode varchar(8),
+  exchange varchar(10),
+  brokerageaccount varchar(20),
+  brokeragename varchar(100),
+  taxaccount varchar(20),
+  taxname varchar(100),
+  stampaccount varchar(20),
+  stampname varchar(100),
+  active char(1)
+);
+
 create table barinvntry (
   firmnumber_str varchar(10),
   keyfield_str varchar(40),
@@ -1143,6 +1170,130 @@ create table barinvntry (
   delivery_rate numeric(16,4),
   timestamp_chr varchar(14),
   lupdate_dat timestamp
+);
+
+create table tranposplus.view_location_firm (
+  fcfirmnumber numeric(4),
+  fcname varchar(60)
+);
+
+create table tranposplus.view_contract (
+  fcfirmnumber numeric(4),
+  fcfirmcode varchar(10),
+  fcbranchcode varchar(10),
+  fcmainclient varchar(10),
+  fcfilenumber varchar(20),
+  fdcontractdate date,
+  fccontractno varchar(20),
+  fcshare varchar(20),
+  fcexchcode varchar(10),
+  fnquantity numeric(18,4),
+  fnquantityorg numeric(18,4),
+  fncliquantity numeric(18,4),
+  fncoverdquantity numeric(18,4),
+  fdevaldate date,
+  fnrateperunit numeric(18,4),
+  frpremium numeric(18,4),
+  fddeliverydate date,
+  fccontract_source__c varchar(20),
+  fcrus_leg_lock char(1)
+);
+
+create table tranposplus.firm_location (
+  firm_id varchar(10),
+  fcbranchcode varchar(10),
+  fnquantity numeric(18,4),
+  fncompanycode varchar(10),
+  fnbranchho varchar(10),
+  fnfamily varchar(10),
+  fnsubfamily varchar(10),
+  fndealer varchar(10),
+  fntransfertype__c varchar(10),
+  fncrossdealer varchar(10),
+  fnteamleader varchar(10),
+  fnintroducer varchar(10),
+  issue_dlr varchar(10)
+);
+
+create table tranposplus.view_client (
+  fcclientcode varchar(20),
+  fcclientname varchar(60),
+  fcfilenumber varchar(20),
+  fccpid varchar(20),
+  fcsettforfocli char(1),
+  fcbuylock__c char(1),
+  cshyryes__c char(1),
+  margen_sell_only char(1)
+);
+
+create table tranposplus.view_client_location_contract (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10),
+  fddatefrom date,
+  fddateto date
+);
+
+create table tranposplus.view_family (
+  fncode varchar(20),
+  fcname varchar(60),
+  fcprettyclientcode varchar(20)
+);
+
+create table tranposplus.view_lov (
+  fncode varchar(10),
+  fcsettlementtype__c varchar(20)
+);
+
+create table tranposplus.view_security (
+  fcfirmnumber numeric(4),
+  fnyear numeric(8),
+  fcinstrcode varchar(20),
+  fcclasscode char(1),
+  fc_instrument_type__c varchar(10),
+  fcupdownpercent numeric(10,4),
+  fncircuitlower numeric(18,4),
+  fncircuitlower__c numeric(18,4),
+  fccircuitlower__c numeric(18,4),
+  fncircuitupper__c numeric(18,4),
+  fccircuitupper__c numeric(18,4),
+  fcindexvalue numeric(18,4),
+  fdexpirydate__c date,
+  fddlvyexpirymth__c date,
+  fdbcdate date,
+  fccircuitratiolower numeric(10,4),
+  fccircuitratioupper numeric(10,4)
+);
+
+create table tranposplus.client_location_contract__c (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10)
+);
+
+create table tranposplus.instrument_type__c (
+  fcfirmnumber numeric(4),
+  fc_instrument_type__c varchar(10)
+);
+
+create table tranposplus.view_client_location_limits (
+  fcclientcode varchar(20),
+  fcmain_or_sub char(1),
+  fc_yes_no__c char(1)
+);
+
+create table lov (
+  fclovname varchar(30),
+  fncode varchar(10),
+  fnfirmnumber numeric(4),
+  fnyear numeric(8),
+  instrument_type varchar(10)
+);
+
+create table suspense (
+  fcinstrcode varchar(20),
+  fdfrom date,
+  fdto date
 );
 
 create table ets_client (
@@ -1843,6 +1994,100 @@ create table digitalstatement (
   zbilltyp varchar(10),
   filestatus varchar(30),
   filemoved varchar(30)
+);
+
+create table clientdatafull (
+  firmnumber varchar(10),
+  clientkeyname varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  stbnumber varchar(20),
+  subhonumber varchar(10),
+  sbuid varchar(10),
+  hoid varchar(10),
+  smlcode varchar(20),
+  smlname varchar(100),
+  dealercode varchar(20),
+  dealername varchar(100),
+  rmcode varchar(20),
+  rmname varchar(100),
+  curdlrcode varchar(20),
+  curdlrsmlno varchar(20),
+  papdno varchar(20),
+  clientstatus integer,
+  subscriberstat varchar(2),
+  dighseponln varchar(1),
+  chfromad varchar(1),
+  dealernumber varchar(20),
+  familynumber varchar(20),
+  subfamilynumber varchar(20),
+  branchlevel1 varchar(20),
+  branchlevel2 varchar(20),
+  branchlevel3 varchar(20)
+);
+
+create table ldbranch (
+  branchid varchar(10),
+  sbudetid varchar(10),
+  sbudetvcode varchar(20),
+  hoid varchar(10),
+  branchlvalue varchar(50),
+  branchlvaluecode varchar(20),
+  branchlevel integer,
+  mapbranch varchar(10)
+);
+
+create table zsubscri (
+  campcd varchar(10),
+  clientkeyname varchar(20),
+  zsubscri varchar(20),
+  zcompname varchar(100),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  billdata varchar(200),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10),
+  cursmn varchar(20),
+  zbilltyp varchar(10)
+);
+
+create table zdealmbr (
+  ecode varchar(20),
+  faname varchar(20)
+);
+
+create table zbilltyp (
+  zbilltyp varchar(10),
+  family varchar(20),
+  subfmly varchar(20)
+);
+
+create table billaddress (
+  firmnumber varchar(10),
+  cl_code varchar(20),
+  long_name varchar(100),
+  addr1 varchar(100),
+  addr2 varchar(100),
+  addr3 varchar(100),
+  stt_flag varchar(1),
+  stamp_flag varchar(1),
+  stax_flag varchar(1)
+);
+
+create table billtransactions (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  exchange_cd varchar(10),
+  recordno numeric(10),
+  settlement_no numeric(10),
+  book_type varchar(10),
+  cl_code varchar(20),
+  security_cd varchar(20),
+  buy_sell varchar(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  trade_date date
 );
 
 create table familymaster (

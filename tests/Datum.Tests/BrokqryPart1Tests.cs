@@ -62,5 +62,40 @@ namespace Datum.Tests
             Assert.Null(Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera));
             Assert.Equal("Database connection not available, Please try after sometime.", loVelmera.gcErrormessage);
         }
+            // Bills of firm 0001 in June (client C1 twice on NSE, C2 on BSE, one already posted) and outside
+        // (July, firm 0002); the JV accounts are set for NSE only.
+        const string AutojvRows =
+            "delete from clientbrokerage; delete from autojvsetup; delete from dt_i_usermaster;\n" +
+            "insert into clientbrokerage values ('0001', 2024, 'NSE', 'C1', date '2024-06-10', 100, 18, 2, 'N'), ('0001', 2024, 'NSE', 'C1', date '2024-06-20', 50, 9, 1, null),\n" +
+            " ('0001', 2024, 'BSE', 'C2', date '2024-06-15', 40, 7.2, 0, 'N'), ('0001', 2024, 'NSE', 'C2', date '2024-06-18', 30, 5.4, 0.5, 'Y'),\n" +
+            " ('0001', 2024, 'NSE', 'C1', date '2024-07-02', 10, 1.8, 0, 'N'), ('0002', 2024, 'NSE', 'C3', date '2024-06-12', 70, 12.6, 1, 'N');\n" +
+            "insert into dt_i_usermaster (firmnumber, clientkeyname, clientname) values ('0001', 'C1', 'Client one'), ('0001', 'C2', 'Client two'), ('0002', 'C3', 'Client three');\n" +
+            "insert into autojvsetup values ('0001', '20242025', 'NSE', 'BRKNSE', 'Brokerage NSE', 'STAX', 'Service tax', 'STAMP', 'Stamp duty', 'Y');\n";
+
+        [Fact]
+        public void AutojvEntryDebitsClientsAndCreditsTheSetAccounts()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec(AutojvRows);
+            DataTable loJv = Brokqry.getAutojvEntry(loVelmera, Jun01, Jun30);
+            Assert.True(loJv != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 7", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "D C1 180", "D C2 47.2", "C BRKNSE 150", "C STAX 27", "C STAMP 3", "T  227.2", "E C2 40" },
+                loJv.Rows.Cast<DataRow>().Select(r => r["drcr"] + " " + r["accountcode"] + " " + Convert.ToDecimal(r["amount"]).ToString("0.##")).ToArray());
+            Assert.Equal("Client one", loJv.Rows[0]["accountname"]);
+            Assert.Equal("No account set for BSE", loJv.Rows[6]["narration"]);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        [Fact]
+        public void AutojvEntryWithoutBillsOrConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec(AutojvRows);
+            Assert.Null(Brokqry.getAutojvEntry(loVelmera, new DateTime(2024, 5, 1), new DateTime(2024, 5, 31)));
+            Assert.Equal("[ Error ] No Records Found in ..", loVelmera.gcErrormessage);
+            Assert.Null(Brokqry.getAutojvEntry(loVelmera, Jun01, Jun30));
+            Assert.StartsWith("[ Error ] Low disk space", loVelmera.gcErrormessage);
+        }
     }
 }
