@@ -69,6 +69,7 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
+  subbroker varchar(20),
   clientname varchar(100),
   clienttype varchar(10),
   address1 varchar(100),
@@ -732,6 +733,95 @@ create table acbalance (
   closing numeric(18,2)
 );
 
+create table cm_firm (
+  firm_id varchar(10),
+  firm_typecode varchar(10),
+  phone varchar(20),
+  fax varchar(20),
+  directphone varchar(20),
+  directfax varchar(20),
+  emailaddr varchar(100),
+  collection varchar(20),
+  showonportal numeric(1),
+  letterhead varchar(100),
+  timezone varchar(50),
+  tz_standardname varchar(50),
+  tz_daylightname varchar(50),
+  tz_offsetminutes numeric(4),
+  tz_offsethours numeric(4),
+  tz_offsetmonths numeric(4),
+  tz_offsetdays numeric(4),
+  defaultcity varchar(50),
+  defaultstate varchar(50),
+  defaultcountry varchar(50),
+  active numeric(1),
+  settingsoptions varchar(100)
+);
+
+create table clientscripbrokerage (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  scripcode varchar(20),
+  fromdate date,
+  todate date,
+  tradebrokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  minimumbrokerage numeric(18,4),
+  active numeric(1)
+);
+
+create table cashtrades (
+  scripcode varchar(20),
+  tradetype char(1),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4)
+);
+
+create table family_segactivate (
+  col_firm_no varchar(10),
+  col_fincyrfor varchar(8),
+  col_family_code varchar(20),
+  col_family_name varchar(100),
+  col_client_code varchar(20),
+  col_segment varchar(10),
+  col_activedate date,
+  col_activecmbrk numeric(1),
+  col_process_isempty varchar(1)
+);
+
+create table actrights (
+  firm_number varchar(10),
+  user_id varchar(20),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10),
+  active numeric(1)
+);
+
+create table slipbook0001 (
+  cunicodenumber varchar(20),
+  cpeillnumber varchar(20),
+  cdeductibleexplanation varchar(100),
+  crecordtype varchar(10),
+  cclientcode varchar(20),
+  nfromslipno numeric(10),
+  ntoslipno numeric(10),
+  dissuedate date,
+  cstatus varchar(20),
+  cissuedby varchar(20),
+  cremarks varchar(100)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1161,6 +1251,41 @@ create table autojvsetup (
   active char(1)
 );
 
+create table dt_i_mdtan (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  bk_nsecode varchar(10),
+  segment varchar(10),
+  settlement_no numeric(10),
+  trade_date date,
+  post_dt date,
+  settlement_date date,
+  delvry_dt date,
+  brokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
+  othercharges numeric(18,4),
+  cancelled char(1)
+);
+
+create table dt_i_subbroker (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  pannumber varchar(10),
+  active char(1),
+  fromyear numeric(4),
+  toyear numeric(4)
+);
+
+create table dt_i_subbrokershare (
+  firmnumber varchar(10),
+  subbrokercode varchar(20),
+  exchange varchar(10),
+  sharepercent numeric(6,2)
+);
+
 create table barinvntry (
   firmnumber_str varchar(10),
   keyfield_str varchar(40),
@@ -1294,6 +1419,33 @@ create table suspense (
   fcinstrcode varchar(20),
   fdfrom date,
   fdto date
+);
+
+create table commpsdata (
+  dtdate date,
+  centerid varchar(10),
+  partycode varchar(20),
+  branchcode varchar(10),
+  booktypecode varchar(10),
+  contractcode varchar(30),
+  exerciseprice numeric(18,4),
+  opttype varchar(2),
+  symbol varchar(20),
+  netbalance numeric(18,4),
+  settlementlots numeric(18,4),
+  exercised numeric(18,4),
+  expired numeric(18,4),
+  assigned numeric(18,4),
+  carryforward numeric(18,4),
+  closingvalue numeric(18,4),
+  closingrate numeric(18,4),
+  systemvalue numeric(18,4),
+  developmentvalue numeric(18,4),
+  netpremium numeric(18,4),
+  openingvalue numeric(18,4),
+  openingrate numeric(18,4),
+  adjustfactor numeric(18,6),
+  systranno numeric(10)
 );
 
 create table ets_client (
@@ -1560,6 +1712,42 @@ create table fmsmsdetails (
   acno varchar(20),
   seqno numeric(5),
   trandate date
+);
+
+create table udiacses (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  cancelflag char(1)
+);
+
+create table branchwise (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1),
+  closuredate char(8)
+);
+
+create table dpmovement (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  status char(1)
+);
+
+create table dpholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  holdingdate char(8),
+  quantity numeric(18),
+  status char(1)
 );
 
 create table curmarg (
@@ -2096,21 +2284,6 @@ create table familymaster (
   familyname varchar(100)
 );
 
-create table cashtrades (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  buysell char(1),
-  tradetype char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  brokerage numeric(18,4),
-  scripcode varchar(20)
-);
-
 create table gttaxable_exposure_bm (
   firmnumber varchar(10),
   exchange varchar(10),
@@ -2409,9 +2582,10 @@ create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumbe
 declare
   lnrows integer;
 begin
-  if coalesce(tnadjustfactor, 0) <= 0 then
-    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must be greater than zero', tnadjustfactor, trim(tcsymbol);
+  if tnadjustfactor < 0 then
+    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must not be negative', tnadjustfactor, trim(tcsymbol);
   end if;
+  tnadjustfactor := coalesce(nullif(tnadjustfactor, 0), 1);
   delete from cashtrades where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
     and settlementno = tnvallan and scripcode = trim(tcsymbol) and transactiondate = tdtransactiondate and tradetype = 'L';
   insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage)

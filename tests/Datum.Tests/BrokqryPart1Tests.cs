@@ -97,5 +97,75 @@ namespace Datum.Tests
             Assert.Null(Brokqry.getAutojvEntry(loVelmera, Jun01, Jun30));
             Assert.StartsWith("[ Error ] Low disk space", loVelmera.gcErrormessage);
         }
+            // Brokerage lines of June: C1 (sub-broker SB1: 40% on NSE, 50% on BSE) on NSE and BSE, C2 (SB2: 25% on NSE);
+        // left out: July, a cancelled line, C3 without a sub-broker; C4 of firm 0002. C1 also has an older master row.
+        const string SubbrokerageRows =
+            "delete from dt_i_usermaster; delete from dt_i_mdtan; delete from dt_i_subbroker; delete from dt_i_subbrokershare;\n" +
+            "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, zone, region, subbroker) values ('0001', 2024, 'C1', 'Client one', 'B1', 'Z1', 'R1', 'SB1'),\n" +
+            " ('0001', 2023, 'C1', 'Client one', 'B9', 'Z9', 'R9', 'SBX'), ('0001', 2024, 'C2', 'Client two', 'B2', 'Z2', 'R2', 'SB2'), ('0001', 2024, 'C3', 'Client three', 'B1', 'Z1', 'R1', null), ('0002', 2024, 'C4', 'Client four', 'B1', 'Z1', 'R1', 'SB1');\n" +
+            "insert into dt_i_mdtan (firmnumber, clientcode, bk_nsecode, segment, settlement_no, trade_date, post_dt, brokerage, deliverybrokerage, tradingbrokerage, othercharges, cancelled) values\n" +
+            " ('0001', 'C1', 'NSE', 'EQ', 101, date '2024-06-10', date '2024-06-11', 100, 60, 40, 10, null), ('0001', 'C1', 'BSE', 'EQ', 102, date '2024-06-12', null, 50, 50, 0, 5, 'N'),\n" +
+            " ('0001', 'C2', 'NSE', 'EQ', 101, date '2024-06-15', null, 80, 0, 80, 8, null), ('0001', 'C1', 'NSE', 'EQ', 103, date '2024-07-01', null, 30, 30, 0, 3, null),\n" +
+            " ('0001', 'C2', 'NSE', 'EQ', 101, date '2024-06-16', null, 20, 20, 0, 2, 'Y'), ('0001', 'C3', 'NSE', 'EQ', 101, date '2024-06-10', null, 40, 40, 0, 4, null), ('0002', 'C4', 'NSE', 'EQ', 101, date '2024-06-10', null, 70, 70, 0, 7, null);\n" +
+            "insert into dt_i_subbroker values ('0001', 2024, 'SB1', 'Sub one', 'PAN1', 'Y', 2020, null), ('0001', 2024, 'SB2', 'Sub two', 'PAN2', null, 2020, null);\n" +
+            "insert into dt_i_subbrokershare values ('0001', 'SB1', 'NSE', 40), ('0001', 'SB1', 'BSE', 50), ('0001', 'SB2', 'NSE', 25);\n";
+
+        static DataTable Subbrokerage(Velmera.branomex loVelmera, int tnAngle, string tcMain = "", string tcTranstype = "", int tnEntireexchange = 1, string tcExchange = "", int tnIgnorefirm = 0, string tcFirms = "")
+        {
+            return Brokqry.getSubbrokerage(tnEntireexchange, tcExchange, 1, "", 101, 101, Jun01, Jun30, tnIgnorefirm, tnAngle, 0, "", tcMain, "", tcTranstype, 1, "", 1, "", 1, "", tcFirms, loVelmera);
+        }
+
+        static string[] Rows(DataTable loTable, params string[] taColumns)
+        {
+            return loTable.Rows.Cast<DataRow>().Select(r => string.Join(" ", taColumns.Select(c => r[c] is decimal ? ((decimal)r[c]).ToString("0.##") : Convert.ToString(r[c])))).ToArray();
+        }
+
+        [Fact]
+        public void SubbrokerageByClientAndByDate()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec(SubbrokerageRows);
+            DataTable loSub = Subbrokerage(loVelmera, 1);
+            Assert.True(loSub != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1 Sub one B1 150 65 85 49 16 7", "C2 Sub two B2 80 20 60 0 20 2" },
+                Rows(loSub, "clientcode", "subbrokername", "branchcode", "grossbrokerage", "subbrokerage", "netbrokerage", "deliveryshare", "tradingshare", "chargesshare"));
+
+            loSub = Subbrokerage(loVelmera, 1001);
+            Assert.Equal(new[] { "C1 2024-06-10 40", "C1 2024-06-12 25", "C2 2024-06-15 20" },
+                loSub.Rows.Cast<DataRow>().Select(r => r["clientcode"] + " " + Convert.ToDateTime(r["tradedate"]).ToString("yyyy-MM-dd") + " " + Convert.ToDecimal(r["subbrokerage"]).ToString("0.##")).ToArray());
+        }
+
+        [Fact]
+        public void SubbrokerageOfChosenSubbrokersByExchange()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec(SubbrokerageRows);
+            DataTable loSub = Subbrokerage(loVelmera, 2, "SB1");
+            Assert.True(loSub != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "BSE 50 25 PAN1", "NSE 40 40 PAN1" }, Rows(loSub, "exchange", "sharepercent", "subbrokerage", "subbrokerpan").OrderBy(x => x).ToArray());
+        }
+
+        [Fact]
+        public void SubbrokerageFilters()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec(SubbrokerageRows);
+            // posted lines only; exchanges and settlement 101 (BSE has none); the firms of the filter
+            Assert.Equal(new[] { "C1 100" }, Rows(Subbrokerage(loVelmera, 1, "", "P"), "clientcode", "grossbrokerage"));
+            Assert.Empty(Subbrokerage(loVelmera, 1, "", "", 0, "BSE_MCX").Rows);
+            Assert.Equal(new[] { "C1 100", "C2 80" }, Rows(Subbrokerage(loVelmera, 1, "", "", 0, "NSE"), "clientcode", "grossbrokerage"));
+            Assert.Equal(new[] { "C1 150 65", "C2 80 20", "C4 70 0" }, Rows(Subbrokerage(loVelmera, 1, "", "", 1, "", 1, "0001_0002"), "clientcode", "grossbrokerage", "subbrokerage").OrderBy(x => x).ToArray());
+        }
+            [Fact]
+        public void SubbrokerageOfAnUnknownAngleOrWithoutConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec(SubbrokerageRows);
+            Assert.Empty(Subbrokerage(loVelmera, 3).Rows);
+
+            loVelmera.gcConn.Close();
+            Assert.Null(Subbrokerage(loVelmera, 1));
+            Assert.EndsWith("GCBITNESS", loVelmera.gcErrormessage);
+        }
     }
 }

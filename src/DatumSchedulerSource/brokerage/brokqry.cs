@@ -146,24 +146,24 @@ namespace brokerage
 					}
 				}
 				
-				lcfirmnumbercondition = (tnIgnorefirmnumber == 0 ? " AND DT_I_USERMASTER.FIRMNUMBER='" + loVelmera.gcFirmnumber + "%'" : " AND DT_I_USERMASTER.FIRMNUMBER IN ('" + tcFirmFilter.Replace("_", "','") + "') ");
+				lcfirmnumbercondition = (tnIgnorefirmnumber == 0 ? " AND DT_I_USERMASTER.FIRMNUMBER LIKE '" + loVelmera.gcFirmnumber + "%'" : " AND DT_I_USERMASTER.FIRMNUMBER IN ('" + tcFirmFilter.Replace("_", "','") + "') ");
 				lctransactiondate = "";
 				switch(tcTransactiontype)
 				{
 					case "P":
-						lctransactiondate = " AND DT_I_MDTAN.POST_DT";
+						lctransactiondate = " AND DT_I_MDTAN.POST_DT IS NOT NULL";
 							
 						break;
 					case "D":
-						lctransactiondate = " AND DT_I_MDTAN.SETTLEMENT_DATE";
+						lctransactiondate = " AND DT_I_MDTAN.SETTLEMENT_DATE IS NOT NULL";
 							
 						break;
 					case "A":
-						lctransactiondate = " AND DT_I_MDTAN.DELVRY_DT";
+						lctransactiondate = " AND DT_I_MDTAN.DELVRY_DT IS NOT NULL";
 							
 						break;
 					case "T":
-						lctransactiondate = " AND DT_I_MDTAN.TRADE_DATE";
+						lctransactiondate = " AND DT_I_MDTAN.TRADE_DATE IS NOT NULL";
 							
 						break;
 				}
