@@ -11,6 +11,16 @@ namespace Datum.Tests
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
         static readonly brokerage.brokqry Brokqry = new brokerage.brokqry();
 
+        // A branch login of user "datum" on branch tcBranch (with its sub-branches when tnSubho is 1: 02 under 01).
+        static Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
+        {
+            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST'), ('0001', '03', '00', 'SOUTH');\n" +
+                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2'), ('0001', 'SOUTH', 'Z3');\n");
+            return Db.Login(tcBranchid, true);
+        }
+
         static int Count(DataTable loTable, string tcFilter)
         {
             return loTable.Select(tcFilter).Length;
@@ -166,6 +176,31 @@ namespace Datum.Tests
             loVelmera.gcConn.Close();
             Assert.Null(Subbrokerage(loVelmera, 1));
             Assert.EndsWith("GCBITNESS", loVelmera.gcErrormessage);
+        }
+            [Fact]
+        public void BooktypeTurnOfABranchLogin()
+        {
+            Db.Exec(BooktypeRows + "update acccodes set branchhoc = '01', branchho = '02' where vouchercode = 'V1'; update acccodes set branchhoc = '03', branchho = '03' where vouchercode = 'V2';\n" +
+                "update vouchdetail set hddcbranchcode = '01' where vouchercode = 'V1';\n");
+            Velmera.branomex loVelmera = BranchLogin("S01", "01", 1);
+            DataTable loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
+            Assert.True(loTurn != null, loVelmera.gcErrormessage);
+            Assert.Equal("V1", loTurn.Select("record_no = 4").Single()["voucher_no"]);
+            Assert.Equal("V1", loTurn.Select("record_no = 10").Single()["voucher_no"]);
+            Assert.Equal(12, Count(loTurn, "record_no = 3"));
+
+            loVelmera = BranchLogin("S03", "03", 0);
+            loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
+            Assert.Equal("V2", loTurn.Select("record_no = 4").Single()["voucher_no"]);
+            Assert.Equal(0, Count(loTurn, "record_no = 10"));
+        }
+
+        [Fact]
+        public void SubbrokerageOfABranchLogin()
+        {
+            Db.Exec(SubbrokerageRows + "update dt_i_usermaster set branchid = '01' where clientkeyname = 'C2';\n");
+            Velmera.branomex loVelmera = BranchLogin("O01", "01", 0);
+            Assert.Equal(new[] { "C2 80" }, Rows(Subbrokerage(loVelmera, 1), "clientcode", "grossbrokerage"));
         }
     }
 }

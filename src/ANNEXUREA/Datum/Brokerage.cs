@@ -41,14 +41,14 @@ namespace brokerage
 					if (loVelmera.gnSubho == 1)
 					{
 						int i;
-						lcBranchcode = "(";
-						lcBranchcode1 = "(";
-						lcBranchcode2 = "(";
+						lcBranchcode = " and (";
+						lcBranchcode1 = " and (";
+						lcBranchcode2 = " and (";
 						for (i = 0; i <= loVelmera.gaSubbranchho.Length - 1; i++)
 						{
-							lcBranchcode += " or trim(nvl(acccodes.branchho,'*'))='" + EscapeSqlValue(loVelmera.gaSubbranchho[i]) + "' ";
-							lcBranchcode1 += " or trim(nvl(acccodes.branchhoc,'*'))='" + EscapeSqlValue(loVelmera.gaSubbranchho[i]) + "' ";
-							lcBranchcode2 += " or trim(nvl(vouchdetail.hddcbranchcode,'*'))='" + EscapeSqlValue(loVelmera.gaSubbranchho[i]) + "' ";
+							lcBranchcode += " trim(nvl(acccodes.branchho,'*'))='" + EscapeSqlValue(loVelmera.gaSubbranchho[i]) + "' ";
+							lcBranchcode1 += " trim(nvl(acccodes.branchhoc,'*'))='" + EscapeSqlValue(loVelmera.gaSubbranchho[i]) + "' ";
+							lcBranchcode2 += " trim(nvl(vouchdetail.hddcbranchcode,'*'))='" + EscapeSqlValue(loVelmera.gaSubbranchho[i]) + "' ";
 							if (i + 1 <= loVelmera.gaSubbranchho.Length - 1)
 							{
 								if (loVelmera.gaSubbranchho[i + 1].Trim() != string.Empty)
