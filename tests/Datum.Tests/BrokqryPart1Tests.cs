@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Xunit;
@@ -6,19 +7,37 @@ using Xunit;
 namespace Datum.Tests
 {
     // brokerage.brokqry, part 1: getBooktypeTurn, getAutojvEntry, getSubbrokerage.
-    public class BrokqryPart1Tests
+    public class BrokqryPart1Tests : IDisposable
     {
+        // The sessions a test opened: closed after it, so their pooled connections go back to the pool.
+        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
+
+        Velmera.branomex Login(string tcBranchid = "", bool tlOleclass = false)
+        {
+            Velmera.branomex loVelmera = Db.Login(tcBranchid, tlOleclass);
+            maSessions.Add(loVelmera);
+            return loVelmera;
+        }
+
+        public void Dispose()
+        {
+            foreach (Velmera.branomex loVelmera in maSessions)
+            {
+                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
+            }
+        }
+
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
         static readonly brokerage.brokqry Brokqry = new brokerage.brokqry();
 
         // A branch login of user "datum" on branch tcBranch (with its sub-branches when tnSubho is 1: 02 under 01).
-        static Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
+        Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
         {
             Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
                 "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0, 0);\n" +
                 "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST'), ('0001', '03', '00', 'SOUTH');\n" +
                 "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2'), ('0001', 'SOUTH', 'Z3');\n");
-            return Db.Login(tcBranchid, true);
+            return Login(tcBranchid, true);
         }
 
         static int Count(DataTable loTable, string tcFilter)
@@ -41,7 +60,7 @@ namespace Datum.Tests
         [Fact]
         public void BooktypeTurnOfTheFirmAndPeriod()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(BooktypeRows);
             DataTable loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
             Assert.True(loTurn != null, loVelmera.gcErrormessage);
@@ -62,7 +81,7 @@ namespace Datum.Tests
         [Fact]
         public void BooktypeTurnNeedsAFirmFilterAndAConnection()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(BooktypeRows);
             DataTable loTurn = Brokqry.getBooktypeTurn("", 1, Jun01, Jun30, 1, " ", 1, 0, 0, "", "", loVelmera);
             Assert.Equal("Appropriate filter needs to be selected", loVelmera.gcErrormessage);
@@ -85,7 +104,7 @@ namespace Datum.Tests
         [Fact]
         public void AutojvEntryDebitsClientsAndCreditsTheSetAccounts()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(AutojvRows);
             DataTable loJv = Brokqry.getAutojvEntry(loVelmera, Jun01, Jun30);
             Assert.True(loJv != null, loVelmera.gcErrormessage);
@@ -100,7 +119,7 @@ namespace Datum.Tests
         [Fact]
         public void AutojvEntryWithoutBillsOrConnection()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(AutojvRows);
             Assert.Null(Brokqry.getAutojvEntry(loVelmera, new DateTime(2024, 5, 1), new DateTime(2024, 5, 31)));
             Assert.Equal("[ Error ] No Records Found in ..", loVelmera.gcErrormessage);
@@ -133,7 +152,7 @@ namespace Datum.Tests
         [Fact]
         public void SubbrokerageByClientAndByDate()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(SubbrokerageRows);
             DataTable loSub = Subbrokerage(loVelmera, 1);
             Assert.True(loSub != null, loVelmera.gcErrormessage);
@@ -148,7 +167,7 @@ namespace Datum.Tests
         [Fact]
         public void SubbrokerageOfChosenSubbrokersByExchange()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(SubbrokerageRows);
             DataTable loSub = Subbrokerage(loVelmera, 2, "SB1");
             Assert.True(loSub != null, loVelmera.gcErrormessage);
@@ -158,7 +177,7 @@ namespace Datum.Tests
         [Fact]
         public void SubbrokerageFilters()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(SubbrokerageRows);
             // posted lines only; exchanges and settlement 101 (BSE has none); the firms of the filter
             Assert.Equal(new[] { "C1 100" }, Rows(Subbrokerage(loVelmera, 1, "", "P"), "clientcode", "grossbrokerage"));
@@ -169,7 +188,7 @@ namespace Datum.Tests
             [Fact]
         public void SubbrokerageOfAnUnknownAngleOrWithoutConnection()
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             Db.Exec(SubbrokerageRows);
             Assert.Empty(Subbrokerage(loVelmera, 3).Rows);
 
