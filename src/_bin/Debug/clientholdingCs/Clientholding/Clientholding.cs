@@ -133,7 +133,7 @@ namespace Clientholding
                 dematflag = 1001;//1001 for call Dematholding (client holding) sp
                 oDemat = new beneficiaryholding.benholding();
                 Dematholding = oDemat.getDematholding(dematflag, tnEntireExch, tcExchange, tdTransactiondate, loVelmera, sqlstring, 1, "", 1, "", 1, "");
-                if (loVelmera.gcErrormessage.Substring(0, (2)) != Brokerage.ResourceStringTable.ReadString(167779))
+                if (Dematholding == null) // getDematholding reports "Clarify - ..." and gives no table when it fails or finds nothing
                 {
                     if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                     {
