@@ -51,6 +51,11 @@ namespace Datum.Tests
             loVelmera = Db.Login();
             loRows = loHolding.getclientholding(Jun28, loVelmera, new AldeRia.branomex(), 1, "", 1, "");
             Assert.Equal(new[] { "C1|INE1", "C1|INE2", "C3|INE1" }, Keys(loRows, "clientcode", "isin"));
+
+            // one exchange: getDematholding's own exchange filter ("((NVL(isd_icode,MCH_ISIN) in ( NSE')") is malformed SQL
+            loVelmera = Db.Login();
+            Assert.Null(loHolding.getclientholding(Jun28, loVelmera, new AldeRia.branomex(), 1, "", 0, "NSE"));
+            Assert.StartsWith("Clarify - ORA-00900: syntax error", loVelmera.gcErrormessage);
         }
 
         [Fact]
@@ -89,6 +94,10 @@ namespace Datum.Tests
             Assert.Equal("Total No. of Records=3", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "DEMAT|15", "SMS|0", "DEMAT|7" }, Keys(loRows, "typeoftranasction", "quantity"));
             Assert.Equal(new[] { "C1", "C1", "C3" }, loRows.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["acno"])).ToArray());
+
+            loVelmera = Db.Login();
+            loRows = new Clientholding.Clientholding().getclPledgedata(loVelmera, Jun01, Jun30, new AldeRia.branomex(), 0, "C1", 1, "");
+            Assert.Equal(new[] { "DEMAT|C1", "SMS|C1" }, Keys(loRows, "typeoftranasction", "acno"));
         }
 
         // Bills of C1 and C2 in the open NSE settlement 101 (and C1's in the paid-out 100); their ledger up to 28 June.

@@ -234,7 +234,7 @@ namespace beneficiaryholding
                 lcCommand = lcCommand + " from afacmst a,isinmst b,anxproducttype c";
                 lcCommand = lcCommand + " ,(select v.acno,v.isin,v.dpid,sum(v.quantity) quantity,v.trantype,v.systemdate";
                 lcCommand = lcCommand + " from dptran v where v.slipdate between to_date('" + tdStartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')";
-                lcCommand = lcCommand + " and v.trantype not in (136,80) and v.firmnumber='" + lobranomex.gcFirmnumber + "' " + lcClientfilter + tcBeneficiaryfilter + lcScripfilter + lcExchangefilter;
+                lcCommand = lcCommand + " and v.trantype not in (136,80) and v.firmnumber='" + lobranomex.gcFirmnumber + "' " + tcBeneficiaryfilter + lcScripfilter + lcExchangefilter; // the client filter (a.acno) is applied where afacmst a is joined
                 lcCommand = lcCommand + " group by v.acno,v.isin,v.dpid,v.trantype,v.systemdate ";
                 //branch
                 lcCommand = lcCommand + " )d,branchmst k,regionmst l,zonemst m";

@@ -220,7 +220,7 @@ namespace Clientholding
 
                 DLtTransaction = new System.Data.DataTable();
                 loDematDataTable = 1001;
-                DLtTransaction = obj.getDematbentransaction(loDematDataTable, tnEntireExch, tcExchange, tdStartdate, tdEnddate, loVelmera, "", 0, "", "", tnEntireClient == 1 ? "" : tcClientcode, 1, "", 1, "", 1, "");
+                DLtTransaction = obj.getDematbentransaction(loDematDataTable, tnEntireExch, tcExchange, tdStartdate, tdEnddate, loVelmera, "", 0, "", "", tnEntireClient == 1 ? "" : "'" + EscapeSqlText(tcClientcode) + "'", 1, "", 1, "", 1, "");
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
