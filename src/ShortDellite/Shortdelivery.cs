@@ -217,7 +217,7 @@ namespace Shortage
 
                 lcsqlcmd = "";
                 lcsqlcmd += "SELECT '' AS ERRORLOG,'' SEGMENTCODE,T.FIRMNO,T.EREJECT_FLAG, ";
-                lcsqlcmd += "M.INTERNALFILTER AS ICODENO,C.DGLITECODE AS CODENO,LOANIDWITHOUTSEG,COMPANY_ID,M.CASENO,M.COMPANYREFNO,ROWID AS ROW_ID, ";
+                lcsqlcmd += "M.INTERNALFILTER AS ICODENO,C.DGLITECODE AS CODENO,LOANIDWITHOUTSEG,T.COMPANY_ID,M.CASENO,M.COMPANYREFNO,T.ROWID AS ROW_ID, ";
                 lcsqlcmd += "AUCTIONREMARKS,RECEIPTSLIPNO,BOOKNO,LOANTYPE,CURRENTDEALERCODE,DEALERCODE,TEAMLEADERCODE,INTRODUCERCODE,APPRAISERCODE,RELATIONSHIP,";
                 if (tnIncludeinternalshort == 0)
                 {
@@ -241,7 +241,7 @@ namespace Shortage
                     lcsqlcmd += "AND T.SHORTTYPE IN ('E','I') ";
                 }
 
-                lcsqlcmd += "WHERE T.FINYEAR=" + AddParameter(loVelmera.gcFinancialyear) + "  ";
+                lcsqlcmd += "WHERE T.FINYEAR=" + AddParameter(loVelmera.gnFinancialyear) + "  ";
                 lcsqlcmd += "AND T.FINYEAR=" + AddParameter(loVelmera.gnFinancialyear) + " ";
                 lcsqlcmd += "AND M.FINYEAR=" + AddParameter(loVelmera.gnFinancialyear);
                 lcsqlcmd += lcBranchcode + lcSubbranch + tcInternalfilter + " ";

@@ -1,0 +1,78 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // Shortage.Shortdelivery jobs, part 2 (issue 9).
+    public class ShortagePart2Tests
+    {
+        static readonly DateTime Jun28 = new DateTime(2024, 6, 28);
+
+        static string[] Column(DataTable loTable, string tcColumn)
+        {
+            return loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
+        }
+
+        // Revoked gold loans of firm 0001: two "D" loans of DG-lite code DG1 (one with internal shortage),
+        // one "X" loan of DG2, one rejected (XXXX), one of another internal server, one of another year.
+        static Velmera.branomex TradefileSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from dglite_connection;\ndelete from transit_revoke;\ndelete from schememaster;\ndelete from loanmaster;\ndelete from branchmaster where codeno is not null;\n" +
+                "insert into branchmaster (firmno, codeno) values ('0001', 'BR1');\n" +
+                "insert into schememaster (caseno, casereccode, company_id, dglitecode) values ('C1', 'R1', 11, 'DG1'), ('C2', 'R2', 11, 'DG1'), ('C3', 'R3', 12, 'DG2'), ('C4', 'R4', 11, 'DG1'), ('C5', 'R5', 11, 'DG1'), ('C6', 'R6', 11, 'DG1');\n" +
+                "insert into loanmaster (firmno, finyear, caseno, company_id, companyrefno, branchcode, internalfilter, loanidwithoutseg, loantype) values " +
+                "('0001', 2024, 'C1', 11, 'REF1', 'BR1', 'I1', 'L1', 'D'), ('0001', 2024, 'C2', 11, 'REF2', 'BR1', 'I1', 'L2', 'D'), ('0001', 2024, 'C3', 12, 'REF3', 'BR1', 'I1', 'L3', 'X'), " +
+                "('0001', 2024, 'C4', 11, 'REF4', 'BR1', 'I1', 'L4', 'D'), ('0001', 2024, 'C5', 11, 'REF5', 'BR1', 'I2', 'L5', 'D'), ('0001', 2023, 'C6', 11, 'REF6', 'BR1', 'I1', 'L6', 'D');\n" +
+                "insert into transit_revoke (firmno, finyear, caseno, revokedrecid, company_id, shorttype, shortwt, internalshortwt, settflag, ereject_flag, pledged_pouch, torevno) values " +
+                "('0001', 2024, 'C1', 'R1', 11, 'E', 1.5, 0, 'S', '', 'P1', 2), ('0001', 2024, 'C2', 'R2', 11, 'I', 0.25, 0.5, 'S', '', 'P2', -3), ('0001', 2024, 'C3', 'R3', 12, 'E', 2, 0, 'T', '', 'P3', 4), " +
+                "('0001', 2024, 'C4', 'R4', 11, 'E', 1, 0, 'S', 'XXXX', 'P4', 1), ('0001', 2024, 'C5', 'R5', 11, 'E', 1, 0, 'S', '', 'P5', 1), ('0001', 2023, 'C6', 'R6', 11, 'E', 1, 0, 'S', '', 'P6', 1)");
+            return loVelmera;
+        }
+
+        [Fact]
+        public void ShortageTradefileWritesOneFileADgliteCode()
+        {
+            Velmera.branomex loVelmera = TradefileSetup();
+            string lcPath = Path.Combine(Path.GetTempPath(), "i09trade" + Guid.NewGuid().ToString("N"));
+            DataTable loFiles;
+            DataTable loRows = new Shortage.Shortdelivery().ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 1, Jun28);
+            Assert.Equal(new[] { "C1", "C2", "C3", "C4" }, Column(loRows, "CASENO").OrderBy(x => x).ToArray());
+            Assert.Equal(0.75m, Convert.ToDecimal(loRows.Select("CASENO = 'C2'")[0]["CLOSINGWT"]));
+            string[] laFiles = Column(loFiles, "PATHNAME").Select(Path.GetFileName).ToArray();
+            Assert.Equal(new[] { "DG1000111_" + loVelmera.gcUserid.Trim() + ".txt", "DG2000112_" + loVelmera.gcUserid.Trim() + ".csv" }, laFiles.OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C1,REF1,28/06/2024,1,15000,2,28/06/2024,P1,Y,28/06/2024,1,S", "C2,REF2,28/06/2024,2,7500,3,28/06/2024,P2,N,28/06/2024,2,S" },
+                File.ReadAllLines(Path.Combine(lcPath, laFiles.First(f => f.EndsWith(".txt")))));
+            string lcX = File.ReadAllLines(Path.Combine(lcPath, laFiles.First(f => f.EndsWith(".csv"))))[0];
+            Assert.StartsWith("28/06/2024,0000001,C3,L3,REF3,RHC,REV,4,,P3,,28/06/2024,", lcX);
+            Assert.EndsWith(",T", lcX);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        [Fact]
+        public void ShortageTradefileLeavesOutInternalShortsAndChecksItsFilter()
+        {
+            Velmera.branomex loVelmera = TradefileSetup();
+            string lcPath = Path.Combine(Path.GetTempPath(), "i09trade" + Guid.NewGuid().ToString("N"));
+            DataTable loFiles;
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            DataTable loRows = loShort.ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28);
+            Assert.Equal(new[] { "C1", "C3", "C4" }, Column(loRows, "CASENO").OrderBy(x => x).ToArray());
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I9'", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28));
+            Assert.Equal("No data found to export", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.ShortageTradefile(1, "", "", lcPath, "", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28));
+            Assert.Equal("Please send Internal server filter", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            Assert.Null(loShort.ShortageTradefile(1, "", "", lcPath, " AND 1 = 1", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28));
+            Assert.Equal("Connection with the server is lost. please reopen the application.", loVelmera.gcErrormessage);
+        }
+    }
+}
