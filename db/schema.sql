@@ -713,7 +713,8 @@ create table acmaster (
   dealercode varchar(20),
   curdealercode varchar(20),
   introducer varchar(20),
-  relationshipmgr varchar(20)
+  relationshipmgr varchar(20),
+  activeflag char(1)
 );
 
 create table acgroup (
@@ -1353,6 +1354,20 @@ create table branchmaster (
   branchname varchar(100)
 );
 
+create table ldx_mas1010 (
+  firmcode varchar(10),
+  bookcode varchar(10),
+  incode varchar(20),
+  invserial numeric(10),
+  custcode varchar(20)
+);
+
+create table ldx_fin0070 (
+  billbookcode varchar(10),
+  finbook varchar(2),
+  finyear numeric(4)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1770,6 +1785,27 @@ create table vw_exchange_wise_summary_y (
   script_name varchar(50),
   scriptdesc varchar(100),
   tradedate date
+);
+
+create table chargesdetail (
+  firmnumber varchar(10),
+  branchcode numeric(10),
+  subbranchho varchar(10),
+  exchangecode varchar(10),
+  booktype varchar(10),
+  settlementnumber integer,
+  segment varchar(10),
+  clearingyear integer,
+  clearingmonth integer,
+  transactiondate date,
+  chargecode varchar(10),
+  chargeamount numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table tradecalendar (
+  tradedate date,
+  calexchange varchar(10)
 );
 
 create table barinvntry (
@@ -3204,6 +3240,8 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create sequence ldx_log1010_id_seq;
 
 create or replace function to_char(p_text text) returns text as $$
 begin

@@ -52,7 +52,7 @@ namespace Velmera
 		public string gcGlobalosonly = string.Empty;
 		public string gcFinancialsorting = string.Empty;
 		public string gnSchema = string.Empty;
-		public string gcCompanyprefix = string.Empty;
+		public string gcCompanyprefix = "LDX";
 		public string gclanguage = string.Empty;
 		public string gcDatepattern = "dd/MMM/yyyy";
 		public string gcNsdlDummyrajivisin = string.Empty;

@@ -74,5 +74,58 @@ namespace Datum.Tests
             Assert.Null(loShort.ShortageTradefile(1, "", "", lcPath, " AND 1 = 1", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28));
             Assert.Equal("Connection with the server is lost. please reopen the application.", loVelmera.gcErrormessage);
         }
+            // Two bought bills to reverse (exchange BSE, book type N, bills 101 and 102), written as the
+        // exported XML the job reads; the base invoices INC1/INC2 of book B01 and their settlements.
+        static string BuyreversalSetup()
+        {
+            Db.Exec("delete from ldx_mas1010;\ndelete from ldx_fin0070;\ndelete from settlementmaster where firmnumber = '0001';\n" +
+                "insert into ldx_fin0070 values ('B01', '01', 2024), ('B02', '02', 2024);\n" +
+                "insert into ldx_mas1010 (firmcode, bookcode, incode, invserial, custcode) values ('0001', 'B01', 'INC1', 7, 'CUST1'), ('0001', 'B01', 'INC2', 8, 'CUST2');\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, closeflag) values " +
+                "('0001', 2024, 'BSE', 'N', 101, 'CM', date '2024-06-03', date '2024-06-03', 0), ('0001', 2024, 'BSE', 'N', 102, 'CM', date '2024-06-04', date '2024-06-04', 0)");
+            DataTable loXml = new DataTable("buyreversal");
+            foreach (string lcColumn in new[] { "igst", "cgst", "CESS", "userid", "bbillcode", "bbillno", "custcode", "invserial", "billamount", "rateperunit", "incode" })
+                loXml.Columns.Add(lcColumn);
+            loXml.Rows.Add("", "", "", "U1", "BSE", "101", "CUST1", "7", "1000.50", "100.05", "INC1");
+            loXml.Rows.Add("", "", "", "U1", "BSE", "102", "CUST2", "8", "250", "25", "INC2");
+            string lcFile = Path.Combine(Path.GetTempPath(), "i09buy" + Guid.NewGuid().ToString("N") + ".xml");
+            loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
+            return lcFile;
+        }
+
+        // The bills' settlements come back from getSettlementmaster without the financial-year dates
+        // (fydatefr / fydateto) the job compares the reversal date with: it ends in its error path.
+        [Fact]
+        public void SaveBuyreversalStopsAtTheMissingFinancialYearDates()
+        {
+            string lcFile = BuyreversalSetup();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new Shortage.Shortdelivery().SaveBuyreversal(loVelmera, lcFile, Jun28, "N", new AldeRia.branomex(), "INC1"));
+            Assert.StartsWith("Exception Message : ", loVelmera.gcErrormessage);
+            Assert.Contains("fydatefr", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        [Fact]
+        public void SaveBuyreversalChecksFileInvoiceAndConnection()
+        {
+            string lcFile = BuyreversalSetup();
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.SaveBuyreversal(loVelmera, lcFile, Jun28, "N", new AldeRia.branomex(), "INC9"));
+            Assert.Equal("Basebill details not Found.Invoice Serial: INC9Do you want continue", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.SaveBuyreversal(loVelmera, "", Jun28, "N", new AldeRia.branomex(), ""));
+            Assert.Equal("Select Exported XML filename", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.SaveBuyreversal(loVelmera, lcFile + ".none", Jun28, "N", new AldeRia.branomex(), ""));
+            Assert.Equal("Specified XML is not found" + lcFile + ".nonedo you want to continue ?", loVelmera.gcErrormessage);
+
+            Assert.Null(loShort.SaveBuyreversal(loVelmera, lcFile, Jun28, "N", new AldeRia.branomex(), ""));
+            Assert.Equal("gcConn Not Open", loVelmera.gcErrormessage);
+        }
     }
 }

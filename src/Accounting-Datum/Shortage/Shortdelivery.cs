@@ -130,7 +130,7 @@ namespace Shortage
                     DataTable dtserial1 = new DataTable();
                     dtserial1 = loAldeRia.getSettlementmaster(1, 5, Convert.ToString(dsBuyimport.Rows[i]["bbillcode"]),
                         tcBuyBooktypecode, Convert.ToInt32(dsBuyimport.Rows[i]["bbillno"]), DateTime.Now, loVelmera);
-                    if (loVelmera.gcErrormessage.Substring(0, 2) != "01")
+                    if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
                         if (loVelmera.gcConn.State == ConnectionState.Open)
                             loVelmera.gcConn.Close();
@@ -209,7 +209,7 @@ namespace Shortage
                     lcSqlcommand = lcSqlcommand + " ,basepayamount,cstpayamount,vatpayamount,custshortname,targetstatus,accyear,firmcodewithdata,finyear) ";
                     lcSqlcommand = lcSqlcommand + " SELECT firmcode,:newserial,LDX_SYSDATE,LDX_TIME,modid,:status1,remarks,period,prefix,";
                     lcSqlcommand = lcSqlcommand + " bookcode,invserial,incode,inwno,:userid ";
-                    lcSqlcommand = lcSqlcommand + " ,custcode, " + tdReversalDate.ToString(loVelmera.gcDatepattern)  + " ,:sbillamount ";
+                    lcSqlcommand = lcSqlcommand + " ,custcode, '" + tdReversalDate.ToString(loVelmera.gcDatepattern)  + "' ,:sbillamount ";
                     lcSqlcommand = lcSqlcommand + " ,cscustcode,custdiscamt,costdiscamt ";
                     lcSqlcommand = lcSqlcommand + " ,0,challanqty,duenodays,discode,remarks1,remarks2,remarks3,refno,totalqty";
                     lcSqlcommand = lcSqlcommand + ",deptcode,bpmcode,extra,linecount,";
