@@ -1368,6 +1368,38 @@ create table ldx_fin0070 (
   finyear numeric(4)
 );
 
+create table books (
+  maxbooknum numeric(10),
+  lastbooknum numeric(10)
+);
+
+create table opbook (
+  booktype numeric(10),
+  oldbooknum numeric(10),
+  newbooknum numeric(10),
+  tran_reference varchar(20),
+  internalcode varchar(20),
+  rate numeric(18,4),
+  marketrate numeric(18,4),
+  acccode varchar(20),
+  counter_engcode varchar(20),
+  type varchar(2),
+  clientname varchar(100),
+  clientengcode varchar(20),
+  clientcenter varchar(20),
+  booktype_english varchar(1),
+  taxapplicable numeric(3),
+  notesbookflag numeric(3),
+  note_slipnum numeric(10),
+  dematexchange varchar(10),
+  reversebooktype varchar(10),
+  use_id varchar(20),
+  write_date timestamp,
+  firm_number varchar(10),
+  trandate date,
+  funct varchar(1)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),

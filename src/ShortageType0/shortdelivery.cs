@@ -43,7 +43,7 @@ namespace Shortage
                 }
                 DataTable clientdetails = new DataTable();
                 clientdetails = loaldeRia.getClientlisttable(1, 0, "", "", "internalcode='" + tcInternalcode.Replace("'", "''") + "'", "", "", loVelmera);
-                if (loVelmera.gcErrormessage.Substring(0, 2) != "Z1")
+                if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                         loVelmera.gcConn.Close();

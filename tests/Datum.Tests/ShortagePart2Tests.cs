@@ -127,5 +127,43 @@ namespace Datum.Tests
             Assert.Null(loShort.SaveBuyreversal(loVelmera, lcFile, Jun28, "N", new AldeRia.branomex(), ""));
             Assert.Equal("gcConn Not Open", loVelmera.gcErrormessage);
         }
+            // Demat charges to reverse of client C1 (internal code IC1): one NSE row of a normal settlement
+        // (four book rows), one BSE row (two), one without brokerage (none).
+        static string DematreversalSetup()
+        {
+            Db.Exec("delete from opbook;\ndelete from books;\ninsert into books (maxbooknum, lastbooknum) values (500, 77)");
+            DataTable loXml = new DataTable("dematreversal");
+            foreach (string lcColumn in new[] { "totalbrokerage", "id", "accode", "Accountcenter", "shareholdername", "dpid", "booktype", "branchcode", "Clientcenter", "settlement_Type" })
+                loXml.Columns.Add(lcColumn);
+            loXml.Rows.Add("100", "NSE", "A1", "AC1", "Holder One", "IN300001", "3", "BR1", "CC1", "N");
+            loXml.Rows.Add("50", "BSE", "A2", "AC2", "Holder Two", "12000001", "4", "BR2", "CC2", "R");
+            loXml.Rows.Add("0", "NSE", "A3", "AC3", "Holder Three", "IN300003", "3", "BR3", "CC3", "N");
+            string lcFile = Path.Combine(Path.GetTempPath(), "i09demat" + Guid.NewGuid().ToString("N") + ".xml");
+            loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
+            return lcFile;
+        }
+
+        // The client lookup (AldeRia getClientlisttable, angle 1) gets "internalcode='IC1'" right after its
+        // subquery alias, with no where: the SQL is refused and the job ends in the lookup's error path.
+        [Fact]
+        public void SaveDematreversalStopsAtTheClientLookupAndChecksItsInput()
+        {
+            string lcFile = DematreversalSetup();
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.SaveDematreversal(loVelmera, lcFile, Jun28, "IC1", new AldeRia.branomex(), "NSE,BSE", "RN,RB", "11,12"));
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            Assert.Contains("getClientlisttable", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Equal(0, Db.Query("select * from opbook").Rows.Count);
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.SaveDematreversal(loVelmera, lcFile, Jun28, "", new AldeRia.branomex(), "NSE,BSE", "RN,RB", "11,12"));
+            Assert.Equal("Please select the Internal code", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            Assert.Null(loShort.SaveDematreversal(loVelmera, lcFile, Jun28, "IC1", new AldeRia.branomex(), "NSE,BSE", "RN,RB", "11,12"));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
