@@ -920,6 +920,12 @@ create table companydetails (
   mailtemplate varchar(4000)
 );
 
+create table ldjobtotal (
+  jobcode varchar(20),
+  name varchar(100),
+  jobtotal numeric(18,2)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1400,6 +1406,43 @@ create table opbook (
   funct varchar(1)
 );
 
+create table positioncloseout (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  newrecord numeric(10),
+  exchange varchar(10),
+  recordno numeric(10),
+  booktypecode varchar(10),
+  transactiondate date,
+  transactiontype varchar(10),
+  accountnumber varchar(100),
+  transactionamount numeric(18,4),
+  ctrlunit varchar(1),
+  quantity numeric(18,4),
+  linequantity numeric(18,4),
+  articlecode varchar(2),
+  articlename varchar(5),
+  salespunit numeric(18,4),
+  salesptotclass varchar(2),
+  salespt numeric(18,4),
+  idclusterflag varchar(2),
+  slipno varchar(100),
+  rowno numeric(10)
+);
+
+create table positionoccurrence (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  recordno numeric(10),
+  occurno varchar(20),
+  occurregister varchar(16),
+  baleno varchar(8),
+  baleorderno varchar(8),
+  accountnumber varchar(100)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1838,6 +1881,35 @@ create table chargesdetail (
 create table tradecalendar (
   tradedate date,
   calexchange varchar(10)
+);
+
+create table csrmtrade (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table clientreg (
+  clientcode varchar(20),
+  firmnumber varchar(10),
+  introducer varchar(20),
+  ldb_yesno varchar(1)
+);
+
+create table fotradingdays (
+  tradedate date,
+  holiday varchar(1)
 );
 
 create table barinvntry (
@@ -2450,6 +2522,68 @@ create table poolaccount (
   firmnumber varchar(10),
   accountcode varchar(20),
   accounttype varchar(5),
+  active char(1)
+);
+
+create table pooltran (
+  firmnumber varchar(10),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table dppooltran (
+  firmnumber varchar(10),
+  finyear varchar(8),
+  yearcode numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table poolopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(5),
+  blocked char(1)
+);
+
+create table poolscrip (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table poolclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
   active char(1)
 );
 

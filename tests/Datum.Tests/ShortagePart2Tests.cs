@@ -165,5 +165,62 @@ namespace Datum.Tests
             Assert.Null(loShort.SaveDematreversal(loVelmera, lcFile, Jun28, "IC1", new AldeRia.branomex(), "NSE,BSE", "RN,RB", "11,12"));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
+            // Two closeouts of NSE settlements 101 and 102 (book type CO of firm 0001), as the closeout XML.
+        static string CloseoutSetup()
+        {
+            Db.Exec("delete from positioncloseout;\ndelete from positionoccurrence;\ndelete from booktypemaster where firmnumber = '0001';\ndelete from settlementmaster where firmnumber = '0001';\n" +
+                "insert into booktypemaster (firmnumber, booktypecode) values ('0001', 'CO'), ('0001', 'N');\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, closeflag) values " +
+                "('0001', 2024, 'NSE', 'CO', 101, 'CM', date '2024-06-01', date '2024-06-30', 0), ('0001', 2024, 'NSE', 'CO', 102, 'CM', date '2024-06-20', date '2024-07-05', 0)");
+            DataTable loXml = new DataTable("closeout");
+            foreach (string lcColumn in new[] { "exchange", "recordno", "accountnumber", "accountname", "scripcode", "amount", "quantity", "linequantity", "slipno", "xmlfilename", "xmlrowno", "gridrowno" })
+                loXml.Columns.Add(lcColumn);
+            loXml.Rows.Add("NSE", "101", "A1", "Client One", "INFY", "1500.5", "10", "4", "S1", "co.xml", "1", "3");
+            loXml.Rows.Add("NSE", "102", "A2", "Client Two", "TCS", "200", "5", "5", "S2", "co.xml", "2", "4");
+            string lcFile = Path.Combine(Path.GetTempPath(), "i09closeout" + Guid.NewGuid().ToString("N") + ".xml");
+            loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
+            return lcFile;
+        }
+
+        [Fact]
+        public void PositioncloseoutaddWritesTheCloseoutsAndTheirOccurrences()
+        {
+            string lcFile = CloseoutSetup();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.True(new Shortage.Shortdelivery().Positioncloseoutadd(lcFile, loVelmera, new AldeRia.branomex(), Jun28, "CO"), loVelmera.gcErrormessage);
+            Assert.Equal("OK: Position closeout saved", loVelmera.gcErrormessage);
+            DataTable loRows = Db.Query("select newrecord, recordno, accountnumber, transactiontype, ctrlunit, linequantity, slipno, rowno from positioncloseout order by newrecord, recordno");
+            Assert.Equal(new[] { "1|101|A1|INFY|S|10|S1|1", "1|102|A2|TCS|S|5|S2|2", "2|101|Client One|INFY|B|4|co.xml|3", "2|102|Client Two|TCS|B|5|co.xml|4" },
+                loRows.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray.Select(v => Convert.ToString(v is decimal ? (object)decimal.Parse(((decimal)v).ToString("0.####")) : v).Trim()))).ToArray());
+            Assert.Equal(new[] { "101|10150101|Client One", "102|10250103|Client Two" },
+                Column(Db.Query("select recordno || '|' || trim(occurno) || '|' || accountnumber x from positionoccurrence order by recordno"), "x"));
+        }
+
+        [Fact]
+        public void PositioncloseoutaddChecksFileBooktypeDateAndConnection()
+        {
+            string lcFile = CloseoutSetup();
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.False(loShort.Positioncloseoutadd(lcFile, loVelmera, new AldeRia.branomex(), new DateTime(2024, 6, 10), "CO"));
+            Assert.Equal("Transaction date is not within the settlement. Exchange : NSE Settlement : 102 Book type : CO Start date : " + Convert.ToString(new DateTime(2024, 6, 20)), loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            loVelmera = Db.Login();
+            Assert.False(loShort.Positioncloseoutadd(lcFile, loVelmera, new AldeRia.branomex(), Jun28, "XX"));
+            Assert.Equal("Closeout book type is not defined for the firm", loVelmera.gcErrormessage);
+            Assert.Equal(0, Db.Query("select * from positioncloseout").Rows.Count);
+
+            loVelmera = Db.Login();
+            Assert.False(loShort.Positioncloseoutadd("", loVelmera, new AldeRia.branomex(), Jun28, "CO"));
+            Assert.Equal("Please select the closeout XML file", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.False(loShort.Positioncloseoutadd(lcFile + ".none", loVelmera, new AldeRia.branomex(), Jun28, "CO"));
+            Assert.Equal("The file " + lcFile + ".none was not found. Aborting process...", loVelmera.gcErrormessage);
+
+            Assert.False(loShort.Positioncloseoutadd(lcFile, loVelmera, new AldeRia.branomex(), Jun28, "CO"));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
