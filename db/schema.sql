@@ -868,7 +868,8 @@ create table demattrans (
   branch_cd varchar(20),
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
-  remisier_code varchar(20)
+  remisier_code varchar(20),
+  finyear numeric(4)
 );
 
 create table bills (
@@ -1288,6 +1289,11 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table scrip2 (
+  scrip_cd varchar(20),
+  long_name varchar(100)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1441,6 +1447,59 @@ create table positionoccurrence (
   baleno varchar(8),
   baleorderno varchar(8),
   accountnumber varchar(100)
+);
+
+create table invsys (
+  cfieldname varchar(10),
+  p1 numeric(10),
+  p2 numeric(10)
+);
+
+create table provauctiondr (
+  nstockexchange numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  dvoucherdate date,
+  cstockexcode varchar(20),
+  p2access numeric(10)
+);
+
+create table provauctionstock (
+  nposted numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  lsvoucherno varchar(20),
+  dvoucherdate date
+);
+
+create table provauctionmodule (
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  nuniqueid numeric(10),
+  ciedisno varchar(30),
+  cmoduledel varchar(30),
+  cvoucherdate varchar(1),
+  cfirmnumber varchar(10),
+  cstockexcode varchar(20)
 );
 
 create table zonalmaster (
@@ -1654,6 +1713,7 @@ create table contractmemo (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),
@@ -1696,6 +1756,7 @@ create table contractmemo_prevyear (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),

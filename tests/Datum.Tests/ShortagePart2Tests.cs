@@ -222,5 +222,58 @@ namespace Datum.Tests
             Assert.False(loShort.Positioncloseoutadd(lcFile, loVelmera, new AldeRia.branomex(), Jun28, "CO"));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
+            // Three issue vouchers to reverse (issue 7 in two lines, issue 8), and two earlier reversal
+        // vouchers of issue 7 (book type 20): the latest, 25 June, dates issue 7's new reversal.
+        static string ProvauctionSetup()
+        {
+            Db.Exec("delete from invsys;\ndelete from provauctiondr;\ndelete from provauctionstock;\ndelete from provauctionmodule;\n" +
+                "insert into invsys values ('SM', 11, 12), ('XX', 1, 2);\n" +
+                "insert into provauctiondr (cfirmnumber, cbookcode, cbooktype, nissuenos, dvoucherdate) values ('0001', 'B1', '20', 7, date '2024-06-20'), ('0001', 'B1', '20', 7, date '2024-06-25')");
+            DataTable loXml = new DataTable("provauction");
+            foreach (string lcColumn in new[] { "CBOOKCODE", "LSVOUCHERNO", "CDOCNO", "Ccompkey", "NISSUEQTY", "NRATEPERUNIT", "NISSUENOS", "VOUCHTYPE", "cstockexcode" })
+                loXml.Columns.Add(lcColumn);
+            loXml.Rows.Add("B1", "LV1", "D1", "K1", "10", "2.5", "7", "19", "TFR1");
+            loXml.Rows.Add("B1", "LV2", "D2", "K2", "4", "10", "7", "22", "GENV");
+            loXml.Rows.Add("B2", "LV3", "D3", "K3", "1", "100", "8", "20", "TFR1");
+            string lcFile = Path.Combine(Path.GetTempPath(), "i09prov" + Guid.NewGuid().ToString("N") + ".xml");
+            loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
+            return lcFile;
+        }
+
+        [Fact]
+        public void SaveProvauctiondrWritesReversalVouchersDatedAfterTheLastOne()
+        {
+            string lcFile = ProvauctionSetup();
+            Velmera.branomex loVelmera = Db.Login();
+            string lcResult = new Shortage.Shortdelivery().SaveProvauctiondr(loVelmera, lcFile, "RV", 1, Jun28, Jun28);
+            Assert.True(lcResult == "Saved Successfully", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "RV|7|D1|25|2024-06-28|securities", "RV|7|D2|40|2024-06-28|securities", "RV|8|D3|100|2024-06-28|securities",
+                "20|7|D1|25|2024-06-25|securities", "21|7|D2|40|2024-06-25|securities", "20|8|D3|100|2024-06-28|securities" },
+                Column(Db.Query("select cbooktype || '|' || nissuenos || '|' || cdocno || '|' || trim(to_char(nvalue, 'FM9999990')) || '|' || to_char(dvoucherdate, 'YYYY-MM-DD') || '|' || cstockexcode x from provauctiondr where cdocno is not null order by cbooktype = 'RV' desc, cdocno, cbooktype"), "x"));
+            Assert.Equal(6, Db.Query("select * from provauctionstock where lsvoucherno like 'LV%' and p1access = 11").Rows.Count);
+            Assert.Equal(new[] { "20|70", "21|71", "20|82" }, Column(Db.Query("select cbooktype || '|' || ciedisno x from provauctionmodule order by ciedisno"), "x"));
+        }
+
+        [Fact]
+        public void SaveProvauctiondrWithoutStockExchangeAndItsChecks()
+        {
+            string lcFile = ProvauctionSetup();
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Equal("Saved Successfully", loShort.SaveProvauctiondr(loVelmera, lcFile, "RV", 0, Jun28, Jun28));
+            Assert.Equal(new[] { "0" }, Column(Db.Query("select distinct nstockexchange from provauctiondr where cdocno is not null"), "nstockexchange"));
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.SaveProvauctiondr(loVelmera, "", "RV", 0, Jun28, Jun28));
+            Assert.Equal("Select Exported XML filename", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.SaveProvauctiondr(loVelmera, lcFile + ".none", "RV", 0, Jun28, Jun28));
+            Assert.Equal("The file " + lcFile + ".none was not found. Aborting process...", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            Assert.Null(loShort.SaveProvauctiondr(loVelmera, lcFile, "RV", 0, Jun28, Jun28));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }

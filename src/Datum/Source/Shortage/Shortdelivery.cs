@@ -148,7 +148,7 @@ namespace Shortage
                     }
                     else
                     {
-                        p1 = "0" + "AS NSTOCKEXCHANGE ";
+                        p1 = "0" + " AS NSTOCKEXCHANGE ";
                     }
                     lcSql = ResourceStringTable.ReadString(2035044) + p1;
                     lcSql = lcSql + ResourceStringTable.ReadString(2035071);
@@ -317,7 +317,7 @@ namespace Shortage
                     }
                     else
                     {
-                        p1 = "0" + "AS NSTOCKEXCHANGE ";
+                        p1 = "0" + " AS NSTOCKEXCHANGE ";
                     }
 
                     lcSql = ResourceStringTable.ReadString(2035044) + p1;
