@@ -275,5 +275,72 @@ namespace Datum.Tests
             Assert.Null(loShort.SaveProvauctiondr(loVelmera, lcFile, "RV", 0, Jun28, Jun28));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
+            // Short positions of firm 0001: internal (IC1) shorts of C1 in INFY and C3 in RELI, a flat C2, another
+        // internal server's C6; cash shorts of C4 (settlement 201, pay-in 27 June) and C5 (202, pay-in 2 July).
+        static Velmera.branomex PositioncloseoutSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from shortpositions;\ndelete from positioncloseout;\ndelete from booklock where firmnumber = '0001';\ndelete from settlementmaster where firmnumber = '0001';\n" +
+                "delete from sequence where firmnumber = '0001';\ndelete from closingrates where exchangecode = 'NSE';\n" +
+                "insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '20242025');\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, payindate, closeflag) values " +
+                "('0001', 2024, 'NSE', 'N', 101, 'CM', date '2024-06-21', 0), ('0001', 2024, 'NSE', 'N', 201, 'CM', date '2024-06-27', 0), ('0001', 2024, 'NSE', 'N', 202, 'CM', date '2024-07-02', 0);\n" +
+                "insert into closingrates values ('NSE', 'INFY', date '2024-06-20', 105), ('NSE', 'INFY', date '2024-06-25', 110), ('NSE', 'RELI', date '2024-06-25', 250), ('NSE', 'TCS', date '2024-06-25', 500);\n" +
+                "insert into shortpositions (firmnumber, exchangecode, booktypecode, settlementno, shorttype, internalcode, clientcode, clientname, scripcode, buysell, quantity, rate, transactiondate) values " +
+                "('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C1', 'Client One', 'INFY', 'B', 10, 100, date '2024-06-20'), ('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C1', 'Client One', 'INFY', 'S', 25, 105, date '2024-06-20'), " +
+                "('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C2', 'Client Two', 'TCS', 'B', 5, 500, date '2024-06-20'), ('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C2', 'Client Two', 'TCS', 'S', 5, 500, date '2024-06-20'), " +
+                "('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C3', 'Client Three', 'RELI', 'S', 4, 200, date '2024-06-20'), ('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C3', 'Client Three', 'RELI', 'B', 2, 300, date '2024-06-20'), " +
+                "('0001', 'NSE', 'N', 101, 'I', 'IC2', 'C6', 'Client Six', 'INFY', 'S', 1, 100, date '2024-06-20'), ('0001', 'NSE', 'N', 201, 'C', null, 'C4', 'Client Four', 'INFY', 'S', 8, 108, date '2024-06-26'), " +
+                "('0001', 'NSE', 'N', 202, 'C', null, 'C5', 'Client Five', 'INFY', 'S', 3, 108, date '2024-06-26')");
+            return loVelmera;
+        }
+
+        static string[] Closeouts(DataTable loRows)
+        {
+            return loRows.Rows.Cast<DataRow>().Select(r => r["shorttype"] + "|" + r["clientcode"] + "|" + Convert.ToDecimal(r["shortqty"]).ToString("0.##") + "|" +
+                Convert.ToDecimal(r["avgrate"]).ToString("0.##") + "|" + Convert.ToDecimal(r["closerate"]).ToString("0.##") + "|" + Convert.ToDecimal(r["closeoutrate"]).ToString("0.##")).ToArray();
+        }
+
+        [Fact]
+        public void PositioncloseoutPricesShortsAtTheMarkedUpCloseOrTheAverage()
+        {
+            Velmera.branomex loVelmera = PositioncloseoutSetup();
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            DataTable loRows = loShort.Positioncloseout(1, 0, "", "", "", 1, " and i.internalcode = 'IC1'", " and s.settlementno in (201, 202)", loVelmera, new AldeRia.branomex(), 10, Jun28);
+            Assert.Equal(new[] { "I|C1|15|100|110|121", "I|C3|2|300|250|300", "C|C4|8|0|110|121" }, Closeouts(loRows));
+            Assert.Equal(1815m, Convert.ToDecimal(loRows.Rows[0]["markupvalue"]));
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            loVelmera = Db.Login();
+            loRows = loShort.Positioncloseout(1, 0, "", "", "", 0, " and i.internalcode = 'IC1'", " and s.settlementno in (201, 202)", loVelmera, new AldeRia.branomex(), 10, new DateTime(2024, 7, 5));
+            Assert.Equal(new[] { "I|C1|15|100|110|121", "I|C3|2|300|250|275", "C|C4|8|0|110|121", "C|C5|3|0|110|121" }, Closeouts(loRows));
+        }
+
+        [Fact]
+        public void PositioncloseoutLeavesOutClosedAndLockedPositionsAndChecksItsFilters()
+        {
+            Velmera.branomex loVelmera = PositioncloseoutSetup();
+            Db.Exec("insert into positioncloseout (firmnumber, exchange, booktypecode, recordno, accountnumber, transactiontype) values ('0001', 'NSE', 'N', 101, 'C1', 'INFY');\n" +
+                "insert into booklock (firmnumber, exchangecode, booktypecode, vallan, locked) values ('0001', 'NSE', 'N', 201, 'Y')");
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            DataTable loRows = loShort.Positioncloseout(1, 0, "", "", "", 1, " and i.internalcode = 'IC1'", " and s.settlementno in (201, 202)", loVelmera, new AldeRia.branomex(), 10, Jun28);
+            Assert.Equal(new[] { "I|C3|2|300|250|300" }, Closeouts(loRows));
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Positioncloseout(1, 0, "", "", "", 1, " and i.internalcode = 'IC9'", " and s.settlementno in (203)", loVelmera, new AldeRia.branomex(), 10, Jun28));
+            Assert.Equal("No Records Found", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Positioncloseout(1, 0, "", "", "", 1, "", " and 1 = 1", loVelmera, new AldeRia.branomex(), 10, Jun28));
+            Assert.Equal("Please select the internal settlement filter", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Positioncloseout(1, 0, "", "", "", 1, " and 1 = 1", "", loVelmera, new AldeRia.branomex(), 10, Jun28));
+            Assert.Equal("Please select the cash settlement filter", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            Assert.Null(loShort.Positioncloseout(1, 0, "", "", "", 1, " and 1 = 1", " and 1 = 1", loVelmera, new AldeRia.branomex(), 10, Jun28));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
