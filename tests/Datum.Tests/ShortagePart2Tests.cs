@@ -342,5 +342,97 @@ namespace Datum.Tests
             Assert.Null(loShort.Positioncloseout(1, 0, "", "", "", 1, " and 1 = 1", " and 1 = 1", loVelmera, new AldeRia.branomex(), 10, Jun28));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
+            // The report jobs whose SQL is not written (see the issue's note) still check their input first.
+        [Fact]
+        public void DeliverypositionChecksItsFilters()
+        {
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.Deliveryposition(1, 0, "", "", "", " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, "", "", "", "", "", "", "", "", "", "", ""));
+            Assert.Equal("Please Select atleast one item from the settlement filter.", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Deliveryposition(1, 0, "", "", "", " and 1 = 1", " and 1 = 1", "", loVelmera, " and 1 = 1", "", "", "", "", "", "", "", "", "", ""));
+            Assert.Equal("Please Select atleast one item from the RMS filter.", loVelmera.gcErrormessage);
+            Assert.Null(loShort.Deliveryposition(1, 0, "", "", "", " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, " and 1 = 1", "", "", "", "", "", "", "", "", "", ""));
+            Assert.Equal("Error In Open Connection", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void NotionaldematfileChecksItsFiltersAndCriteria()
+        {
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            DataTable loFiles;
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.Notionaldematfile(1, 0, "", "", "", "Y", "NSE", "N", 101, " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, "", new AldeRia.branomex(), out loFiles, "", Jun28));
+            Assert.Equal("Settlement filter not found. Please contact software support.", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Notionaldematfile(1, 0, "", "", "", "N", "NSE", "N", 101, " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, " and 1 = 1", new AldeRia.branomex(), out loFiles, "", Jun28));
+            Assert.Equal("Issue with parameter tcShortagecriteria - Notionaldematfile .  Contact Software Support", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Null(loShort.Notionaldematfile(1, 0, "", "", "", "Y", "NSE", "N", 101, " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, " and 1 = 1", new AldeRia.branomex(), out loFiles, "", Jun28));
+            Assert.Equal("ERROR_2 OPENING THE CONNECTION - Notionaldematfile ", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void ProvisionalauctiondrChecksItsSettlementFilters()
+        {
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.Provisionalauctiondr(1, 0, "", "", "", 1, "", " and 1 = 1", loVelmera, new AldeRia.branomex(), 10, Jun28, 1, 0));
+            Assert.Equal("Internal settlement can not pass empty.", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Provisionalauctiondr(1, 0, "", "", "", 1, " and 1 = 1", "", loVelmera, new AldeRia.branomex(), 10, Jun28, 1, 0));
+            Assert.Equal("Cash settlement can not pass empty.", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Null(loShort.Provisionalauctiondr(1, 0, "", "", "", 1, " and 1 = 1", " and 1 = 1", loVelmera, new AldeRia.branomex(), 10, Jun28, 1, 0));
+            Assert.Equal("Connection is empty, Re-login.", loVelmera.gcErrormessage);
+        }
+
+        // ProbableShortagedeliveries reads the settlement (getSettlementmaster, "No of records fetched") and
+        // then needs the firm's affix formats ("demat banks") before its report SQL.
+        [Fact]
+        public void ProbableShortagedeliveriesNeedsASettlementAndADematBank()
+        {
+            Db.Exec("delete from settlementmaster where firmnumber = '0001';\ndelete from shortageaffixformat where firmnumber = '0001';\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, closeflag) values ('0001', 2024, 'NSE', 'N', 101, 'CM', 0), ('0001', 2024, 'NSE', 'N', 102, 'CM', 0)");
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.ProbableShortagedeliveries(1, 0, "", "", "", "NSE", "N", 101, " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, " and 1 = 1", new AldeRia.branomex(), Jun28, Jun28));
+            Assert.Equal("OLD: No Demat Bank Added", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            loVelmera = Db.Login();
+            Assert.Null(loShort.ProbableShortagedeliveries(1, 0, "", "", "", "NSE", "N", 101, " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, "", new AldeRia.branomex(), Jun28, Jun28));
+            Assert.Equal("OLD: Select Atleast 1 party in settlement filter.", loVelmera.gcErrormessage);
+            Assert.Null(loShort.ProbableShortagedeliveries(1, 0, "", "", "", "NSE", "N", 101, " and 1 = 1", " and 1 = 1", " and 1 = 1", loVelmera, " and 1 = 1", new AldeRia.branomex(), Jun28, Jun28));
+            Assert.Equal("OLD: Connection not available", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void DematreversalChecksItsFilters()
+        {
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.Dematreversal(1, 0, "", "", "", "", " and 1 = 1", loVelmera, new AldeRia.branomex(), "IC1"));
+            Assert.Equal("Please select the internal settlement filter", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Dematreversal(1, 0, "", "", "", " and 1 = 1", "", loVelmera, new AldeRia.branomex(), "IC1"));
+            Assert.Equal("Please select the demat settlement filter", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Null(loShort.Dematreversal(1, 0, "", "", "", " and 1 = 1", " and 1 = 1", loVelmera, new AldeRia.branomex(), "IC1"));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void BuyreversalNeedsTheBuyinCode()
+        {
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loShort.Buyreversal(1, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, Jun28, 1, 0, "", "", 0, "", "", ""));
+            Assert.Equal("Please select Upload Buyincode", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Null(loShort.Buyreversal(1, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, Jun28, 1, 0, "B1", "", 0, "", "", ""));
+            Assert.Equal("Connection failed or already closed", loVelmera.gcErrormessage);
+        }
     }
 }

@@ -100,7 +100,7 @@ namespace Shortage
 
                 var setmstr = new DataTable();
                 setmstr = loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, tnStartsettlement, System.DateTime.Now, loVelmera);
-                if ((loVelmera.gcErrormessage.Substring(0, 2) != "10"))
+                if ((loVelmera.gcErrormessage.Substring(0, 2) != "No"))
                 {
                     if ((loVelmera.gcConn.State == ConnectionState.Open))
                     {

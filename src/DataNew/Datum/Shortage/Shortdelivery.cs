@@ -43,7 +43,7 @@ namespace Shortage
                    loVelmera.gcErrormessage = "OLD: Select Atleast 1 member in Demat Filter"; if (loVelmera.gcConn.State == System.Data.ConnectionState.Open) { loVelmera.gcConn.Close(); } return null;
                }
                loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, tnStartsettlement, System.DateTime.Now, loVelmera);
-               if (loVelmera.gcErrormessage.Substring(0, 2) != "OK") { if (loVelmera.gcConn.State == System.Data.ConnectionState.Open) { loVelmera.gcConn.Close(); } return null; }
+               if (loVelmera.gcErrormessage.Substring(0, 2) != "No") { if (loVelmera.gcConn.State == System.Data.ConnectionState.Open) { loVelmera.gcConn.Close(); } return null; }
                // Check if atleast 1 demat bank added
                System.Data.DataTable ldtCdslbranchdt = new System.Data.DataTable();
                lcSqlstrg = "";
