@@ -72,16 +72,16 @@ create table dt_i_usermaster (
   region varchar(20),
   zone varchar(20),
   emailflag char(1),
-  subbroker varchar(20),
   clientname varchar(100),
-  opco varchar(10),
-  clienttype varchar(10),
-  address1 varchar(100),
-  address2 varchar(100),
+  email varchar(100),
+  phone varchar(20),
   city varchar(50),
   pincode varchar(10),
-  phone varchar(20),
-  email varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  subbroker varchar(20),
+  opco varchar(10),
+  clienttype varchar(10),
   pan varchar(10),
   activeflag char(1)
 );
@@ -716,7 +716,8 @@ create table acmaster (
   curdealercode varchar(20),
   introducer varchar(20),
   relationshipmgr varchar(20),
-  activeflag char(1)
+  activeflag char(1),
+  isin varchar(12)
 );
 
 create table acgroup (
@@ -1589,6 +1590,12 @@ create table shortpositions (
   quantity numeric(18,4),
   rate numeric(18,4),
   transactiondate date
+);
+
+create table standardrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  stdrate numeric(18,4)
 );
 
 create table zonalmaster (

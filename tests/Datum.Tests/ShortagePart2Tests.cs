@@ -374,6 +374,50 @@ namespace Datum.Tests
             Assert.Equal("ERROR_2 OPENING THE CONNECTION - Notionaldematfile ", loVelmera.gcErrormessage);
         }
 
+        // Cash shorts of settlement 201 (C4 in INFY, C5 in TCS bought at 520), one of settlement 203 (not in the
+        // filter), an internal short of C1 (IC1, settlement 101) and one of another internal server (IC2).
+        static Velmera.branomex ProvisionalSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from shortpositions;\ndelete from positioncloseout;\ndelete from booklock where firmnumber = '0001';\ndelete from settlementmaster where firmnumber = '0001';\n" +
+                "delete from closingrates where exchangecode = 'NSE';\ndelete from standardrates;\ndelete from client2 where party_code like 'C_';\ndelete from dt_i_usermaster where clientkeyname like 'C_';\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, closeflag) values ('0001', 2024, 'NSE', 'N', 101, 'CM', 0), ('0001', 2024, 'NSE', 'N', 201, 'CM', 0), ('0001', 2024, 'NSE', 'N', 203, 'CM', 0);\n" +
+                "insert into closingrates values ('NSE', 'INFY', date '2024-06-20', 105), ('NSE', 'INFY', date '2024-06-25', 110), ('NSE', 'TCS', date '2024-06-25', 500);\n" +
+                "insert into standardrates values ('NSE', 'INFY', 120);\n" +
+                "insert into client2 (party_code, party_name, branch_code) values ('C1', 'Client One', 'BR1'), ('C4', 'Client Four', 'BR1'), ('C5', 'Client Five', 'BR2');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, city) values ('0001', 2024, 'C1', 'Client One', 'Pune'), ('0001', 2024, 'C4', 'Client Four', 'Mumbai'), ('0001', 2024, 'C5', 'Client Five', 'Delhi');\n" +
+                "insert into shortpositions (firmnumber, exchangecode, booktypecode, settlementno, shorttype, internalcode, clientcode, clientname, scripcode, buysell, quantity, rate, transactiondate) values " +
+                "('0001', 'NSE', 'N', 201, 'C', null, 'C4', 'Client Four', 'INFY', 'S', 8, 108, date '2024-06-26'), ('0001', 'NSE', 'N', 201, 'C', null, 'C5', 'Client Five', 'TCS', 'B', 2, 520, date '2024-06-26'), " +
+                "('0001', 'NSE', 'N', 201, 'C', null, 'C5', 'Client Five', 'TCS', 'S', 5, 510, date '2024-06-26'), ('0001', 'NSE', 'N', 203, 'C', null, 'C4', 'Client Four', 'INFY', 'S', 1, 108, date '2024-06-26'), " +
+                "('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C1', 'Client One', 'INFY', 'S', 25, 105, date '2024-06-20'), ('0001', 'NSE', 'N', 101, 'I', 'IC1', 'C1', 'Client One', 'INFY', 'B', 10, 100, date '2024-06-20'), " +
+                "('0001', 'NSE', 'N', 101, 'I', 'IC2', 'C6', 'Client Six', 'INFY', 'S', 1, 100, date '2024-06-20')");
+            return loVelmera;
+        }
+
+        static string[] Auctions(DataTable loRows)
+        {
+            return loRows.Rows.Cast<DataRow>().Select(r => r["shortagetype"] + "|" + r["party_code"] + "|" + Convert.ToDecimal(r["shortqty"]).ToString("0.##") + "|" + Convert.ToDecimal(r["stdauctionrate"]).ToString("0.##") + "|" +
+                Convert.ToDecimal(r["closeoutrate"]).ToString("0.##") + "|" + Convert.ToDecimal(r["auctionvalue"]).ToString("0.##") + "|" + r["city"]).ToArray();
+        }
+
+        [Fact]
+        public void ProvisionalauctiondrPricesSettlementAndAuctionShorts()
+        {
+            Velmera.branomex loVelmera = ProvisionalSetup();
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            DataTable loRows = loShort.Provisionalauctiondr(1, 0, "", "", "", 1, " and i.internalcode = 'IC1'", " and i.settlementno in (201, 202)", loVelmera, new AldeRia.branomex(), 10, Jun28, 1, 1);
+            Assert.Equal(new[] { "Auction|C1|15|132|132|1980|Pune", "Settlement|C4|8|132|132|1056|Mumbai", "Settlement|C5|3|500|520|1500|Delhi" }, Auctions(loRows));
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            loVelmera = Db.Login();
+            loRows = loShort.Provisionalauctiondr(1, 0, "", "", "", 0, " and i.internalcode = 'IC1'", " and i.settlementno in (201, 202)", loVelmera, new AldeRia.branomex(), 10, Jun28, 0, 0);
+            Assert.Equal(new[] { "Settlement|C4|8|110|110|880|Mumbai", "Settlement|C5|3|500|500|1500|Delhi" }, Auctions(loRows));
+
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Provisionalauctiondr(1, 0, "", "", "", 0, " and i.internalcode = 'IC1'", " and i.settlementno in (202)", loVelmera, new AldeRia.branomex(), 10, Jun28, 0, 0));
+            Assert.Equal("No record found ", loVelmera.gcErrormessage);
+        }
+
         [Fact]
         public void ProvisionalauctiondrChecksItsSettlementFilters()
         {
