@@ -1639,6 +1639,25 @@ create table standardrates (
   stdrate numeric(18,4)
 );
 
+create table notionaldemat (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  exchangecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  subbrokerid varchar(20),
+  brcategory varchar(10),
+  participantcode varchar(20),
+  quantity numeric(18)
+);
+
+create table tmp_filename (
+  filename varchar(500)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -2886,7 +2905,11 @@ create table dpmch (
   mch_zone varchar(10),
   mch_trx_date date,
   mch_dpid varchar(20),
-  mch_quantity numeric(18)
+  mch_quantity numeric(18),
+  mch_exchange varchar(10),
+  mch_booktype varchar(10),
+  mch_settlementno numeric(10),
+  clientcode varchar(20)
 );
 
 create table isindetail (

@@ -358,6 +358,45 @@ namespace Datum.Tests
             Assert.Equal("Error In Open Connection", loVelmera.gcErrormessage);
         }
 
+        // Shortages of NSE settlement 101: C1 short 60 of INFY, C2 short 50 of TCS, C3 fully delivered; notional
+        // demat transfers of sub-broker SB1 (C1, 70 shares) and SB2 (C2, 20 shares, segment S).
+        static void NotionalSetup()
+        {
+            Db.Exec("delete from clientdelivery;\ndelete from physicaldelivery;\ndelete from dematdelivery;\ndelete from notionaldemat;\ndelete from tmp_filename;\n" +
+                "delete from dt_i_usermaster where clientkeyname like 'C_';\ndelete from scripmst where exchangecode = 'NSE';\ndelete from companydetails where firmnumber = '0001';\n" +
+                "delete from shortageaffixformat where firmnumber = '0001';\ndelete from settlementmaster where firmnumber = '0001';\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, closeflag) values ('0001', 2024, 'NSE', 'N', 101, 'CM', 0);\n" +
+                "insert into companydetails (firmnumber, financialyear, companyname) values ('0001', '20242025', 'Datum Broking');\ninsert into shortageaffixformat values ('0001', 'NSE');\n" +
+                "insert into scripmst (exchangecode, scripcode, scripname) values ('NSE', 'INFY', 'Infosys'), ('NSE', 'TCS', 'TCS'), ('NSE', 'RELI', 'Reliance');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, email, emailflag, activeflag) values ('0001', 2024, 'C1', 'Client One', 'c1@x.in', 'Y', 'Y'), " +
+                "('0001', 2024, 'C2', 'Client Two', 'c2@x.in', 'Y', 'Y'), ('0001', 2024, 'C3', 'Client Three', 'c3@x.in', 'Y', 'Y');\n" +
+                "insert into clientdelivery (firmnumber, exchange, settlement_type, recordno, clientcode, scripcode, isin, branchcode, productcode, obligationqty, deliveredqty) values " +
+                "('0001', 'NSE', 'N', 101, 'C1', 'INFY', 'INE009A01021', 'BR1', 1, 100, 40), ('0001', 'NSE', 'N', 101, 'C2', 'TCS', 'INE467B01029', 'BR1', 1, 50, 0), " +
+                "('0001', 'NSE', 'N', 101, 'C3', 'RELI', 'INE002A01018', 'BR1', 1, 10, 10);\n" +
+                "insert into notionaldemat values ('0001', 2024, 'C1', 'INFY', 'INE009A01021', 'NSE', 101, 'N', 'SB1', 'A', 'IN300001', 70), ('0001', 2024, 'C2', 'TCS', 'INE467B01029', 'NSE', 101, 'S', 'SB2', 'B', 'IN300002', 20)");
+        }
+
+        [Fact]
+        public void NotionaldematfileWritesOneFileASubBroker()
+        {
+            NotionalSetup();
+            Velmera.branomex loVelmera = Db.Login();
+            string lcPath = Path.Combine(Path.GetTempPath(), "i09notional" + Guid.NewGuid().ToString("N"));
+            DataTable loFiles;
+            DataTable loRows = new Shortage.Shortdelivery().Notionaldematfile(1, 0, "", "", "", "Y", "NSE", "N", 101, " and a.exchange = 'NSE'", " and 1 = 1", " and 1 = 1", loVelmera, " and a.recordno in (101)", new AldeRia.branomex(), out loFiles, lcPath, Jun28);
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2" }, Column(loRows, "clientkeyname"));
+            string[] laFiles = Column(loFiles, "filename");
+            Assert.Equal(new[] { "SB1A101-N-" + loVelmera.gcUserid.Trim() + ".csv", "SB2B101-N-" + loVelmera.gcUserid.Trim() + ".csv" }, laFiles.Select(Path.GetFileName).ToArray());
+            Assert.Equal(new[] { "1,C1,101,INE009A01021,1,28/06/2024,60,NSE,IN300001," }, File.ReadAllLines(laFiles[0]));
+            Assert.Equal(new[] { "2,C2,2425101,INE467B01029,2,28/06/2024,20,NSE,IN300002," }, File.ReadAllLines(laFiles[1]));
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            loVelmera = Db.Login();
+            Assert.Null(new Shortage.Shortdelivery().Notionaldematfile(1, 0, "", "", "", "Y", "NSE", "N", 101, " and a.exchange = 'NSE'", " and 1 = 1", " and 1 = 1", loVelmera, " and a.recordno in (102)", new AldeRia.branomex(), out loFiles, lcPath, Jun28));
+            Assert.Equal("No Records Found.", loVelmera.gcErrormessage);
+        }
+
         [Fact]
         public void NotionaldematfileChecksItsFiltersAndCriteria()
         {
