@@ -189,6 +189,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Db.Login();
             Assert.True(new Shortage.Shortdelivery().Positioncloseoutadd(lcFile, loVelmera, new AldeRia.branomex(), Jun28, "CO"), loVelmera.gcErrormessage);
             Assert.Equal("OK: Position closeout saved", loVelmera.gcErrormessage);
+            loVelmera.gcConn.Close();
             DataTable loRows = Db.Query("select newrecord, recordno, accountnumber, transactiontype, ctrlunit, linequantity, slipno, rowno from positioncloseout order by newrecord, recordno");
             Assert.Equal(new[] { "1|101|A1|INFY|S|10|S1|1", "1|102|A2|TCS|S|5|S2|2", "2|101|Client One|INFY|B|4|co.xml|3", "2|102|Client Two|TCS|B|5|co.xml|4" },
                 loRows.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray.Select(v => Convert.ToString(v is decimal ? (object)decimal.Parse(((decimal)v).ToString("0.####")) : v).Trim()))).ToArray());
