@@ -1799,6 +1799,14 @@ create table refundadjust (
   refundamount numeric(18,4)
 );
 
+create table tdclient (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  clientcode varchar(20),
+  bankpaymentdate timestamp,
+  paymentdate timestamp
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -2376,6 +2384,12 @@ create table brokslab (
   todate date,
   finyear varchar(8),
   effyear integer
+);
+
+create table levyaccount (
+  exchange varchar(10),
+  accode varchar(20),
+  accname varchar(100)
 );
 
 create table clientmaster (
@@ -3936,6 +3950,12 @@ create sequence ldx_log1010_id_seq;
 create or replace function to_char(p_text text) returns text as $$
 begin
   return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
+begin
+  return coalesce(p_value, nullif(p_default, '')::timestamp);
 end;
 $$ language plpgsql immutable;
 

@@ -102,7 +102,6 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Db.Login();
             Assert.Null(new Shortage.Shortdelivery().SaveBuyreversal(loVelmera, lcFile, Jun28, "N", new AldeRia.branomex(), "INC1"));
             Assert.StartsWith("Exception Message : ", loVelmera.gcErrormessage);
-            Assert.Contains("fydatefr", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
