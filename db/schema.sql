@@ -2386,6 +2386,12 @@ create table brokslab (
   effyear integer
 );
 
+create table levyaccount (
+  exchange varchar(10),
+  accode varchar(20),
+  accname varchar(100)
+);
+
 create table clientmaster (
   firmnumber varchar(10),
   financialyear numeric(4),
@@ -3944,6 +3950,12 @@ create sequence ldx_log1010_id_seq;
 create or replace function to_char(p_text text) returns text as $$
 begin
   return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
+begin
+  return coalesce(p_value, nullif(p_default, '')::timestamp);
 end;
 $$ language plpgsql immutable;
 
