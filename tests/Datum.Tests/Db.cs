@@ -40,10 +40,18 @@ namespace Datum.Tests
         }
 
         // Writes the login rows (Login.sql) and logs in through Initconnection as a head-office user.
+        // A front end keeps one session; the tests log in again and again, so the session before is closed
+        // (its connection goes back to the pool) when the next one starts.
+        private static Velmera.branomex goLast;
+
         public static Velmera.branomex Login(string tcBranchid = "", bool tlOleclass = false)
         {
+            if (goLast != null && goLast.gcConn.State != System.Data.ConnectionState.Closed)
+            {
+                goLast.gcConn.Close();
+            }
             Exec(Login_Sql);
-            Velmera.branomex loVelmera = new Velmera.branomex();
+            Velmera.branomex loVelmera = goLast = new Velmera.branomex();
             string lcResult = loVelmera.Initconnection(Source, User, Password, Firm, Year, "", "", 1, new DateTime(2024, 6, 28), tcBranchid, tlOleclass, "127.0.0.1", 0);
             Assert.True(lcResult == "LOGIN", "Initconnection: " + lcResult + " " + loVelmera.gcErrormessage);
             return loVelmera;
