@@ -1358,6 +1358,7 @@ create table shortageaffixformat (
 
 create table clientdelivery (
   firmnumber varchar(10),
+  finyear numeric(4),
   exchange varchar(10),
   settlement_type varchar(10),
   recordno numeric(10),

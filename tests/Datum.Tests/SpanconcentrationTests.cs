@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace Datum.Tests
@@ -77,6 +78,14 @@ insert into csrmtrade (firmnumber, exchange, booktype, settlementno, tradedate, 
             Assert.Equal(3, loRows.Rows.Count);
             Assert.Equal(1400m, Value(loRows.Rows[0], "EXCHANGEMARGIN"));
             Assert.Empty(loRows.Select("CLIENTCODE = 'C3'"));
+
+            // a login over sub-branches: only the clients of branch B2
+            loVelmera.gnSubho = 1;
+            loVelmera.gaSubbranchho = new[] { "B2", "" };
+            loRows = goMargin.Spanconcentration(gdStart, gdEnd, 1, "", "", loVelmera);
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal("C3", Assert.Single(loRows.Rows.Cast<DataRow>())["CLIENTCODE"]);
+            Assert.Equal("Other branch", loRows.Rows[0]["BRANCHNAME"]);
 
             loVelmera.gcConn.Close();
             Assert.Null(goMargin.Spanconcentration(gdStart, gdEnd, 1, "", "", loVelmera));

@@ -46,12 +46,12 @@ using Brokerage;
 						lcBranchsubtreetrnho = ResourceStringTable.ReadString(403);
 						lcBranchsubtreetrnholatest = ResourceStringTable.ReadString(403);
 						for (lnBranchho = 0; (lnBranchho <= (loVelmera.gaSubbranchho.Length - 1)); lnBranchho++) {
-							lcBranchsubtreetrnho = lcBranchsubtreetrnho + ResourceStringTable.ReadString(92134) + loVelmera.gaSubbranchho[lnBranchho] + " ";
-							lcBranchsubtreetrnholatest = lcBranchsubtreetrnholatest + ResourceStringTable.ReadString(332806) + loVelmera.gaSubbranchho[lnBranchho] + " ";
+							lcBranchsubtreetrnho = lcBranchsubtreetrnho + ResourceStringTable.ReadString(92134) + loVelmera.gaSubbranchho[lnBranchho] + "' ";
+							lcBranchsubtreetrnholatest = lcBranchsubtreetrnholatest + ResourceStringTable.ReadString(332806) + loVelmera.gaSubbranchho[lnBranchho] + "' ";
 							if (((lnBranchho + 1) <= (loVelmera.gaSubbranchho.Length - 1))) {
 								if ((loVelmera.gaSubbranchho[(lnBranchho + 1)].Trim() != string.Empty)) {
-									lcBranchsubtreetrnho = lcBranchsubtreetrnho + ", ";
-									lcBranchsubtreetrnholatest = lcBranchsubtreetrnholatest + ", ";
+									lcBranchsubtreetrnho = lcBranchsubtreetrnho + " or ";
+									lcBranchsubtreetrnholatest = lcBranchsubtreetrnholatest + " or ";
 								}
 								else {
 									lcBranchsubtreetrnho = lcBranchsubtreetrnho + ") ";
