@@ -5,6 +5,8 @@ create schema if not exists ac_conv;
 
 create schema if not exists dpmaster;
 
+create schema if not exists telraria;
+
 create schema if not exists pkg_fut_demat_processing;
 
 create schema if not exists tranposplus;
@@ -69,6 +71,7 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
+  subbroker varchar(20),
   clientname varchar(100),
   clienttype varchar(10),
   address1 varchar(100),
@@ -704,7 +707,10 @@ create table acmaster (
   ifsc varchar(11),
   active char(1),
   opbalance numeric(18,2),
-  createdon date
+  createdon date,
+  subfamilycode varchar(20),
+  teamleadercode varchar(20),
+  dealercode varchar(20)
 );
 
 create table acgroup (
@@ -819,6 +825,72 @@ create table slipbook0001 (
   cstatus varchar(20),
   cissuedby varchar(20),
   cremarks varchar(100)
+);
+
+create table demattrans (
+  firmnumber varchar(10),
+  dpfirmnumber varchar(10),
+  exchgseg_code varchar(10),
+  booktype varchar(10),
+  sett_no numeric(10),
+  billdate date,
+  orderdate date,
+  party_code varchar(20),
+  scrip_cd varchar(20),
+  qty numeric(18,4),
+  trans_cat char(1),
+  scheme_code numeric(10),
+  posted_branch numeric(10),
+  tmcode numeric(4),
+  dptype varchar(10),
+  regn_type1 varchar(20),
+  transtable varchar(20),
+  cursplscmcode varchar(20),
+  deslcmcode varchar(20),
+  consaddress numeric(10),
+  suppressdpid numeric(10),
+  stt_type varchar(10),
+  coordinationflag varchar(10),
+  unitissuewef date,
+  incomfrom varchar(20),
+  pay_date date,
+  filler2 varchar(20),
+  mtmamt numeric(18,4),
+  cordnflag varchar(10),
+  marginuni varchar(10),
+  trade_plus_filler3 varchar(20),
+  sub_broker varchar(20),
+  trader varchar(20),
+  branch_cd varchar(20),
+  iaccountmanager varchar(20),
+  sub_broker_cd varchar(20),
+  remisier_code varchar(20)
+);
+
+create table bills (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  billno numeric(10),
+  billdate date,
+  duedate date,
+  billamount numeric(18,2),
+  brokerage numeric(18,2),
+  servicetax numeric(18,2),
+  stt numeric(18,2),
+  stampduty numeric(18,2),
+  branchcode varchar(10),
+  billdata varchar(200)
+);
+
+create table openingbalances (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  openingbalance numeric(18,2),
+  balancetype char(1)
 );
 
 create table id_m (
@@ -1040,7 +1112,22 @@ create table client2 (
   rmaddname varchar(100),
   frozen_dt date,
   firm_block varchar(1),
-  firm_lock varchar(1)
+  firm_lock varchar(1),
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_code varchar(10),
+  partyfirmcode varchar(20),
+  professionaltag varchar(20),
+  commodity_invstype varchar(20),
+  invstment_priority varchar(20),
+  sebiregn varchar(30),
+  sttflag varchar(1),
+  dispatch_mode varchar(1),
+  familycode varchar(20),
+  subfamilycode varchar(20),
+  subbroker varchar(20),
+  cntlanciallead varchar(20),
+  introducer varchar(20)
 );
 
 create table dpmstg (
@@ -1248,6 +1335,254 @@ create table autojvsetup (
   stampaccount varchar(20),
   stampname varchar(100),
   active char(1)
+);
+
+create table dt_i_mdtan (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  bk_nsecode varchar(10),
+  segment varchar(10),
+  settlement_no numeric(10),
+  trade_date date,
+  post_dt date,
+  settlement_date date,
+  delvry_dt date,
+  brokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
+  othercharges numeric(18,4),
+  cancelled char(1)
+);
+
+create table dt_i_subbroker (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  pannumber varchar(10),
+  active char(1),
+  fromyear numeric(4),
+  toyear numeric(4)
+);
+
+create table dt_i_subbrokershare (
+  firmnumber varchar(10),
+  subbrokercode varchar(20),
+  exchange varchar(10),
+  sharepercent numeric(6,2)
+);
+
+create table contractmemo (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4)
+);
+
+create table contractmemo_prevyear (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4)
+);
+
+create table contractexcdetail (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table contractexcdetail_prevyear (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table telraria.endorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport_prevyear (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table products (
+  productcode integer,
+  productdescription varchar(100),
+  frontofficetag varchar(10),
+  frontoffice_billinghead varchar(50),
+  dispitem varchar(50)
+);
+
+create table gl_updownmacmapping (
+  financialyear integer,
+  jvmacname varchar(20),
+  jvmaccode varchar(20),
+  parentcode varchar(20)
+);
+
+create table clients_sebidetail (
+  party_code varchar(20),
+  sebiregndate date,
+  regclosedton date
+);
+
+create table branch (
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table zone (
+  zonecode varchar(10),
+  zonedesc varchar(100)
+);
+
+create table brokprodmapping (
+  productcode integer,
+  partycode varchar(20),
+  clienttype varchar(2)
+);
+
+create table exdocdate (
+  docno varchar(20),
+  sbaceumn_tag varchar(1)
+);
+
+create table vw_brokeragetransaction (
+  firmnumber numeric(10),
+  exchange varchar(10),
+  setttype varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branch varchar(10),
+  brokercode varchar(20),
+  family_head_code varchar(20),
+  subhead_code varchar(20),
+  dealer_code varchar(20),
+  cur_dealer_code varchar(20),
+  tl_code varchar(20),
+  introducer_code varchar(20),
+  saudatype varchar(10),
+  deal_brok numeric(18,4),
+  aggr_deal_brok numeric(18,4),
+  tradingdate date,
+  mapled_status varchar(1)
+);
+
+create table vw_exchange_wise_summary_m (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary_ms (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
+);
+
+create table vw_exchange_wise_summary_y (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
 );
 
 create table barinvntry (
@@ -1712,6 +2047,102 @@ create table dpholding (
   holdingdate char(8),
   quantity numeric(18),
   status char(1)
+);
+
+create table stockholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
+create table beneficiarymst (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  active char(1)
+);
+
+create table scripmst (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table closingrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dptransactions (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate date,
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpmch (
+  mch_firmnumber varchar(10),
+  mch_clientcode varchar(20),
+  mch_clientname varchar(100),
+  mch_isin varchar(12),
+  mch_branch varchar(10),
+  mch_region varchar(10),
+  mch_zone varchar(10),
+  mch_trx_date date,
+  mch_dpid varchar(20),
+  mch_quantity numeric(18)
+);
+
+create table isindetail (
+  isd_firmnumber varchar(10),
+  isd_isin varchar(12),
+  isd_icode varchar(20),
+  isd_name varchar(100)
+);
+
+create table dptrx (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  trxdate char(8),
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpbeneficiary (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10)
+);
+
+create table dprates (
+  firmnumber varchar(10),
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
 );
 
 create table curmarg (

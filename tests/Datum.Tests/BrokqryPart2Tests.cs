@@ -1,0 +1,110 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // brokerage.brokqry jobs, part 2: the date-compare and turnover reports of the brokerage module.
+    public class BrokqryPart2Tests
+    {
+        static readonly DateTime Start = new DateTime(2024, 6, 1), End = new DateTime(2024, 6, 30);
+        static readonly DateTime PrevStart = new DateTime(2023, 6, 1), PrevEnd = new DateTime(2023, 6, 30);
+
+        // The reports the void jobs leave in the class's private tables.
+        static DataTable Field(brokerage.brokqry toBrokqry, string tcName)
+        {
+            return (DataTable)typeof(brokerage.brokqry).GetField(tcName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(toBrokqry);
+        }
+
+        static string Values(DataTable toTable, string tcColumn)
+        {
+            return string.Join(",", toTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn])));
+        }
+
+        // Contract notes of June 2024 (and June 2023 in the previous-year tables) of firm 0001: two clients, a deleted note, another firm's note.
+        const string Turnover_Rows =
+            "delete from contractmemo; delete from contractexcdetail; delete from contractmemo_prevyear; delete from contractexcdetail_prevyear; delete from telraria.prodendorse_brokreport;\n" +
+            "delete from client2 where party_code is not null; delete from products; delete from gl_updownmacmapping; delete from clients_sebidetail; delete from branch;\n" +
+            "insert into contractmemo (firmnumber, docno, doctype, vdt, party_code, settno, sales_turnover, servicetax, stt, deleted) values ('0001', 'D1', 'C', date '2024-06-03', 'P1', 10, 1000, 18, 1, 0),\n" +
+            " ('0001', 'D2', 'C', date '2024-06-04', 'P2', 10, 500, 9, null, null), ('0001', 'D3', 'C', date '2024-06-05', 'P1', 10, 700, 7, 1, 1), ('0002', 'D4', 'C', date '2024-06-05', 'P1', 10, 900, 9, 1, 0);\n" +
+            "insert into contractexcdetail values ('D1', 'C', 1, 'P1'), ('D2', 'C', 1, 'P2'), ('D3', 'C', 1, 'P1'), ('D4', 'C', 1, 'P1');\n" +
+            "insert into contractmemo_prevyear (firmnumber, docno, doctype, vdt, party_code, settno, sales_turnover, servicetax, stt, deleted) values ('0001', 'E1', 'C', date '2023-06-03', 'P2', 5, 300, 3, null, 0), ('0001', 'E2', 'C', date '2023-06-03', 'P1', 5, 200, 2, 1, 0);\n" +
+            "insert into contractexcdetail_prevyear values ('E1', 'C', 1, 'P2'), ('E2', 'C', 1, 'P1');\n" +
+            "insert into client2 (party_code, party_name, branch_code, partyfirmcode, invstment_priority) values ('P1', 'Party one', 'B1', 'F1', 'HNI'), ('P2', 'Party two', 'B1', 'F1', 'RET');\n" +
+            "insert into products values (1, 'Equity', 'BROK', 'Brokerage', 'EQ'), (2, 'Commodity', 'BROK', 'Brokerage', 'CO');\n" +
+            "insert into gl_updownmacmapping values (2024, 'B1', 'GL01', 'F1'), (2024, 'B2', 'GL02', 'F2');\n" +
+            "insert into branch values ('B1', 'Branch one', 'Z1', 'R1', '27AAA');\n";
+
+        static brokerage.brokqry Turninclbrok(Velmera.branomex loVelmera, int tnAngle, int tnPreviousyear)
+        {
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getTurninclbrok(1, "", 1, "", 0, 0, tnPreviousyear == 1 ? PrevStart : Start, tnPreviousyear == 1 ? PrevEnd : End, 0, tnAngle, 1, "", "", "", 0, 0, 0, tnPreviousyear, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
+            return loBrokqry;
+        }
+
+        [Fact]
+        public void getTurninclbrok_ServiceTaxOfTheFirmsLiveNotes()
+        {
+            Db.Exec(Turnover_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = Field(Turninclbrok(loVelmera, 17, 0), "currentPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of records:2", loVelmera.gcErrormessage);
+            Assert.Equal("P1,P2", Values(loTable, "party_code"));
+            Assert.Equal("1000.0000,500.0000", Values(loTable, "transaction_value"));
+            Assert.Equal("HNI,RET", Values(loTable, "investortype"));
+            Assert.Equal("Branch one,Branch one", Values(loTable, "branchdesc"));
+        }
+
+        // Angle 1008 of the previous year reads the _PREVYEAR notes into the previous period and tags STT.
+        [Fact]
+        public void getTurninclbrok_PreviousYearSttTag()
+        {
+            Db.Exec(Turnover_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = Turninclbrok(loVelmera, 1008, 1);
+            DataTable loTable = Field(loBrokqry, "previousPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Null(Field(loBrokqry, "currentPeriodTable"));
+            Assert.Equal("P1,P2", Values(loTable, "party_code"));
+            Assert.Equal("STT (Partial),STT (Impartial)", Values(loTable, "charge"));
+        }
+
+        [Fact]
+        public void getTurninclbrok_ClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            Turninclbrok(loVelmera, 17, 0);
+            Assert.Equal("getTurninclbrok; Connection is not open; Please call ldConnect;", loVelmera.gcErrormessage);
+        }
+
+        // Brokerage of ledger-posted cash trades of June 2024 and June 2023, joined to the month's settlements.
+        const string Cash_Rows =
+            "delete from vw_brokeragetransaction; delete from vw_exchange_wise_summary_m; delete from vw_exchange_wise_summary;\n" +
+            "insert into vw_brokeragetransaction (firmnumber, exchange, setttype, booktype, settno, branch, brokercode, saudatype, deal_brok, aggr_deal_brok, tradingdate, mapled_status) values\n" +
+            " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 10, 4, date '2024-06-03', 'L'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 20, 6, date '2024-06-04', 'L'),\n" +
+            " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'NONSOLE', 5, 2, date '2023-06-04', 'L'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 50, 50, date '2024-06-05', 'U'),\n" +
+            " (2, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 70, 70, date '2024-06-05', 'L');\n" +
+            "insert into vw_exchange_wise_summary_m values (101, 'N', date '2023-06-04'), (101, 'N', date '2022-06-04');\n" +
+            "insert into vw_exchange_wise_summary values (101, 'N', date '2023-06-04'), (101, 'N', date '2023-06-05');\n";
+
+        [Theory]
+        [InlineData(0, "", "table8", "NONSOLE:2,SOLE:10")]
+        [InlineData(0, "SOLE", "table8", "SOLE:10")]
+        [InlineData(1, "", "table7", "NONSOLE:4,SOLE:20")]
+        public void getcashbrokdatecompare_BrokeragePerSaudatype(int tnPreviousyear, string tcSaudatype, string tcField, string tcExpected)
+        {
+            Db.Exec(Cash_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getcashbrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", tcSaudatype, "", 0, tnPreviousyear, loVelmera, "");
+            DataTable loTable = Field(loBrokqry, tcField);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("RECORDS COUNT = " + loTable.Rows.Count, loVelmera.gcErrormessage);
+            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["saudatype"] + ":" + Convert.ToDecimal(r["brok"]).ToString("0")).OrderBy(s => s)));
+        }
+    }
+}
