@@ -710,7 +710,10 @@ create table acmaster (
   createdon date,
   subfamilycode varchar(20),
   teamleadercode varchar(20),
-  dealercode varchar(20)
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20)
 );
 
 create table acgroup (
@@ -883,7 +886,12 @@ create table bills (
   stt numeric(18,2),
   stampduty numeric(18,2),
   branchcode varchar(10),
-  billdata varchar(200)
+  billdata varchar(200),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10)
 );
 
 create table openingbalances (
@@ -891,6 +899,24 @@ create table openingbalances (
   clientcode varchar(20),
   openingbalance numeric(18,2),
   balancetype char(1)
+);
+
+create table ledger (
+  firmnumber varchar(10),
+  accode varchar(20),
+  voucherdate date,
+  debit numeric(18,2),
+  credit numeric(18,2),
+  subheadcode varchar(20),
+  voucherstatus char(1)
+);
+
+create table companydetails (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  companyname varchar(100),
+  mailformat numeric(2),
+  mailtemplate varchar(4000)
 );
 
 create table id_m (
@@ -1255,6 +1281,167 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table dglite_connection (
+  dglitecode varchar(10),
+  pathname varchar(500)
+);
+
+create table transit_revoke (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  revokedrecid varchar(20),
+  company_id numeric(10),
+  shorttype varchar(1),
+  shortwt numeric(18,4),
+  internalshortwt numeric(18,4),
+  settflag varchar(5),
+  ereject_flag varchar(4),
+  auctionremarks varchar(100),
+  receiptslipno varchar(20),
+  bookno varchar(20),
+  pledged_pouch varchar(20),
+  torevno numeric(18,4)
+);
+
+create table schememaster (
+  caseno varchar(20),
+  casereccode varchar(20),
+  company_id numeric(10),
+  dglitecode varchar(10)
+);
+
+create table loanmaster (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  company_id numeric(10),
+  companyrefno varchar(20),
+  branchcode varchar(10),
+  internalfilter varchar(10),
+  loanidwithoutseg varchar(20),
+  loantype varchar(1),
+  dealerno varchar(10),
+  currentdealerno varchar(10),
+  currentdealercode varchar(10),
+  dealercode varchar(10),
+  teamleadercode varchar(10),
+  introducercode varchar(10),
+  appraisercode varchar(10),
+  relationship varchar(10),
+  familycode varchar(10),
+  subfamilycode varchar(10)
+);
+
+create table branchmaster (
+  firmno varchar(10),
+  codeno varchar(10),
+  brnid varchar(10),
+  branch_code varchar(10),
+  branch_name varchar(100),
+  branch_acronym varchar(20),
+  subregion_code varchar(10),
+  region_code varchar(10),
+  zonal_code varchar(10),
+  jrcode varchar(20),
+  branchact varchar(1),
+  fmcode varchar(10),
+  yearcode numeric(8),
+  cpbasic numeric(18,4),
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table zonalmaster (
+  acode varchar(10),
+  aname varchar(60),
+  cactive varchar(1),
+  zonal_code varchar(10),
+  zonal_name varchar(60)
+);
+
+create table regionmaster (
+  rcode varchar(10),
+  rname varchar(60),
+  cactive varchar(1),
+  region_code varchar(10),
+  region_name varchar(60)
+);
+
+create table subregionmaster (
+  region_code varchar(10),
+  subregion_code varchar(10),
+  subregion_name varchar(60)
+);
+
+create table branchdistmap (
+  brnid varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100),
+  sapcode varchar(20),
+  dummy_branchcode varchar(10),
+  active varchar(1)
+);
+
+create table distributormaster (
+  distcode varchar(10),
+  distname varchar(100),
+  active varchar(1)
+);
+
+create table awmexchange (
+  exch_cd varchar(10),
+  exch_name varchar(60),
+  segment varchar(10),
+  active varchar(1)
+);
+
+create table awmclient (
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_cd varchar(10),
+  active_status varchar(1),
+  accopendt date
+);
+
+create table awmbranch (
+  branch_cd varchar(10),
+  branch_name varchar(100),
+  region_code varchar(10)
+);
+
+create table awmregioncode (
+  region_code varchar(10),
+  region_name varchar(60),
+  zoneregcode varchar(10)
+);
+
+create table awmclientsegment (
+  party_code varchar(20),
+  segment varchar(10),
+  active varchar(1),
+  activedate date
+);
+
+create table client_others (
+  party_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table multiclisubsmapping (
+  mtparty_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table product_pool_groups (
+  user_id varchar(20),
+  brok_id varchar(20),
+  product_id varchar(30),
+  trade_codes varchar(20),
+  cd_dt_tm_add timestamp
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -1585,6 +1772,27 @@ create table vw_exchange_wise_summary_y (
   tradedate date
 );
 
+create table chargesdetail (
+  firmnumber varchar(10),
+  branchcode numeric(10),
+  subbranchho varchar(10),
+  exchangecode varchar(10),
+  booktype varchar(10),
+  settlementnumber integer,
+  segment varchar(10),
+  clearingyear integer,
+  clearingmonth integer,
+  transactiondate date,
+  chargecode varchar(10),
+  chargeamount numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table tradecalendar (
+  tradedate date,
+  calexchange varchar(10)
+);
+
 create table barinvntry (
   firmnumber_str varchar(10),
   keyfield_str varchar(40),
@@ -1850,12 +2058,6 @@ create table accounttypemaster (
   firmnumber varchar(10),
   accounttype varchar(20),
   accounttypename varchar(100)
-);
-
-create table branchmaster (
-  firmnumber varchar(10),
-  branchcode varchar(10),
-  branchname varchar(100)
 );
 
 create table ldmaster (
@@ -2143,6 +2345,65 @@ create table dprates (
   isin varchar(12),
   ratedate date,
   closerate numeric(18,2)
+);
+
+create table demstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  source varchar(5),
+  status char(1),
+  pledgetype char(1),
+  lockinupto date,
+  asondate date,
+  quantity numeric(18),
+  branchcode varchar(10),
+  cancelled char(1)
+);
+
+create table demrate (
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dpinstruction (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  instructiontype char(1),
+  asondate date,
+  quantity numeric(18),
+  executed char(1),
+  status char(1),
+  branchcode varchar(10)
+);
+
+create table poolstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  accountcode varchar(20),
+  accountname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  category varchar(5),
+  pledgetype char(1),
+  asondate date,
+  quantity numeric(18),
+  blocked char(1)
+);
+
+create table poolaccount (
+  firmnumber varchar(10),
+  accountcode varchar(20),
+  accounttype varchar(5),
+  active char(1)
 );
 
 create table curmarg (

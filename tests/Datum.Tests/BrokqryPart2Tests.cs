@@ -106,5 +106,39 @@ namespace Datum.Tests
             Assert.Equal("RECORDS COUNT = " + loTable.Rows.Count, loVelmera.gcErrormessage);
             Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["saudatype"] + ":" + Convert.ToDecimal(r["brok"]).ToString("0")).OrderBy(s => s)));
         }
+            // Charges of June 2024 and June 2023 (branch 0 = the head office's own branch; branch 5, an adjustment, a cancelled charge and firm 0002 are left out).
+        const string Charges_Rows =
+            "delete from chargesdetail; delete from tradecalendar;\n" +
+            "insert into chargesdetail (firmnumber, branchcode, exchangecode, booktype, settlementnumber, segment, transactiondate, chargecode, chargeamount, cancelled) values\n" +
+            " ('0001', 0, 'NSE', 'CM', 10, 'EQ', date '2024-06-03', 'BRK', 100, 'N'), ('0001', 0, 'NSE', 'CM', 10, 'EQ', date '2024-06-03', 'STT', 20, null), ('0001', 0, 'NSE', 'CM', 10, 'EQ', date '2024-06-03', 'ADJ', 5, null),\n" +
+            " ('0001', 0, 'NSE', 'CM', 8, 'EQ', date '2023-06-03', 'BRK', 50, null), ('0001', 5, 'NSE', 'CM', 11, 'EQ', date '2024-06-04', 'BRK', 30, null),\n" +
+            " ('0001', 0, 'NSE', 'CM', 11, 'EQ', date '2024-06-04', 'BRK', 40, 'Y'), ('0002', 0, 'NSE', 'CM', 11, 'EQ', date '2024-06-04', 'BRK', 60, null);\n" +
+            "insert into tradecalendar values (date '2024-06-03', 'NSE'), (date '2024-06-02', 'NSE');\n";
+
+        [Theory]
+        [InlineData(1, 0, "currentPeriodTable", "2024-06-03:120:100:20,:50:50:0")]
+        [InlineData(1, 1, "previousPeriodTable", "2024-06-02:50:50:0")]
+        [InlineData(2, 0, "currentPeriodTable", "2024-06-03:120:100:20,:50:50:0")]
+        public void getchargesdatecompare_ChargesPerTradeDate(int tnAngle, int tnPreviousyear, string tcField, string tcExpected)
+        {
+            Db.Exec(Charges_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getchargesdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, tnAngle, 1, "", "", "", "", "", "", 0, tnPreviousyear, loVelmera, "");
+            DataTable loTable = Field(loBrokqry, tcField);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("Total Number of Rows Affected=" + loTable.Rows.Count, loVelmera.gcErrormessage);
+            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => (r["tradedate"] is DateTime ? ((DateTime)r["tradedate"]).ToString("yyyy-MM-dd") : "")
+                + ":" + Convert.ToDecimal(r["totalcharges"]).ToString("0") + ":" + Convert.ToDecimal(r["brokerage"]).ToString("0") + ":" + Convert.ToDecimal(r["stt"]).ToString("0"))));
+        }
+
+        [Fact]
+        public void getchargesdatecompare_ClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            new brokerage.brokqry().getchargesdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
+            Assert.Equal("Error B", loVelmera.gcErrormessage);
+        }
     }
 }
