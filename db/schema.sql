@@ -713,7 +713,8 @@ create table acmaster (
   dealercode varchar(20),
   curdealercode varchar(20),
   introducer varchar(20),
-  relationshipmgr varchar(20)
+  relationshipmgr varchar(20),
+  activeflag char(1)
 );
 
 create table acgroup (
@@ -1353,6 +1354,52 @@ create table branchmaster (
   branchname varchar(100)
 );
 
+create table ldx_mas1010 (
+  firmcode varchar(10),
+  bookcode varchar(10),
+  incode varchar(20),
+  invserial numeric(10),
+  custcode varchar(20)
+);
+
+create table ldx_fin0070 (
+  billbookcode varchar(10),
+  finbook varchar(2),
+  finyear numeric(4)
+);
+
+create table books (
+  maxbooknum numeric(10),
+  lastbooknum numeric(10)
+);
+
+create table opbook (
+  booktype numeric(10),
+  oldbooknum numeric(10),
+  newbooknum numeric(10),
+  tran_reference varchar(20),
+  internalcode varchar(20),
+  rate numeric(18,4),
+  marketrate numeric(18,4),
+  acccode varchar(20),
+  counter_engcode varchar(20),
+  type varchar(2),
+  clientname varchar(100),
+  clientengcode varchar(20),
+  clientcenter varchar(20),
+  booktype_english varchar(1),
+  taxapplicable numeric(3),
+  notesbookflag numeric(3),
+  note_slipnum numeric(10),
+  dematexchange varchar(10),
+  reversebooktype varchar(10),
+  use_id varchar(20),
+  write_date timestamp,
+  firm_number varchar(10),
+  trandate date,
+  funct varchar(1)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1791,6 +1838,35 @@ create table chargesdetail (
 create table tradecalendar (
   tradedate date,
   calexchange varchar(10)
+);
+
+create table csrmtrade (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table clientreg (
+  clientcode varchar(20),
+  firmnumber varchar(10),
+  introducer varchar(20),
+  ldb_yesno varchar(1)
+);
+
+create table fotradingdays (
+  tradedate date,
+  holiday varchar(1)
 );
 
 create table barinvntry (
@@ -3225,6 +3301,8 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create sequence ldx_log1010_id_seq;
 
 create or replace function to_char(p_text text) returns text as $$
 begin

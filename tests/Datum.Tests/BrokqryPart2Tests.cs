@@ -140,5 +140,37 @@ namespace Datum.Tests
             new brokerage.brokqry().getchargesdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
             Assert.Equal("Error B", loVelmera.gcErrormessage);
         }
+            // F&O trades of June 2024 and June 2023: client C1 traded in both periods, C2 only now; a trade of market type F fails the market check.
+        const string Fo_Rows =
+            "delete from csrmtrade; delete from clientreg; delete from fotradingdays;\n" +
+            "insert into csrmtrade (firmnumber, tradedate, clientcode, branchcode, saudatype, gtt, markettype, ordertype, brokerage) values\n" +
+            " ('0001', date '2024-06-03', 'C1', 'B1', 'F', 'DAY', 'O', 'IOC', 100), ('0001', date '2024-06-03', 'C1', 'B1', 'F', 'DAY', 'O', 'DAY', 50), ('0001', date '2024-06-04', 'C2', 'B1', 'F', 'GTC', 'O', 'IOC', 30),\n" +
+            " ('0001', date '2024-06-04', 'C1', 'B1', 'F', 'DAY', 'F', 'IOC', 70), ('0001', date '2023-06-05', 'C1', 'B1', 'F', 'DAY', 'O', 'IOC', 40);\n" +
+            "insert into clientreg values ('C1', '0001', 'I1', 'Y'), ('C2', '0001', 'I2', 'Y');\n" +
+            "insert into fotradingdays values (date '2024-06-03', 'N'), (date '2024-06-04', null);\n";
+
+        [Fact]
+        public void getfobrokdatecompare_PreviousYearBrokerageOfTheSameClients()
+        {
+            Db.Exec(Fo_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
+            DataTable loTable = Field(loBrokqry, "table9");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("No. of records: 1", loVelmera.gcErrormessage);
+            DataRow loRow = loTable.Rows[0];
+            Assert.Equal("DAY:2:150:40:110", loRow["gtt"] + ":" + loRow["trades"] + ":" + Convert.ToDecimal(loRow["brokerage"]).ToString("0") + ":"
+                + Convert.ToDecimal(loRow["prevbrokerage"]).ToString("0") + ":" + Convert.ToDecimal(loRow["difference"]).ToString("0"));
+        }
+
+        [Fact]
+        public void getfobrokdatecompare_ClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            new brokerage.brokqry().getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
+            Assert.Equal("Connection has not been opened.", loVelmera.gcErrormessage);
+        }
     }
 }

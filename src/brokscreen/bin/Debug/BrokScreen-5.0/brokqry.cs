@@ -226,7 +226,7 @@ namespace brokerage
                 lcBranchdate2 += Brokerage.StringLookup.ReadString(560082);
                 lcBranchdate2 += Brokerage.StringLookup.ReadString(560165);
                 lcBranchdate2 += Brokerage.StringLookup.ReadString(560236);
-                lcBranchdate4 = Brokerage.StringLookup.ReadString(358726);
+                lcBranchdate4 = Brokerage.StringLookup.ReadString(358726) + lcBranchdate1;
                 lcBranchdate4 += Brokerage.StringLookup.ReadString(560325);
                 lcBranchdate4 += Brokerage.StringLookup.ReadString(560378);
 
@@ -297,7 +297,7 @@ namespace brokerage
                     lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567917) + lcTablename + lcBranchdate3;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(568006);
 
-                    lcSqlstatement = lcSqlstatement + lcBranchdate1 + lcExchangecondition + lcExch + lcSettlementcondition + lcFirmnumbercondition + tcMainstring + tcSubstring;
+                    lcSqlstatement = lcSqlstatement + lcExchangecondition + lcExch + lcSettlementcondition + lcFirmnumbercondition + tcMainstring + tcSubstring;
                     lcSqlstatement = lcSqlstatement + lcSaudafilter + lcBranchfilter + lcBranchdate4;
                 }
                 else
@@ -320,7 +320,7 @@ namespace brokerage
                     lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(568220) + lcBranchdate + lcBranchdate3;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(568261);
 
-                    lcSqlstatement = lcSqlstatement + lcBranchdate1 + lcExchangecondition + lcExch + lcSettlementcondition + lcFirmnumbercondition;
+                    lcSqlstatement = lcSqlstatement + lcExchangecondition + lcExch + lcSettlementcondition + lcFirmnumbercondition;
                     lcSqlstatement = lcSqlstatement + tcMainstring + tcSubstring + lcSaudafilter + lcBranchfilter + lcBranchdate4;
                 }
 
