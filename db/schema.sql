@@ -2482,6 +2482,68 @@ create table poolaccount (
   active char(1)
 );
 
+create table pooltran (
+  firmnumber varchar(10),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table dppooltran (
+  firmnumber varchar(10),
+  finyear varchar(8),
+  yearcode numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table poolopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(5),
+  blocked char(1)
+);
+
+create table poolscrip (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table poolclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
 create table curmarg (
   clcode varchar(20),
   marginscan numeric(18,2),

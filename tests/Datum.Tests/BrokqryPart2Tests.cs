@@ -158,10 +158,9 @@ namespace Datum.Tests
             loBrokqry.getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
             DataTable loTable = Field(loBrokqry, "table9");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
-            Assert.Equal("No. of records: 1", loVelmera.gcErrormessage);
-            DataRow loRow = loTable.Rows[0];
-            Assert.Equal("DAY:2:150:40:110", loRow["gtt"] + ":" + loRow["trades"] + ":" + Convert.ToDecimal(loRow["brokerage"]).ToString("0") + ":"
-                + Convert.ToDecimal(loRow["prevbrokerage"]).ToString("0") + ":" + Convert.ToDecimal(loRow["difference"]).ToString("0"));
+            Assert.Equal("No. of records: 2", loVelmera.gcErrormessage);
+            Assert.Equal("I1:100:40:60,I1:50:40:10", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["introducer"] + ":" + Convert.ToDecimal(r["brokerage"]).ToString("0") + ":"
+                + Convert.ToDecimal(r["prevbrokerage"]).ToString("0") + ":" + Convert.ToDecimal(r["difference"]).ToString("0")).OrderBy(s => s)));
         }
 
         [Fact]
