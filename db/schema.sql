@@ -920,6 +920,12 @@ create table companydetails (
   mailtemplate varchar(4000)
 );
 
+create table ldjobtotal (
+  jobcode varchar(20),
+  name varchar(100),
+  jobtotal numeric(18,2)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1400,6 +1406,43 @@ create table opbook (
   funct varchar(1)
 );
 
+create table positioncloseout (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  newrecord numeric(10),
+  exchange varchar(10),
+  recordno numeric(10),
+  booktypecode varchar(10),
+  transactiondate date,
+  transactiontype varchar(10),
+  accountnumber varchar(100),
+  transactionamount numeric(18,4),
+  ctrlunit varchar(1),
+  quantity numeric(18,4),
+  linequantity numeric(18,4),
+  articlecode varchar(2),
+  articlename varchar(5),
+  salespunit numeric(18,4),
+  salesptotclass varchar(2),
+  salespt numeric(18,4),
+  idclusterflag varchar(2),
+  slipno varchar(100),
+  rowno numeric(10)
+);
+
+create table positionoccurrence (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  recordno numeric(10),
+  occurno varchar(20),
+  occurregister varchar(16),
+  baleno varchar(8),
+  baleorderno varchar(8),
+  accountnumber varchar(100)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1611,6 +1654,7 @@ create table contractmemo (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),
@@ -1653,6 +1697,7 @@ create table contractmemo_prevyear (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),

@@ -171,5 +171,31 @@ namespace Datum.Tests
             new brokerage.brokqry().getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
             Assert.Equal("Connection has not been opened.", loVelmera.gcErrormessage);
         }
+            // Refund turnover: the contract notes above by transaction date, per client (angle 29) and per product (angle 28, previous year).
+        [Theory]
+        [InlineData(29, 0, "table4", "P1:1000:18,P2:500:9")]
+        [InlineData(28, 1, "table5", "Equity:500:5")]
+        public void getTurnoverrefund_TurnoverAndTaxOfTheFirmsNotes(int tnAngle, int tnPreviousyear, string tcField, string tcExpected)
+        {
+            Db.Exec(Turnover_Rows + "update contractmemo set transactiondate = vdt; update contractmemo_prevyear set transactiondate = vdt;");
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getTurnoverrefund(1, "", 1, "", 0, 0, tnPreviousyear == 1 ? PrevStart : Start, tnPreviousyear == 1 ? PrevEnd : End, 0, tnAngle, 1, "", "", "", 0, 0, 0, tnPreviousyear,
+                loVelmera, "", 1, "", 1, "", 1, "", 1, "");
+            DataTable loTable = Field(loBrokqry, tcField);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : " + loTable.Rows.Count, loVelmera.gcErrormessage);
+            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r[tnAngle == 29 ? "party_code" : "contracttype"] + ":"
+                + Convert.ToDecimal(r["transaction_value"]).ToString("0") + ":" + Convert.ToDecimal(r["service_charge"]).ToString("0"))));
+        }
+
+        [Fact]
+        public void getTurnoverrefund_ClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            new brokerage.brokqry().getTurnoverrefund(1, "", 1, "", 0, 0, Start, End, 0, 29, 1, "", "", "", 0, 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
+            Assert.Equal("Connection to the database is not open", loVelmera.gcErrormessage);
+        }
     }
 }
