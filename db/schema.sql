@@ -868,7 +868,8 @@ create table demattrans (
   branch_cd varchar(20),
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
-  remisier_code varchar(20)
+  remisier_code varchar(20),
+  finyear numeric(4)
 );
 
 create table bills (
@@ -1288,6 +1289,11 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table scrip2 (
+  scrip_cd varchar(20),
+  long_name varchar(100)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1441,6 +1447,59 @@ create table positionoccurrence (
   baleno varchar(8),
   baleorderno varchar(8),
   accountnumber varchar(100)
+);
+
+create table invsys (
+  cfieldname varchar(10),
+  p1 numeric(10),
+  p2 numeric(10)
+);
+
+create table provauctiondr (
+  nstockexchange numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  dvoucherdate date,
+  cstockexcode varchar(20),
+  p2access numeric(10)
+);
+
+create table provauctionstock (
+  nposted numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  lsvoucherno varchar(20),
+  dvoucherdate date
+);
+
+create table provauctionmodule (
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  nuniqueid numeric(10),
+  ciedisno varchar(30),
+  cmoduledel varchar(30),
+  cvoucherdate varchar(1),
+  cfirmnumber varchar(10),
+  cstockexcode varchar(20)
 );
 
 create table zonalmaster (
@@ -1689,7 +1748,8 @@ create table contractmemo (
   swachh numeric(18,4),
   krishna numeric(18,4),
   pc numeric(18,4),
-  iir numeric(18,4)
+  iir numeric(18,4),
+  productcode integer
 );
 
 create table contractmemo_prevyear (
@@ -1912,6 +1972,183 @@ create table clientreg (
 create table fotradingdays (
   tradedate date,
   holiday varchar(1)
+);
+
+create table extralevy (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  party_code varchar(20),
+  party_name varchar(100),
+  branchcode varchar(10),
+  productcode integer,
+  levydate date,
+  cancelled varchar(1),
+  levytotal numeric(18,4),
+  turnover numeric(18,4),
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stt numeric(18,4),
+  stampduty numeric(18,4),
+  transcharges numeric(18,4),
+  sebifee numeric(18,4),
+  clearingcharges numeric(18,4),
+  ipftcharges numeric(18,4),
+  cgst numeric(18,4),
+  sgst numeric(18,4),
+  igst numeric(18,4),
+  utgst numeric(18,4),
+  kkcess numeric(18,4),
+  sbcess numeric(18,4),
+  netamount numeric(18,4),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
+);
+
+create table levyadjust (
+  firmnumber varchar(10),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
 );
 
 create table barinvntry (

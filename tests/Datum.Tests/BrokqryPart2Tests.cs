@@ -197,5 +197,39 @@ namespace Datum.Tests
             new brokerage.brokqry().getTurnoverrefund(1, "", 1, "", 0, 0, Start, End, 0, 29, 1, "", "", "", 0, 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
             Assert.Equal("Connection to the database is not open", loVelmera.gcErrormessage);
         }
+            // Extra levies of firm 0001's clients for 2024 (a cancelled note, a 2023 row and client P3 without contract notes in June are left out),
+        // netted off the firm's adjustment (lv01 - 1, cs01 + 0.5); the contract notes above sit in branch B1 of zone Z1.
+        const string Levy_Rows =
+            "update contractmemo set branchcode = 'B1'; update gl_updownmacmapping set parentcode = 'B1' where jvmacname = 'B1'; delete from zone; insert into zone values ('Z1', 'Zone one');\n" +
+            "delete from extralevy; delete from levyadjust;\n" +
+            "insert into extralevy (firmnumber, financialyear, exchange, party_code, party_name, levydate, cancelled, turnover, levytotal, lv01, cs01) values\n" +
+            " ('0001', 2024, 'NSE', 'P1', 'Party one', date '2024-06-03', null, 1000, 12, 10, 2), ('0001', 2024, 'NSE', 'P1', 'Party one', date '2024-06-10', 'N', 500, 5, 5, null),\n" +
+            " ('0001', 2024, 'NSE', 'P2', 'Party two', date '2024-06-04', null, 300, 7, 7, null), ('0001', 2024, 'NSE', 'P3', 'Party three', date '2024-06-04', null, 100, 3, 3, null),\n" +
+            " ('0001', 2024, 'NSE', 'P1', 'Party one', date '2024-06-05', 'Y', 900, 9, 9, null), ('0001', 2023, 'NSE', 'P1', 'Party one', date '2023-06-05', null, 800, 8, 8, null);\n" +
+            "insert into levyadjust (firmnumber, lv01, cs01) values ('0001', 1, 0.5), ('0002', 50, 50);\n";
+
+        [Theory]
+        [InlineData(1, "", "P1:1500:17:14:2.5,P2:300:7:6:0.5")]
+        [InlineData(0, "Z1?~Z3", "P1:1500:17:14:2.5,P2:300:7:6:0.5")]
+        [InlineData(0, "Z2", "")]
+        public void getExtralevies_LeviesOfClientsWithNotesInThePeriod(int tnEntireZone, string tcZonefilter, string tcExpected)
+        {
+            Db.Exec(Turnover_Rows + Levy_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, 1, 1, "", "", "", "", tnEntireZone, tcZonefilter, 1, "", 1, "", "", loVelmera, 1, 0);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : " + loTable.Rows.Count, loVelmera.gcErrormessage);
+            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + Convert.ToDecimal(r["turnover"]).ToString("0") + ":"
+                + Convert.ToDecimal(r["levytotal"]).ToString("0") + ":" + Convert.ToDecimal(r["lv01"]).ToString("0.#") + ":" + Convert.ToDecimal(r["cs01"]).ToString("0.#"))));
+        }
+
+        [Fact]
+        public void getExtralevies_ClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            Assert.Null(new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, 1, 1, "", "", "", "", 1, "", 1, "", 1, "", "", loVelmera, 1, 0));
+            Assert.Equal("Connection to the database is not open", loVelmera.gcErrormessage);
+        }
     }
 }
