@@ -1294,6 +1294,53 @@ create table scrip2 (
   long_name varchar(100)
 );
 
+create table members (
+  firmnumber varchar(10),
+  membercode varchar(20),
+  accno varchar(20),
+  name varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  address3 varchar(100),
+  svccharge numeric(18,2),
+  branchnumber varchar(10)
+);
+
+create table branch (
+  branchnumber varchar(10),
+  branchname varchar(100),
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table poadata (
+  finyear numeric(4),
+  accno varchar(20),
+  poadate date,
+  poastatus varchar(10),
+  inldgvalue numeric(18,2),
+  pospullvalue numeric(18,2),
+  okconslntval numeric(18,2)
+);
+
+create table internalmktshortage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  markettype varchar(2),
+  shortqty numeric(18),
+  deliveredqty numeric(18),
+  buyqty numeric(18),
+  sellqty numeric(18),
+  updatedon timestamp
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1500,6 +1547,22 @@ create table provauctionmodule (
   cvoucherdate varchar(1),
   cfirmnumber varchar(10),
   cstockexcode varchar(20)
+);
+
+create table shortpositions (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  shorttype char(1),
+  internalcode varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  transactiondate date
 );
 
 create table zonalmaster (
@@ -1851,14 +1914,6 @@ create table clients_sebidetail (
   regclosedton date
 );
 
-create table branch (
-  branchcode varchar(10),
-  branchdesc varchar(100),
-  zonecode varchar(10),
-  regioncode varchar(10),
-  gstin varchar(20)
-);
-
 create table zone (
   zonecode varchar(10),
   zonedesc varchar(100)
@@ -2149,6 +2204,48 @@ create table levyadjust (
   lv65 numeric(18,4),
   lv66 numeric(18,4),
   lv67 numeric(18,4)
+);
+
+create table tradebook (
+  firmnumber varchar(10),
+  financialyear integer,
+  party_code varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  segment varchar(5),
+  settno integer,
+  tradedate date,
+  expirydate date,
+  instrument varchar(10),
+  scripcode varchar(20),
+  tradeno varchar(20),
+  orderno varchar(20),
+  buyqty numeric(18,4),
+  sellqty numeric(18,4),
+  turnover numeric(18,4),
+  premium numeric(18,4),
+  brokerage numeric(18,4),
+  branchcode varchar(10),
+  branchho varchar(10),
+  productcode integer,
+  tradetype varchar(1),
+  newclient varchar(1),
+  cancelled varchar(1),
+  deleted integer
+);
+
+create table brokslab (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  segment varchar(5),
+  slabtype varchar(1),
+  slabcode varchar(10),
+  rate numeric(9,4),
+  minimum numeric(18,4),
+  effdate date,
+  todate date,
+  finyear varchar(8),
+  effyear integer
 );
 
 create table barinvntry (
@@ -2823,6 +2920,75 @@ create table poolclient (
   clientcode varchar(20),
   clientname varchar(100),
   branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrbook (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  holdingdate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpaccount varchar(20)
+);
+
+create table dtrdp (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpid varchar(20)
+);
+
+create table demopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(10),
+  blocked char(1)
+);
+
+create table dtrclient (
+  firmcode varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrscrip (
+  firmcode varchar(10),
+  scode varchar(20),
+  sname varchar(100),
   active char(1)
 );
 

@@ -29,13 +29,13 @@ namespace Datum.Tests
             "delete from client2 where party_code is not null; delete from products; delete from gl_updownmacmapping; delete from clients_sebidetail; delete from branch;\n" +
             "insert into contractmemo (firmnumber, docno, doctype, vdt, party_code, settno, sales_turnover, servicetax, stt, deleted) values ('0001', 'D1', 'C', date '2024-06-03', 'P1', 10, 1000, 18, 1, 0),\n" +
             " ('0001', 'D2', 'C', date '2024-06-04', 'P2', 10, 500, 9, null, null), ('0001', 'D3', 'C', date '2024-06-05', 'P1', 10, 700, 7, 1, 1), ('0002', 'D4', 'C', date '2024-06-05', 'P1', 10, 900, 9, 1, 0);\n" +
-            "insert into contractexcdetail values ('D1', 'C', 1, 'P1'), ('D2', 'C', 1, 'P2'), ('D3', 'C', 1, 'P1'), ('D4', 'C', 1, 'P1');\n" +
+            "insert into contractexcdetail (docno, doctype, product, party_code) values ('D1', 'C', 1, 'P1'), ('D2', 'C', 1, 'P2'), ('D3', 'C', 1, 'P1'), ('D4', 'C', 1, 'P1');\n" +
             "insert into contractmemo_prevyear (firmnumber, docno, doctype, vdt, party_code, settno, sales_turnover, servicetax, stt, deleted) values ('0001', 'E1', 'C', date '2023-06-03', 'P2', 5, 300, 3, null, 0), ('0001', 'E2', 'C', date '2023-06-03', 'P1', 5, 200, 2, 1, 0);\n" +
-            "insert into contractexcdetail_prevyear values ('E1', 'C', 1, 'P2'), ('E2', 'C', 1, 'P1');\n" +
+            "insert into contractexcdetail_prevyear (docno, doctype, product, party_code) values ('E1', 'C', 1, 'P2'), ('E2', 'C', 1, 'P1');\n" +
             "insert into client2 (party_code, party_name, branch_code, partyfirmcode, invstment_priority) values ('P1', 'Party one', 'B1', 'F1', 'HNI'), ('P2', 'Party two', 'B1', 'F1', 'RET');\n" +
-            "insert into products values (1, 'Equity', 'BROK', 'Brokerage', 'EQ'), (2, 'Commodity', 'BROK', 'Brokerage', 'CO');\n" +
-            "insert into gl_updownmacmapping values (2024, 'B1', 'GL01', 'F1'), (2024, 'B2', 'GL02', 'F2');\n" +
-            "insert into branch values ('B1', 'Branch one', 'Z1', 'R1', '27AAA');\n";
+            "insert into products (productcode, productdescription, frontofficetag, frontoffice_billinghead, dispitem) values (1, 'Equity', 'BROK', 'Brokerage', 'EQ'), (2, 'Commodity', 'BROK', 'Brokerage', 'CO');\n" +
+            "insert into gl_updownmacmapping (financialyear, jvmacname, jvmaccode, parentcode) values (2024, 'B1', 'GL01', 'F1'), (2024, 'B2', 'GL02', 'F2');\n" +
+            "insert into branch (branchcode, branchdesc, zonecode, regioncode, gstin) values ('B1', 'Branch one', 'Z1', 'R1', '27AAA');\n";
 
         static brokerage.brokqry Turninclbrok(Velmera.branomex loVelmera, int tnAngle, int tnPreviousyear)
         {
@@ -88,8 +88,8 @@ namespace Datum.Tests
             " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 10, 4, date '2024-06-03', 'L'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 20, 6, date '2024-06-04', 'L'),\n" +
             " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'NONSOLE', 5, 2, date '2023-06-04', 'L'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 50, 50, date '2024-06-05', 'U'),\n" +
             " (2, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 70, 70, date '2024-06-05', 'L');\n" +
-            "insert into vw_exchange_wise_summary_m values (101, 'N', date '2023-06-04'), (101, 'N', date '2022-06-04');\n" +
-            "insert into vw_exchange_wise_summary values (101, 'N', date '2023-06-04'), (101, 'N', date '2023-06-05');\n";
+            "insert into vw_exchange_wise_summary_m (settno, settype, dealdate) values (101, 'N', date '2023-06-04'), (101, 'N', date '2022-06-04');\n" +
+            "insert into vw_exchange_wise_summary (settno, settype, dealdate) values (101, 'N', date '2023-06-04'), (101, 'N', date '2023-06-05');\n";
 
         [Theory]
         [InlineData(0, "", "table8", "NONSOLE:2,SOLE:10")]
@@ -113,7 +113,7 @@ namespace Datum.Tests
             " ('0001', 0, 'NSE', 'CM', 10, 'EQ', date '2024-06-03', 'BRK', 100, 'N'), ('0001', 0, 'NSE', 'CM', 10, 'EQ', date '2024-06-03', 'STT', 20, null), ('0001', 0, 'NSE', 'CM', 10, 'EQ', date '2024-06-03', 'ADJ', 5, null),\n" +
             " ('0001', 0, 'NSE', 'CM', 8, 'EQ', date '2023-06-03', 'BRK', 50, null), ('0001', 5, 'NSE', 'CM', 11, 'EQ', date '2024-06-04', 'BRK', 30, null),\n" +
             " ('0001', 0, 'NSE', 'CM', 11, 'EQ', date '2024-06-04', 'BRK', 40, 'Y'), ('0002', 0, 'NSE', 'CM', 11, 'EQ', date '2024-06-04', 'BRK', 60, null);\n" +
-            "insert into tradecalendar values (date '2024-06-03', 'NSE'), (date '2024-06-02', 'NSE');\n";
+            "insert into tradecalendar (tradedate, calexchange) values (date '2024-06-03', 'NSE'), (date '2024-06-02', 'NSE');\n";
 
         [Theory]
         [InlineData(1, 0, "currentPeriodTable", "2024-06-03:120:100:20,:50:50:0")]
@@ -146,8 +146,8 @@ namespace Datum.Tests
             "insert into csrmtrade (firmnumber, tradedate, clientcode, branchcode, saudatype, gtt, markettype, ordertype, brokerage) values\n" +
             " ('0001', date '2024-06-03', 'C1', 'B1', 'F', 'DAY', 'O', 'IOC', 100), ('0001', date '2024-06-03', 'C1', 'B1', 'F', 'DAY', 'O', 'DAY', 50), ('0001', date '2024-06-04', 'C2', 'B1', 'F', 'GTC', 'O', 'IOC', 30),\n" +
             " ('0001', date '2024-06-04', 'C1', 'B1', 'F', 'DAY', 'F', 'IOC', 70), ('0001', date '2023-06-05', 'C1', 'B1', 'F', 'DAY', 'O', 'IOC', 40);\n" +
-            "insert into clientreg values ('C1', '0001', 'I1', 'Y'), ('C2', '0001', 'I2', 'Y');\n" +
-            "insert into fotradingdays values (date '2024-06-03', 'N'), (date '2024-06-04', null);\n";
+            "insert into clientreg (clientcode, firmnumber, introducer, ldb_yesno) values ('C1', '0001', 'I1', 'Y'), ('C2', '0001', 'I2', 'Y');\n" +
+            "insert into fotradingdays (tradedate, holiday) values (date '2024-06-03', 'N'), (date '2024-06-04', null);\n";
 
         [Fact]
         public void getfobrokdatecompare_PreviousYearBrokerageOfTheSameClients()
@@ -200,7 +200,7 @@ namespace Datum.Tests
             // Extra levies of firm 0001's clients for 2024 (a cancelled note, a 2023 row and client P3 without contract notes in June are left out),
         // netted off the firm's adjustment (lv01 - 1, cs01 + 0.5); the contract notes above sit in branch B1 of zone Z1.
         const string Levy_Rows =
-            "update contractmemo set branchcode = 'B1'; update gl_updownmacmapping set parentcode = 'B1' where jvmacname = 'B1'; delete from zone; insert into zone values ('Z1', 'Zone one');\n" +
+            "update contractmemo set branchcode = 'B1'; update gl_updownmacmapping set parentcode = 'B1' where jvmacname = 'B1'; delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n" +
             "delete from extralevy; delete from levyadjust;\n" +
             "insert into extralevy (firmnumber, financialyear, exchange, party_code, party_name, levydate, cancelled, turnover, levytotal, lv01, cs01) values\n" +
             " ('0001', 2024, 'NSE', 'P1', 'Party one', date '2024-06-03', null, 1000, 12, 10, 2), ('0001', 2024, 'NSE', 'P1', 'Party one', date '2024-06-10', 'N', 500, 5, 5, null),\n" +
@@ -230,6 +230,39 @@ namespace Datum.Tests
             loVelmera.gcConn.Close();
             Assert.Null(new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, 1, 1, "", "", "", "", 1, "", 1, "", 1, "", "", loVelmera, 1, 0));
             Assert.Equal("Connection to the database is not open", loVelmera.gcErrormessage);
+        }
+            // Trades of June 2024 (cash and F&O; a deleted trade, another firm's and a July trade are left out) against the clients' brokerage slabs of 2024-25.
+        const string Slab_Rows =
+            "delete from tradebook; delete from brokslab;\n" +
+            "insert into tradebook (firmnumber, financialyear, party_code, exchange, segment, settno, tradedate, expirydate, instrument, scripcode, tradeno, orderno, buyqty, sellqty, turnover, brokerage, branchcode, deleted) values\n" +
+            " ('0001', 2024, 'P1', 'NSE', 'CM', 1, date '2024-06-03', null, null, 'S1', 'T1', 'O1', 10, 0, 1000, 5, 'B1', 0), ('0001', 2024, 'P1', 'NSE', 'CM', 1, date '2024-06-04', null, null, 'S1', 'T2', 'O2', 5, 5, 2000, 2, 'B1', null),\n" +
+            " ('0001', 2024, 'P2', 'NSE', 'CM', 1, date '2024-06-05', null, null, 'S2', 'T3', 'O3', 0, 3, 300, 1, 'B1', 0), ('0001', 2024, 'P1', 'NSE', 'CM', 1, date '2024-06-05', null, null, 'S1', 'T4', 'O4', 9, 0, 900, 9, 'B1', 1),\n" +
+            " ('0002', 2024, 'P1', 'NSE', 'CM', 1, date '2024-06-05', null, null, 'S1', 'T5', 'O5', 9, 0, 900, 9, 'B1', 0), ('0001', 2024, 'P1', 'NSE', 'CM', 2, date '2024-07-01', null, null, 'S1', 'T6', 'O6', 9, 0, 900, 9, 'B1', 0),\n" +
+            " ('0001', 2024, 'P1', 'NFO', 'FO', 1, date '2024-06-06', date '2024-06-27', 'FUTSTK', 'S3', 'T7', 'O7', 1, 1, 5000, 10, 'B1', 0);\n" +
+            "insert into brokslab (firmnumber, party_code, segment, slabtype, slabcode, rate, minimum, effdate, todate, finyear, effyear) values\n" +
+            " ('0001', 'P1', 'CASH', 'D', 'D50', 0.5, 0, date '2024-04-01', null, '20242025', 2024), ('0001', 'P1', 'CASH', 'T', 'T05', 0.05, 0, date '2024-04-01', null, '20242025', 2024),\n" +
+            " ('0001', 'P1', 'CASH', 'D', 'D30', 0.3, 0, date '2023-04-01', date '2024-03-31', '20232024', 2023), ('0001', 'P1', 'FO', 'T', 'F02', 0.02, 0, date '2024-04-01', null, '20242025', 2024);\n";
+
+        [Theory]
+        [InlineData(1, "", "CASH:P1:3000:5:1:1,CASH:P2:300:0:0:1,FO:P1:5000:0:1:9,TOTAL::8300:5:2:11")]
+        [InlineData(0, "NSE?~BSE", "CASH:P1:3000:5:1:1,CASH:P2:300:0:0:1,TOTAL::3300:5:1:2")]
+        public void getClientBrokslabdtl_BrokerageAgainstTheSlabs(int tnEntireexchange, string tcExchangecode, string tcExpected)
+        {
+            Db.Exec(Turnover_Rows + Slab_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new brokerage.brokqry().getClientBrokslabdtl(tnEntireexchange, tcExchangecode, 1, "", Start, End, "", 1, "", "", "", loVelmera, 1, "", 1, "", 1, "", "");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["segment"] + ":" + r["party_code"] + ":" + Convert.ToDecimal(r["turnover"]).ToString("0") + ":"
+                + Convert.ToDecimal(r["deliveryslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["tradingslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["difference"]).ToString("0"))));
+        }
+
+        [Fact]
+        public void getClientBrokslabdtl_ClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            Assert.Null(new brokerage.brokqry().getClientBrokslabdtl(1, "", 1, "", Start, End, "", 1, "", "", "", loVelmera, 1, "", 1, "", 1, "", ""));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
     }
 }
