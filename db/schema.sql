@@ -71,8 +71,10 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
+  emailflag char(1),
   subbroker varchar(20),
   clientname varchar(100),
+  opco varchar(10),
   clienttype varchar(10),
   address1 varchar(100),
   address2 varchar(100),
@@ -918,7 +920,9 @@ create table companydetails (
   financialyear varchar(8),
   companyname varchar(100),
   mailformat numeric(2),
-  mailtemplate varchar(4000)
+  mailtemplate varchar(4000),
+  shortagemailheader varchar(4000),
+  shortagemailfooter varchar(4000)
 );
 
 create table ldjobtotal (
@@ -1339,6 +1343,28 @@ create table internalmktshortage (
   buyqty numeric(18),
   sellqty numeric(18),
   updatedon timestamp
+);
+
+create table shortageaffixformat (
+  firmnumber varchar(10),
+  affixformat varchar(100)
+);
+
+create table clientdelivery (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  branchcode varchar(10),
+  productcode numeric(4),
+  obligationqty numeric(18),
+  deliveredqty numeric(18),
+  marketrate numeric(18,4),
+  deliverydate date,
+  nodelivery numeric(1)
 );
 
 create table dglite_connection (
