@@ -173,11 +173,15 @@ namespace Datum.Tests
         }
             // Refund turnover: the contract notes above by transaction date, per client (angle 29) and per product (angle 28, previous year).
         [Theory]
-        [InlineData(29, 0, "table4", "P1:1000:18,P2:500:9")]
-        [InlineData(28, 1, "table5", "Equity:500:5")]
-        public void getTurnoverrefund_TurnoverAndTaxOfTheFirmsNotes(int tnAngle, int tnPreviousyear, string tcField, string tcExpected)
+        [InlineData(29, 0, "table4", "party_code", "P1:1000:18,P2:500:9")]
+        [InlineData(28, 1, "table5", "contracttype", "Equity:500:5")]
+        [InlineData(5, 0, "table4", "docno", "D1:1000:18,D2:500:9")]
+        [InlineData(6, 0, "table4", "settlementno", "10:1500:27")]
+        [InlineData(81, 0, "table4", "transactiondate", "03/06/2024:1000:18,04/06/2024:500:9")]
+        [InlineData(82, 0, "table4", "exchange", "NSE:1500:27")]
+        public void getTurnoverrefund_TurnoverAndTaxOfTheFirmsNotes(int tnAngle, int tnPreviousyear, string tcField, string tcKey, string tcExpected)
         {
-            Db.Exec(Turnover_Rows + "update contractmemo set transactiondate = vdt; update contractmemo_prevyear set transactiondate = vdt;");
+            Db.Exec(Turnover_Rows + "update contractmemo set transactiondate = vdt, exchange = 'NSE'; update contractmemo_prevyear set transactiondate = vdt;");
             Velmera.branomex loVelmera = Db.Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getTurnoverrefund(1, "", 1, "", 0, 0, tnPreviousyear == 1 ? PrevStart : Start, tnPreviousyear == 1 ? PrevEnd : End, 0, tnAngle, 1, "", "", "", 0, 0, 0, tnPreviousyear,
@@ -185,7 +189,7 @@ namespace Datum.Tests
             DataTable loTable = Field(loBrokqry, tcField);
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("No of Records : " + loTable.Rows.Count, loVelmera.gcErrormessage);
-            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r[tnAngle == 29 ? "party_code" : "contracttype"] + ":"
+            Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => (r[tcKey] is DateTime ? ((DateTime)r[tcKey]).ToString("dd/MM/yyyy") : Convert.ToString(r[tcKey])) + ":"
                 + Convert.ToDecimal(r["transaction_value"]).ToString("0") + ":" + Convert.ToDecimal(r["service_charge"]).ToString("0"))));
         }
 
