@@ -72,14 +72,6 @@ namespace Datum.Tests
             Assert.Equal("STT (Partial),STT (Impartial)", Values(loTable, "charge"));
         }
 
-        [Fact]
-        public void getTurninclbrok_ClosedConnection()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            loVelmera.gcConn.Close();
-            Turninclbrok(loVelmera, 17, 0);
-            Assert.Equal("getTurninclbrok; Connection is not open; Please call ldConnect;", loVelmera.gcErrormessage);
-        }
 
         // Brokerage of ledger-posted cash trades of June 2024 and June 2023, joined to the month's settlements.
         const string Cash_Rows =
@@ -132,14 +124,21 @@ namespace Datum.Tests
                 + ":" + Convert.ToDecimal(r["totalcharges"]).ToString("0") + ":" + Convert.ToDecimal(r["brokerage"]).ToString("0") + ":" + Convert.ToDecimal(r["stt"]).ToString("0"))));
         }
 
+        // One settlement (exchange not entire, no exchange codes: no exchange filter), and the book type ComRes, which the code
+        // filters on its own firm placeholder (a.firmnumber='a.firmnumber') and so finds nothing.
         [Fact]
-        public void getchargesdatecompare_ClosedConnection()
+        public void getchargesdatecompare_SettlementAndComResFilters()
         {
+            Db.Exec(Charges_Rows);
             Velmera.branomex loVelmera = Db.Login();
-            loVelmera.gcConn.Close();
-            new brokerage.brokqry().getchargesdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
-            Assert.Equal("Error B", loVelmera.gcErrormessage);
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getchargesdatecompare(0, "", 1, "", 10, 10, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
+            Assert.Equal("Total Number of Rows Affected=1", loVelmera.gcErrormessage);
+            Assert.Equal(120m, Convert.ToDecimal(Field(loBrokqry, "currentPeriodTable").Rows[0]["totalcharges"]));
+            loBrokqry.getchargesdatecompare(1, "", 0, "ComRes", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
+            Assert.Equal("Total Number of Rows Affected=0", loVelmera.gcErrormessage);
         }
+
             // F&O trades of June 2024 and June 2023: client C1 traded in both periods, C2 only now; a trade of market type F fails the market check.
         const string Fo_Rows =
             "delete from csrmtrade; delete from clientreg; delete from fotradingdays;\n" +
@@ -163,14 +162,6 @@ namespace Datum.Tests
                 + Convert.ToDecimal(r["prevbrokerage"]).ToString("0") + ":" + Convert.ToDecimal(r["difference"]).ToString("0")).OrderBy(s => s)));
         }
 
-        [Fact]
-        public void getfobrokdatecompare_ClosedConnection()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            loVelmera.gcConn.Close();
-            new brokerage.brokqry().getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
-            Assert.Equal("Connection has not been opened.", loVelmera.gcErrormessage);
-        }
             // Refund turnover: the contract notes above by transaction date, per client (angle 29) and per product (angle 28, previous year).
         [Theory]
         [InlineData(29, 0, "table4", "party_code", "P1:1000:18,P2:500:9")]
@@ -193,14 +184,6 @@ namespace Datum.Tests
                 + Convert.ToDecimal(r["transaction_value"]).ToString("0") + ":" + Convert.ToDecimal(r["service_charge"]).ToString("0"))));
         }
 
-        [Fact]
-        public void getTurnoverrefund_ClosedConnection()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            loVelmera.gcConn.Close();
-            new brokerage.brokqry().getTurnoverrefund(1, "", 1, "", 0, 0, Start, End, 0, 29, 1, "", "", "", 0, 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
-            Assert.Equal("Connection to the database is not open", loVelmera.gcErrormessage);
-        }
             // Extra levies of firm 0001's clients for 2024 (a cancelled note, a 2023 row and client P3 without contract notes in June are left out),
         // netted off the firm's adjustment (lv01 - 1, cs01 + 0.5); the contract notes above sit in branch B1 of zone Z1.
         const string Levy_Rows =
@@ -229,14 +212,6 @@ namespace Datum.Tests
                 + Convert.ToDecimal(r["levytotal"]).ToString("0") + ":" + Convert.ToDecimal(r["lv01"]).ToString("0.#") + ":" + Convert.ToDecimal(r["cs01"]).ToString("0.#")).OrderBy(x => x, StringComparer.Ordinal)));
         }
 
-        [Fact]
-        public void getExtralevies_ClosedConnection()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            loVelmera.gcConn.Close();
-            Assert.Null(new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, 1, 1, "", "", "", "", 1, "", 1, "", 1, "", "", loVelmera, 1, 0));
-            Assert.Equal("Connection to the database is not open", loVelmera.gcErrormessage);
-        }
             // Trades of June 2024 (cash and F&O; a deleted trade, another firm's and a July trade are left out) against the clients' brokerage slabs of 2024-25.
         const string Slab_Rows =
             "delete from tradebook; delete from brokslab;\n" +
@@ -262,13 +237,33 @@ namespace Datum.Tests
                 + Convert.ToDecimal(r["deliveryslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["tradingslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["difference"]).ToString("0"))));
         }
 
-        [Fact]
-        public void getClientBrokslabdtl_ClosedConnection()
+        // Every job on a closed connection: its own message and no query.
+        [Theory]
+        [InlineData("getTurninclbrok", "getTurninclbrok; Connection is not open; Please call ldConnect;")]
+        [InlineData("getcashbrokdatecompare", "DBCONNECTION CLOSED")]
+        [InlineData("getchargesdatecompare", "Error B")]
+        [InlineData("getfobrokdatecompare", "Connection has not been opened.")]
+        [InlineData("getTurnoverrefund", "Connection to the database is not open")]
+        [InlineData("getExtralevies", "Connection to the database is not open")]
+        [InlineData("getClientBrokslabdtl", "Connection to the Database could not be established - ERROR:99")]
+        public void ClosedConnection_ReturnsTheJobsMessage(string tcJob, string tcMessage)
         {
             Velmera.branomex loVelmera = Db.Login();
             loVelmera.gcConn.Close();
-            Assert.Null(new brokerage.brokqry().getClientBrokslabdtl(1, "", 1, "", Start, End, "", 1, "", "", "", loVelmera, 1, "", 1, "", 1, "", ""));
-            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            DataTable loTable = null;
+            switch (tcJob)
+            {
+                case "getTurninclbrok": Turninclbrok(loVelmera, 17, 0); break;
+                case "getcashbrokdatecompare": loBrokqry.getcashbrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, ""); break;
+                case "getchargesdatecompare": loBrokqry.getchargesdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, ""); break;
+                case "getfobrokdatecompare": loBrokqry.getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, ""); break;
+                case "getTurnoverrefund": loBrokqry.getTurnoverrefund(1, "", 1, "", 0, 0, Start, End, 0, 29, 1, "", "", "", 0, 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, ""); break;
+                case "getExtralevies": loTable = loBrokqry.getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, 1, 1, "", "", "", "", 1, "", 1, "", 1, "", "", loVelmera, 1, 0); break;
+                case "getClientBrokslabdtl": loTable = loBrokqry.getClientBrokslabdtl(1, "", 1, "", Start, End, "", 1, "", "", "", loVelmera, 1, "", 1, "", 1, "", ""); break;
+            }
+            Assert.Null(loTable);
+            Assert.Equal(tcMessage, loVelmera.gcErrormessage);
         }
     }
 }
