@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -7,8 +8,26 @@ using Xunit;
 namespace Datum.Tests
 {
     // brokerage.brokqry jobs, part 2: the date-compare and turnover reports of the brokerage module.
-    public class BrokqryPart2Tests
+    public class BrokqryPart2Tests : IDisposable
     {
+        // The sessions a test opened: closed after it, so their pooled connections go back to the pool.
+        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
+
+        Velmera.branomex Login()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            maSessions.Add(loVelmera);
+            return loVelmera;
+        }
+
+        public void Dispose()
+        {
+            foreach (Velmera.branomex loVelmera in maSessions)
+            {
+                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
+            }
+        }
+
         static readonly DateTime Start = new DateTime(2024, 6, 1), End = new DateTime(2024, 6, 30);
         static readonly DateTime PrevStart = new DateTime(2023, 6, 1), PrevEnd = new DateTime(2023, 6, 30);
 
@@ -48,7 +67,7 @@ namespace Datum.Tests
         public void getTurninclbrok_ServiceTaxOfTheFirmsLiveNotes()
         {
             Db.Exec(Turnover_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             DataTable loTable = Field(Turninclbrok(loVelmera, 17, 0), "currentPeriodTable");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("No of records:2", loVelmera.gcErrormessage);
@@ -63,7 +82,7 @@ namespace Datum.Tests
         public void getTurninclbrok_PreviousYearSttTag()
         {
             Db.Exec(Turnover_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             brokerage.brokqry loBrokqry = Turninclbrok(loVelmera, 1008, 1);
             DataTable loTable = Field(loBrokqry, "previousPeriodTable");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
@@ -90,7 +109,7 @@ namespace Datum.Tests
         public void getcashbrokdatecompare_BrokeragePerSaudatype(int tnPreviousyear, string tcSaudatype, string tcField, string tcExpected)
         {
             Db.Exec(Cash_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getcashbrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", tcSaudatype, "", 0, tnPreviousyear, loVelmera, "");
             DataTable loTable = Field(loBrokqry, tcField);
@@ -114,7 +133,7 @@ namespace Datum.Tests
         public void getchargesdatecompare_ChargesPerTradeDate(int tnAngle, int tnPreviousyear, string tcField, string tcExpected)
         {
             Db.Exec(Charges_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getchargesdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, tnAngle, 1, "", "", "", "", "", "", 0, tnPreviousyear, loVelmera, "");
             DataTable loTable = Field(loBrokqry, tcField);
@@ -130,7 +149,7 @@ namespace Datum.Tests
         public void getchargesdatecompare_SettlementAndComResFilters()
         {
             Db.Exec(Charges_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getchargesdatecompare(0, "", 1, "", 10, 10, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
             Assert.Equal("Total Number of Rows Affected=1", loVelmera.gcErrormessage);
@@ -152,7 +171,7 @@ namespace Datum.Tests
         public void getfobrokdatecompare_PreviousYearBrokerageOfTheSameClients()
         {
             Db.Exec(Fo_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
             DataTable loTable = Field(loBrokqry, "table9");
@@ -173,7 +192,7 @@ namespace Datum.Tests
         public void getTurnoverrefund_TurnoverAndTaxOfTheFirmsNotes(int tnAngle, int tnPreviousyear, string tcField, string tcKey, string tcExpected)
         {
             Db.Exec(Turnover_Rows + "update contractmemo set transactiondate = vdt, exchange = 'NSE'; update contractmemo_prevyear set transactiondate = vdt;");
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getTurnoverrefund(1, "", 1, "", 0, 0, tnPreviousyear == 1 ? PrevStart : Start, tnPreviousyear == 1 ? PrevEnd : End, 0, tnAngle, 1, "", "", "", 0, 0, 0, tnPreviousyear,
                 loVelmera, "", 1, "", 1, "", 1, "", 1, "");
@@ -204,7 +223,7 @@ namespace Datum.Tests
         public void getExtralevies_LeviesOfClientsWithNotesInThePeriod(int tnAngle, int tnEntireZone, string tcZonefilter, string tcExpected)
         {
             Db.Exec(Turnover_Rows + Levy_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             DataTable loTable = new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, tnAngle, 1, "", "", "", "", tnEntireZone, tcZonefilter, 1, "", 1, "", "", loVelmera, 1, 0);
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("No of Records : " + loTable.Rows.Count, loVelmera.gcErrormessage);
@@ -230,7 +249,7 @@ namespace Datum.Tests
         public void getClientBrokslabdtl_BrokerageAgainstTheSlabs(int tnEntireexchange, string tcExchangecode, string tcExpected)
         {
             Db.Exec(Turnover_Rows + Slab_Rows);
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             DataTable loTable = new brokerage.brokqry().getClientBrokslabdtl(tnEntireexchange, tcExchangecode, 1, "", Start, End, "", 1, "", "", "", loVelmera, 1, "", 1, "", 1, "", "");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["segment"] + ":" + r["party_code"] + ":" + Convert.ToDecimal(r["turnover"]).ToString("0") + ":"
@@ -248,7 +267,7 @@ namespace Datum.Tests
         [InlineData("getClientBrokslabdtl", "Connection to the Database could not be established - ERROR:99")]
         public void ClosedConnection_ReturnsTheJobsMessage(string tcJob, string tcMessage)
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Login();
             loVelmera.gcConn.Close();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             DataTable loTable = null;
