@@ -13,9 +13,9 @@ namespace Datum.Tests
         // The sessions a test opened: closed after it, so their pooled connections go back to the pool.
         readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
 
-        Velmera.branomex Login()
+        Velmera.branomex Login(string tcBranchid = "", bool tlOleclass = false)
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Velmera.branomex loVelmera = Db.Login(tcBranchid, tlOleclass);
             maSessions.Add(loVelmera);
             return loVelmera;
         }
@@ -254,6 +254,22 @@ namespace Datum.Tests
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["segment"] + ":" + r["party_code"] + ":" + Convert.ToDecimal(r["turnover"]).ToString("0") + ":"
                 + Convert.ToDecimal(r["deliveryslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["tradingslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["difference"]).ToString("0"))));
+        }
+
+        // A login of branch 01 (user "datum", no sub-branches): the levies and the contract notes of that branch only.
+        [Fact]
+        public void getExtralevies_BranchLogin()
+        {
+            Db.Exec(Turnover_Rows + Levy_Rows + "update contractmemo set branchcode = '01' where party_code = 'P1'; update extralevy set branchcode = case when party_code = 'P1' then '01' else 'B1' end;\n" +
+                "insert into branch (branchcode, branchdesc, zonecode) values ('01', 'Branch 01', 'Z1'); insert into gl_updownmacmapping (financialyear, jvmacname, jvmaccode, parentcode) values (2024, '01', 'GL03', '01');\n" +
+                "delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 0, 0, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH');\n" +
+                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1');\n");
+            Velmera.branomex loVelmera = Login("C01", true);
+            DataTable loTable = new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, 1, 1, "", "", "", "", 1, "", 1, "", 1, "", "", loVelmera, 1, 0);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("P1:14", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + Convert.ToDecimal(r["lv01"]).ToString("0"))));
         }
 
         // Every job on a closed connection: its own message and no query.
