@@ -787,6 +787,9 @@ create table clientscripbrokerage (
 create table cashtrades (
   scripcode varchar(20),
   tradetype char(1),
+  branchcode varchar(10),
+  productcode varchar(10),
+  ctclid varchar(20),
   firmnumber varchar(10),
   exchange varchar(10),
   booktype varchar(10),
@@ -1398,6 +1401,14 @@ create table dematdelivery (
   dpid varchar(20)
 );
 
+create table sbucutoff (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  cutoffflag char(1),
+  cutofftime timestamp,
+  cutoffdate timestamp
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1717,6 +1728,58 @@ create table product_pool_groups (
   cd_dt_tm_add timestamp
 );
 
+create table csrmtrade (
+  productcode varchar(10),
+  ctclid varchar(20),
+  turnover numeric(18,4),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table fotrades (
+  branchcode varchar(10),
+  productcode varchar(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  scripcode varchar(20),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4),
+  bfflag numeric(1)
+);
+
+create table refundadjust (
+  branchcode varchar(10),
+  productcode varchar(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  refundamount numeric(18,4)
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -2011,7 +2074,9 @@ create table vw_brokeragetransaction (
   deal_brok numeric(18,4),
   aggr_deal_brok numeric(18,4),
   tradingdate date,
-  mapled_status varchar(1)
+  mapled_status varchar(1),
+  script_name varchar(50),
+  scriptdesc varchar(100)
 );
 
 create table vw_exchange_wise_summary_m (
@@ -2061,23 +2126,6 @@ create table chargesdetail (
 create table tradecalendar (
   tradedate date,
   calexchange varchar(10)
-);
-
-create table csrmtrade (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno integer,
-  tradedate date,
-  clientcode varchar(20),
-  branchcode varchar(10),
-  branchho varchar(10),
-  saudatype varchar(1),
-  gtt varchar(10),
-  markettype varchar(10),
-  ordertype varchar(10),
-  brokerage numeric(18,4),
-  cancelled varchar(1)
 );
 
 create table clientreg (
@@ -3616,16 +3664,6 @@ create table gttaxable_exposure_bm (
   brokerage numeric(18,4)
 );
 
-create table refundadjust (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  refundamount numeric(18,4)
-);
-
 create table tmarketrates (
   firm_number varchar(10),
   isin_code varchar(12),
@@ -3667,24 +3705,6 @@ create table settlementmaster (
   tradeendtime varchar(8),
   deliverydate date,
   remarks varchar(100)
-);
-
-create table fotrades (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  scripcode varchar(20),
-  expirydate date,
-  strikeprice numeric(18,4),
-  optiontype varchar(2),
-  buysell char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  brokerage numeric(18,4),
-  bfflag numeric(1)
 );
 
 create table cldbf_acct (

@@ -94,24 +94,27 @@ namespace Datum.Tests
 
         // Brokerage of ledger-posted cash trades of June 2024 and June 2023, joined to the month's settlements.
         const string Cash_Rows =
-            "delete from vw_brokeragetransaction; delete from vw_exchange_wise_summary_m; delete from vw_exchange_wise_summary;\n" +
-            "insert into vw_brokeragetransaction (firmnumber, exchange, setttype, booktype, settno, branch, brokercode, saudatype, deal_brok, aggr_deal_brok, tradingdate, mapled_status) values\n" +
-            " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 10, 4, date '2024-06-03', 'L'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 20, 6, date '2024-06-04', 'L'),\n" +
-            " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'NONSOLE', 5, 2, date '2023-06-04', 'L'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 50, 50, date '2024-06-05', 'U'),\n" +
-            " (2, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 70, 70, date '2024-06-05', 'L');\n" +
+            "delete from vw_brokeragetransaction; delete from vw_exchange_wise_summary_m; delete from vw_exchange_wise_summary; delete from vw_exchange_wise_summary_ms;\n" +
+            "insert into vw_brokeragetransaction (firmnumber, exchange, setttype, booktype, settno, branch, brokercode, saudatype, deal_brok, aggr_deal_brok, tradingdate, mapled_status, script_name, scriptdesc) values\n" +
+            " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 10, 4, date '2024-06-03', 'L', 'ABC', 'ABC LTD'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 20, 6, date '2024-06-04', 'L', 'XYZ', 'XYZ LTD'),\n" +
+            " (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'NONSOLE', 5, 2, date '2023-06-04', 'L', 'ABC', 'ABC LTD'), (1, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 50, 50, date '2024-06-05', 'U', 'ABC', 'ABC LTD'),\n" +
+            " (2, 'NSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 70, 70, date '2024-06-05', 'L', 'ABC', 'ABC LTD');\n" +
+            "insert into vw_exchange_wise_summary_ms (settno, settype, script_name, scriptdesc, tradedate) values (101, 'N', 'ABC', 'ABC LTD', date '2023-06-10'), (101, 'N', 'XYZ', 'XYZ LTD', date '2022-06-10');\n" +
             "insert into vw_exchange_wise_summary_m (settno, settype, dealdate) values (101, 'N', date '2023-06-04'), (101, 'N', date '2022-06-04');\n" +
             "insert into vw_exchange_wise_summary (settno, settype, dealdate) values (101, 'N', date '2023-06-04'), (101, 'N', date '2023-06-05');\n";
 
+        // Angle 1 joins the month's settlements by deal date (difference brokerage); angle 2 the script-wise summary by trade date (deal brokerage).
         [Theory]
-        [InlineData(0, "", "table8", "NONSOLE:2,SOLE:10")]
-        [InlineData(0, "SOLE", "table8", "SOLE:10")]
-        [InlineData(1, "", "table7", "NONSOLE:4,SOLE:20")]
-        public void getcashbrokdatecompare_BrokeragePerSaudatype(int tnPreviousyear, string tcSaudatype, string tcField, string tcExpected)
+        [InlineData(1, 0, "", "table8", "NONSOLE:2,SOLE:10")]
+        [InlineData(1, 0, "SOLE", "table8", "SOLE:10")]
+        [InlineData(1, 1, "", "table7", "NONSOLE:4,SOLE:20")]
+        [InlineData(2, 0, "", "table8", "NONSOLE:5,SOLE:10")]
+        public void getcashbrokdatecompare_BrokeragePerSaudatype(int tnAngle, int tnPreviousyear, string tcSaudatype, string tcField, string tcExpected)
         {
             Db.Exec(Cash_Rows);
             Velmera.branomex loVelmera = Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
-            loBrokqry.getcashbrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", tcSaudatype, "", 0, tnPreviousyear, loVelmera, "");
+            loBrokqry.getcashbrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, tnAngle, 1, "", "", "", "", tcSaudatype, "", 0, tnPreviousyear, loVelmera, "");
             DataTable loTable = Field(loBrokqry, tcField);
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("RECORDS COUNT = " + loTable.Rows.Count, loVelmera.gcErrormessage);

@@ -175,14 +175,14 @@ namespace brokerage
                                     (
                                     select FirmNumber, Exchange, SettType settype, BookType booktype, settno settNo, Branch, BrokerCode,
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
-                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok
+                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
                                     where TRADINGDATE >= to_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdEnddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
                                     union all
                                     select FirmNumber, Exchange, SettType settype, BookType booktype, settno settNo, Branch, BrokerCode,
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
-                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok
+                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
                                     where TRADINGDATE >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
@@ -198,14 +198,14 @@ namespace brokerage
                                     (
                                     select FirmNumber, Exchange, SettType settype, BookType booktype, settno settNo, Branch, BrokerCode,
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
-                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok
+                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
                                     where TRADINGDATE >= to_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdEnddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
                                     union all
                                     select FirmNumber, Exchange, SettType settype, BookType booktype, settno settNo, Branch, BrokerCode,
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
-                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok
+                                       Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
                                     where TRADINGDATE >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
