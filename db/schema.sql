@@ -1639,6 +1639,25 @@ create table standardrates (
   stdrate numeric(18,4)
 );
 
+create table notionaldemat (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  exchangecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  subbrokerid varchar(20),
+  brcategory varchar(10),
+  participantcode varchar(20),
+  quantity numeric(18)
+);
+
+create table tmp_filename (
+  filename varchar(500)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1778,6 +1797,14 @@ create table refundadjust (
   transactiondate date,
   clientcode varchar(20),
   refundamount numeric(18,4)
+);
+
+create table tdclient (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  clientcode varchar(20),
+  bankpaymentdate timestamp,
+  paymentdate timestamp
 );
 
 create table acccodes (
@@ -2886,7 +2913,11 @@ create table dpmch (
   mch_zone varchar(10),
   mch_trx_date date,
   mch_dpid varchar(20),
-  mch_quantity numeric(18)
+  mch_quantity numeric(18),
+  mch_exchange varchar(10),
+  mch_booktype varchar(10),
+  mch_settlementno numeric(10),
+  clientcode varchar(20)
 );
 
 create table isindetail (
@@ -3913,6 +3944,12 @@ create sequence ldx_log1010_id_seq;
 create or replace function to_char(p_text text) returns text as $$
 begin
   return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
+begin
+  return coalesce(p_value, nullif(p_default, '')::timestamp);
 end;
 $$ language plpgsql immutable;
 
