@@ -2386,6 +2386,12 @@ create table brokslab (
   effyear integer
 );
 
+create table levyaccount (
+  exchange varchar(10),
+  accode varchar(20),
+  accname varchar(100)
+);
+
 create table clientmaster (
   firmnumber varchar(10),
   financialyear numeric(4),

@@ -225,18 +225,22 @@ namespace Datum.Tests
             // Extra levies of firm 0001's clients for 2024 (a cancelled note, a 2023 row and client P3 without contract notes in June are left out),
         // netted off the firm's adjustment (lv01 - 1, cs01 + 0.5); the contract notes above sit in branch B1 of zone Z1.
         const string Levy_Rows =
-            "update contractmemo set branchcode = 'B1'; update gl_updownmacmapping set parentcode = 'B1' where jvmacname = 'B1'; delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n" +
+            "update contractmemo set branchcode = 'B1', exchange = 'NSE'; update gl_updownmacmapping set parentcode = 'B1' where jvmacname = 'B1'; delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n" +
             "delete from extralevy; delete from levyadjust;\n" +
             "insert into extralevy (firmnumber, financialyear, exchange, settlementno, party_code, party_name, levydate, cancelled, turnover, levytotal, lv01, cs01) values\n" +
             " ('0001', 2024, 'NSE', 10, 'P1', 'Party one', date '2024-06-03', null, 1000, 12, 10, 2), ('0001', 2024, 'NSE', 11, 'P1', 'Party one', date '2024-06-10', 'N', 500, 5, 5, null),\n" +
             " ('0001', 2024, 'NSE', 10, 'P2', 'Party two', date '2024-06-04', null, 300, 7, 7, null), ('0001', 2024, 'NSE', 10, 'P3', 'Party three', date '2024-06-04', null, 100, 3, 3, null),\n" +
             " ('0001', 2024, 'NSE', 10, 'P1', 'Party one', date '2024-06-05', 'Y', 900, 9, 9, null), ('0001', 2023, 'NSE', 10, 'P1', 'Party one', date '2023-06-05', null, 800, 8, 8, null);\n" +
-            "insert into levyadjust (firmnumber, lv01, cs01) values ('0001', 1, 0.5), ('0002', 50, 50);\n";
+            "insert into levyadjust (firmnumber, lv01, cs01) values ('0001', 1, 0.5), ('0002', 50, 50);\n" +
+            "delete from levyaccount; insert into levyaccount (exchange, accode, accname) values ('NSE', 'L01', 'Levies NSE'), ('BSE', 'L02', 'Levies BSE');\n";
 
-        // Angle 1 per client, angle 2 per client and settlement; the zone filter works on the contract notes' branch.
+        // Angle 1 per client, angle 2 per client and settlement, angles 3/4 the same per ledger account of the exchange;
+        // the zone filter works on the contract notes' branch.
         [Theory]
         [InlineData(1, 1, "", "P1:1500:17:14:2.5,P2:300:7:6:0.5")]
         [InlineData(2, 1, "", "P1:1000:12:9:2.5,P1:500:5:4:0.5,P2:300:7:6:0.5")]
+        [InlineData(3, 1, "", "P1:1500:17:14:2.5,P2:300:7:6:0.5")]
+        [InlineData(4, 1, "", "P1:1000:12:9:2.5,P1:500:5:4:0.5,P2:300:7:6:0.5")]
         [InlineData(1, 0, "Z1?~Z3", "P1:1500:17:14:2.5,P2:300:7:6:0.5")]
         [InlineData(1, 0, "Z2", "")]
         public void getExtralevies_LeviesOfClientsWithNotesInThePeriod(int tnAngle, int tnEntireZone, string tcZonefilter, string tcExpected)
