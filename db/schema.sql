@@ -868,7 +868,8 @@ create table demattrans (
   branch_cd varchar(20),
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
-  remisier_code varchar(20)
+  remisier_code varchar(20),
+  finyear numeric(4)
 );
 
 create table bills (
@@ -918,6 +919,12 @@ create table companydetails (
   companyname varchar(100),
   mailformat numeric(2),
   mailtemplate varchar(4000)
+);
+
+create table ldjobtotal (
+  jobcode varchar(20),
+  name varchar(100),
+  jobtotal numeric(18,2)
 );
 
 create table id_m (
@@ -1282,6 +1289,11 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table scrip2 (
+  scrip_cd varchar(20),
+  long_name varchar(100)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1398,6 +1410,96 @@ create table opbook (
   firm_number varchar(10),
   trandate date,
   funct varchar(1)
+);
+
+create table positioncloseout (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  newrecord numeric(10),
+  exchange varchar(10),
+  recordno numeric(10),
+  booktypecode varchar(10),
+  transactiondate date,
+  transactiontype varchar(10),
+  accountnumber varchar(100),
+  transactionamount numeric(18,4),
+  ctrlunit varchar(1),
+  quantity numeric(18,4),
+  linequantity numeric(18,4),
+  articlecode varchar(2),
+  articlename varchar(5),
+  salespunit numeric(18,4),
+  salesptotclass varchar(2),
+  salespt numeric(18,4),
+  idclusterflag varchar(2),
+  slipno varchar(100),
+  rowno numeric(10)
+);
+
+create table positionoccurrence (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  recordno numeric(10),
+  occurno varchar(20),
+  occurregister varchar(16),
+  baleno varchar(8),
+  baleorderno varchar(8),
+  accountnumber varchar(100)
+);
+
+create table invsys (
+  cfieldname varchar(10),
+  p1 numeric(10),
+  p2 numeric(10)
+);
+
+create table provauctiondr (
+  nstockexchange numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  dvoucherdate date,
+  cstockexcode varchar(20),
+  p2access numeric(10)
+);
+
+create table provauctionstock (
+  nposted numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  lsvoucherno varchar(20),
+  dvoucherdate date
+);
+
+create table provauctionmodule (
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  nuniqueid numeric(10),
+  ciedisno varchar(30),
+  cmoduledel varchar(30),
+  cvoucherdate varchar(1),
+  cfirmnumber varchar(10),
+  cstockexcode varchar(20)
 );
 
 create table zonalmaster (
@@ -1611,6 +1713,7 @@ create table contractmemo (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),
@@ -1653,6 +1756,7 @@ create table contractmemo_prevyear (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),

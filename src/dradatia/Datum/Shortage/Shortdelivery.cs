@@ -140,7 +140,7 @@ namespace Shortage
                         foreach (int lnPart in new int[] { 1814886, 1498149, 1496492 })
                             lcSqlcommand += ResourceStringTable.ReadString(lnPart);
 
-                        lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1811384) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(287664);
+                        lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1811384) + loVelmera.gnFinancialyear;
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1496593) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1496658) + ResourceStringTable.ReadString(1496747);
 
