@@ -1294,6 +1294,38 @@ create table scrip2 (
   long_name varchar(100)
 );
 
+create table members (
+  firmnumber varchar(10),
+  membercode varchar(20),
+  accno varchar(20),
+  name varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  address3 varchar(100),
+  svccharge numeric(18,2),
+  branchnumber varchar(10)
+);
+
+create table branch (
+  branchnumber varchar(10),
+  branchname varchar(100),
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table poadata (
+  finyear numeric(4),
+  accno varchar(20),
+  poadate date,
+  poastatus varchar(10),
+  inldgvalue numeric(18,2),
+  pospullvalue numeric(18,2),
+  okconslntval numeric(18,2)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1748,7 +1780,8 @@ create table contractmemo (
   swachh numeric(18,4),
   krishna numeric(18,4),
   pc numeric(18,4),
-  iir numeric(18,4)
+  iir numeric(18,4),
+  productcode integer
 );
 
 create table contractmemo_prevyear (
@@ -1848,14 +1881,6 @@ create table clients_sebidetail (
   party_code varchar(20),
   sebiregndate date,
   regclosedton date
-);
-
-create table branch (
-  branchcode varchar(10),
-  branchdesc varchar(100),
-  zonecode varchar(10),
-  regioncode varchar(10),
-  gstin varchar(20)
 );
 
 create table zone (
@@ -1971,6 +1996,183 @@ create table clientreg (
 create table fotradingdays (
   tradedate date,
   holiday varchar(1)
+);
+
+create table extralevy (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  party_code varchar(20),
+  party_name varchar(100),
+  branchcode varchar(10),
+  productcode integer,
+  levydate date,
+  cancelled varchar(1),
+  levytotal numeric(18,4),
+  turnover numeric(18,4),
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stt numeric(18,4),
+  stampduty numeric(18,4),
+  transcharges numeric(18,4),
+  sebifee numeric(18,4),
+  clearingcharges numeric(18,4),
+  ipftcharges numeric(18,4),
+  cgst numeric(18,4),
+  sgst numeric(18,4),
+  igst numeric(18,4),
+  utgst numeric(18,4),
+  kkcess numeric(18,4),
+  sbcess numeric(18,4),
+  netamount numeric(18,4),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
+);
+
+create table levyadjust (
+  firmnumber varchar(10),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
 );
 
 create table barinvntry (
@@ -2645,6 +2847,75 @@ create table poolclient (
   clientcode varchar(20),
   clientname varchar(100),
   branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrbook (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  holdingdate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpaccount varchar(20)
+);
+
+create table dtrdp (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpid varchar(20)
+);
+
+create table demopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(10),
+  blocked char(1)
+);
+
+create table dtrclient (
+  firmcode varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrscrip (
+  firmcode varchar(10),
+  scode varchar(20),
+  sname varchar(100),
   active char(1)
 );
 

@@ -39,5 +39,30 @@ insert into scrip2 (scrip_cd, long_name) values ('S1', 'ALPHA LTD'), ('S2', 'BET
             Assert.Equal(new[] { "C3" }, Col(loShortage.demattransaction(" and dh.sett_no = 101", 5, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
             Assert.Equal(new[] { "C2" }, Col(loShortage.demattransaction(" and dh.sett_no = 101", 7, "('C2','C3')", "", loVelmera, "", "", "", "", "S2", "S9", "BETA", "BZ"), "party_code"));
         }
+
+        const string Poa_Sql = @"delete from members; delete from poadata; delete from branch where branchnumber in ('B1', 'B2');
+delete from dt_i_usermaster where clientkeyname in ('A1', 'A2', 'A3'); delete from clientmst where cstaccno in ('A1', 'A2', 'A3'); delete from familymaster where familycode = 'F1';
+insert into branch (branchnumber, branchname) values ('B1', 'FORT'), ('B2', 'ANDHERI');
+insert into members (firmnumber, membercode, accno, name, branchnumber) values ('0001', 'M1', 'A1', 'RAM', 'B1'), ('0001', 'M2', 'A2', 'SITA', 'B2'), ('0001', 'M3', 'A3', 'GITA', 'B9'), ('0002', 'M4', 'A1', 'OTHER', 'B1');
+insert into poadata (finyear, accno, poadate, poastatus, pospullvalue) values (2024, 'A1', '2024-04-01', 'A', 500), (2024, 'A2', '2024-05-01', 'P', 0), (2024, 'A3', '2024-06-01', 'A', 0), (2023, 'A2', '2023-05-01', 'A', 0);
+insert into dt_i_usermaster (firmnumber, clientkeyname, clientname, clienttype) values ('0001', 'A1', 'RAM', 'IND'), ('0001', 'A2', 'SITA', 'IND'), ('0001', 'A3', 'GITA', 'ERR');
+insert into clientmst (cstfirmnumber, cstaccno, cstfmcode) values ('0001', 'A1', 'F1'), ('0001', 'A2', 'F1');
+insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F1', 'FAMILY ONE');";
+
+        [Fact]
+        public void Clientlisttable_lists_the_poa_clients_of_each_angle()
+        {
+            Db.Exec(Poa_Sql);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = loShortage.getClientlisttable(16, 1, "", "Acount", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28));
+            Assert.Equal(new[] { "A1", "A3" }, Col(loTable, "accno"));
+            Assert.Equal(new[] { "FORT", "" }, Col(loTable, "branchname"));
+            Assert.Equal("Number of records affected 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(17, 1, "", "Name", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A2" }, Col(loShortage.getClientlisttable(21, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A1", "A2" }, Col(loShortage.getClientlisttable(18, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(19, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(20, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+        }
     }
 }

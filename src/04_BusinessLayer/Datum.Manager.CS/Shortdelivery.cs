@@ -134,7 +134,7 @@ namespace Shortage
 						}
 						else
 						{
-							lcSubstr = " and branch.Branchnumber=" + loVelmera.gcBranchcode + ResourceStringTable.ReadString(737813) ;
+							lcSubstr = " and branch.Branchnumber='" + loVelmera.gcBranchcode + ResourceStringTable.ReadString(737813) ;
 						}
 					}
 				}
@@ -158,7 +158,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1810658);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1810788);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1810895);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1810994);
@@ -183,7 +183,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811457);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811580);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811681);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811784);
@@ -192,7 +192,6 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811240);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
 						lcSQLselect = lcSQLselect + tcSubstring + lcSubstr + lcSubstr1;
-						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(290793);
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
@@ -226,7 +225,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811865);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811986);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812089);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289544);
@@ -251,7 +250,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811457);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811580);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811681);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812184);
@@ -260,7 +259,6 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
 						lcSQLselect = lcSQLselect + tcSubstring + lcSubstr + lcSubstr1;
-						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(290793);
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
@@ -294,7 +292,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812265);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812419);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812536) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812615);
@@ -320,7 +318,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812702);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812870);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812993) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812184);
@@ -346,7 +344,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1813078);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1813218);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1813321);
 						lcSQLselect = lcSQLselect + " and poadata.poadate<to_date(\'" + tdPoadate.ToString("dd/MMM/yyyy") + "\')";
@@ -356,7 +354,6 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
 						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubstr + lcSubstr1;
-						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(290793);
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
@@ -434,7 +431,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + "POADATA.pospullvalue ,";
 						lcSQLselect = lcSQLselect + "POADATA.okconslntval  ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812702);
-						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber=" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812870);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812993) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812184);
@@ -443,7 +440,6 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
 						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubstr + lcSubstr1;
-						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(290793);
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
