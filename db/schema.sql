@@ -1326,6 +1326,21 @@ create table poadata (
   okconslntval numeric(18,2)
 );
 
+create table internalmktshortage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  markettype varchar(2),
+  shortqty numeric(18),
+  deliveredqty numeric(18),
+  buyqty numeric(18),
+  sellqty numeric(18),
+  updatedon timestamp
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)

@@ -64,5 +64,40 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
             Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(19, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
             Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(20, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
         }
+
+        static string Shortxml(string tcDir)
+        {
+            DataTable loXml = new DataTable("shortage");
+            foreach (string lcCol in new[] { "exchange", "booktype_cd", "clientcode", "scripcode", "clientname", "segment", "isin", "symbol", "series" })
+                loXml.Columns.Add(lcCol);
+            foreach (string lcCol in new[] { "settlementno", "shortqty", "buyqty", "sellqty", "deliveredqty", "markettype" })
+                loXml.Columns.Add(lcCol, typeof(long));
+            loXml.Rows.Add("BSE", "RL", "C1", "S1", "RAM", "B", "INE001", "", "", 101, 5, 10, 0, 5, 1);
+            loXml.Rows.Add("BSE", "RL", "C2", "S2", "SITA", "B", "INE002", "", "", 101, 0, 4, 0, 4, 1);
+            loXml.Rows.Add("NSE", "N", "C1", "S1", "RAM", "N", "", "ALPHA", "EQ", 202, 3, 3, 0, 0, 2);
+            string lcFile = Path.Combine(tcDir, "shortage.xml");
+            loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
+            return lcFile;
+        }
+
+        [Fact]
+        public void UpdateInternalMktShortage_writes_a_file_per_settlement_and_merges_the_rows()
+        {
+            string lcDir = Path.Combine(Path.GetTempPath(), "i08ims" + Guid.NewGuid().ToString("N")) + "/";
+            Db.Exec("delete from internalmktshortage;");
+            Velmera.branomex loVelmera = Db.Login();
+            string lcXml = Shortxml(Directory.CreateDirectory(lcDir).FullName);
+            DataTable loFiles = loShortage.updateInternalMktShortage(loVelmera, lcXml, lcDir, "");
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            string[] laFiles = Col(loFiles, "filename");
+            Assert.Equal(new[] { lcDir + "IMSHORT_BSERL101" + loVelmera.gcUserid.Trim() + ".txt", lcDir + "IMSHORT_NSEN202" + loVelmera.gcUserid.Trim() + ".txt" }, laFiles);
+            Assert.Equal(new[] { "B|5|5|INE001|RAM|" }, File.ReadAllLines(laFiles[0]));
+            Assert.Equal(new[] { "N,1      ,ALPHA?~EQ,3,RAM," }, File.ReadAllLines(laFiles[1]));
+            loShortage.updateInternalMktShortage(Db.Login(), lcXml, lcDir, "INT9");
+            Assert.Equal(new[] { "B|5|5|INE001|INT9|" }, File.ReadAllLines(laFiles[0]));
+            DataTable loRows = Db.Query("select clientcode, shortqty, buyqty from internalmktshortage order by exchange, clientcode");
+            Assert.Equal(new[] { "C1", "C2", "C1" }, Col(loRows, "clientcode"));
+            Assert.Equal(new[] { "5", "0", "3" }, Col(loRows, "shortqty"));
+        }
     }
 }
