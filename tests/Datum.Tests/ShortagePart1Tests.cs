@@ -99,5 +99,49 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
             Assert.Equal(new[] { "C1", "C2", "C1" }, Col(loRows, "clientcode"));
             Assert.Equal(new[] { "5", "0", "3" }, Col(loRows, "shortqty"));
         }
+
+        const string Delivery_Sql = @"delete from clientdelivery; delete from shortageaffixformat; delete from companydetails where firmnumber = '0001';
+delete from dt_i_usermaster where clientkeyname in ('C1', 'C2', 'C3'); delete from scripmst where scripcode in ('S1', 'S2');
+insert into shortageaffixformat values ('0001', 'SHORT');
+insert into companydetails (firmnumber, financialyear, companyname, mailformat, shortagemailheader, shortagemailfooter) values ('0001', '20242025', 'DATUM BROKING', 6, 'Dear #CREDIT# (#DEBIT#)', 'Regards');
+insert into dt_i_usermaster (firmnumber, clientkeyname, clientname, email, emailflag) values ('0001', 'C1', 'RAM', 'ram@example.com', 'Y'), ('0001', 'C2', 'SITA', null, 'N'), ('0001', 'C3', 'GITA', 'gita@example.com', 'Y');
+insert into scripmst (exchangecode, scripcode, scripname) values ('BSE', 'S1', 'ALPHA LTD'), ('BSE', 'S2', 'BETA LTD');
+insert into clientdelivery (firmnumber, exchange, settlement_type, recordno, clientcode, scripcode, isin, obligationqty, deliveredqty, marketrate) values
+ ('0001', 'BSE', 'RL', 101, 'C1', 'S1', 'INE001', 10, 4, 50), ('0001', 'BSE', 'RL', 101, 'C1', 'S2', 'INE002', 5, 5, 20),
+ ('0001', 'BSE', 'RL', 101, 'C2', 'S1', 'INE001', 8, 0, 50), ('0001', 'BSE', 'RL', 102, 'C3', 'S1', 'INE001', 3, 0, 50), ('0002', 'BSE', 'RL', 101, 'C1', 'S1', 'INE001', 9, 0, 50);";
+
+        DataTable Deliveries(int tnAngle, Velmera.branomex loVelmera, string tcCriteria = "Shortage", string tcSettlement = " and a.recordno = 101") =>
+            loShortage.Shortagedeliveries(tnAngle, 1, "ORACLE", "", "", 0, tcCriteria, "BSE", "RL", 101, " and nvl(a.nodelivery,0) = 0", " ", " ", loVelmera, tcSettlement, "", new AldeRia.branomex(), "", "", "", new DateTime(2024, 6, 28));
+
+        [Fact]
+        public void Jobs_refuse_a_closed_connection_and_missing_inputs()
+        {
+            Assert.Null(loShortage.getClientlisttable(16, 1, "", "", "", "", "ORACLE", Closed(), DateTime.Today));
+            Velmera.branomex loVelmera = Closed();
+            Assert.Null(loShortage.updateInternalMktShortage(loVelmera, "x.xml", "", ""));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loShortage.updateInternalMktShortage(loVelmera, "/nonexistent/short.xml", Path.GetTempPath(), ""));
+            Assert.Equal("The file /nonexistent/short.xml was not found. Aborting process...", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loShortage.updateInternalMktShortage(loVelmera, "", Path.GetTempPath(), ""));
+            Assert.Equal("Please select the internal market shortage XML file", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(loShortage.demattransaction(" and dh.sett_no = ", 5, "", "", loVelmera, "", "", "", "", "", "", "", ""));
+            Assert.StartsWith("Error while filling data into rsh_main in", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            loVelmera = Db.Login();
+            Assert.Null(loShortage.InternalmarketShortage(1, 1, "ORACLE", "", "", 0, "BSE", "RL", 101, " ", " ", " ", loVelmera, "", new AldeRia.branomex()));
+            Assert.Equal("SettlementNo Not Provided", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(Deliveries(1, loVelmera, "Surplus"));
+            Assert.Equal("Invalid Shortage Criteria", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(Deliveries(1, loVelmera, "Shortage", ""));
+            Assert.Equal("SettlementNo Not Provided", loVelmera.gcErrormessage);
+            loVelmera = Closed();
+            Assert.Null(Deliveries(1, loVelmera));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
