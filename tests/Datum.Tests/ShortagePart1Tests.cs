@@ -114,6 +114,32 @@ insert into clientdelivery (firmnumber, exchange, settlement_type, recordno, cli
             loShortage.Shortagedeliveries(tnAngle, 1, "ORACLE", "", "", 0, tcCriteria, "BSE", "RL", 101, " and nvl(a.nodelivery,0) = 0", " ", " ", loVelmera, tcSettlement, "", new AldeRia.branomex(), "", "", "", new DateTime(2024, 6, 28));
 
         [Fact]
+        public void Shortagedeliveries_lists_the_short_deliveries_with_what_came_in()
+        {
+            Db.Exec(Delivery_Sql + @"
+delete from physicaldelivery; delete from dematdelivery; delete from settlementmaster where firmnumber = '0001';
+insert into physicaldelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, quantity, deliverydate) values ('0001', 2024, 'BSE', 'RL', 101, 'C1', 'S1', 3, '2024-06-20'), ('0001', 2024, 'BSE', 'RL', 101, 'C1', 'S1', 2, null);
+insert into dematdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, quantity, deliverydate, dpid) values ('0001', 2024, 'BSE', 'RL', 101, 'C2', 'S1', 'INE001', 5, '2024-06-21', 'IN300');
+insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate) values ('0001', 2024, 'BSE', 'RL', 101, 'CM', '2024-06-17', '2024-06-21');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = Deliveries(31, loVelmera);
+            Assert.Equal(new[] { "C1", "C2" }, Col(loTable, "clientcode"));
+            Assert.Equal(new[] { "6", "8" }, Col(loTable, "shortqty"));
+            Assert.Equal(new[] { "300.0000", "400.0000" }, Col(loTable, "shortvalue"));
+            Assert.Equal(new[] { "3", "0" }, Col(loTable, "physicalqty"));
+            Assert.Equal(new[] { "2", "0" }, Col(loTable, "physicalpendingqty"));
+            Assert.Equal(new[] { "0", "5" }, Col(loTable, "dematqty"));
+            Assert.Equal(new[] { "RAM", "SITA" }, Col(loTable, "clientname"));
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Equal(new[] { "C1" }, Col(Deliveries(32, Db.Login()), "clientcode"));
+            // the other angles end their query in " order by , ..." (shared pieces 290793 and 1050026): the job's error path
+            loVelmera = Db.Login();
+            Assert.Null(Deliveries(1, loVelmera));
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            Assert.Contains("syntax error", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
         public void Jobs_refuse_a_closed_connection_and_missing_inputs()
         {
             Assert.Null(loShortage.getClientlisttable(16, 1, "", "", "", "", "ORACLE", Closed(), DateTime.Today));
