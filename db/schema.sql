@@ -1398,6 +1398,14 @@ create table dematdelivery (
   dpid varchar(20)
 );
 
+create table sbucutoff (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  cutoffflag char(1),
+  cutofftime timestamp,
+  cutoffdate timestamp
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)

@@ -105,7 +105,7 @@ namespace Shortage
                                                tnStartsettlement,
                                                System.DateTime.Now, loVelmera);
 
-                if (loVelmera.gcErrormessage.Substring(0, 2) != "70")
+                if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {

@@ -168,6 +168,14 @@ insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypec
             loVelmera = Closed();
             Assert.Null(Deliveries(1, loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+            Db.Exec("delete from sbucutoff; insert into sbucutoff values ('0001', '20242025', 'Y', '2024-06-28 15:30:00', '2024-06-28');");
+            loVelmera = Db.Login();
+            Assert.Null(loShortage.NetFinaldelivery(1, "", DateTime.Today, 0, "", "", loVelmera, 0, "", new AldeRia.branomex()));
+            Assert.Equal("Please select the firm", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            loVelmera = Closed();
+            Assert.Null(loShortage.NetFinaldelivery(1, "0001", DateTime.Today, 0, "", "", loVelmera, 0, "", new AldeRia.branomex()));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
     }
 }
