@@ -787,6 +787,9 @@ create table clientscripbrokerage (
 create table cashtrades (
   scripcode varchar(20),
   tradetype char(1),
+  branchcode varchar(10),
+  productcode varchar(10),
+  ctclid varchar(20),
   firmnumber varchar(10),
   exchange varchar(10),
   booktype varchar(10),
@@ -1725,6 +1728,58 @@ create table product_pool_groups (
   cd_dt_tm_add timestamp
 );
 
+create table csrmtrade (
+  productcode varchar(10),
+  ctclid varchar(20),
+  turnover numeric(18,4),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table fotrades (
+  branchcode varchar(10),
+  productcode varchar(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  scripcode varchar(20),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4),
+  bfflag numeric(1)
+);
+
+create table refundadjust (
+  branchcode varchar(10),
+  productcode varchar(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  refundamount numeric(18,4)
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -2069,23 +2124,6 @@ create table chargesdetail (
 create table tradecalendar (
   tradedate date,
   calexchange varchar(10)
-);
-
-create table csrmtrade (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno integer,
-  tradedate date,
-  clientcode varchar(20),
-  branchcode varchar(10),
-  branchho varchar(10),
-  saudatype varchar(1),
-  gtt varchar(10),
-  markettype varchar(10),
-  ordertype varchar(10),
-  brokerage numeric(18,4),
-  cancelled varchar(1)
 );
 
 create table clientreg (
@@ -3624,16 +3662,6 @@ create table gttaxable_exposure_bm (
   brokerage numeric(18,4)
 );
 
-create table refundadjust (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  refundamount numeric(18,4)
-);
-
 create table tmarketrates (
   firm_number varchar(10),
   isin_code varchar(12),
@@ -3675,24 +3703,6 @@ create table settlementmaster (
   tradeendtime varchar(8),
   deliverydate date,
   remarks varchar(100)
-);
-
-create table fotrades (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  scripcode varchar(20),
-  expirydate date,
-  strikeprice numeric(18,4),
-  optiontype varchar(2),
-  buysell char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  brokerage numeric(18,4),
-  bfflag numeric(1)
 );
 
 create table cldbf_acct (
