@@ -63,6 +63,7 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
             Assert.Equal(new[] { "A1", "A2" }, Col(loShortage.getClientlisttable(18, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
             Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(19, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
             Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(20, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            loVelmera.gcConn.Close();
         }
 
         static string Shortxml(string tcDir)
@@ -93,7 +94,10 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
             Assert.Equal(new[] { lcDir + "IMSHORT_BSERL101" + loVelmera.gcUserid.Trim() + ".txt", lcDir + "IMSHORT_NSEN202" + loVelmera.gcUserid.Trim() + ".txt" }, laFiles);
             Assert.Equal(new[] { "B|5|5|INE001|RAM|" }, File.ReadAllLines(laFiles[0]));
             Assert.Equal(new[] { "N,1      ,ALPHA?~EQ,3,RAM," }, File.ReadAllLines(laFiles[1]));
-            loShortage.updateInternalMktShortage(Db.Login(), lcXml, lcDir, "INT9");
+            loVelmera.gcConn.Close();
+            loVelmera = Db.Login();
+            loShortage.updateInternalMktShortage(loVelmera, lcXml, lcDir, "INT9");
+            loVelmera.gcConn.Close();
             Assert.Equal(new[] { "B|5|5|INE001|INT9|" }, File.ReadAllLines(laFiles[0]));
             DataTable loRows = Db.Query("select clientcode, shortqty, buyqty from internalmktshortage order by exchange, clientcode");
             Assert.Equal(new[] { "C1", "C2", "C1" }, Col(loRows, "clientcode"));
