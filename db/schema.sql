@@ -927,7 +927,8 @@ create table companydetails (
   mailformat numeric(2),
   mailtemplate varchar(4000),
   shortagemailheader varchar(4000),
-  shortagemailfooter varchar(4000)
+  shortagemailfooter varchar(4000),
+  bulktransferdefaultformat numeric(2)
 );
 
 create table ldjobtotal (
@@ -1639,6 +1640,61 @@ create table standardrates (
   stdrate numeric(18,4)
 );
 
+create table notionaldemat (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  exchangecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  subbrokerid varchar(20),
+  brcategory varchar(10),
+  participantcode varchar(20),
+  quantity numeric(18)
+);
+
+create table tmp_filename (
+  filename varchar(500)
+);
+
+create table internalsettlement (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  settlementno numeric(10),
+  settlement_type varchar(10),
+  internalcode varchar(20),
+  clientcode varchar(20),
+  quantity numeric(18),
+  status char(1),
+  trandate date
+);
+
+create table dematcharges (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  exchange varchar(10),
+  settlementno numeric(10),
+  settlement_type varchar(10),
+  clientcode varchar(20),
+  dpid varchar(20),
+  booktype numeric(3),
+  branchid varchar(10),
+  charges numeric(18,2),
+  servicetax numeric(18,2),
+  clearingcharges numeric(18,2),
+  trandate date
+);
+
+create table demataccount (
+  firmcode varchar(10),
+  finyear numeric(8),
+  exchange varchar(10),
+  accountcenter varchar(20)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1780,6 +1836,14 @@ create table refundadjust (
   refundamount numeric(18,4)
 );
 
+create table tdclient (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  clientcode varchar(20),
+  bankpaymentdate timestamp,
+  paymentdate timestamp
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -1895,6 +1959,38 @@ create table dt_i_subbrokershare (
   subbrokercode varchar(20),
   exchange varchar(10),
   sharepercent numeric(6,2)
+);
+
+create table levelclient (
+  firmnumber varchar(10),
+  financialyear integer,
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchid varchar(10),
+  subbrokercode varchar(20)
+);
+
+create table levelsubbroker (
+  firmnumber varchar(10),
+  financialyear integer,
+  branchid varchar(10),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  parentcode varchar(20),
+  sharepercent numeric(6,2)
+);
+
+create table levelbrokerage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchid varchar(10),
+  instrumenttype varchar(10),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4)
 );
 
 create table contractmemo (
@@ -2074,7 +2170,9 @@ create table vw_brokeragetransaction (
   deal_brok numeric(18,4),
   aggr_deal_brok numeric(18,4),
   tradingdate date,
-  mapled_status varchar(1)
+  mapled_status varchar(1),
+  script_name varchar(50),
+  scriptdesc varchar(100)
 );
 
 create table vw_exchange_wise_summary_m (
@@ -2355,6 +2453,12 @@ create table brokslab (
   todate date,
   finyear varchar(8),
   effyear integer
+);
+
+create table levyaccount (
+  exchange varchar(10),
+  accode varchar(20),
+  accname varchar(100)
 );
 
 create table clientmaster (
@@ -2884,7 +2988,11 @@ create table dpmch (
   mch_zone varchar(10),
   mch_trx_date date,
   mch_dpid varchar(20),
-  mch_quantity numeric(18)
+  mch_quantity numeric(18),
+  mch_exchange varchar(10),
+  mch_booktype varchar(10),
+  mch_settlementno numeric(10),
+  clientcode varchar(20)
 );
 
 create table isindetail (
@@ -3911,6 +4019,12 @@ create sequence ldx_log1010_id_seq;
 create or replace function to_char(p_text text) returns text as $$
 begin
   return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
+begin
+  return coalesce(p_value, nullif(p_default, '')::timestamp);
 end;
 $$ language plpgsql immutable;
 
