@@ -1924,6 +1924,38 @@ create table dt_i_subbrokershare (
   sharepercent numeric(6,2)
 );
 
+create table levelclient (
+  firmnumber varchar(10),
+  financialyear integer,
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchid varchar(10),
+  subbrokercode varchar(20)
+);
+
+create table levelsubbroker (
+  firmnumber varchar(10),
+  financialyear integer,
+  branchid varchar(10),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  parentcode varchar(20),
+  sharepercent numeric(6,2)
+);
+
+create table levelbrokerage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchid varchar(10),
+  instrumenttype varchar(10),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4)
+);
+
 create table contractmemo (
   firmnumber varchar(10),
   docno varchar(20),
@@ -2384,6 +2416,12 @@ create table brokslab (
   todate date,
   finyear varchar(8),
   effyear integer
+);
+
+create table levyaccount (
+  exchange varchar(10),
+  accode varchar(20),
+  accname varchar(100)
 );
 
 create table clientmaster (
@@ -3944,6 +3982,12 @@ create sequence ldx_log1010_id_seq;
 create or replace function to_char(p_text text) returns text as $$
 begin
   return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
+begin
+  return coalesce(p_value, nullif(p_default, '')::timestamp);
 end;
 $$ language plpgsql immutable;
 

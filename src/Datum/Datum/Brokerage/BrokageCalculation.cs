@@ -368,6 +368,7 @@ namespace brokerage
 
                 //Filling the data in datatable with the help of dataadapter object
                 loVelmera.moDataadapter.Fill(loDatatableforhajirinfo);
+                loVelmera.gcErrormessage = "OK";
 
                 return loDatatableforhajirinfo;
             }
