@@ -26,6 +26,18 @@ namespace Datum.Tests
             }
         }
 
+        // A branch login of user "datum" on branch tcBranch (with its sub-branch 02 when tnSubho is 1), as in BrokqryPart1Tests.
+        Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
+        {
+            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST'), ('0001', '03', '00', 'SOUTH');\n" +
+                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2'), ('0001', 'SOUTH', 'Z3');\n");
+            Velmera.branomex loVelmera = Db.Login(tcBranchid, true);
+            maSessions.Add(loVelmera);
+            return loVelmera;
+        }
+
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
         static readonly brokerage.brokqry Brokqry = new brokerage.brokqry();
 
@@ -86,6 +98,20 @@ namespace Datum.Tests
             loVelmera.gcErrormessage = "";
             Assert.Null(Brokqry.Levelbrok(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 1, 0, "", "", "", "N", 1, "", 1, "", 1, "", "", loVelmera));
             Assert.Equal("Connection is not open. Please login again.", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void LevelbrokOfABranchLogin()
+        {
+            Db.Exec(LevelRows);
+            // branch 01 with its sub-branch 02, then branch 01 alone
+            Velmera.branomex loVelmera = BranchLogin("C01", "01", 1);
+            DataTable loLevels = Brokqry.Levelbrok(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 1, 0, "", "", "", "N", 1, "", 1, "", 1, "", "", loVelmera);
+            Assert.True(loLevels != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "01", "02" }, loLevels.Rows.Cast<DataRow>().Select(r => (string)r["groupcode"]).ToArray());
+            loVelmera = BranchLogin("C01", "01", 0);
+            loLevels = Brokqry.Levelbrok(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 1, 0, "", "", "", "N", 1, "", 1, "", 1, "", "", loVelmera);
+            Assert.Equal(370m, Dec(loLevels.Rows.Cast<DataRow>().Single(), "totalbrokerage"));
         }
 
         [Fact]
