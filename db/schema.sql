@@ -71,8 +71,10 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
+  emailflag char(1),
   subbroker varchar(20),
   clientname varchar(100),
+  opco varchar(10),
   clienttype varchar(10),
   address1 varchar(100),
   address2 varchar(100),
@@ -918,7 +920,9 @@ create table companydetails (
   financialyear varchar(8),
   companyname varchar(100),
   mailformat numeric(2),
-  mailtemplate varchar(4000)
+  mailtemplate varchar(4000),
+  shortagemailheader varchar(4000),
+  shortagemailfooter varchar(4000)
 );
 
 create table ldjobtotal (
@@ -1341,6 +1345,42 @@ create table internalmktshortage (
   updatedon timestamp
 );
 
+create table shortageaffixformat (
+  firmnumber varchar(10),
+  affixformat varchar(100)
+);
+
+create table clientdelivery (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  branchcode varchar(10),
+  productcode numeric(4),
+  obligationqty numeric(18),
+  deliveredqty numeric(18),
+  marketrate numeric(18,4),
+  deliverydate date,
+  nodelivery numeric(1)
+);
+
+create table shortagesetup (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  brokerage numeric(18,4)
+);
+
+create table scripmst (
+  minimum numeric(18),
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1547,6 +1587,22 @@ create table provauctionmodule (
   cvoucherdate varchar(1),
   cfirmnumber varchar(10),
   cstockexcode varchar(20)
+);
+
+create table shortpositions (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  shorttype char(1),
+  internalcode varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  transactiondate date
 );
 
 create table zonalmaster (
@@ -2190,6 +2246,48 @@ create table levyadjust (
   lv67 numeric(18,4)
 );
 
+create table tradebook (
+  firmnumber varchar(10),
+  financialyear integer,
+  party_code varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  segment varchar(5),
+  settno integer,
+  tradedate date,
+  expirydate date,
+  instrument varchar(10),
+  scripcode varchar(20),
+  tradeno varchar(20),
+  orderno varchar(20),
+  buyqty numeric(18,4),
+  sellqty numeric(18,4),
+  turnover numeric(18,4),
+  premium numeric(18,4),
+  brokerage numeric(18,4),
+  branchcode varchar(10),
+  branchho varchar(10),
+  productcode integer,
+  tradetype varchar(1),
+  newclient varchar(1),
+  cancelled varchar(1),
+  deleted integer
+);
+
+create table brokslab (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  segment varchar(5),
+  slabtype varchar(1),
+  slabcode varchar(10),
+  rate numeric(9,4),
+  minimum numeric(18,4),
+  effdate date,
+  todate date,
+  finyear varchar(8),
+  effyear integer
+);
+
 create table barinvntry (
   firmnumber_str varchar(10),
   keyfield_str varchar(40),
@@ -2664,13 +2762,6 @@ create table beneficiarymst (
   firmnumber varchar(10),
   clientcode varchar(20),
   clientname varchar(100),
-  active char(1)
-);
-
-create table scripmst (
-  exchangecode varchar(10),
-  scripcode varchar(20),
-  scripname varchar(100),
   active char(1)
 );
 

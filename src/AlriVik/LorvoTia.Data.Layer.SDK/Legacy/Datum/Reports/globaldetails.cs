@@ -169,7 +169,7 @@ namespace globalreports
                         strsql += ResourceStringTable.ReadString(767266);
                         strsql += ResourceStringTable.ReadString(767363);
                         strsql += ResourceStringTable.ReadString(1126625);
-                        strsql += ResourceStringTable.ReadString(1126777) + lcFirmFilter + ResourceStringTable.ReadString(287664);
+                        strsql += ResourceStringTable.ReadString(1126777) + lcFirmFilter + ResourceStringTable.ReadString(13298);
                         strsql += ResourceStringTable.ReadString(1126886);
                         strsql += ResourceStringTable.ReadString(767790);
                         strsql += ResourceStringTable.ReadString(767915);
@@ -223,10 +223,10 @@ namespace globalreports
                         strsql += ResourceStringTable.ReadString(767266);
                         strsql += ResourceStringTable.ReadString(767363);
                         strsql += ResourceStringTable.ReadString(1126625);
-                        strsql += ResourceStringTable.ReadString(1126777) + lcFirmFilter + ResourceStringTable.ReadString(287664);
+                        strsql += ResourceStringTable.ReadString(1126777) + lcFirmFilter + ResourceStringTable.ReadString(13298);
                         strsql += ResourceStringTable.ReadString(767790);
                         strsql += ResourceStringTable.ReadString(767915);
-                        strsql += ResourceStringTable.ReadString(768032) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(287664);
+                        strsql += ResourceStringTable.ReadString(768032) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
 
                         if (tnAngleselection == 18)
                         {
