@@ -72,16 +72,16 @@ create table dt_i_usermaster (
   region varchar(20),
   zone varchar(20),
   emailflag char(1),
-  subbroker varchar(20),
   clientname varchar(100),
-  opco varchar(10),
-  clienttype varchar(10),
-  address1 varchar(100),
-  address2 varchar(100),
+  email varchar(100),
+  phone varchar(20),
   city varchar(50),
   pincode varchar(10),
-  phone varchar(20),
-  email varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  subbroker varchar(20),
+  opco varchar(10),
+  clienttype varchar(10),
   pan varchar(10),
   activeflag char(1)
 );
@@ -716,7 +716,8 @@ create table acmaster (
   curdealercode varchar(20),
   introducer varchar(20),
   relationshipmgr varchar(20),
-  activeflag char(1)
+  activeflag char(1),
+  isin varchar(12)
 );
 
 create table acgroup (
@@ -912,7 +913,8 @@ create table ledger (
   debit numeric(18,2),
   credit numeric(18,2),
   subheadcode varchar(20),
-  voucherstatus char(1)
+  voucherstatus char(1),
+  exchange varchar(10)
 );
 
 create table companydetails (
@@ -1367,18 +1369,33 @@ create table clientdelivery (
   nodelivery numeric(1)
 );
 
-create table shortagesetup (
+create table physicaldelivery (
   firmnumber varchar(10),
+  finyear numeric(4),
   exchange varchar(10),
-  brokerage numeric(18,4)
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  quantity numeric(18),
+  deliverydate date,
+  status varchar(2)
 );
 
-create table scripmst (
-  minimum numeric(18),
-  exchangecode varchar(10),
+create table dematdelivery (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
   scripcode varchar(20),
-  scripname varchar(100),
-  active char(1)
+  isin varchar(12),
+  quantity numeric(18),
+  deliverydate date,
+  status varchar(2),
+  dpid varchar(20)
 );
 
 create table dglite_connection (
@@ -1603,6 +1620,12 @@ create table shortpositions (
   quantity numeric(18,4),
   rate numeric(18,4),
   transactiondate date
+);
+
+create table standardrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  stdrate numeric(18,4)
 );
 
 create table zonalmaster (
@@ -2288,6 +2311,19 @@ create table brokslab (
   effyear integer
 );
 
+create table clientmaster (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  activationdate date,
+  phoneencrypted integer,
+  phone1 varchar(20),
+  phone2 varchar(20),
+  phone3 varchar(20),
+  phone4 varchar(20)
+);
+
 create table barinvntry (
   firmnumber_str varchar(10),
   keyfield_str varchar(40),
@@ -2762,6 +2798,13 @@ create table beneficiarymst (
   firmnumber varchar(10),
   clientcode varchar(20),
   clientname varchar(100),
+  active char(1)
+);
+
+create table scripmst (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
   active char(1)
 );
 

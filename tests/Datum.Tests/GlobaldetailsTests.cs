@@ -81,5 +81,71 @@ namespace Datum.Tests
             Assert.Null(Clientlist(loVelmera, 18));
             Assert.Equal("Please check DB Connection. Oracle DB Connection not established", loVelmera.gcErrormessage);
         }
+
+        // Cash bills (settlement 101 paid in within the window, 102 after it), an FO bill, one contract note
+        // of each segment, ledger entries before and within the window; clients C1 (two years) and C2.
+        static Velmera.branomex BillSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from clientmaster;\ndelete from dt_i_usermaster;\ndelete from settlementmaster;\ndelete from bills;\ndelete from contractmemo;\ndelete from ledger;\n" +
+                "insert into clientmaster (firmnumber, financialyear, clientcode, clientname, activationdate, phoneencrypted, phone1, phone2) values " +
+                "('0001', 2024, 'C1', 'ALPHA', date '2024-01-01', 0, '111', '222'), ('0001', 2024, 'C2', 'BETA', date '2024-05-01', 0, null, null), ('0001', 2023, 'C1', 'ALPHA OLD', date '2023-01-01', 0, '999', null);\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname) values ('0001', 202400, 'C1', 'ALPHA'), ('0001', 202400, 'C2', 'BETA');\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, payindate, payoutdate) values " +
+                "('0001', 20242025, 'NSE', 'N', 101, 'CASH', date '2024-06-10', date '2024-06-11'), ('0001', 20242025, 'NSE', 'N', 102, 'CASH', date '2024-07-10', date '2024-07-11'), ('0001', 20242025, 'NFO', 'F', 201, 'FO', date '2024-06-12', date '2024-06-13');\n" +
+                "insert into bills (firmnumber, financialyear, exchange, booktype, settlementno, clientcode, billamount) values " +
+                "('0001', 20242025, 'NSE', 'N', 101, 'C1', 1000), ('0001', 20242025, 'NSE', 'N', 101, 'C2', -500), ('0001', 20242025, 'NSE', 'N', 102, 'C1', 700), ('0001', 20242025, 'NFO', 'F', 201, 'C1', 300);\n" +
+                "insert into contractmemo (firmnumber, party_code, exchange, settno, vdt, amt, deleted, productcode) values ('0001', 'C1', 'NSE', 101, date '2024-06-05', 50, 0, 0), ('0001', 'C1', 'NFO', 201, date '2024-06-06', 20, 0, 1);\n" +
+                "insert into ledger (firmnumber, accode, voucherdate, debit, credit, exchange) values ('0001', 'C1', date '2024-05-01', 100, 0, 'NSE'), ('0001', 'C1', date '2024-06-15', 0, 40, 'NSE'), ('0001', 'C2', date '2024-06-20', 10, 0, 'NSE')");
+            return loVelmera;
+        }
+
+        static DataTable Billplusfinance(Velmera.branomex loVelmera, int tnEntireexchange = 1, string tcExchangecode = "", string tcStartclientname = "", string tcEndclientname = "")
+        {
+            DateTime ldStart = new DateTime(2024, 6, 1), ldEnd = new DateTime(2024, 6, 30);
+            return new globalreports.globaldetails().getBillplusfinance(ldStart, ldEnd, ldStart, ldEnd, tnEntireexchange, tcExchangecode, 1, "ORACLE", "", "", "", loVelmera, null, "", "", tcStartclientname, tcEndclientname);
+        }
+
+        static string[] Lines(DataTable loTable)
+        {
+            return loTable.Rows.Cast<DataRow>().Select(r => r["RECTYPE"] + " " + r["CLIENTCODE"] + " " + r["EXCHANGE"] + " " + Convert.ToDecimal(r["NETAMOUNT"]).ToString("0.00")).ToArray();
+        }
+
+        [Fact]
+        public void BillplusfinanceBillsLedgerAndTotals()
+        {
+            Velmera.branomex loVelmera = BillSetup();
+            DataTable loRows = Billplusfinance(loVelmera);
+            Assert.Equal("No of Records : 16", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "CASH C1 NSE 50.00", "CASH C1 NSE 1000.00", "FO C1 NFO 20.00", "FO C1 NFO 300.00", "FINANCE C1  100.00", "LEDGER C1  -40.00",
+                "EXCHANGE C1 NFO 320.00", "EXCHANGE C1 NSE 1050.00", "LEDGERTOTAL C1  60.00", "TOTAL C1  1430.00",
+                "CASH C2 NSE -500.00", "LEDGER C2  10.00", "EXCHANGE C2 NSE -500.00", "LEDGERTOTAL C2  10.00", "TOTAL C2  -490.00", "GRANDTOTAL   940.00" }, Lines(loRows));
+            // the phone numbers of the year's client row are joined into PHONE, the single columns dropped
+            Assert.Equal("111 222   ", loRows.Rows[0]["PHONE"]);
+            Assert.Equal("ALPHA", loRows.Rows[0]["CLIENTNAME"]);
+            Assert.False(loRows.Columns.Contains("PHONE1"));
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        [Fact]
+        public void BillplusfinanceByClientNameAndExchange()
+        {
+            Velmera.branomex loVelmera = BillSetup();
+            Assert.Equal(new[] { "CASH C2 NSE -500.00", "LEDGER C2  10.00", "EXCHANGE C2 NSE -500.00", "LEDGERTOTAL C2  10.00", "TOTAL C2  -490.00", "GRANDTOTAL   -490.00" },
+                Lines(Billplusfinance(loVelmera, 1, "", "B", "C")));
+            loVelmera = Db.Login();
+            // the exchanges: bills, contract notes and the ledger movements of the window (all NSE here); the opening balance is kept
+            Assert.Equal(new[] { "FO C1 NFO 20.00", "FO C1 NFO 300.00", "FINANCE C1  100.00", "EXCHANGE C1 NFO 320.00", "LEDGERTOTAL C1  100.00", "TOTAL C1  420.00",
+                "GRANDTOTAL   420.00" }, Lines(Billplusfinance(loVelmera, 0, "NFO?~BSE")));
+        }
+
+        [Fact]
+        public void BillplusfinanceNeedsAConnection()
+        {
+            Velmera.branomex loVelmera = BillSetup();
+            loVelmera.gcConn.Close();
+            Assert.Null(Billplusfinance(loVelmera));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
