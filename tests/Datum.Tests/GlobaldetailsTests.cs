@@ -147,5 +147,77 @@ namespace Datum.Tests
             Assert.Null(Billplusfinance(loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
+
+        // Cash trades of C1 (one before the period, a same-day buy and sell) and C2 (one after the period),
+        // one of firm 0002, trade-book rows of both segments, demat movements, closing rates of two dates.
+        static Velmera.branomex PortfolioSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from cashtrades;\ndelete from tradebook;\ndelete from demattrans;\ndelete from closingrates;\ndelete from scripmst;\ndelete from dt_i_usermaster;\ndelete from clientmaster;\n" +
+                "delete from sequence where firmnumber = '0001';\ninsert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '" + Db.Year + "');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname) values ('0001', 202400, 'C1', 'ALPHA'), ('0001', 202400, 'C2', 'BETA');\n" +
+                "insert into clientmaster (firmnumber, financialyear, clientcode, clientname) values ('0001', 2024, 'C1', 'ALPHA CM'), ('0001', 2024, 'C2', 'BETA CM');\n" +
+                "insert into scripmst (exchangecode, scripcode, scripname) values ('NSE', 'INFY', 'INFOSYS'), ('NSE', 'TCS', 'TCS LTD');\n" +
+                "insert into cashtrades (firmnumber, exchange, clientcode, scripcode, transactiondate, buysell, quantity, marketrate, brokerage) values " +
+                "('0001', 'NSE', 'C1', 'INFY', date '2024-05-10', 'B', 100, 10, 1), ('0001', 'NSE', 'C1', 'INFY', date '2024-06-05', 'B', 50, 12, 1), " +
+                "('0001', 'NSE', 'C1', 'INFY', date '2024-06-20', 'S', 30, 15, 1), ('0001', 'NSE', 'C1', 'INFY', date '2024-06-20', 'B', 10, 14, 1), " +
+                "('0001', 'NSE', 'C2', 'TCS', date '2024-06-07', 'B', 5, 100, 2), ('0001', 'NSE', 'C2', 'TCS', date '2024-07-07', 'B', 5, 110, 2), ('0002', 'NSE', 'C9', 'TCS', date '2024-06-07', 'B', 7, 100, 2);\n" +
+                "insert into tradebook (firmnumber, party_code, segment, scripcode, tradedate, buyqty, sellqty, turnover, brokerage, premium, deleted) values " +
+                "('0001', 'C1', 'CASH', 'INFY', date '2024-06-05', 50, 0, 600, 1, 0, 0), ('0001', 'C1', 'FO', 'INFY', date '2024-06-12', 0, 200, 3000, 5, 40, 0);\n" +
+                "insert into demattrans (firmnumber, party_code, scrip_cd, qty, trans_cat, billdate) values ('0001', 'C1', 'INFY', 20, 'D', date '2024-06-21'), ('0001', 'C2', 'TCS', 3, 'R', date '2024-06-08');\n" +
+                "insert into closingrates (exchangecode, scripcode, ratedate, closerate) values ('NSE', 'INFY', date '2024-06-28', 16), ('NSE', 'INFY', date '2024-06-30', 17), ('NSE', 'TCS', date '2024-06-28', 105)");
+            return loVelmera;
+        }
+
+        static DataTable Portfolio(Velmera.branomex loVelmera, int tnAngle, int tnMarkethistory = 0, string tcStartclientcode = "", string tcEndclientcode = "")
+        {
+            return new globalreports.globaldetails().Portfolioposition(new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), 0, tnAngle, "ORACLE", "", "", "", tnMarkethistory,
+                new DateTime(2024, 6, 28), "", loVelmera, null, "", tcStartclientcode, tcEndclientcode, "", "");
+        }
+
+        static decimal Value(DataRow loRow, string tcColumn)
+        {
+            return Convert.ToDecimal(loRow[tcColumn]);
+        }
+
+        [Fact]
+        public void PortfoliopositionOpeningTradesDematAndMarketValue()
+        {
+            Velmera.branomex loVelmera = PortfolioSetup();
+            DataTable loRows = Portfolio(loVelmera, 1);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2" }, Column(loRows, "CLIENTCODE"));
+            DataRow loInfy = loRows.Rows[0];
+            Assert.Equal("ALPHA", loInfy["CLIENTNAME"]);
+            Assert.Equal(new[] { 100m, 60m, 30m, 20m, 110m }, new[] { "OPENQTY", "BUYQTY", "SELLQTY", "DEMATOUT", "CLOSINGQTY" }.Select(c => Value(loInfy, c)).ToArray());
+            // the same-day buy and sell of 20 June is trading turnover, the rest delivery; valued at the latest rate
+            Assert.Equal(new[] { 590m, 600m, 200m, 17m, 1870m }, new[] { "TRADINGTURNOVER", "DELIVERYTURNOVER", "FOSELLQTY", "MARKETRATE", "MARKETVALUE" }.Select(c => Value(loInfy, c)).ToArray());
+            Assert.Equal(new[] { 5m, 3m, 8m }, new[] { "BUYQTY", "DEMATIN", "CLOSINGQTY" }.Select(c => Value(loRows.Rows[1], c)).ToArray());
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        [Fact]
+        public void PortfoliopositionMarketDateOtherAngleAndClientRange()
+        {
+            Velmera.branomex loVelmera = PortfolioSetup();
+            DataTable loRows = Portfolio(loVelmera, 2, 1);
+            Assert.Equal(new[] { "INFY", "TCS" }, Column(loRows, "SCRIPCODE"));
+            Assert.Equal("ALPHA CM", loRows.Rows[0]["CLIENTNAME"]);
+            Assert.Equal(16m, Value(loRows.Rows[0], "MARKETRATE"));
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "C2" }, Column(Portfolio(loVelmera, 1, 0, "C2", "C2"), "CLIENTCODE"));
+        }
+
+        [Fact]
+        public void PortfoliopositionAngleThreeAndClosedConnection()
+        {
+            // angle 3 orders by ", , ": its SQL is refused and the error path answers
+            Velmera.branomex loVelmera = PortfolioSetup();
+            Assert.Null(Portfolio(loVelmera, 3));
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Null(Portfolio(loVelmera, 1));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
