@@ -89,7 +89,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from clientmaster;\ndelete from dt_i_usermaster;\ndelete from settlementmaster;\ndelete from bills;\ndelete from contractmemo;\ndelete from ledger;\n" +
                 "insert into clientmaster (firmnumber, financialyear, clientcode, clientname, activationdate, phoneencrypted, phone1, phone2) values " +
-                "('0001', 2024, 'C1', 'ALPHA', date '2024-01-01', 0, '111', '222'), ('0001', 2024, 'C2', 'BETA', date '2024-05-01', 0, null, null), ('0001', 2023, 'C1', 'ALPHA OLD', date '2023-01-01', 0, '999', null);\n" +
+                "('0001', 2024, 'C1', 'ALPHA', date '2024-01-01', 0, '111', '222'), ('0001', 2024, 'C2', 'BETA', date '2024-05-01', 1, '0BCD', '5AB'), ('0001', 2023, 'C1', 'ALPHA OLD', date '2023-01-01', 0, '999', null);\n" +
                 "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname) values ('0001', 202400, 'C1', 'ALPHA'), ('0001', 202400, 'C2', 'BETA');\n" +
                 "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, payindate, payoutdate) values " +
                 "('0001', 20242025, 'NSE', 'N', 101, 'CASH', date '2024-06-10', date '2024-06-11'), ('0001', 20242025, 'NSE', 'N', 102, 'CASH', date '2024-07-10', date '2024-07-11'), ('0001', 20242025, 'NFO', 'F', 201, 'FO', date '2024-06-12', date '2024-06-13');\n" +
@@ -123,6 +123,8 @@ namespace Datum.Tests
             // the phone numbers of the year's client row are joined into PHONE, the single columns dropped
             Assert.Equal("111 222   ", loRows.Rows[0]["PHONE"]);
             Assert.Equal("ALPHA", loRows.Rows[0]["CLIENTNAME"]);
+            // C2's numbers are kept coded: the first letter picks the start of the key, the others map letters to digits
+            Assert.Equal("123 56   ", loRows.Rows[10]["PHONE"]);
             Assert.False(loRows.Columns.Contains("PHONE1"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
