@@ -100,7 +100,7 @@ namespace Shortage
 
                 var setmstr = new DataTable();
                 setmstr = loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, tnStartsettlement, System.DateTime.Now, loVelmera);
-                if ((loVelmera.gcErrormessage.Substring(0, 2) != "10"))
+                if ((loVelmera.gcErrormessage.Substring(0, 2) != "No"))
                 {
                     if ((loVelmera.gcConn.State == ConnectionState.Open))
                     {
@@ -357,7 +357,7 @@ namespace Shortage
                     {
                         if ((string.IsNullOrEmpty(Convert.ToString(tblNode.Rows[lnI]["effective_participant_code"]).Trim()) == false))
                         {
-                            loVar.WriteLine((lnI + 1).ToString() + ResourceStringTable.ReadString(2090160) + Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(2090171)]).Trim() + "," + ((Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(285670)]).Trim() == "S") ? (loVelmera.gcFinancialyear.Substring(2, 2) + loVelmera.gcFinancialyear.Substring(7, 2) + Convert.ToString(tblNode.Rows[lnI]["settlement_no"]).Trim().PadLeft(7, '0').Substring(4, 3)) : Convert.ToString(tblNode.Rows[lnI]["settlement_no"]).Trim()) + "," + Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(1810324)]).Trim() + "," + (lnI + 1).ToString() + "," + tdTransactiondate.ToString("dd/MM/yyyy") + "," + Convert.ToString(Math.Abs(Convert.ToDouble(tblNode.Rows[lnI]["executed_quantity"]))) + "," + Convert.ToString(tblNode.Rows[lnI]["exchange_code"]).Trim() + "," + Convert.ToString(tblNode.Rows[lnI]["effective_participant_code"]).Trim() + ",");
+                            loVar.WriteLine((lnI + 1).ToString() + ResourceStringTable.ReadString(2090160) + Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(2090171)]).Trim() + "," + ((Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(285670)]).Trim() == "S") ? (loVelmera.gcFinancialyear.Substring(2, 2) + loVelmera.gcFinancialyear.Substring(6, 2) + Convert.ToString(tblNode.Rows[lnI]["settlement_no"]).Trim().PadLeft(7, '0').Substring(4, 3)) : Convert.ToString(tblNode.Rows[lnI]["settlement_no"]).Trim()) + "," + Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(1810324)]).Trim() + "," + (lnI + 1).ToString() + "," + tdTransactiondate.ToString("dd/MM/yyyy") + "," + Convert.ToString(Math.Abs(Convert.ToDouble(tblNode.Rows[lnI]["executed_quantity"]))) + "," + Convert.ToString(tblNode.Rows[lnI]["exchange_code"]).Trim() + "," + Convert.ToString(tblNode.Rows[lnI]["effective_participant_code"]).Trim() + ",");
                         }
                     }
                 }
