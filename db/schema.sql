@@ -1658,6 +1658,42 @@ create table tmp_filename (
   filename varchar(500)
 );
 
+create table internalsettlement (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  settlementno numeric(10),
+  settlement_type varchar(10),
+  internalcode varchar(20),
+  clientcode varchar(20),
+  quantity numeric(18),
+  status char(1),
+  trandate date
+);
+
+create table dematcharges (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  exchange varchar(10),
+  settlementno numeric(10),
+  settlement_type varchar(10),
+  clientcode varchar(20),
+  dpid varchar(20),
+  booktype numeric(3),
+  branchid varchar(10),
+  charges numeric(18,2),
+  servicetax numeric(18,2),
+  clearingcharges numeric(18,2),
+  trandate date
+);
+
+create table demataccount (
+  firmcode varchar(10),
+  finyear numeric(8),
+  exchange varchar(10),
+  accountcenter varchar(20)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1922,6 +1958,38 @@ create table dt_i_subbrokershare (
   subbrokercode varchar(20),
   exchange varchar(10),
   sharepercent numeric(6,2)
+);
+
+create table levelclient (
+  firmnumber varchar(10),
+  financialyear integer,
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchid varchar(10),
+  subbrokercode varchar(20)
+);
+
+create table levelsubbroker (
+  firmnumber varchar(10),
+  financialyear integer,
+  branchid varchar(10),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  parentcode varchar(20),
+  sharepercent numeric(6,2)
+);
+
+create table levelbrokerage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchid varchar(10),
+  instrumenttype varchar(10),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4)
 );
 
 create table contractmemo (
