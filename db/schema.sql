@@ -927,7 +927,8 @@ create table companydetails (
   mailformat numeric(2),
   mailtemplate varchar(4000),
   shortagemailheader varchar(4000),
-  shortagemailfooter varchar(4000)
+  shortagemailfooter varchar(4000),
+  bulktransferdefaultformat numeric(2)
 );
 
 create table ldjobtotal (
@@ -1357,6 +1358,7 @@ create table shortageaffixformat (
 
 create table clientdelivery (
   firmnumber varchar(10),
+  finyear numeric(4),
   exchange varchar(10),
   settlement_type varchar(10),
   recordno numeric(10),
@@ -1812,13 +1814,13 @@ create table fotrades (
   settlementno numeric(10),
   transactiondate date,
   clientcode varchar(20),
-  scripcode varchar(20),
-  expirydate date,
-  strikeprice numeric(18,4),
-  optiontype varchar(2),
   buysell char(1),
   quantity numeric(18,4),
   marketrate numeric(18,4),
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  scripcode varchar(20),
+  expirydate date,
   brokerage numeric(18,4),
   bfflag numeric(1)
 );
@@ -2470,7 +2472,9 @@ create table clientmaster (
   phone1 varchar(20),
   phone2 varchar(20),
   phone3 varchar(20),
-  phone4 varchar(20)
+  phone4 varchar(20),
+  branchid varchar(10),
+  branchho numeric(10)
 );
 
 create table barinvntry (
@@ -3550,6 +3554,16 @@ create table dmat.clientprofile (
   financialyear numeric(8),
   dpacct varchar(20),
   profiletype varchar(1)
+);
+
+create table fospanmargin (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  segment varchar(10),
+  margindate date,
+  clientcode varchar(20),
+  spanmargin numeric(18,2),
+  exposuremargin numeric(18,2)
 );
 
 create table exchangemaster (
