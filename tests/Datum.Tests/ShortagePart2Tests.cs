@@ -512,11 +512,11 @@ namespace Datum.Tests
         {
             Db.Exec("delete from internalsettlement;\ndelete from dematcharges;\ndelete from demataccount;\n" +
                 "delete from dt_i_usermaster where clientkeyname in ('D1', 'D2', 'D3');\ndelete from settlementmaster where firmnumber = '0001';\n" +
-                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, clientname, activeflag) values ('0001', 2024, 'D1', 'BR1', 'Client One', 'Y'), ('0001', 2024, 'D2', 'BR2', 'Client Two', 'N'), ('0001', 2024, 'D3', 'BR1', 'Client Three', 'Y');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, clientname, activeflag) values ('0001', 2024, 'D1', '01', 'Client One', 'Y'), ('0001', 2024, 'D2', '02', 'Client Two', 'N'), ('0001', 2024, 'D3', '01', 'Client Three', 'Y');\n" +
                 "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno) values ('0001', 2024, 'NSE', 'N', 101), ('0001', 2024, 'BSE', 'N', 102);\n" +
                 "insert into internalsettlement values ('0001', 2024, 'NSE', 201, 'N', 'IC1', 'D1', 100, 'A', date '2024-06-10'), ('0001', 2024, 'BSE', 202, 'N', 'IC2', 'D2', 50, 'A', date '2024-06-11');\n" +
-                "insert into dematcharges values ('0001', 2024, 'NSE', 101, 'N', 'D1', 'IN300001', 3, 'BR1', 80, 15, 5, date '2024-06-12'), ('0001', 2024, 'NSE', 101, 'N', 'D1', 'IN300001', 3, 'BR1', 20, 0, 0, date '2024-06-13'), " +
-                "('0001', 2024, 'BSE', 102, 'N', 'D2', '12000001', 4, 'BR2', 50, 0, 0, date '2024-06-12'), ('0001', 2024, 'NSE', 101, 'N', 'D3', 'IN300003', 3, 'BR1', 30, 0, 0, date '2024-06-12');\n" +
+                "insert into dematcharges values ('0001', 2024, 'NSE', 101, 'N', 'D1', 'IN300001', 3, '01', 80, 15, 5, date '2024-06-12'), ('0001', 2024, 'NSE', 101, 'N', 'D1', 'IN300001', 3, '01', 20, 0, 0, date '2024-06-13'), " +
+                "('0001', 2024, 'BSE', 102, 'N', 'D2', '12000001', 4, '02', 50, 0, 0, date '2024-06-12'), ('0001', 2024, 'NSE', 101, 'N', 'D3', 'IN300003', 3, '01', 30, 0, 0, date '2024-06-12');\n" +
                 "insert into demataccount values ('0001', 2024, 'NSE', 'AC1')");
         }
 
@@ -529,7 +529,7 @@ namespace Datum.Tests
             Assert.Equal(new[] { "BSE", "NSE" }, Column(loRows, "id"));
             Assert.Equal(new[] { "D2", "D1" }, Column(loRows, "accode"));
             Assert.Equal(new[] { "IC2", "IC1" }, Column(loRows, "branchcode"));
-            Assert.Equal(new[] { "BR2", "AC1" }, Column(loRows, "accountcenter"));
+            Assert.Equal(new[] { "02", "AC1" }, Column(loRows, "accountcenter"));
             Assert.Equal(new[] { "50.00", "120.00" }, Column(loRows, "totalbrokerage"));
             Assert.Equal(new[] { "4", "3" }, Column(loRows, "booktype"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
@@ -542,6 +542,13 @@ namespace Datum.Tests
             Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
             Velmera.branomex loVelmera = Db.Login();
             DataTable loRows = loShort.Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (101, 102)", loVelmera, new AldeRia.branomex(), "IC1");
+            Assert.Equal(new[] { "D1" }, Column(loRows, "accode"));
+
+            // a login of branch 01 sees its own clients only
+            Db.Exec("delete from dt_branchlogin;\ninsert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin) values ('0001', 'datum', '01', 0)");
+            loVelmera = Db.Login("C01");
+            loRows = loShort.Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (101, 102)", loVelmera, new AldeRia.branomex(), "");
+            Db.Exec("delete from dt_branchlogin");
             Assert.Equal(new[] { "D1" }, Column(loRows, "accode"));
 
             loVelmera = Db.Login();
