@@ -92,9 +92,9 @@ namespace ClientDemat
                         {
                             lcSql = lcSql + " And ( ";
                         }
-                        lcSql = lcSql + " ( Settid = '" + Convert.ToString(loSettmasterdt.Rows[lnCount]["GcExch"]) + "' ";
-                        lcSql = lcSql + " And Setmid = '" + Convert.ToString(loSettmasterdt.Rows[lnCount]["GcSetmid"]) + "' ";
-                        lcSql = lcSql + " And Drcr = " + Convert.ToString(Convert.ToDouble(loSettmasterdt.Rows[lnCount]["GcDrcr"])) + " ) ";
+                        lcSql = lcSql + " ( dh.exchgseg_code = '" + Convert.ToString(loSettmasterdt.Rows[lnCount]["GcExch"]) + "' ";
+                        lcSql = lcSql + " And dh.booktype = '" + Convert.ToString(loSettmasterdt.Rows[lnCount]["GcSetmid"]) + "' ";
+                        lcSql = lcSql + " And dh.sett_no = " + Convert.ToString(Convert.ToDouble(loSettmasterdt.Rows[lnCount]["GcDrcr"])) + " ) ";
                         llFirst = true;
                     }
                     lnCount++;
