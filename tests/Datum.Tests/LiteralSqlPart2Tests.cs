@@ -57,5 +57,45 @@ insert into demattrans (firmnumber, finyear, exchgseg_code, booktype, sett_no, p
             Assert.StartsWith("Error : ORA-00900", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
+        // Clients C1 (sub-broker SB1, 40% share) and C2 with cash trades on NSE and BSE and an F&O trade in April,
+        // one cash trade in May; the proprietary account PRO1 trades too.
+        static void Trades()
+        {
+            Db.Exec(@"delete from dt_i_usermaster; delete from familymaster; delete from dt_i_subbroker; delete from dt_i_subbrokershare;
+delete from cashtrades; delete from csrmtrade; delete from clientreg; delete from fotrades; delete from refundadjust;
+insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, familycode, subbroker, clienttype) values ('0001', 2024, 'C1', 'Client one', '01', 'F1', 'SB1', 'CLI'),
+ ('0001', 2024, 'C2', 'Able two', '02', null, null, 'CLI'), ('0001', 2024, 'PRO1', 'Own account', '01', null, null, 'PRO');
+insert into familymaster values ('0001', 'F1', 'Family one');
+insert into dt_i_subbroker (firmnumber, finyear, subbrokercode, subbrokername, active, fromyear) values ('0001', 2024, 'SB1', 'Sub one', 'Y', 2020);
+insert into dt_i_subbrokershare values ('0001', 'SB1', 'NSE', 40);
+insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values
+ ('0001', 'NSE', 'N', 1, '2024-04-05', 'C1', 'B', 100, 10, 5), ('0001', 'BSE', 'N', 3, '2024-04-15', 'C2', 'B', 10, 100, 2),
+ ('0001', 'NSE', 'N', 4, '2024-05-02', 'C1', 'B', 1000, 1, 50), ('0001', 'NSE', 'N', 1, '2024-04-05', 'PRO1', 'B', 100, 1, 1);
+insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage, bfflag) values
+ ('0001', 'NSE', 'F', 6, '2024-04-12', 'C1', 'B', 2, 200, 4, 0)");
+        }
+
+        [Fact]
+        public void Clientbrokdet_gives_each_clients_turnover_and_brokerage()
+        {
+            Trades();
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, null, 1, "", new DateTime(2024, 4, 1), new DateTime(2024, 4, 30), 0, "", "", 1, "");
+            Assert.Equal("Following rows are fetched - 2", loVelmera.gcErrormessage);
+            string[] laColumns = { "clientcode", "clientname", "subbrokername", "cashturnover", "foturnover", "turnover", "brokerage", "netbrokerage", "subbrokerage" };
+            Assert.Equal(new[] { "C1|Client one|Sub one|1000|400|1400|9|9|3.6", "C2|Able two||1000|0|1000|2|2|0" }, new[] { Row(loTable.Rows[0], laColumns), Row(loTable.Rows[1], laColumns) });
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+        // One client: AldeRia's client list (angle 17) gets " AND a.party_code='C1' " after its closed subquery
+        // (Oracle refuses it too), so the lookup's error comes back.
+        [Fact]
+        public void Clientbrokdet_of_one_client_stops_at_the_client_lookup()
+        {
+            Trades();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, new AldeRia.branomex(), 0, "C1", new DateTime(2024, 4, 1), new DateTime(2024, 4, 30), 0, "", "", 1, ""));
+            Assert.StartsWith("Error : ORA-00900", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
     }
 }
