@@ -4,7 +4,8 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Issue 21, part 2: ClientDemat.getclientdemat (through Shortage.Shortdelivery.demattransaction).
+    // Issue 21, part 2: ClientDemat.getclientdemat (through Shortage.Shortdelivery.demattransaction) and
+    // getsubbrokerage.getclientbrokdet (through Turnover.getClientTurnplusbrok, getTurnplusbrok angle 501).
     public class LiteralSqlPart2Tests
     {
         static string Row(DataRow loRow, params string[] taColumns)
