@@ -5,6 +5,10 @@ create schema if not exists ac_conv;
 
 create schema if not exists dpmaster;
 
+create schema if not exists pkg_fut_demat_processing;
+
+create schema if not exists tranposplus;
+
 create schema if not exists msajag;
 
 create schema if not exists dmat;
@@ -367,6 +371,7 @@ create table clientmst (
   cstleadscode varchar(20),
   cststatus varchar(10),
   cstmobile varchar(20),
+  cstemail varchar(100),
   cstmisc18 varchar(20)
 );
 
@@ -720,11 +725,100 @@ create table acbalance (
   firmnumber varchar(10),
   finyear numeric(4),
   branchid varchar(10),
-  accode varchar(20),
+  accountcode varchar(20),
   opening numeric(18,2),
   debit numeric(18,2),
   credit numeric(18,2),
   closing numeric(18,2)
+);
+
+create table cm_firm (
+  firm_id varchar(10),
+  firm_typecode varchar(10),
+  phone varchar(20),
+  fax varchar(20),
+  directphone varchar(20),
+  directfax varchar(20),
+  emailaddr varchar(100),
+  collection varchar(20),
+  showonportal numeric(1),
+  letterhead varchar(100),
+  timezone varchar(50),
+  tz_standardname varchar(50),
+  tz_daylightname varchar(50),
+  tz_offsetminutes numeric(4),
+  tz_offsethours numeric(4),
+  tz_offsetmonths numeric(4),
+  tz_offsetdays numeric(4),
+  defaultcity varchar(50),
+  defaultstate varchar(50),
+  defaultcountry varchar(50),
+  active numeric(1),
+  settingsoptions varchar(100)
+);
+
+create table clientscripbrokerage (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  scripcode varchar(20),
+  fromdate date,
+  todate date,
+  tradebrokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  minimumbrokerage numeric(18,4),
+  active numeric(1)
+);
+
+create table cashtrades (
+  scripcode varchar(20),
+  tradetype char(1),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4)
+);
+
+create table family_segactivate (
+  col_firm_no varchar(10),
+  col_fincyrfor varchar(8),
+  col_family_code varchar(20),
+  col_family_name varchar(100),
+  col_client_code varchar(20),
+  col_segment varchar(10),
+  col_activedate date,
+  col_activecmbrk numeric(1),
+  col_process_isempty varchar(1)
+);
+
+create table actrights (
+  firm_number varchar(10),
+  user_id varchar(20),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10),
+  active numeric(1)
+);
+
+create table slipbook0001 (
+  cunicodenumber varchar(20),
+  cpeillnumber varchar(20),
+  cdeductibleexplanation varchar(100),
+  crecordtype varchar(10),
+  cclientcode varchar(20),
+  nfromslipno numeric(10),
+  ntoslipno numeric(10),
+  dissuedate date,
+  cstatus varchar(20),
+  cissuedby varchar(20),
+  cremarks varchar(100)
 );
 
 create table id_m (
@@ -1074,6 +1168,525 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table acccodes (
+  firmcode varchar(10),
+  finyear integer,
+  seqnumber numeric(12),
+  vouchercode varchar(20),
+  vouchdetailno numeric(6),
+  exchange varchar(100),
+  booktype varchar(100),
+  family varchar(20),
+  subfamily varchar(20),
+  dealer varchar(20),
+  curdealer varchar(20),
+  branchteamleader varchar(20),
+  branchintroducer varchar(20),
+  relation varchar(20),
+  branchho varchar(20),
+  branchhoc varchar(20),
+  authoriseddate date,
+  forexchange varchar(10),
+  scriptname varchar(100),
+  contractsize numeric(18,4),
+  optiontype varchar(10),
+  patype varchar(10),
+  instrument varchar(20),
+  assetcode varchar(20),
+  strategy varchar(20),
+  entrydescript varchar(100),
+  expdate date,
+  constitution varchar(50),
+  noofcontracts numeric(18,4),
+  bookvalue_cur numeric(18,4),
+  close_rate numeric(18,4),
+  diffvalue_cur numeric(18,4),
+  pmfpmdiff_cur numeric(18,4),
+  mtmvaluefor numeric(18,4),
+  totalbrokerage numeric(18,4),
+  narration varchar(200),
+  remarks varchar(200),
+  orderstatus varchar(100),
+  audited integer,
+  balanceqty numeric(18,4)
+);
+
+create table vouchdetail (
+  vouchercode varchar(20),
+  vouchdetailno numeric(6),
+  voucherdate date,
+  deliverydate varchar(11),
+  valuedate date,
+  hddcbranchcode varchar(20),
+  hddcbuysell varchar(10),
+  qty numeric(18,4),
+  brokerage1 numeric(18,4),
+  narration varchar(200),
+  orderstatus varchar(100)
+);
+
+create table clientbrokerage (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  clientcode varchar(20),
+  billdate date,
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stampduty numeric(18,4),
+  jvposted char(1)
+);
+
+create table autojvsetup (
+  firmnumber varchar(10),
+  yearcode varchar(8),
+  exchange varchar(10),
+  brokerageaccount varchar(20),
+  brokeragename varchar(100),
+  taxaccount varchar(20),
+  taxname varchar(100),
+  stampaccount varchar(20),
+  stampname varchar(100),
+  active char(1)
+);
+
+create table barinvntry (
+  firmnumber_str varchar(10),
+  keyfield_str varchar(40),
+  parent_str varchar(40),
+  sellind_num numeric(16,4),
+  ship_ind varchar(1),
+  delivery_rate numeric(16,4),
+  timestamp_chr varchar(14),
+  lupdate_dat timestamp
+);
+
+create table tranposplus.view_location_firm (
+  fcfirmnumber numeric(4),
+  fcname varchar(60)
+);
+
+create table tranposplus.view_contract (
+  fcfirmnumber numeric(4),
+  fcfirmcode varchar(10),
+  fcbranchcode varchar(10),
+  fcmainclient varchar(10),
+  fcfilenumber varchar(20),
+  fdcontractdate date,
+  fccontractno varchar(20),
+  fcshare varchar(20),
+  fcexchcode varchar(10),
+  fnquantity numeric(18,4),
+  fnquantityorg numeric(18,4),
+  fncliquantity numeric(18,4),
+  fncoverdquantity numeric(18,4),
+  fdevaldate date,
+  fnrateperunit numeric(18,4),
+  frpremium numeric(18,4),
+  fddeliverydate date,
+  fccontract_source__c varchar(20),
+  fcrus_leg_lock char(1)
+);
+
+create table tranposplus.firm_location (
+  firm_id varchar(10),
+  fcbranchcode varchar(10),
+  fnquantity numeric(18,4),
+  fncompanycode varchar(10),
+  fnbranchho varchar(10),
+  fnfamily varchar(10),
+  fnsubfamily varchar(10),
+  fndealer varchar(10),
+  fntransfertype__c varchar(10),
+  fncrossdealer varchar(10),
+  fnteamleader varchar(10),
+  fnintroducer varchar(10),
+  issue_dlr varchar(10)
+);
+
+create table tranposplus.view_client (
+  fcclientcode varchar(20),
+  fcclientname varchar(60),
+  fcfilenumber varchar(20),
+  fccpid varchar(20),
+  fcsettforfocli char(1),
+  fcbuylock__c char(1),
+  cshyryes__c char(1),
+  margen_sell_only char(1)
+);
+
+create table tranposplus.view_client_location_contract (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10),
+  fddatefrom date,
+  fddateto date
+);
+
+create table tranposplus.view_family (
+  fncode varchar(20),
+  fcname varchar(60),
+  fcprettyclientcode varchar(20)
+);
+
+create table tranposplus.view_lov (
+  fncode varchar(10),
+  fcsettlementtype__c varchar(20)
+);
+
+create table tranposplus.view_security (
+  fcfirmnumber numeric(4),
+  fnyear numeric(8),
+  fcinstrcode varchar(20),
+  fcclasscode char(1),
+  fc_instrument_type__c varchar(10),
+  fcupdownpercent numeric(10,4),
+  fncircuitlower numeric(18,4),
+  fncircuitlower__c numeric(18,4),
+  fccircuitlower__c numeric(18,4),
+  fncircuitupper__c numeric(18,4),
+  fccircuitupper__c numeric(18,4),
+  fcindexvalue numeric(18,4),
+  fdexpirydate__c date,
+  fddlvyexpirymth__c date,
+  fdbcdate date,
+  fccircuitratiolower numeric(10,4),
+  fccircuitratioupper numeric(10,4)
+);
+
+create table tranposplus.client_location_contract__c (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10)
+);
+
+create table tranposplus.instrument_type__c (
+  fcfirmnumber numeric(4),
+  fc_instrument_type__c varchar(10)
+);
+
+create table tranposplus.view_client_location_limits (
+  fcclientcode varchar(20),
+  fcmain_or_sub char(1),
+  fc_yes_no__c char(1)
+);
+
+create table lov (
+  fclovname varchar(30),
+  fncode varchar(10),
+  fnfirmnumber numeric(4),
+  fnyear numeric(8),
+  instrument_type varchar(10)
+);
+
+create table suspense (
+  fcinstrcode varchar(20),
+  fdfrom date,
+  fdto date
+);
+
+create table ets_client (
+  firmnumber varchar(10),
+  date1 date,
+  particularscode varchar(20),
+  vouchnumber varchar(20),
+  remarks varchar(100),
+  quantity numeric(18,3),
+  reserved7 numeric(18,3),
+  statuscode varchar(5),
+  cliacccode varchar(20),
+  name varchar(100),
+  agent varchar(10),
+  dealercode varchar(10),
+  groupcode_sett varchar(10),
+  userid varchar(10),
+  donors varchar(20),
+  client2 varchar(20),
+  client3 varchar(20)
+);
+
+create table identifier (
+  firmnumber varchar(10),
+  identifiercode varchar(10),
+  name varchar(100),
+  codetype varchar(5)
+);
+
+create table dealer (
+  firmnumber varchar(10),
+  dealercode varchar(10),
+  name varchar(100)
+);
+
+create table saudsecityterri (
+  firmnumber varchar(10),
+  saudsecityterricode varchar(10),
+  saudsecityterriname varchar(100)
+);
+
+create table poatransaction (
+  firmnumber varchar(10),
+  poatransactioncode varchar(20),
+  dispname varchar(100),
+  deletestatus varchar(1),
+  yearperiodcode numeric(4)
+);
+
+create table countrymaster (
+  firmnumber varchar(10),
+  countrycode varchar(10),
+  countryname varchar(100),
+  deletestatus varchar(1)
+);
+
+create table transactiondata (
+  firmnumber varchar(10),
+  transactiontype numeric(3),
+  internaltransfertype numeric(3),
+  buysell numeric(2),
+  tradedate date,
+  transactionnumber varchar(20),
+  scripcode varchar(20),
+  accounttype varchar(20),
+  clientname varchar(100),
+  marketrate numeric(18,4),
+  tradequantity numeric(18,3),
+  brokeragerate numeric(18,4),
+  relationshipfeesmodeofpayment varchar(5),
+  settleddate date,
+  settlednumber varchar(20),
+  taxationclientcode varchar(20),
+  depositoryid varchar(20),
+  dpid varchar(20),
+  clientid varchar(20),
+  introducerid varchar(20),
+  settlementnumber varchar(20),
+  exchangecode varchar(10),
+  segment varchar(10),
+  depository varchar(10),
+  dpinternalcode varchar(20),
+  branchcode varchar(10),
+  nsdldate date,
+  cdsldate date
+);
+
+create table securitymaster (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  securityname varchar(100)
+);
+
+create table introducermaster (
+  firmnumber varchar(10),
+  introducercode varchar(20),
+  introducername varchar(100),
+  emailid varchar(100)
+);
+
+create table accounttypemaster (
+  firmnumber varchar(10),
+  accounttype varchar(20),
+  accounttypename varchar(100)
+);
+
+create table branchmaster (
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table ldmaster (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode numeric(5),
+  subbranchcode numeric(5),
+  ciacode varchar(20),
+  regioncode varchar(10),
+  zonecode varchar(10),
+  familyid varchar(20),
+  subfamilyid varchar(20),
+  dealercode varchar(20),
+  taxationdealercode varchar(20),
+  teamleader varchar(20),
+  introducer varchar(20),
+  relationshipmanager varchar(20)
+);
+
+create table transpayinpayout (
+  firmnumber varchar(10),
+  transactionnumber varchar(20),
+  transactiontype numeric(3),
+  nsdldate date,
+  payindate date,
+  bankcode numeric(5)
+);
+
+create table transactionpayout (
+  firmnumber varchar(10),
+  transactionnumber varchar(20),
+  transactiontype numeric(3),
+  amountpayfrom varchar(20)
+);
+
+create table accountpayout (
+  firmnumber varchar(10),
+  internalaccountnumber varchar(20),
+  clientcode varchar(20),
+  subclientcode varchar(20)
+);
+
+create table transreceipts (
+  firmnumber varchar(10),
+  receipttype numeric(3),
+  receiptdate date,
+  receiptnumber varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  posinstruction varchar(1),
+  relationshipfeesmodeofpayment varchar(5),
+  introducercode varchar(20),
+  vdate date,
+  bankcode numeric(5),
+  chequenumber varchar(20),
+  customerbankaccountnumber varchar(30),
+  instrumentnumber varchar(20),
+  branchcode varchar(10),
+  vaccountcode varchar(20),
+  billaccountcode varchar(20),
+  customeraccountnumber varchar(20)
+);
+
+create table afacmst (
+  firmnumber varchar(10),
+  acno varchar(20),
+  dpid varchar(20),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10),
+  marketerid varchar(10),
+  trantype numeric(3),
+  familyid varchar(20),
+  subfamilyid varchar(20),
+  dealercode varchar(20),
+  curdealer varchar(20),
+  teamleaderno varchar(20),
+  dealerid varchar(20),
+  accmanager varchar(20)
+);
+
+create table isinmst (
+  isin varchar(12),
+  isinname varchar(100),
+  bsecode varchar(10)
+);
+
+create table anxproducttype (
+  colvalue varchar(10),
+  entityname varchar(100)
+);
+
+create table dptran (
+  firmnumber varchar(10),
+  acno varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  quantity numeric(18),
+  trantype numeric(3),
+  systemdate varchar(20),
+  slipdate date
+);
+
+create table branchmst (
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table regionmst (
+  regioncode varchar(10),
+  regionname varchar(100)
+);
+
+create table zonemst (
+  zonecode varchar(10),
+  zonename varchar(100)
+);
+
+create table smstran (
+  prikey varchar(20),
+  shname varchar(100),
+  displ_accsync varchar(1),
+  systemdate varchar(20),
+  active varchar(1),
+  seqno numeric(5),
+  gcomment varchar(200),
+  topic_id numeric(3)
+);
+
+create table anxmktgroup (
+  marketerid varchar(10),
+  groupname varchar(100)
+);
+
+create table anxmktstruct (
+  marketerid varchar(10),
+  structname varchar(100)
+);
+
+create table anxrelationdetails (
+  marketerid varchar(10),
+  relationname varchar(100)
+);
+
+create table aspuser (
+  marketerid varchar(10),
+  username varchar(100)
+);
+
+create table fmsmsdetails (
+  firmnumber varchar(10),
+  acno varchar(20),
+  seqno numeric(5),
+  trandate date
+);
+
+create table udiacses (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  cancelflag char(1)
+);
+
+create table branchwise (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1),
+  closuredate char(8)
+);
+
+create table dpmovement (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  status char(1)
+);
+
+create table dpholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  holdingdate char(8),
+  quantity numeric(18),
+  status char(1)
+);
+
 create table curmarg (
   clcode varchar(20),
   marginscan numeric(18,2),
@@ -1417,6 +2030,7 @@ create table clientsegment (
   firmnumber varchar(10),
   clientcode varchar(20),
   segment varchar(10),
+  branchcode varchar(10),
   subheadcode varchar(10),
   activationdate date,
   deactivationdate date
@@ -1435,25 +2049,176 @@ create table arremast (
   copendate date
 );
 
+create table ldclientmaster (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  clientcode varchar(20),
+  advisecode varchar(20),
+  branchho varchar(10),
+  familygroup varchar(20),
+  subfamilygroup varchar(20),
+  curdealer varchar(20),
+  introducercode varchar(20),
+  curbranchcode varchar(10),
+  curch varchar(10),
+  cursmncode varchar(20),
+  cfamsmncode varchar(20),
+  printflag varchar(1),
+  digitalflag varchar(1),
+  statementmode varchar(1),
+  digitalprovider varchar(10),
+  digitalid varchar(50)
+);
+
+create table ldadvisor (
+  advisecode varchar(20),
+  familycode varchar(20),
+  subfamily varchar(20),
+  curadvisecode varchar(20),
+  teamleader varchar(20),
+  introducerid varchar(20)
+);
+
+create table ldrelmgrbranch (
+  mbbranchcode varchar(10),
+  relmgrcode varchar(20)
+);
+
+create table ldfamilyclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  familycode varchar(20),
+  branchcode varchar(10),
+  familydate date
+);
+
+create table digitalstatement (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  campcd varchar(10),
+  zfyear varchar(8),
+  zsubscri varchar(20),
+  zcompname varchar(100),
+  zrawbill varchar(100),
+  doctype varchar(20),
+  dbilldt date,
+  response_received varchar(20),
+  billdata varchar(200),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  filename varchar(400),
+  filelink varchar(400),
+  remarks varchar(200),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10),
+  msproc numeric(1),
+  cursmn varchar(20),
+  cfamsmn varchar(20),
+  email varchar(100),
+  zbilltyp varchar(10),
+  filestatus varchar(30),
+  filemoved varchar(30)
+);
+
+create table clientdatafull (
+  firmnumber varchar(10),
+  clientkeyname varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  stbnumber varchar(20),
+  subhonumber varchar(10),
+  sbuid varchar(10),
+  hoid varchar(10),
+  smlcode varchar(20),
+  smlname varchar(100),
+  dealercode varchar(20),
+  dealername varchar(100),
+  rmcode varchar(20),
+  rmname varchar(100),
+  curdlrcode varchar(20),
+  curdlrsmlno varchar(20),
+  papdno varchar(20),
+  clientstatus integer,
+  subscriberstat varchar(2),
+  dighseponln varchar(1),
+  chfromad varchar(1),
+  dealernumber varchar(20),
+  familynumber varchar(20),
+  subfamilynumber varchar(20),
+  branchlevel1 varchar(20),
+  branchlevel2 varchar(20),
+  branchlevel3 varchar(20)
+);
+
+create table ldbranch (
+  branchid varchar(10),
+  sbudetid varchar(10),
+  sbudetvcode varchar(20),
+  hoid varchar(10),
+  branchlvalue varchar(50),
+  branchlvaluecode varchar(20),
+  branchlevel integer,
+  mapbranch varchar(10)
+);
+
+create table zsubscri (
+  campcd varchar(10),
+  clientkeyname varchar(20),
+  zsubscri varchar(20),
+  zcompname varchar(100),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  billdata varchar(200),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10),
+  cursmn varchar(20),
+  zbilltyp varchar(10)
+);
+
+create table zdealmbr (
+  ecode varchar(20),
+  faname varchar(20)
+);
+
+create table zbilltyp (
+  zbilltyp varchar(10),
+  family varchar(20),
+  subfmly varchar(20)
+);
+
+create table billaddress (
+  firmnumber varchar(10),
+  cl_code varchar(20),
+  long_name varchar(100),
+  addr1 varchar(100),
+  addr2 varchar(100),
+  addr3 varchar(100),
+  stt_flag varchar(1),
+  stamp_flag varchar(1),
+  stax_flag varchar(1)
+);
+
+create table billtransactions (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  exchange_cd varchar(10),
+  recordno numeric(10),
+  settlement_no numeric(10),
+  book_type varchar(10),
+  cl_code varchar(20),
+  security_cd varchar(20),
+  buy_sell varchar(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  trade_date date
+);
+
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
   familyname varchar(100)
-);
-
-create table cashtrades (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  buysell char(1),
-  tradetype char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  brokerage numeric(18,4),
-  scripcode varchar(20)
 );
 
 create table gttaxable_exposure_bm (
@@ -1741,6 +2506,39 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create or replace function to_char(p_text text) returns text as $$
+begin
+  return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') || coalesce($2, '') end $$;
+
+create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumber varchar, tcfinancialyear varchar, tcsegmentcode varchar, tcbooktypecode varchar, tnvallan numeric, tcsymbol varchar, tdtransactiondate date, tnadjustfactor numeric) returns integer language plpgsql as $$
+declare
+  lnrows integer;
+begin
+  if coalesce(tnadjustfactor, 0) <= 0 then
+    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must be greater than zero', tnadjustfactor, trim(tcsymbol);
+  end if;
+  delete from cashtrades where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+    and settlementno = tnvallan and scripcode = trim(tcsymbol) and transactiondate = tdtransactiondate and tradetype = 'L';
+  insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage)
+  select firmnumber, exchange, booktype, tnvallan, tdtransactiondate, clientcode, scripcode,
+         case when sum(case when buysell = 'B' then quantity else -quantity end) > 0 then 'B' else 'S' end, 'L',
+         abs(sum(case when buysell = 'B' then quantity else -quantity end)) * tnadjustfactor,
+         round(abs(sum(case when buysell = 'B' then quantity * marketrate else -quantity * marketrate end) / sum(case when buysell = 'B' then quantity else -quantity end)) / tnadjustfactor, 4), 0
+    from fotrades
+   where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+     and settlementno = tnvallan and scripcode = trim(tcsymbol) and expirydate = tdtransactiondate and coalesce(strikeprice, 0) = 0
+   group by firmnumber, exchange, booktype, clientcode, scripcode
+  having sum(case when buysell = 'B' then quantity else -quantity end) <> 0;
+  get diagnostics lnrows = row_count;
+  return lnrows;
+end $$;
+
+create or replace function to_date(text, text) returns oracle.date language sql immutable as $$ select case when $1 = '' then null else oracle.to_date($1, $2) end $$;
 
 create or replace function todate(date) returns date language sql immutable as $$ select $1 $$;
 

@@ -1,0 +1,221 @@
+using System;
+using System.Data;
+using System.Linq;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // AldeRia.branomex jobs, part 2: branch security, client-scrip brokerage, family segment activation,
+    // actual delivery and firm rights, slip books, settlement master.
+    public class AldeRiaPart2Tests
+    {
+        static readonly DateTime Jun28 = new DateTime(2024, 6, 28);
+        static readonly AldeRia.branomex Alderia = new AldeRia.branomex();
+
+        static string[] Column(DataTable loTable, string tcColumn)
+        {
+            return loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
+        }
+
+        [Fact]
+        public void BranchsecurityOfAFirmAndClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from cm_firm;\ninsert into cm_firm (firm_id, firm_typecode, phone, defaultcity, active) values ('0001', 'HO', '111', 'Mumbai', 1), ('0002', 'BR', '222', 'Pune', 1)");
+            DataTable loFirm = Alderia.Branchsecurity("0001", "datum", loVelmera);
+            Assert.Equal("Successfully looked up1", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "Mumbai" }, Column(loFirm, "DEFAULTCITY"));
+            // the job closes the connection it used
+            Assert.Null(Alderia.Branchsecurity("0001", "datum", loVelmera));
+            Assert.Equal("Database access error", loVelmera.gcErrormessage);
+        }
+
+        // Brokerage rates of C1 (two scrips), C2 and of firm 0002; C1's cash trades in two scrips.
+        static Velmera.branomex BrokerageSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from clientscripbrokerage;\ndelete from clientmst;\ndelete from cashtrades;\n" +
+                "insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cststatus) values ('0001', 2024, 'C1', 'Alpha', 'A'), ('0001', 2024, 'C2', 'Beta', 'A');\n" +
+                "insert into clientscripbrokerage (firmnumber, clientcode, exchange, booktype, scripcode, fromdate, tradebrokerage, deliverybrokerage, minimumbrokerage, active) values " +
+                "('0001', 'C1', 'NSE', '1', 'INFY', date '2024-04-01', 0.05, 0.5, 0.01, 1), ('0001', 'C1', 'NSE', '1', 'TCS', date '2024-04-01', 0.03, 0.3, 0.01, 1), " +
+                "('0001', 'C2', 'NSE', '1', 'INFY', date '2024-04-01', 0.02, 0.2, 0.01, 1), ('0002', 'C1', 'NSE', '1', 'INFY', date '2024-04-01', 0.09, 0.9, 0.01, 1);\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage) values " +
+                "('0001', 'NSE', '1', 101, date '2024-06-24', 'C1', 'INFY', 'B', 'D', 10, 1000, 50), ('0001', 'NSE', '1', 101, date '2024-06-25', 'C1', 'INFY', 'S', 'T', 10, 1000, 5), " +
+                "('0001', 'NSE', '1', 101, date '2024-06-25', 'C1', 'TCS', 'B', 'D', 5, 2000, 30), ('0001', 'NSE', '1', 101, date '2024-06-25', 'C2', 'TCS', 'B', 'D', 1, 2000, 3)");
+            return loVelmera;
+        }
+
+        [Fact]
+        public void ClientscripbrokerageRatesTradesAndBoth()
+        {
+            Velmera.branomex loVelmera = BrokerageSetup();
+            DataTable loRates = Alderia.Clientscripbrokerage(4, 1, "", "", " and clientcode = 'C1'", "", "", "ORACLE", Jun28, Jun28, loVelmera);
+            Assert.Equal("Rows : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "INFY", "TCS" }, Column(loRates, "scripcode"));
+            Assert.Equal(0.05m, Convert.ToDecimal(loRates.Rows[0]["tradebrokerage"]));
+            Assert.Equal("Alpha", Convert.ToString(loRates.Rows[0]["clientname"]));
+
+            loVelmera = Db.Login();
+            DataTable loTrades = Alderia.Clientscripbrokerage(5, 1, "", "", " and clientcode = 'C1'", "", "", "ORACLE", Jun28, Jun28, loVelmera);
+            Assert.Equal("Rows : 2", loVelmera.gcErrormessage);
+            DataRow loInfy = loTrades.Select("scripcode = 'INFY'")[0];
+            Assert.Equal(0.5m, Convert.ToDecimal(loInfy["deliverybrokerage"]));
+            Assert.Equal(0.05m, Convert.ToDecimal(loInfy["tradebrokerage"]));
+            Assert.Equal(55m, Convert.ToDecimal(loInfy["brokerage"]));
+
+            loVelmera = Db.Login();
+            DataTable loBoth = Alderia.Clientscripbrokerage(6, 1, "", "", "", "", "", "ORACLE", Jun28, Jun28, loVelmera);
+            Assert.Equal("Rows : 6", loVelmera.gcErrormessage);
+            Assert.Equal(3, Column(loBoth, "recordtype").Count(x => x == "S"));
+            Assert.Equal(new[] { "C1", "C1", "C1", "C1", "C2", "C2" }, Column(loBoth, "clientcode"));
+        }
+
+        [Fact]
+        public void ClientscripbrokerageWrongFilterAndClosedConnection()
+        {
+            Velmera.branomex loVelmera = BrokerageSetup();
+            Assert.Null(Alderia.Clientscripbrokerage(4, 1, "", "", " and nosuchcolumn = 1", "", "", "ORACLE", Jun28, Jun28, loVelmera));
+            Assert.StartsWith("1#", loVelmera.gcErrormessage);
+            Assert.Null(Alderia.Clientscripbrokerage(4, 1, "", "", "", "", "", "ORACLE", Jun28, Jun28, loVelmera));
+            Assert.Equal("5#SQL connection error.", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void FamilysegactivateOfTheFirmAndYear()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from family_segactivate;\ninsert into family_segactivate values " +
+                "('0001', '" + loVelmera.gnFinancialyear + "', 'F1', 'Family one', 'C1', 'CM', date '2024-04-01', 1, 'N'), ('0001', '" + loVelmera.gnFinancialyear + "', 'F1', 'Family one', 'C2', 'FO', date '2024-04-01', 1, 'N'), " +
+                "('0001', '" + loVelmera.gnFinancialyear + "', 'F2', 'Family two', 'C3', 'CM', date '2024-04-01', 0, 'N'), ('0001', '" + loVelmera.gnFinancialyear + "', 'F3', 'Family three', 'C4', 'CM', date '2024-04-01', 1, 'X'), " +
+                "('0002', '" + loVelmera.gnFinancialyear + "', 'F4', 'Family four', 'C5', 'CM', date '2024-04-01', 1, 'N')");
+            DataTable loFamily = Alderia.getfamilysegactivate(1, 1, "ORACLE", "", "", "", loVelmera);
+            Assert.Equal("Rows : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2" }, Column(loFamily, "COL_CLIENT_CODE").OrderBy(x => x).ToArray());
+
+            loVelmera = Db.Login();
+            loFamily = Alderia.getfamilysegactivate(1, 1, "ORACLE", "", " AND COL_SEGMENT = 'FO'", "", loVelmera);
+            Assert.Equal(new[] { "C2" }, Column(loFamily, "COL_CLIENT_CODE"));
+            Assert.Null(Alderia.getfamilysegactivate(1, 1, "ORACLE", "", "", "", loVelmera));
+            Assert.Equal("5#SQL connection error.", loVelmera.gcErrormessage);
+        }
+
+        // Books NSE/1 101, 102 and BSE/1 101 of firm 0001, one of firm 0002; deliveries of two clients; rights of two users.
+        static Velmera.branomex BookSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from exchtab;\ndelete from bookhdr;\ndelete from delhold;\ndelete from actrights;\n" +
+                "insert into exchtab values ('NSE', 'National', 'C1'), ('BSE', 'Bombay', 'C2');\n" +
+                "insert into bookhdr values ('0001', 'NSE', '1', 101), ('0001', 'NSE', '1', 102), ('0001', 'BSE', '1', 101), ('0002', 'NSE', '1', 103);\n" +
+                "insert into delhold values ('NSE', '1', 101, 'A1', 'INFY', 10), ('NSE', '1', 102, 'A2', 'TCS', 5), ('BSE', '1', 101, 'A1', 'INFY', 7);\n" +
+                "insert into actrights values ('0001', '" + loVelmera.gcUserid + "', 'NSE', '1', 101, 1), ('0001', '" + loVelmera.gcUserid + "', 'BSE', '1', 101, 1), " +
+                "('0001', 'OPER2', 'NSE', '1', 102, 1), ('0001', 'OPER2', 'NSE', '1', 101, 0)");
+            return loVelmera;
+        }
+
+        [Fact]
+        public void ActualdeliverydetailsByBookRangeAndDeliveries()
+        {
+            Velmera.branomex loVelmera = BookSetup();
+            DataTable loBooks = Alderia.getActualdeliverydetails(0, "NSE", 0, "1", 101, 101, 1, 1, "", "", "", loVelmera);
+            Assert.Equal("RESULTSET:1", loVelmera.gcErrormessage);
+            Assert.Equal("National", Convert.ToString(loBooks.Rows[0]["EXCH_NAME"]));
+
+            loBooks = Alderia.getActualdeliverydetails(0, "NSE", 1, "", 101, 102, 2, 1, "", "", "", loVelmera);
+            Assert.Equal(new[] { "101", "102" }, Column(loBooks, "BOOK_NO").OrderBy(x => x).ToArray());
+
+            DataTable loDelivery = Alderia.getActualdeliverydetails(1, "", 0, "", 0, 0, 1001, 0, "0", "", " And Acctrno = 'A1'", loVelmera);
+            Assert.Equal("RESULTSET:2", loVelmera.gcErrormessage);
+            Assert.Equal(17m, Column(loDelivery, "QTY").Sum(x => Convert.ToDecimal(x)));
+        }
+
+        [Fact]
+        public void FirmrightsOfTheLoginAnOperatorAndAll()
+        {
+            Velmera.branomex loVelmera = BookSetup();
+            DataTable loRights = Alderia.getFirmrights(1, "", loVelmera);
+            Assert.Equal("RESULTSET:2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "BSE", "NSE" }, Column(loRights, "EXCH_CODE"));
+
+            loRights = Alderia.getFirmrights(2, "OPER2", loVelmera);
+            Assert.Equal(new[] { "102" }, Column(loRights, "BOOK_NO"));
+
+            loRights = Alderia.getFirmrights(3, "", loVelmera);
+            Assert.Equal("RESULTSET:3", loVelmera.gcErrormessage);
+
+            loVelmera.gcConn.Close();
+            Assert.Null(Alderia.getFirmrights(1, "", loVelmera));
+            Assert.Equal("Connection Error:Check The Connection String", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void SlipbookOfTheFirmAndAMissingCondition()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from slipbook0001;\ninsert into slipbook0001 (cunicodenumber, cpeillnumber, cdeductibleexplanation, crecordtype, cclientcode, nfromslipno, ntoslipno, cstatus) values " +
+                "('U2', 'B1', 'Issued', 'DIS', 'C1', 11, 20, 'I'), ('U1', 'B1', 'Issued', 'DIS', 'C1', 1, 10, 'I'), ('U3', 'B2', 'Issued', 'DIS', 'C2', 21, 30, 'I')");
+            DataTable loSlips = Alderia.getslipbook(1, 1, "", "cclientcode = 'C1'", "", loVelmera);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "U1", "U2" }, Column(loSlips, "CUNICODENUMBER"));
+            Assert.Equal(4, loSlips.PrimaryKey.Length);
+
+            Assert.Null(Alderia.getslipbook(1, 1, "", "", "", loVelmera));
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            Assert.Null(Alderia.getslipbook(1, 1, "", "1 = 1", "", loVelmera));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+
+        // Settlements of firm 0001: NSE/1 100 (closed), 101 and 102 (open), BSE/1 101, NSE/F 201 (FO); firm 0002 NSE/1 101.
+        static Velmera.branomex SettlementSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from settlementmaster;\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, closeflag, status) values " +
+                "('0001', 2024, 'NSE', '1', 100, 'CSH', date '2024-06-17', date '2024-06-21', date '2024-06-25', 1, 'C'), ('0001', 2024, 'NSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O'), " +
+                "('0001', 2024, 'NSE', '1', 102, 'CSH', date '2024-07-01', date '2024-07-05', date '2024-07-08', 0, 'O'), ('0001', 2024, 'BSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O'), " +
+                "('0001', 2024, 'NSE', 'F', 201, 'FO', date '2024-06-01', date '2024-06-27', date '2024-06-30', 0, 'O'), ('0002', 2024, 'NSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O')");
+            return loVelmera;
+        }
+
+        [Fact]
+        public void SettlementmasterBySettlementDateAndList()
+        {
+            Velmera.branomex loVelmera = SettlementSetup();
+            DataTable loSettlement = Alderia.getSettlementmaster(1, 5, "NSE", "1", 101, Jun28, loVelmera);
+            Assert.Equal("No of records fetched - 1", loVelmera.gcErrormessage);
+            Assert.Equal("101", Column(loSettlement, "parameter3")[0]);
+            Assert.Equal(new DateTime(2024, 7, 1), Convert.ToDateTime(loSettlement.Rows[0]["payoutdate"]));
+
+            // angle 6: the open settlements of the book started by the day
+            loSettlement = Alderia.getSettlementmaster(1, 6, "NSE", "1", -1, Jun28, loVelmera);
+            Assert.Equal(new[] { "101" }, Column(loSettlement, "gcdrcr"));
+
+            // angle 1: the list of the year (every firm), open ones
+            loSettlement = Alderia.getSettlementmaster(1, 1, "NSE", "", 0, Jun28, loVelmera);
+            Assert.Equal("No of records fetched - 4", loVelmera.gcErrormessage);
+
+            // angle 89: F&O settlements from the day on; 10: one settlement of a book
+            loSettlement = Alderia.getSettlementmaster(1, 89, "", "", 0, Jun28, loVelmera);
+            Assert.Equal(new[] { "201" }, Column(loSettlement, "parameter3"));
+            loSettlement = Alderia.getSettlementmaster(1, 10, "BSE", "1", 101, Jun28, loVelmera);
+            Assert.Equal(new[] { "BSE" }, Column(loSettlement, "gcexch"));
+        }
+
+        [Fact]
+        public void SettlementmasterNeedsABookAndReportsAnEmptyDay()
+        {
+            Velmera.branomex loVelmera = SettlementSetup();
+            Assert.Null(Alderia.getSettlementmaster(1, 5, "NSE", "", 101, Jun28, loVelmera));
+            Assert.Equal("Please select any BB", loVelmera.gcErrormessage);
+            Assert.Null(Alderia.getSettlementmaster(1, 10, "", "1", 101, Jun28, loVelmera));
+            Assert.Equal("Please select any BB", loVelmera.gcErrormessage);
+
+            loVelmera = Db.Login();
+            Assert.Null(Alderia.getSettlementmaster(1, 88, "", "", 0, new DateTime(2024, 8, 1), loVelmera));
+            Assert.Equal("Settlement dates starting from and greater than 08/01/2024", loVelmera.gcErrormessage);
+            Assert.Null(Alderia.getSettlementmaster(1, 7, "", "", 0, new DateTime(2024, 4, 1), loVelmera));
+            Assert.Equal("No data found", loVelmera.gcErrormessage);
+        }
+    }
+}
