@@ -69,6 +69,7 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
+  subbroker varchar(20),
   clientname varchar(100),
   clienttype varchar(10),
   address1 varchar(100),
@@ -821,6 +822,46 @@ create table slipbook0001 (
   cremarks varchar(100)
 );
 
+create table demattrans (
+  firmnumber varchar(10),
+  dpfirmnumber varchar(10),
+  exchgseg_code varchar(10),
+  booktype varchar(10),
+  sett_no numeric(10),
+  billdate date,
+  orderdate date,
+  party_code varchar(20),
+  scrip_cd varchar(20),
+  qty numeric(18,4),
+  trans_cat char(1),
+  scheme_code numeric(10),
+  posted_branch numeric(10),
+  tmcode numeric(4),
+  dptype varchar(10),
+  regn_type1 varchar(20),
+  transtable varchar(20),
+  cursplscmcode varchar(20),
+  deslcmcode varchar(20),
+  consaddress numeric(10),
+  suppressdpid numeric(10),
+  stt_type varchar(10),
+  coordinationflag varchar(10),
+  unitissuewef date,
+  incomfrom varchar(20),
+  pay_date date,
+  filler2 varchar(20),
+  mtmamt numeric(18,4),
+  cordnflag varchar(10),
+  marginuni varchar(10),
+  trade_plus_filler3 varchar(20),
+  sub_broker varchar(20),
+  trader varchar(20),
+  branch_cd varchar(20),
+  iaccountmanager varchar(20),
+  sub_broker_cd varchar(20),
+  remisier_code varchar(20)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1250,6 +1291,41 @@ create table autojvsetup (
   active char(1)
 );
 
+create table dt_i_mdtan (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  bk_nsecode varchar(10),
+  segment varchar(10),
+  settlement_no numeric(10),
+  trade_date date,
+  post_dt date,
+  settlement_date date,
+  delvry_dt date,
+  brokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
+  othercharges numeric(18,4),
+  cancelled char(1)
+);
+
+create table dt_i_subbroker (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  pannumber varchar(10),
+  active char(1),
+  fromyear numeric(4),
+  toyear numeric(4)
+);
+
+create table dt_i_subbrokershare (
+  firmnumber varchar(10),
+  subbrokercode varchar(20),
+  exchange varchar(10),
+  sharepercent numeric(6,2)
+);
+
 create table barinvntry (
   firmnumber_str varchar(10),
   keyfield_str varchar(40),
@@ -1383,6 +1459,33 @@ create table suspense (
   fcinstrcode varchar(20),
   fdfrom date,
   fdto date
+);
+
+create table commpsdata (
+  dtdate date,
+  centerid varchar(10),
+  partycode varchar(20),
+  branchcode varchar(10),
+  booktypecode varchar(10),
+  contractcode varchar(30),
+  exerciseprice numeric(18,4),
+  opttype varchar(2),
+  symbol varchar(20),
+  netbalance numeric(18,4),
+  settlementlots numeric(18,4),
+  exercised numeric(18,4),
+  expired numeric(18,4),
+  assigned numeric(18,4),
+  carryforward numeric(18,4),
+  closingvalue numeric(18,4),
+  closingrate numeric(18,4),
+  systemvalue numeric(18,4),
+  developmentvalue numeric(18,4),
+  netpremium numeric(18,4),
+  openingvalue numeric(18,4),
+  openingrate numeric(18,4),
+  adjustfactor numeric(18,6),
+  systranno numeric(10)
 );
 
 create table ets_client (
@@ -1684,6 +1787,52 @@ create table dpholding (
   scripcode varchar(20),
   holdingdate char(8),
   quantity numeric(18),
+  status char(1)
+);
+
+create table stockholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
+create table beneficiarymst (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  active char(1)
+);
+
+create table scripmst (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table closingrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dptransactions (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate date,
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
   status char(1)
 );
 
@@ -2519,9 +2668,10 @@ create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumbe
 declare
   lnrows integer;
 begin
-  if coalesce(tnadjustfactor, 0) <= 0 then
-    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must be greater than zero', tnadjustfactor, trim(tcsymbol);
+  if tnadjustfactor < 0 then
+    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must not be negative', tnadjustfactor, trim(tcsymbol);
   end if;
+  tnadjustfactor := coalesce(nullif(tnadjustfactor, 0), 1);
   delete from cashtrades where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
     and settlementno = tnvallan and scripcode = trim(tcsymbol) and transactiondate = tdtransactiondate and tradetype = 'L';
   insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage)

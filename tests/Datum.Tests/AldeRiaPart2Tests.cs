@@ -217,5 +217,55 @@ namespace Datum.Tests
             Assert.Null(Alderia.getSettlementmaster(1, 7, "", "", 0, new DateTime(2024, 4, 1), loVelmera));
             Assert.Equal("No data found", loVelmera.gcErrormessage);
         }
+
+        // Demat transactions of firm 0001 in NSE/1 101 on 28 June: CDSL, NSDL suppressed, NSDL registered, tmcode 8, one tmcode 7
+        // (left out); one of 27 June, one of firm 0002.
+        static Velmera.branomex DematSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from demattrans;\ninsert into demattrans (firmnumber, exchgseg_code, booktype, sett_no, billdate, orderdate, party_code, scrip_cd, qty, trans_cat, scheme_code, posted_branch, tmcode, dptype, regn_type1, suppressdpid, trade_plus_filler3, incomfrom) values " +
+                "('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C1', 'INFY', 10, 'F', 0, 0, 1, 'CDSL', null, 0, '99418', 'B'), ('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C2', 'TCS', 5, 'T', 0, 0, 1, 'NSDL', null, 1, null, 'A'), " +
+                "('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C1', 'TCS', 3, 'F', 0, 0, 1, 'NSDL', 'R', 0, null, 'C'), ('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C3', 'WIPRO', 2, 'F', 0, 0, 8, 'CDSL', null, 0, null, 'D'), " +
+                "('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C4', 'WIPRO', 2, 'F', 0, 0, 7, 'CDSL', null, 0, null, 'E'), ('0001', 'NSE', '1', 101, date '2024-06-27', date '2024-06-27', 'C1', 'INFY', 4, 'F', 0, 0, 1, 'CDSL', null, 0, null, 'F'), " +
+                "('0002', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C1', 'INFY', 9, 'F', 0, 0, 1, 'CDSL', null, 0, null, 'G')");
+            return loVelmera;
+        }
+
+        static DataTable Demat(Velmera.branomex loVelmera, int tnAngle, string tcDatacriteria, DateTime tdDate)
+        {
+            return Alderia.demattransaction(0, "NSE", 0, "1", 101, 101, 0, tnAngle, 1, "ORACLE", "", "", "", tdDate, tdDate, tcDatacriteria, 0, loVelmera);
+        }
+
+        [Fact]
+        public void DemattransactionStatusesByAngle()
+        {
+            Velmera.branomex loVelmera = DematSetup();
+            DataTable loDemat = Demat(loVelmera, 4, "", Jun28);
+            Assert.Equal("Record Count 4", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "1", "2", "3", "6" }, Column(loDemat, "TRANSSTATUS"));
+            Assert.Equal(new[] { "C2", "C1", "C1", "C3" }, Column(loDemat, "party_code"));
+
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "C2" }, Column(Demat(loVelmera, 4, "T", Jun28), "party_code"));
+            loVelmera = Db.Login();
+            loDemat = Demat(loVelmera, 6, "", Jun28);
+            Assert.Equal(new[] { "A", "B", "C", "D" }, Column(loDemat, "incomfrom"));
+            Assert.Equal(new[] { "0", "0", "0", "0" }, Column(loDemat, "TRANSSTATUS"));
+            loVelmera = Db.Login();
+            loDemat = Demat(loVelmera, 8, "", Jun28);
+            Assert.True(loDemat != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "INFY" }, Column(loDemat, "SCRIP_CD"));
+        }
+
+        [Fact]
+        public void DemattransactionOfAnEmptyDayAndAWrongFilter()
+        {
+            Velmera.branomex loVelmera = DematSetup();
+            Assert.Null(Demat(loVelmera, 4, "", new DateTime(2024, 6, 1)));
+            Assert.Equal("No Record found", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(Alderia.demattransaction(1, "", 1, "", 0, 0, 0, 5, 1, "ORACLE", "", " and nosuchcolumn = 1", "", Jun28, Jun28, "", 0, loVelmera));
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+        }
     }
 }
