@@ -203,6 +203,31 @@ namespace Datum.Tests
         }
 
         [Fact]
+        public void SettlementmasterOfTheDayByFirmOfTheYearTradesAndEveryFirm()
+        {
+            Velmera.branomex loVelmera = SettlementSetup();
+            Db.Exec("delete from sequence where firmnumber in ('0001', '0002');\ndelete from cashtrades;\n" +
+                "insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '" + Db.Year + "');\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, clientcode, scripcode, quantity) values ('0001', 'NSE', '1', 101, 'C1', 'INFY', 10), ('0002', 'BSE', '1', 101, 'C1', 'INFY', 10)");
+            // 98: settlements running on the day of the firms of the year; 99: those with trades
+            DataTable loSettlement = Alderia.getSettlementmaster(1, 98, "", "", 0, Jun28, loVelmera);
+            Assert.Equal(new[] { "BSE101", "NSE101", "NSE201" }, loSettlement.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["parameter1"]) + r["parameter3"]).ToArray());
+            loSettlement = Alderia.getSettlementmaster(1, 99, "", "", 0, Jun28, loVelmera);
+            Assert.Equal(new[] { "NSE" }, Column(loSettlement, "gcexch"));
+
+            // 509: every firm's settlements of the exchange on the day; 11: a book's, closed ones too
+            loSettlement = Alderia.getSettlementmaster(1, 509, "NSE", "", 0, Jun28, loVelmera);
+            Assert.Equal(new[] { "0001", "0001", "0002" }, Column(loSettlement, "firmnumber").OrderBy(x => x).ToArray());
+            loSettlement = Alderia.getSettlementmaster(1, 11, "NSE", "1", 0, Jun28, loVelmera);
+            Assert.Equal(new[] { "101" }, Column(loSettlement, "parameter3"));
+
+            // 60 takes an empty result as it is
+            loSettlement = Alderia.getSettlementmaster(1, 60, "NSE", "1", 0, new DateTime(2024, 4, 1), loVelmera);
+            Assert.Equal("No of records fetched - 0", loVelmera.gcErrormessage);
+            Assert.Empty(loSettlement.Rows);
+        }
+
+        [Fact]
         public void SettlementmasterNeedsABookAndReportsAnEmptyDay()
         {
             Velmera.branomex loVelmera = SettlementSetup();
