@@ -705,7 +705,10 @@ create table acmaster (
   ifsc varchar(11),
   active char(1),
   opbalance numeric(18,2),
-  createdon date
+  createdon date,
+  subfamilycode varchar(20),
+  teamleadercode varchar(20),
+  dealercode varchar(20)
 );
 
 create table acgroup (
@@ -860,6 +863,32 @@ create table demattrans (
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
   remisier_code varchar(20)
+);
+
+create table bills (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  billno numeric(10),
+  billdate date,
+  duedate date,
+  billamount numeric(18,2),
+  brokerage numeric(18,2),
+  servicetax numeric(18,2),
+  stt numeric(18,2),
+  stampduty numeric(18,2),
+  branchcode varchar(10),
+  billdata varchar(200)
+);
+
+create table openingbalances (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  openingbalance numeric(18,2),
+  balancetype char(1)
 );
 
 create table id_m (
@@ -1834,6 +1863,56 @@ create table dptransactions (
   rate numeric(18,2),
   slipnumber varchar(20),
   status char(1)
+);
+
+create table dpmch (
+  mch_firmnumber varchar(10),
+  mch_clientcode varchar(20),
+  mch_clientname varchar(100),
+  mch_isin varchar(12),
+  mch_branch varchar(10),
+  mch_region varchar(10),
+  mch_zone varchar(10),
+  mch_trx_date date,
+  mch_dpid varchar(20),
+  mch_quantity numeric(18)
+);
+
+create table isindetail (
+  isd_firmnumber varchar(10),
+  isd_isin varchar(12),
+  isd_icode varchar(20),
+  isd_name varchar(100)
+);
+
+create table dptrx (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  trxdate char(8),
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpbeneficiary (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10)
+);
+
+create table dprates (
+  firmnumber varchar(10),
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
 );
 
 create table curmarg (

@@ -292,5 +292,70 @@ namespace Datum.Tests
             Assert.Null(Alderia.demattransaction(1, "", 1, "", 0, 0, 0, 5, 1, "ORACLE", "", " and nosuchcolumn = 1", "", Jun28, Jun28, "", 0, loVelmera));
             Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
         }
+
+        // Bills of NSE/1 101 (C1 debit 1000, C2 credit 500), NSE/1 100 (C1 200) and of firm 0002; C1's opening balances,
+        // the clients' accounts and C1's two and C2's one trade in 101.
+        static Velmera.branomex BillSetup()
+        {
+            SettlementSetup();
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from bills;\ndelete from openingbalances;\ndelete from clientmst;\ndelete from acmaster;\ndelete from billtransactions;\n" +
+                "insert into bills (firmnumber, financialyear, exchange, booktype, settlementno, clientcode, billno, billdate, duedate, billamount, brokerage, servicetax, stt, stampduty, billdata) values " +
+                "('0001', 2024, 'NSE', '1', 101, 'C1', 1, date '2024-06-28', date '2024-07-01', 1000, 10, 2, 1, 1, 'B1'), ('0001', 2024, 'NSE', '1', 101, 'C2', 2, date '2024-06-28', date '2024-07-01', -500, 5, 1, 1, 0, 'B2'), " +
+                "('0001', 2024, 'NSE', '1', 100, 'C1', 3, date '2024-06-21', date '2024-06-25', 200, 2, 0, 0, 0, 'B3'), ('0002', 2024, 'NSE', '1', 101, 'C1', 4, date '2024-06-28', date '2024-07-01', 999, 0, 0, 0, 0, 'B4');\n" +
+                "insert into openingbalances values ('0001', 'C1', 300, 'O'), ('0001', 'C1', 50, 'C'), ('0002', 'C2', 70, 'O');\n" +
+                "insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cststatus) values ('0001', 2024, 'C1', 'Alpha', 'A'), ('0001', 2024, 'C2', 'Beta', 'A');\n" +
+                "insert into acmaster (firmnumber, accode, acname, familycode, teamleadercode, subfamilycode, email, active) values ('0001', 'C1', 'Alpha', 'F1', 'T1', 'S1', 'a@x.in', 'Y'), ('0001', 'C2', 'Beta', 'F2', 'T2', 'S2', 'b@x.in', 'Y');\n" +
+                "insert into billtransactions (firmnumber, exchange, book_type, settlement_no, cl_code, security_cd, buy_sell, quantity, rate, trade_date) values " +
+                "('0001', 'NSE', '1', 101, 'C1', 'INFY', 'B', 10, 100, date '2024-06-24'), ('0001', 'NSE', '1', 101, 'C1', 'TCS', 'S', 5, 200, date '2024-06-25'), ('0001', 'NSE', '1', 101, 'C2', 'INFY', 'S', 5, 100, date '2024-06-26')");
+            return loVelmera;
+        }
+
+        static DataTable Billinformation(Velmera.branomex loVelmera, int tnEntire, int tnAngle)
+        {
+            return Alderia.getBillsummaryInformation(tnEntire, "NSE", tnEntire, "1", 101, 101, tnAngle, 1, "ORACLE", "", "", loVelmera);
+        }
+
+        [Fact]
+        public void BillsummaryInformationBillsBalancesAndTrades()
+        {
+            Velmera.branomex loVelmera = BillSetup();
+            DataTable loBills = Billinformation(loVelmera, 0, 1);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "Alpha", "Beta" }, Column(loBills, "clientname").OrderBy(x => x).ToArray());
+
+            // 2: with every opening balance; 3: debit bills with the opening ones; 11: credit bills
+            loBills = Billinformation(loVelmera, 0, 2);
+            Assert.Equal(1350m, Convert.ToDecimal(loBills.Select("clientcode = 'C1'")[0]["closingbalance"]));
+            Assert.Equal(-500m, Convert.ToDecimal(loBills.Select("clientcode = 'C2'")[0]["closingbalance"]));
+            loBills = Billinformation(loVelmera, 0, 3);
+            Assert.Equal(new[] { "300" }, Column(loBills, "openingbalance").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(new[] { "C2" }, Column(Billinformation(loVelmera, 0, 11), "clientcode"));
+
+            // 5: totals by settlement of every exchange; 4: the bills' trades with the client's account
+            loBills = Billinformation(loVelmera, 1, 5);
+            Assert.Equal(new[] { "100", "101" }, Column(loBills, "settlementno"));
+            Assert.Equal(500m, Convert.ToDecimal(loBills.Rows[1]["creditamount"]));
+            loBills = Billinformation(loVelmera, 0, 4);
+            Assert.Equal(new[] { "INFY", "TCS", "INFY" }, Column(loBills, "security_cd"));
+            Assert.Equal(new[] { "F1", "F1", "F2" }, Column(loBills, "familycode"));
+            Assert.Equal("B2", Column(loBills, "billdata")[2]);
+        }
+
+        [Fact]
+        public void BillsummaryInformationBySettlementAndErrors()
+        {
+            Velmera.branomex loVelmera = BillSetup();
+            // 7 always takes the book type and settlement range; 8 the bills with their charges
+            DataTable loBills = Billinformation(loVelmera, 1, 7);
+            Assert.Equal(new[] { "2" }, Column(loBills, "clients"));
+            loBills = Billinformation(loVelmera, 0, 8);
+            Assert.Equal(new[] { "14", "7" }, Column(loBills, "charges").Select(x => Convert.ToDecimal(x).ToString("0")).OrderBy(x => x).ToArray());
+
+            Assert.Null(Alderia.getBillsummaryInformation(0, "NSE", 0, "1", 101, 101, 1, 1, "ORACLE", "", " and nosuchcolumn = 1", loVelmera));
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            Assert.Null(Billinformation(loVelmera, 0, 1));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }
