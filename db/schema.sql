@@ -5,6 +5,8 @@ create schema if not exists ac_conv;
 
 create schema if not exists dpmaster;
 
+create schema if not exists telraria;
+
 create schema if not exists pkg_fut_demat_processing;
 
 create schema if not exists tranposplus;
@@ -708,7 +710,10 @@ create table acmaster (
   createdon date,
   subfamilycode varchar(20),
   teamleadercode varchar(20),
-  dealercode varchar(20)
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20)
 );
 
 create table acgroup (
@@ -881,7 +886,12 @@ create table bills (
   stt numeric(18,2),
   stampduty numeric(18,2),
   branchcode varchar(10),
-  billdata varchar(200)
+  billdata varchar(200),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10)
 );
 
 create table openingbalances (
@@ -889,6 +899,24 @@ create table openingbalances (
   clientcode varchar(20),
   openingbalance numeric(18,2),
   balancetype char(1)
+);
+
+create table ledger (
+  firmnumber varchar(10),
+  accode varchar(20),
+  voucherdate date,
+  debit numeric(18,2),
+  credit numeric(18,2),
+  subheadcode varchar(20),
+  voucherstatus char(1)
+);
+
+create table companydetails (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  companyname varchar(100),
+  mailformat numeric(2),
+  mailtemplate varchar(4000)
 );
 
 create table id_m (
@@ -1110,7 +1138,22 @@ create table client2 (
   rmaddname varchar(100),
   frozen_dt date,
   firm_block varchar(1),
-  firm_lock varchar(1)
+  firm_lock varchar(1),
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_code varchar(10),
+  partyfirmcode varchar(20),
+  professionaltag varchar(20),
+  commodity_invstype varchar(20),
+  invstment_priority varchar(20),
+  sebiregn varchar(30),
+  sttflag varchar(1),
+  dispatch_mode varchar(1),
+  familycode varchar(20),
+  subfamilycode varchar(20),
+  subbroker varchar(20),
+  cntlanciallead varchar(20),
+  introducer varchar(20)
 );
 
 create table dpmstg (
@@ -1238,6 +1281,61 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table zonalmaster (
+  acode varchar(10),
+  aname varchar(60),
+  cactive varchar(1),
+  zonal_code varchar(10),
+  zonal_name varchar(60)
+);
+
+create table regionmaster (
+  rcode varchar(10),
+  rname varchar(60),
+  cactive varchar(1),
+  region_code varchar(10),
+  region_name varchar(60)
+);
+
+create table subregionmaster (
+  region_code varchar(10),
+  subregion_code varchar(10),
+  subregion_name varchar(60)
+);
+
+create table branchmaster (
+  brnid varchar(10),
+  branch_code varchar(10),
+  branch_name varchar(100),
+  branch_acronym varchar(20),
+  subregion_code varchar(10),
+  region_code varchar(10),
+  zonal_code varchar(10),
+  jrcode varchar(20),
+  branchact varchar(1),
+  fmcode varchar(10),
+  yearcode numeric(8),
+  cpbasic numeric(18,4),
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table branchdistmap (
+  brnid varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100),
+  sapcode varchar(20),
+  dummy_branchcode varchar(10),
+  active varchar(1)
+);
+
+create table distributormaster (
+  distcode varchar(10),
+  distname varchar(100),
+  active varchar(1)
+);
+
 create table acccodes (
   firmcode varchar(10),
   finyear integer,
@@ -1353,6 +1451,219 @@ create table dt_i_subbrokershare (
   subbrokercode varchar(20),
   exchange varchar(10),
   sharepercent numeric(6,2)
+);
+
+create table contractmemo (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4)
+);
+
+create table contractmemo_prevyear (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4)
+);
+
+create table contractexcdetail (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table contractexcdetail_prevyear (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table telraria.endorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport_prevyear (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table products (
+  productcode integer,
+  productdescription varchar(100),
+  frontofficetag varchar(10),
+  frontoffice_billinghead varchar(50),
+  dispitem varchar(50)
+);
+
+create table gl_updownmacmapping (
+  financialyear integer,
+  jvmacname varchar(20),
+  jvmaccode varchar(20),
+  parentcode varchar(20)
+);
+
+create table clients_sebidetail (
+  party_code varchar(20),
+  sebiregndate date,
+  regclosedton date
+);
+
+create table branch (
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table zone (
+  zonecode varchar(10),
+  zonedesc varchar(100)
+);
+
+create table brokprodmapping (
+  productcode integer,
+  partycode varchar(20),
+  clienttype varchar(2)
+);
+
+create table exdocdate (
+  docno varchar(20),
+  sbaceumn_tag varchar(1)
+);
+
+create table vw_brokeragetransaction (
+  firmnumber numeric(10),
+  exchange varchar(10),
+  setttype varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branch varchar(10),
+  brokercode varchar(20),
+  family_head_code varchar(20),
+  subhead_code varchar(20),
+  dealer_code varchar(20),
+  cur_dealer_code varchar(20),
+  tl_code varchar(20),
+  introducer_code varchar(20),
+  saudatype varchar(10),
+  deal_brok numeric(18,4),
+  aggr_deal_brok numeric(18,4),
+  tradingdate date,
+  mapled_status varchar(1)
+);
+
+create table vw_exchange_wise_summary_m (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary_ms (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
+);
+
+create table vw_exchange_wise_summary_y (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
 );
 
 create table barinvntry (
@@ -1620,12 +1931,6 @@ create table accounttypemaster (
   firmnumber varchar(10),
   accounttype varchar(20),
   accounttypename varchar(100)
-);
-
-create table branchmaster (
-  firmnumber varchar(10),
-  branchcode varchar(10),
-  branchname varchar(100)
 );
 
 create table ldmaster (

@@ -277,9 +277,7 @@ namespace Datum.Tests
             Assert.Equal(new[] { "A", "B", "C", "D" }, Column(loDemat, "incomfrom"));
             Assert.Equal(new[] { "0", "0", "0", "0" }, Column(loDemat, "TRANSSTATUS"));
             loVelmera = Db.Login();
-            loDemat = Demat(loVelmera, 8, "", Jun28);
-            Assert.True(loDemat != null, loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "INFY" }, Column(loDemat, "SCRIP_CD"));
+            Assert.Equal(new[] { "INFY" }, Column(Demat(loVelmera, 8, "", Jun28), "SCRIP_CD"));
         }
 
         [Fact]
@@ -355,6 +353,49 @@ namespace Datum.Tests
             Assert.Null(Alderia.getBillsummaryInformation(0, "NSE", 0, "1", 101, 101, 1, 1, "ORACLE", "", " and nosuchcolumn = 1", loVelmera));
             Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
             Assert.Null(Billinformation(loVelmera, 0, 1));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+
+        const string Settlement101 = " and ((b.exchange = 'NSE' and b.booktype = '1' and b.settlementno = 101))";
+
+        // C1 owes 400 before 28 June (a later posting left out), C2 is owed 200.
+        static Velmera.branomex OutstandingSetup(string tcTemplate)
+        {
+            BillSetup();
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from ledger;\ndelete from companydetails;\n" +
+                "insert into ledger (firmnumber, accode, voucherdate, debit, credit) values ('0001', 'C1', date '2024-06-20', 500, 0), ('0001', 'C1', date '2024-06-25', 0, 100), " +
+                "('0001', 'C1', date '2024-07-01', 1000, 0), ('0001', 'C2', date '2024-06-20', 0, 200), ('0002', 'C2', date '2024-06-20', 0, 999)" +
+                (tcTemplate == null ? "" : ";\ninsert into companydetails values ('0001', '" + Db.Year + "', 'Firm one', 5, '" + tcTemplate + "')"));
+            return loVelmera;
+        }
+
+        [Fact]
+        public void BillsummaryOutstandingWithOpeningBalancesAndMailText()
+        {
+            Velmera.branomex loVelmera = OutstandingSetup(null);
+            DataTable loOutstanding = Alderia.Billsummary("", 0, "", 0, 1, Settlement101, "", Jun28, loVelmera);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2" }, Column(loOutstanding, "clientcode"));
+            Assert.Equal(400m, Convert.ToDecimal(loOutstanding.Rows[0]["openingdebit"]));
+            Assert.Equal(200m, Convert.ToDecimal(loOutstanding.Rows[1]["openingcredit"]));
+            string lcMail = Convert.ToString(loOutstanding.Rows[0]["mailtemplate"]);
+            Assert.StartsWith("Client : C1 , Bill Date : ", lcMail);
+            Assert.EndsWith("Exchange : NSE , Book Type : 1 , Settlement : 101 , Opening Balance : 400 Dr , Bill Amount : 1000 Dr , ", lcMail);
+
+            // the firm's own mail text, its tokens filled in
+            loVelmera = OutstandingSetup("#CLIENTCODE# #BILLDATE# #OPENING# #DEBIT##CREDIT#");
+            loOutstanding = Alderia.Billsummary("", 0, "", 0, 1, Settlement101, "", Jun28, loVelmera);
+            Assert.Equal("C2 28/Jun/2024 200 Cr 500 Cr", Convert.ToString(loOutstanding.Rows[1]["mailtemplate"]));
+        }
+
+        [Fact]
+        public void BillsummaryNeedsAFilterAndAConnection()
+        {
+            Velmera.branomex loVelmera = OutstandingSetup(null);
+            Assert.Null(Alderia.Billsummary("", 0, "", 0, 1, "", "", Jun28, loVelmera));
+            Assert.Equal("Please select the settlements for the outstanding", loVelmera.gcErrormessage);
+            Assert.Null(Alderia.Billsummary("", 0, "", 0, 1, Settlement101, "", Jun28, loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
     }
