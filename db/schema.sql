@@ -713,7 +713,8 @@ create table acmaster (
   dealercode varchar(20),
   curdealercode varchar(20),
   introducer varchar(20),
-  relationshipmgr varchar(20)
+  relationshipmgr varchar(20),
+  activeflag char(1)
 );
 
 create table acgroup (
@@ -1281,6 +1282,92 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table dglite_connection (
+  dglitecode varchar(10),
+  pathname varchar(500)
+);
+
+create table transit_revoke (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  revokedrecid varchar(20),
+  company_id numeric(10),
+  shorttype varchar(1),
+  shortwt numeric(18,4),
+  internalshortwt numeric(18,4),
+  settflag varchar(5),
+  ereject_flag varchar(4),
+  auctionremarks varchar(100),
+  receiptslipno varchar(20),
+  bookno varchar(20),
+  pledged_pouch varchar(20),
+  torevno numeric(18,4)
+);
+
+create table schememaster (
+  caseno varchar(20),
+  casereccode varchar(20),
+  company_id numeric(10),
+  dglitecode varchar(10)
+);
+
+create table loanmaster (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  company_id numeric(10),
+  companyrefno varchar(20),
+  branchcode varchar(10),
+  internalfilter varchar(10),
+  loanidwithoutseg varchar(20),
+  loantype varchar(1),
+  dealerno varchar(10),
+  currentdealerno varchar(10),
+  currentdealercode varchar(10),
+  dealercode varchar(10),
+  teamleadercode varchar(10),
+  introducercode varchar(10),
+  appraisercode varchar(10),
+  relationship varchar(10),
+  familycode varchar(10),
+  subfamilycode varchar(10)
+);
+
+create table branchmaster (
+  firmno varchar(10),
+  codeno varchar(10),
+  brnid varchar(10),
+  branch_code varchar(10),
+  branch_name varchar(100),
+  branch_acronym varchar(20),
+  subregion_code varchar(10),
+  region_code varchar(10),
+  zonal_code varchar(10),
+  jrcode varchar(20),
+  branchact varchar(1),
+  fmcode varchar(10),
+  yearcode numeric(8),
+  cpbasic numeric(18,4),
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table ldx_mas1010 (
+  firmcode varchar(10),
+  bookcode varchar(10),
+  incode varchar(20),
+  invserial numeric(10),
+  custcode varchar(20)
+);
+
+create table ldx_fin0070 (
+  billbookcode varchar(10),
+  finbook varchar(2),
+  finyear numeric(4)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1303,24 +1390,6 @@ create table subregionmaster (
   subregion_name varchar(60)
 );
 
-create table branchmaster (
-  brnid varchar(10),
-  branch_code varchar(10),
-  branch_name varchar(100),
-  branch_acronym varchar(20),
-  subregion_code varchar(10),
-  region_code varchar(10),
-  zonal_code varchar(10),
-  jrcode varchar(20),
-  branchact varchar(1),
-  fmcode varchar(10),
-  yearcode numeric(8),
-  cpbasic numeric(18,4),
-  firmnumber varchar(10),
-  branchcode varchar(10),
-  branchname varchar(100)
-);
-
 create table branchdistmap (
   brnid varchar(10),
   branchcode varchar(10),
@@ -1334,6 +1403,58 @@ create table distributormaster (
   distcode varchar(10),
   distname varchar(100),
   active varchar(1)
+);
+
+create table awmexchange (
+  exch_cd varchar(10),
+  exch_name varchar(60),
+  segment varchar(10),
+  active varchar(1)
+);
+
+create table awmclient (
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_cd varchar(10),
+  active_status varchar(1),
+  accopendt date
+);
+
+create table awmbranch (
+  branch_cd varchar(10),
+  branch_name varchar(100),
+  region_code varchar(10)
+);
+
+create table awmregioncode (
+  region_code varchar(10),
+  region_name varchar(60),
+  zoneregcode varchar(10)
+);
+
+create table awmclientsegment (
+  party_code varchar(20),
+  segment varchar(10),
+  active varchar(1),
+  activedate date
+);
+
+create table client_others (
+  party_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table multiclisubsmapping (
+  mtparty_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table product_pool_groups (
+  user_id varchar(20),
+  brok_id varchar(20),
+  product_id varchar(30),
+  trade_codes varchar(20),
+  cd_dt_tm_add timestamp
 );
 
 create table acccodes (
@@ -1664,6 +1785,27 @@ create table vw_exchange_wise_summary_y (
   script_name varchar(50),
   scriptdesc varchar(100),
   tradedate date
+);
+
+create table chargesdetail (
+  firmnumber varchar(10),
+  branchcode numeric(10),
+  subbranchho varchar(10),
+  exchangecode varchar(10),
+  booktype varchar(10),
+  settlementnumber integer,
+  segment varchar(10),
+  clearingyear integer,
+  clearingmonth integer,
+  transactiondate date,
+  chargecode varchar(10),
+  chargeamount numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table tradecalendar (
+  tradedate date,
+  calexchange varchar(10)
 );
 
 create table barinvntry (
@@ -2218,6 +2360,65 @@ create table dprates (
   isin varchar(12),
   ratedate date,
   closerate numeric(18,2)
+);
+
+create table demstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  source varchar(5),
+  status char(1),
+  pledgetype char(1),
+  lockinupto date,
+  asondate date,
+  quantity numeric(18),
+  branchcode varchar(10),
+  cancelled char(1)
+);
+
+create table demrate (
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dpinstruction (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  instructiontype char(1),
+  asondate date,
+  quantity numeric(18),
+  executed char(1),
+  status char(1),
+  branchcode varchar(10)
+);
+
+create table poolstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  accountcode varchar(20),
+  accountname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  category varchar(5),
+  pledgetype char(1),
+  asondate date,
+  quantity numeric(18),
+  blocked char(1)
+);
+
+create table poolaccount (
+  firmnumber varchar(10),
+  accountcode varchar(20),
+  accounttype varchar(5),
+  active char(1)
 );
 
 create table curmarg (
@@ -3039,6 +3240,8 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create sequence ldx_log1010_id_seq;
 
 create or replace function to_char(p_text text) returns text as $$
 begin

@@ -9,7 +9,7 @@ namespace Datum.Tests
     // actual delivery and firm rights, slip books, settlement master.
     public class AldeRiaPart2Tests
     {
-        static readonly DateTime Jun28 = new DateTime(2024, 6, 28);
+        static readonly DateTime Jun28 = new DateTime(2024, 6, 28), Jun30 = new DateTime(2024, 6, 30);
         static readonly AldeRia.branomex Alderia = new AldeRia.branomex();
 
         static string[] Column(DataTable loTable, string tcColumn)
@@ -397,6 +397,45 @@ namespace Datum.Tests
             Assert.Equal("Please select the settlements for the outstanding", loVelmera.gcErrormessage);
             Assert.Null(Alderia.Billsummary("", 0, "", 0, 1, Settlement101, "", Jun28, loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+
+        // Service tax account ST1 (two postings in June, one in July), the charges accounts TRX and SEBI, another firm's
+        // service tax; brokerage of C1 in two trades, C2's trade without brokerage.
+        static Velmera.branomex ServicetaxSetup()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from acmaster;\ndelete from ledger;\ndelete from gttaxable_exposure_bm;\ndelete from sequence where firmnumber in ('0001', '0002');\n" +
+                "insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '" + Db.Year + "');\n" +
+                "insert into acmaster (firmnumber, accode, acname, actype, active) values ('0001', 'ST1', 'Service tax', 'ST', 'Y'), ('0001', 'TRX', 'Transaction charges', 'TC', 'Y'), " +
+                "('0001', 'SEBI', 'SEBI fees', 'SF', 'Y'), ('0002', 'ST2', 'Service tax', 'ST', 'Y');\n" +
+                "insert into ledger (firmnumber, accode, voucherdate, debit, credit) values ('0001', 'ST1', date '2024-06-10', 0, 180), ('0001', 'ST1', date '2024-06-20', 30, 0), " +
+                "('0001', 'ST1', date '2024-07-05', 0, 99), ('0001', 'TRX', date '2024-06-15', 50, 0), ('0001', 'SEBI', date '2024-06-15', 5, 0), ('0002', 'ST2', date '2024-06-15', 0, 77);\n" +
+                "insert into gttaxable_exposure_bm (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buyvalue, sellvalue, brokerage) values " +
+                "('0001', 'NSE', '1', 101, date '2024-06-10', 'C1', 1000, 0, 100), ('0001', 'NSE', '1', 101, date '2024-06-11', 'C1', 0, 500, 50), ('0001', 'NSE', '1', 101, date '2024-06-11', 'C2', 100, 0, 0)");
+            return loVelmera;
+        }
+
+        [Fact]
+        public void ServicetaxPayableOfTaxBrokerageAndCharges()
+        {
+            Velmera.branomex loVelmera = ServicetaxSetup();
+            DateTime ldFrom = new DateTime(2024, 6, 1);
+            DataTable loTax = Alderia.getServicetaxPayable(ldFrom, Jun30, "SERVICETAXAGE", "TRX,", "SEBI,", "0001,", Db.Year, loVelmera);
+            Assert.Equal("Total Fetched Records Count: 3", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "BROKERAGE", "CHARGES", "SERVICETAX" }, Column(loTax, "category"));
+            Assert.Equal(new[] { "27", "-95", "150" }, Column(loTax, "payable").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(new[] { "0", "50", "30" }, Column(loTax, "debit").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(5m, Convert.ToDecimal(loTax.Rows[1]["credit"]));
+
+            loVelmera = Db.Login();
+            loTax = Alderia.getServicetaxPayable(ldFrom, Jun30, "", "TRX,", "SEBI,", "0001,0002,", Db.Year, loVelmera);
+            Assert.Equal(new[] { "BROKERAGE", "CHARGES", "SERVICETAX", "SERVICETAX" }, Column(loTax, "category"));
+            Assert.Equal(new[] { "ST1", "ST2" }, Column(loTax, "accode").Skip(2).ToArray());
+
+            // no firm given
+            loVelmera = Db.Login();
+            Assert.Null(Alderia.getServicetaxPayable(ldFrom, Jun30, "", "TRX,", "SEBI,", "", Db.Year, loVelmera));
+            Assert.StartsWith("Error: ", loVelmera.gcErrormessage);
         }
     }
 }
