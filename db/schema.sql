@@ -920,6 +920,12 @@ create table companydetails (
   mailtemplate varchar(4000)
 );
 
+create table ldjobtotal (
+  jobcode varchar(20),
+  name varchar(100),
+  jobtotal numeric(18,2)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -1368,6 +1374,38 @@ create table ldx_fin0070 (
   finyear numeric(4)
 );
 
+create table books (
+  maxbooknum numeric(10),
+  lastbooknum numeric(10)
+);
+
+create table opbook (
+  booktype numeric(10),
+  oldbooknum numeric(10),
+  newbooknum numeric(10),
+  tran_reference varchar(20),
+  internalcode varchar(20),
+  rate numeric(18,4),
+  marketrate numeric(18,4),
+  acccode varchar(20),
+  counter_engcode varchar(20),
+  type varchar(2),
+  clientname varchar(100),
+  clientengcode varchar(20),
+  clientcenter varchar(20),
+  booktype_english varchar(1),
+  taxapplicable numeric(3),
+  notesbookflag numeric(3),
+  note_slipnum numeric(10),
+  dematexchange varchar(10),
+  reversebooktype varchar(10),
+  use_id varchar(20),
+  write_date timestamp,
+  firm_number varchar(10),
+  trandate date,
+  funct varchar(1)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1806,6 +1844,35 @@ create table chargesdetail (
 create table tradecalendar (
   tradedate date,
   calexchange varchar(10)
+);
+
+create table csrmtrade (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table clientreg (
+  clientcode varchar(20),
+  firmnumber varchar(10),
+  introducer varchar(20),
+  ldb_yesno varchar(1)
+);
+
+create table fotradingdays (
+  tradedate date,
+  holiday varchar(1)
 );
 
 create table barinvntry (
@@ -2418,6 +2485,68 @@ create table poolaccount (
   firmnumber varchar(10),
   accountcode varchar(20),
   accounttype varchar(5),
+  active char(1)
+);
+
+create table pooltran (
+  firmnumber varchar(10),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table dppooltran (
+  firmnumber varchar(10),
+  finyear varchar(8),
+  yearcode numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table poolopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(5),
+  blocked char(1)
+);
+
+create table poolscrip (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table poolclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
   active char(1)
 );
 

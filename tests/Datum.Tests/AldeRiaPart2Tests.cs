@@ -437,5 +437,55 @@ namespace Datum.Tests
             Assert.Null(Alderia.getServicetaxPayable(ldFrom, Jun30, "", "TRX,", "SEBI,", "", Db.Year, loVelmera));
             Assert.StartsWith("Error: ", loVelmera.gcErrormessage);
         }
+
+        // Cash trades of NSE/1 101 (C1 buys and sells INFY, C2 takes delivery of TCS, C1 delivers WIPRO), one of firm 0002;
+        // the scrips' names, the book type, the scrip master of the year and the job totals.
+        static Velmera.branomex ProcessedSetup(bool tlScripmaster)
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from cashtrades;\ndelete from structureversionlookup where str_groupcode in ('0001', '0002');\ndelete from exchangebooktype;\ndelete from companymaster;\ndelete from ldjobtotal;\n" +
+                "delete from sequence where firmnumber in ('0001', '0002');\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, clientcode, scripcode, buysell, tradetype, quantity, marketrate) values ('0001', 'NSE', '1', 101, 'C1', 'INFY', 'B', 'T', 10, 100), " +
+                "('0001', 'NSE', '1', 101, 'C1', 'INFY', 'S', 'T', 5, 110), ('0001', 'NSE', '1', 101, 'C2', 'TCS', 'B', 'D', 3, 300), ('0001', 'NSE', '1', 101, 'C1', 'WIPRO', 'S', 'D', 2, 50), ('0002', 'NSE', '1', 101, 'C9', 'INFY', 'B', 'T', 1, 100);\n" +
+                "insert into structureversionlookup values ('0001', 'e084', 'INFY', 'Infosys Ltd'), ('0001', 'e084', 'TCS', 'Tata Consultancy'), ('0001', 'e084', 'WIPRO', 'Wipro Ltd');\n" +
+                "insert into exchangebooktype values (1, 'NSE', '1', 'Normal');\ninsert into companymaster (firmnumber, scripcode, companyname) values ('0001', 'INFY', 'Infosys Ltd');\n" +
+                "insert into ldjobtotal values ('LDSEC', 'Securities', 3)" + (tlScripmaster ? ";\ninsert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '" + Db.Year + "')" : ""));
+            return loVelmera;
+        }
+
+        static DataSet Processed(Velmera.branomex loVelmera, int tnAngle)
+        {
+            return Alderia.getBillprocesseddata(0, "NSE", 0, "1", 101, 101, 0, tnAngle, 1, "ORACLE", "", 0, false, false, loVelmera, new Cytarel.branomex());
+        }
+
+        [Fact]
+        public void BillprocesseddataTradesDeliveriesAndScripsByClient()
+        {
+            Velmera.branomex loVelmera = ProcessedSetup(true);
+            DataSet loData = Processed(loVelmera, 1);
+            Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
+            Assert.Equal(4, loData.Tables["Billdetail"].Rows.Count);
+            Assert.Equal(new[] { "TCS", "WIPRO" }, Column(loData.Tables["Billdelivery"], "scripcode").OrderBy(x => x).ToArray());
+            DataTable loHeader = loData.Tables["Billheader"];
+            Assert.Equal(new[] { "C1INFY", "C1WIPRO", "C2TCS" }, loHeader.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]) + r["scripcode"]).ToArray());
+            Assert.Equal(new[] { "Infosys Ltd", "Wipro Ltd", "Tata Consultancy" }, Column(loHeader, "scripname"));
+
+            // 2: by settlement, with the book type's description
+            loVelmera = Db.Login();
+            loHeader = Processed(loVelmera, 2).Tables["Billheader"];
+            Assert.Equal(new[] { "Normal", "Normal", "Normal" }, Column(loHeader, "settlement_type"));
+            Assert.Equal(new[] { "101", "101", "101" }, Column(loHeader, "settlementno"));
+        }
+
+        [Fact]
+        public void BillprocesseddataNeedsTheScripmasterOfTheYear()
+        {
+            Velmera.branomex loVelmera = ProcessedSetup(false);
+            Assert.Null(Processed(loVelmera, 1));
+            Assert.Equal("Scrip master is not available for the current financial year", loVelmera.gcErrormessage);
+            loVelmera.gcConn.Close();
+            Assert.Null(Processed(loVelmera, 1));
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
     }
 }

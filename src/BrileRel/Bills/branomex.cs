@@ -394,7 +394,7 @@ public partial class branomex {
             }
 
             loCompanylist = getcompanylisttable(8,1,ResourceStringTable.ReadString(171071),ResourceStringTable.ReadString(171086),"","",loVelmera);
-            if(loVelmera.gcErrormessage.Substring(0,2)!=ResourceStringTable.ReadString(167779)) {
+            if(loVelmera.gcErrormessage.Substring(0,2)!="RO") {
                 return null;
             }
             loCompanylist.PrimaryKey = new DataColumn[]{loCompanylist.Columns[ResourceStringTable.ReadString(171086)]};
