@@ -71,15 +71,17 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
-  subbroker varchar(20),
+  emailflag char(1),
   clientname varchar(100),
-  clienttype varchar(10),
-  address1 varchar(100),
-  address2 varchar(100),
+  email varchar(100),
+  phone varchar(20),
   city varchar(50),
   pincode varchar(10),
-  phone varchar(20),
-  email varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  subbroker varchar(20),
+  opco varchar(10),
+  clienttype varchar(10),
   pan varchar(10),
   activeflag char(1)
 );
@@ -714,7 +716,8 @@ create table acmaster (
   curdealercode varchar(20),
   introducer varchar(20),
   relationshipmgr varchar(20),
-  activeflag char(1)
+  activeflag char(1),
+  isin varchar(12)
 );
 
 create table acgroup (
@@ -868,7 +871,8 @@ create table demattrans (
   branch_cd varchar(20),
   iaccountmanager varchar(20),
   sub_broker_cd varchar(20),
-  remisier_code varchar(20)
+  remisier_code varchar(20),
+  finyear numeric(4)
 );
 
 create table bills (
@@ -917,7 +921,9 @@ create table companydetails (
   financialyear varchar(8),
   companyname varchar(100),
   mailformat numeric(2),
-  mailtemplate varchar(4000)
+  mailtemplate varchar(4000),
+  shortagemailheader varchar(4000),
+  shortagemailfooter varchar(4000)
 );
 
 create table ldjobtotal (
@@ -1288,6 +1294,80 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table scrip2 (
+  scrip_cd varchar(20),
+  long_name varchar(100)
+);
+
+create table members (
+  firmnumber varchar(10),
+  membercode varchar(20),
+  accno varchar(20),
+  name varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  address3 varchar(100),
+  svccharge numeric(18,2),
+  branchnumber varchar(10)
+);
+
+create table branch (
+  branchnumber varchar(10),
+  branchname varchar(100),
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table poadata (
+  finyear numeric(4),
+  accno varchar(20),
+  poadate date,
+  poastatus varchar(10),
+  inldgvalue numeric(18,2),
+  pospullvalue numeric(18,2),
+  okconslntval numeric(18,2)
+);
+
+create table internalmktshortage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  markettype varchar(2),
+  shortqty numeric(18),
+  deliveredqty numeric(18),
+  buyqty numeric(18),
+  sellqty numeric(18),
+  updatedon timestamp
+);
+
+create table shortageaffixformat (
+  firmnumber varchar(10),
+  affixformat varchar(100)
+);
+
+create table clientdelivery (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  branchcode varchar(10),
+  productcode numeric(4),
+  obligationqty numeric(18),
+  deliveredqty numeric(18),
+  marketrate numeric(18,4),
+  deliverydate date,
+  nodelivery numeric(1)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1404,6 +1484,118 @@ create table opbook (
   firm_number varchar(10),
   trandate date,
   funct varchar(1)
+);
+
+create table positioncloseout (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  newrecord numeric(10),
+  exchange varchar(10),
+  recordno numeric(10),
+  booktypecode varchar(10),
+  transactiondate date,
+  transactiontype varchar(10),
+  accountnumber varchar(100),
+  transactionamount numeric(18,4),
+  ctrlunit varchar(1),
+  quantity numeric(18,4),
+  linequantity numeric(18,4),
+  articlecode varchar(2),
+  articlename varchar(5),
+  salespunit numeric(18,4),
+  salesptotclass varchar(2),
+  salespt numeric(18,4),
+  idclusterflag varchar(2),
+  slipno varchar(100),
+  rowno numeric(10)
+);
+
+create table positionoccurrence (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  recordno numeric(10),
+  occurno varchar(20),
+  occurregister varchar(16),
+  baleno varchar(8),
+  baleorderno varchar(8),
+  accountnumber varchar(100)
+);
+
+create table invsys (
+  cfieldname varchar(10),
+  p1 numeric(10),
+  p2 numeric(10)
+);
+
+create table provauctiondr (
+  nstockexchange numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  dvoucherdate date,
+  cstockexcode varchar(20),
+  p2access numeric(10)
+);
+
+create table provauctionstock (
+  nposted numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  lsvoucherno varchar(20),
+  dvoucherdate date
+);
+
+create table provauctionmodule (
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  nuniqueid numeric(10),
+  ciedisno varchar(30),
+  cmoduledel varchar(30),
+  cvoucherdate varchar(1),
+  cfirmnumber varchar(10),
+  cstockexcode varchar(20)
+);
+
+create table shortpositions (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  shorttype char(1),
+  internalcode varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  transactiondate date
+);
+
+create table standardrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  stdrate numeric(18,4)
 );
 
 create table zonalmaster (
@@ -1617,6 +1809,7 @@ create table contractmemo (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),
@@ -1651,7 +1844,8 @@ create table contractmemo (
   swachh numeric(18,4),
   krishna numeric(18,4),
   pc numeric(18,4),
-  iir numeric(18,4)
+  iir numeric(18,4),
+  productcode integer
 );
 
 create table contractmemo_prevyear (
@@ -1659,6 +1853,7 @@ create table contractmemo_prevyear (
   docno varchar(20),
   doctype varchar(10),
   vdt date,
+  transactiondate date,
   party_code varchar(20),
   excode varchar(10),
   exchange varchar(10),
@@ -1750,14 +1945,6 @@ create table clients_sebidetail (
   party_code varchar(20),
   sebiregndate date,
   regclosedton date
-);
-
-create table branch (
-  branchcode varchar(10),
-  branchdesc varchar(100),
-  zonecode varchar(10),
-  regioncode varchar(10),
-  gstin varchar(20)
 );
 
 create table zone (
@@ -1873,6 +2060,225 @@ create table clientreg (
 create table fotradingdays (
   tradedate date,
   holiday varchar(1)
+);
+
+create table extralevy (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  party_code varchar(20),
+  party_name varchar(100),
+  branchcode varchar(10),
+  productcode integer,
+  levydate date,
+  cancelled varchar(1),
+  levytotal numeric(18,4),
+  turnover numeric(18,4),
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stt numeric(18,4),
+  stampduty numeric(18,4),
+  transcharges numeric(18,4),
+  sebifee numeric(18,4),
+  clearingcharges numeric(18,4),
+  ipftcharges numeric(18,4),
+  cgst numeric(18,4),
+  sgst numeric(18,4),
+  igst numeric(18,4),
+  utgst numeric(18,4),
+  kkcess numeric(18,4),
+  sbcess numeric(18,4),
+  netamount numeric(18,4),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
+);
+
+create table levyadjust (
+  firmnumber varchar(10),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
+);
+
+create table tradebook (
+  firmnumber varchar(10),
+  financialyear integer,
+  party_code varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  segment varchar(5),
+  settno integer,
+  tradedate date,
+  expirydate date,
+  instrument varchar(10),
+  scripcode varchar(20),
+  tradeno varchar(20),
+  orderno varchar(20),
+  buyqty numeric(18,4),
+  sellqty numeric(18,4),
+  turnover numeric(18,4),
+  premium numeric(18,4),
+  brokerage numeric(18,4),
+  branchcode varchar(10),
+  branchho varchar(10),
+  productcode integer,
+  tradetype varchar(1),
+  newclient varchar(1),
+  cancelled varchar(1),
+  deleted integer
+);
+
+create table brokslab (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  segment varchar(5),
+  slabtype varchar(1),
+  slabcode varchar(10),
+  rate numeric(9,4),
+  minimum numeric(18,4),
+  effdate date,
+  todate date,
+  finyear varchar(8),
+  effyear integer
 );
 
 create table barinvntry (
@@ -2547,6 +2953,75 @@ create table poolclient (
   clientcode varchar(20),
   clientname varchar(100),
   branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrbook (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  holdingdate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpaccount varchar(20)
+);
+
+create table dtrdp (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpid varchar(20)
+);
+
+create table demopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(10),
+  blocked char(1)
+);
+
+create table dtrclient (
+  firmcode varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrscrip (
+  firmcode varchar(10),
+  scode varchar(20),
+  sname varchar(100),
   active char(1)
 );
 

@@ -390,6 +390,20 @@ namespace Datum.Tests
         }
 
         [Fact]
+        public void BillsummaryWithJournalVouchersAddsTheirEntriesAndOpenings()
+        {
+            Velmera.branomex loVelmera = OutstandingSetup(null);
+            Db.Exec("insert into ledger (firmnumber, accode, voucherdate, debit, credit, voucherstatus) values ('0001', 'C1', date '2024-06-26', 40, 0, 'J')");
+            DataTable loOutstanding = Alderia.Billsummary("", 0, "", 1, 1, Settlement101, "", Jun28, loVelmera);
+            Assert.Equal("No of Records : 5", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1BILL", "C1JV", "C1OPENING", "C2BILL", "C2OPENING" }, loOutstanding.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]) + r["entrytype"]).ToArray());
+            Assert.Equal(new[] { "1000", "40", "0", "0", "0" }, Column(loOutstanding, "billdebit").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(new[] { "0", "0", "100", "500", "200" }, Column(loOutstanding, "billcredit").Zip(Column(loOutstanding, "openingcredit"), (b, o) => (Convert.ToDecimal(b) + Convert.ToDecimal(o)).ToString("0")).ToArray());
+            Assert.Equal(1500m, Convert.ToDecimal(loOutstanding.Rows[2]["openingdebit"]));
+            Assert.Equal(new DateTime(2024, 6, 26), Convert.ToDateTime(loOutstanding.Rows[0]["lastvoucherdate"]));
+        }
+
+        [Fact]
         public void BillsummaryNeedsAFilterAndAConnection()
         {
             Velmera.branomex loVelmera = OutstandingSetup(null);
