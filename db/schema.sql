@@ -913,7 +913,8 @@ create table ledger (
   debit numeric(18,2),
   credit numeric(18,2),
   subheadcode varchar(20),
-  voucherstatus char(1)
+  voucherstatus char(1),
+  exchange varchar(10)
 );
 
 create table companydetails (
@@ -1366,6 +1367,35 @@ create table clientdelivery (
   marketrate numeric(18,4),
   deliverydate date,
   nodelivery numeric(1)
+);
+
+create table physicaldelivery (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  quantity numeric(18),
+  deliverydate date,
+  status varchar(2)
+);
+
+create table dematdelivery (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  quantity numeric(18),
+  deliverydate date,
+  status varchar(2),
+  dpid varchar(20)
 );
 
 create table dglite_connection (
@@ -2279,6 +2309,19 @@ create table brokslab (
   todate date,
   finyear varchar(8),
   effyear integer
+);
+
+create table clientmaster (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  activationdate date,
+  phoneencrypted integer,
+  phone1 varchar(20),
+  phone2 varchar(20),
+  phone3 varchar(20),
+  phone4 varchar(20)
 );
 
 create table barinvntry (
