@@ -42,9 +42,9 @@ namespace Velrevel
                 lcAxle1 = ResourceStringTable.ReadString(387830);
                 lcAxle2 = ResourceStringTable.ReadString(387835);
                 if (string.IsNullOrWhiteSpace(tcExchangecode) == false)
-                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329475) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(461446)) + ") " : "";
+                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329475) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(461446)) + "') " : "";
                 if (string.IsNullOrWhiteSpace(tcBooktypecode) == false)
-                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(329848) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(329889)) + ") " : "";
+                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(329848) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(329889)) + "') " : "";
                 lcSettlement = "";
                 if (tnEntireexchange == 0 && tnEntirebooktype == 0)
                 {
@@ -210,22 +210,22 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(297307);
                     cQryhk += ResourceStringTable.ReadString(297497);
                     cQryhk += ResourceStringTable.ReadString(297618);
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(297723) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(297723) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                 }
                 if (tnEntireregion == 0)
                 {
                     if (tnEntireZone == 0)
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     else
                     {
                         cQryhk += ResourceStringTable.ReadString(389561);
                         cQryhk += ResourceStringTable.ReadString(333037);
                         cQryhk += ResourceStringTable.ReadString(297307);
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     }
                 }
                 if (tnEntirebranch == 0)
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(333189) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(333228)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(333189) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(333228)) + "') ";
                 cQryhk += ResourceStringTable.ReadString(468015);
                 cQryhk += ResourceStringTable.ReadString(343987);
                 if (tnAngleselection == 1007 || tnAngleselection == 1035)
@@ -246,9 +246,9 @@ namespace Velrevel
                 cQryhk += ResourceStringTable.ReadString(468292);
 
                 if (string.IsNullOrWhiteSpace(tcExchangecode) == false)
-                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329563) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(468299)) + ") " : "";
+                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329563) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(468299)) + "') " : "";
                 if (string.IsNullOrWhiteSpace(tcBooktypecode) == false)
-                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(329928) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(329973)) + ") " : "";
+                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(329928) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(329973)) + "') " : "";
                 lcSettlement = "";
                 if (tnEntireexchange == 0 && tnEntirebooktype == 0 && tnAngleselection != 11 && Math.Abs(tnAngleselection) != 6 && tnAngleselection != 9 && tnAngleselection != 5009)
                 {
@@ -430,22 +430,22 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(2267883);
                     cQryhk += ResourceStringTable.ReadString(2268079);
                     cQryhk += ResourceStringTable.ReadString(2268206);
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(2268317) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(2268317) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                 }
                 if (tnEntireregion == 0)
                 {
                     if (tnEntireZone == 0)
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     else
                     {
                         cQryhk += ResourceStringTable.ReadString(360966);
                         cQryhk += ResourceStringTable.ReadString(344139);
                         cQryhk += ResourceStringTable.ReadString(297307);
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     }
                 }
                 if (tnEntirebranch == 0)
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(344299) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(344342)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(344299) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(344342)) + "') ";
                 cQryhk += ResourceStringTable.ReadString(477938);
                 cQryhk += ResourceStringTable.ReadString(343987);
                 if (tnAngleselection == 1007 || tnAngleselection == 1035 || tnAngleselection == 1055)
@@ -490,9 +490,9 @@ namespace Velrevel
                 cQryhk += ResourceStringTable.ReadString(468292);
 
                 if (string.IsNullOrWhiteSpace(tcExchangecode) == false)
-                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329659) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(373287)) + ") " : "";
+                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329659) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(373287)) + "') " : "";
                 if (string.IsNullOrWhiteSpace(tcBooktypecode) == false)
-                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(330016) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(330071)) + ") " : "";
+                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(330016) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(330071)) + "') " : "";
                 lcSettlement = "";
                 if (tnEntireexchange == 0 && tnEntirebooktype == 0 && tnAngleselection != 11 && Math.Abs(tnAngleselection) != 6 && tnAngleselection != 9)
                 {
@@ -639,22 +639,22 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(297497);
                     cQryhk += ResourceStringTable.ReadString(297618);
                     cQryhk += ResourceStringTable.ReadString(2269509);
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(297723) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(297723) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                 }
                 if (tnEntireregion == 0)
                 {
                     if (tnEntireZone == 0)
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     else
                     {
                         cQryhk += ResourceStringTable.ReadString(389561);
                         cQryhk += ResourceStringTable.ReadString(348878);
                         cQryhk += ResourceStringTable.ReadString(297307);
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     }
                 }
                 if (tnEntirebranch == 0)
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(482470) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(349127)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(482470) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(349127)) + "') ";
                 cQryhk += ResourceStringTable.ReadString(358726);
                 if (tnAngleselection == 1007 || tnAngleselection == 1035 || tnAngleselection == 1055)
                 {
@@ -699,9 +699,9 @@ namespace Velrevel
                 lcSeggr = string.Empty; lcDealerfilter = string.Empty;
 
                 if (string.IsNullOrWhiteSpace(tcExchangecode) == false)
-                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(295001) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(295076)) + ") " : "";
+                    lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(295001) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(295076)) + "') " : "";
                 if (string.IsNullOrWhiteSpace(tcBooktypecode) == false)
-                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(295393) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(295476)) + ") " : "";
+                    lcBooktype = tnEntireexchange == 0 && tnEntirebooktype == 0 ? ResourceStringTable.ReadString(295393) + tcBooktypecode.Replace("?~", ResourceStringTable.ReadString(295476)) + "') " : "";
                 lcSettlement = "";
                 if (tnEntireexchange == 0 && tnEntirebooktype == 0)
                 {
@@ -829,22 +829,22 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(297307);
                     cQryhk += ResourceStringTable.ReadString(297497);
                     cQryhk += ResourceStringTable.ReadString(297618);
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(297723) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(297723) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                 }
                 if (tnEntireregion == 0)
                 {
                     if (tnEntireZone == 0)
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     else
                     {
                         cQryhk += ResourceStringTable.ReadString(389561);
                         cQryhk += ResourceStringTable.ReadString(350576);
                         cQryhk += ResourceStringTable.ReadString(297307);
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     }
                 }
                 if (tnEntirebranch == 0)
-                    cQryhk = cQryhk + ResourceStringTable.ReadString(485429) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(350857)) + ") ";
+                    cQryhk = cQryhk + ResourceStringTable.ReadString(485429) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(350857)) + "') ";
                 if (tnAngleselection == 1007 || tnAngleselection == 1035 || tnAngleselection == 1055)
                 {
                     cQryhk += ResourceStringTable.ReadString(358726);
@@ -1023,9 +1023,9 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(15547);
                     cQryhk += ResourceStringTable.ReadString(521338);
                     if (tnEntireZone == 0)
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                     if (tnEntireregion == 0)
-                        cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                        cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                     if (tnAngleselection == 30 || tnAngleselection == 1030)
                     {
                         cQryhk += ResourceStringTable.ReadString(343987);
@@ -1103,11 +1103,11 @@ namespace Velrevel
                         cQryhk += ResourceStringTable.ReadString(15547);
                         cQryhk = cQryhk + ResourceStringTable.ReadString(526681) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                         if (tnEntireZone == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                         if (tnEntireregion == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                         if (tnEntirebranch == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(526746) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(298008)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(526746) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(298008)) + "') ";
                         cQryhk += ResourceStringTable.ReadString(343987);
                         cQryhk += ResourceStringTable.ReadString(527889);
                         if (tnAngleselection == 1055 || tnAngleselection == 1255)
@@ -1144,11 +1144,11 @@ namespace Velrevel
                         cQryhk += ResourceStringTable.ReadString(15547);
                         cQryhk = cQryhk + ResourceStringTable.ReadString(526681) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                         if (tnEntireZone == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                         if (tnEntireregion == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                         if (tnEntirebranch == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(526746) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(298008)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(526746) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(298008)) + "') ";
                         cQryhk += ResourceStringTable.ReadString(343987);
                         cQryhk += ResourceStringTable.ReadString(529287);
                         if (tnAngleselection == 1035)
@@ -1194,11 +1194,11 @@ namespace Velrevel
                         cQryhk += ResourceStringTable.ReadString(15547);
                         cQryhk = cQryhk + ResourceStringTable.ReadString(526681) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                         if (tnEntireZone == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(521367) + tcZonefilter.Replace("?~", ResourceStringTable.ReadString(297784)) + "') ";
                         if (tnEntireregion == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(521432) + tcRegionfilter.Replace("?~", ResourceStringTable.ReadString(297906)) + "') ";
                         if (tnEntirebranch == 0)
-                            cQryhk = cQryhk + ResourceStringTable.ReadString(526746) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(298008)) + ") ";
+                            cQryhk = cQryhk + ResourceStringTable.ReadString(526746) + tcBranchfilter.Replace("?~", ResourceStringTable.ReadString(298008)) + "') ";
                         cQryhk += ResourceStringTable.ReadString(343987);
                         cQryhk += ResourceStringTable.ReadString(525292);
                         if (tnAngleselection == 1007)

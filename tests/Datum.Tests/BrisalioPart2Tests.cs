@@ -1,0 +1,80 @@
+using System;
+using System.Data;
+using System.Linq;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // Velrevel.Brisalioexternal jobs, part 2: getTurnplusbrok (src/Brisalioexternal.cs), as
+    // getsubbrokerage.getbrokerage.getclientbrokdet calls it through Turnover.getClientTurnplusbrok (angle 501).
+    public class BrisalioPart2Tests
+    {
+        static readonly DateTime Start = new DateTime(2024, 4, 1), End = new DateTime(2024, 4, 30);
+
+        // Clients C1 (family F1, sub-broker SB1 with a 40% share) and C2, and the proprietary account PRO1;
+        // cash trades (one in May, one of PRO1), csrmtrade trades (one cancelled), F&O trades (one brought forward), a refund.
+        const string Trades =
+            "delete from dt_i_usermaster; delete from familymaster; delete from dt_i_subbroker; delete from dt_i_subbrokershare;\n" +
+            "delete from cashtrades; delete from csrmtrade; delete from clientreg; delete from fotrades; delete from refundadjust; delete from openingbalances;\n" +
+            "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, familycode, subbroker, clienttype) values ('0001', 2024, 'C1', 'Client one', '01', 'F1', 'SB1', 'CLI'),\n" +
+            " ('0001', 2024, 'C2', 'Client two', '02', 'F2', null, 'CLI'), ('0001', 2024, 'PRO1', 'Own account', '01', null, null, 'PRO');\n" +
+            "insert into familymaster values ('0001', 'F1', 'Family one');\n" +
+            "insert into dt_i_subbroker (firmnumber, finyear, subbrokercode, subbrokername, active, fromyear) values ('0001', 2024, 'SB1', 'Sub one', 'Y', 2020);\n" +
+            "insert into dt_i_subbrokershare values ('0001', 'SB1', 'NSE', 40);\n" +
+            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values\n" +
+            " ('0001', 'NSE', 'N', 1, '2024-04-05', 'C1', 'B', 100, 10, 5), ('0001', 'NSE', 'N', 2, '2024-04-10', 'C1', 'S', 50, 12, 3),\n" +
+            " ('0001', 'BSE', 'N', 3, '2024-04-15', 'C2', 'B', 10, 100, 2), ('0001', 'NSE', 'N', 4, '2024-05-02', 'C1', 'B', 1000, 1, 50), ('0001', 'NSE', 'N', 1, '2024-04-05', 'PRO1', 'B', 100, 1, 1);\n" +
+            "insert into clientreg (clientcode, firmnumber) values ('C2', '0001');\n" +
+            "insert into csrmtrade (firmnumber, exchange, booktype, settlementno, tradedate, clientcode, saudatype, turnover, brokerage, cancelled) values\n" +
+            " ('0001', 'NSE', 'N', 5, '2024-04-20', 'C2', 'S', 500, 1, 'N'), ('0001', 'NSE', 'N', 5, '2024-04-20', 'C2', 'B', 999, 9, 'Y');\n" +
+            "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage, bfflag) values\n" +
+            " ('0001', 'NSE', 'F', 6, '2024-04-12', 'C1', 'B', 2, 200, 4, 0), ('0001', 'NSE', 'F', 6, '2024-04-01', 'C1', 'S', 1, 50, 0, 1);\n" +
+            "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 2, '2024-04-25', 'C1', 2);\n";
+
+        static DataTable Turnplusbrok(Velmera.branomex loVelmera, int tnEntireexchange, string tcExchangecode)
+        {
+            return new Velrevel.Brisalioexternal().getTurnplusbrok(tnEntireexchange, tcExchangecode, 1, "", 1, 9999999, Start, End, 0, 501, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, "",
+                1, "", 1, "", 1, "", 1, "", "", "", "", "", "", 0, "");
+        }
+
+        static string Row(DataRow r, params string[] taColumns)
+        {
+            return string.Join(" ", taColumns.Select(c => r[c] is decimal ? ((decimal)r[c]).ToString("0.##") : Convert.ToString(r[c])));
+        }
+
+        // Each client's cash (cashtrades + csrmtrade) and F&O turnover and brokerage in April, less its refund, and the
+        // sub-broker's share; the May trade, the PRO account, the cancelled and the brought-forward trades are left out.
+        [Fact]
+        public void getTurnplusbrok_ClientTurnoverBrokerageAndShare()
+        {
+            Db.Exec(Trades);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loData = Turnplusbrok(loVelmera, 1, "");
+            Assert.Equal("Following rows are fetched - 2", loVelmera.gcErrormessage);
+            string[] laColumns = { "clientcode", "clientname", "familyname", "subbrokername", "cashturnover", "foturnover", "turnover", "brokerage", "refundamount", "netbrokerage", "subbrokerage" };
+            Assert.Equal("C1 Client one Family one Sub one 1600 400 2000 12 2 10 4", Row(loData.Rows[0], laColumns));
+            Assert.Equal("C2 Client two   1500 0 1500 3 0 3 0", Row(loData.Rows[1], laColumns));
+        }
+
+        // The caller's path: getclientbrokdet (angle 501) on exchange NSE only drops C2's BSE cash trade; it closes the connection.
+        [Fact]
+        public void getclientbrokdet_ExchangeFilter()
+        {
+            Db.Exec(Trades);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loData = new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, null, 1, "", Start, End, 0, "", "", 0, "NSE");
+            Assert.Equal(new[] { "C1 1600 12", "C2 500 1" }, loData.Rows.Cast<DataRow>().Select(r => Row(r, "clientcode", "cashturnover", "brokerage")));
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        // A closed connection is refused with the code's own message.
+        [Fact]
+        public void getTurnplusbrok_ClosedConnection()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            Assert.Null(Turnplusbrok(loVelmera, 1, ""));
+            Assert.Equal("The connection to the backend is lost ..Please logout from the application and login again...", loVelmera.gcErrormessage);
+        }
+    }
+}
