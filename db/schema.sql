@@ -1639,6 +1639,25 @@ create table standardrates (
   stdrate numeric(18,4)
 );
 
+create table notionaldemat (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  exchangecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  subbrokerid varchar(20),
+  brcategory varchar(10),
+  participantcode varchar(20),
+  quantity numeric(18)
+);
+
+create table tmp_filename (
+  filename varchar(500)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1778,6 +1797,14 @@ create table refundadjust (
   transactiondate date,
   clientcode varchar(20),
   refundamount numeric(18,4)
+);
+
+create table tdclient (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  clientcode varchar(20),
+  bankpaymentdate timestamp,
+  paymentdate timestamp
 );
 
 create table acccodes (

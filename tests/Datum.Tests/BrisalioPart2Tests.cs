@@ -17,7 +17,7 @@ namespace Datum.Tests
             "delete from dt_i_usermaster; delete from familymaster; delete from dt_i_subbroker; delete from dt_i_subbrokershare;\n" +
             "delete from cashtrades; delete from csrmtrade; delete from clientreg; delete from fotrades; delete from refundadjust; delete from openingbalances;\n" +
             "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, familycode, subbroker, clienttype) values ('0001', 2024, 'C1', 'Client one', '01', 'F1', 'SB1', 'CLI'),\n" +
-            " ('0001', 2024, 'C2', 'Client two', '02', 'F2', null, 'CLI'), ('0001', 2024, 'PRO1', 'Own account', '01', null, null, 'PRO');\n" +
+            " ('0001', 2024, 'C2', 'Able two', '02', 'F0', null, 'CLI'), ('0001', 2024, 'PRO1', 'Own account', '01', null, null, 'PRO');\n" +
             "insert into familymaster values ('0001', 'F1', 'Family one');\n" +
             "insert into dt_i_subbroker (firmnumber, finyear, subbrokercode, subbrokername, active, fromyear) values ('0001', 2024, 'SB1', 'Sub one', 'Y', 2020);\n" +
             "insert into dt_i_subbrokershare values ('0001', 'SB1', 'NSE', 40);\n" +
@@ -31,9 +31,9 @@ namespace Datum.Tests
             " ('0001', 'NSE', 'F', 6, '2024-04-12', 'C1', 'B', 2, 200, 4, 0), ('0001', 'NSE', 'F', 6, '2024-04-01', 'C1', 'S', 1, 50, 0, 1);\n" +
             "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 2, '2024-04-25', 'C1', 2);\n";
 
-        static DataTable Turnplusbrok(Velmera.branomex loVelmera, int tnEntireexchange, string tcExchangecode)
+        static DataTable Turnplusbrok(Velmera.branomex loVelmera, int tnEntireexchange, string tcExchangecode, int tnAngleselection = 501)
         {
-            return new Velrevel.Brisalioexternal().getTurnplusbrok(tnEntireexchange, tcExchangecode, 1, "", 1, 9999999, Start, End, 0, 501, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, "",
+            return new Velrevel.Brisalioexternal().getTurnplusbrok(tnEntireexchange, tcExchangecode, 1, "", 1, 9999999, Start, End, 0, tnAngleselection, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, "",
                 1, "", 1, "", 1, "", 1, "", "", "", "", "", "", 0, "");
         }
 
@@ -53,7 +53,23 @@ namespace Datum.Tests
             Assert.Equal("Following rows are fetched - 2", loVelmera.gcErrormessage);
             string[] laColumns = { "clientcode", "clientname", "familyname", "subbrokername", "cashturnover", "foturnover", "turnover", "brokerage", "refundamount", "netbrokerage", "subbrokerage" };
             Assert.Equal("C1 Client one Family one Sub one 1600 400 2000 12 2 10 4", Row(loData.Rows[0], laColumns));
-            Assert.Equal("C2 Client two   1500 0 1500 3 0 3 0", Row(loData.Rows[1], laColumns));
+            Assert.Equal("C2 Able two   1500 0 1500 3 0 3 0", Row(loData.Rows[1], laColumns));
+        }
+
+        // The angles: 17 by client name, 30 the F&O clients, 33 the cash clients by cash turnover, 35 the clients
+        // of a family by family, 55 the clients of a sub-broker.
+        [Theory]
+        [InlineData(17, "C2,C1")]
+        [InlineData(30, "C1")]
+        [InlineData(33, "C1,C2")]
+        [InlineData(35, "C2,C1")]
+        [InlineData(55, "C1")]
+        public void getTurnplusbrok_Angles(int tnAngleselection, string tcClients)
+        {
+            Db.Exec(Trades);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loData = Turnplusbrok(loVelmera, 1, "", tnAngleselection);
+            Assert.Equal(tcClients, string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]))));
         }
 
         // The caller's path: getclientbrokdet (angle 501) on exchange NSE only drops C2's BSE cash trade; it closes the connection.
