@@ -3947,6 +3947,12 @@ begin
 end;
 $$ language plpgsql immutable;
 
+create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
+begin
+  return coalesce(p_value, nullif(p_default, '')::timestamp);
+end;
+$$ language plpgsql immutable;
+
 create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') || coalesce($2, '') end $$;
 
 create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumber varchar, tcfinancialyear varchar, tcsegmentcode varchar, tcbooktypecode varchar, tnvallan numeric, tcsymbol varchar, tdtransactiondate date, tnadjustfactor numeric) returns integer language plpgsql as $$

@@ -92,5 +92,45 @@ namespace Datum.Tests
             Assert.Null(Turnplusbrok(loVelmera, 1, ""));
             Assert.Equal("The connection to the backend is lost ..Please logout from the application and login again...", loVelmera.gcErrormessage);
         }
-    }
+    
+        // cashplusfonetoutstandingposition stops at its checks: a closed connection (message appended), and no open
+        // settlement from AldeRia.getSettlementmaster (angle 509): that method's message, the connection closed.
+        [Fact]
+        public void cashplusfonetoutstandingposition_ClosedConnection_NoOpenSettlement()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            Assert.Null(CashplusFo(loVelmera));
+            Assert.EndsWith("Connection is not open. Please login again.", loVelmera.gcErrormessage);
+
+            Db.Exec("delete from settlementmaster;");
+            loVelmera = Db.Login();
+            Assert.Null(CashplusFo(loVelmera));
+            Assert.Equal("No data found", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        static DataTable CashplusFo(Velmera.branomex loVelmera)
+        {
+            return new Velrevel.Brisalioexternal().cashplusfonetoutstandingposition(1, "", "", "", "", new DateTime(2024, 6, 28), 1, "", "", loVelmera, "", true,
+                new AldeRia.branomex(), 1, "", 1, "", 1, "", "", 0, "", "");
+        }
+
+        // getCurrentandfuturedrcr checks the connection and the firm filter before its query.
+        [Fact]
+        public void getCurrentandfuturedrcr_ClosedConnection_NoFirm()
+        {
+            DateTime ldDate = new DateTime(2024, 6, 28);
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcConn.Close();
+            Assert.Null(new Velrevel.Brisalioexternal().getCurrentandfuturedrcr(ldDate, ldDate, 0, 1, 1, "", "", "", "", ldDate, 1, "Settlement", "'0001'", "", 1, "", 1, "", 1, "", 1, "", loVelmera, ldDate, 0, ldDate, 0));
+            Assert.Equal("Connection is closed.Please try again", loVelmera.gcErrormessage);
+
+            Db.Exec("delete from tdclient;");
+            loVelmera = Db.Login();
+            Assert.Null(new Velrevel.Brisalioexternal().getCurrentandfuturedrcr(ldDate, ldDate, 0, 1, 1, "", "", "", "", ldDate, 1, "Settlement", "", "", 1, "", 1, "", 1, "", 1, "", loVelmera, ldDate, 0, ldDate, 0));
+            Assert.Equal("Valid Firm/abbr. not selected.", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+}
 }
