@@ -787,6 +787,9 @@ create table clientscripbrokerage (
 create table cashtrades (
   scripcode varchar(20),
   tradetype char(1),
+  terminalid varchar(20),
+  tradetime timestamp,
+  buyincode varchar(20),
   branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
@@ -899,7 +902,8 @@ create table bills (
   response_received varchar(20),
   inbranch varchar(10),
   curbranch varchar(10),
-  curch varchar(10)
+  curch varchar(10),
+  book_type varchar(20)
 );
 
 create table openingbalances (
@@ -917,6 +921,7 @@ create table ledger (
   credit numeric(18,2),
   subheadcode varchar(20),
   voucherstatus char(1),
+  finyear numeric(4),
   exchange varchar(10)
 );
 
@@ -927,7 +932,8 @@ create table companydetails (
   mailformat numeric(2),
   mailtemplate varchar(4000),
   shortagemailheader varchar(4000),
-  shortagemailfooter varchar(4000)
+  shortagemailfooter varchar(4000),
+  bulktransferdefaultformat numeric(2)
 );
 
 create table ldjobtotal (
@@ -1357,6 +1363,7 @@ create table shortageaffixformat (
 
 create table clientdelivery (
   firmnumber varchar(10),
+  finyear numeric(4),
   exchange varchar(10),
   settlement_type varchar(10),
   recordno numeric(10),
@@ -1658,6 +1665,43 @@ create table tmp_filename (
   filename varchar(500)
 );
 
+create table internalsettlement (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  settlementno numeric(10),
+  settlement_type varchar(10),
+  internalcode varchar(20),
+  clientcode varchar(20),
+  quantity numeric(18),
+  status char(1),
+  trandate date,
+  scripcode varchar(20)
+);
+
+create table dematcharges (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  exchange varchar(10),
+  settlementno numeric(10),
+  settlement_type varchar(10),
+  clientcode varchar(20),
+  dpid varchar(20),
+  booktype numeric(3),
+  branchid varchar(10),
+  charges numeric(18,2),
+  servicetax numeric(18,2),
+  clearingcharges numeric(18,2),
+  trandate date
+);
+
+create table demataccount (
+  firmcode varchar(10),
+  finyear numeric(8),
+  exchange varchar(10),
+  accountcenter varchar(20)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1776,13 +1820,13 @@ create table fotrades (
   settlementno numeric(10),
   transactiondate date,
   clientcode varchar(20),
-  scripcode varchar(20),
-  expirydate date,
-  strikeprice numeric(18,4),
-  optiontype varchar(2),
   buysell char(1),
   quantity numeric(18,4),
   marketrate numeric(18,4),
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  scripcode varchar(20),
+  expirydate date,
   brokerage numeric(18,4),
   bfflag numeric(1)
 );
@@ -1922,6 +1966,134 @@ create table dt_i_subbrokershare (
   subbrokercode varchar(20),
   exchange varchar(10),
   sharepercent numeric(6,2)
+);
+
+create table levelclient (
+  firmnumber varchar(10),
+  financialyear integer,
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchid varchar(10),
+  subbrokercode varchar(20)
+);
+
+create table levelsubbroker (
+  firmnumber varchar(10),
+  financialyear integer,
+  branchid varchar(10),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  parentcode varchar(20),
+  sharepercent numeric(6,2)
+);
+
+create table levelbrokerage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchid varchar(10),
+  instrumenttype varchar(10),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4)
+);
+
+create table excise_brim (
+  firmnumber varchar(10),
+  exchange_cd varchar(10),
+  client_cd varchar(20),
+  trade_date date,
+  tradetype char(1),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  deliveryservicetax numeric(18,4),
+  tradingservicetax numeric(18,4),
+  turnoverservicetax numeric(18,4),
+  servicetaxflag char(1),
+  cancelflag char(1)
+);
+
+create table excise_brfo (
+  firmnumber varchar(10),
+  exchange_cd varchar(10),
+  client_cd varchar(20),
+  trade_date date,
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4)
+);
+
+create table client_mst (
+  firmnumber varchar(10),
+  client_cd varchar(20),
+  branch_cd varchar(10),
+  taxexempt char(1)
+);
+
+create table excise_taxrate (
+  firmnumber varchar(10),
+  financialyear integer,
+  taxtype varchar(10),
+  exchange_cd varchar(10),
+  effectivedate date,
+  servicetaxrate numeric(8,4)
+);
+
+create table contract_mst (
+  firmnumber varchar(10),
+  contract_no varchar(20),
+  contract_date date,
+  branch_cd varchar(10),
+  client_cd varchar(20)
+);
+
+create table contract_dtl (
+  contract_no varchar(20),
+  exchange_cd varchar(10),
+  segment varchar(10),
+  brokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4)
+);
+
+create table vw_contract_bill (
+  firmnumber varchar(10),
+  bill_no varchar(20),
+  bill_date date,
+  billtype char(1),
+  branch_cd varchar(10),
+  client_cd varchar(20),
+  exchange_cd varchar(10),
+  segment varchar(10),
+  brokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4),
+  hecess numeric(18,4),
+  cancelflag char(1)
+);
+
+create table vw_rd_bill (
+  firmnumber varchar(10),
+  financialyear integer,
+  bill_no varchar(20),
+  bill_date date,
+  billtype char(1),
+  branch_cd varchar(10),
+  client_cd varchar(20),
+  exchange_cd varchar(10),
+  segment varchar(10),
+  brokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  refundamount numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4),
+  hecess numeric(18,4),
+  cancelflag char(1)
 );
 
 create table contractmemo (
@@ -2402,7 +2574,9 @@ create table clientmaster (
   phone1 varchar(20),
   phone2 varchar(20),
   phone3 varchar(20),
-  phone4 varchar(20)
+  phone4 varchar(20),
+  branchid varchar(10),
+  branchho numeric(10)
 );
 
 create table barinvntry (
@@ -3484,6 +3658,16 @@ create table dmat.clientprofile (
   profiletype varchar(1)
 );
 
+create table fospanmargin (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  segment varchar(10),
+  margindate date,
+  clientcode varchar(20),
+  spanmargin numeric(18,2),
+  exposuremargin numeric(18,2)
+);
+
 create table exchangemaster (
   firm_nm varchar(10),
   exmcode varchar(10),
@@ -3679,6 +3863,14 @@ create table billtransactions (
   quantity numeric(18,4),
   rate numeric(18,4),
   trade_date date
+);
+
+create table bookhdr (
+  firm_number varchar(10),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10),
+  book_type varchar(20)
 );
 
 create table familymaster (
@@ -3894,13 +4086,6 @@ create table exchtab (
   company_code varchar(10)
 );
 
-create table bookhdr (
-  firm_number varchar(10),
-  exch_code varchar(10),
-  location_code varchar(10),
-  book_no numeric(10)
-);
-
 create table delhold (
   settid varchar(10),
   setmid varchar(10),
@@ -3952,6 +4137,8 @@ begin
   return p_text;
 end;
 $$ language plpgsql immutable;
+
+create or replace view billinst_vw as select firmnumber, client_cd, branch_cd from client_mst;
 
 create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
 begin

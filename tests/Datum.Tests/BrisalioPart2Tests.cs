@@ -21,9 +21,9 @@ namespace Datum.Tests
             "insert into familymaster values ('0001', 'F1', 'Family one');\n" +
             "insert into dt_i_subbroker (firmnumber, finyear, subbrokercode, subbrokername, active, fromyear) values ('0001', 2024, 'SB1', 'Sub one', 'Y', 2020);\n" +
             "insert into dt_i_subbrokershare values ('0001', 'SB1', 'NSE', 40);\n" +
-            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values\n" +
-            " ('0001', 'NSE', 'N', 1, '2024-04-05', 'C1', 'B', 100, 10, 5), ('0001', 'NSE', 'N', 2, '2024-04-10', 'C1', 'S', 50, 12, 3),\n" +
-            " ('0001', 'BSE', 'N', 3, '2024-04-15', 'C2', 'B', 10, 100, 2), ('0001', 'NSE', 'N', 4, '2024-05-02', 'C1', 'B', 1000, 1, 50), ('0001', 'NSE', 'N', 1, '2024-04-05', 'PRO1', 'B', 100, 1, 1);\n" +
+            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage, productcode) values\n" +
+            " ('0001', 'NSE', 'N', 1, '2024-04-05', 'C1', 'B', 100, 10, 5, 'EQ'), ('0001', 'NSE', 'N', 2, '2024-04-10', 'C1', 'S', 50, 12, 3, 'MTF'),\n" +
+            " ('0001', 'BSE', 'N', 3, '2024-04-15', 'C2', 'B', 10, 100, 2, 'MTF'), ('0001', 'NSE', 'N', 4, '2024-05-02', 'C1', 'B', 1000, 1, 50, 'EQ'), ('0001', 'NSE', 'N', 1, '2024-04-05', 'PRO1', 'B', 100, 1, 1, 'EQ');\n" +
             "insert into clientreg (clientcode, firmnumber) values ('C2', '0001');\n" +
             "insert into csrmtrade (firmnumber, exchange, booktype, settlementno, tradedate, clientcode, saudatype, turnover, brokerage, cancelled) values\n" +
             " ('0001', 'NSE', 'N', 5, '2024-04-20', 'C2', 'S', 500, 1, 'N'), ('0001', 'NSE', 'N', 5, '2024-04-20', 'C2', 'B', 999, 9, 'Y');\n" +
@@ -31,10 +31,12 @@ namespace Datum.Tests
             " ('0001', 'NSE', 'F', 6, '2024-04-12', 'C1', 'B', 2, 200, 4, 0), ('0001', 'NSE', 'F', 6, '2024-04-01', 'C1', 'S', 1, 50, 0, 1);\n" +
             "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 2, '2024-04-25', 'C1', 2);\n";
 
-        static DataTable Turnplusbrok(Velmera.branomex loVelmera, int tnEntireexchange, string tcExchangecode, int tnAngleselection = 501)
+        static DataTable Turnplusbrok(Velmera.branomex loVelmera, int tnEntireexchange, string tcExchangecode, int tnAngleselection = 501, string tcProductfilter = "")
         {
-            return new Velrevel.Brisalioexternal().getTurnplusbrok(tnEntireexchange, tcExchangecode, 1, "", 1, 9999999, Start, End, 0, tnAngleselection, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, "",
-                1, "", 1, "", 1, "", 1, "", "", "", "", "", "", 0, "");
+            DataTable loData = new Velrevel.Brisalioexternal().getTurnplusbrok(tnEntireexchange, tcExchangecode, 1, "", 1, 9999999, Start, End, 0, tnAngleselection, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, "",
+                1, "", 1, "", 1, "", tcProductfilter == "" ? 1 : 0, tcProductfilter, "", "", "", "", "", 0, "");
+            loVelmera.gcConn.Close();
+            return loData;
         }
 
         static string Row(DataRow r, params string[] taColumns)
@@ -70,6 +72,16 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Db.Login();
             DataTable loData = Turnplusbrok(loVelmera, 1, "", tnAngleselection);
             Assert.Equal(tcClients, string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]))));
+        }
+
+        // A product filter (quoted codes, "?~" between them) keeps the trades of those products: C1's EQ cash trade.
+        [Fact]
+        public void getTurnplusbrok_ProductFilter()
+        {
+            Db.Exec(Trades);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loData = Turnplusbrok(loVelmera, 1, "", 501, "'EQ'?~'FUT'");
+            Assert.Equal(new[] { "C1 1000 0 5" }, loData.Rows.Cast<DataRow>().Select(r => Row(r, "clientcode", "cashturnover", "foturnover", "brokerage")));
         }
 
         // The caller's path: getclientbrokdet (angle 501) on exchange NSE only drops C2's BSE cash trade; it closes the connection.
