@@ -787,6 +787,9 @@ create table clientscripbrokerage (
 create table cashtrades (
   scripcode varchar(20),
   tradetype char(1),
+  terminalid varchar(20),
+  tradetime timestamp,
+  buyincode varchar(20),
   branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
@@ -899,7 +902,8 @@ create table bills (
   response_received varchar(20),
   inbranch varchar(10),
   curbranch varchar(10),
-  curch varchar(10)
+  curch varchar(10),
+  book_type varchar(20)
 );
 
 create table openingbalances (
@@ -1670,7 +1674,8 @@ create table internalsettlement (
   clientcode varchar(20),
   quantity numeric(18),
   status char(1),
-  trandate date
+  trandate date,
+  scripcode varchar(20)
 );
 
 create table dematcharges (
@@ -3763,6 +3768,14 @@ create table billtransactions (
   trade_date date
 );
 
+create table bookhdr (
+  book_type varchar(20),
+  firm_number varchar(10),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10)
+);
+
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
@@ -3974,13 +3987,6 @@ create table exchtab (
   exch_code varchar(10),
   exch_name varchar(100),
   company_code varchar(10)
-);
-
-create table bookhdr (
-  firm_number varchar(10),
-  exch_code varchar(10),
-  location_code varchar(10),
-  book_no numeric(10)
 );
 
 create table delhold (

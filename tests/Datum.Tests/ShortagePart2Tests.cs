@@ -562,6 +562,57 @@ namespace Datum.Tests
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
+        // Internal shortages of 28/06 (C1 and C2 in NSE 301 SCR1 against IC1), the clients' short deliveries (C1 80, C2 30)
+        // and IC1's buy-in trades of 01/07 under code B1 (50 @ 60 and 30 @ 70 at terminal T2), one under B2; C1 sold 100 @ 55.
+        static Velmera.branomex BuyreversalRowsSetup()
+        {
+            Db.Exec("delete from internalsettlement;\ndelete from clientdelivery;\ndelete from cashtrades;\ndelete from dt_i_usermaster where clientkeyname in ('C1', 'C2', 'IC1');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, clientname, email, activeflag) values ('0001', 2024, 'C1', '01', 'Client One', 'c1@x.in', 'Y'), ('0001', 2024, 'C2', '02', 'Client Two', 'c2@x.in', 'Y'), ('0001', 2024, 'IC1', '01', 'Internal One', '', 'Y');\n" +
+                "insert into internalsettlement (firmnumber, financialyear, exchange, settlementno, settlement_type, internalcode, clientcode, quantity, status, trandate, scripcode) values " +
+                "('0001', 2024, 'NSE', 301, 'N', 'IC1', 'C1', 100, 'A', date '2024-06-28', 'SCR1'), ('0001', 2024, 'NSE', 301, 'N', 'IC1', 'C2', 40, 'A', date '2024-06-28', 'SCR1'), ('0001', 2024, 'NSE', 302, 'N', 'IC1', 'C2', 10, 'A', date '2024-06-27', 'SCR2');\n" +
+                "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, branchcode, obligationqty, deliveredqty, marketrate, deliverydate) values " +
+                "('0001', 2024, 'NSE', 'N', 301, 'C1', 'SCR1', 'B1', 100, 20, 50, date '2024-06-27'), ('0001', 2024, 'NSE', 'N', 301, 'C2', 'SCR1', 'B1', 40, 10, 80, date '2024-06-27'), ('0001', 2024, 'NSE', 'N', 302, 'C2', 'SCR2', 'B1', 10, 0, 5, date '2024-06-27');\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, terminalid, tradetime, buyincode) values " +
+                "('0001', 'NSE', 'N', 301, date '2024-07-01', 'IC1', 'SCR1', 'B', 'A', 50, 60, 'T2', timestamp '2024-07-01 10:00:00', 'B1'), ('0001', 'NSE', 'N', 301, date '2024-07-01', 'IC1', 'SCR1', 'B', 'A', 30, 70, 'T2', timestamp '2024-07-01 14:00:00', 'B1'), " +
+                "('0001', 'NSE', 'N', 302, date '2024-07-01', 'IC1', 'SCR2', 'B', 'A', 10, 9, 'T2', timestamp '2024-07-01 10:00:00', 'B2'), ('0001', 'NSE', 'N', 301, date '2024-06-24', 'C1', 'SCR1', 'S', 'N', 100, 55, 'T2', timestamp '2024-06-24 10:00:00', null)");
+            return Db.Login();
+        }
+
+        static decimal[] Amounts(DataTable loTable, string tcColumn)
+        {
+            return loTable.Rows.Cast<DataRow>().Select(r => Math.Round(Convert.ToDecimal(r[tcColumn]), 4)).ToArray();
+        }
+
+        [Fact]
+        public void BuyreversalPricesTheBoughtInShortsAtTheMarkedUpRate()
+        {
+            Velmera.branomex loVelmera = BuyreversalRowsSetup();
+            DataTable loRows = new Shortage.Shortdelivery().Buyreversal(1, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, new DateTime(2024, 7, 1), 1, 0, "B1", "", 0, "", "", "");
+            Assert.Equal(new[] { "C1", "C2" }, Column(loRows, "clientcode"));
+            Assert.Equal(new[] { "Internal One", "Internal One" }, Column(loRows, "internalname"));
+            Assert.Equal(new[] { 80m, 30m }, Amounts(loRows, "reversalqty"));
+            Assert.Equal(new[] { 63.75m, 80m }, Amounts(loRows, "buyrate"));
+            Assert.Equal(new[] { 70.125m, 88m }, Amounts(loRows, "markedrate"));
+            Assert.Equal(new[] { 5610m, 2400m }, Amounts(loRows, "reversalamount"));
+            Assert.Equal(100m, Convert.ToDecimal(loRows.Rows[0]["sellqty"]));
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        [Fact]
+        public void BuyreversalKeepsToTheTerminalsAndTheTimeAndFindsNothingElse()
+        {
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            Velmera.branomex loVelmera = BuyreversalRowsSetup();
+            DataTable loRows = loShort.Buyreversal(1, 0, "", "", "", 0, loVelmera, new AldeRia.branomex(), 0, Jun28, new DateTime(2024, 7, 1), 1, 0, "B1", "T1", 1, "09:00:00", "12:00:00", "T2");
+            Assert.Equal(new[] { 50m, 50m }, Amounts(loRows, "buyqty"));
+            Assert.Equal(new[] { 60m, 60m }, Amounts(loRows, "buyrate"));
+            Assert.Equal(new[] { 50m, 30m }, Amounts(loRows, "reversalqty"));
+            loVelmera = Db.Login();
+            Assert.Null(loShort.Buyreversal(1, 0, "", "", "", 0, loVelmera, new AldeRia.branomex(), 0, Jun28, new DateTime(2024, 7, 1), 1, 0, "B1", "T1", 0, "", "", "T3"));
+            Assert.Equal("No data found", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
         [Fact]
         public void BuyreversalNeedsTheBuyinCode()
         {
