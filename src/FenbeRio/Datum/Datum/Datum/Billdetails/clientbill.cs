@@ -131,7 +131,7 @@ namespace Billdetails
                                 tcBilldetailstable = loAldeRia.getActualdeliverydetails(0, tcExchangecode, 0, tcBooktypecode, tnStartsettlement, tnEndSettlement, tnAngleselection, tnDatasessionid, tcBackend, "byparty", tcSqlstring, loVelmera);
                             }
 
-                            if (loVelmera.gcErrormessage.Substring(0,2) != "No")
+                            if (loVelmera.gcErrormessage.Substring(0,2) != "RE")
                             {
                                 return null;
                             }
