@@ -787,6 +787,9 @@ create table clientscripbrokerage (
 create table cashtrades (
   scripcode varchar(20),
   tradetype char(1),
+  terminalid varchar(20),
+  tradetime timestamp,
+  buyincode varchar(20),
   branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
@@ -899,7 +902,8 @@ create table bills (
   response_received varchar(20),
   inbranch varchar(10),
   curbranch varchar(10),
-  curch varchar(10)
+  curch varchar(10),
+  book_type varchar(20)
 );
 
 create table openingbalances (
@@ -917,6 +921,7 @@ create table ledger (
   credit numeric(18,2),
   subheadcode varchar(20),
   voucherstatus char(1),
+  finyear numeric(4),
   exchange varchar(10)
 );
 
@@ -1670,7 +1675,8 @@ create table internalsettlement (
   clientcode varchar(20),
   quantity numeric(18),
   status char(1),
-  trandate date
+  trandate date,
+  scripcode varchar(20)
 );
 
 create table dematcharges (
@@ -1992,6 +1998,102 @@ create table levelbrokerage (
   instrumenttype varchar(10),
   deliverybrokerage numeric(18,4),
   tradingbrokerage numeric(18,4)
+);
+
+create table excise_brim (
+  firmnumber varchar(10),
+  exchange_cd varchar(10),
+  client_cd varchar(20),
+  trade_date date,
+  tradetype char(1),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  deliveryservicetax numeric(18,4),
+  tradingservicetax numeric(18,4),
+  turnoverservicetax numeric(18,4),
+  servicetaxflag char(1),
+  cancelflag char(1)
+);
+
+create table excise_brfo (
+  firmnumber varchar(10),
+  exchange_cd varchar(10),
+  client_cd varchar(20),
+  trade_date date,
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4)
+);
+
+create table client_mst (
+  firmnumber varchar(10),
+  client_cd varchar(20),
+  branch_cd varchar(10),
+  taxexempt char(1)
+);
+
+create table excise_taxrate (
+  firmnumber varchar(10),
+  financialyear integer,
+  taxtype varchar(10),
+  exchange_cd varchar(10),
+  effectivedate date,
+  servicetaxrate numeric(8,4)
+);
+
+create table contract_mst (
+  firmnumber varchar(10),
+  contract_no varchar(20),
+  contract_date date,
+  branch_cd varchar(10),
+  client_cd varchar(20)
+);
+
+create table contract_dtl (
+  contract_no varchar(20),
+  exchange_cd varchar(10),
+  segment varchar(10),
+  brokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4)
+);
+
+create table vw_contract_bill (
+  firmnumber varchar(10),
+  bill_no varchar(20),
+  bill_date date,
+  billtype char(1),
+  branch_cd varchar(10),
+  client_cd varchar(20),
+  exchange_cd varchar(10),
+  segment varchar(10),
+  brokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4),
+  hecess numeric(18,4),
+  cancelflag char(1)
+);
+
+create table vw_rd_bill (
+  firmnumber varchar(10),
+  financialyear integer,
+  bill_no varchar(20),
+  bill_date date,
+  billtype char(1),
+  branch_cd varchar(10),
+  client_cd varchar(20),
+  exchange_cd varchar(10),
+  segment varchar(10),
+  brokerage numeric(18,4),
+  turnovercharges numeric(18,4),
+  refundamount numeric(18,4),
+  servicetax numeric(18,4),
+  educess numeric(18,4),
+  hecess numeric(18,4),
+  cancelflag char(1)
 );
 
 create table contractmemo (
@@ -3763,6 +3865,14 @@ create table billtransactions (
   trade_date date
 );
 
+create table bookhdr (
+  firm_number varchar(10),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10),
+  book_type varchar(20)
+);
+
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
@@ -3976,13 +4086,6 @@ create table exchtab (
   company_code varchar(10)
 );
 
-create table bookhdr (
-  firm_number varchar(10),
-  exch_code varchar(10),
-  location_code varchar(10),
-  book_no numeric(10)
-);
-
 create table delhold (
   settid varchar(10),
   setmid varchar(10),
@@ -4034,6 +4137,8 @@ begin
   return p_text;
 end;
 $$ language plpgsql immutable;
+
+create or replace view billinst_vw as select firmnumber, client_cd, branch_cd from client_mst;
 
 create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
 begin
