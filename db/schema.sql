@@ -921,7 +921,6 @@ create table ledger (
   credit numeric(18,2),
   subheadcode varchar(20),
   voucherstatus char(1),
-  finyear numeric(4),
   exchange varchar(10)
 );
 

@@ -37,7 +37,7 @@ namespace Datum.Tests
         static readonly brokerage.brokqry Brokqry = new brokerage.brokqry();
 
         // Clients C1 (branch 01) and C2 (02); equity brokerage of June (one row of July), F&O brokerage, the firm's 18% rates,
-        // a contract note, a bill and a refund bill of C1, and the tax account of branch 01 (balance and ledger before June).
+        // a contract note, a bill and a refund bill of C1, and the tax account of branch 01 (balance, ledger of March, May and June).
         const string ExciseRows =
             "delete from client_mst; delete from excise_brim; delete from excise_brfo; delete from excise_taxrate; delete from contract_mst; delete from contract_dtl;\n" +
             "delete from vw_contract_bill; delete from vw_rd_bill; delete from dt_i_usermaster; delete from acbalance; delete from acmaster; delete from ledger;\n" +
@@ -56,7 +56,7 @@ namespace Datum.Tests
             "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, familycode, region, zone) values ('0001', 202401, 'C1', 'Client one', '01', 'F1', 'NORTH', 'Z1'), ('0001', 202401, 'C2', 'Client two', '02', 'F2', 'WEST', 'Z2');\n" +
             "insert into acmaster (firmnumber, accode, acname, actype, branchcode) values ('0001', 'STAX01', 'Service tax payable', 'T', '01');\n" +
             "insert into acbalance (firmnumber, finyear, branchid, accountcode, opening, debit, credit, closing) values ('0001', 2024, '01', 'STAX01', 500, 300, 50, 250);\n" +
-            "insert into ledger (firmnumber, accode, voucherdate, debit, credit, finyear) values ('0001', 'STAX01', date '2024-05-10', 0, 70, 2024), ('0001', 'STAX01', date '2024-06-10', 20, 0, 2024);\n";
+            "insert into ledger (firmnumber, accode, voucherdate, debit, credit) values ('0001', 'STAX01', date '2024-05-10', 0, 70), ('0001', 'STAX01', date '2024-06-10', 20, 0), ('0001', 'STAX01', date '2024-03-10', 0, 900);\n";
 
         static decimal Dec(DataRow loRow, string tcColumn)
         {
@@ -82,7 +82,7 @@ namespace Datum.Tests
             Assert.Equal(28.8m, Dec(lo01, "taxdue"));         // 18% of 160
             Assert.Equal(46.8m, Dec(lo01, "taxbilled"));      // contract note 18 + bill 28.8
             Assert.Equal(-1.8m, Dec(lo01, "taxrefund"));
-            Assert.Equal(570m, Dec(lo01, "ledgeropening"));   // balance 500 + ledger credit 70 before June
+            Assert.Equal(570m, Dec(lo01, "ledgeropening"));   // balance 500 + ledger credit 70 from April to June (March's 900 is of the year before)
             Assert.Equal(300m, Dec(lo01, "ledgerpaid"));
             Assert.Equal(7.2m, Dec(loTax.Rows[1], "taxcharged"));
             Assert.Equal(36m, Dec(loTax.Rows[2], "taxdue"));
