@@ -1,0 +1,27 @@
+using System;
+using System.Data;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // Velrevel.Brisalioexternal.getCurrentandfuturedrcr (src/Velrevel/NewCode/BrisalioExternal.cs).
+    // Its report statement always holds 1848339 + ")" (73403) + "(" (8956) + 1848481, the tail it shares with
+    // the other Brisalioexternal reports: no text makes that valid SQL, so the job ends in its own error path.
+    public class CurrentandfuturedrcrTests
+    {
+        [Fact]
+        public void getCurrentandfuturedrcr_ReportStatement_ErrorPath()
+        {
+            DateTime ldDate = new DateTime(2024, 6, 28);
+            // tdclient rows without a bank payment date: the cut-over check is skipped.
+            Db.Exec("delete from tdclient;\n" +
+                "insert into tdclient (firmnumber, financialyear, clientcode, bankpaymentdate, paymentdate) values\n" +
+                " ('0001', '2024', 'C1', null, '2024-06-27 10:00'), ('0001', '2024', 'C2', null, '2024-06-28 09:00');");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new Velrevel.Brisalioexternal().getCurrentandfuturedrcr(ldDate, ldDate, 0, 1, 1, "", "", "", "", ldDate, 1, "Settlement", "'0001'", "", 1, "", 1, "", 1, "", 1, "", loVelmera, ldDate, 0, ldDate, 0));
+            Assert.StartsWith("Error - ", loVelmera.gcErrormessage);
+            Assert.Contains("-In Procedure - getCurrentandfuturedrcr", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+    }
+}
