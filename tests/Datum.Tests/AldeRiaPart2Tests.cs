@@ -7,23 +7,8 @@ namespace Datum.Tests
 {
     // AldeRia.branomex jobs, part 2: branch security, client-scrip brokerage, family segment activation,
     // actual delivery and firm rights, slip books, settlement master.
-    public class AldeRiaPart2Tests : IDisposable
+    public class AldeRiaPart2Tests
     {
-        // the sessions a test logs in; jobs that leave their connection open would otherwise hold pooled connections
-        readonly System.Collections.Generic.List<Velmera.branomex> Sessions = new System.Collections.Generic.List<Velmera.branomex>();
-
-        Velmera.branomex Login()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            Sessions.Add(loVelmera);
-            return loVelmera;
-        }
-
-        public void Dispose()
-        {
-            Sessions.ForEach(loVelmera => loVelmera.gcConn.Close());
-        }
-
         static readonly DateTime Jun28 = new DateTime(2024, 6, 28), Jun30 = new DateTime(2024, 6, 30);
         static readonly AldeRia.branomex Alderia = new AldeRia.branomex();
 
@@ -35,7 +20,7 @@ namespace Datum.Tests
         [Fact]
         public void BranchsecurityOfAFirmAndClosedConnection()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from cm_firm;\ninsert into cm_firm (firm_id, firm_typecode, phone, defaultcity, active) values ('0001', 'HO', '111', 'Mumbai', 1), ('0002', 'BR', '222', 'Pune', 1)");
             DataTable loFirm = Alderia.Branchsecurity("0001", "datum", loVelmera);
             Assert.Equal("Successfully looked up1", loVelmera.gcErrormessage);
@@ -48,7 +33,7 @@ namespace Datum.Tests
         // Brokerage rates of C1 (two scrips), C2 and of firm 0002; C1's cash trades in two scrips.
         Velmera.branomex BrokerageSetup()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from clientscripbrokerage;\ndelete from clientmst;\ndelete from cashtrades;\n" +
                 "insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cststatus) values ('0001', 2024, 'C1', 'Alpha', 'A'), ('0001', 2024, 'C2', 'Beta', 'A');\n" +
                 "insert into clientscripbrokerage (firmnumber, clientcode, exchange, booktype, scripcode, fromdate, tradebrokerage, deliverybrokerage, minimumbrokerage, active) values " +
@@ -70,7 +55,7 @@ namespace Datum.Tests
             Assert.Equal(0.05m, Convert.ToDecimal(loRates.Rows[0]["tradebrokerage"]));
             Assert.Equal("Alpha", Convert.ToString(loRates.Rows[0]["clientname"]));
 
-            loVelmera = Login();
+            loVelmera = Db.Login();
             DataTable loTrades = Alderia.Clientscripbrokerage(5, 1, "", "", " and clientcode = 'C1'", "", "", "ORACLE", Jun28, Jun28, loVelmera);
             Assert.Equal("Rows : 2", loVelmera.gcErrormessage);
             DataRow loInfy = loTrades.Select("scripcode = 'INFY'")[0];
@@ -78,7 +63,7 @@ namespace Datum.Tests
             Assert.Equal(0.05m, Convert.ToDecimal(loInfy["tradebrokerage"]));
             Assert.Equal(55m, Convert.ToDecimal(loInfy["brokerage"]));
 
-            loVelmera = Login();
+            loVelmera = Db.Login();
             DataTable loBoth = Alderia.Clientscripbrokerage(6, 1, "", "", "", "", "", "ORACLE", Jun28, Jun28, loVelmera);
             Assert.Equal("Rows : 6", loVelmera.gcErrormessage);
             Assert.Equal(3, Column(loBoth, "recordtype").Count(x => x == "S"));
@@ -98,7 +83,7 @@ namespace Datum.Tests
         [Fact]
         public void FamilysegactivateOfTheFirmAndYear()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from family_segactivate;\ninsert into family_segactivate values " +
                 "('0001', '" + loVelmera.gnFinancialyear + "', 'F1', 'Family one', 'C1', 'CM', date '2024-04-01', 1, 'N'), ('0001', '" + loVelmera.gnFinancialyear + "', 'F1', 'Family one', 'C2', 'FO', date '2024-04-01', 1, 'N'), " +
                 "('0001', '" + loVelmera.gnFinancialyear + "', 'F2', 'Family two', 'C3', 'CM', date '2024-04-01', 0, 'N'), ('0001', '" + loVelmera.gnFinancialyear + "', 'F3', 'Family three', 'C4', 'CM', date '2024-04-01', 1, 'X'), " +
@@ -107,7 +92,7 @@ namespace Datum.Tests
             Assert.Equal("Rows : 2", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1", "C2" }, Column(loFamily, "COL_CLIENT_CODE").OrderBy(x => x).ToArray());
 
-            loVelmera = Login();
+            loVelmera = Db.Login();
             loFamily = Alderia.getfamilysegactivate(1, 1, "ORACLE", "", " AND COL_SEGMENT = 'FO'", "", loVelmera);
             Assert.Equal(new[] { "C2" }, Column(loFamily, "COL_CLIENT_CODE"));
             Assert.Null(Alderia.getfamilysegactivate(1, 1, "ORACLE", "", "", "", loVelmera));
@@ -117,7 +102,7 @@ namespace Datum.Tests
         // Books NSE/1 101, 102 and BSE/1 101 of firm 0001, one of firm 0002; deliveries of two clients; rights of two users.
         Velmera.branomex BookSetup()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from exchtab;\ndelete from bookhdr;\ndelete from delhold;\ndelete from actrights;\n" +
                 "insert into exchtab values ('NSE', 'National', 'C1'), ('BSE', 'Bombay', 'C2');\n" +
                 "insert into bookhdr values ('0001', 'NSE', '1', 101), ('0001', 'NSE', '1', 102), ('0001', 'BSE', '1', 101), ('0002', 'NSE', '1', 103);\n" +
@@ -165,7 +150,7 @@ namespace Datum.Tests
         [Fact]
         public void SlipbookOfTheFirmAndAMissingCondition()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from slipbook0001;\ninsert into slipbook0001 (cunicodenumber, cpeillnumber, cdeductibleexplanation, crecordtype, cclientcode, nfromslipno, ntoslipno, cstatus) values " +
                 "('U2', 'B1', 'Issued', 'DIS', 'C1', 11, 20, 'I'), ('U1', 'B1', 'Issued', 'DIS', 'C1', 1, 10, 'I'), ('U3', 'B2', 'Issued', 'DIS', 'C2', 21, 30, 'I')");
             DataTable loSlips = Alderia.getslipbook(1, 1, "", "cclientcode = 'C1'", "", loVelmera);
@@ -175,7 +160,7 @@ namespace Datum.Tests
 
             Assert.Null(Alderia.getslipbook(1, 1, "", "", "", loVelmera));
             Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
-            loVelmera = Login();
+            loVelmera = Db.Login();
             loVelmera.gcConn.Close();
             Assert.Null(Alderia.getslipbook(1, 1, "", "1 = 1", "", loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
@@ -184,7 +169,7 @@ namespace Datum.Tests
         // Settlements of firm 0001: NSE/1 100 (closed), 101 and 102 (open), BSE/1 101, NSE/F 201 (FO); firm 0002 NSE/1 101.
         Velmera.branomex SettlementSetup()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from settlementmaster;\n" +
                 "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, closeflag, status) values " +
                 "('0001', 2024, 'NSE', '1', 100, 'CSH', date '2024-06-17', date '2024-06-21', date '2024-06-25', 1, 'C'), ('0001', 2024, 'NSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O'), " +
@@ -251,7 +236,7 @@ namespace Datum.Tests
             Assert.Null(Alderia.getSettlementmaster(1, 10, "", "1", 101, Jun28, loVelmera));
             Assert.Equal("Please select any BB", loVelmera.gcErrormessage);
 
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.Null(Alderia.getSettlementmaster(1, 88, "", "", 0, new DateTime(2024, 8, 1), loVelmera));
             Assert.Equal("Settlement dates starting from and greater than 08/01/2024", loVelmera.gcErrormessage);
             Assert.Null(Alderia.getSettlementmaster(1, 7, "", "", 0, new DateTime(2024, 4, 1), loVelmera));
@@ -262,7 +247,7 @@ namespace Datum.Tests
         // (left out); one of 27 June, one of firm 0002.
         Velmera.branomex DematSetup()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from demattrans;\ninsert into demattrans (firmnumber, exchgseg_code, booktype, sett_no, billdate, orderdate, party_code, scrip_cd, qty, trans_cat, scheme_code, posted_branch, tmcode, dptype, regn_type1, suppressdpid, trade_plus_filler3, incomfrom) values " +
                 "('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C1', 'INFY', 10, 'F', 0, 0, 1, 'CDSL', null, 0, '99418', 'B'), ('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C2', 'TCS', 5, 'T', 0, 0, 1, 'NSDL', null, 1, null, 'A'), " +
                 "('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C1', 'TCS', 3, 'F', 0, 0, 1, 'NSDL', 'R', 0, null, 'C'), ('0001', 'NSE', '1', 101, date '2024-06-28', date '2024-06-28', 'C3', 'WIPRO', 2, 'F', 0, 0, 8, 'CDSL', null, 0, null, 'D'), " +
@@ -285,13 +270,13 @@ namespace Datum.Tests
             Assert.Equal(new[] { "1", "2", "3", "6" }, Column(loDemat, "TRANSSTATUS"));
             Assert.Equal(new[] { "C2", "C1", "C1", "C3" }, Column(loDemat, "party_code"));
 
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.Equal(new[] { "C2" }, Column(Demat(loVelmera, 4, "T", Jun28), "party_code"));
-            loVelmera = Login();
+            loVelmera = Db.Login();
             loDemat = Demat(loVelmera, 6, "", Jun28);
             Assert.Equal(new[] { "A", "B", "C", "D" }, Column(loDemat, "incomfrom"));
             Assert.Equal(new[] { "0", "0", "0", "0" }, Column(loDemat, "TRANSSTATUS"));
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.Equal(new[] { "INFY" }, Column(Demat(loVelmera, 8, "", Jun28), "SCRIP_CD"));
         }
 
@@ -301,7 +286,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = DematSetup();
             Assert.Null(Demat(loVelmera, 4, "", new DateTime(2024, 6, 1)));
             Assert.Equal("No Record found", loVelmera.gcErrormessage);
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.Null(Alderia.demattransaction(1, "", 1, "", 0, 0, 0, 5, 1, "ORACLE", "", " and nosuchcolumn = 1", "", Jun28, Jun28, "", 0, loVelmera));
             Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
         }
@@ -311,7 +296,7 @@ namespace Datum.Tests
         Velmera.branomex BillSetup()
         {
             SettlementSetup();
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from bills;\ndelete from openingbalances;\ndelete from clientmst;\ndelete from acmaster;\ndelete from billtransactions;\n" +
                 "insert into bills (firmnumber, financialyear, exchange, booktype, settlementno, clientcode, billno, billdate, duedate, billamount, brokerage, servicetax, stt, stampduty, billdata) values " +
                 "('0001', 2024, 'NSE', '1', 101, 'C1', 1, date '2024-06-28', date '2024-07-01', 1000, 10, 2, 1, 1, 'B1'), ('0001', 2024, 'NSE', '1', 101, 'C2', 2, date '2024-06-28', date '2024-07-01', -500, 5, 1, 1, 0, 'B2'), " +
@@ -377,7 +362,7 @@ namespace Datum.Tests
         Velmera.branomex OutstandingSetup(string tcTemplate)
         {
             BillSetup();
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from ledger;\ndelete from companydetails;\n" +
                 "insert into ledger (firmnumber, accode, voucherdate, debit, credit) values ('0001', 'C1', date '2024-06-20', 500, 0), ('0001', 'C1', date '2024-06-25', 0, 100), " +
                 "('0001', 'C1', date '2024-07-01', 1000, 0), ('0001', 'C2', date '2024-06-20', 0, 200), ('0002', 'C2', date '2024-06-20', 0, 999)" +
@@ -432,7 +417,7 @@ namespace Datum.Tests
         // service tax; brokerage of C1 in two trades, C2's trade without brokerage.
         Velmera.branomex ServicetaxSetup()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from acmaster;\ndelete from ledger;\ndelete from gttaxable_exposure_bm;\ndelete from sequence where firmnumber in ('0001', '0002');\n" +
                 "insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '" + Db.Year + "');\n" +
                 "insert into acmaster (firmnumber, accode, acname, actype, active) values ('0001', 'ST1', 'Service tax', 'ST', 'Y'), ('0001', 'TRX', 'Transaction charges', 'TC', 'Y'), " +
@@ -456,13 +441,13 @@ namespace Datum.Tests
             Assert.Equal(new[] { "0", "50", "30" }, Column(loTax, "debit").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
             Assert.Equal(5m, Convert.ToDecimal(loTax.Rows[1]["credit"]));
 
-            loVelmera = Login();
+            loVelmera = Db.Login();
             loTax = Alderia.getServicetaxPayable(ldFrom, Jun30, "", "TRX,", "SEBI,", "0001,0002,", Db.Year, loVelmera);
             Assert.Equal(new[] { "BROKERAGE", "CHARGES", "SERVICETAX", "SERVICETAX" }, Column(loTax, "category"));
             Assert.Equal(new[] { "ST1", "ST2" }, Column(loTax, "accode").Skip(2).ToArray());
 
             // no firm given
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.Null(Alderia.getServicetaxPayable(ldFrom, Jun30, "", "TRX,", "SEBI,", "", Db.Year, loVelmera));
             Assert.StartsWith("Error: ", loVelmera.gcErrormessage);
         }
@@ -471,7 +456,7 @@ namespace Datum.Tests
         // the scrips' names, the book type, the scrip master of the year and the job totals.
         Velmera.branomex ProcessedSetup(bool tlScripmaster)
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from cashtrades;\ndelete from structureversionlookup where str_groupcode in ('0001', '0002');\ndelete from exchangebooktype;\ndelete from companymaster;\ndelete from ldjobtotal;\n" +
                 "delete from sequence where firmnumber in ('0001', '0002');\n" +
                 "insert into cashtrades (firmnumber, exchange, booktype, settlementno, clientcode, scripcode, buysell, tradetype, quantity, marketrate) values ('0001', 'NSE', '1', 101, 'C1', 'INFY', 'B', 'T', 10, 100), " +
@@ -500,7 +485,7 @@ namespace Datum.Tests
             Assert.Equal(new[] { "Infosys Ltd", "Wipro Ltd", "Tata Consultancy" }, Column(loHeader, "scripname"));
 
             // 2: by settlement, with the book type's description
-            loVelmera = Login();
+            loVelmera = Db.Login();
             loHeader = Processed(loVelmera, 2).Tables["Billheader"];
             Assert.Equal(new[] { "Normal", "Normal", "Normal" }, Column(loHeader, "settlement_type"));
             Assert.Equal(new[] { "101", "101", "101" }, Column(loHeader, "settlementno"));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Xunit;
@@ -7,38 +6,10 @@ using Xunit;
 namespace Datum.Tests
 {
     // brokerage.brokqry, part 1: getBooktypeTurn, getAutojvEntry, getSubbrokerage.
-    public class BrokqryPart1Tests : IDisposable
+    public class BrokqryPart1Tests
     {
-        // The sessions a test opened: closed after it, so their pooled connections go back to the pool.
-        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
-
-        Velmera.branomex Login(string tcBranchid = "", bool tlOleclass = false)
-        {
-            Velmera.branomex loVelmera = Db.Login(tcBranchid, tlOleclass);
-            maSessions.Add(loVelmera);
-            return loVelmera;
-        }
-
-        public void Dispose()
-        {
-            foreach (Velmera.branomex loVelmera in maSessions)
-            {
-                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
-            }
-        }
-
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
         static readonly brokerage.brokqry Brokqry = new brokerage.brokqry();
-
-        // A branch login of user "datum" on branch tcBranch (with its sub-branches when tnSubho is 1: 02 under 01).
-        Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
-        {
-            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
-                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0, 0);\n" +
-                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST'), ('0001', '03', '00', 'SOUTH');\n" +
-                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2'), ('0001', 'SOUTH', 'Z3');\n");
-            return Login(tcBranchid, true);
-        }
 
         static int Count(DataTable loTable, string tcFilter)
         {
@@ -60,7 +31,7 @@ namespace Datum.Tests
         [Fact]
         public void BooktypeTurnOfTheFirmAndPeriod()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(BooktypeRows);
             DataTable loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
             Assert.True(loTurn != null, loVelmera.gcErrormessage);
@@ -81,7 +52,7 @@ namespace Datum.Tests
         [Fact]
         public void BooktypeTurnNeedsAFirmFilterAndAConnection()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(BooktypeRows);
             DataTable loTurn = Brokqry.getBooktypeTurn("", 1, Jun01, Jun30, 1, " ", 1, 0, 0, "", "", loVelmera);
             Assert.Equal("Appropriate filter needs to be selected", loVelmera.gcErrormessage);
@@ -104,7 +75,7 @@ namespace Datum.Tests
         [Fact]
         public void AutojvEntryDebitsClientsAndCreditsTheSetAccounts()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(AutojvRows);
             DataTable loJv = Brokqry.getAutojvEntry(loVelmera, Jun01, Jun30);
             Assert.True(loJv != null, loVelmera.gcErrormessage);
@@ -119,7 +90,7 @@ namespace Datum.Tests
         [Fact]
         public void AutojvEntryWithoutBillsOrConnection()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(AutojvRows);
             Assert.Null(Brokqry.getAutojvEntry(loVelmera, new DateTime(2024, 5, 1), new DateTime(2024, 5, 31)));
             Assert.Equal("[ Error ] No Records Found in ..", loVelmera.gcErrormessage);
@@ -152,7 +123,7 @@ namespace Datum.Tests
         [Fact]
         public void SubbrokerageByClientAndByDate()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(SubbrokerageRows);
             DataTable loSub = Subbrokerage(loVelmera, 1);
             Assert.True(loSub != null, loVelmera.gcErrormessage);
@@ -167,7 +138,7 @@ namespace Datum.Tests
         [Fact]
         public void SubbrokerageOfChosenSubbrokersByExchange()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(SubbrokerageRows);
             DataTable loSub = Subbrokerage(loVelmera, 2, "SB1");
             Assert.True(loSub != null, loVelmera.gcErrormessage);
@@ -177,7 +148,7 @@ namespace Datum.Tests
         [Fact]
         public void SubbrokerageFilters()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(SubbrokerageRows);
             // posted lines only; exchanges and settlement 101 (BSE has none); the firms of the filter
             Assert.Equal(new[] { "C1 100" }, Rows(Subbrokerage(loVelmera, 1, "", "P"), "clientcode", "grossbrokerage"));
@@ -188,7 +159,7 @@ namespace Datum.Tests
             [Fact]
         public void SubbrokerageOfAnUnknownAngleOrWithoutConnection()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(SubbrokerageRows);
             Assert.Empty(Subbrokerage(loVelmera, 3).Rows);
 
@@ -201,14 +172,14 @@ namespace Datum.Tests
         {
             Db.Exec(BooktypeRows + "update acccodes set branchhoc = '01', branchho = '02' where vouchercode = 'V1'; update acccodes set branchhoc = '03', branchho = '03' where vouchercode = 'V2';\n" +
                 "update vouchdetail set hddcbranchcode = '01' where vouchercode = 'V1';\n");
-            Velmera.branomex loVelmera = BranchLogin("S01", "01", 1);
+            Velmera.branomex loVelmera = Db.BranchLogin("S01", "01", 1);
             DataTable loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
             Assert.True(loTurn != null, loVelmera.gcErrormessage);
             Assert.Equal("V1", loTurn.Select("record_no = 4").Single()["voucher_no"]);
             Assert.Equal("V1", loTurn.Select("record_no = 10").Single()["voucher_no"]);
             Assert.Equal(12, Count(loTurn, "record_no = 3"));
 
-            loVelmera = BranchLogin("S03", "03", 0);
+            loVelmera = Db.BranchLogin("S03", "03", 0);
             loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
             Assert.Equal("V2", loTurn.Select("record_no = 4").Single()["voucher_no"]);
             Assert.Equal(0, Count(loTurn, "record_no = 10"));
@@ -218,7 +189,7 @@ namespace Datum.Tests
         public void SubbrokerageOfABranchLogin()
         {
             Db.Exec(SubbrokerageRows + "update dt_i_usermaster set branchid = '01' where clientkeyname = 'C2';\n");
-            Velmera.branomex loVelmera = BranchLogin("O01", "01", 0);
+            Velmera.branomex loVelmera = Db.BranchLogin("O01", "01", 0);
             Assert.Equal(new[] { "C2 80" }, Rows(Subbrokerage(loVelmera, 1), "clientcode", "grossbrokerage"));
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Xunit;
@@ -7,37 +6,8 @@ using Xunit;
 namespace Datum.Tests
 {
     // brokerage.brokqry, part 1b: Levelbrok (and getsubbrokerage's getclientsubbrok, which runs through it).
-    public class BrokqryPart1bTests : IDisposable
+    public class BrokqryPart1bTests
     {
-        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
-
-        Velmera.branomex Login()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            maSessions.Add(loVelmera);
-            return loVelmera;
-        }
-
-        public void Dispose()
-        {
-            foreach (Velmera.branomex loVelmera in maSessions)
-            {
-                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
-            }
-        }
-
-        // A branch login of user "datum" on branch tcBranch (with its sub-branch 02 when tnSubho is 1), as in BrokqryPart1Tests.
-        Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
-        {
-            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
-                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0, 0);\n" +
-                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST'), ('0001', '03', '00', 'SOUTH');\n" +
-                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2'), ('0001', 'SOUTH', 'Z3');\n");
-            Velmera.branomex loVelmera = Db.Login(tcBranchid, true);
-            maSessions.Add(loVelmera);
-            return loVelmera;
-        }
-
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
         static readonly brokerage.brokqry Brokqry = new brokerage.brokqry();
 
@@ -60,7 +30,7 @@ namespace Datum.Tests
         [Fact]
         public void LevelbrokSharesOfEachSubbrokerLevelByClient()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(LevelRows);
             // the sub-broker clients' selection (1001): one row a client that has a sub-broker
             DataTable loLevels = Brokqry.Levelbrok(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 1001, 0, "", "", "", "N", 1, "", 1, "", 1, "", "", loVelmera);
@@ -79,7 +49,7 @@ namespace Datum.Tests
         [Fact]
         public void LevelbrokByBranchWithExchangeAndSettlementFilters()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(LevelRows);
             // angle 1: a row a branch, every client (C3 has no sub-broker: the firm keeps all of it)
             DataTable loLevels = Brokqry.Levelbrok(1, "NSE", 0, "", 0, 0, Jun01, Jun30, 0, 1, 0, "", "", "", "N", 1, "", 1, "", 1, "", "", loVelmera);
@@ -105,11 +75,11 @@ namespace Datum.Tests
         {
             Db.Exec(LevelRows);
             // branch 01 with its sub-branch 02, then branch 01 alone
-            Velmera.branomex loVelmera = BranchLogin("C01", "01", 1);
+            Velmera.branomex loVelmera = Db.BranchLogin("C01", "01", 1);
             DataTable loLevels = Brokqry.Levelbrok(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 1, 0, "", "", "", "N", 1, "", 1, "", 1, "", "", loVelmera);
             Assert.True(loLevels != null, loVelmera.gcErrormessage);
             Assert.Equal(new[] { "01", "02" }, loLevels.Rows.Cast<DataRow>().Select(r => (string)r["groupcode"]).ToArray());
-            loVelmera = BranchLogin("C01", "01", 0);
+            loVelmera = Db.BranchLogin("C01", "01", 0);
             loLevels = Brokqry.Levelbrok(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 1, 0, "", "", "", "N", 1, "", 1, "", 1, "", "", loVelmera);
             Assert.Equal(370m, Dec(loLevels.Rows.Cast<DataRow>().Single(), "totalbrokerage"));
         }
@@ -117,7 +87,7 @@ namespace Datum.Tests
         [Fact]
         public void GetclientsubbrokRunsThroughLevelbrok()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(LevelRows);
             DataTable loBrok = new getsubbrokerage.getbrokerage().getclientsubbrok(loVelmera, new AldeRia.branomex(), 1, "", Jun01, Jun30, 0, "N", "", 1, "");
             Assert.True(loBrok != null, loVelmera.gcErrormessage);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Xunit;
@@ -8,29 +7,16 @@ namespace Datum.Tests
 {
     // brokerage.brokqry, part 1c: Excisetaxpayable (the service tax on brokerage: charged, due at the firm's rate,
     // billed, refunded, and the tax account's ledger), a row a branch/exchange/segment (angle 1) or a client (else).
-    public class BrokqryPart1cTests : IDisposable
+    public class BrokqryPart1cTests
     {
-        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
-
-        Velmera.branomex Login(string tcBranchid = "", string tcBranch = "")
+        // A branch login of user "datum" on branch tcBranch, no sub-HO login: branches 01 and 02, both under head office 00
+        // (not Db.BranchLogin: there 02 is a sub-branch of 01).
+        static Velmera.branomex BranchLogin(string tcBranchid, string tcBranch)
         {
-            if (tcBranchid != "")
-            {
-                Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster;\n" +
-                    "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', 0, 0, 0, 0, 0, 0, 0, 0, 0);\n" +
-                    "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '00', 'WEST');\n");
-            }
-            Velmera.branomex loVelmera = Db.Login(tcBranchid, tcBranchid != "");
-            maSessions.Add(loVelmera);
-            return loVelmera;
-        }
-
-        public void Dispose()
-        {
-            foreach (Velmera.branomex loVelmera in maSessions)
-            {
-                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
-            }
+            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', 0, 0, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '00', 'WEST');\n");
+            return Db.Login(tcBranchid, true);
         }
 
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
@@ -71,7 +57,7 @@ namespace Datum.Tests
         [Fact]
         public void ExcisetaxpayableSummaryByBranchExchangeAndSegment()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(ExciseRows);
             DataTable loTax = Excise(1, "", loVelmera);
             Assert.True(loTax != null, loVelmera.gcErrormessage);
@@ -92,7 +78,7 @@ namespace Datum.Tests
         [Fact]
         public void ExcisetaxpayableDetailedByClientWithoutAnExchange()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(ExciseRows);
             DataTable loTax = Excise(0, "", loVelmera);
             Assert.True(loTax != null, loVelmera.gcErrormessage);
@@ -115,7 +101,7 @@ namespace Datum.Tests
         public void ExcisetaxpayableOfABranchLogin()
         {
             Db.Exec(ExciseRows);
-            Velmera.branomex loVelmera = Login("502", "02");
+            Velmera.branomex loVelmera = BranchLogin("502", "02");
             DataTable loTax = Excise(1, "", loVelmera);
             Assert.True(loTax != null, loVelmera.gcErrormessage);
             Assert.Equal(new[] { "02 BSE EQ" }, loTax.Rows.Cast<DataRow>().Select(r => r["branchcode"] + " " + r["exchange"] + " " + r["segment"]).ToArray());
@@ -124,7 +110,7 @@ namespace Datum.Tests
         [Fact]
         public void ExcisetaxpayableErrorPaths()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec(ExciseRows);
             // an unquoted exchange code makes the SQL fail: no table, the error message, the connection closed
             Assert.Null(Excise(1, "BSE", loVelmera));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -8,26 +7,8 @@ using Xunit;
 namespace Datum.Tests
 {
     // brokerage.brokqry jobs, part 2: the date-compare and turnover reports of the brokerage module.
-    public class BrokqryPart2Tests : IDisposable
+    public class BrokqryPart2Tests
     {
-        // The sessions a test opened: closed after it, so their pooled connections go back to the pool.
-        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
-
-        Velmera.branomex Login(string tcBranchid = "", bool tlOleclass = false)
-        {
-            Velmera.branomex loVelmera = Db.Login(tcBranchid, tlOleclass);
-            maSessions.Add(loVelmera);
-            return loVelmera;
-        }
-
-        public void Dispose()
-        {
-            foreach (Velmera.branomex loVelmera in maSessions)
-            {
-                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
-            }
-        }
-
         static readonly DateTime Start = new DateTime(2024, 6, 1), End = new DateTime(2024, 6, 30);
         static readonly DateTime PrevStart = new DateTime(2023, 6, 1), PrevEnd = new DateTime(2023, 6, 30);
 
@@ -67,7 +48,7 @@ namespace Datum.Tests
         public void getTurninclbrok_ServiceTaxOfTheFirmsLiveNotes()
         {
             Db.Exec(Turnover_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = Field(Turninclbrok(loVelmera, 17, 0), "currentPeriodTable");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("No of records:2", loVelmera.gcErrormessage);
@@ -83,7 +64,7 @@ namespace Datum.Tests
         {
             Db.Exec(Turnover_Rows + "update contractmemo set branchcode = 'F1'; delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n" +
                 "insert into clients_sebidetail (party_code, sebiregndate) values ('P1', date '2024-01-02');\n");
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = Field(Turninclbrok(loVelmera, 21, 0), "currentPeriodTable");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("P1:Service Tax:02-01-2024:1000.0000,P2:Service Tax:02-01-2024:500.0000", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + r["charge"] + ":" + r["sebidate"] + ":" + r["transaction_value"])));
@@ -94,7 +75,7 @@ namespace Datum.Tests
         public void getTurninclbrok_PreviousYearSttTag()
         {
             Db.Exec(Turnover_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             brokerage.brokqry loBrokqry = Turninclbrok(loVelmera, 1008, 1);
             DataTable loTable = Field(loBrokqry, "previousPeriodTable");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
@@ -102,7 +83,6 @@ namespace Datum.Tests
             Assert.Equal("P1,P2", Values(loTable, "party_code"));
             Assert.Equal("STT (Partial),STT (Impartial)", Values(loTable, "charge"));
         }
-
 
         // Brokerage of ledger-posted cash trades of June 2024 and June 2023, joined to the month's settlements.
         const string Cash_Rows =
@@ -124,7 +104,7 @@ namespace Datum.Tests
         public void getcashbrokdatecompare_BrokeragePerSaudatype(int tnAngle, int tnPreviousyear, string tcSaudatype, string tcField, string tcExpected)
         {
             Db.Exec(Cash_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getcashbrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, tnAngle, 1, "", "", "", "", tcSaudatype, "", 0, tnPreviousyear, loVelmera, "");
             DataTable loTable = Field(loBrokqry, tcField);
@@ -148,7 +128,7 @@ namespace Datum.Tests
         public void getchargesdatecompare_ChargesPerTradeDate(int tnAngle, int tnPreviousyear, string tcField, string tcExpected)
         {
             Db.Exec(Charges_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getchargesdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, tnAngle, 1, "", "", "", "", "", "", 0, tnPreviousyear, loVelmera, "");
             DataTable loTable = Field(loBrokqry, tcField);
@@ -164,7 +144,7 @@ namespace Datum.Tests
         public void getchargesdatecompare_SettlementAndComResFilters()
         {
             Db.Exec(Charges_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getchargesdatecompare(0, "", 1, "", 10, 10, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
             Assert.Equal("Total Number of Rows Affected=1", loVelmera.gcErrormessage);
@@ -186,7 +166,7 @@ namespace Datum.Tests
         public void getfobrokdatecompare_PreviousYearBrokerageOfTheSameClients()
         {
             Db.Exec(Fo_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
             DataTable loTable = Field(loBrokqry, "table9");
@@ -211,7 +191,7 @@ namespace Datum.Tests
         public void getTurnoverrefund_TurnoverAndTaxOfTheFirmsNotes(int tnAngle, int tnPreviousyear, string tcField, string tcKey, string tcExpected)
         {
             Db.Exec(Turnover_Rows + "update contractmemo set transactiondate = vdt, exchange = 'NSE'; update contractmemo_prevyear set transactiondate = vdt;");
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             loBrokqry.getTurnoverrefund(1, "", 1, "", 0, 0, tnPreviousyear == 1 ? PrevStart : Start, tnPreviousyear == 1 ? PrevEnd : End, 0, tnAngle, 1, "", "", "", 0, 0, 0, tnPreviousyear,
                 loVelmera, "", 1, "", 1, "", 1, "", 1, "");
@@ -246,7 +226,7 @@ namespace Datum.Tests
         public void getExtralevies_LeviesOfClientsWithNotesInThePeriod(int tnAngle, int tnEntireZone, string tcZonefilter, string tcExpected)
         {
             Db.Exec(Turnover_Rows + Levy_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, tnAngle, 1, "", "", "", "", tnEntireZone, tcZonefilter, 1, "", 1, "", "", loVelmera, 1, 0);
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("No of Records : " + loTable.Rows.Count, loVelmera.gcErrormessage);
@@ -272,7 +252,7 @@ namespace Datum.Tests
         public void getClientBrokslabdtl_BrokerageAgainstTheSlabs(int tnEntireexchange, string tcExchangecode, string tcExpected)
         {
             Db.Exec(Turnover_Rows + Slab_Rows);
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = new brokerage.brokqry().getClientBrokslabdtl(tnEntireexchange, tcExchangecode, 1, "", Start, End, "", 1, "", "", "", loVelmera, 1, "", 1, "", 1, "", "");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["segment"] + ":" + r["party_code"] + ":" + Convert.ToDecimal(r["turnover"]).ToString("0") + ":"
@@ -289,7 +269,7 @@ namespace Datum.Tests
                 "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 0, 0, 0, 0, 0, 0, 0, 0, 0);\n" +
                 "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH');\n" +
                 "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1');\n");
-            Velmera.branomex loVelmera = Login("C01", true);
+            Velmera.branomex loVelmera = Db.Login("C01", true);
             DataTable loTable = new brokerage.brokqry().getExtralevies(1, "", 1, "", 0, 0, Start, End, 0, 1, 1, "", "", "", "", 1, "", 1, "", 1, "", "", loVelmera, 1, 0);
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("P1:14", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + Convert.ToDecimal(r["lv01"]).ToString("0"))));
@@ -306,7 +286,7 @@ namespace Datum.Tests
         [InlineData("getClientBrokslabdtl", "Connection to the Database could not be established - ERROR:99")]
         public void ClosedConnection_ReturnsTheJobsMessage(string tcJob, string tcMessage)
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             loVelmera.gcConn.Close();
             brokerage.brokqry loBrokqry = new brokerage.brokqry();
             DataTable loTable = null;

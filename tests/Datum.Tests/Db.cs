@@ -57,6 +57,19 @@ namespace Datum.Tests
             return loVelmera;
         }
 
+        // A branch login of user "datum" on branch tcBranch, a sub-HO login when tnSubho is 1: branches 01 and its
+        // sub-branch 02 under head office 00, and 03. The branch row is only read by the login, so it is deleted after it.
+        public static Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
+        {
+            Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST'), ('0001', '03', '00', 'SOUTH');\n" +
+                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2'), ('0001', 'SOUTH', 'Z3');\n");
+            Velmera.branomex loVelmera = Login(tcBranchid, true);
+            Exec("delete from dt_branchlogin");
+            return loVelmera;
+        }
+
         // The head-office user "datum" of firm 0001 and the firm's options (no branch login, no filters).
         public static string Login_Sql =
             "delete from dt_loginusers where firmnumber = '0001';\n" +

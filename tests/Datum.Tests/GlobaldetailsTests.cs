@@ -69,24 +69,12 @@ namespace Datum.Tests
                 loRows.Rows.Cast<DataRow>().Select(r => r["LISTTYPE"] + " " + r["CLIENTCODE"]).OrderBy(x => x, StringComparer.Ordinal).ToArray());
         }
 
-        // Branches 01 and its sub-branch 02 under head office 00, and 03; the login's branch and whether it is a sub-HO login.
-        static Velmera.branomex BranchLogin(string tcBranchid, string tcBranch, int tnSubho)
-        {
-            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
-                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '" + tcBranch + "', " + tnSubho + ", 0, 0, 0, 0, 0, 0, 0, 0);\n" +
-                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST'), ('0001', '03', '00', 'SOUTH');\n" +
-                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2'), ('0001', 'SOUTH', 'Z3')");
-            Velmera.branomex loVelmera = Db.Login(tcBranchid, true);
-            Db.Exec("delete from dt_branchlogin");
-            return loVelmera;
-        }
-
         [Fact]
         public void ClientlistOfASubHoLogin()
         {
             ClientSetup();
             Db.Exec("update dt_i_usermaster set branchid = '03' where clientkeyname = 'CL4'");
-            Velmera.branomex loVelmera = BranchLogin("H01", "01", 1);
+            Velmera.branomex loVelmera = Db.BranchLogin("H01", "01", 1);
             Assert.Equal(new[] { "FAM1", "FAM1", "FAM2" }, Column(Clientlist(loVelmera, 5018), "FAMILYCODE"));
         }
 
@@ -167,7 +155,7 @@ namespace Datum.Tests
         {
             BillSetup();
             Db.Exec("update bills set branchcode = case clientcode when 'C1' then '01' else '02' end;\nupdate contractmemo set branchcode = '01'");
-            string[] laLines = Lines(Billplusfinance(BranchLogin("C01", "01", 0)));
+            string[] laLines = Lines(Billplusfinance(Db.BranchLogin("C01", "01", 0)));
             Assert.Contains("CASH C1 NSE 1000.00", laLines);
             Assert.DoesNotContain("CASH C2 NSE -500.00", laLines);
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -8,26 +7,8 @@ using Xunit;
 namespace Datum.Tests
 {
     // tranpluspos.tranposplus jobs (issue 15).
-    public class TranposplusTests : IDisposable
+    public class TranposplusTests
     {
-        // The sessions of a test: the jobs leave the connection open when they succeed; closed after the test
-        // so that the suite does not run out of pooled connections.
-        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
-
-        Velmera.branomex Login()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            maSessions.Add(loVelmera);
-            return loVelmera;
-        }
-
-        public void Dispose()
-        {
-            foreach (Velmera.branomex loVelmera in maSessions)
-                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open)
-                    loVelmera.gcConn.Close();
-        }
-
         static string TempFile(string tcName, string tcText)
         {
             string lcFile = Path.Combine(Path.GetTempPath(), "i15_" + tcName);
@@ -53,7 +34,7 @@ namespace Datum.Tests
         [Fact]
         public void UpdatecommoditydeliverymarkingMarksTheRowsOfTheXml()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from barinvntry;\n" +
                 "insert into barinvntry (firmnumber_str, keyfield_str, parent_str, sellind_num, ship_ind, delivery_rate) values " +
                 "('0001', 'P1', 'P1', 10, 'N', 0), ('0001', 'B2', 'PX', 20, 'N', 0), ('0001', 'PF00000000000007', 'PY', 30, 'N', 0), ('0001', 'B2', 'PX', 99, 'N', 0)");
@@ -67,7 +48,7 @@ namespace Datum.Tests
             Assert.Equal(new[] { "Y1.5", "Y2.5", "Y3.5", "N0" }, loRows.Rows.Cast<DataRow>().Select(r => (Convert.ToString(r["ship_ind"]) == "1" ? "Y" : "N") + Convert.ToDecimal(r["delivery_rate"]).ToString("0.#")).ToArray());
 
             // BARCODE: one rate for all rows given by the caller
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.True(loPos.Updatecommoditydeliverymarking(loVelmera, lcXml, 4, "barcode"), loVelmera.gcErrormessage);
             Assert.Equal(3, Db.Query("select * from barinvntry where delivery_rate = 4").Rows.Count);
         }
@@ -76,10 +57,10 @@ namespace Datum.Tests
         public void UpdatecommoditydeliverymarkingChecksTheFileAndTheConnection()
         {
             tranpluspos.tranposplus loPos = new tranpluspos.tranposplus();
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "", 0, "RATE"));
             Assert.Equal("No file name. Aborting process...", loVelmera.gcErrormessage);
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/i15_none.xml", 0, "RATE"));
             Assert.Equal("The file /tmp/i15_none.xml was not found. Aborting process...", loVelmera.gcErrormessage);
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/i15_none.xml", 0, "RATE"));
@@ -91,7 +72,7 @@ namespace Datum.Tests
         [Fact]
         public void CopyTradeFiletoServerCopiesTheExpiringPositionsAsDeliveryTrades()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from fotrades;\ndelete from cashtrades;\n" +
                 "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, brokerage, bfflag) values " +
                 "('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 100, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-21', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 130, 0, 0), " +
@@ -121,7 +102,7 @@ namespace Datum.Tests
         // sp): one security row at a time keeps the rows apart.
         Velmera.branomex ContractSetup()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from tranposplus.view_location_firm;\ndelete from tranposplus.view_contract;\ndelete from tranposplus.firm_location;\ndelete from tranposplus.view_client;\n" +
                 "delete from tranposplus.view_client_location_contract;\ndelete from tranposplus.view_family;\ndelete from tranposplus.view_lov;\ndelete from tranposplus.view_security;\n" +
                 "delete from tranposplus.client_location_contract__c;\ndelete from tranposplus.instrument_type__c;\ndelete from tranposplus.view_client_location_limits;\ndelete from lov;\ndelete from suspense;\n" +
@@ -171,7 +152,7 @@ namespace Datum.Tests
             Db.Exec("update tranposplus.view_security set fcinstrcode = 'NIFTYFUT', fcclasscode = 'F', fc_instrument_type__c = 'FUT', fcupdownpercent = 5, fncircuitlower__c = 95.5, fccircuitlower__c = 95.5, fcindexvalue = 100");
             Assert.Null(Contracts(loVelmera, 6));
             Assert.Equal("No contract pending for delivery against cash settlement further!", loVelmera.gcErrormessage);
-            loVelmera = Login();
+            loVelmera = Db.Login();
             DataTable loTable = Contracts(loVelmera, 7);
             DataRow loRow = loTable.Rows.Cast<DataRow>().Single();
             Assert.Equal("A1 95.50 95.5 105.00 0.0000", loRow["fcclientcode"] + " " + loRow["fnrateperunit"] + " " + Convert.ToDecimal(loRow["lowcircuit"]).ToString("0.##") + " " + loRow["upcircuit"] + " " + loRow["fnorderrate"] + "");
@@ -181,7 +162,7 @@ namespace Datum.Tests
         [Fact]
         public void ContractdetailsNeedsTheContractFilterAndAConnection()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Assert.Null(new tranpluspos.tranposplus().Contractdetails(1, "", "", loVelmera, "", "", "", "", "1=1", "1=1"));
             Assert.Equal("tcContractsettlementfilter is null!", loVelmera.gcErrormessage);
             loVelmera.gcErrormessage = "";
@@ -202,7 +183,7 @@ namespace Datum.Tests
         [Fact]
         public void AutoStrikemodificationFindsTheAdjustFactorAndCopiesThePositions()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from commpsdata;\ndelete from fotrades;\ndelete from cashtrades;\n" +
                 "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, brokerage, bfflag) values " +
                 "('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C1', 'NIFTY', date '2024-06-27', 0, 'XX', 'B', 10, 200, 0, 0), ('0001', 'NFO', 'FO', 7, date '2024-06-20', 'C2', 'NIFTY', date '2024-06-27', 0, 'XX', 'S', 5, 200, 0, 0)");
@@ -221,17 +202,17 @@ namespace Datum.Tests
             tranpluspos.tranposplus loPos = new tranpluspos.tranposplus();
             DataTable loPositions;
             string lcExisting = TempFile("existpos.csv", string.Join("\n", Existing) + "\n"), lcAdjusted = TempFile("adjpos.csv", string.Join("\n", Adjusted) + "\n");
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), "", lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("Existing position file  not given. Aborting process...", loVelmera.gcErrormessage);
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, "/tmp/i15_none.csv", new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("Adjusted position file /tmp/i15_none.csv was not found. Aborting process...", loVelmera.gcErrormessage);
             // a file of another day; an adjusted file of 22 fields
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 28), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.StartsWith("Position file of exchange NFO has a different Date.", loVelmera.gcErrormessage);
-            loVelmera = Login();
+            loVelmera = Db.Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcExisting, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("Position file of exchange NFO file structure not valid.", loVelmera.gcErrormessage);
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
@@ -241,7 +222,7 @@ namespace Datum.Tests
         // Clients C1 (cash and F&O trades), C2 (cash), C3 (F&O, in a closed settlement), C4 (no trades) of the year.
         Velmera.branomex ClientlistSetup()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Db.Exec("delete from dt_i_usermaster;\ndelete from cashtrades;\ndelete from fotrades;\ndelete from settlementmaster;\n" +
                 "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, clienttype, familycode, dealercode, activeflag, subfamilycode) values " +
                 "('0001', 202425, 'C1', 'Zeta', 'B1', 'I', 'F1', 'D1', 'Y', 'S1'), ('0001', 202425, 'C2', 'Alpha', 'B1', 'I', 'F1', null, 'Y', 'S1'), ('0001', 202425, 'C3', 'Beta', 'B2', 'I', 'F2', 'D2', 'Y', 'S2'), ('0001', 202425, 'C4', 'Gamma', 'B2', 'I', 'F2', 'D2', 'Y', 'S2');\n" +
@@ -295,7 +276,7 @@ namespace Datum.Tests
         [Fact]
         public void GetClientlisttableNeedsASettlementFilterAndAConnection()
         {
-            Velmera.branomex loVelmera = Login();
+            Velmera.branomex loVelmera = Db.Login();
             Assert.Null(Clients(loVelmera, 1, "CODE", "", "", ""));
             Assert.Equal("Select the cash or F&O settlements first", loVelmera.gcErrormessage);
             Assert.Null(Clients(loVelmera, 1));
