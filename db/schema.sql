@@ -1,6 +1,86 @@
 -- Datum's own tables, views and database code that the jobs read (PostgreSQL with orafce;
 -- plain DDL that Oracle also takes where possible).
 
+create schema if not exists dpmaster;
+
+create schema if not exists msajag;
+
+create schema if not exists mstapp;
+
+create table dt_loginusers (
+  firmnumber varchar(10),
+  userkey varchar(30),
+  username varchar(60),
+  active integer
+);
+
+create table dt_firmoptions (
+  firmnumber varchar(10),
+  reportorder varchar(10),
+  ignoredecimal varchar(1),
+  runningbalance varchar(1),
+  globalonmarket varchar(1),
+  globalosonly varchar(1),
+  financialsorting varchar(1)
+);
+
+create table dt_branchlogin (
+  firmnumber varchar(10),
+  userkey varchar(30),
+  branchcode varchar(10),
+  subhologin integer,
+  familyfilter integer,
+  subfamilyfilter integer,
+  dealerfilter integer,
+  teamleaderfilter integer,
+  introducerfilter integer,
+  relationshipfilter integer,
+  curdealerfilter integer,
+  crossdealerfilter integer
+);
+
+create table dt_loginfilter (
+  firmnumber varchar(10),
+  userkey varchar(30),
+  filtercode varchar(20)
+);
+
+create table dt_i_usermaster (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  clientkeyname varchar(20),
+  branchid varchar(10),
+  familycode varchar(20),
+  subfamilycode varchar(20),
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  teamleadercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20),
+  region varchar(20),
+  zone varchar(20)
+);
+
+create table dt_branchmaster (
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  hobranchcode varchar(10),
+  region varchar(20)
+);
+
+create table dt_regionmaster (
+  firmnumber varchar(10),
+  region varchar(20),
+  zone varchar(20)
+);
+
+create table dt_loginprocess (
+  ospid integer,
+  firmnumber varchar(10),
+  userkey varchar(30),
+  logintime timestamp
+);
+
 create table sequence (
   firmid numeric(10),
   firmnumber varchar(10),
@@ -20,6 +100,312 @@ create table sparemst (
   module_type varchar(20),
   submodule_type varchar(50),
   key_value varchar(200)
+);
+
+create table vw_beninstructionmaster (
+  firmno varchar(10),
+  insdate date,
+  inssno numeric(10),
+  insdelid varchar(20),
+  insdeldate date,
+  insslipno varchar(20),
+  insordby varchar(50),
+  insinamount numeric(18,4),
+  insinrate numeric(18,4),
+  insdelqty numeric(18,4)
+);
+
+create table vw_ncicpackcodechgexception (
+  firmno varchar(10),
+  yearmonth numeric(6),
+  deldate date,
+  interview_imot_comstartdt numeric(5),
+  slipno varchar(20),
+  subcode varchar(20),
+  frompcode varchar(20),
+  topcode varchar(20),
+  fromqty numeric(18,4),
+  toqty numeric(18,4),
+  delledgercode varchar(20),
+  delvouchercode varchar(20),
+  delvoucherno numeric(10),
+  delvoucherlineno numeric(10),
+  accname varchar(100),
+  accadd1 varchar(100),
+  accadd2 varchar(100),
+  acccity varchar(50),
+  accdist varchar(50),
+  accstate varchar(50),
+  billqty numeric(18,4),
+  billvouchercode varchar(20),
+  empname varchar(100),
+  deleduid varchar(20),
+  delcrtdt date,
+  modiempname varchar(100),
+  delmodeduid varchar(20),
+  delmodate date
+);
+
+create table bankbranch (
+  banktype varchar(10),
+  branchcode varchar(20),
+  branchname varchar(100),
+  priorityserialnum varchar(10),
+  finyear numeric(4)
+);
+
+create table rb_ld_branchmaster (
+  day_id numeric(10),
+  firm_id numeric(10),
+  branchcode varchar(10),
+  description varchar(100),
+  locationtype varchar(10),
+  branchexternalcode varchar(20),
+  extfield01 varchar(100),
+  extfield02 varchar(100),
+  extfield03 varchar(100),
+  extfield04 varchar(100),
+  extfield05 varchar(100),
+  extfield06 varchar(100),
+  extfield07 varchar(100),
+  extfield08 varchar(100),
+  extfield09 varchar(100),
+  extfield10 varchar(100),
+  createdby varchar(20),
+  createddate date,
+  createdtime varchar(10),
+  ipaddress varchar(50),
+  modifiedby varchar(20),
+  modifieddate date,
+  modifiedtime varchar(10),
+  editstatus varchar(1),
+  syncrowid varchar(40),
+  synccreatedon date,
+  synclastpushedon date,
+  syncpulledon date,
+  syncjobid varchar(40),
+  isdeleted varchar(1)
+);
+
+create table clientmst (
+  cstfirmnumber varchar(10),
+  cstfinyear numeric(4),
+  cstaccno varchar(20),
+  cstname1 varchar(100),
+  cstname2 varchar(100),
+  cstname3 varchar(100),
+  cstshortname varchar(100),
+  cstaddr1 varchar(100),
+  cstaddr2 varchar(100),
+  cstaddr3 varchar(100),
+  cstcity varchar(20),
+  cststate varchar(20),
+  cstzip varchar(10),
+  cstpin varchar(10),
+  cstfmcode varchar(20),
+  cstintrostatus varchar(20),
+  cstbankid varchar(20),
+  cstbrnid varchar(20),
+  cstpan varchar(10),
+  cstkycst varchar(10),
+  cstscheme varchar(20),
+  cstbranchcode varchar(10),
+  cstsubho varchar(10),
+  cstaadharno varchar(12),
+  cstarea varchar(50),
+  cstleadscode varchar(20),
+  cststatus varchar(10),
+  cstmobile varchar(20),
+  cstmisc18 varchar(20)
+);
+
+create table partymst (
+  frmparty varchar(20),
+  frmcity varchar(50)
+);
+
+create table statemst (
+  frmcode varchar(20),
+  frmstate varchar(50)
+);
+
+create table intb (
+  intbencrypt varchar(20),
+  intbedpname varchar(100)
+);
+
+create table inte (
+  intebedpid varchar(20),
+  inteedptid varchar(20),
+  intbdptname varchar(100)
+);
+
+create table odis (
+  actmisno2 varchar(20),
+  actmisno3 varchar(50)
+);
+
+create table tagot (
+  tagstr151 varchar(100),
+  tagstr165 varchar(100),
+  tagstr175 varchar(100),
+  tagstr187 varchar(100),
+  tagstr200 varchar(100),
+  tagstr207 varchar(20),
+  tagstr208 varchar(20),
+  tagstr209 varchar(100),
+  tagstr211 varchar(100)
+);
+
+create table clientother (
+  cstaccno varchar(20),
+  cstcurdealercd varchar(20)
+);
+
+create table dpmaster.cltstock (
+  id varchar(10),
+  accno varchar(20),
+  picstatus varchar(20),
+  kycagreedtvalue date
+);
+
+create table sovereign_oben_stkinfo (
+  an_accno varchar(20),
+  inddob date
+);
+
+create table tblcity (
+  tabacode varchar(20),
+  tabacodesc varchar(100)
+);
+
+create table clientbeneficiary (
+  cstaccno varchar(20),
+  cstbranchcode varchar(10),
+  cstteamscode varchar(20),
+  cstdealercd varchar(20),
+  cstsubdealer varchar(20),
+  cstintroducer varchar(20),
+  cstcurdealercd varchar(20),
+  cstsubbroker varchar(20),
+  cstagreedtdt date,
+  cstremarks varchar(200),
+  cstbenname varchar(100),
+  cstbenrel varchar(50),
+  cstbenpan varchar(10),
+  cstbenaddr1 varchar(100),
+  cstbenaddr2 varchar(100),
+  cstbenaddr3 varchar(100),
+  cstbencity varchar(20),
+  cstbenzip varchar(10),
+  cstbenphone1 varchar(20),
+  cstbenphone2 varchar(20),
+  cstbenemail varchar(100),
+  cstbensex char(1),
+  cstbentot numeric(5),
+  cstbentypeorg varchar(20)
+);
+
+create table vierstpr (
+  main_code varchar(30),
+  parameter_code varchar(20),
+  parameter_desc_1 varchar(100)
+);
+
+create table exchange_master (
+  firm_number varchar(10),
+  exch_site varchar(10),
+  sector varchar(10),
+  description varchar(100),
+  industry varchar(50),
+  market_entry varchar(50),
+  removal_date date
+);
+
+create table sector_tbl (
+  sector varchar(10),
+  description varchar(100),
+  removal_date date
+);
+
+create table admn$echkmkr (
+  cclg_clg_id varchar(10),
+  year varchar(8),
+  cexchange_cd varchar(10),
+  cheq_num varchar(20),
+  cheq_refn varchar(20),
+  cond_id varchar(20),
+  cpar_id varchar(20),
+  ntrx_ordt numeric(8),
+  cplace_id numeric(10),
+  cclient_id numeric(10),
+  ntrx_orderqty numeric(18,4),
+  nchk_rate numeric(18,4),
+  nchk_proceeds numeric(18,4),
+  nchk_nseownqty numeric(18,4),
+  nchk_nseclientqty numeric(18,4),
+  nchk_nseproqty numeric(18,4),
+  nchk_bseownqty numeric(18,4),
+  nchk_bseclientqty numeric(18,4),
+  nchk_bseproqty numeric(18,4),
+  ntrx_mktrate numeric(18,4),
+  nchk_nseavgrate numeric(18,4),
+  nchk_bseavgrate numeric(18,4),
+  mmisc_rmks varchar(200),
+  cslip_no varchar(20),
+  ccheque_no varchar(20),
+  cdraw_at varchar(50),
+  cdd_no varchar(20),
+  nword_balqty numeric(18,4),
+  cdpid varchar(20),
+  cdpname varchar(100),
+  nreceipt_qty numeric(18,4),
+  cdelivery_ind varchar(1),
+  cbank varchar(50),
+  dclearing_dt numeric(8),
+  dtyp_date numeric(8),
+  dmod_date numeric(8),
+  nchk_surqty numeric(18,4),
+  nchk_surrat numeric(18,4),
+  ctrx_surind varchar(1),
+  ccpm_id varchar(20),
+  cgrp_id varchar(20),
+  datasessionid numeric(10),
+  coperation varchar(10),
+  mainstring varchar(200),
+  substring varchar(200),
+  backend varchar(20),
+  dbfalias varchar(20)
+);
+
+create table itemtable (
+  rverscd varchar(20),
+  cstandardversclaimitems varchar(20),
+  rlookupty varchar(30),
+  irecctyp numeric(4),
+  br1 numeric(10),
+  br2 numeric(10),
+  dunit numeric(10),
+  cost numeric(18,4)
+);
+
+create table sil_ir_recd (
+  irecctyp numeric(4),
+  description varchar(100)
+);
+
+create table structureversionlookup (
+  str_groupcode varchar(10),
+  str_attributebusinessclass varchar(10),
+  str_lookupvalue varchar(20),
+  str_description varchar(100)
+);
+
+create table st01_lmhasexplanation (
+  legacyid varchar(20),
+  descrshort varchar(100),
+  descrlong varchar(100),
+  isdeleted varchar(1)
 );
 
 create table id_m (
@@ -369,6 +755,264 @@ create table dpd_isin (
   isin varchar(12)
 );
 
+create table curmarg (
+  clcode varchar(20),
+  marginscan numeric(18,2),
+  bsloss numeric(18,2),
+  bslscpln numeric(18,2),
+  status varchar(10),
+  mglpcnt numeric(8,2),
+  mgldate date,
+  subbrho varchar(10),
+  family varchar(20),
+  subfamily varchar(20),
+  dealer varchar(20),
+  curdealer varchar(20),
+  subbrcode varchar(20),
+  teamleader varchar(20),
+  introducer varchar(20)
+);
+
+create table v_curmargin_e (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  clcode varchar(20),
+  clstatus varchar(10),
+  compcode varchar(10),
+  margin_curr1 numeric(18,2),
+  margin_curr2 numeric(18,2),
+  margin_curr3 numeric(18,2),
+  margin_curr4 numeric(18,2),
+  margin_curr1_4 numeric(18,2),
+  sbc_losses numeric(18,2),
+  sbc_losses_curr numeric(18,2),
+  subbrho varchar(10),
+  family varchar(20),
+  subfamily varchar(20),
+  dealer varchar(20),
+  curdealer varchar(20),
+  subbrcode varchar(20),
+  teamleader varchar(20),
+  introducer varchar(20)
+);
+
+create table relationship_onl (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  compcode varchar(10),
+  usertype varchar(1),
+  username varchar(50)
+);
+
+create table mm_excmarginview (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypeid varchar(10),
+  period_value numeric(18,2),
+  drcr varchar(1),
+  contractid varchar(20),
+  margincode varchar(10),
+  custom_file varchar(30)
+);
+
+create table md_contractmaster (
+  contractid varchar(20),
+  producttype varchar(10),
+  expirydate numeric(18,4),
+  optiontype varchar(2),
+  exerciseprice numeric(18,4),
+  underlyingcode varchar(20),
+  custom_file varchar(30)
+);
+
+create table mm_cntmargintran (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  subsegmentcode varchar(10),
+  transactiondate date,
+  instrreccode varchar(20),
+  dramount numeric(18,4),
+  yearno numeric(4),
+  callputind numeric(1),
+  eodrandom numeric(10),
+  callputexerciseprice numeric(18,4),
+  cpvalue varchar(10)
+);
+
+create table msajag.setup_client_info (
+  partycode varchar(20),
+  checkowncredit varchar(1)
+);
+
+create table msajag.msaj_process_margin_futures (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  summarydate date,
+  run_no numeric(5),
+  mode varchar(10),
+  span_poat numeric(18,2)
+);
+
+create table msajag.msaj_process_margin_com (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  summarydate date,
+  run_no numeric(5),
+  mode varchar(10),
+  ecom_poat numeric(18,2)
+);
+
+create table msajag.msaj_process_margin_cd (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  summarydate date,
+  run_no numeric(5),
+  mode varchar(10),
+  ecom_poat numeric(18,2),
+  espan_poat numeric(18,2)
+);
+
+create table msajag.msaj_process_margin_mcd (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  summarydate date,
+  run_no numeric(5),
+  mode varchar(10),
+  ecom_poat numeric(18,2),
+  espan_poat numeric(18,2)
+);
+
+create table msajag.msaj_process_margin_20xx (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  summarydate date,
+  run_no numeric(5),
+  mode varchar(10),
+  ecom_poat numeric(18,2),
+  espan_poat numeric(18,2)
+);
+
+create table msajag.msaj_process_margin_ndx (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  summarydate date,
+  run_no numeric(5),
+  mode varchar(10),
+  ecom_poat numeric(18,2),
+  espan_poat numeric(18,2)
+);
+
+create table msajag.process_margin_summary (
+  firmnumber varchar(10),
+  summarydate date,
+  party_code varchar(20),
+  partynamee varchar(100),
+  branchcode varchar(10),
+  partycode varchar(20),
+  run_no numeric(5),
+  total_requirement numeric(18,2),
+  adhoc_initial numeric(18,2),
+  adhoc_var numeric(18,2),
+  adhoc_premium numeric(18,2),
+  adhoc_cr_total numeric(18,2),
+  additional_margin numeric(18,2),
+  full_physical_requirement numeric(18,2),
+  non_full_physical_requirement numeric(18,2),
+  total_physical_requirement numeric(18,2),
+  pendingadhoc numeric(18,2),
+  spreadcredit numeric(18,2),
+  go_initial_margin numeric(18,2),
+  go_var_margin numeric(18,2),
+  go_premium_margin numeric(18,2),
+  go_cr_total numeric(18,2),
+  t1_dummy numeric(18,2),
+  curr_liq_gross_credits numeric(18,2),
+  delv_mark_to_market numeric(18,2),
+  withdrawal_amt numeric(18,2),
+  spanpartoff90per numeric(18,2),
+  extremelossmargin numeric(18,2),
+  collapsemarginflag numeric(1),
+  phytenderedpartoff1per numeric(18,2),
+  deltenderedpartoff2per numeric(18,2),
+  addpartoff1per numeric(18,2),
+  ntpccpaid numeric(18,2),
+  ordermargin numeric(18,2),
+  credits numeric(18,2),
+  optionelm numeric(18,2),
+  optionpremium numeric(18,2)
+);
+
+create table msajag.accbillvaluevw_new (
+  partycode varchar(20),
+  party_code varchar(20),
+  exchange varchar(10),
+  segment varchar(10)
+);
+
+create table msajag.process_run (
+  filename varchar(100),
+  exchange varchar(10),
+  segment varchar(10),
+  run_no numeric(5),
+  busdate date
+);
+
+create table msajag.client2 (
+  party_code varchar(20),
+  sebi_dp_flag varchar(1)
+);
+
+create table msajag.dpmargin_info (
+  firmnumber varchar(10),
+  fin_year numeric(4),
+  dpstatus varchar(10),
+  exchange varchar(10),
+  segment varchar(10),
+  clientid varchar(20),
+  fromdate date,
+  todate date
+);
+
+create table msajag.margin_net (
+  partycode varchar(20),
+  netdueamount numeric(18,2)
+);
+
+create table msajag.crystal_summary_nse2cm (
+  business_date date,
+  party_code varchar(20),
+  premiummargin numeric(18,2),
+  total_margin numeric(18,2),
+  initial_margin numeric(18,2),
+  var_margin numeric(18,2)
+);
+
+create table poa_mapping (
+  display_id numeric(10),
+  start_date date,
+  end_date date
+);
+
+create table poa_segments (
+  display_id numeric(10),
+  exchange varchar(10),
+  segment varchar(10),
+  party_code varchar(20)
+);
+
+create table rep_initial_margin (
+  create_date date,
+  party_code varchar(20),
+  exchange varchar(10),
+  segment varchar(10),
+  acc_type varchar(1),
+  extreme_loss_margin numeric(18,2),
+  hedge_initial_margin numeric(18,2),
+  hedge_exposure_margin numeric(18,2),
+  hedge_premium_margin numeric(18,2),
+  tot_spread_credit numeric(18,2)
+);
+
 create table clientmaster (
   firmnumber varchar(10),
   financialyear numeric(8),
@@ -410,7 +1054,8 @@ create table cashtrades (
   tradetype char(1),
   quantity numeric(18,4),
   marketrate numeric(18,4),
-  brokerage numeric(18,4)
+  brokerage numeric(18,4),
+  scripcode varchar(20)
 );
 
 create table gttaxable_exposure_bm (
@@ -452,6 +1097,50 @@ create table ldlimitbal_tmp (
   scripcode varchar(20),
   tranrdate date,
   loginid varchar(20)
+);
+
+create table settlementmaster (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  settlementtype varchar(10),
+  startdate date,
+  enddate date,
+  opentime varchar(8),
+  closetime varchar(8),
+  workdate date,
+  payindate date,
+  payoutdate date,
+  auctiondate date,
+  closingdate date,
+  description varchar(100),
+  closeflag numeric(1),
+  status char(1),
+  tradestarttime varchar(8),
+  tradeendtime varchar(8),
+  deliverydate date,
+  remarks varchar(100)
+);
+
+create table fotrades (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  scripcode varchar(20),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4),
+  bfflag numeric(1)
 );
 
 create table cldbf_acct (
@@ -598,12 +1287,26 @@ create table cmpscrips (
   scrips_scripirevl varchar(20)
 );
 
+create or replace function getdate() returns timestamp as $$
+begin
+  return localtimestamp(0);
+end;
+$$ language plpgsql;
+
+create or replace view all_tables as select upper(n.nspname)::varchar(128) as owner, upper(c.relname)::varchar(128) as table_name, to_char(s.last_analyze, 'YYYY-MM-DD HH24:MI:SS')::varchar(19) as last_analyzed from pg_class c join pg_namespace n on n.oid = c.relnamespace left join pg_stat_all_tables s on s.relid = c.oid where c.relkind in ('r', 'p');
+
+create or replace function sil_ir_recd_code(tnRecctyp numeric) returns varchar as $$
+begin
+  return (select description from sil_ir_recd where irecctyp = tnRecctyp);
+end;
+$$ language plpgsql;
+
 create or replace function rowid(anyelement) returns varchar language sql immutable as $$ select md5($1::text)::varchar $$;
 
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
 
-create schema if not exists mstapp;
+create or replace function todate(date) returns date language sql immutable as $$ select $1 $$;
 
 create table if not exists mstapp.mst_firm (firm_cd varchar(10), firm_name varchar(100), firmname varchar(100));

@@ -227,6 +227,7 @@ namespace Turnoverdetails
                                 lrnewrow["lagepnl"] = 0;
                                 lrnewrow["crossvalueside"] = 0;
                                 lrnewrow["refundadjust"] = 0;
+                                lrnewrow["lageadjust"] = 0;
                                 cashTurnoverTable.Rows.Add(lrnewrow);
                                 break;
 
@@ -248,6 +249,7 @@ namespace Turnoverdetails
                                 lrnewrow["lagepnl"] = 0;
                                 lrnewrow["crossvalueside"] = 0;
                                 lrnewrow["refundadjust"] = 0;
+                                lrnewrow["lageadjust"] = 0;
                                 cashTurnoverTable.Rows.Add(lrnewrow);
                                 break;
                         }
@@ -282,6 +284,7 @@ namespace Turnoverdetails
                                 lrnewrow["perpnl"] = 0;
                                 lrnewrow["lagepnl"] = 0;
                                 lrnewrow["refundadjust"] = 0;
+                                lrnewrow["lageadjust"] = 0;
                                 lrnewrow["crossvalueside"] = fourthTable.Rows[tnIndex]["crossvalue"];
                                 cashTurnoverTable.Rows.Add(lrnewrow);
                             }
@@ -315,6 +318,7 @@ namespace Turnoverdetails
                                 lrnewrow["perpnl"] = 0;
                                 lrnewrow["lagepnl"] = 0;
                                 lrnewrow["refundadjust"] = 0;
+                                lrnewrow["lageadjust"] = 0;
                                 lrnewrow["crossvalueside"] = fourthTable.Rows[tnIndex]["crossvalue"];
                                 cashTurnoverTable.Rows.Add(lrnewrow);
                             }

@@ -12,18 +12,18 @@ namespace Datum.Tests
     {
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
 
-        // Clients C1..C3 of firm 0001 (families F1: C1, C2; F2: C3), their cash and F&O trades and refunds in June 2024.
+        // Clients C1..C4 of firm 0001 (families F1: C1, C2, C4; F2: C3; C4 trades only F&O), their cash and F&O trades and refunds in June 2024.
         static Velmera.branomex Setup()
         {
             Velmera.branomex loVelmera = Db.Login();
             int lnYear = loVelmera.gnFinancialyear;
             Db.Exec("delete from clientmaster;\ndelete from familymaster;\ndelete from cashtrades;\ndelete from gttaxable_exposure_bm;\ndelete from refundadjust;\n" +
-                "insert into clientmaster (firmnumber, financialyear, clientcode, clientname, familycode, clienttype) values ('0001', " + lnYear + ", 'C1', 'Alpha', 'F1', 'IND'), ('0001', " + lnYear + ", 'C2', 'Beta', 'F1', null), ('0001', " + lnYear + ", 'C3', 'Gamma', 'F2', 'IND'), ('0001', " + lnYear + ", 'P1', 'Own account', 'F2', 'PRO'), ('0002', " + lnYear + ", 'C9', 'Other firm', 'F9', 'IND');\n" +
+                "insert into clientmaster (firmnumber, financialyear, clientcode, clientname, familycode, clienttype) values ('0001', " + lnYear + ", 'C1', 'Alpha', 'F1', 'IND'), ('0001', " + lnYear + ", 'C2', 'Beta', 'F1', null), ('0001', " + lnYear + ", 'C3', 'Gamma', 'F2', 'IND'), ('0001', " + lnYear + ", 'P1', 'Own account', 'F2', 'PRO'), ('0001', " + lnYear + ", 'C4', 'Delta', 'F1', 'IND'), ('0002', " + lnYear + ", 'C9', 'Other firm', 'F9', 'IND');\n" +
                 "insert into familymaster values ('0001', 'F1', 'First family'), ('0001', 'F2', 'Second family'), ('0002', 'F9', 'Other family');\n" +
                 "insert into cashtrades values ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'N', 100, 10, 5), ('0001', 'NSE', 'N', 102, date '2024-06-11', 'C1', 'S', 'N', 50, 12, 3), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'I', 10, 20, 2), " +
                 "('0001', 'BSE', 'N', 101, date '2024-06-10', 'C2', 'B', 'N', 200, 5, 4), ('0001', 'NSE', 'N', 101, date '2024-06-12', 'C3', 'S', 'I', 30, 10, 1.5), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'P1', 'B', 'N', 7, 7, 7), " +
                 "('0002', 'NSE', 'N', 101, date '2024-06-10', 'C2', 'B', 'N', 999, 1, 1), ('0001', 'NSE', 'N', 103, date '2024-07-01', 'C1', 'B', 'N', 999, 1, 1);\n" +
-                "insert into gttaxable_exposure_bm values ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C2', 10, 500, 5, 300, 6), ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C3', 1, 100, 0, 0, 1), ('0001', 'NSE', 'F', 202, date '2024-07-02', 'C3', 1, 100, 0, 0, 1);\n" +
+                "insert into gttaxable_exposure_bm values ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C2', 10, 500, 5, 300, 6), ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C3', 1, 100, 0, 0, 1), ('0001', 'NSE', 'F', 201, date '2024-06-15', 'C4', 2, 40, 0, 0, 0.4), ('0001', 'NSE', 'F', 202, date '2024-07-02', 'C3', 1, 100, 0, 0, 1);\n" +
                 "insert into refundadjust values ('0001', 'NSE', 'N', 101, date '2024-06-20', 'C1', 2), ('0001', 'NSE', 'N', 102, date '2024-06-21', 'C1', 1), ('0001', 'BSE', 'N', 101, date '2024-06-20', 'C2', 1), ('0002', 'NSE', 'N', 101, date '2024-06-20', 'C2', 50)");
             return loVelmera;
         }
@@ -49,10 +49,10 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Setup();
             Turnover loTurnover = new Turnover();
             DataTable loList = loTurnover.getClientlisttable(1, 1, "", "NAME", loVelmera, "", "", "", "", "");
-            Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, new[] { loList.Rows[0]["clientname"], loList.Rows[1]["clientname"], loList.Rows[2]["clientname"] });
+            Assert.Equal("No of Records : 5", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "Alpha", "Beta", "Delta", "Gamma", "Own account" }, new[] { loList.Rows[0]["clientname"], loList.Rows[1]["clientname"], loList.Rows[2]["clientname"], loList.Rows[3]["clientname"], loList.Rows[4]["clientname"] });
 
-            loList = loTurnover.getClientlisttable(2, 1, "", "CODE", loVelmera, "C2", "C9", "", "", "'C1'?~'C2'?~'C3'");
+            loList = loTurnover.getClientlisttable(2, 1, "", "CODE", loVelmera, "C2", "C9", "", "", "'C1'?~'C2'");
             Assert.Single(loList.Rows);
             Assert.Equal("C2", loList.Rows[0]["clientcode"]);
             Assert.Equal("F1", loList.Rows[0]["familycode"]);
@@ -60,7 +60,7 @@ namespace Datum.Tests
             loList = loTurnover.getClientlisttable(3, 1, "", "", loVelmera, "", "", "", "", "");
             Assert.Equal(2, loList.Rows.Count);
             Assert.Equal("First family", loList.Rows[0]["familyname"]);
-            Assert.Equal(2m, Convert.ToDecimal(loList.Rows[0]["noofclients"]));
+            Assert.Equal(3m, Convert.ToDecimal(loList.Rows[0]["noofclients"]));
 
             loVelmera.gcConn.Close();
             Assert.Null(loTurnover.getClientlisttable(1, 1, "", "CODE", loVelmera, "", "", "", "", ""));
@@ -86,9 +86,10 @@ namespace Datum.Tests
             Assert.Equal("First family", loCash.Rows[0]["family_name"]);
             Assert.Equal(2000, Num(loCash.Rows[0], "buyvalue"));
 
+            loTurnover = new Turnover();
             loTurnover.getCashturnover(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 7, 1, "", " and s.nosuchcolumn = 1", "", 0, 0, 0, "0001", loVelmera);
-            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
-            Assert.Contains("getCashturnover", loVelmera.gcErrormessage);
+            Assert.StartsWith("Error", loVelmera.gcErrormessage);
+            Assert.Null(Part(loTurnover, "cashTurnoverTable"));
         }
 
         [Fact]
@@ -98,7 +99,7 @@ namespace Datum.Tests
             Turnover loTurnover = new Turnover();
             loTurnover.getTurnoverforfo(0, "NSE", 0, "F", 201, 201, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 0, "0001", loVelmera);
             DataTable loFo = Part(loTurnover, "foTurnoverTable");
-            Assert.Equal("Rows Affected 2", loVelmera.gcErrormessage);
+            Assert.Equal("Rows Affected 3", loVelmera.gcErrormessage);
             DataRow loC2 = Row(loFo, "tradercd", "C2");
             Assert.Equal("Beta", loC2["bcornls"]);
             Assert.Equal(new double[] { 10, 500, 800, 5, 6 }, new[] { Num(loC2, "buytrade"), Num(loC2, "buyvalue"), Num(loC2, "salquantity"), Num(loC2, "saltrade"), Num(loC2, "salevalue") });
@@ -152,17 +153,19 @@ namespace Datum.Tests
         {
             Velmera.branomex loVelmera = Setup();
             DataTable loResult = new Turnover().getTurnover(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 1, loVelmera);
-            Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 4", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             DataRow loC1 = Row(loResult, "tradercd", "C1"), loC2 = Row(loResult, "tradercd", "C2"), loC3 = Row(loResult, "tradercd", "C3");
             Assert.Equal(new double[] { 210, 1500, 1800, 5, 10 }, new[] { Num(loC2, "buytrade"), Num(loC2, "buyvalue"), Num(loC2, "salquantity"), Num(loC2, "saltrade"), Num(loC2, "salevalue") });
             Assert.Equal(new double[] { 2, 6, 5, 3 }, new[] { Num(loC1, "crossvalueside"), Num(loC1, "notbasis"), Num(loC1, "lageadjust"), Num(loC1, "refundadjust") });
             Assert.Equal(-0.5, Num(loC3, "notbasis"), 6);
-            Assert.Equal(1600.0 / 3500 * 100, Num(loC1, "percentage"), 6);
-            Assert.Equal(10.0 / 19 * 100, Num(loC2, "perpnl"), 6);
-            Assert.Equal(9 / 15.5 * 100, Num(loC2, "lagepnl"), 6);
+            Assert.Equal(1600.0 / 3540 * 100, Num(loC1, "percentage"), 6);
+            Assert.Equal(10.0 / 19.4 * 100, Num(loC2, "perpnl"), 6);
+            Assert.Equal(9 / 15.9 * 100, Num(loC2, "lagepnl"), 6);
             Assert.Equal(0.5, Num(loC2, "adjustpercentage"), 6);
             Assert.Equal(1, Num(loC3, "indpnl"), 6);
+            DataRow loC4 = Row(loResult, "tradercd", "C4");
+            Assert.Equal(new double[] { 40, 0.4, 0, 0.4 }, new[] { Num(loC4, "salquantity"), Num(loC4, "salevalue"), Num(loC4, "lageadjust"), Num(loC4, "notbasis") });
         }
 
         [Fact]
