@@ -1,9 +1,15 @@
 -- Datum's own tables, views and database code that the jobs read (PostgreSQL with orafce;
 -- plain DDL that Oracle also takes where possible).
 
+create schema if not exists ac_conv;
+
 create schema if not exists dpmaster;
 
 create schema if not exists msajag;
+
+create schema if not exists dmat;
+
+create schema if not exists globalsharedb;
 
 create schema if not exists mstapp;
 
@@ -58,7 +64,17 @@ create table dt_i_usermaster (
   introducer varchar(20),
   relationshipmgr varchar(20),
   region varchar(20),
-  zone varchar(20)
+  zone varchar(20),
+  clientname varchar(100),
+  clienttype varchar(10),
+  address1 varchar(100),
+  address2 varchar(100),
+  city varchar(50),
+  pincode varchar(10),
+  phone varchar(20),
+  email varchar(100),
+  pan varchar(10),
+  activeflag char(1)
 );
 
 create table dt_branchmaster (
@@ -100,6 +116,140 @@ create table sparemst (
   module_type varchar(20),
   submodule_type varchar(50),
   key_value varchar(200)
+);
+
+create table registeredclinic (
+  ccliniccode varchar(10),
+  ccompcode varchar(8),
+  cregnumber varchar(20),
+  cclinicname varchar(100),
+  cclinictype varchar(10),
+  cvendor varchar(50),
+  cstreetaddress1 varchar(100),
+  cstreetaddress2 varchar(100),
+  caddress3 varchar(100),
+  ccounty1 varchar(50),
+  cwebsite varchar(100),
+  ccontactname varchar(100),
+  ccontacttitle varchar(50),
+  cemailaddress varchar(100),
+  cstarttime varchar(8),
+  cendtime varchar(8),
+  ctimezone varchar(10),
+  cautoappointment varchar(1),
+  cappointmenttype varchar(10),
+  cappointmentbackdate varchar(1),
+  cprimarylanguage varchar(20),
+  csecondarylanguage varchar(20),
+  cworkswithotherlabresult varchar(1),
+  creportedtogovt varchar(1),
+  cremarksonsticker varchar(100),
+  cbloodresultinterface varchar(1),
+  curineresultinterface varchar(1),
+  cstoolresultinterface varchar(1),
+  casthmaalgo varchar(1),
+  ccadalgo varchar(1)
+);
+
+create table md_history_ccy (
+  firmnumber numeric(10),
+  session_key numeric(10),
+  equity_key numeric(10),
+  c_val numeric(20,6),
+  c_price numeric(20,6),
+  weeks_high numeric(20,6),
+  weeks_low numeric(20,6),
+  ldfxrate numeric(20,6),
+  ptfsycldelta numeric(20,6),
+  emr_tstamp timestamp
+);
+
+create table md_dataprovider_key (
+  firmnumber numeric(10),
+  session_key numeric(10),
+  equity_key numeric(10),
+  ccy1_bcode numeric(6),
+  emr_tstamp timestamp,
+  trbc_sector numeric(10),
+  trbc_industry_gp numeric(10),
+  trbc_industry numeric(10),
+  trbc_activity numeric(10),
+  msci_sectorcode numeric(10),
+  msci_activitycode numeric(10)
+);
+
+create table md_cu_fundamentalfd (
+  firmnumber numeric(10),
+  session_key numeric(10),
+  equity_key numeric(10),
+  trbc_sector numeric(10),
+  trbc_industry_gp numeric(10),
+  trbc_industry numeric(10),
+  trbc_activity numeric(10),
+  msci_sectorcode numeric(10),
+  msci_activitycode numeric(10)
+);
+
+create table ac_currency (
+  ccy_bcode numeric(6),
+  isocode varchar(3),
+  ccy_name varchar(50)
+);
+
+create table companymaster (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  securityfullcode varchar(20),
+  usersecuritycode varchar(20),
+  companyname varchar(100),
+  isincode varchar(12),
+  securitytypecode varchar(4),
+  scripcode varchar(20),
+  series varchar(4),
+  facevalue numeric(12,4),
+  marketlot numeric(10),
+  ticksize numeric(12,4),
+  groupcode varchar(4),
+  industrycode varchar(10),
+  listingdate date,
+  tradestatus varchar(1)
+);
+
+create table booktypemaster (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  booktypename varchar(50),
+  settlementtype varchar(4)
+);
+
+create table booklock (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  vallan numeric(10),
+  finance varchar(1),
+  locked varchar(1),
+  lockeddate date,
+  finalised varchar(1),
+  finalisedate date
+);
+
+create table usersecurity (
+  firmnumber varchar(10),
+  userid varchar(20),
+  username varchar(100),
+  seclevel numeric(2),
+  supervisorid varchar(20),
+  branchcode varchar(10),
+  familycode varchar(10),
+  regioncode varchar(10),
+  zonalcode varchar(10),
+  dealercode varchar(10),
+  subbrokercode varchar(10),
+  introducercode varchar(10),
+  active varchar(1)
 );
 
 create table vw_beninstructionmaster (
@@ -1013,28 +1163,77 @@ create table rep_initial_margin (
   tot_spread_credit numeric(18,2)
 );
 
-create table clientmaster (
+create table globalsharedb.scripmaster (
+  seriescode varchar(20),
+  scripname varchar(100),
+  instrumenttype varchar(10),
+  active varchar(1)
+);
+
+create table dmat.custposition (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  custname varchar(100),
+  seriescode varchar(20),
+  positiondate date,
+  qty numeric(18,4),
+  pledgeqty numeric(18,4),
+  marginqty numeric(18,4)
+);
+
+create table dmat.custholding (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  custname varchar(100),
+  holdingdate date,
+  freeqty numeric(18,4),
+  pledgeqty numeric(18,4),
+  lockinflag varchar(1)
+);
+
+create table dmat.custobligation (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  custname varchar(100),
+  transactiondate date,
+  obligationqty numeric(18,4),
+  settled varchar(1)
+);
+
+create table dmat.clientdpmaster (
   firmnumber varchar(10),
   financialyear numeric(8),
-  clientcode varchar(20),
-  clientname varchar(100),
+  dpacct varchar(20),
+  codeoriginalcode varchar(20),
+  branchcode varchar(10),
   familycode varchar(20),
   subfamilycode varchar(20),
-  clienttype varchar(10),
-  branchcode varchar(20),
   dealercode varchar(20),
   curdealercode varchar(20),
-  teamleader varchar(20),
-  introducer varchar(20),
-  relationship varchar(20),
-  address1 varchar(100),
-  address2 varchar(100),
-  city varchar(50),
-  pincode varchar(10),
-  phone varchar(20),
-  email varchar(100),
-  pan varchar(10),
-  activeflag char(1)
+  crossdealercode varchar(20),
+  teamcode varchar(20),
+  introducercode varchar(20),
+  accountstatus varchar(1),
+  openingdate date,
+  closingdate date
+);
+
+create table dmat.clientspanmargin (
+  firmnumber varchar(10),
+  dpacct varchar(20),
+  clientname varchar(100),
+  margindate date,
+  spanmargin numeric(18,2),
+  exposuremargin numeric(18,2),
+  totalmargin numeric(18,2),
+  marginpaid numeric(18,2)
+);
+
+create table dmat.clientprofile (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  dpacct varchar(20),
+  profiletype varchar(1)
 );
 
 create table familymaster (
@@ -1286,6 +1485,43 @@ create table cmpscrips (
   scrips_clientcode varchar(20),
   scrips_scripirevl varchar(20)
 );
+
+create table exchtab (
+  exch_code varchar(10),
+  exch_name varchar(100),
+  company_code varchar(10)
+);
+
+create table bookhdr (
+  firm_number varchar(10),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10)
+);
+
+create table delhold (
+  settid varchar(10),
+  setmid varchar(10),
+  drcr numeric(10),
+  acctrno varchar(20),
+  scrip_code varchar(20),
+  qty numeric(18,4)
+);
+
+create or replace function ac_conv.get_isocode_name(p_bcode numeric) returns varchar as $$
+declare
+  lc_isocode varchar(3);
+begin
+  select isocode into lc_isocode from ac_currency where ccy_bcode = p_bcode;
+  return lc_isocode;
+end;
+$$ language plpgsql;
+
+create or replace function to_char(p_date timestamp, p_format text, p_nls text) returns text as $$
+begin
+  return pg_catalog.to_char(p_date, p_format);
+end;
+$$ language plpgsql;
 
 create or replace function getdate() returns timestamp as $$
 begin

@@ -16,9 +16,9 @@ namespace Datum.Tests
         static Velmera.branomex Setup()
         {
             Velmera.branomex loVelmera = Db.Login();
-            int lnYear = loVelmera.gnFinancialyear;
-            Db.Exec("delete from clientmaster;\ndelete from familymaster;\ndelete from cashtrades;\ndelete from gttaxable_exposure_bm;\ndelete from refundadjust;\n" +
-                "insert into clientmaster (firmnumber, financialyear, clientcode, clientname, familycode, clienttype) values ('0001', " + lnYear + ", 'C1', 'Alpha', 'F1', 'IND'), ('0001', " + lnYear + ", 'C2', 'Beta', 'F1', null), ('0001', " + lnYear + ", 'C3', 'Gamma', 'F2', 'IND'), ('0001', " + lnYear + ", 'P1', 'Own account', 'F2', 'PRO'), ('0001', " + lnYear + ", 'C4', 'Delta', 'F1', 'IND'), ('0002', " + lnYear + ", 'C9', 'Other firm', 'F9', 'IND');\n" +
+            int lnYear = loVelmera.gnFinancialyear * 100;
+            Db.Exec("delete from dt_i_usermaster;\ndelete from familymaster;\ndelete from cashtrades;\ndelete from gttaxable_exposure_bm;\ndelete from refundadjust;\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, familycode, clienttype) values ('0001', " + lnYear + ", 'C1', 'Alpha', 'F1', 'IND'), ('0001', " + lnYear + ", 'C2', 'Beta', 'F1', null), ('0001', " + lnYear + ", 'C3', 'Gamma', 'F2', 'IND'), ('0001', " + lnYear + ", 'P1', 'Own account', 'F2', 'PRO'), ('0001', " + lnYear + ", 'C4', 'Delta', 'F1', 'IND'), ('0002', " + lnYear + ", 'C9', 'Other firm', 'F9', 'IND');\n" +
                 "insert into familymaster values ('0001', 'F1', 'First family'), ('0001', 'F2', 'Second family'), ('0002', 'F9', 'Other family');\n" +
                 "insert into cashtrades values ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'N', 100, 10, 5), ('0001', 'NSE', 'N', 102, date '2024-06-11', 'C1', 'S', 'N', 50, 12, 3), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'I', 10, 20, 2), " +
                 "('0001', 'BSE', 'N', 101, date '2024-06-10', 'C2', 'B', 'N', 200, 5, 4), ('0001', 'NSE', 'N', 101, date '2024-06-12', 'C3', 'S', 'I', 30, 10, 1.5), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'P1', 'B', 'N', 7, 7, 7), " +
@@ -52,7 +52,7 @@ namespace Datum.Tests
             Assert.Equal("No of Records : 5", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "Alpha", "Beta", "Delta", "Gamma", "Own account" }, new[] { loList.Rows[0]["clientname"], loList.Rows[1]["clientname"], loList.Rows[2]["clientname"], loList.Rows[3]["clientname"], loList.Rows[4]["clientname"] });
 
-            loList = loTurnover.getClientlisttable(2, 1, "", "CODE", loVelmera, "C2", "C9", "", "", "'C1'?~'C2'");
+            loList = loTurnover.getClientlisttable(2, 1, "", "CODE", loVelmera, "C2", "C9", "", "", "C1?~C2");
             Assert.Single(loList.Rows);
             Assert.Equal("C2", loList.Rows[0]["clientcode"]);
             Assert.Equal("F1", loList.Rows[0]["familycode"]);
@@ -148,7 +148,7 @@ namespace Datum.Tests
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
-        [Fact]
+        [NeedsVisualBasic]
         public void TurnoverJoinsTheFourParts()
         {
             Velmera.branomex loVelmera = Setup();
@@ -168,7 +168,7 @@ namespace Datum.Tests
             Assert.Equal(new double[] { 40, 0.4, 0, 0.4 }, new[] { Num(loC4, "salquantity"), Num(loC4, "salevalue"), Num(loC4, "lageadjust"), Num(loC4, "notbasis") });
         }
 
-        [Fact]
+        [NeedsVisualBasic]
         public void TurnoverFailsWhenAPartFailsOrTheConnectionIsClosed()
         {
             Velmera.branomex loVelmera = Setup();
@@ -177,6 +177,23 @@ namespace Datum.Tests
 
             Assert.Null(new Turnover().getTurnover(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 1, loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+    }
+
+    // getTurnover calls Microsoft.VisualBasic.Strings.InStr; Debian's Mono has no Microsoft.VisualBasic
+    // assembly, so these tests are skipped (and say why) until the build provides one.
+    public class NeedsVisualBasicAttribute : FactAttribute
+    {
+        public NeedsVisualBasicAttribute()
+        {
+            try
+            {
+                Assembly.Load("Microsoft.VisualBasic, Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
+            }
+            catch (Exception)
+            {
+                Skip = "Microsoft.VisualBasic (Strings.InStr, used by getTurnover) cannot be loaded under this Mono";
+            }
         }
     }
 }
