@@ -1236,6 +1236,23 @@ create table dmat.clientprofile (
   profiletype varchar(1)
 );
 
+create table exchangemaster (
+  firm_nm varchar(10),
+  exmcode varchar(10),
+  exrate numeric(18,4),
+  update_dat date,
+  update_usr varchar(20)
+);
+
+create table clientsegment (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  segment varchar(10),
+  subheadcode varchar(10),
+  activationdate date,
+  deactivationdate date
+);
+
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),

@@ -13,12 +13,13 @@ namespace Datum.Tests
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
 
         // Clients C1..C4 of firm 0001 (families F1: C1, C2, C4; F2: C3; C4 trades only F&O), their cash and F&O trades and refunds in June 2024.
-        static Velmera.branomex Setup()
+        static Velmera.branomex Setup(string tcBranchid = "")
         {
-            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec("delete from dt_branchlogin;\ninsert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 0, 0, 0, 0, 0, 0, 0, 0, 0)");
+            Velmera.branomex loVelmera = Db.Login(tcBranchid, tcBranchid != "");
             int lnYear = loVelmera.gnFinancialyear * 100;
             Db.Exec("delete from dt_i_usermaster;\ndelete from familymaster;\ndelete from cashtrades;\ndelete from gttaxable_exposure_bm;\ndelete from refundadjust;\n" +
-                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, familycode, clienttype) values ('0001', " + lnYear + ", 'C1', 'Alpha', 'F1', 'IND'), ('0001', " + lnYear + ", 'C2', 'Beta', 'F1', null), ('0001', " + lnYear + ", 'C3', 'Gamma', 'F2', 'IND'), ('0001', " + lnYear + ", 'P1', 'Own account', 'F2', 'PRO'), ('0001', " + lnYear + ", 'C4', 'Delta', 'F1', 'IND'), ('0002', " + lnYear + ", 'C9', 'Other firm', 'F9', 'IND');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, familycode, clienttype, branchid) values ('0001', " + lnYear + ", 'C1', 'Alpha', 'F1', 'IND', '01'), ('0001', " + lnYear + ", 'C2', 'Beta', 'F1', null, '02'), ('0001', " + lnYear + ", 'C3', 'Gamma', 'F2', 'IND', '01'), ('0001', " + lnYear + ", 'P1', 'Own account', 'F2', 'PRO', '01'), ('0001', " + lnYear + ", 'C4', 'Delta', 'F1', 'IND', '02'), ('0002', " + lnYear + ", 'C9', 'Other firm', 'F9', 'IND', '01');\n" +
                 "insert into familymaster values ('0001', 'F1', 'First family'), ('0001', 'F2', 'Second family'), ('0002', 'F9', 'Other family');\n" +
                 "insert into cashtrades values ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'N', 100, 10, 5), ('0001', 'NSE', 'N', 102, date '2024-06-11', 'C1', 'S', 'N', 50, 12, 3), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'I', 10, 20, 2), " +
                 "('0001', 'BSE', 'N', 101, date '2024-06-10', 'C2', 'B', 'N', 200, 5, 4), ('0001', 'NSE', 'N', 101, date '2024-06-12', 'C3', 'S', 'I', 30, 10, 1.5), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'P1', 'B', 'N', 7, 7, 7), " +
@@ -65,6 +66,15 @@ namespace Datum.Tests
             loVelmera.gcConn.Close();
             Assert.Null(loTurnover.getClientlisttable(1, 1, "", "CODE", loVelmera, "", "", "", "", ""));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+
+        [Fact]
+        public void ClientlistOfABranchLoginHasOnlyItsBranch()
+        {
+            Velmera.branomex loVelmera = Setup("C01");
+            DataTable loList = new Turnover().getClientlisttable(1, 1, "", "CODE", loVelmera, "", "", "", "", "");
+            Assert.Equal(new[] { "C1", "C3", "P1" }, new[] { loList.Rows[0]["clientcode"], loList.Rows[1]["clientcode"], loList.Rows[2]["clientcode"] });
+            Assert.Equal(3, loList.Rows.Count);
         }
 
         [Fact]
