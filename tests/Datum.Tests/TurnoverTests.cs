@@ -50,7 +50,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Setup();
             Turnover loTurnover = new Turnover();
             DataTable loList = loTurnover.getClientlisttable(1, 1, "", "NAME", loVelmera, "", "", "", "", "");
-            Assert.Equal("No of Records : 5", loVelmera.gcErrormessage);
+            Assert.Equal(Brokerage.ResourceStringTable.ReadString(16686) + "5", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "Alpha", "Beta", "Delta", "Gamma", "Own account" }, new[] { loList.Rows[0]["clientname"], loList.Rows[1]["clientname"], loList.Rows[2]["clientname"], loList.Rows[3]["clientname"], loList.Rows[4]["clientname"] });
 
             loList = loTurnover.getClientlisttable(2, 1, "", "CODE", loVelmera, "C2", "C9", "", "", "C1?~C2");
@@ -84,7 +84,7 @@ namespace Datum.Tests
             Turnover loTurnover = new Turnover();
             loTurnover.getCashturnover(0, "NSE", 0, "N", 101, 102, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 0, "0001", loVelmera);
             DataTable loCash = Part(loTurnover, "cashTurnoverTable");
-            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(Brokerage.ResourceStringTable.ReadString(16686) + "2", loVelmera.gcErrormessage);
             DataRow loC1 = Row(loCash, "tradercd", "C1");
             Assert.Equal("Alpha", loC1["bcornls"]);
             Assert.Equal(new double[] { 100, 1000, 1600, 50, 8 }, new[] { Num(loC1, "buytrade"), Num(loC1, "buyvalue"), Num(loC1, "salquantity"), Num(loC1, "saltrade"), Num(loC1, "salevalue") });
@@ -143,7 +143,7 @@ namespace Datum.Tests
             Turnover loTurnover = new Turnover();
             loTurnover.getTurninclbrok(0, "NSE", 0, "N", 101, 101, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 0, "0001", loVelmera);
             DataTable loIncl = Part(loTurnover, "fourthTable");
-            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal(Brokerage.ResourceStringTable.ReadString(16686) + "2", loVelmera.gcErrormessage);
             Assert.Equal(2, Num(Row(loIncl, "tradercd", "C1"), "crossvalue"));
             Assert.Equal("Gamma", Row(loIncl, "tradercd", "C3")["bcornls"]);
 
@@ -163,7 +163,7 @@ namespace Datum.Tests
         {
             Velmera.branomex loVelmera = Setup();
             DataTable loResult = new Turnover().getTurnover(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 1, loVelmera);
-            Assert.Equal("No of Records : 4", loVelmera.gcErrormessage);
+            Assert.Equal(Brokerage.ResourceStringTable.ReadString(16686) + "4", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             DataRow loC1 = Row(loResult, "tradercd", "C1"), loC2 = Row(loResult, "tradercd", "C2"), loC3 = Row(loResult, "tradercd", "C3");
             Assert.Equal(new double[] { 210, 1500, 1800, 5, 10 }, new[] { Num(loC2, "buytrade"), Num(loC2, "buyvalue"), Num(loC2, "salquantity"), Num(loC2, "saltrade"), Num(loC2, "salevalue") });
@@ -183,7 +183,7 @@ namespace Datum.Tests
         {
             Velmera.branomex loVelmera = Setup();
             Assert.Null(new Turnover().getTurnover(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 7, 1, "", " and nosuchcolumn = 1", "", 0, 0, 1, loVelmera));
-            Assert.Equal("Error : the turnover details could not be worked out, a part of the report failed", loVelmera.gcErrormessage);
+            Assert.Equal(Brokerage.ResourceStringTable.ReadString(571035), loVelmera.gcErrormessage);
 
             Assert.Null(new Turnover().getTurnover(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 1, loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
