@@ -5,6 +5,12 @@ create schema if not exists ac_conv;
 
 create schema if not exists dpmaster;
 
+create schema if not exists telraria;
+
+create schema if not exists pkg_fut_demat_processing;
+
+create schema if not exists tranposplus;
+
 create schema if not exists msajag;
 
 create schema if not exists dmat;
@@ -65,14 +71,17 @@ create table dt_i_usermaster (
   relationshipmgr varchar(20),
   region varchar(20),
   zone varchar(20),
+  emailflag char(1),
   clientname varchar(100),
-  clienttype varchar(10),
-  address1 varchar(100),
-  address2 varchar(100),
+  email varchar(100),
+  phone varchar(20),
   city varchar(50),
   pincode varchar(10),
-  phone varchar(20),
-  email varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  subbroker varchar(20),
+  opco varchar(10),
+  clienttype varchar(10),
   pan varchar(10),
   activeflag char(1)
 );
@@ -367,6 +376,7 @@ create table clientmst (
   cstleadscode varchar(20),
   cststatus varchar(10),
   cstmobile varchar(20),
+  cstemail varchar(100),
   cstmisc18 varchar(20)
 );
 
@@ -675,6 +685,253 @@ create table exchangeparameter (
   cdefaultflag varchar(50)
 );
 
+create table acmaster (
+  firmnumber varchar(10),
+  accode varchar(20),
+  acname varchar(100),
+  actype varchar(2),
+  groupcode varchar(10),
+  branchcode varchar(10),
+  subbrokercode varchar(20),
+  familycode varchar(20),
+  address1 varchar(100),
+  address2 varchar(100),
+  city varchar(50),
+  state varchar(50),
+  pincode varchar(10),
+  phone varchar(20),
+  mobile varchar(20),
+  email varchar(100),
+  pan varchar(10),
+  gstno varchar(20),
+  bankname varchar(100),
+  bankacno varchar(30),
+  ifsc varchar(11),
+  active char(1),
+  opbalance numeric(18,2),
+  createdon date,
+  subfamilycode varchar(20),
+  teamleadercode varchar(20),
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20),
+  activeflag char(1),
+  isin varchar(12)
+);
+
+create table acgroup (
+  firmnumber varchar(10),
+  groupcode varchar(10),
+  groupname varchar(100),
+  grouptype char(1),
+  parentgroup varchar(10)
+);
+
+create table acbranchmap (
+  firmnumber varchar(10),
+  accode varchar(20),
+  branchcode varchar(10)
+);
+
+create table acbalance (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  branchid varchar(10),
+  accountcode varchar(20),
+  opening numeric(18,2),
+  debit numeric(18,2),
+  credit numeric(18,2),
+  closing numeric(18,2)
+);
+
+create table cm_firm (
+  firm_id varchar(10),
+  firm_typecode varchar(10),
+  phone varchar(20),
+  fax varchar(20),
+  directphone varchar(20),
+  directfax varchar(20),
+  emailaddr varchar(100),
+  collection varchar(20),
+  showonportal numeric(1),
+  letterhead varchar(100),
+  timezone varchar(50),
+  tz_standardname varchar(50),
+  tz_daylightname varchar(50),
+  tz_offsetminutes numeric(4),
+  tz_offsethours numeric(4),
+  tz_offsetmonths numeric(4),
+  tz_offsetdays numeric(4),
+  defaultcity varchar(50),
+  defaultstate varchar(50),
+  defaultcountry varchar(50),
+  active numeric(1),
+  settingsoptions varchar(100)
+);
+
+create table clientscripbrokerage (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  scripcode varchar(20),
+  fromdate date,
+  todate date,
+  tradebrokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  minimumbrokerage numeric(18,4),
+  active numeric(1)
+);
+
+create table cashtrades (
+  scripcode varchar(20),
+  tradetype char(1),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4)
+);
+
+create table family_segactivate (
+  col_firm_no varchar(10),
+  col_fincyrfor varchar(8),
+  col_family_code varchar(20),
+  col_family_name varchar(100),
+  col_client_code varchar(20),
+  col_segment varchar(10),
+  col_activedate date,
+  col_activecmbrk numeric(1),
+  col_process_isempty varchar(1)
+);
+
+create table actrights (
+  firm_number varchar(10),
+  user_id varchar(20),
+  exch_code varchar(10),
+  location_code varchar(10),
+  book_no numeric(10),
+  active numeric(1)
+);
+
+create table slipbook0001 (
+  cunicodenumber varchar(20),
+  cpeillnumber varchar(20),
+  cdeductibleexplanation varchar(100),
+  crecordtype varchar(10),
+  cclientcode varchar(20),
+  nfromslipno numeric(10),
+  ntoslipno numeric(10),
+  dissuedate date,
+  cstatus varchar(20),
+  cissuedby varchar(20),
+  cremarks varchar(100)
+);
+
+create table demattrans (
+  firmnumber varchar(10),
+  dpfirmnumber varchar(10),
+  exchgseg_code varchar(10),
+  booktype varchar(10),
+  sett_no numeric(10),
+  billdate date,
+  orderdate date,
+  party_code varchar(20),
+  scrip_cd varchar(20),
+  qty numeric(18,4),
+  trans_cat char(1),
+  scheme_code numeric(10),
+  posted_branch numeric(10),
+  tmcode numeric(4),
+  dptype varchar(10),
+  regn_type1 varchar(20),
+  transtable varchar(20),
+  cursplscmcode varchar(20),
+  deslcmcode varchar(20),
+  consaddress numeric(10),
+  suppressdpid numeric(10),
+  stt_type varchar(10),
+  coordinationflag varchar(10),
+  unitissuewef date,
+  incomfrom varchar(20),
+  pay_date date,
+  filler2 varchar(20),
+  mtmamt numeric(18,4),
+  cordnflag varchar(10),
+  marginuni varchar(10),
+  trade_plus_filler3 varchar(20),
+  sub_broker varchar(20),
+  trader varchar(20),
+  branch_cd varchar(20),
+  iaccountmanager varchar(20),
+  sub_broker_cd varchar(20),
+  remisier_code varchar(20),
+  finyear numeric(4)
+);
+
+create table bills (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  billno numeric(10),
+  billdate date,
+  duedate date,
+  billamount numeric(18,2),
+  brokerage numeric(18,2),
+  servicetax numeric(18,2),
+  stt numeric(18,2),
+  stampduty numeric(18,2),
+  branchcode varchar(10),
+  billdata varchar(200),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10)
+);
+
+create table openingbalances (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  openingbalance numeric(18,2),
+  balancetype char(1)
+);
+
+create table ledger (
+  firmnumber varchar(10),
+  accode varchar(20),
+  voucherdate date,
+  debit numeric(18,2),
+  credit numeric(18,2),
+  subheadcode varchar(20),
+  voucherstatus char(1)
+);
+
+create table companydetails (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  companyname varchar(100),
+  mailformat numeric(2),
+  mailtemplate varchar(4000),
+  shortagemailheader varchar(4000),
+  shortagemailfooter varchar(4000)
+);
+
+create table ldjobtotal (
+  jobcode varchar(20),
+  name varchar(100),
+  jobtotal numeric(18,2)
+);
+
 create table id_m (
   firmcode numeric(10),
   id_sqno varchar(10),
@@ -894,7 +1151,22 @@ create table client2 (
   rmaddname varchar(100),
   frozen_dt date,
   firm_block varchar(1),
-  firm_lock varchar(1)
+  firm_lock varchar(1),
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_code varchar(10),
+  partyfirmcode varchar(20),
+  professionaltag varchar(20),
+  commodity_invstype varchar(20),
+  invstment_priority varchar(20),
+  sebiregn varchar(30),
+  sttflag varchar(1),
+  dispatch_mode varchar(1),
+  familycode varchar(20),
+  subfamilycode varchar(20),
+  subbroker varchar(20),
+  cntlanciallead varchar(20),
+  introducer varchar(20)
 );
 
 create table dpmstg (
@@ -1020,6 +1292,1737 @@ create table dpd_isin (
   firmcode numeric(10),
   id_sqno varchar(10),
   isin varchar(12)
+);
+
+create table scrip2 (
+  scrip_cd varchar(20),
+  long_name varchar(100)
+);
+
+create table members (
+  firmnumber varchar(10),
+  membercode varchar(20),
+  accno varchar(20),
+  name varchar(100),
+  address1 varchar(100),
+  address2 varchar(100),
+  address3 varchar(100),
+  svccharge numeric(18,2),
+  branchnumber varchar(10)
+);
+
+create table branch (
+  branchnumber varchar(10),
+  branchname varchar(100),
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table poadata (
+  finyear numeric(4),
+  accno varchar(20),
+  poadate date,
+  poastatus varchar(10),
+  inldgvalue numeric(18,2),
+  pospullvalue numeric(18,2),
+  okconslntval numeric(18,2)
+);
+
+create table internalmktshortage (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  markettype varchar(2),
+  shortqty numeric(18),
+  deliveredqty numeric(18),
+  buyqty numeric(18),
+  sellqty numeric(18),
+  updatedon timestamp
+);
+
+create table shortageaffixformat (
+  firmnumber varchar(10),
+  affixformat varchar(100)
+);
+
+create table clientdelivery (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  branchcode varchar(10),
+  productcode numeric(4),
+  obligationqty numeric(18),
+  deliveredqty numeric(18),
+  marketrate numeric(18,4),
+  deliverydate date,
+  nodelivery numeric(1)
+);
+
+create table dglite_connection (
+  dglitecode varchar(10),
+  pathname varchar(500)
+);
+
+create table transit_revoke (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  revokedrecid varchar(20),
+  company_id numeric(10),
+  shorttype varchar(1),
+  shortwt numeric(18,4),
+  internalshortwt numeric(18,4),
+  settflag varchar(5),
+  ereject_flag varchar(4),
+  auctionremarks varchar(100),
+  receiptslipno varchar(20),
+  bookno varchar(20),
+  pledged_pouch varchar(20),
+  torevno numeric(18,4)
+);
+
+create table schememaster (
+  caseno varchar(20),
+  casereccode varchar(20),
+  company_id numeric(10),
+  dglitecode varchar(10)
+);
+
+create table loanmaster (
+  firmno varchar(10),
+  finyear numeric(4),
+  caseno varchar(20),
+  company_id numeric(10),
+  companyrefno varchar(20),
+  branchcode varchar(10),
+  internalfilter varchar(10),
+  loanidwithoutseg varchar(20),
+  loantype varchar(1),
+  dealerno varchar(10),
+  currentdealerno varchar(10),
+  currentdealercode varchar(10),
+  dealercode varchar(10),
+  teamleadercode varchar(10),
+  introducercode varchar(10),
+  appraisercode varchar(10),
+  relationship varchar(10),
+  familycode varchar(10),
+  subfamilycode varchar(10)
+);
+
+create table branchmaster (
+  firmno varchar(10),
+  codeno varchar(10),
+  brnid varchar(10),
+  branch_code varchar(10),
+  branch_name varchar(100),
+  branch_acronym varchar(20),
+  subregion_code varchar(10),
+  region_code varchar(10),
+  zonal_code varchar(10),
+  jrcode varchar(20),
+  branchact varchar(1),
+  fmcode varchar(10),
+  yearcode numeric(8),
+  cpbasic numeric(18,4),
+  firmnumber varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table ldx_mas1010 (
+  firmcode varchar(10),
+  bookcode varchar(10),
+  incode varchar(20),
+  invserial numeric(10),
+  custcode varchar(20)
+);
+
+create table ldx_fin0070 (
+  billbookcode varchar(10),
+  finbook varchar(2),
+  finyear numeric(4)
+);
+
+create table books (
+  maxbooknum numeric(10),
+  lastbooknum numeric(10)
+);
+
+create table opbook (
+  booktype numeric(10),
+  oldbooknum numeric(10),
+  newbooknum numeric(10),
+  tran_reference varchar(20),
+  internalcode varchar(20),
+  rate numeric(18,4),
+  marketrate numeric(18,4),
+  acccode varchar(20),
+  counter_engcode varchar(20),
+  type varchar(2),
+  clientname varchar(100),
+  clientengcode varchar(20),
+  clientcenter varchar(20),
+  booktype_english varchar(1),
+  taxapplicable numeric(3),
+  notesbookflag numeric(3),
+  note_slipnum numeric(10),
+  dematexchange varchar(10),
+  reversebooktype varchar(10),
+  use_id varchar(20),
+  write_date timestamp,
+  firm_number varchar(10),
+  trandate date,
+  funct varchar(1)
+);
+
+create table positioncloseout (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  newrecord numeric(10),
+  exchange varchar(10),
+  recordno numeric(10),
+  booktypecode varchar(10),
+  transactiondate date,
+  transactiontype varchar(10),
+  accountnumber varchar(100),
+  transactionamount numeric(18,4),
+  ctrlunit varchar(1),
+  quantity numeric(18,4),
+  linequantity numeric(18,4),
+  articlecode varchar(2),
+  articlename varchar(5),
+  salespunit numeric(18,4),
+  salesptotclass varchar(2),
+  salespt numeric(18,4),
+  idclusterflag varchar(2),
+  slipno varchar(100),
+  rowno numeric(10)
+);
+
+create table positionoccurrence (
+  firmnumber varchar(10),
+  oldrecord numeric(10),
+  exchange varchar(10),
+  booktypecode varchar(10),
+  recordno numeric(10),
+  occurno varchar(20),
+  occurregister varchar(16),
+  baleno varchar(8),
+  baleorderno varchar(8),
+  accountnumber varchar(100)
+);
+
+create table invsys (
+  cfieldname varchar(10),
+  p1 numeric(10),
+  p2 numeric(10)
+);
+
+create table provauctiondr (
+  nstockexchange numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  dvoucherdate date,
+  cstockexcode varchar(20),
+  p2access numeric(10)
+);
+
+create table provauctionstock (
+  nposted numeric(1),
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  cdocno varchar(20),
+  nissueqty numeric(18,4),
+  nrateperunit numeric(18,4),
+  nvalue numeric(18,4),
+  ccompkey varchar(20),
+  nissuenos numeric(10),
+  nuniqueid numeric(10),
+  cfirmnumber varchar(10),
+  lsvoucherno varchar(20),
+  dvoucherdate date
+);
+
+create table provauctionmodule (
+  p1access numeric(10),
+  cbookcode varchar(10),
+  cbooktype varchar(10),
+  nuniqueid numeric(10),
+  ciedisno varchar(30),
+  cmoduledel varchar(30),
+  cvoucherdate varchar(1),
+  cfirmnumber varchar(10),
+  cstockexcode varchar(20)
+);
+
+create table shortpositions (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  booktypecode varchar(10),
+  settlementno numeric(10),
+  shorttype char(1),
+  internalcode varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  transactiondate date
+);
+
+create table standardrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  stdrate numeric(18,4)
+);
+
+create table zonalmaster (
+  acode varchar(10),
+  aname varchar(60),
+  cactive varchar(1),
+  zonal_code varchar(10),
+  zonal_name varchar(60)
+);
+
+create table regionmaster (
+  rcode varchar(10),
+  rname varchar(60),
+  cactive varchar(1),
+  region_code varchar(10),
+  region_name varchar(60)
+);
+
+create table subregionmaster (
+  region_code varchar(10),
+  subregion_code varchar(10),
+  subregion_name varchar(60)
+);
+
+create table branchdistmap (
+  brnid varchar(10),
+  branchcode varchar(10),
+  branchname varchar(100),
+  sapcode varchar(20),
+  dummy_branchcode varchar(10),
+  active varchar(1)
+);
+
+create table distributormaster (
+  distcode varchar(10),
+  distname varchar(100),
+  active varchar(1)
+);
+
+create table awmexchange (
+  exch_cd varchar(10),
+  exch_name varchar(60),
+  segment varchar(10),
+  active varchar(1)
+);
+
+create table awmclient (
+  party_code varchar(20),
+  party_name varchar(100),
+  branch_cd varchar(10),
+  active_status varchar(1),
+  accopendt date
+);
+
+create table awmbranch (
+  branch_cd varchar(10),
+  branch_name varchar(100),
+  region_code varchar(10)
+);
+
+create table awmregioncode (
+  region_code varchar(10),
+  region_name varchar(60),
+  zoneregcode varchar(10)
+);
+
+create table awmclientsegment (
+  party_code varchar(20),
+  segment varchar(10),
+  active varchar(1),
+  activedate date
+);
+
+create table client_others (
+  party_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table multiclisubsmapping (
+  mtparty_code varchar(20),
+  qty numeric(18,4)
+);
+
+create table product_pool_groups (
+  user_id varchar(20),
+  brok_id varchar(20),
+  product_id varchar(30),
+  trade_codes varchar(20),
+  cd_dt_tm_add timestamp
+);
+
+create table acccodes (
+  firmcode varchar(10),
+  finyear integer,
+  seqnumber numeric(12),
+  vouchercode varchar(20),
+  vouchdetailno numeric(6),
+  exchange varchar(100),
+  booktype varchar(100),
+  family varchar(20),
+  subfamily varchar(20),
+  dealer varchar(20),
+  curdealer varchar(20),
+  branchteamleader varchar(20),
+  branchintroducer varchar(20),
+  relation varchar(20),
+  branchho varchar(20),
+  branchhoc varchar(20),
+  authoriseddate date,
+  forexchange varchar(10),
+  scriptname varchar(100),
+  contractsize numeric(18,4),
+  optiontype varchar(10),
+  patype varchar(10),
+  instrument varchar(20),
+  assetcode varchar(20),
+  strategy varchar(20),
+  entrydescript varchar(100),
+  expdate date,
+  constitution varchar(50),
+  noofcontracts numeric(18,4),
+  bookvalue_cur numeric(18,4),
+  close_rate numeric(18,4),
+  diffvalue_cur numeric(18,4),
+  pmfpmdiff_cur numeric(18,4),
+  mtmvaluefor numeric(18,4),
+  totalbrokerage numeric(18,4),
+  narration varchar(200),
+  remarks varchar(200),
+  orderstatus varchar(100),
+  audited integer,
+  balanceqty numeric(18,4)
+);
+
+create table vouchdetail (
+  vouchercode varchar(20),
+  vouchdetailno numeric(6),
+  voucherdate date,
+  deliverydate varchar(11),
+  valuedate date,
+  hddcbranchcode varchar(20),
+  hddcbuysell varchar(10),
+  qty numeric(18,4),
+  brokerage1 numeric(18,4),
+  narration varchar(200),
+  orderstatus varchar(100)
+);
+
+create table clientbrokerage (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  clientcode varchar(20),
+  billdate date,
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stampduty numeric(18,4),
+  jvposted char(1)
+);
+
+create table autojvsetup (
+  firmnumber varchar(10),
+  yearcode varchar(8),
+  exchange varchar(10),
+  brokerageaccount varchar(20),
+  brokeragename varchar(100),
+  taxaccount varchar(20),
+  taxname varchar(100),
+  stampaccount varchar(20),
+  stampname varchar(100),
+  active char(1)
+);
+
+create table dt_i_mdtan (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  bk_nsecode varchar(10),
+  segment varchar(10),
+  settlement_no numeric(10),
+  trade_date date,
+  post_dt date,
+  settlement_date date,
+  delvry_dt date,
+  brokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
+  othercharges numeric(18,4),
+  cancelled char(1)
+);
+
+create table dt_i_subbroker (
+  firmnumber varchar(10),
+  finyear numeric(8),
+  subbrokercode varchar(20),
+  subbrokername varchar(100),
+  pannumber varchar(10),
+  active char(1),
+  fromyear numeric(4),
+  toyear numeric(4)
+);
+
+create table dt_i_subbrokershare (
+  firmnumber varchar(10),
+  subbrokercode varchar(20),
+  exchange varchar(10),
+  sharepercent numeric(6,2)
+);
+
+create table contractmemo (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  transactiondate date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4),
+  productcode integer
+);
+
+create table contractmemo_prevyear (
+  firmnumber varchar(10),
+  docno varchar(20),
+  doctype varchar(10),
+  vdt date,
+  transactiondate date,
+  party_code varchar(20),
+  excode varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branchcode varchar(10),
+  sales_turnover numeric(18,4),
+  servicetax numeric(18,4),
+  turnovertax numeric(18,4),
+  stt numeric(18,4),
+  amt numeric(18,4),
+  deleted integer,
+  back varchar(5),
+  subbroker varchar(20),
+  broker varchar(20),
+  sharesubbrok varchar(20),
+  st1samt numeric(18,4),
+  st1amt numeric(18,4),
+  st2amtsb numeric(18,4),
+  st1amtsb numeric(18,4),
+  sbcess numeric(18,4),
+  sbcesssb numeric(18,4),
+  ipftamt numeric(18,4),
+  ipftamtsb numeric(18,4),
+  cdamt numeric(18,4),
+  cdamtsb numeric(18,4),
+  mcsamt numeric(18,4),
+  tpamt numeric(18,4),
+  epamt numeric(18,4),
+  ocamt numeric(18,4),
+  swach numeric(18,4),
+  swachh numeric(18,4),
+  krishna numeric(18,4),
+  pc numeric(18,4),
+  iir numeric(18,4)
+);
+
+create table contractexcdetail (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table contractexcdetail_prevyear (
+  docno varchar(20),
+  doctype varchar(10),
+  product integer,
+  party_code varchar(20)
+);
+
+create table telraria.endorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table telraria.prodendorse_brokreport_prevyear (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
+
+create table products (
+  productcode integer,
+  productdescription varchar(100),
+  frontofficetag varchar(10),
+  frontoffice_billinghead varchar(50),
+  dispitem varchar(50)
+);
+
+create table gl_updownmacmapping (
+  financialyear integer,
+  jvmacname varchar(20),
+  jvmaccode varchar(20),
+  parentcode varchar(20)
+);
+
+create table clients_sebidetail (
+  party_code varchar(20),
+  sebiregndate date,
+  regclosedton date
+);
+
+create table zone (
+  zonecode varchar(10),
+  zonedesc varchar(100)
+);
+
+create table brokprodmapping (
+  productcode integer,
+  partycode varchar(20),
+  clienttype varchar(2)
+);
+
+create table exdocdate (
+  docno varchar(20),
+  sbaceumn_tag varchar(1)
+);
+
+create table vw_brokeragetransaction (
+  firmnumber numeric(10),
+  exchange varchar(10),
+  setttype varchar(10),
+  booktype varchar(10),
+  settno integer,
+  branch varchar(10),
+  brokercode varchar(20),
+  family_head_code varchar(20),
+  subhead_code varchar(20),
+  dealer_code varchar(20),
+  cur_dealer_code varchar(20),
+  tl_code varchar(20),
+  introducer_code varchar(20),
+  saudatype varchar(10),
+  deal_brok numeric(18,4),
+  aggr_deal_brok numeric(18,4),
+  tradingdate date,
+  mapled_status varchar(1)
+);
+
+create table vw_exchange_wise_summary_m (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary (
+  settno integer,
+  settype varchar(10),
+  dealdate date
+);
+
+create table vw_exchange_wise_summary_ms (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
+);
+
+create table vw_exchange_wise_summary_y (
+  settno integer,
+  settype varchar(10),
+  script_name varchar(50),
+  scriptdesc varchar(100),
+  tradedate date
+);
+
+create table chargesdetail (
+  firmnumber varchar(10),
+  branchcode numeric(10),
+  subbranchho varchar(10),
+  exchangecode varchar(10),
+  booktype varchar(10),
+  settlementnumber integer,
+  segment varchar(10),
+  clearingyear integer,
+  clearingmonth integer,
+  transactiondate date,
+  chargecode varchar(10),
+  chargeamount numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table tradecalendar (
+  tradedate date,
+  calexchange varchar(10)
+);
+
+create table csrmtrade (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table clientreg (
+  clientcode varchar(20),
+  firmnumber varchar(10),
+  introducer varchar(20),
+  ldb_yesno varchar(1)
+);
+
+create table fotradingdays (
+  tradedate date,
+  holiday varchar(1)
+);
+
+create table extralevy (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  party_code varchar(20),
+  party_name varchar(100),
+  branchcode varchar(10),
+  productcode integer,
+  levydate date,
+  cancelled varchar(1),
+  levytotal numeric(18,4),
+  turnover numeric(18,4),
+  brokerage numeric(18,4),
+  servicetax numeric(18,4),
+  stt numeric(18,4),
+  stampduty numeric(18,4),
+  transcharges numeric(18,4),
+  sebifee numeric(18,4),
+  clearingcharges numeric(18,4),
+  ipftcharges numeric(18,4),
+  cgst numeric(18,4),
+  sgst numeric(18,4),
+  igst numeric(18,4),
+  utgst numeric(18,4),
+  kkcess numeric(18,4),
+  sbcess numeric(18,4),
+  netamount numeric(18,4),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
+);
+
+create table levyadjust (
+  firmnumber varchar(10),
+  lv01 numeric(18,4),
+  lv02 numeric(18,4),
+  lv03 numeric(18,4),
+  lv04 numeric(18,4),
+  lv05 numeric(18,4),
+  lv06 numeric(18,4),
+  lv07 numeric(18,4),
+  lv08 numeric(18,4),
+  lv09 numeric(18,4),
+  lv10 numeric(18,4),
+  lv11 numeric(18,4),
+  lv12 numeric(18,4),
+  lv13 numeric(18,4),
+  lv14 numeric(18,4),
+  lv15 numeric(18,4),
+  lv16 numeric(18,4),
+  lv17 numeric(18,4),
+  lv18 numeric(18,4),
+  lv19 numeric(18,4),
+  lv20 numeric(18,4),
+  lv21 numeric(18,4),
+  lv22 numeric(18,4),
+  lv23 numeric(18,4),
+  lv24 numeric(18,4),
+  lv25 numeric(18,4),
+  lv26 numeric(18,4),
+  lv27 numeric(18,4),
+  lv28 numeric(18,4),
+  lv29 numeric(18,4),
+  lv30 numeric(18,4),
+  lv31 numeric(18,4),
+  lv32 numeric(18,4),
+  lv33 numeric(18,4),
+  lv34 numeric(18,4),
+  lv35 numeric(18,4),
+  lv36 numeric(18,4),
+  lv37 numeric(18,4),
+  lv38 numeric(18,4),
+  lv39 numeric(18,4),
+  lv40 numeric(18,4),
+  lv41 numeric(18,4),
+  lv42 numeric(18,4),
+  lv43 numeric(18,4),
+  lv44 numeric(18,4),
+  lv45 numeric(18,4),
+  lv46 numeric(18,4),
+  lv47 numeric(18,4),
+  lv48 numeric(18,4),
+  lv49 numeric(18,4),
+  lv50 numeric(18,4),
+  lv51 numeric(18,4),
+  lv52 numeric(18,4),
+  lv53 numeric(18,4),
+  lv54 numeric(18,4),
+  lv55 numeric(18,4),
+  lv56 numeric(18,4),
+  lv57 numeric(18,4),
+  lv58 numeric(18,4),
+  cs01 numeric(18,4),
+  cs02 numeric(18,4),
+  cs03 numeric(18,4),
+  cs04 numeric(18,4),
+  lv59 numeric(18,4),
+  lv60 numeric(18,4),
+  lv61 numeric(18,4),
+  lv62 numeric(18,4),
+  lv63 numeric(18,4),
+  lv64 numeric(18,4),
+  lv65 numeric(18,4),
+  lv66 numeric(18,4),
+  lv67 numeric(18,4)
+);
+
+create table tradebook (
+  firmnumber varchar(10),
+  financialyear integer,
+  party_code varchar(20),
+  exchange varchar(10),
+  booktype varchar(10),
+  segment varchar(5),
+  settno integer,
+  tradedate date,
+  expirydate date,
+  instrument varchar(10),
+  scripcode varchar(20),
+  tradeno varchar(20),
+  orderno varchar(20),
+  buyqty numeric(18,4),
+  sellqty numeric(18,4),
+  turnover numeric(18,4),
+  premium numeric(18,4),
+  brokerage numeric(18,4),
+  branchcode varchar(10),
+  branchho varchar(10),
+  productcode integer,
+  tradetype varchar(1),
+  newclient varchar(1),
+  cancelled varchar(1),
+  deleted integer
+);
+
+create table brokslab (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  segment varchar(5),
+  slabtype varchar(1),
+  slabcode varchar(10),
+  rate numeric(9,4),
+  minimum numeric(18,4),
+  effdate date,
+  todate date,
+  finyear varchar(8),
+  effyear integer
+);
+
+create table barinvntry (
+  firmnumber_str varchar(10),
+  keyfield_str varchar(40),
+  parent_str varchar(40),
+  sellind_num numeric(16,4),
+  ship_ind varchar(1),
+  delivery_rate numeric(16,4),
+  timestamp_chr varchar(14),
+  lupdate_dat timestamp
+);
+
+create table tranposplus.view_location_firm (
+  fcfirmnumber numeric(4),
+  fcname varchar(60)
+);
+
+create table tranposplus.view_contract (
+  fcfirmnumber numeric(4),
+  fcfirmcode varchar(10),
+  fcbranchcode varchar(10),
+  fcmainclient varchar(10),
+  fcfilenumber varchar(20),
+  fdcontractdate date,
+  fccontractno varchar(20),
+  fcshare varchar(20),
+  fcexchcode varchar(10),
+  fnquantity numeric(18,4),
+  fnquantityorg numeric(18,4),
+  fncliquantity numeric(18,4),
+  fncoverdquantity numeric(18,4),
+  fdevaldate date,
+  fnrateperunit numeric(18,4),
+  frpremium numeric(18,4),
+  fddeliverydate date,
+  fccontract_source__c varchar(20),
+  fcrus_leg_lock char(1)
+);
+
+create table tranposplus.firm_location (
+  firm_id varchar(10),
+  fcbranchcode varchar(10),
+  fnquantity numeric(18,4),
+  fncompanycode varchar(10),
+  fnbranchho varchar(10),
+  fnfamily varchar(10),
+  fnsubfamily varchar(10),
+  fndealer varchar(10),
+  fntransfertype__c varchar(10),
+  fncrossdealer varchar(10),
+  fnteamleader varchar(10),
+  fnintroducer varchar(10),
+  issue_dlr varchar(10)
+);
+
+create table tranposplus.view_client (
+  fcclientcode varchar(20),
+  fcclientname varchar(60),
+  fcfilenumber varchar(20),
+  fccpid varchar(20),
+  fcsettforfocli char(1),
+  fcbuylock__c char(1),
+  cshyryes__c char(1),
+  margen_sell_only char(1)
+);
+
+create table tranposplus.view_client_location_contract (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10),
+  fddatefrom date,
+  fddateto date
+);
+
+create table tranposplus.view_family (
+  fncode varchar(20),
+  fcname varchar(60),
+  fcprettyclientcode varchar(20)
+);
+
+create table tranposplus.view_lov (
+  fncode varchar(10),
+  fcsettlementtype__c varchar(20)
+);
+
+create table tranposplus.view_security (
+  fcfirmnumber numeric(4),
+  fnyear numeric(8),
+  fcinstrcode varchar(20),
+  fcclasscode char(1),
+  fc_instrument_type__c varchar(10),
+  fcupdownpercent numeric(10,4),
+  fncircuitlower numeric(18,4),
+  fncircuitlower__c numeric(18,4),
+  fccircuitlower__c numeric(18,4),
+  fncircuitupper__c numeric(18,4),
+  fccircuitupper__c numeric(18,4),
+  fcindexvalue numeric(18,4),
+  fdexpirydate__c date,
+  fddlvyexpirymth__c date,
+  fdbcdate date,
+  fccircuitratiolower numeric(10,4),
+  fccircuitratioupper numeric(10,4)
+);
+
+create table tranposplus.client_location_contract__c (
+  fcfirmnumber numeric(4),
+  fcbranchcode varchar(10),
+  fccollateraltype varchar(10)
+);
+
+create table tranposplus.instrument_type__c (
+  fcfirmnumber numeric(4),
+  fc_instrument_type__c varchar(10)
+);
+
+create table tranposplus.view_client_location_limits (
+  fcclientcode varchar(20),
+  fcmain_or_sub char(1),
+  fc_yes_no__c char(1)
+);
+
+create table lov (
+  fclovname varchar(30),
+  fncode varchar(10),
+  fnfirmnumber numeric(4),
+  fnyear numeric(8),
+  instrument_type varchar(10)
+);
+
+create table suspense (
+  fcinstrcode varchar(20),
+  fdfrom date,
+  fdto date
+);
+
+create table commpsdata (
+  dtdate date,
+  centerid varchar(10),
+  partycode varchar(20),
+  branchcode varchar(10),
+  booktypecode varchar(10),
+  contractcode varchar(30),
+  exerciseprice numeric(18,4),
+  opttype varchar(2),
+  symbol varchar(20),
+  netbalance numeric(18,4),
+  settlementlots numeric(18,4),
+  exercised numeric(18,4),
+  expired numeric(18,4),
+  assigned numeric(18,4),
+  carryforward numeric(18,4),
+  closingvalue numeric(18,4),
+  closingrate numeric(18,4),
+  systemvalue numeric(18,4),
+  developmentvalue numeric(18,4),
+  netpremium numeric(18,4),
+  openingvalue numeric(18,4),
+  openingrate numeric(18,4),
+  adjustfactor numeric(18,6),
+  systranno numeric(10)
+);
+
+create table ets_client (
+  firmnumber varchar(10),
+  date1 date,
+  particularscode varchar(20),
+  vouchnumber varchar(20),
+  remarks varchar(100),
+  quantity numeric(18,3),
+  reserved7 numeric(18,3),
+  statuscode varchar(5),
+  cliacccode varchar(20),
+  name varchar(100),
+  agent varchar(10),
+  dealercode varchar(10),
+  groupcode_sett varchar(10),
+  userid varchar(10),
+  donors varchar(20),
+  client2 varchar(20),
+  client3 varchar(20)
+);
+
+create table identifier (
+  firmnumber varchar(10),
+  identifiercode varchar(10),
+  name varchar(100),
+  codetype varchar(5)
+);
+
+create table dealer (
+  firmnumber varchar(10),
+  dealercode varchar(10),
+  name varchar(100)
+);
+
+create table saudsecityterri (
+  firmnumber varchar(10),
+  saudsecityterricode varchar(10),
+  saudsecityterriname varchar(100)
+);
+
+create table poatransaction (
+  firmnumber varchar(10),
+  poatransactioncode varchar(20),
+  dispname varchar(100),
+  deletestatus varchar(1),
+  yearperiodcode numeric(4)
+);
+
+create table countrymaster (
+  firmnumber varchar(10),
+  countrycode varchar(10),
+  countryname varchar(100),
+  deletestatus varchar(1)
+);
+
+create table transactiondata (
+  firmnumber varchar(10),
+  transactiontype numeric(3),
+  internaltransfertype numeric(3),
+  buysell numeric(2),
+  tradedate date,
+  transactionnumber varchar(20),
+  scripcode varchar(20),
+  accounttype varchar(20),
+  clientname varchar(100),
+  marketrate numeric(18,4),
+  tradequantity numeric(18,3),
+  brokeragerate numeric(18,4),
+  relationshipfeesmodeofpayment varchar(5),
+  settleddate date,
+  settlednumber varchar(20),
+  taxationclientcode varchar(20),
+  depositoryid varchar(20),
+  dpid varchar(20),
+  clientid varchar(20),
+  introducerid varchar(20),
+  settlementnumber varchar(20),
+  exchangecode varchar(10),
+  segment varchar(10),
+  depository varchar(10),
+  dpinternalcode varchar(20),
+  branchcode varchar(10),
+  nsdldate date,
+  cdsldate date
+);
+
+create table securitymaster (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  securityname varchar(100)
+);
+
+create table introducermaster (
+  firmnumber varchar(10),
+  introducercode varchar(20),
+  introducername varchar(100),
+  emailid varchar(100)
+);
+
+create table accounttypemaster (
+  firmnumber varchar(10),
+  accounttype varchar(20),
+  accounttypename varchar(100)
+);
+
+create table ldmaster (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode numeric(5),
+  subbranchcode numeric(5),
+  ciacode varchar(20),
+  regioncode varchar(10),
+  zonecode varchar(10),
+  familyid varchar(20),
+  subfamilyid varchar(20),
+  dealercode varchar(20),
+  taxationdealercode varchar(20),
+  teamleader varchar(20),
+  introducer varchar(20),
+  relationshipmanager varchar(20)
+);
+
+create table transpayinpayout (
+  firmnumber varchar(10),
+  transactionnumber varchar(20),
+  transactiontype numeric(3),
+  nsdldate date,
+  payindate date,
+  bankcode numeric(5)
+);
+
+create table transactionpayout (
+  firmnumber varchar(10),
+  transactionnumber varchar(20),
+  transactiontype numeric(3),
+  amountpayfrom varchar(20)
+);
+
+create table accountpayout (
+  firmnumber varchar(10),
+  internalaccountnumber varchar(20),
+  clientcode varchar(20),
+  subclientcode varchar(20)
+);
+
+create table transreceipts (
+  firmnumber varchar(10),
+  receipttype numeric(3),
+  receiptdate date,
+  receiptnumber varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  posinstruction varchar(1),
+  relationshipfeesmodeofpayment varchar(5),
+  introducercode varchar(20),
+  vdate date,
+  bankcode numeric(5),
+  chequenumber varchar(20),
+  customerbankaccountnumber varchar(30),
+  instrumentnumber varchar(20),
+  branchcode varchar(10),
+  vaccountcode varchar(20),
+  billaccountcode varchar(20),
+  customeraccountnumber varchar(20)
+);
+
+create table afacmst (
+  firmnumber varchar(10),
+  acno varchar(20),
+  dpid varchar(20),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10),
+  marketerid varchar(10),
+  trantype numeric(3),
+  familyid varchar(20),
+  subfamilyid varchar(20),
+  dealercode varchar(20),
+  curdealer varchar(20),
+  teamleaderno varchar(20),
+  dealerid varchar(20),
+  accmanager varchar(20)
+);
+
+create table isinmst (
+  isin varchar(12),
+  isinname varchar(100),
+  bsecode varchar(10)
+);
+
+create table anxproducttype (
+  colvalue varchar(10),
+  entityname varchar(100)
+);
+
+create table dptran (
+  firmnumber varchar(10),
+  acno varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  quantity numeric(18),
+  trantype numeric(3),
+  systemdate varchar(20),
+  slipdate date
+);
+
+create table branchmst (
+  branchcode varchar(10),
+  branchname varchar(100)
+);
+
+create table regionmst (
+  regioncode varchar(10),
+  regionname varchar(100)
+);
+
+create table zonemst (
+  zonecode varchar(10),
+  zonename varchar(100)
+);
+
+create table smstran (
+  prikey varchar(20),
+  shname varchar(100),
+  displ_accsync varchar(1),
+  systemdate varchar(20),
+  active varchar(1),
+  seqno numeric(5),
+  gcomment varchar(200),
+  topic_id numeric(3)
+);
+
+create table anxmktgroup (
+  marketerid varchar(10),
+  groupname varchar(100)
+);
+
+create table anxmktstruct (
+  marketerid varchar(10),
+  structname varchar(100)
+);
+
+create table anxrelationdetails (
+  marketerid varchar(10),
+  relationname varchar(100)
+);
+
+create table aspuser (
+  marketerid varchar(10),
+  username varchar(100)
+);
+
+create table fmsmsdetails (
+  firmnumber varchar(10),
+  acno varchar(20),
+  seqno numeric(5),
+  trandate date
+);
+
+create table udiacses (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  cancelflag char(1)
+);
+
+create table branchwise (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1),
+  closuredate char(8)
+);
+
+create table dpmovement (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate char(8),
+  quantity numeric(18),
+  status char(1)
+);
+
+create table dpholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  holdingdate char(8),
+  quantity numeric(18),
+  status char(1)
+);
+
+create table stockholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
+create table beneficiarymst (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  active char(1)
+);
+
+create table scripmst (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table closingrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dptransactions (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  trandate date,
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpmch (
+  mch_firmnumber varchar(10),
+  mch_clientcode varchar(20),
+  mch_clientname varchar(100),
+  mch_isin varchar(12),
+  mch_branch varchar(10),
+  mch_region varchar(10),
+  mch_zone varchar(10),
+  mch_trx_date date,
+  mch_dpid varchar(20),
+  mch_quantity numeric(18)
+);
+
+create table isindetail (
+  isd_firmnumber varchar(10),
+  isd_isin varchar(12),
+  isd_icode varchar(20),
+  isd_name varchar(100)
+);
+
+create table dptrx (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  isin varchar(12),
+  dpid varchar(20),
+  trxdate char(8),
+  drcr char(1),
+  quantity numeric(18),
+  rate numeric(18,2),
+  slipnumber varchar(20),
+  status char(1)
+);
+
+create table dpbeneficiary (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  regioncode varchar(10),
+  zonecode varchar(10)
+);
+
+create table dprates (
+  firmnumber varchar(10),
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table demstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  source varchar(5),
+  status char(1),
+  pledgetype char(1),
+  lockinupto date,
+  asondate date,
+  quantity numeric(18),
+  branchcode varchar(10),
+  cancelled char(1)
+);
+
+create table demrate (
+  isin varchar(12),
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table dpinstruction (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  instructiontype char(1),
+  asondate date,
+  quantity numeric(18),
+  executed char(1),
+  status char(1),
+  branchcode varchar(10)
+);
+
+create table poolstock (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  accountcode varchar(20),
+  accountname varchar(100),
+  isin varchar(12),
+  isinname varchar(100),
+  category varchar(5),
+  pledgetype char(1),
+  asondate date,
+  quantity numeric(18),
+  blocked char(1)
+);
+
+create table poolaccount (
+  firmnumber varchar(10),
+  accountcode varchar(20),
+  accounttype varchar(5),
+  active char(1)
+);
+
+create table pooltran (
+  firmnumber varchar(10),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table dppooltran (
+  firmnumber varchar(10),
+  finyear varchar(8),
+  yearcode numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1)
+);
+
+create table poolopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(5),
+  blocked char(1)
+);
+
+create table poolscrip (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  scripname varchar(100),
+  active char(1)
+);
+
+create table poolclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrbook (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  holdingdate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpaccount varchar(20)
+);
+
+create table dtrdp (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  trandate date,
+  settlementno varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  clientcode varchar(20),
+  quantity numeric(18),
+  rate numeric(18,2),
+  drcr char(1),
+  status char(1),
+  source varchar(10),
+  cancelled char(1),
+  dpid varchar(20)
+);
+
+create table demopening (
+  firmnumber varchar(10),
+  scripcode varchar(20),
+  isin varchar(12),
+  scripname varchar(100),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  settlementno varchar(20),
+  asondate date,
+  quantity numeric(18),
+  status char(1),
+  category varchar(10),
+  blocked char(1)
+);
+
+create table dtrclient (
+  firmcode varchar(10),
+  clientcode varchar(20),
+  clientname varchar(100),
+  branchcode varchar(10),
+  active char(1)
+);
+
+create table dtrscrip (
+  firmcode varchar(10),
+  scode varchar(20),
+  sname varchar(100),
+  active char(1)
 );
 
 create table curmarg (
@@ -1365,30 +3368,195 @@ create table clientsegment (
   firmnumber varchar(10),
   clientcode varchar(20),
   segment varchar(10),
+  branchcode varchar(10),
   subheadcode varchar(10),
   activationdate date,
   deactivationdate date
+);
+
+create table arremast (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  cclientcode varchar(20),
+  choldername varchar(100),
+  cagentcode varchar(20),
+  cagentname varchar(100),
+  cbranchcode varchar(10),
+  cfamilyincl integer,
+  cstatus varchar(1),
+  copendate date
+);
+
+create table ldclientmaster (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  clientcode varchar(20),
+  advisecode varchar(20),
+  branchho varchar(10),
+  familygroup varchar(20),
+  subfamilygroup varchar(20),
+  curdealer varchar(20),
+  introducercode varchar(20),
+  curbranchcode varchar(10),
+  curch varchar(10),
+  cursmncode varchar(20),
+  cfamsmncode varchar(20),
+  printflag varchar(1),
+  digitalflag varchar(1),
+  statementmode varchar(1),
+  digitalprovider varchar(10),
+  digitalid varchar(50)
+);
+
+create table ldadvisor (
+  advisecode varchar(20),
+  familycode varchar(20),
+  subfamily varchar(20),
+  curadvisecode varchar(20),
+  teamleader varchar(20),
+  introducerid varchar(20)
+);
+
+create table ldrelmgrbranch (
+  mbbranchcode varchar(10),
+  relmgrcode varchar(20)
+);
+
+create table ldfamilyclient (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  familycode varchar(20),
+  branchcode varchar(10),
+  familydate date
+);
+
+create table digitalstatement (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  campcd varchar(10),
+  zfyear varchar(8),
+  zsubscri varchar(20),
+  zcompname varchar(100),
+  zrawbill varchar(100),
+  doctype varchar(20),
+  dbilldt date,
+  response_received varchar(20),
+  billdata varchar(200),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  filename varchar(400),
+  filelink varchar(400),
+  remarks varchar(200),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10),
+  msproc numeric(1),
+  cursmn varchar(20),
+  cfamsmn varchar(20),
+  email varchar(100),
+  zbilltyp varchar(10),
+  filestatus varchar(30),
+  filemoved varchar(30)
+);
+
+create table clientdatafull (
+  firmnumber varchar(10),
+  clientkeyname varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  stbnumber varchar(20),
+  subhonumber varchar(10),
+  sbuid varchar(10),
+  hoid varchar(10),
+  smlcode varchar(20),
+  smlname varchar(100),
+  dealercode varchar(20),
+  dealername varchar(100),
+  rmcode varchar(20),
+  rmname varchar(100),
+  curdlrcode varchar(20),
+  curdlrsmlno varchar(20),
+  papdno varchar(20),
+  clientstatus integer,
+  subscriberstat varchar(2),
+  dighseponln varchar(1),
+  chfromad varchar(1),
+  dealernumber varchar(20),
+  familynumber varchar(20),
+  subfamilynumber varchar(20),
+  branchlevel1 varchar(20),
+  branchlevel2 varchar(20),
+  branchlevel3 varchar(20)
+);
+
+create table ldbranch (
+  branchid varchar(10),
+  sbudetid varchar(10),
+  sbudetvcode varchar(20),
+  hoid varchar(10),
+  branchlvalue varchar(50),
+  branchlvaluecode varchar(20),
+  branchlevel integer,
+  mapbranch varchar(10)
+);
+
+create table zsubscri (
+  campcd varchar(10),
+  clientkeyname varchar(20),
+  zsubscri varchar(20),
+  zcompname varchar(100),
+  zrawbill varchar(100),
+  response_received varchar(20),
+  billdata varchar(200),
+  inbranch varchar(10),
+  curbranch varchar(10),
+  curch varchar(10),
+  cursmn varchar(20),
+  zbilltyp varchar(10)
+);
+
+create table zdealmbr (
+  ecode varchar(20),
+  faname varchar(20)
+);
+
+create table zbilltyp (
+  zbilltyp varchar(10),
+  family varchar(20),
+  subfmly varchar(20)
+);
+
+create table billaddress (
+  firmnumber varchar(10),
+  cl_code varchar(20),
+  long_name varchar(100),
+  addr1 varchar(100),
+  addr2 varchar(100),
+  addr3 varchar(100),
+  stt_flag varchar(1),
+  stamp_flag varchar(1),
+  stax_flag varchar(1)
+);
+
+create table billtransactions (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  exchange_cd varchar(10),
+  recordno numeric(10),
+  settlement_no numeric(10),
+  book_type varchar(10),
+  cl_code varchar(20),
+  security_cd varchar(20),
+  buy_sell varchar(1),
+  quantity numeric(18,4),
+  rate numeric(18,4),
+  trade_date date
 );
 
 create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
   familyname varchar(100)
-);
-
-create table cashtrades (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  buysell char(1),
-  tradetype char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  brokerage numeric(18,4),
-  scripcode varchar(20)
 );
 
 create table gttaxable_exposure_bm (
@@ -1676,6 +3844,42 @@ create or replace function rowid(anyelement) returns varchar language sql immuta
 create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
 
 create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
+
+create sequence ldx_log1010_id_seq;
+
+create or replace function to_char(p_text text) returns text as $$
+begin
+  return p_text;
+end;
+$$ language plpgsql immutable;
+
+create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') || coalesce($2, '') end $$;
+
+create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumber varchar, tcfinancialyear varchar, tcsegmentcode varchar, tcbooktypecode varchar, tnvallan numeric, tcsymbol varchar, tdtransactiondate date, tnadjustfactor numeric) returns integer language plpgsql as $$
+declare
+  lnrows integer;
+begin
+  if tnadjustfactor < 0 then
+    raise exception 'PR_TRANSLASTCALL: adjust factor % of % must not be negative', tnadjustfactor, trim(tcsymbol);
+  end if;
+  tnadjustfactor := coalesce(nullif(tnadjustfactor, 0), 1);
+  delete from cashtrades where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+    and settlementno = tnvallan and scripcode = trim(tcsymbol) and transactiondate = tdtransactiondate and tradetype = 'L';
+  insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, tradetype, quantity, marketrate, brokerage)
+  select firmnumber, exchange, booktype, tnvallan, tdtransactiondate, clientcode, scripcode,
+         case when sum(case when buysell = 'B' then quantity else -quantity end) > 0 then 'B' else 'S' end, 'L',
+         abs(sum(case when buysell = 'B' then quantity else -quantity end)) * tnadjustfactor,
+         round(abs(sum(case when buysell = 'B' then quantity * marketrate else -quantity * marketrate end) / sum(case when buysell = 'B' then quantity else -quantity end)) / tnadjustfactor, 4), 0
+    from fotrades
+   where firmnumber = trim(tcfirmnumber) and exchange = trim(tcsegmentcode) and booktype = trim(tcbooktypecode)
+     and settlementno = tnvallan and scripcode = trim(tcsymbol) and expirydate = tdtransactiondate and coalesce(strikeprice, 0) = 0
+   group by firmnumber, exchange, booktype, clientcode, scripcode
+  having sum(case when buysell = 'B' then quantity else -quantity end) <> 0;
+  get diagnostics lnrows = row_count;
+  return lnrows;
+end $$;
+
+create or replace function to_date(text, text) returns oracle.date language sql immutable as $$ select case when $1 = '' then null else oracle.to_date($1, $2) end $$;
 
 create or replace function todate(date) returns date language sql immutable as $$ select $1 $$;
 
