@@ -787,6 +787,9 @@ create table clientscripbrokerage (
 create table cashtrades (
   scripcode varchar(20),
   tradetype char(1),
+  branchcode varchar(10),
+  productcode varchar(10),
+  ctclid varchar(20),
   firmnumber varchar(10),
   exchange varchar(10),
   booktype varchar(10),
@@ -913,7 +916,8 @@ create table ledger (
   debit numeric(18,2),
   credit numeric(18,2),
   subheadcode varchar(20),
-  voucherstatus char(1)
+  voucherstatus char(1),
+  exchange varchar(10)
 );
 
 create table companydetails (
@@ -1368,6 +1372,43 @@ create table clientdelivery (
   nodelivery numeric(1)
 );
 
+create table physicaldelivery (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  quantity numeric(18),
+  deliverydate date,
+  status varchar(2)
+);
+
+create table dematdelivery (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  exchange varchar(10),
+  settlement_type varchar(10),
+  recordno numeric(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  quantity numeric(18),
+  deliverydate date,
+  status varchar(2),
+  dpid varchar(20)
+);
+
+create table sbucutoff (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  cutoffflag char(1),
+  cutofftime timestamp,
+  cutoffdate timestamp
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1598,6 +1639,25 @@ create table standardrates (
   stdrate numeric(18,4)
 );
 
+create table notionaldemat (
+  firmnumber varchar(10),
+  finyear numeric(4),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  exchangecode varchar(10),
+  settlementno numeric(10),
+  segment varchar(10),
+  subbrokerid varchar(20),
+  brcategory varchar(10),
+  participantcode varchar(20),
+  quantity numeric(18)
+);
+
+create table tmp_filename (
+  filename varchar(500)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1685,6 +1745,66 @@ create table product_pool_groups (
   product_id varchar(30),
   trade_codes varchar(20),
   cd_dt_tm_add timestamp
+);
+
+create table csrmtrade (
+  productcode varchar(10),
+  ctclid varchar(20),
+  turnover numeric(18,4),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  saudatype varchar(1),
+  gtt varchar(10),
+  markettype varchar(10),
+  ordertype varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1)
+);
+
+create table fotrades (
+  branchcode varchar(10),
+  productcode varchar(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  scripcode varchar(20),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(2),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  brokerage numeric(18,4),
+  bfflag numeric(1)
+);
+
+create table refundadjust (
+  branchcode varchar(10),
+  productcode varchar(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  refundamount numeric(18,4)
+);
+
+create table tdclient (
+  firmnumber varchar(10),
+  financialyear varchar(8),
+  clientcode varchar(20),
+  bankpaymentdate timestamp,
+  paymentdate timestamp
 );
 
 create table acccodes (
@@ -1981,7 +2101,9 @@ create table vw_brokeragetransaction (
   deal_brok numeric(18,4),
   aggr_deal_brok numeric(18,4),
   tradingdate date,
-  mapled_status varchar(1)
+  mapled_status varchar(1),
+  script_name varchar(50),
+  scriptdesc varchar(100)
 );
 
 create table vw_exchange_wise_summary_m (
@@ -2031,23 +2153,6 @@ create table chargesdetail (
 create table tradecalendar (
   tradedate date,
   calexchange varchar(10)
-);
-
-create table csrmtrade (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno integer,
-  tradedate date,
-  clientcode varchar(20),
-  branchcode varchar(10),
-  branchho varchar(10),
-  saudatype varchar(1),
-  gtt varchar(10),
-  markettype varchar(10),
-  ordertype varchar(10),
-  brokerage numeric(18,4),
-  cancelled varchar(1)
 );
 
 create table clientreg (
@@ -2279,6 +2384,19 @@ create table brokslab (
   todate date,
   finyear varchar(8),
   effyear integer
+);
+
+create table clientmaster (
+  firmnumber varchar(10),
+  financialyear numeric(4),
+  clientcode varchar(20),
+  clientname varchar(100),
+  activationdate date,
+  phoneencrypted integer,
+  phone1 varchar(20),
+  phone2 varchar(20),
+  phone3 varchar(20),
+  phone4 varchar(20)
 );
 
 create table barinvntry (
@@ -2795,7 +2913,11 @@ create table dpmch (
   mch_zone varchar(10),
   mch_trx_date date,
   mch_dpid varchar(20),
-  mch_quantity numeric(18)
+  mch_quantity numeric(18),
+  mch_exchange varchar(10),
+  mch_booktype varchar(10),
+  mch_settlementno numeric(10),
+  clientcode varchar(20)
 );
 
 create table isindetail (
@@ -3573,16 +3695,6 @@ create table gttaxable_exposure_bm (
   brokerage numeric(18,4)
 );
 
-create table refundadjust (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  refundamount numeric(18,4)
-);
-
 create table tmarketrates (
   firm_number varchar(10),
   isin_code varchar(12),
@@ -3624,24 +3736,6 @@ create table settlementmaster (
   tradeendtime varchar(8),
   deliverydate date,
   remarks varchar(100)
-);
-
-create table fotrades (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  scripcode varchar(20),
-  expirydate date,
-  strikeprice numeric(18,4),
-  optiontype varchar(2),
-  buysell char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  brokerage numeric(18,4),
-  bfflag numeric(1)
 );
 
 create table cldbf_acct (

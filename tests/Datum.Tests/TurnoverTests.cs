@@ -8,24 +8,33 @@ namespace Datum.Tests
 {
     // Turnoverdetails.Turnover: the client list and the turnover report with its four parts
     // (cash, futures and options, brokerage-inclusive trades, refunds).
-    public class TurnoverTests
+    public class TurnoverTests : IDisposable
     {
+        Velmera.branomex moVelmera;
+
+        // Each test gives its connection back to the pool.
+        public void Dispose()
+        {
+            if (moVelmera != null && moVelmera.gcConn != null)
+                moVelmera.gcConn.Close();
+        }
+
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);
 
         // Clients C1..C4 of firm 0001 (families F1: C1, C2, C4; F2: C3; C4 trades only F&O), their cash and F&O trades and refunds in June 2024.
-        static Velmera.branomex Setup(string tcBranchid = "")
+        Velmera.branomex Setup(string tcBranchid = "")
         {
             Db.Exec("delete from dt_branchlogin;\ninsert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 0, 0, 0, 0, 0, 0, 0, 0, 0)");
-            Velmera.branomex loVelmera = Db.Login(tcBranchid, tcBranchid != "");
+            Velmera.branomex loVelmera = moVelmera = Db.Login(tcBranchid, tcBranchid != "");
             int lnYear = loVelmera.gnFinancialyear * 100;
             Db.Exec("delete from dt_i_usermaster;\ndelete from familymaster;\ndelete from cashtrades;\ndelete from gttaxable_exposure_bm;\ndelete from refundadjust;\n" +
                 "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, familycode, clienttype, branchid) values ('0001', " + lnYear + ", 'C1', 'Alpha', 'F1', 'IND', '01'), ('0001', " + lnYear + ", 'C2', 'Beta', 'F1', null, '02'), ('0001', " + lnYear + ", 'C3', 'Gamma', 'F2', 'IND', '01'), ('0001', " + lnYear + ", 'P1', 'Own account', 'F2', 'PRO', '01'), ('0001', " + lnYear + ", 'C4', 'Delta', 'F1', 'IND', '02'), ('0002', " + lnYear + ", 'C9', 'Other firm', 'F9', 'IND', '01');\n" +
-                "insert into familymaster values ('0001', 'F1', 'First family'), ('0001', 'F2', 'Second family'), ('0002', 'F9', 'Other family');\n" +
-                "insert into cashtrades values ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'N', 100, 10, 5), ('0001', 'NSE', 'N', 102, date '2024-06-11', 'C1', 'S', 'N', 50, 12, 3), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'I', 10, 20, 2), " +
+                "insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F1', 'First family'), ('0001', 'F2', 'Second family'), ('0002', 'F9', 'Other family');\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, tradetype, quantity, marketrate, brokerage) values ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'N', 100, 10, 5), ('0001', 'NSE', 'N', 102, date '2024-06-11', 'C1', 'S', 'N', 50, 12, 3), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'C1', 'B', 'I', 10, 20, 2), " +
                 "('0001', 'BSE', 'N', 101, date '2024-06-10', 'C2', 'B', 'N', 200, 5, 4), ('0001', 'NSE', 'N', 101, date '2024-06-12', 'C3', 'S', 'I', 30, 10, 1.5), ('0001', 'NSE', 'N', 101, date '2024-06-10', 'P1', 'B', 'N', 7, 7, 7), " +
                 "('0002', 'NSE', 'N', 101, date '2024-06-10', 'C2', 'B', 'N', 999, 1, 1), ('0001', 'NSE', 'N', 103, date '2024-07-01', 'C1', 'B', 'N', 999, 1, 1);\n" +
-                "insert into gttaxable_exposure_bm values ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C2', 10, 500, 5, 300, 6), ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C3', 1, 100, 0, 0, 1), ('0001', 'NSE', 'F', 201, date '2024-06-15', 'C4', 2, 40, 0, 0, 0.4), ('0001', 'NSE', 'F', 202, date '2024-07-02', 'C3', 1, 100, 0, 0, 1);\n" +
-                "insert into refundadjust values ('0001', 'NSE', 'N', 101, date '2024-06-20', 'C1', 2), ('0001', 'NSE', 'N', 102, date '2024-06-21', 'C1', 1), ('0001', 'BSE', 'N', 101, date '2024-06-20', 'C2', 1), ('0002', 'NSE', 'N', 101, date '2024-06-20', 'C2', 50)");
+                "insert into gttaxable_exposure_bm (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buyqty, buyvalue, sellqty, sellvalue, brokerage) values ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C2', 10, 500, 5, 300, 6), ('0001', 'NSE', 'F', 201, date '2024-06-14', 'C3', 1, 100, 0, 0, 1), ('0001', 'NSE', 'F', 201, date '2024-06-15', 'C4', 2, 40, 0, 0, 0.4), ('0001', 'NSE', 'F', 202, date '2024-07-02', 'C3', 1, 100, 0, 0, 1);\n" +
+                "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 101, date '2024-06-20', 'C1', 2), ('0001', 'NSE', 'N', 102, date '2024-06-21', 'C1', 1), ('0001', 'BSE', 'N', 101, date '2024-06-20', 'C2', 1), ('0002', 'NSE', 'N', 101, date '2024-06-20', 'C2', 50)");
             return loVelmera;
         }
 
@@ -158,7 +167,7 @@ namespace Datum.Tests
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
-        [NeedsVisualBasic]
+        [Fact]
         public void TurnoverJoinsTheFourParts()
         {
             Velmera.branomex loVelmera = Setup();
@@ -178,7 +187,7 @@ namespace Datum.Tests
             Assert.Equal(new double[] { 40, 0.4, 0, 0.4 }, new[] { Num(loC4, "salquantity"), Num(loC4, "salevalue"), Num(loC4, "lageadjust"), Num(loC4, "notbasis") });
         }
 
-        [NeedsVisualBasic]
+        [Fact]
         public void TurnoverFailsWhenAPartFailsOrTheConnectionIsClosed()
         {
             Velmera.branomex loVelmera = Setup();
@@ -187,23 +196,6 @@ namespace Datum.Tests
 
             Assert.Null(new Turnover().getTurnover(1, "", 0, "", 0, 0, Jun01, Jun30, 0, 7, 1, "", "", "", 0, 0, 1, loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
-        }
-    }
-
-    // getTurnover calls Microsoft.VisualBasic.Strings.InStr; Debian's Mono has no Microsoft.VisualBasic
-    // assembly, so these tests are skipped (and say why) until the build provides one.
-    public class NeedsVisualBasicAttribute : FactAttribute
-    {
-        public NeedsVisualBasicAttribute()
-        {
-            try
-            {
-                Assembly.Load("Microsoft.VisualBasic, Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
-            }
-            catch (Exception)
-            {
-                Skip = "Microsoft.VisualBasic (Strings.InStr, used by getTurnover) cannot be loaded under this Mono";
-            }
         }
     }
 }
