@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Reflection;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // brokerage.brokqry.getCashTurnover (src/Sources/brokqry_subpgm81.cs): angle 5, the period's cash turnover total.
+    public class CashTurnoverTests : IDisposable
+    {
+        readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();
+
+        Velmera.branomex Login()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            maSessions.Add(loVelmera);
+            return loVelmera;
+        }
+
+        public void Dispose()
+        {
+            foreach (Velmera.branomex loVelmera in maSessions)
+            {
+                if (loVelmera.gcConn != null && loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
+            }
+        }
+
+        static readonly DateTime Jun03 = new DateTime(2024, 6, 3), Jun04 = new DateTime(2024, 6, 4);
+
+        // Firm 0001: C1 buys 10 @ 100 and sells 4 @ 110 on 3 June, C2 buys 5 @ 200 on 4 June, C3 (a PRO account)
+        // buys 1 @ 1000, C4 (an ERR account) sells 1 @ 500; a zero-quantity line, a line of 5 June and one of firm 0002.
+        const string Rows =
+            "delete from cashtrades; delete from dt_i_usermaster;\n" +
+            "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clienttype) values ('0001', 20242025, 'C1', 'IND'), ('0001', 20242025, 'C2', null), ('0001', 20242025, 'C3', 'PRO'), ('0001', 20242025, 'C4', 'ERR'), ('0002', 20242025, 'C9', 'IND');\n" +
+            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, branchcode, productcode, buysell, quantity, marketrate, brokerage) values\n" +
+            " ('0001', 'NSE', 'N', 101, date '2024-06-03', 'C1', '01', 'EQ', 'B', 10, 100, 5),\n" +
+            " ('0001', 'NSE', 'N', 101, date '2024-06-03', 'C1', '01', 'EQ', 'S', 4, 110, 2),\n" +
+            " ('0001', 'BSE', 'N', 102, date '2024-06-04', 'C2', '01', 'EQ', 'B', 5, 200, 3),\n" +
+            " ('0001', 'NSE', 'N', 101, date '2024-06-03', 'C2', '01', 'EQ', 'B', 0, 200, 0),\n" +
+            " ('0001', 'NSE', 'N', 101, date '2024-06-03', 'C3', '01', 'EQ', 'B', 1, 1000, 1),\n" +
+            " ('0001', 'NSE', 'N', 101, date '2024-06-03', 'C4', '01', 'EQ', 'S', 1, 500, 1),\n" +
+            " ('0001', 'NSE', 'N', 103, date '2024-06-05', 'C1', '01', 'EQ', 'B', 7, 100, 4),\n" +
+            " ('0002', 'NSE', 'N', 101, date '2024-06-03', 'C9', '01', 'EQ', 'B', 9, 100, 9);\n";
+
+        static DataTable Run(Velmera.branomex loVelmera, brokerage.brokqry loBrokqry, string tcExchange, int tnStart, int tnEnd, DateTime tdStart, DateTime tdEnd)
+        {
+            loBrokqry.getCashTurnover(0, tcExchange, 1, "", tnStart, tnEnd, tdStart, tdEnd, 0, 5, 0, "", "", "", 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
+            return (DataTable)typeof(brokerage.brokqry).GetField("table1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loBrokqry);
+        }
+
+        [Fact]
+        public void Angle5_TotalsTheFirmsTradesOfThePeriodWithoutProAndErrorAccounts()
+        {
+            Db.Exec(Rows);
+            Velmera.branomex loVelmera = Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+
+            DataTable loTable = Run(loVelmera, loBrokqry, "NSE?~BSE", 0, 0, Jun03, Jun04);
+            Assert.Equal("No of Records : 1", loVelmera.gcErrormessage);
+            DataRow loRow = loTable.Rows[0];
+            Assert.Equal(2m, Convert.ToDecimal(loRow["clients"]));
+            Assert.Equal(2000m, Convert.ToDecimal(loRow["buyvalue"]));
+            Assert.Equal(440m, Convert.ToDecimal(loRow["sellvalue"]));
+            Assert.Equal(10m, Convert.ToDecimal(loRow["brokerage"]));
+            Assert.Equal(2440m, Convert.ToDecimal(loRow["turnover"]));
+
+            // One exchange, one day and one settlement: only C1's NSE trades of 3 June.
+            loTable = Run(loVelmera, loBrokqry, "NSE", 101, 101, Jun03, Jun03);
+            Assert.Equal(1000m, Convert.ToDecimal(loTable.Rows[0]["buyvalue"]));
+            Assert.Equal(1440m, Convert.ToDecimal(loTable.Rows[0]["turnover"]));
+        }
+
+        [Fact]
+        public void ClosedConnectionGivesTheConnectionMessage()
+        {
+            Velmera.branomex loVelmera = Login();
+            loVelmera.gcConn.Close();
+            new brokerage.brokqry().getCashTurnover(0, "NSE", 1, "", 0, 0, Jun03, Jun04, 0, 5, 0, "", "", "", 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
+            Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+    }
+}
