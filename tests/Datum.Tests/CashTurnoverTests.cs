@@ -43,9 +43,9 @@ namespace Datum.Tests
             " ('0001', 'NSE', 'N', 103, date '2024-06-05', 'C1', '01', 'EQ', 'B', 7, 100, 4),\n" +
             " ('0002', 'NSE', 'N', 101, date '2024-06-03', 'C9', '01', 'EQ', 'B', 9, 100, 9);\n";
 
-        static DataTable Run(Velmera.branomex loVelmera, brokerage.brokqry loBrokqry, string tcExchange, int tnStart, int tnEnd, DateTime tdStart, DateTime tdEnd)
+        static DataTable Run(Velmera.branomex loVelmera, brokerage.brokqry loBrokqry, string tcExchange, int tnStart, int tnEnd, DateTime tdStart, DateTime tdEnd, string tcFirms = "", string tcMainstring = "")
         {
-            loBrokqry.getCashTurnover(0, tcExchange, 1, "", tnStart, tnEnd, tdStart, tdEnd, 0, 5, 0, "", "", "", 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
+            loBrokqry.getCashTurnover(0, tcExchange, 1, "", tnStart, tnEnd, tdStart, tdEnd, tcFirms == "" ? 0 : 1, 5, 0, "", tcMainstring, "", 0, 0, 0, loVelmera, tcFirms, 1, "", 1, "", 1, "", 1, "");
             return (DataTable)typeof(brokerage.brokqry).GetField("table1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loBrokqry);
         }
 
@@ -69,6 +69,28 @@ namespace Datum.Tests
             loTable = Run(loVelmera, loBrokqry, "NSE", 101, 101, Jun03, Jun03);
             Assert.Equal(1000m, Convert.ToDecimal(loTable.Rows[0]["buyvalue"]));
             Assert.Equal(1440m, Convert.ToDecimal(loTable.Rows[0]["turnover"]));
+
+            // Both firms (tnIgnorefirmnumber with a firm list): C9 of firm 0002 comes in.
+            loTable = Run(loVelmera, loBrokqry, "NSE", 101, 101, Jun03, Jun03, "0001?~0002");
+            Assert.Equal(2m, Convert.ToDecimal(loTable.Rows[0]["clients"]));
+            Assert.Equal(1900m, Convert.ToDecimal(loTable.Rows[0]["buyvalue"]));
+
+            // A harmless mistake: the dates the wrong way round give the empty total.
+            loTable = Run(loVelmera, loBrokqry, "NSE", 0, 0, Jun04, Jun03);
+            Assert.Equal("No of Records : 1", loVelmera.gcErrormessage);
+            Assert.Equal(0m, Convert.ToDecimal(loTable.Rows[0]["clients"]));
+            Assert.Equal(DBNull.Value, loTable.Rows[0]["turnover"]);
+        }
+
+        [Fact]
+        public void BadCallerFilterGivesTheErrorMessageAndClosesTheConnection()
+        {
+            Db.Exec(Rows);
+            Velmera.branomex loVelmera = Login();
+            Run(loVelmera, new brokerage.brokqry(), "NSE", 0, 0, Jun03, Jun04, "", " and s.nosuchcolumn = 1");
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            Assert.Contains("getCashTurnover", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
         [Fact]
