@@ -4103,19 +4103,11 @@ begin
 end;
 $$ language plpgsql;
 
-create or replace function to_char(p_date timestamp, p_format text, p_nls text) returns text as $$
-begin
-  return pg_catalog.to_char(p_date, p_format);
-end;
-$$ language plpgsql;
-
 create or replace function getdate() returns timestamp as $$
 begin
   return localtimestamp(0);
 end;
 $$ language plpgsql;
-
-create or replace view all_tables as select upper(n.nspname)::varchar(128) as owner, upper(c.relname)::varchar(128) as table_name, to_char(s.last_analyze, 'YYYY-MM-DD HH24:MI:SS')::varchar(19) as last_analyzed from pg_class c join pg_namespace n on n.oid = c.relnamespace left join pg_stat_all_tables s on s.relid = c.oid where c.relkind in ('r', 'p');
 
 create or replace function sil_ir_recd_code(tnRecctyp numeric) returns varchar as $$
 begin
@@ -4123,29 +4115,9 @@ begin
 end;
 $$ language plpgsql;
 
-create or replace function rowid(anyelement) returns varchar language sql immutable as $$ select md5($1::text)::varchar $$;
-
-create or replace function rowidtochar(varchar) returns varchar language sql immutable as $$ select $1 $$;
-
-create or replace function to_date(timestamp without time zone) returns timestamp without time zone language sql immutable as $$ select date_trunc('day', $1) $$;
-
 create sequence ldx_log1010_id_seq;
 
-create or replace function to_char(p_text text) returns text as $$
-begin
-  return p_text;
-end;
-$$ language plpgsql immutable;
-
 create or replace view billinst_vw as select firmnumber, client_cd, branch_cd from client_mst;
-
-create or replace function nvl(p_value timestamp, p_default text) returns timestamp as $$
-begin
-  return coalesce(p_value, nullif(p_default, '')::timestamp);
-end;
-$$ language plpgsql immutable;
-
-create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') || coalesce($2, '') end $$;
 
 create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumber varchar, tcfinancialyear varchar, tcsegmentcode varchar, tcbooktypecode varchar, tnvallan numeric, tcsymbol varchar, tdtransactiondate date, tnadjustfactor numeric) returns integer language plpgsql as $$
 declare
@@ -4170,8 +4142,6 @@ begin
   get diagnostics lnrows = row_count;
   return lnrows;
 end $$;
-
-create or replace function to_date(text, text) returns oracle.date language sql immutable as $$ select case when $1 = '' then null else oracle.to_date($1, $2) end $$;
 
 create or replace function todate(date) returns date language sql immutable as $$ select $1 $$;
 
