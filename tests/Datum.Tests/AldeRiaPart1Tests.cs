@@ -10,16 +10,6 @@ namespace Datum.Tests
     {
         readonly AldeRia.branomex loAldeRia = new AldeRia.branomex();
 
-        static string[] Col(DataTable toTable, string tcColumn) =>
-            toTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn])).ToArray();
-
-        static Velmera.branomex Closed()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            loVelmera.gcConn.Close();
-            return loVelmera;
-        }
-
         [Fact]
         public void Benmaster_angles_filter_open_and_due_instructions()
         {
@@ -31,11 +21,11 @@ insert into vw_beninstructionmaster values ('0001', '2024-06-04', 4, 'D4', '2024
 insert into vw_beninstructionmaster values ('0002', '2024-06-01', 1, 'D9', '2024-06-10', 'S9', 'OTHER', 100, 10, 0);");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loAll = loAldeRia.getBenmaster(1, 1, "", " AND VW_BENINSTRUCTIONMASTER.INSORDBY <> 'HARI'", "", "ORACLE", loVelmera);
-            Assert.Equal(new[] { "S1", "S2", "S3" }, Col(loAll, "INSSLIPNO").OrderBy(s => s).ToArray());
+            Assert.Equal(new[] { "S1", "S2", "S3" }, Db.Col(loAll, "INSSLIPNO").OrderBy(s => s).ToArray());
             Assert.Equal("No Of Rows Get Affected : 3", loVelmera.gcErrormessage);
             Assert.Equal(3, loAldeRia.getBenmaster(2, 1, "", "", "", "ORACLE", loVelmera).Rows.Count);
-            Assert.Equal(new[] { "S1" }, Col(loAldeRia.getBenmaster(3, 1, "", "", "", "ORACLE", loVelmera), "INSSLIPNO"));
-            Velmera.branomex loClosed = Closed();
+            Assert.Equal(new[] { "S1" }, Db.Col(loAldeRia.getBenmaster(3, 1, "", "", "", "ORACLE", loVelmera), "INSSLIPNO"));
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getBenmaster(1, 1, "", "", "", "ORACLE", loClosed));
             Assert.StartsWith("Can Not Open The Data Connection", loClosed.gcErrormessage);
         }
@@ -49,8 +39,8 @@ insert into vw_ncicpackcodechgexception (firmno, yearmonth, deldate, interview_i
 insert into vw_ncicpackcodechgexception (firmno, yearmonth, deldate, interview_imot_comstartdt, slipno, subcode, accname, accadd1, accadd2, acccity, accdist, accstate) values ('0001', 2023, '2023-06-06', 0, 'SL3', 'A1', 'OLD', 'A', 'B', 'C', 'D', 'E');");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loAldeRia.getScripchgexception(1, 1, "", "", " ORDER BY SLIPNO", loVelmera);
-            Assert.Equal(new[] { "SL1", "SL2" }, Col(loTable, "SLIPNO"));
-            Assert.Equal(new[] { "TRUE", "FALSE" }, Col(loTable, "CTYPE"));
+            Assert.Equal(new[] { "SL1", "SL2" }, Db.Col(loTable, "SLIPNO"));
+            Assert.Equal(new[] { "TRUE", "FALSE" }, Db.Col(loTable, "CTYPE"));
             Assert.Equal("RAM  MG ROAD  FORT  MUMBAI  MUMBAI  MH", loTable.Rows[0]["ACCNAME"]);
             Assert.Equal("No Of Rows Get Affected : 2", loVelmera.gcErrormessage);
             Assert.Single(loAldeRia.getScripchgexception(1, 1, "", " And VW_NCICPACKCODECHGEXCEPTION.SUBCODE = 'A2'", "", loVelmera).Rows);
@@ -65,10 +55,10 @@ insert into bankbranch values ('CUR', 'BR2', 'HDFC FORT', '0001', 2023);
 insert into bankbranch values ('CUR', 'BR3', 'SBI ANDHERI', '0002', 2024);");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loAldeRia.getBranchlimit(1, 1, "", "", "", loVelmera);
-            Assert.Equal(new[] { "BR1" }, Col(loTable, "BRANCHCODE"));
+            Assert.Equal(new[] { "BR1" }, Db.Col(loTable, "BRANCHCODE"));
             Assert.Equal("SAV", loTable.Rows[0]["BANKTYPE"]);
             Assert.Equal("Total Records Selected------1", loVelmera.gcErrormessage);
-            Velmera.branomex loClosed = Closed();
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getBranchlimit(1, 1, "", "", "", loClosed));
             Assert.Equal("Connection is not open,Check network", loClosed.gcErrormessage);
         }
@@ -83,11 +73,11 @@ insert into rb_ld_branchmaster (day_id, firm_id, branchcode, description, isdele
 insert into rb_ld_branchmaster (day_id, firm_id, branchcode, description) values (1, 2, 'B9', 'OTHER FIRM');");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loAldeRia.getBranchmaster(1, 1, "", "", "", "ORACLE", loVelmera);
-            Assert.Equal(new[] { "B1", "B2" }, Col(loTable, "BRANCHCODE"));
+            Assert.Equal(new[] { "B1", "B2" }, Db.Col(loTable, "BRANCHCODE"));
             Assert.Equal("datarows2", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
-            Assert.Equal(new[] { "B1", "B2", "B3" }, Col(loAldeRia.getBranchmaster(4, 1, "", "", "", "ORACLE", Db.Login()), "BRANCHCODE"));
-            Velmera.branomex loClosed = Closed();
+            Assert.Equal(new[] { "B1", "B2", "B3" }, Db.Col(loAldeRia.getBranchmaster(4, 1, "", "", "", "ORACLE", Db.Login()), "BRANCHCODE"));
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getBranchmaster(1, 1, "", "", "", "ORACLE", loClosed));
             Assert.Equal("No Connection with database : Datum", loClosed.gcErrormessage);
         }
@@ -103,7 +93,7 @@ insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, famil
 insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST');
 insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2');");
             Velmera.branomex loVelmera = Db.Login("C01", true);
-            Assert.Equal(new[] { "01", "02" }, Col(loAldeRia.getBranchmaster(7, 1, "", "", "", "ORACLE", loVelmera), "BRANCHCODE"));
+            Assert.Equal(new[] { "01", "02" }, Db.Col(loAldeRia.getBranchmaster(7, 1, "", "", "", "ORACLE", loVelmera), "BRANCHCODE"));
             Db.Exec("delete from dt_branchlogin;");
         }
 
@@ -124,7 +114,7 @@ insert into tblcity values ('MUM', 'MUMBAI');
 insert into clientbeneficiary (cstaccno, cstbenname, cstbensex, cstbencity, cstbranchcode) values ('C1', ' LAXMI ', 'F', 'MUM', 'B1');");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loAldeRia.getClientbankdetails(1, 1, "", " And mst.cststatus = 'A'", "", loVelmera);
-            Assert.Equal(new[] { "C1", "C2" }, Col(loTable, "CSTACCNO").OrderBy(s => s).ToArray());
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "CSTACCNO").OrderBy(s => s).ToArray());
             DataRow loRam = loTable.Select("CSTACCNO = 'C1'")[0], loSita = loTable.Select("CSTACCNO = 'C2'")[0];
             Assert.Equal(new object[] { "MAHARASHTRA", "KARNATAKA" }, new[] { loRam["FRMSTATE"], loSita["FRMSTATE"] });
             Assert.Equal(new object[] { "PUNE", "HDFC BANK", "FORT BRANCH", "VERIFIED", "(RAMU)", "LAXMI", "Female", "MUMBAI", "RETAIL" },
@@ -156,14 +146,14 @@ insert into exchange_master values ('0002', 'MCX', 'S3', 'COMMODITY', 'IND3', 'M
 insert into sector_tbl values ('S1', 'BANKING', null), ('S2', 'METALS', null), ('S3', 'ENERGY', null), ('S4', 'GONE', '2020-01-01');");
             Velmera.branomex loVelmera = Db.Login();
             DataSet loAll = loAldeRia.getExchangemaster(1, 1, loVelmera);
-            Assert.Equal(new[] { "BOMBAY", "COMMODITY", "NATIONAL" }, Col(loAll.Tables[0], "EXCH_DESC"));
-            Assert.Equal(new[] { "BANKING", "ENERGY", "METALS" }, Col(loAll.Tables[1], "DESCRIPTION"));
+            Assert.Equal(new[] { "BOMBAY", "COMMODITY", "NATIONAL" }, Db.Col(loAll.Tables[0], "EXCH_DESC"));
+            Assert.Equal(new[] { "BANKING", "ENERGY", "METALS" }, Db.Col(loAll.Tables[1], "DESCRIPTION"));
             Assert.Equal("OK", loVelmera.gcErrormessage);
             DataSet loFirm = loAldeRia.getExchangemaster(1, 3, Db.Login());
             Assert.Equal(6, loFirm.Tables.Count);
-            Assert.Equal(new[] { "BOMBAY", "NATIONAL" }, Col(loFirm.Tables[0], "EXCH_DESC"));
-            Assert.Equal(new[] { "S1", "S2" }, Col(loFirm.Tables[1], "SECTOR").OrderBy(s => s).ToArray());
-            Velmera.branomex loClosed = Closed();
+            Assert.Equal(new[] { "BOMBAY", "NATIONAL" }, Db.Col(loFirm.Tables[0], "EXCH_DESC"));
+            Assert.Equal(new[] { "S1", "S2" }, Db.Col(loFirm.Tables[1], "SECTOR").OrderBy(s => s).ToArray());
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getExchangemaster(1, 2, loClosed));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
         }
@@ -178,7 +168,7 @@ insert into admn$echkmkr (cclg_clg_id, year, cexchange_cd, cheq_num, nchk_rate) 
 insert into admn$echkmkr (cclg_clg_id, year, cexchange_cd, cheq_num, nchk_rate) values ('0001', '20232024', 'NSE', 'CH4', 13);");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loNse = loAldeRia.getExchangeparameterchkmkr(1, 1, "", "", "ORACLE", "", "NSE", "ADD", loVelmera);
-            Assert.Equal(new[] { "CH1", "CH2" }, Col(loNse, "CHEQ_NUM").OrderBy(s => s).ToArray());
+            Assert.Equal(new[] { "CH1", "CH2" }, Db.Col(loNse, "CHEQ_NUM").OrderBy(s => s).ToArray());
             Assert.Equal("Total Rows In DataTable: 2", loVelmera.gcErrormessage);
             DataTable loBlank = loAldeRia.getExchangeparameterchkmkr(1, 1, "", "", "ORACLE", "", "MCX", "EDIT", Db.Login());
             Assert.Equal(new object[] { "MCX", "EDIT", "20242025", "ORACLE" }, new[] { "CEXCHANGE_CD", "COPERATION", "YEAR", "BACKEND" }.Select(c => loBlank.Rows[0][c]).ToArray());
@@ -200,12 +190,12 @@ insert into itemtable values ('V1', 'V1', 'RVERSCD_IRECCTYP', 3, 60, 99, 50, 300
 insert into itemtable values ('V2', 'V1', 'RVERSCD_IRECCTYP', 1, 0, 99, 50, 100);");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loAldeRia.getbooktypelookup(1, 1, "", "public", "", "ORACLE", 0, loVelmera);
-            Assert.Equal(new[] { "1", "2" }, Col(loTable, "IRECCTYP"));
-            Assert.Equal(new[] { "EQUITY BOOK", "DEBT BOOK" }, Col(loTable, "DESCRIPTION"));
+            Assert.Equal(new[] { "1", "2" }, Db.Col(loTable, "IRECCTYP"));
+            Assert.Equal(new[] { "EQUITY BOOK", "DEBT BOOK" }, Db.Col(loTable, "DESCRIPTION"));
             Assert.Equal("Rows returned: 2", loVelmera.gcErrormessage);
             Assert.Null(loAldeRia.getbooktypelookup(1, 1, "", "public; drop", "", "ORACLE", 0, loVelmera));
             Assert.Equal("Invalid schema name.", loVelmera.gcErrormessage);
-            Velmera.branomex loClosed = Closed();
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getbooktypelookup(1, 1, "", "public", "", "ORACLE", 0, loClosed));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
         }
@@ -218,11 +208,11 @@ insert into structureversionlookup values ('0001', 'e011', 'C1', ' ALPHA '), ('0
 insert into st01_lmhasexplanation values ('C1', 'ALPHA LTD', '0001', null), ('C2', 'BETA LTD', '0001', 'Y'), ('C9', 'OTHER LTD', '0001', null);");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loAldeRia.getcompanylisttable(1, 1, "", "", "", "", loVelmera);
-            Assert.Equal(new[] { "C1" }, Col(loTable, "COMPANYCODE"));
+            Assert.Equal(new[] { "C1" }, Db.Col(loTable, "COMPANYCODE"));
             Assert.Equal("ALPHA", loTable.Rows[0]["COMPANYNAME"]);
             Assert.Equal("ROWS RETURNED: 1", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1", "C2" }, Col(loAldeRia.getcompanylisttable(5, 1, "", "", " ORDER BY 1", "", loVelmera), "COMPANYCODE"));
-            Assert.Equal(new[] { "ALPHA LTD" }, Col(loAldeRia.getcompanylisttable(99, 1, "", "", "", "", loVelmera), "COMPANYNAME"));
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loAldeRia.getcompanylisttable(5, 1, "", "", " ORDER BY 1", "", loVelmera), "COMPANYCODE"));
+            Assert.Equal(new[] { "ALPHA LTD" }, Db.Col(loAldeRia.getcompanylisttable(99, 1, "", "", "", "", loVelmera), "COMPANYNAME"));
             Assert.Null(loAldeRia.getcompanylisttable(1, 1, "", "", " AND nosuchcolumn = 1", "", loVelmera));
             Assert.StartsWith("CATCH ERROR: ", loVelmera.gcErrormessage);
         }
@@ -236,7 +226,7 @@ insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, 
 insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker) values ('0001', '20232024', 'NSE', 'A', 0.3, 'U1');
 insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker) values ('0002', '20242025', 'NSE', 'A', 0.4, 'U1');");
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Equal(new[] { "BSE", "NSE" }, Col(loAldeRia.getExchangeparameter(1, 1, " order by excode", "", "ORACLE", "", "", "A", loVelmera), "EXCODE"));
+            Assert.Equal(new[] { "BSE", "NSE" }, Db.Col(loAldeRia.getExchangeparameter(1, 1, " order by excode", "", "ORACLE", "", "", "A", loVelmera), "EXCODE"));
             DataTable loNse = loAldeRia.getExchangeparameter(1, 1, "", "", "ORACLE", "", "NSE", "A", loVelmera);
             Assert.Equal(0.1m, loNse.Rows[0]["NSTTBUY"]);
             DataTable loBlank = loAldeRia.getExchangeparameter(1, 1, "", "", "ORACLE", "", "MCX", "M", loVelmera);
@@ -244,9 +234,9 @@ insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, 
                 new[] { "EXCODE", "CAPPTYPE", "CFINYEAR", "CSTATUS", "CENTRYMODE", "CACTIVE", "NSTTBUY" }.Select(c => loBlank.Rows[0][c]).ToArray());
             Assert.Equal("DataTable Loaded with 1", loVelmera.gcErrormessage);
             DataTable loUnchecked = loAldeRia.getExchangeparameter(2, 1, "", "", "ORACLE", "", "", "A", loVelmera);
-            Assert.Equal(new[] { "NSE" }, Col(loUnchecked, "EXCODE"));
+            Assert.Equal(new[] { "NSE" }, Db.Col(loUnchecked, "EXCODE"));
             Assert.Equal("Y", loUnchecked.Rows[0]["CSELECT"]);
-            Velmera.branomex loClosed = Closed();
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getExchangeparameter(1, 1, "", "", "ORACLE", "", "NSE", "A", loClosed));
             Assert.Equal("No database Connection Found.", loClosed.gcErrormessage);
         }
@@ -262,14 +252,14 @@ insert into acbalance values ('0001', 2024, '01', 'C1', 0, 100, 0, 100), ('0001'
         {
             Db.Exec(Accounts_Sql);
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Equal(new[] { "B1" }, Col(loAldeRia.getAccountlisttable(12, 1, "", "", "", "", loVelmera), "ACCODE"));
+            Assert.Equal(new[] { "B1" }, Db.Col(loAldeRia.getAccountlisttable(12, 1, "", "", "", "", loVelmera), "ACCODE"));
             Assert.Equal("No of Records : 1", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1" }, Col(loAldeRia.getAccountlisttable(1, 1, "", "", "", "", loVelmera), "ACCODE"));
+            Assert.Equal(new[] { "C1" }, Db.Col(loAldeRia.getAccountlisttable(1, 1, "", "", "", "", loVelmera), "ACCODE"));
             DataTable loBalances = loAldeRia.getAccountlisttable(5, 1, "", "", "", "", loVelmera);
-            Assert.Equal(new[] { "C1" }, Col(loBalances, "ACCODE"));
+            Assert.Equal(new[] { "C1" }, Db.Col(loBalances, "ACCODE"));
             Assert.Equal(100m, loBalances.Rows[0]["CLOSING"]);
-            Assert.Equal(new[] { "C1", "C2" }, Col(loAldeRia.getAccountlisttable(42, 1, "", "", " order by b.accode", "", loVelmera), "ACCODE"));
-            Velmera.branomex loClosed = Closed();
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loAldeRia.getAccountlisttable(42, 1, "", "", " order by b.accode", "", loVelmera), "ACCODE"));
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getAccountlisttable(12, 1, "", "", "", "", loClosed));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
         }
@@ -281,7 +271,7 @@ insert into acbalance values ('0001', 2024, '01', 'C1', 0, 100, 0, 100), ('0001'
 insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '02', 0, 0, 0, 0, 0, 0, 0, 0, 0);");
             Velmera.branomex loVelmera = Db.Login("C02", true);
             Db.Exec("delete from dt_branchlogin;");
-            Assert.Equal(new[] { "C2" }, Col(loAldeRia.getAccountlisttable(42, 1, "", "", "", "", loVelmera), "ACCODE"));
+            Assert.Equal(new[] { "C2" }, Db.Col(loAldeRia.getAccountlisttable(42, 1, "", "", "", "", loVelmera), "ACCODE"));
             Assert.Empty(loAldeRia.getAccountlisttable(5, 1, "", "", "", "", loVelmera).Rows);
         }
 
@@ -294,12 +284,12 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
             Db.Exec(Clients_Sql);
             Velmera.branomex loVelmera = Db.Login();
             DataTable loAll = loAldeRia.getClientlisttable(2, 1, "", "", " order by party_code", "", "ORACLE", loVelmera);
-            Assert.Equal(new[] { "C1", "C2" }, Col(loAll, "PARTY_CODE"));
-            Assert.Equal(new[] { "1", "0" }, Col(loAll, "ACTIVE"));
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loAll, "PARTY_CODE"));
+            Assert.Equal(new[] { "1", "0" }, Db.Col(loAll, "ACTIVE"));
             Assert.Equal("ABCDE1234F", loAll.Rows[0]["PAN"]);
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1" }, Col(loAldeRia.getClientlisttable(3, 1, "", "", "", "", "ORACLE", loVelmera), "PARTY_CODE"));
-            Velmera.branomex loClosed = Closed();
+            Assert.Equal(new[] { "C1" }, Db.Col(loAldeRia.getClientlisttable(3, 1, "", "", "", "", "ORACLE", loVelmera), "PARTY_CODE"));
+            Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getClientlisttable(2, 1, "", "", "", "", "ORACLE", loClosed));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
         }
@@ -311,7 +301,7 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
 insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '02', 0, 0, 0, 0, 0, 0, 0, 0, 0);");
             Velmera.branomex loVelmera = Db.Login("C02", true);
             Db.Exec("delete from dt_branchlogin;");
-            Assert.Equal(new[] { "C2" }, Col(loAldeRia.getClientlisttable(9, 1, "", "", "", "", "ORACLE", loVelmera), "PARTY_CODE"));
+            Assert.Equal(new[] { "C2" }, Db.Col(loAldeRia.getClientlisttable(9, 1, "", "", "", "", "ORACLE", loVelmera), "PARTY_CODE"));
         }
     }
 }

@@ -12,11 +12,6 @@ namespace Datum.Tests
         static readonly DateTime Jun28 = new DateTime(2024, 6, 28), Jun30 = new DateTime(2024, 6, 30);
         static readonly AldeRia.branomex Alderia = new AldeRia.branomex();
 
-        static string[] Column(DataTable loTable, string tcColumn)
-        {
-            return loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
-        }
-
         [Fact]
         public void BranchsecurityOfAFirmAndClosedConnection()
         {
@@ -24,7 +19,7 @@ namespace Datum.Tests
             Db.Exec("delete from cm_firm;\ninsert into cm_firm (firm_id, firm_typecode, phone, defaultcity, active) values ('0001', 'HO', '111', 'Mumbai', 1), ('0002', 'BR', '222', 'Pune', 1)");
             DataTable loFirm = Alderia.Branchsecurity("0001", "datum", loVelmera);
             Assert.Equal("Successfully looked up1", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "Mumbai" }, Column(loFirm, "DEFAULTCITY"));
+            Assert.Equal(new[] { "Mumbai" }, Db.Column(loFirm, "DEFAULTCITY"));
             // the job closes the connection it used
             Assert.Null(Alderia.Branchsecurity("0001", "datum", loVelmera));
             Assert.Equal("Database access error", loVelmera.gcErrormessage);
@@ -51,7 +46,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = BrokerageSetup();
             DataTable loRates = Alderia.Clientscripbrokerage(4, 1, "", "", " and clientcode = 'C1'", "", "", "ORACLE", Jun28, Jun28, loVelmera);
             Assert.Equal("Rows : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "INFY", "TCS" }, Column(loRates, "scripcode"));
+            Assert.Equal(new[] { "INFY", "TCS" }, Db.Column(loRates, "scripcode"));
             Assert.Equal(0.05m, Convert.ToDecimal(loRates.Rows[0]["tradebrokerage"]));
             Assert.Equal("Alpha", Convert.ToString(loRates.Rows[0]["clientname"]));
 
@@ -66,8 +61,8 @@ namespace Datum.Tests
             loVelmera = Db.Login();
             DataTable loBoth = Alderia.Clientscripbrokerage(6, 1, "", "", "", "", "", "ORACLE", Jun28, Jun28, loVelmera);
             Assert.Equal("Rows : 6", loVelmera.gcErrormessage);
-            Assert.Equal(3, Column(loBoth, "recordtype").Count(x => x == "S"));
-            Assert.Equal(new[] { "C1", "C1", "C1", "C1", "C2", "C2" }, Column(loBoth, "clientcode"));
+            Assert.Equal(3, Db.Column(loBoth, "recordtype").Count(x => x == "S"));
+            Assert.Equal(new[] { "C1", "C1", "C1", "C1", "C2", "C2" }, Db.Column(loBoth, "clientcode"));
         }
 
         [Fact]
@@ -90,11 +85,11 @@ namespace Datum.Tests
                 "('0002', '" + loVelmera.gnFinancialyear + "', 'F4', 'Family four', 'C5', 'CM', date '2024-04-01', 1, 'N')");
             DataTable loFamily = Alderia.getfamilysegactivate(1, 1, "ORACLE", "", "", "", loVelmera);
             Assert.Equal("Rows : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1", "C2" }, Column(loFamily, "COL_CLIENT_CODE").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(loFamily, "COL_CLIENT_CODE").OrderBy(x => x).ToArray());
 
             loVelmera = Db.Login();
             loFamily = Alderia.getfamilysegactivate(1, 1, "ORACLE", "", " AND COL_SEGMENT = 'FO'", "", loVelmera);
-            Assert.Equal(new[] { "C2" }, Column(loFamily, "COL_CLIENT_CODE"));
+            Assert.Equal(new[] { "C2" }, Db.Column(loFamily, "COL_CLIENT_CODE"));
             Assert.Null(Alderia.getfamilysegactivate(1, 1, "ORACLE", "", "", "", loVelmera));
             Assert.Equal("5#SQL connection error.", loVelmera.gcErrormessage);
         }
@@ -121,11 +116,11 @@ namespace Datum.Tests
             Assert.Equal("National", Convert.ToString(loBooks.Rows[0]["EXCH_NAME"]));
 
             loBooks = Alderia.getActualdeliverydetails(0, "NSE", 1, "", 101, 102, 2, 1, "", "", "", loVelmera);
-            Assert.Equal(new[] { "101", "102" }, Column(loBooks, "BOOK_NO").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "101", "102" }, Db.Column(loBooks, "BOOK_NO").OrderBy(x => x).ToArray());
 
             DataTable loDelivery = Alderia.getActualdeliverydetails(1, "", 0, "", 0, 0, 1001, 0, "0", "", " And Acctrno = 'A1'", loVelmera);
             Assert.Equal("RESULTSET:2", loVelmera.gcErrormessage);
-            Assert.Equal(17m, Column(loDelivery, "QTY").Sum(x => Convert.ToDecimal(x)));
+            Assert.Equal(17m, Db.Column(loDelivery, "QTY").Sum(x => Convert.ToDecimal(x)));
         }
 
         [Fact]
@@ -134,10 +129,10 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = BookSetup();
             DataTable loRights = Alderia.getFirmrights(1, "", loVelmera);
             Assert.Equal("RESULTSET:2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "BSE", "NSE" }, Column(loRights, "EXCH_CODE"));
+            Assert.Equal(new[] { "BSE", "NSE" }, Db.Column(loRights, "EXCH_CODE"));
 
             loRights = Alderia.getFirmrights(2, "OPER2", loVelmera);
-            Assert.Equal(new[] { "102" }, Column(loRights, "BOOK_NO"));
+            Assert.Equal(new[] { "102" }, Db.Column(loRights, "BOOK_NO"));
 
             loRights = Alderia.getFirmrights(3, "", loVelmera);
             Assert.Equal("RESULTSET:3", loVelmera.gcErrormessage);
@@ -155,7 +150,7 @@ namespace Datum.Tests
                 "('U2', 'B1', 'Issued', 'DIS', 'C1', 11, 20, 'I'), ('U1', 'B1', 'Issued', 'DIS', 'C1', 1, 10, 'I'), ('U3', 'B2', 'Issued', 'DIS', 'C2', 21, 30, 'I')");
             DataTable loSlips = Alderia.getslipbook(1, 1, "", "cclientcode = 'C1'", "", loVelmera);
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "U1", "U2" }, Column(loSlips, "CUNICODENUMBER"));
+            Assert.Equal(new[] { "U1", "U2" }, Db.Column(loSlips, "CUNICODENUMBER"));
             Assert.Equal(4, loSlips.PrimaryKey.Length);
 
             Assert.Null(Alderia.getslipbook(1, 1, "", "", "", loVelmera));
@@ -184,12 +179,12 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = SettlementSetup();
             DataTable loSettlement = Alderia.getSettlementmaster(1, 5, "NSE", "1", 101, Jun28, loVelmera);
             Assert.Equal("No of records fetched - 1", loVelmera.gcErrormessage);
-            Assert.Equal("101", Column(loSettlement, "parameter3")[0]);
+            Assert.Equal("101", Db.Column(loSettlement, "parameter3")[0]);
             Assert.Equal(new DateTime(2024, 7, 1), Convert.ToDateTime(loSettlement.Rows[0]["payoutdate"]));
 
             // angle 6: the open settlements of the book started by the day
             loSettlement = Alderia.getSettlementmaster(1, 6, "NSE", "1", -1, Jun28, loVelmera);
-            Assert.Equal(new[] { "101" }, Column(loSettlement, "gcdrcr"));
+            Assert.Equal(new[] { "101" }, Db.Column(loSettlement, "gcdrcr"));
 
             // angle 1: the list of the year (every firm), open ones
             loSettlement = Alderia.getSettlementmaster(1, 1, "NSE", "", 0, Jun28, loVelmera);
@@ -197,9 +192,9 @@ namespace Datum.Tests
 
             // angle 89: F&O settlements from the day on; 10: one settlement of a book
             loSettlement = Alderia.getSettlementmaster(1, 89, "", "", 0, Jun28, loVelmera);
-            Assert.Equal(new[] { "201" }, Column(loSettlement, "parameter3"));
+            Assert.Equal(new[] { "201" }, Db.Column(loSettlement, "parameter3"));
             loSettlement = Alderia.getSettlementmaster(1, 10, "BSE", "1", 101, Jun28, loVelmera);
-            Assert.Equal(new[] { "BSE" }, Column(loSettlement, "gcexch"));
+            Assert.Equal(new[] { "BSE" }, Db.Column(loSettlement, "gcexch"));
         }
 
         [Fact]
@@ -213,13 +208,13 @@ namespace Datum.Tests
             DataTable loSettlement = Alderia.getSettlementmaster(1, 98, "", "", 0, Jun28, loVelmera);
             Assert.Equal(new[] { "BSE101", "NSE101", "NSE201" }, loSettlement.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["parameter1"]) + r["parameter3"]).ToArray());
             loSettlement = Alderia.getSettlementmaster(1, 99, "", "", 0, Jun28, loVelmera);
-            Assert.Equal(new[] { "NSE" }, Column(loSettlement, "gcexch"));
+            Assert.Equal(new[] { "NSE" }, Db.Column(loSettlement, "gcexch"));
 
             // 509: every firm's settlements of the exchange on the day; 11: a book's, closed ones too
             loSettlement = Alderia.getSettlementmaster(1, 509, "NSE", "", 0, Jun28, loVelmera);
-            Assert.Equal(new[] { "0001", "0001", "0002" }, Column(loSettlement, "firmnumber").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "0001", "0001", "0002" }, Db.Column(loSettlement, "firmnumber").OrderBy(x => x).ToArray());
             loSettlement = Alderia.getSettlementmaster(1, 11, "NSE", "1", 0, Jun28, loVelmera);
-            Assert.Equal(new[] { "101" }, Column(loSettlement, "parameter3"));
+            Assert.Equal(new[] { "101" }, Db.Column(loSettlement, "parameter3"));
 
             // 60 takes an empty result as it is
             loSettlement = Alderia.getSettlementmaster(1, 60, "NSE", "1", 0, new DateTime(2024, 4, 1), loVelmera);
@@ -267,17 +262,17 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = DematSetup();
             DataTable loDemat = Demat(loVelmera, 4, "", Jun28);
             Assert.Equal("Record Count 4", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "1", "2", "3", "6" }, Column(loDemat, "TRANSSTATUS"));
-            Assert.Equal(new[] { "C2", "C1", "C1", "C3" }, Column(loDemat, "party_code"));
+            Assert.Equal(new[] { "1", "2", "3", "6" }, Db.Column(loDemat, "TRANSSTATUS"));
+            Assert.Equal(new[] { "C2", "C1", "C1", "C3" }, Db.Column(loDemat, "party_code"));
 
             loVelmera = Db.Login();
-            Assert.Equal(new[] { "C2" }, Column(Demat(loVelmera, 4, "T", Jun28), "party_code"));
+            Assert.Equal(new[] { "C2" }, Db.Column(Demat(loVelmera, 4, "T", Jun28), "party_code"));
             loVelmera = Db.Login();
             loDemat = Demat(loVelmera, 6, "", Jun28);
-            Assert.Equal(new[] { "A", "B", "C", "D" }, Column(loDemat, "incomfrom"));
-            Assert.Equal(new[] { "0", "0", "0", "0" }, Column(loDemat, "TRANSSTATUS"));
+            Assert.Equal(new[] { "A", "B", "C", "D" }, Db.Column(loDemat, "incomfrom"));
+            Assert.Equal(new[] { "0", "0", "0", "0" }, Db.Column(loDemat, "TRANSSTATUS"));
             loVelmera = Db.Login();
-            Assert.Equal(new[] { "INFY" }, Column(Demat(loVelmera, 8, "", Jun28), "SCRIP_CD"));
+            Assert.Equal(new[] { "INFY" }, Db.Column(Demat(loVelmera, 8, "", Jun28), "SCRIP_CD"));
         }
 
         [Fact]
@@ -320,24 +315,24 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = BillSetup();
             DataTable loBills = Billinformation(loVelmera, 0, 1);
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "Alpha", "Beta" }, Column(loBills, "clientname").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "Alpha", "Beta" }, Db.Column(loBills, "clientname").OrderBy(x => x).ToArray());
 
             // 2: with every opening balance; 3: debit bills with the opening ones; 11: credit bills
             loBills = Billinformation(loVelmera, 0, 2);
             Assert.Equal(1350m, Convert.ToDecimal(loBills.Select("clientcode = 'C1'")[0]["closingbalance"]));
             Assert.Equal(-500m, Convert.ToDecimal(loBills.Select("clientcode = 'C2'")[0]["closingbalance"]));
             loBills = Billinformation(loVelmera, 0, 3);
-            Assert.Equal(new[] { "300" }, Column(loBills, "openingbalance").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
-            Assert.Equal(new[] { "C2" }, Column(Billinformation(loVelmera, 0, 11), "clientcode"));
+            Assert.Equal(new[] { "300" }, Db.Column(loBills, "openingbalance").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(new[] { "C2" }, Db.Column(Billinformation(loVelmera, 0, 11), "clientcode"));
 
             // 5: totals by settlement of every exchange; 4: the bills' trades with the client's account
             loBills = Billinformation(loVelmera, 1, 5);
-            Assert.Equal(new[] { "100", "101" }, Column(loBills, "settlementno"));
+            Assert.Equal(new[] { "100", "101" }, Db.Column(loBills, "settlementno"));
             Assert.Equal(500m, Convert.ToDecimal(loBills.Rows[1]["creditamount"]));
             loBills = Billinformation(loVelmera, 0, 4);
-            Assert.Equal(new[] { "INFY", "TCS", "INFY" }, Column(loBills, "security_cd"));
-            Assert.Equal(new[] { "F1", "F1", "F2" }, Column(loBills, "familycode"));
-            Assert.Equal("B2", Column(loBills, "billdata")[2]);
+            Assert.Equal(new[] { "INFY", "TCS", "INFY" }, Db.Column(loBills, "security_cd"));
+            Assert.Equal(new[] { "F1", "F1", "F2" }, Db.Column(loBills, "familycode"));
+            Assert.Equal("B2", Db.Column(loBills, "billdata")[2]);
         }
 
         [Fact]
@@ -346,9 +341,9 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = BillSetup();
             // 7 always takes the book type and settlement range; 8 the bills with their charges
             DataTable loBills = Billinformation(loVelmera, 1, 7);
-            Assert.Equal(new[] { "2" }, Column(loBills, "clients"));
+            Assert.Equal(new[] { "2" }, Db.Column(loBills, "clients"));
             loBills = Billinformation(loVelmera, 0, 8);
-            Assert.Equal(new[] { "14", "7" }, Column(loBills, "charges").Select(x => Convert.ToDecimal(x).ToString("0")).OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "14", "7" }, Db.Column(loBills, "charges").Select(x => Convert.ToDecimal(x).ToString("0")).OrderBy(x => x).ToArray());
 
             Assert.Null(Alderia.getBillsummaryInformation(0, "NSE", 0, "1", 101, 101, 1, 1, "ORACLE", "", " and nosuchcolumn = 1", loVelmera));
             Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
@@ -376,7 +371,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = OutstandingSetup(null);
             DataTable loOutstanding = Alderia.Billsummary("", 0, "", 0, 1, Settlement101, "", Jun28, loVelmera);
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1", "C2" }, Column(loOutstanding, "clientcode"));
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(loOutstanding, "clientcode"));
             Assert.Equal(400m, Convert.ToDecimal(loOutstanding.Rows[0]["openingdebit"]));
             Assert.Equal(200m, Convert.ToDecimal(loOutstanding.Rows[1]["openingcredit"]));
             string lcMail = Convert.ToString(loOutstanding.Rows[0]["mailtemplate"]);
@@ -397,8 +392,8 @@ namespace Datum.Tests
             DataTable loOutstanding = Alderia.Billsummary("", 0, "", 1, 1, Settlement101, "", Jun28, loVelmera);
             Assert.Equal("No of Records : 5", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1BILL", "C1JV", "C1OPENING", "C2BILL", "C2OPENING" }, loOutstanding.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]) + r["entrytype"]).ToArray());
-            Assert.Equal(new[] { "1000", "40", "0", "0", "0" }, Column(loOutstanding, "billdebit").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
-            Assert.Equal(new[] { "0", "0", "100", "500", "200" }, Column(loOutstanding, "billcredit").Zip(Column(loOutstanding, "openingcredit"), (b, o) => (Convert.ToDecimal(b) + Convert.ToDecimal(o)).ToString("0")).ToArray());
+            Assert.Equal(new[] { "1000", "40", "0", "0", "0" }, Db.Column(loOutstanding, "billdebit").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(new[] { "0", "0", "100", "500", "200" }, Db.Column(loOutstanding, "billcredit").Zip(Db.Column(loOutstanding, "openingcredit"), (b, o) => (Convert.ToDecimal(b) + Convert.ToDecimal(o)).ToString("0")).ToArray());
             Assert.Equal(1500m, Convert.ToDecimal(loOutstanding.Rows[2]["openingdebit"]));
             Assert.Equal(new DateTime(2024, 6, 26), Convert.ToDateTime(loOutstanding.Rows[0]["lastvoucherdate"]));
         }
@@ -436,15 +431,15 @@ namespace Datum.Tests
             DateTime ldFrom = new DateTime(2024, 6, 1);
             DataTable loTax = Alderia.getServicetaxPayable(ldFrom, Jun30, "SERVICETAXAGE", "TRX,", "SEBI,", "0001,", Db.Year, loVelmera);
             Assert.Equal("Total Fetched Records Count: 3", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "BROKERAGE", "CHARGES", "SERVICETAX" }, Column(loTax, "category"));
-            Assert.Equal(new[] { "27", "-95", "150" }, Column(loTax, "payable").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
-            Assert.Equal(new[] { "0", "50", "30" }, Column(loTax, "debit").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(new[] { "BROKERAGE", "CHARGES", "SERVICETAX" }, Db.Column(loTax, "category"));
+            Assert.Equal(new[] { "27", "-95", "150" }, Db.Column(loTax, "payable").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
+            Assert.Equal(new[] { "0", "50", "30" }, Db.Column(loTax, "debit").Select(x => Convert.ToDecimal(x).ToString("0")).ToArray());
             Assert.Equal(5m, Convert.ToDecimal(loTax.Rows[1]["credit"]));
 
             loVelmera = Db.Login();
             loTax = Alderia.getServicetaxPayable(ldFrom, Jun30, "", "TRX,", "SEBI,", "0001,0002,", Db.Year, loVelmera);
-            Assert.Equal(new[] { "BROKERAGE", "CHARGES", "SERVICETAX", "SERVICETAX" }, Column(loTax, "category"));
-            Assert.Equal(new[] { "ST1", "ST2" }, Column(loTax, "accode").Skip(2).ToArray());
+            Assert.Equal(new[] { "BROKERAGE", "CHARGES", "SERVICETAX", "SERVICETAX" }, Db.Column(loTax, "category"));
+            Assert.Equal(new[] { "ST1", "ST2" }, Db.Column(loTax, "accode").Skip(2).ToArray());
 
             // no firm given
             loVelmera = Db.Login();
@@ -479,16 +474,16 @@ namespace Datum.Tests
             DataSet loData = Processed(loVelmera, 1);
             Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
             Assert.Equal(4, loData.Tables["Billdetail"].Rows.Count);
-            Assert.Equal(new[] { "TCS", "WIPRO" }, Column(loData.Tables["Billdelivery"], "scripcode").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "TCS", "WIPRO" }, Db.Column(loData.Tables["Billdelivery"], "scripcode").OrderBy(x => x).ToArray());
             DataTable loHeader = loData.Tables["Billheader"];
             Assert.Equal(new[] { "C1INFY", "C1WIPRO", "C2TCS" }, loHeader.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]) + r["scripcode"]).ToArray());
-            Assert.Equal(new[] { "Infosys Ltd", "Wipro Ltd", "Tata Consultancy" }, Column(loHeader, "scripname"));
+            Assert.Equal(new[] { "Infosys Ltd", "Wipro Ltd", "Tata Consultancy" }, Db.Column(loHeader, "scripname"));
 
             // 2: by settlement, with the book type's description
             loVelmera = Db.Login();
             loHeader = Processed(loVelmera, 2).Tables["Billheader"];
-            Assert.Equal(new[] { "Normal", "Normal", "Normal" }, Column(loHeader, "settlement_type"));
-            Assert.Equal(new[] { "101", "101", "101" }, Column(loHeader, "settlementno"));
+            Assert.Equal(new[] { "Normal", "Normal", "Normal" }, Db.Column(loHeader, "settlement_type"));
+            Assert.Equal(new[] { "101", "101", "101" }, Db.Column(loHeader, "settlementno"));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Oracle.DataAccess.Client;
 using Xunit;
 
@@ -76,5 +77,24 @@ namespace Datum.Tests
             "delete from dt_firmoptions where firmnumber = '0001';\n" +
             "insert into dt_loginusers (firmnumber, userkey, username, active) values ('0001', 'datum', 'Datum head office', 1);\n" +
             "insert into dt_firmoptions (firmnumber, reportorder, ignoredecimal, runningbalance, globalonmarket, globalosonly, financialsorting) values ('0001', 'C', 'N', 'Y', 'N', 'N', 'Y');\n";
+
+        // The values of one column, as text (Column: trimmed of the padding of char columns).
+        public static string[] Col(DataTable toTable, string tcColumn)
+        {
+            return toTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn])).ToArray();
+        }
+
+        public static string[] Column(DataTable toTable, string tcColumn)
+        {
+            return toTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
+        }
+
+        // A logged-in session whose connection is closed again (the jobs' closed-connection checks).
+        public static Velmera.branomex Closed()
+        {
+            Velmera.branomex loVelmera = Login();
+            loVelmera.gcConn.Close();
+            return loVelmera;
+        }
     }
 }

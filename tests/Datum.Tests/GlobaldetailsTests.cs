@@ -8,11 +8,6 @@ namespace Datum.Tests
     // globalreports.globaldetails: getClientlisttable, getBillplusfinance, Portfolioposition.
     public class GlobaldetailsTests
     {
-        static string[] Column(DataTable loTable, string tcColumn)
-        {
-            return loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
-        }
-
         // Four clients of firm 0001 (CL2 inactive, CL3 without a year row in arremast), one of firm 0002,
         // their arremast rows of 2024 and three families (FAM3 without clients).
         static Velmera.branomex ClientSetup()
@@ -41,17 +36,17 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = ClientSetup();
             DataTable loRows = Clientlist(loVelmera, 18);
             Assert.Equal("Rows returned 1", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "CL1" }, Column(loRows, "CLIENTCODE"));
+            Assert.Equal(new[] { "CL1" }, Db.Column(loRows, "CLIENTCODE"));
             Assert.Equal("AG1", Convert.ToString(loRows.Rows[0]["CAGENTCODE"]));
-            Assert.Equal(new[] { "CL4" }, Column(Clientlist(loVelmera, 22), "CLIENTCODE"));
-            Assert.Equal(new[] { "CL2" }, Column(Clientlist(loVelmera, 20), "CLIENTCODE"));
+            Assert.Equal(new[] { "CL4" }, Db.Column(Clientlist(loVelmera, 22), "CLIENTCODE"));
+            Assert.Equal(new[] { "CL2" }, Db.Column(Clientlist(loVelmera, 20), "CLIENTCODE"));
             // angle 5: active clients with a live year row, and every client with one
-            Assert.Equal(new[] { "CL1", "CL2", "CL4" }, Column(Clientlist(loVelmera, 5), "CLIENTCODE"));
+            Assert.Equal(new[] { "CL1", "CL2", "CL4" }, Db.Column(Clientlist(loVelmera, 5), "CLIENTCODE"));
             // the caller's filter and the firm filter of several firms (OPCO)
-            Assert.Equal(new[] { "CL1", "CL2" }, Column(Clientlist(loVelmera, 5, " and a.clientkeyname < 'CL3'"), "CLIENTCODE"));
-            Assert.Equal(new[] { "CL4" }, Column(Clientlist(loVelmera, 22, "", "'0002?~0003'"), "CLIENTCODE"));
+            Assert.Equal(new[] { "CL1", "CL2" }, Db.Column(Clientlist(loVelmera, 5, " and a.clientkeyname < 'CL3'"), "CLIENTCODE"));
+            Assert.Equal(new[] { "CL4" }, Db.Column(Clientlist(loVelmera, 22, "", "'0002?~0003'"), "CLIENTCODE"));
             // 5018: the firm's clients of any year, first column the family
-            Assert.Equal(new[] { "FAM1", "FAM1", "FAM2", "FAM2" }, Column(Clientlist(loVelmera, 5018), "FAMILYCODE"));
+            Assert.Equal(new[] { "FAM1", "FAM1", "FAM2", "FAM2" }, Db.Column(Clientlist(loVelmera, 5018), "FAMILYCODE"));
         }
 
         [Fact]
@@ -59,10 +54,10 @@ namespace Datum.Tests
         {
             Velmera.branomex loVelmera = ClientSetup();
             DataTable loRows = Clientlist(loVelmera, 19);
-            Assert.Equal(new[] { "FAM1", "FAM2" }, Column(loRows, "FAMILYCODE"));
+            Assert.Equal(new[] { "FAM1", "FAM2" }, Db.Column(loRows, "FAMILYCODE"));
             Assert.Equal(new[] { 3m, 2m }, loRows.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["NOOFCLIENTS"])).ToArray());
-            Assert.Equal(new[] { "FAM1", "FAM2", "FAM3" }, Column(Clientlist(loVelmera, 21), "FAMILYCODE"));
-            Assert.Equal(new[] { "FAM3" }, Column(Clientlist(loVelmera, 23), "FAMILYCODE"));
+            Assert.Equal(new[] { "FAM1", "FAM2", "FAM3" }, Db.Column(Clientlist(loVelmera, 21), "FAMILYCODE"));
+            Assert.Equal(new[] { "FAM3" }, Db.Column(Clientlist(loVelmera, 23), "FAMILYCODE"));
             // angle 4: clients without a year row, with an agent, with a holder, of an included family
             loRows = Clientlist(loVelmera, 4);
             Assert.Equal(new[] { "AGENT CL1", "AGENT CL2", "CLIENT CL3", "FAMILY CL1", "HOLDER CL1" },
@@ -75,7 +70,7 @@ namespace Datum.Tests
             ClientSetup();
             Db.Exec("update dt_i_usermaster set branchid = '03' where clientkeyname = 'CL4'");
             Velmera.branomex loVelmera = Db.BranchLogin("H01", "01", 1);
-            Assert.Equal(new[] { "FAM1", "FAM1", "FAM2" }, Column(Clientlist(loVelmera, 5018), "FAMILYCODE"));
+            Assert.Equal(new[] { "FAM1", "FAM1", "FAM2" }, Db.Column(Clientlist(loVelmera, 5018), "FAMILYCODE"));
         }
 
         [Fact]
@@ -207,7 +202,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = PortfolioSetup();
             DataTable loRows = Portfolio(loVelmera, 1);
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1", "C2" }, Column(loRows, "CLIENTCODE"));
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(loRows, "CLIENTCODE"));
             DataRow loInfy = loRows.Rows[0];
             Assert.Equal("ALPHA", loInfy["CLIENTNAME"]);
             Assert.Equal(new[] { 100m, 60m, 30m, 20m, 110m }, new[] { "OPENQTY", "BUYQTY", "SELLQTY", "DEMATOUT", "CLOSINGQTY" }.Select(c => Value(loInfy, c)).ToArray());
@@ -222,11 +217,11 @@ namespace Datum.Tests
         {
             Velmera.branomex loVelmera = PortfolioSetup();
             DataTable loRows = Portfolio(loVelmera, 2, 1);
-            Assert.Equal(new[] { "INFY", "TCS" }, Column(loRows, "SCRIPCODE"));
+            Assert.Equal(new[] { "INFY", "TCS" }, Db.Column(loRows, "SCRIPCODE"));
             Assert.Equal("ALPHA CM", loRows.Rows[0]["CLIENTNAME"]);
             Assert.Equal(16m, Value(loRows.Rows[0], "MARKETRATE"));
             loVelmera = Db.Login();
-            Assert.Equal(new[] { "C2" }, Column(Portfolio(loVelmera, 1, 0, "C2", "C2"), "CLIENTCODE"));
+            Assert.Equal(new[] { "C2" }, Db.Column(Portfolio(loVelmera, 1, 0, "C2", "C2"), "CLIENTCODE"));
         }
 
         [Fact]

@@ -11,16 +11,6 @@ namespace Datum.Tests
     {
         readonly Shortage.Shortdelivery loShortage = new Shortage.Shortdelivery();
 
-        static string[] Col(DataTable toTable, string tcColumn) =>
-            toTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn])).ToArray();
-
-        static Velmera.branomex Closed()
-        {
-            Velmera.branomex loVelmera = Db.Login();
-            loVelmera.gcConn.Close();
-            return loVelmera;
-        }
-
         [Fact]
         public void Demattransaction_lists_the_vouchers_of_the_settlement_by_transaction_type()
         {
@@ -34,10 +24,10 @@ insert into client1 (cl_code, long_name, sub_broker) values ('C1', 'RAM', 'SB1')
 insert into scrip2 (scrip_cd, long_name) values ('S1', 'ALPHA LTD'), ('S2', 'BETA LTD');");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loShortage.demattransaction(" and dh.sett_no = 101", 7, "", "", loVelmera, "", "", "", "", "", "", "", "");
-            Assert.Equal(new[] { "C1", "C2" }, Col(loTable, "party_code"));
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "party_code"));
             Assert.Equal("Record found for Shortage Delivery Voucher Sheet : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C3" }, Col(loShortage.demattransaction(" and dh.sett_no = 101", 5, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
-            Assert.Equal(new[] { "C2" }, Col(loShortage.demattransaction(" and dh.sett_no = 101", 7, "('C2','C3')", "", loVelmera, "", "", "", "", "S2", "S9", "BETA", "BZ"), "party_code"));
+            Assert.Equal(new[] { "C3" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 5, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
+            Assert.Equal(new[] { "C2" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 7, "('C2','C3')", "", loVelmera, "", "", "", "", "S2", "S9", "BETA", "BZ"), "party_code"));
         }
 
         const string Poa_Sql = @"delete from members; delete from poadata; delete from branch where branchnumber in ('B1', 'B2');
@@ -55,14 +45,14 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
             Db.Exec(Poa_Sql);
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loShortage.getClientlisttable(16, 1, "", "Acount", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28));
-            Assert.Equal(new[] { "A1", "A3" }, Col(loTable, "accno"));
-            Assert.Equal(new[] { "FORT", "" }, Col(loTable, "branchname"));
+            Assert.Equal(new[] { "A1", "A3" }, Db.Col(loTable, "accno"));
+            Assert.Equal(new[] { "FORT", "" }, Db.Col(loTable, "branchname"));
             Assert.Equal("Number of records affected 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(17, 1, "", "Name", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
-            Assert.Equal(new[] { "A2" }, Col(loShortage.getClientlisttable(21, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
-            Assert.Equal(new[] { "A1", "A2" }, Col(loShortage.getClientlisttable(18, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
-            Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(19, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
-            Assert.Equal(new[] { "A1" }, Col(loShortage.getClientlisttable(20, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A1" }, Db.Col(loShortage.getClientlisttable(17, 1, "", "Name", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A2" }, Db.Col(loShortage.getClientlisttable(21, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A1", "A2" }, Db.Col(loShortage.getClientlisttable(18, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A1" }, Db.Col(loShortage.getClientlisttable(19, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
+            Assert.Equal(new[] { "A1" }, Db.Col(loShortage.getClientlisttable(20, 1, "", "", "", "", "ORACLE", loVelmera, new DateTime(2024, 6, 28)), "accno"));
             loVelmera.gcConn.Close();
         }
 
@@ -90,7 +80,7 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
             string lcXml = Shortxml(Directory.CreateDirectory(lcDir).FullName);
             DataTable loFiles = loShortage.updateInternalMktShortage(loVelmera, lcXml, lcDir, "");
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
-            string[] laFiles = Col(loFiles, "filename");
+            string[] laFiles = Db.Col(loFiles, "filename");
             Assert.Equal(new[] { lcDir + "IMSHORT_BSERL101" + loVelmera.gcUserid.Trim() + ".txt", lcDir + "IMSHORT_NSEN202" + loVelmera.gcUserid.Trim() + ".txt" }, laFiles);
             Assert.Equal(new[] { "B|5|5|INE001|RAM|" }, File.ReadAllLines(laFiles[0]));
             Assert.Equal(new[] { "N,1      ,ALPHA?~EQ,3,RAM," }, File.ReadAllLines(laFiles[1]));
@@ -100,8 +90,8 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
             loVelmera.gcConn.Close();
             Assert.Equal(new[] { "B|5|5|INE001|INT9|" }, File.ReadAllLines(laFiles[0]));
             DataTable loRows = Db.Query("select clientcode, shortqty, buyqty from internalmktshortage order by exchange, clientcode");
-            Assert.Equal(new[] { "C1", "C2", "C1" }, Col(loRows, "clientcode"));
-            Assert.Equal(new[] { "5", "0", "3" }, Col(loRows, "shortqty"));
+            Assert.Equal(new[] { "C1", "C2", "C1" }, Db.Col(loRows, "clientcode"));
+            Assert.Equal(new[] { "5", "0", "3" }, Db.Col(loRows, "shortqty"));
         }
 
         const string Delivery_Sql = @"delete from clientdelivery; delete from shortageaffixformat; delete from companydetails where firmnumber = '0001';
@@ -127,15 +117,15 @@ insert into dematdelivery (firmnumber, finyear, exchange, settlement_type, recor
 insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate) values ('0001', 2024, 'BSE', 'RL', 101, 'CM', '2024-06-17', '2024-06-21');");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = Deliveries(31, loVelmera);
-            Assert.Equal(new[] { "C1", "C2" }, Col(loTable, "clientcode"));
-            Assert.Equal(new[] { "6", "8" }, Col(loTable, "shortqty"));
-            Assert.Equal(new[] { "300.0000", "400.0000" }, Col(loTable, "shortvalue"));
-            Assert.Equal(new[] { "3", "0" }, Col(loTable, "physicalqty"));
-            Assert.Equal(new[] { "2", "0" }, Col(loTable, "physicalpendingqty"));
-            Assert.Equal(new[] { "0", "5" }, Col(loTable, "dematqty"));
-            Assert.Equal(new[] { "RAM", "SITA" }, Col(loTable, "clientname"));
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "clientcode"));
+            Assert.Equal(new[] { "6", "8" }, Db.Col(loTable, "shortqty"));
+            Assert.Equal(new[] { "300.0000", "400.0000" }, Db.Col(loTable, "shortvalue"));
+            Assert.Equal(new[] { "3", "0" }, Db.Col(loTable, "physicalqty"));
+            Assert.Equal(new[] { "2", "0" }, Db.Col(loTable, "physicalpendingqty"));
+            Assert.Equal(new[] { "0", "5" }, Db.Col(loTable, "dematqty"));
+            Assert.Equal(new[] { "RAM", "SITA" }, Db.Col(loTable, "clientname"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
-            Assert.Equal(new[] { "C1" }, Col(Deliveries(32, Db.Login()), "clientcode"));
+            Assert.Equal(new[] { "C1" }, Db.Col(Deliveries(32, Db.Login()), "clientcode"));
             // the other angles end their query in " order by , ..." (shared pieces 290793 and 1050026): the job's error path
             loVelmera = Db.Login();
             Assert.Null(Deliveries(1, loVelmera));
@@ -146,8 +136,8 @@ insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypec
         [Fact]
         public void Jobs_refuse_a_closed_connection_and_missing_inputs()
         {
-            Assert.Null(loShortage.getClientlisttable(16, 1, "", "", "", "", "ORACLE", Closed(), DateTime.Today));
-            Velmera.branomex loVelmera = Closed();
+            Assert.Null(loShortage.getClientlisttable(16, 1, "", "", "", "", "ORACLE", Db.Closed(), DateTime.Today));
+            Velmera.branomex loVelmera = Db.Closed();
             Assert.Null(loShortage.updateInternalMktShortage(loVelmera, "x.xml", "", ""));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
             loVelmera = Db.Login();
@@ -169,7 +159,7 @@ insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypec
             loVelmera = Db.Login();
             Assert.Null(Deliveries(1, loVelmera, "Shortage", ""));
             Assert.Equal("SettlementNo Not Provided", loVelmera.gcErrormessage);
-            loVelmera = Closed();
+            loVelmera = Db.Closed();
             Assert.Null(Deliveries(1, loVelmera));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
             Db.Exec("delete from sbucutoff; insert into sbucutoff values ('0001', '20242025', 'Y', '2024-06-28 15:30:00', '2024-06-28');");
@@ -177,7 +167,7 @@ insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypec
             Assert.Null(loShortage.NetFinaldelivery(1, "", DateTime.Today, 0, "", "", loVelmera, 0, "", new AldeRia.branomex()));
             Assert.Equal("Please select the firm", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
-            loVelmera = Closed();
+            loVelmera = Db.Closed();
             Assert.Null(loShortage.NetFinaldelivery(1, "0001", DateTime.Today, 0, "", "", loVelmera, 0, "", new AldeRia.branomex()));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }

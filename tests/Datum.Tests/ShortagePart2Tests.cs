@@ -11,11 +11,6 @@ namespace Datum.Tests
     {
         static readonly DateTime Jun28 = new DateTime(2024, 6, 28);
 
-        static string[] Column(DataTable loTable, string tcColumn)
-        {
-            return loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
-        }
-
         // Revoked gold loans of firm 0001: two "D" loans of DG-lite code DG1 (one with internal shortage),
         // one "X" loan of DG2, one rejected (XXXX), one of another internal server, one of another year.
         static Velmera.branomex TradefileSetup()
@@ -40,9 +35,9 @@ namespace Datum.Tests
             string lcPath = Path.Combine(Path.GetTempPath(), "i09trade" + Guid.NewGuid().ToString("N"));
             DataTable loFiles;
             DataTable loRows = new Shortage.Shortdelivery().ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 1, Jun28);
-            Assert.Equal(new[] { "C1", "C2", "C3", "C4" }, Column(loRows, "CASENO").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C1", "C2", "C3", "C4" }, Db.Column(loRows, "CASENO").OrderBy(x => x).ToArray());
             Assert.Equal(0.75m, Convert.ToDecimal(loRows.Select("CASENO = 'C2'")[0]["CLOSINGWT"]));
-            string[] laFiles = Column(loFiles, "PATHNAME").Select(Path.GetFileName).ToArray();
+            string[] laFiles = Db.Column(loFiles, "PATHNAME").Select(Path.GetFileName).ToArray();
             Assert.Equal(new[] { "DG1000111_" + loVelmera.gcUserid.Trim() + ".txt", "DG2000112_" + loVelmera.gcUserid.Trim() + ".csv" }, laFiles.OrderBy(x => x).ToArray());
             Assert.Equal(new[] { "C1,REF1,28/06/2024,1,15000,2,28/06/2024,P1,Y,28/06/2024,1,S", "C2,REF2,28/06/2024,2,7500,3,28/06/2024,P2,N,28/06/2024,2,S" },
                 File.ReadAllLines(Path.Combine(lcPath, laFiles.First(f => f.EndsWith(".txt")))));
@@ -60,7 +55,7 @@ namespace Datum.Tests
             DataTable loFiles;
             Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
             DataTable loRows = loShort.ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28);
-            Assert.Equal(new[] { "C1", "C3", "C4" }, Column(loRows, "CASENO").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C1", "C3", "C4" }, Db.Column(loRows, "CASENO").OrderBy(x => x).ToArray());
 
             loVelmera = Db.Login();
             Assert.Null(loShort.ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I9'", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28));
@@ -193,7 +188,7 @@ namespace Datum.Tests
             Assert.Equal(new[] { "1|101|A1|INFY|S|10|S1|1", "1|102|A2|TCS|S|5|S2|2", "2|101|Client One|INFY|B|4|co.xml|3", "2|102|Client Two|TCS|B|5|co.xml|4" },
                 loRows.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray.Select(v => Convert.ToString(v is decimal ? (object)decimal.Parse(((decimal)v).ToString("0.####")) : v).Trim()))).ToArray());
             Assert.Equal(new[] { "101|10150101|Client One", "102|10250103|Client Two" },
-                Column(Db.Query("select recordno || '|' || trim(occurno) || '|' || accountnumber x from positionoccurrence order by recordno"), "x"));
+                Db.Column(Db.Query("select recordno || '|' || trim(occurno) || '|' || accountnumber x from positionoccurrence order by recordno"), "x"));
         }
 
         [Fact]
@@ -249,9 +244,9 @@ namespace Datum.Tests
             Assert.True(lcResult == "Saved Successfully", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "RV|7|D1|25|2024-06-28|securities", "RV|7|D2|40|2024-06-28|securities", "RV|8|D3|100|2024-06-28|securities",
                 "20|7|D1|25|2024-06-25|securities", "21|7|D2|40|2024-06-25|securities", "20|8|D3|100|2024-06-28|securities" },
-                Column(Db.Query("select cbooktype || '|' || nissuenos || '|' || cdocno || '|' || trim(to_char(nvalue, 'FM9999990')) || '|' || to_char(dvoucherdate, 'YYYY-MM-DD') || '|' || cstockexcode x from provauctiondr where cdocno is not null order by cbooktype = 'RV' desc, cdocno, cbooktype"), "x"));
+                Db.Column(Db.Query("select cbooktype || '|' || nissuenos || '|' || cdocno || '|' || trim(to_char(nvalue, 'FM9999990')) || '|' || to_char(dvoucherdate, 'YYYY-MM-DD') || '|' || cstockexcode x from provauctiondr where cdocno is not null order by cbooktype = 'RV' desc, cdocno, cbooktype"), "x"));
             Assert.Equal(6, Db.Query("select * from provauctionstock where lsvoucherno like 'LV%' and p1access = 11").Rows.Count);
-            Assert.Equal(new[] { "20|70", "21|71", "20|82" }, Column(Db.Query("select cbooktype || '|' || ciedisno x from provauctionmodule order by ciedisno"), "x"));
+            Assert.Equal(new[] { "20|70", "21|71", "20|82" }, Db.Column(Db.Query("select cbooktype || '|' || ciedisno x from provauctionmodule order by ciedisno"), "x"));
         }
 
         [Fact]
@@ -261,7 +256,7 @@ namespace Datum.Tests
             Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
             Velmera.branomex loVelmera = Db.Login();
             Assert.Equal("Saved Successfully", loShort.SaveProvauctiondr(loVelmera, lcFile, "RV", 0, Jun28, Jun28));
-            Assert.Equal(new[] { "0" }, Column(Db.Query("select distinct nstockexchange from provauctiondr where cdocno is not null"), "nstockexchange"));
+            Assert.Equal(new[] { "0" }, Db.Column(Db.Query("select distinct nstockexchange from provauctiondr where cdocno is not null"), "nstockexchange"));
 
             loVelmera = Db.Login();
             Assert.Null(loShort.SaveProvauctiondr(loVelmera, "", "RV", 0, Jun28, Jun28));
@@ -385,8 +380,8 @@ namespace Datum.Tests
             DataTable loFiles;
             DataTable loRows = new Shortage.Shortdelivery().Notionaldematfile(1, 0, "", "", "", "Y", "NSE", "N", 101, " and a.exchange = 'NSE'", " and 1 = 1", " and 1 = 1", loVelmera, " and a.recordno in (101)", new AldeRia.branomex(), out loFiles, lcPath, Jun28);
             Assert.True(loRows != null, loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1", "C2" }, Column(loRows, "clientkeyname"));
-            string[] laFiles = Column(loFiles, "filename");
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(loRows, "clientkeyname"));
+            string[] laFiles = Db.Column(loFiles, "filename");
             Assert.Equal(new[] { "SB1A101-N-" + loVelmera.gcUserid.Trim() + ".csv", "SB2B101-N-" + loVelmera.gcUserid.Trim() + ".csv" }, laFiles.Select(Path.GetFileName).ToArray());
             Assert.Equal(new[] { "1,C1,101,INE009A01021,1,28/06/2024,60,NSE,IN300001," }, File.ReadAllLines(laFiles[0]));
             Assert.Equal(new[] { "2,C2,2425101,INE467B01029,2,28/06/2024,20,NSE,IN300002," }, File.ReadAllLines(laFiles[1]));
@@ -526,12 +521,12 @@ namespace Datum.Tests
             DematreversalSetup2();
             Velmera.branomex loVelmera = Db.Login();
             DataTable loRows = new Shortage.Shortdelivery().Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (101, 102)", loVelmera, new AldeRia.branomex(), "");
-            Assert.Equal(new[] { "BSE", "NSE" }, Column(loRows, "id"));
-            Assert.Equal(new[] { "D2", "D1" }, Column(loRows, "accode"));
-            Assert.Equal(new[] { "IC2", "IC1" }, Column(loRows, "branchcode"));
-            Assert.Equal(new[] { "02", "AC1" }, Column(loRows, "accountcenter"));
-            Assert.Equal(new[] { "50.00", "120.00" }, Column(loRows, "totalbrokerage"));
-            Assert.Equal(new[] { "4", "3" }, Column(loRows, "booktype"));
+            Assert.Equal(new[] { "BSE", "NSE" }, Db.Column(loRows, "id"));
+            Assert.Equal(new[] { "D2", "D1" }, Db.Column(loRows, "accode"));
+            Assert.Equal(new[] { "IC2", "IC1" }, Db.Column(loRows, "branchcode"));
+            Assert.Equal(new[] { "02", "AC1" }, Db.Column(loRows, "accountcenter"));
+            Assert.Equal(new[] { "50.00", "120.00" }, Db.Column(loRows, "totalbrokerage"));
+            Assert.Equal(new[] { "4", "3" }, Db.Column(loRows, "booktype"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
@@ -542,14 +537,14 @@ namespace Datum.Tests
             Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
             Velmera.branomex loVelmera = Db.Login();
             DataTable loRows = loShort.Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (101, 102)", loVelmera, new AldeRia.branomex(), "IC1");
-            Assert.Equal(new[] { "D1" }, Column(loRows, "accode"));
+            Assert.Equal(new[] { "D1" }, Db.Column(loRows, "accode"));
 
             // a login of branch 01 sees its own clients only
             Db.Exec("delete from dt_branchlogin;\ninsert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin) values ('0001', 'datum', '01', 0)");
             loVelmera = Db.Login("C01");
             loRows = loShort.Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (101, 102)", loVelmera, new AldeRia.branomex(), "");
             Db.Exec("delete from dt_branchlogin");
-            Assert.Equal(new[] { "D1" }, Column(loRows, "accode"));
+            Assert.Equal(new[] { "D1" }, Db.Column(loRows, "accode"));
 
             loVelmera = Db.Login();
             Assert.Null(loShort.Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (103)", loVelmera, new AldeRia.branomex(), ""));
@@ -588,8 +583,8 @@ namespace Datum.Tests
         {
             Velmera.branomex loVelmera = BuyreversalRowsSetup();
             DataTable loRows = new Shortage.Shortdelivery().Buyreversal(1, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, new DateTime(2024, 7, 1), 1, 0, "B1", "", 0, "", "", "");
-            Assert.Equal(new[] { "C1", "C2" }, Column(loRows, "clientcode"));
-            Assert.Equal(new[] { "Internal One", "Internal One" }, Column(loRows, "internalname"));
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(loRows, "clientcode"));
+            Assert.Equal(new[] { "Internal One", "Internal One" }, Db.Column(loRows, "internalname"));
             Assert.Equal(new[] { 80m, 30m }, Amounts(loRows, "reversalqty"));
             Assert.Equal(new[] { 63.75m, 80m }, Amounts(loRows, "buyrate"));
             Assert.Equal(new[] { 70.125m, 88m }, Amounts(loRows, "markedrate"));

@@ -11,11 +11,6 @@ namespace Datum.Tests
     {
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun28 = new DateTime(2024, 6, 28), Jun30 = new DateTime(2024, 6, 30);
 
-        static string[] Column(DataTable loTable, string tcColumn)
-        {
-            return loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
-        }
-
         // Closing rates of firm 0001 (two ISINs, one set-off row, one of another settlement type),
         // of firm 0002 (a firm of the year) and of firm 0009 (no firm of the year).
         static Velmera.branomex MarketSetup()
@@ -40,7 +35,7 @@ namespace Datum.Tests
 
             loVelmera = Db.Login();
             loRates = loMarket.getmarketclprice(loVelmera, Jun01, Jun30, "", 0, "INE002A01012", 0, 0);
-            Assert.Equal(new[] { "INE002A01012" }, Column(loRates, "ISIN_CODE"));
+            Assert.Equal(new[] { "INE002A01012" }, Db.Column(loRates, "ISIN_CODE"));
 
             loVelmera = Db.Login();
             loRates = loMarket.getmarketclprice(loVelmera, Jun01, Jun30, "", 1, "", 1, 0);
@@ -55,7 +50,7 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = MarketSetup();
             Market.Marketprice loMarket = new Market.Marketprice();
             DataTable loRates = loMarket.getmarketclprice(loVelmera, Jun01, Jun30, "", 1, "", 0, 1);
-            Assert.Equal(new[] { "INE003A01013" }, Column(loRates, "ISIN_CODE"));
+            Assert.Equal(new[] { "INE003A01013" }, Db.Column(loRates, "ISIN_CODE"));
 
             loVelmera = Db.Login();
             loRates = loMarket.getmarketclprice(loVelmera, Jun01, Jun30, "", 1, "", 1, 1);
@@ -75,7 +70,7 @@ namespace Datum.Tests
             Stockacrosscategories.stkacross loStock = new Stockacrosscategories.stkacross();
             DataTable loLimits = loStock.getStockLimitDetails(Jun28, loVelmera, null, null);
             Assert.Equal("OK: 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1", "C2" }, Column(loLimits, "accode").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(loLimits, "accode").OrderBy(x => x).ToArray());
 
             loLimits = loStock.getStockLimitDetails(Jun30, loVelmera, null, null);
             Assert.Empty(loLimits.Rows);
@@ -107,14 +102,14 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = TradeSetup();
             DataTable loTrades = new tradeconfirm.confirmation().Tradedetails(Jun28, loVelmera, new AldeRia.branomex(), "C1");
             Assert.Equal("No of Records : 6", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "CASH", "CASH", "CASH", "FO", "FO", "FO" }, Column(loTrades, "segment"));
-            Assert.Equal(new[] { "101", "101", "101", "201", "201", "201" }, Column(loTrades, "settlementno"));
+            Assert.Equal(new[] { "CASH", "CASH", "CASH", "FO", "FO", "FO" }, Db.Column(loTrades, "segment"));
+            Assert.Equal(new[] { "101", "101", "101", "201", "201", "201" }, Db.Column(loTrades, "settlementno"));
             Assert.Equal(3000m, Convert.ToDecimal(loTrades.Select("scripcode = 'TCS'")[0]["tradevalue"]));
 
             // on 1 July only the cash settlement is still open: the F&O part takes no settlement
             loVelmera = Db.Login();
             loTrades = new tradeconfirm.confirmation().Tradedetails(new DateTime(2024, 7, 1), loVelmera, new AldeRia.branomex(), "C1");
-            Assert.Equal(new[] { "CASH", "CASH", "CASH" }, Column(loTrades, "segment"));
+            Assert.Equal(new[] { "CASH", "CASH", "CASH" }, Db.Column(loTrades, "segment"));
         }
 
         [Fact]
@@ -140,13 +135,13 @@ namespace Datum.Tests
             foopenposition.FOposition loPosition = new foopenposition.FOposition();
             DataTable loOpen = loPosition.geFOOpenposition(Jun28, loVelmera, new AldeRia.branomex(), "C1", false);
             Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "BANKNIFTY", "INFY", "TCS" }, Column(loOpen, "scripcode").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "BANKNIFTY", "INFY", "TCS" }, Db.Column(loOpen, "scripcode").OrderBy(x => x).ToArray());
             Assert.Equal(60m, Convert.ToDecimal(loOpen.Select("scripcode = 'INFY'")[0]["netqty"]));
             Assert.Equal(-25m, Convert.ToDecimal(loOpen.Select("scripcode = 'BANKNIFTY'")[0]["netqty"]));
 
             loVelmera = Db.Login();
             DataTable loSummary = loPosition.geFOOpenposition(Jun28, loVelmera, new AldeRia.branomex(), "C1", true);
-            Assert.Equal(new[] { "CASH", "FO" }, Column(loSummary, "segment"));
+            Assert.Equal(new[] { "CASH", "FO" }, Db.Column(loSummary, "segment"));
             Assert.Equal(new[] { 2m, 1m }, loSummary.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["positions"])).ToArray());
             Assert.Equal(new[] { 3520m, -5000m }, loSummary.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["netvalue"])).ToArray());
         }
