@@ -78,5 +78,79 @@ namespace Datum.Tests
                 Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             }
         }
+
+        // The output folder is made, then the financial year is read as two dates ("dd/mm/yyyy ..." Substring(0, 10) and
+        // (11, 10)); the session's year is "20242025", so the job ends in its own catch before any SQL runs (the SQL
+        // past that point unions 69 columns with 60 and reads columns neither part returns).
+        [Fact]
+        public void Ps03FilegenerationMakesTheFolderThenStopsAtTheFinancialYear()
+        {
+            string lcOut = Path.Combine(TempDir(), "ps03");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new tranpluspos.tranposplus().Ps03Filegeneration(1, new DateTime(2024, 6, 28), "", "NSE", "01", 7, lcOut, loVelmera));
+            Assert.True(Directory.Exists(lcOut));
+            Assert.StartsWith("StoreProc: Index and length must refer to a location within the string", loVelmera.gcErrormessage);
+            Assert.Contains("StackTrace: Ps03Filegeneration,From Line: ", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+
+        // Every mode (bounced only, failures only, the contract list, merged) builds a statement that is no SQL
+        // ("... Max(X.Series) Series, From ..."): the job's catch message, no table, the session closed.
+        [Fact]
+        public void ConfdigitalclientfilterEndsInItsCatchInEveryMode()
+        {
+            int[][] laModes = { new[] { 0, 0, 0 }, new[] { 1, 0, 0 }, new[] { 0, 1, 0 }, new[] { 0, 0, 1 } };
+            foreach (int[] laMode in laModes)
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                Assert.Null(new tranpluspos.tranposplus().Confdigitalclientfilter(new DateTime(2024, 6, 28), loVelmera, 1, 1, "C1,C2", "", "HDFC", TempDir(), laMode[0], laMode[1], new AldeRia.branomex(), "", "", 0, 0, laMode[2], 1, 0, 0, "", 0));
+                Assert.StartsWith("386~\nFound Problem in ORA-00900: syntax error at or near \"From\"", loVelmera.gcErrormessage);
+                Assert.Contains("\n80~\nFound error Module Name :- Confdigitalclientfilter\n570~", loVelmera.gcErrormessage);
+                Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            }
+        }
+
+        // Ps04 asks AldeRia getExchangeparameter(2) for the exchange and goes on only on an "OK" message; the lookup says
+        // "DataTable Loaded with n", so the job returns there (the PS03/PS04 files are never read).
+        [Fact]
+        public void Ps04FilegenerationStopsAtTheExchangeParameterMessage()
+        {
+            Db.Exec(@"delete from exchangeparameter;
+insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker, cchecker) values ('0001', '20242025', 'NSE', 'A', 0.1, 'U1', null), ('0001', '20242025', 'BSE', 'A', 0.2, 'U1', null);");
+            string lcDir = TempDir();
+            string lcPs03 = Path.Combine(lcDir, "ps03.csv"), lcPs04 = Path.Combine(lcDir, "ps04.csv");
+            File.WriteAllText(lcPs03, "28-06-2024,7,C1\n");
+            File.WriteAllText(lcPs04, "28-06-2024,7,C2\n");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new tranpluspos.tranposplus().Ps04Filegeneration(0, new DateTime(2024, 6, 28), new AldeRia.branomex(), "NSE", "01", 7, lcPs03, lcPs04, lcDir, loVelmera, new Cytarel.branomex()));
+            Assert.Equal("DataTable Loaded with 1", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Equal(2, Directory.GetFiles(lcDir).Length);
+        }
+
+        // Closed sessions: each job's own message (Ps03 adds its line to the last message); Ps03 cannot make its folder
+        // under a file: its message, the session closed.
+        [Fact]
+        public void Ps03Ps04AndConfdigitalclientfilterCheckTheConnectionAndThePath()
+        {
+            tranpluspos.tranposplus loPos = new tranpluspos.tranposplus();
+            string lcDir = TempDir();
+            Velmera.branomex loClosed = Db.Closed();
+            loClosed.gcErrormessage = "LAST";
+            Assert.Null(loPos.Ps03Filegeneration(1, DateTime.Today, "", "NSE", "01", 7, lcDir, loClosed));
+            Assert.Equal("LAST" + Environment.NewLine + "InValid Database Connection", loClosed.gcErrormessage);
+            Assert.Null(loPos.Ps04Filegeneration(0, DateTime.Today, new AldeRia.branomex(), "NSE", "01", 7, "", "", lcDir, loClosed, new Cytarel.branomex()));
+            Assert.Equal("Oracle Connection Error", loClosed.gcErrormessage);
+            Assert.Null(loPos.Confdigitalclientfilter(DateTime.Today, loClosed, 1, 1, "", "", "HDFC", lcDir, 0, 0, new AldeRia.branomex(), "", "", 0, 0, 0, 1, 0, 0, "", 0));
+            Assert.Equal("49~Database not connected", loClosed.gcErrormessage);
+
+            string lcFile = Path.Combine(lcDir, "afile");
+            File.WriteAllText(lcFile, "x");
+            string lcBad = Path.Combine(lcFile, "out");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(loPos.Ps03Filegeneration(1, DateTime.Today, "", "NSE", "01", 7, lcBad, loVelmera));
+            Assert.Equal("Invalid path: " + lcBad + Environment.NewLine + "Message: Unable to create new folder", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
     }
 }
