@@ -1,0 +1,63 @@
+using System;
+using System.Data;
+using System.Linq;
+using Xunit;
+
+namespace Datum.Tests
+{
+    // Shortage.Shortdelivery.Deliveryposition (issue 9, src/Datum/Shortage_directory/Shortdelivery.cs).
+    public class DeliverypositionTests
+    {
+        // NSE settlement 301 of firm 0001: D1 (branch 01) owes 100 INFY (40 delivered: 30 by demat, 10 physical; 15 physical
+        // and 20 demat still pending) and 30 TCS (delivered); D2 (branch 02) is owed 50 TCS. Settlement 302 is not selected.
+        static void Setup()
+        {
+            Db.Exec("delete from clientdelivery;\ndelete from dematdelivery;\ndelete from physicaldelivery;\n" +
+                "delete from dt_i_usermaster where clientkeyname in ('D1', 'D2');\ndelete from scripmst where exchangecode = 'NSE' and scripcode in ('INFY', 'TCS');\n" +
+                "insert into scripmst (exchangecode, scripcode, scripname) values ('NSE', 'INFY', 'Infosys'), ('NSE', 'TCS', 'TCS');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, city, pincode) values ('0001', 202400, 'D1', 'Client D1', '01', 'Pune', '411001'), ('0001', 202400, 'D2', 'Client D2', '02', 'Mumbai', '400001');\n" +
+                "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, obligationqty, deliveredqty) values " +
+                "('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 100, 40), ('0001', 2024, 'NSE', 'N', 301, 'D1', 'TCS', 'INE467B01029', 30, 30), " +
+                "('0001', 2024, 'NSE', 'N', 301, 'D2', 'TCS', 'INE467B01029', -50, 0), ('0001', 2024, 'NSE', 'N', 302, 'D2', 'INFY', 'INE009A01021', 10, 0);\n" +
+                "insert into dematdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, quantity, deliverydate, status, dpid) values " +
+                "('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 30, date '2024-06-27', 'C', 'IN300001'), ('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 20, null, 'P', 'IN300001'), " +
+                "('0001', 2024, 'NSE', 'N', 301, 'D1', 'TCS', 'INE467B01029', 30, date '2024-06-27', 'C', 'IN300001');\n" +
+                "insert into physicaldelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, quantity, deliverydate, status) values " +
+                "('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 10, date '2024-06-28', 'C'), ('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 15, null, 'P')");
+        }
+
+        static DataTable Run(int tnAngle, Velmera.branomex toVelmera, string tcStartclient = "", string tcEndclient = "")
+        {
+            return new Shortage.Shortdelivery().Deliveryposition(tnAngle, 0, "", "", "", " and a.exchange = 'NSE'", " and 1 = 1", " and 1 = 1", toVelmera,
+                " and a.recordno in (301)", "", "", "", "", tcStartclient, tcEndclient, "", "", "", "");
+        }
+
+        // Each angle's SQL reads the shared texts 1859868 + 1782054 (" left join ") + 1785149 ("sum(a.quantity) quantity, ...
+        // from dematdelivery a"): "... left join sum(" is refused, so the job stops in its error path (see the report / NOTE).
+        [Fact]
+        public void DeliverypositionStopsInItsErrorPathOnTheSharedJoinText()
+        {
+            Setup();
+            foreach (int lnAngle in new[] { 1, 2, 3 })
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                Assert.Null(Run(lnAngle, loVelmera));
+                Assert.StartsWith("Error ( Stack Trace ) : ", loVelmera.gcErrormessage);
+                Assert.Contains("syntax error at or near \"join\"", loVelmera.gcErrormessage);
+                Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            }
+        }
+
+        [Fact]
+        public void DeliverypositionChecksTheExchangeAndTradingTypeFilters()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new Shortage.Shortdelivery().Deliveryposition(3, 0, "", "", "", "", " and 1 = 1", " and 1 = 1", loVelmera, " and 1 = 1", "", "", "", "", "", "", "", "", "", ""));
+            Assert.Equal("Please Select atleast one item from the NSE/BSE filter.", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(new Shortage.Shortdelivery().Deliveryposition(3, 0, "", "", "", " and 1 = 1", "", " and 1 = 1", loVelmera, " and 1 = 1", "", "", "", "", "", "", "", "", "", ""));
+            Assert.Equal("Please Select atleast one item from the Trading Type.", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
+    }
+}
