@@ -995,7 +995,17 @@ create table contract (
   stl_price numeric(18,4),
   prc_base_uc numeric(18,4),
   len numeric(10),
-  scripname varchar(100)
+  scripname varchar(100),
+  segment varchar(10),
+  unitoftrading varchar(10),
+  unitofmeasurement varchar(10),
+  baseunit numeric(18,4),
+  equivalentunit numeric(18,4),
+  multiplier numeric(18,4),
+  denominator numeric(18,4),
+  factor numeric(18,4),
+  divisor numeric(18,4),
+  uploadflag numeric(1)
 );
 
 create table id (
@@ -2790,6 +2800,23 @@ create table clientlocation (
   cstolocationcode varchar(10)
 );
 
+create table gttaxable_exposure_bm (
+  scripcode varchar(20),
+  expirydate date,
+  csrmtrade numeric(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  buyqty numeric(18,4),
+  buyvalue numeric(18,4),
+  sellqty numeric(18,4),
+  sellvalue numeric(18,4),
+  brokerage numeric(18,4)
+);
+
 create table ets_client (
   firmnumber varchar(10),
   date1 date,
@@ -3926,20 +3953,6 @@ create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
   familyname varchar(100)
-);
-
-create table gttaxable_exposure_bm (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  buyqty numeric(18,4),
-  buyvalue numeric(18,4),
-  sellqty numeric(18,4),
-  sellvalue numeric(18,4),
-  brokerage numeric(18,4)
 );
 
 create table tmarketrates (

@@ -9,7 +9,8 @@ namespace Datum.Tests
     public class DeliverypositionTests
     {
         // NSE settlement 301 of firm 0001: D1 (branch 01) owes 100 INFY (40 delivered: 30 by demat, 10 physical; 15 physical
-        // and 20 demat still pending) and 30 TCS (delivered); D2 (branch 02) is owed 50 TCS. Settlement 302 is not selected.
+        // and 20 demat still pending) and 30 TCS (delivered); D2 (branch 02) delivered its 10 INFY and is owed 50 TCS.
+        // Settlement 302 is not selected.
         static void Setup()
         {
             Db.Exec("delete from clientdelivery;\ndelete from dematdelivery;\ndelete from physicaldelivery;\n" +
@@ -18,7 +19,7 @@ namespace Datum.Tests
                 "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, city, pincode) values ('0001', 202400, 'D1', 'Client D1', '01', 'Pune', '411001'), ('0001', 202400, 'D2', 'Client D2', '02', 'Mumbai', '400001');\n" +
                 "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, obligationqty, deliveredqty) values " +
                 "('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 100, 40), ('0001', 2024, 'NSE', 'N', 301, 'D1', 'TCS', 'INE467B01029', 30, 30), " +
-                "('0001', 2024, 'NSE', 'N', 301, 'D2', 'TCS', 'INE467B01029', -50, 0), ('0001', 2024, 'NSE', 'N', 302, 'D2', 'INFY', 'INE009A01021', 10, 0);\n" +
+                "('0001', 2024, 'NSE', 'N', 301, 'D2', 'TCS', 'INE467B01029', -50, 0), ('0001', 2024, 'NSE', 'N', 301, 'D2', 'INFY', 'INE009A01021', 10, 10), ('0001', 2024, 'NSE', 'N', 302, 'D1', 'INFY', 'INE009A01021', 5, 0);\n" +
                 "insert into dematdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, quantity, deliverydate, status, dpid) values " +
                 "('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 30, date '2024-06-27', 'C', 'IN300001'), ('0001', 2024, 'NSE', 'N', 301, 'D1', 'INFY', 'INE009A01021', 20, null, 'P', 'IN300001'), " +
                 "('0001', 2024, 'NSE', 'N', 301, 'D1', 'TCS', 'INE467B01029', 30, date '2024-06-27', 'C', 'IN300001');\n" +

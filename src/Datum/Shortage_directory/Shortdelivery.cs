@@ -341,8 +341,8 @@ scripfilterqueryphy;
                     lcsqlstring = lcsqlstring + Sqltext(1861541) + lcsubresultsetho;
                     lcsqlstring = lcsqlstring + Sqltext(1864208, 1864317, 1864410, 1865365);
                     lcsqlstring = lcsqlstring + Sqltext(1865470) + scripfilterqueryphy + clientfilterqueryphy;
-                    lcsqlstring = lcsqlstring + Sqltext(1862285, 1865567, 16436, 16489, 167434, 628435, 1864929, 1862819,
-                        166661, 1775341, 1863054, 1864772, 1864827, 1864878, 1865034, 1865622, 1852922, 1852999, 1853082);
+                    lcsqlstring = lcsqlstring + Sqltext(1862285, 1865567, 16436, 16489, 167434, 1864772, 1864827, 1864878,
+                        628435, 1864929, 1862819, 166661, 1775341, 1863054, 1865034, 1865622, 1852922, 1852999, 1853082);
                     lcsqlstring = lcsqlstring + Sqltext(1865645) + loVelmera.gcFirmnumber + "'";
                     lcsqlstring = lcsqlstring + Sqltext(1865710, 1853190, 1853279, 1865783, 1865832, 1866090, 1866338, 1866576,
                         1866854, 1867092, 1867350, 1867429, 1867677, 1867935, 1868026, 1868105, 1868192, 1868271, 1868358,
