@@ -337,7 +337,7 @@ namespace Datum.Tests
             Assert.Null(loShort.Positioncloseout(1, 0, "", "", "", 1, " and 1 = 1", " and 1 = 1", loVelmera, new AldeRia.branomex(), 10, Jun28));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
-            // The report jobs whose SQL is not written (see the note) still check their input first.
+        // Deliveryposition checks its settlement and RMS filters and the connection before its SQL.
         [Fact]
         public void DeliverypositionChecksItsFilters()
         {
