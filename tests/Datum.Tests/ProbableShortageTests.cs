@@ -14,8 +14,8 @@ namespace Datum.Tests
         // came in demat -> covered. C2 (branch 03, no mail) owes 50 SCR2, 10 delivered, 15 demat pending -> 25 short.
         static void Setup(string tcTemplate)
         {
-            Db.Exec("delete from settlementmaster where firmnumber = '0001';\ndelete from shortageaffixformat;\ndelete from companydetails;\n" +
-                "delete from dt_i_usermaster;\ndelete from clientdelivery;\ndelete from physicaldelivery;\ndelete from dematdelivery;\ndelete from scripmst;\ndelete from notionaldemat;\n" +
+            Db.Exec("delete from settlementmaster where firmnumber = '0001';\ndelete from shortageaffixformat where firmnumber = '0001';\ndelete from companydetails where firmnumber = '0001';\n" +
+                "delete from dt_i_usermaster where clientkeyname in ('C1', 'C2');\ndelete from clientdelivery;\ndelete from physicaldelivery;\ndelete from dematdelivery;\ndelete from scripmst where scripcode like 'SCR_';\ndelete from notionaldemat;\n" +
                 "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, closeflag, payindate, payoutdate) values " +
                 "('0001', 2024, 'NSE', 'N', 101, 'CM', 0, date '2024-06-26', date '2024-06-27'), ('0001', 2024, 'NSE', 'N', 102, 'CM', 0, date '2024-06-27', date '2024-06-28');\n" +
                 "insert into shortageaffixformat (firmnumber, affixformat) values ('0001', 'AF1');\n" +
