@@ -359,7 +359,7 @@ namespace Datum.Tests
         {
             Db.Exec("delete from clientdelivery;\ndelete from physicaldelivery;\ndelete from dematdelivery;\ndelete from notionaldemat;\ndelete from tmp_filename;\n" +
                 "delete from dt_i_usermaster where clientkeyname like 'C_';\ndelete from scripmst where exchangecode = 'NSE';\ndelete from companydetails where firmnumber = '0001';\n" +
-                "delete from shortageaffixformat where firmnumber = '0001';\ndelete from settlementmaster where firmnumber = '0001';\n" +
+                "delete from shortageaffixformat where firmnumber = '0001';\ndelete from settlementmaster;\n" +
                 "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, closeflag) values ('0001', 2024, 'NSE', 'N', 101, 'CM', 0);\n" +
                 "insert into companydetails (firmnumber, financialyear, companyname) values ('0001', '20242025', 'Datum Broking');\ninsert into shortageaffixformat values ('0001', 'NSE');\n" +
                 "insert into scripmst (exchangecode, scripcode, scripname) values ('NSE', 'INFY', 'Infosys'), ('NSE', 'TCS', 'TCS'), ('NSE', 'RELI', 'Reliance');\n" +
