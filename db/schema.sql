@@ -995,7 +995,17 @@ create table contract (
   stl_price numeric(18,4),
   prc_base_uc numeric(18,4),
   len numeric(10),
-  scripname varchar(100)
+  scripname varchar(100),
+  segment varchar(10),
+  unitoftrading varchar(10),
+  unitofmeasurement varchar(10),
+  baseunit numeric(18,4),
+  equivalentunit numeric(18,4),
+  multiplier numeric(18,4),
+  denominator numeric(18,4),
+  factor numeric(18,4),
+  divisor numeric(18,4),
+  uploadflag numeric(1)
 );
 
 create table id (
@@ -1701,6 +1711,16 @@ create table demataccount (
   accountcenter varchar(20)
 );
 
+create table t_accounts (
+  debit_account_no varchar(20),
+  category_code varchar(20)
+);
+
+create table t_tag_table (
+  security_code varchar(20),
+  category_value varchar(20)
+);
+
 create table zonalmaster (
   acode varchar(10),
   aname varchar(60),
@@ -1807,12 +1827,17 @@ create table csrmtrade (
   markettype varchar(10),
   ordertype varchar(10),
   brokerage numeric(18,4),
-  cancelled varchar(1)
+  cancelled varchar(1),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4)
 );
 
 create table fotrades (
   branchcode varchar(10),
   productcode varchar(10),
+  instrument varchar(10),
   firmnumber varchar(10),
   exchange varchar(10),
   booktype varchar(10),
@@ -2738,6 +2763,58 @@ create table commpsdata (
   openingrate numeric(18,4),
   adjustfactor numeric(18,6),
   systranno numeric(10)
+);
+
+create table billdetails (
+  firmnumber varchar(10),
+  financialyear numeric(8),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  clientcode varchar(20),
+  billno numeric(10),
+  billdate date,
+  billtype varchar(10),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  amount numeric(18,2),
+  brokerage numeric(18,2)
+);
+
+create table partycoverage (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  coveragebranchcode varchar(10),
+  newbranchcode varchar(10),
+  dealerbranchcode varchar(10),
+  currentdealerbranchcode varchar(10),
+  crossdealerbranchcode varchar(10),
+  teamleaderbranchcode varchar(10),
+  introducerbranchcode varchar(10)
+);
+
+create table clientlocation (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  cstolocationcode varchar(10)
+);
+
+create table gttaxable_exposure_bm (
+  scripcode varchar(20),
+  expirydate date,
+  csrmtrade numeric(10),
+  firmnumber varchar(10),
+  exchange varchar(10),
+  booktype varchar(10),
+  settlementno numeric(10),
+  transactiondate date,
+  clientcode varchar(20),
+  buyqty numeric(18,4),
+  buyvalue numeric(18,4),
+  sellqty numeric(18,4),
+  sellvalue numeric(18,4),
+  brokerage numeric(18,4)
 );
 
 create table ets_client (
@@ -3876,20 +3953,6 @@ create table familymaster (
   firmnumber varchar(10),
   familycode varchar(20),
   familyname varchar(100)
-);
-
-create table gttaxable_exposure_bm (
-  firmnumber varchar(10),
-  exchange varchar(10),
-  booktype varchar(10),
-  settlementno numeric(10),
-  transactiondate date,
-  clientcode varchar(20),
-  buyqty numeric(18,4),
-  buyvalue numeric(18,4),
-  sellqty numeric(18,4),
-  sellvalue numeric(18,4),
-  brokerage numeric(18,4)
 );
 
 create table tmarketrates (
