@@ -93,5 +93,31 @@ namespace Datum.Tests
             Assert.Equal("Settlement price not found for scrip NIFTYFUT ", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
+
+        // Each instrument kind has its own quantity rule and line: currency (CD) lots to contracts, commodity (M) lots
+        // through the unit of trading, the B kind a line by exchange segment (NF for NSE).
+        [Fact]
+        public void FocloseoutConvertsEachInstrumentKind()
+        {
+            Rows(250.5m);
+            Db.Exec("insert into contract (id, symbol, underly, scripname, segment, strikeprice, opttype, ex_dt, stl_price, len, uploadflag, multiplier, denominator, baseunit, equivalentunit, unitoftrading, unitofmeasurement) values " +
+                "('USDINR', 'USDINR24JUN', 'USDINR', 'USDINR JUN FUT', 'CD', 0, 'XX', '2024-06-27', 83.25, 1000, 1, 1000, 1, 1, 1, 'MT', 'KG'), ('GOLDM', 'GOLDM24JUN', 'GOLD', 'GOLDM JUN FUT', 'M', 0, 'XX', '2024-06-27', 71000, 1, 0, 1, 1, 10, 1, 'MT', 'KG'),\n" +
+                "('SENSEX', 'SENSEX24JUN', 'SENSEX', 'SENSEX JUN FUT', 'B', 0, 'XX', '2024-06-27', 78000, 1, 0, 1, 1, 1, 1, 'MT', 'KG');\n" +
+                "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, expirydate, strikeprice, optiontype, buysell, quantity, marketrate, bfflag, branchcode) values " +
+                "('0001', 'NSE', 'FO', 1, '2024-06-20', 'C2', 'USDINR', '2024-06-27', 0, 'XX', 'B', 5000, 83, 0, '03'), ('0001', 'NSE', 'FO', 1, '2024-06-20', 'C2', 'GOLDM', '2024-06-27', 0, 'XX', 'S', 3, 70000, 0, '03'),\n" +
+                "('0001', 'NSE', 'FO', 1, '2024-06-20', 'C2', 'SENSEX', '2024-06-27', 0, 'XX', 'B', 2, 78000, 0, '03');\n" +
+                "insert into gttaxable_exposure_bm (exchange, settlementno, clientcode, scripcode, csrmtrade) values ('NSE', 1, 'C2', 'USDINR', 1);\n");
+            string lcFolder = Folder();
+            DataSet loSet = new tranpluspos.tranposplus().focloseout(1, "C2", "", Expiry, "", "NSE", "FO", 1, lcFolder, Db.Login(), 0);
+            DataTable loRows = loSet.Tables[0];
+            Assert.Equal(new object[] { "GOLDM", -0.03, "NIFTYFUT", -50d, "SENSEX", 2d, "USDINR", 5d }, new object[] {
+                loRows.Rows[0]["scripcode"], Math.Round(Convert.ToDouble(loRows.Rows[0]["netqty"]), 4), loRows.Rows[1]["scripcode"], Convert.ToDouble(loRows.Rows[1]["netqty"]),
+                loRows.Rows[2]["scripcode"], Convert.ToDouble(loRows.Rows[2]["netqty"]), loRows.Rows[3]["scripcode"], Convert.ToDouble(loRows.Rows[3]["netqty"]) });
+            string[] laLines = File.ReadAllLines(lcFolder + "/NSE_FO_1.txt");
+            Assert.StartsWith("202406270000001?~NSE?~USDINR24JUN?~27-06-2024?~0.0000?~  ?~USDINR JUN FUT?~0?~SELL?~5?~D2?~03?~", laLines[0]);
+            Assert.StartsWith("2?~27-Jun-2024?~N?~F?~NF?~SENSEX24JUN?~SENSEX24JUN?~27-Jun-2024?~0?~XX?~1?~ ?~78000.0000?~", laLines[1]);
+            Assert.StartsWith("FUTSTK?~MF?~FU?~NIFTY24JUN?~B?~50?~", laLines[2]);
+            Assert.Contains("?~BUY?~0.03?~71000.0000?~", laLines[3]);
+        }
     }
 }
