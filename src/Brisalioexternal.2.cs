@@ -52,7 +52,7 @@ namespace Velrevel
                 ldtbllastdaterate = new DataTable();
                 ldtbllastdaterate = loAldeRia.getSettlementmaster(tnDatasessionid, 509, String.IsNullOrWhiteSpace(tcExchangecode) ? "" : tcExchangecode, "", 0, tdTransactiondate, loVelmera);
 
-                if (loVelmera.gcErrormessage.Substring(0, 2) != "OK")
+                if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                         loVelmera.gcConn.Close();

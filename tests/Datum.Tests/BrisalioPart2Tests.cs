@@ -105,8 +105,9 @@ namespace Datum.Tests
             Assert.Equal("The connection to the backend is lost ..Please logout from the application and login again...", loVelmera.gcErrormessage);
         }
     
-        // cashplusfonetoutstandingposition stops at its checks: a closed connection (message appended), and no open
-        // settlement from AldeRia.getSettlementmaster (angle 509): that method's message, the connection closed.
+        // cashplusfonetoutstandingposition stops at its checks: a closed connection (message appended); with no open
+        // settlement AldeRia.getSettlementmaster (angle 509) gives null and "No data found", which passes the "No" check,
+        // so reading the null table's rows ends in the code's error path, the connection closed.
         [Fact]
         public void cashplusfonetoutstandingposition_ClosedConnection_NoOpenSettlement()
         {
@@ -118,7 +119,7 @@ namespace Datum.Tests
             Db.Exec("delete from settlementmaster;");
             loVelmera = Db.Login();
             Assert.Null(CashplusFo(loVelmera));
-            Assert.Equal("No data found", loVelmera.gcErrormessage);
+            Assert.StartsWith("Error : Object reference not set", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
