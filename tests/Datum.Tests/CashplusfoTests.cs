@@ -28,8 +28,9 @@ namespace Datum.Tests
                 new AldeRia.branomex(), 1, "", 1, "", 1, "", "", 0, "", "");
         }
 
-        // Past the settlement check, the statement's own fixed texts ("(select clientcode, scripcode, sum((" then
-        // ", abs((0" in the F&O part) cannot make valid SQL: every angle and filter ends in the code's error path.
+        // Past the settlement check, the statement's own fixed texts (" as" then ", abs(0" in the cash part,
+        // "(select clientcode, scripcode, sum((" then ", abs((0" in the F&O part) cannot make valid SQL: every
+        // angle and filter ends in the code's error path (a syntax error), the connection closed.
         [Fact]
         public void cashplusfonetoutstandingposition_StatementErrorPath()
         {
