@@ -100,7 +100,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
         // Retrive all the client and control a/c linkage information
         DataTable loclientlink = new DataTable();
         loclientlink = loAldeRia.getClientlisttable(17, 1, "", "", "NEW", "",loVelmera.gcFirmnumber,loVelmera);
-        if (loVelmera.gcErrormessage.Substring(0, 2) != "01")
+        if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
         {
             if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
             {

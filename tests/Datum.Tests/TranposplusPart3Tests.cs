@@ -36,8 +36,8 @@ namespace Datum.Tests
         static readonly string[] Position_Columns = { "fcStkexcg", "fcBstrtypcode", "fcSeriesCode", "fnExtpflg", "fcInstrtype", "fnNetqty", "fnNetsttprice", "fcNeworder", "fcExtcode", "fcEpdcode", "fcBexcetype", "fnExtacsprc", "fnRegisval" };
 
         // The positions and strikes are read, then the registered client comes from AldeRia getClientlisttable(17) with
-        // "NEW" as its main filter: "select * from (...) cl NEW" is refused, and Strikemodification goes on only when the
-        // message starts with "01", which getClientlisttable never gives ("No of Records : n" or "Error : ...").
+        // "NEW" as its main filter: "select * from (...) cl NEW" is refused, so the lookup says "Error : ..." and not its
+        // "No of Records : n", on which alone Strikemodification goes on.
         [Fact]
         public void StrikemodificationStopsAtTheRegisteredClientLookup()
         {
@@ -110,20 +110,25 @@ namespace Datum.Tests
             }
         }
 
-        // Ps04 asks AldeRia getExchangeparameter(2) for the exchange and goes on only on an "OK" message; the lookup says
-        // "DataTable Loaded with n", so the job returns there (the PS03/PS04 files are never read).
+        // Ps04 asks AldeRia getExchangeparameter(2) for the exchange's row waiting for its checker and goes on on its
+        // "DataTable Loaded with n" message; no such row is its own message; with one, the job reads "numericvalue", a
+        // column the lookup never returns, and ends in its catch (the PS03/PS04 files are never read).
         [Fact]
-        public void Ps04FilegenerationStopsAtTheExchangeParameterMessage()
+        public void Ps04FilegenerationStopsAtTheExchangeParameterColumns()
         {
             Db.Exec(@"delete from exchangeparameter;
-insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker, cchecker) values ('0001', '20242025', 'NSE', 'A', 0.1, 'U1', null), ('0001', '20242025', 'BSE', 'A', 0.2, 'U1', null);");
+insert into exchangeparameter (firmnumber, cfinyear, excode, capptype, nsttbuy, cmaker, cchecker) values ('0001', '20242025', 'NSE', 'A', 0.1, 'U1', null), ('0001', '20242025', 'BSE', 'A', 0.2, 'U1', 'U2');");
             string lcDir = TempDir();
             string lcPs03 = Path.Combine(lcDir, "ps03.csv"), lcPs04 = Path.Combine(lcDir, "ps04.csv");
             File.WriteAllText(lcPs03, "28-06-2024,7,C1\n");
             File.WriteAllText(lcPs04, "28-06-2024,7,C2\n");
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(new tranpluspos.tranposplus().Ps04Filegeneration(0, new DateTime(2024, 6, 28), new AldeRia.branomex(), "NSE", "01", 7, lcPs03, lcPs04, lcDir, loVelmera, new Cytarel.branomex()));
-            Assert.Equal("DataTable Loaded with 1", loVelmera.gcErrormessage);
+            Assert.Null(new tranpluspos.tranposplus().Ps04Filegeneration(0, new DateTime(2024, 6, 28), new AldeRia.branomex(), "BSE", "01", 7, lcPs03, lcPs04, lcDir, loVelmera, new Cytarel.branomex()));
+            Assert.Equal("Exchange parameter not found for Exchange Code BSE", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            loVelmera = Db.Login();
+            Assert.Null(new tranpluspos.tranposplus().Ps04Filegeneration(1, new DateTime(2024, 6, 28), new AldeRia.branomex(), "NSE", "01", 7, lcPs03, lcPs04, lcDir, loVelmera, new Cytarel.branomex()));
+            Assert.Equal("Error: Column 'numericvalue' does not belong to table ." + Environment.NewLine + "Routine Name:Ps04Filegeneration Error Location :0", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             Assert.Equal(2, Directory.GetFiles(lcDir).Length);
         }

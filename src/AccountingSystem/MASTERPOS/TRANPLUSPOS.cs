@@ -107,7 +107,7 @@ using ResourceStringTable = Brokerage.ResourceStringTable;
                 // Get Exchange Parameter
                 loExchangeparameter = loAldeRia.getExchangeparameter(2, (short) (1), "", "", "check_getbroker", "Yes", tcExchangecode, "", loVelmera);
 
-                if (loVelmera.gcErrormessage.Substring(0, (2)) != "OK")
+                if (loVelmera.gcErrormessage.Substring(0, (2)) != "Da")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {
@@ -219,7 +219,7 @@ using ResourceStringTable = Brokerage.ResourceStringTable;
                 // Custodian Master 
                 loCustodianmaster = loCytarel.getCustodianmaster(lnCustodianmasterservice, (short) (1), "CUSTODIANCODE", "", "", loVelmera);
 
-                if (loVelmera.gcErrormessage.Substring(0, (2)) != "OK")
+                if (loVelmera.gcErrormessage.Substring(0, (2)) != "No")
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {
