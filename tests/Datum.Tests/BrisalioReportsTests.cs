@@ -68,5 +68,21 @@ namespace Datum.Tests
             Assert.Equal("No details found", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
+    
+        // Grossledgerplusnetposition (src/source/Brisalioexternal.cs) cannot build valid SQL with the shared texts it reads:
+        // 828655 (" ") leaves "decode(exchange, 'NSE', 3,  end)", " sum(case when a.buysell = 'B' then ... else 0 end" is
+        // followed by " end" and an alias inside the open sum(, and the firm filters 331705/331562 ("in (") meet a firm list
+        // the job quotes itself (SqlLiteral). With its cut-off and firm checks passed it ends in its own error path.
+        [Fact]
+        public void Grossledgerplusnetposition_ReportStatement_ErrorPath()
+        {
+            Rows();
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new Velrevel.Brisalioexternal().Grossledgerplusnetposition(Day, Day, 0, 1, 1, "", "", "0001", "NSE", "BSE", "", "", "", "", "", "", "", "",
+                1, "", 1, "", 1, "", loVelmera, 0, Day, 0, Day, 0));
+            Assert.StartsWith("Exception occurred while processing, Err:ORA-00900: syntax error", loVelmera.gcErrormessage);
+            Assert.Contains("MethodName:Grossledgerplusnetposition", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+        }
     }
 }

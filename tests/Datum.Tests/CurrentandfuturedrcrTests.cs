@@ -5,8 +5,9 @@ using Xunit;
 namespace Datum.Tests
 {
     // Velrevel.Brisalioexternal.getCurrentandfuturedrcr (src/Velrevel/NewCode/BrisalioExternal.cs).
-    // Its report statement always holds 1848339 + ")" (73403) + "(" (8956) + 1848481, the tail it shares with
-    // the other Brisalioexternal reports: no text makes that valid SQL, so the job ends in its own error path.
+    // Its report statement always reads " DT_I_USERMASTER.FIRMNUMBER firmnumber," (340461) directly followed by
+    // ", round(sum(nvl(" (340896), both shared texts, and " where " directly before " AND DUEDATE ...": no text makes
+    // that valid SQL, so the job ends in its own error path (a syntax error).
     public class CurrentandfuturedrcrTests
     {
         [Fact]
@@ -19,7 +20,7 @@ namespace Datum.Tests
                 " ('0001', '2024', 'C1', null, '2024-06-27 10:00'), ('0001', '2024', 'C2', null, '2024-06-28 09:00');");
             Velmera.branomex loVelmera = Db.Login();
             Assert.Null(new Velrevel.Brisalioexternal().getCurrentandfuturedrcr(ldDate, ldDate, 0, 1, 1, "", "", "", "", ldDate, 1, "Settlement", "'0001'", "", 1, "", 1, "", 1, "", 1, "", loVelmera, ldDate, 0, ldDate, 0));
-            Assert.StartsWith("Error - ", loVelmera.gcErrormessage);
+            Assert.StartsWith("Error - ORA-00900: syntax error at or near \",\"", loVelmera.gcErrormessage);
             Assert.Contains("-In Procedure - getCurrentandfuturedrcr", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
