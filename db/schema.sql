@@ -1446,6 +1446,19 @@ create table tradeconfirmation (
   tradestatus char(1)
 );
 
+create table stockholding (
+  productcode numeric(4),
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1829,18 +1842,6 @@ create table product_pool_groups (
   product_id varchar(30),
   trade_codes varchar(20),
   cd_dt_tm_add timestamp
-);
-
-create table stockholding (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  scripcode varchar(20),
-  exchangecode varchar(10),
-  holdingdate date,
-  quantity numeric(18),
-  gcbranchid varchar(10),
-  gcregionid varchar(10),
-  gczoneid varchar(10)
 );
 
 create table csrmtrade (
