@@ -63,6 +63,11 @@ namespace Datum.Tests
             Rows();
             Velmera.branomex loVelmera = Db.Login();
             Assert.Equal(new[] { "C1", "C2" }, Db.Column(Rmreport(loVelmera, 0, "Z1", 1), "clientcode"));
+            // A sub-branch login "C01" keeps the deliveries of its branches only (not C3's, booked at branch 05).
+            loVelmera = Db.BranchLogin("C01", "01", 1);
+            Rows();
+            Db.Exec("insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, branchcode, obligationqty, deliveredqty, marketrate) values ('0001', 2024, 'NSE', 'N', 3, 'C3', 'S1', '05', 10, 0, 10);");
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(Rmreport(loVelmera, 1, "", 0), "clientcode"));
             loVelmera = Db.Login();
             Assert.Null(Rmreport(loVelmera, 0, "Z9?~Z8", 0));
             Assert.Equal("No details found", loVelmera.gcErrormessage);
