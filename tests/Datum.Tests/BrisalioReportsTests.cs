@@ -58,22 +58,29 @@ namespace Datum.Tests
         // The login firm flag reads the logged-in firm instead of the firm list; a zone filter keeps the deliveries of
         // the branches in those zones only.
         [Fact]
-        public void getRMreport_LoginFirmAndZoneFilter()
+        public void getRMreport_LoginFirmSubBranchFamilyAndZoneFilters()
         {
             Rows();
             Velmera.branomex loVelmera = Db.Login();
             Assert.Equal(new[] { "C1", "C2" }, Db.Column(Rmreport(loVelmera, 0, "Z1", 1), "clientcode"));
-            // A sub-branch login "C01" keeps the deliveries of its branches only (not C3's, booked at branch 05).
-            loVelmera = Db.BranchLogin("C01", "01", 1);
-            Rows();
-            Db.Exec("insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, branchcode, obligationqty, deliveredqty, marketrate) values ('0001', 2024, 'NSE', 'N', 3, 'C3', 'S1', '05', 10, 0, 10);");
-            Assert.Equal(new[] { "C1", "C2" }, Db.Column(Rmreport(loVelmera, 1, "", 0), "clientcode"));
+            // A sub-branch login "C01" with a family filter (FAM1) keeps the deliveries of its branches (not C3's, booked at
+            // branch 05) and of its families (not C2's).
+            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_branchmaster;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 1, 1, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'FAM1');\n" +
+                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST');");
+            Db.Exec("update dt_i_usermaster set familycode = case clientkeyname when 'C1' then 'FAM1' else 'FAM2' end;\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, familycode) values ('0001', 202400, 'FAMILY', '01', 'FAM1');\n" +
+                "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, branchcode, obligationqty, deliveredqty, marketrate) values ('0001', 2024, 'NSE', 'N', 3, 'C3', 'S1', '05', 10, 0, 10);");
+            loVelmera = Db.Login("C01", true);
+            Db.Exec("delete from dt_branchlogin;");
+            Assert.Equal(new[] { "C1" }, Db.Column(Rmreport(loVelmera, 1, "", 0), "clientcode"));
             loVelmera = Db.Login();
             Assert.Null(Rmreport(loVelmera, 0, "Z9?~Z8", 0));
             Assert.Equal("No details found", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
-    
+
         // Grossledgerplusnetposition (src/source/Brisalioexternal.cs) cannot build valid SQL with the shared texts it reads:
         // 828655 (" ") leaves "decode(exchange, 'NSE', 3,  end)", " sum(case when a.buysell = 'B' then ... else 0 end" is
         // followed by " end" and an alias inside the open sum(, and the firm filters 331705/331562 ("in (") meet a firm list
