@@ -921,6 +921,7 @@ create table ledger (
   credit numeric(18,2),
   subheadcode varchar(20),
   voucherstatus char(1),
+  trandate date,
   exchange varchar(10)
 );
 
@@ -1425,6 +1426,26 @@ create table sbucutoff (
   cutoffdate timestamp
 );
 
+create table deliveryparameter (
+  firmnumber varchar(10),
+  includeholding char(1)
+);
+
+create table tradeconfirmation (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchange varchar(10),
+  settlementno numeric(10),
+  buysell char(1),
+  quantity numeric(18),
+  marketrate numeric(18,4),
+  productcode numeric(4),
+  branchcode varchar(10),
+  trandate timestamp,
+  tradestatus char(1)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1810,28 +1831,115 @@ create table product_pool_groups (
   cd_dt_tm_add timestamp
 );
 
+create table stockholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  holdingdate date,
+  quantity numeric(18),
+  exchangecode varchar(10),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
 create table csrmtrade (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4),
+  tradedate date,
+  cancelled varchar(1),
+  exchange varchar(10),
+  branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
   turnover numeric(18,4),
-  firmnumber varchar(10),
-  exchange varchar(10),
   booktype varchar(10),
   settlementno integer,
-  tradedate date,
-  clientcode varchar(20),
-  branchcode varchar(10),
   branchho varchar(10),
   saudatype varchar(1),
   gtt varchar(10),
   markettype varchar(10),
   ordertype varchar(10),
-  brokerage numeric(18,4),
-  cancelled varchar(1),
+  brokerage numeric(18,4)
+);
+
+create table closingrates (
+  firmnumber varchar(10),
+  exchangecode varchar(10),
   scripcode varchar(20),
-  buysell char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4)
+  ratedate date,
+  closerate numeric(18,2)
+);
+
+create table illiquidscrip (
+  firmnumber varchar(10),
+  financialyear integer,
+  scripcode varchar(20),
+  illiquidflag char(1),
+  effectivedate date
+);
+
+create table clientcollateral (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  collateralvalue numeric(18,2)
+);
+
+create table gl_updownmacmapping (
+  financialyear integer,
+  jvmacname varchar(20),
+  jvmaccode varchar(20),
+  parentcode varchar(20)
+);
+
+create table dt_i_subbrokershare (
+  firmnumber varchar(10),
+  subbrokercode varchar(20),
+  financialyear integer,
+  sharepercent numeric(6,2),
+  exchange varchar(10)
+);
+
+create table clientobligation (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  trandate date,
+  payindate date,
+  payoutdate date,
+  drcr char(1),
+  amount numeric(18,2)
+);
+
+create table tradebook (
+  firmnumber varchar(10),
+  party_code varchar(20),
+  exchange varchar(10),
+  segment varchar(5),
+  settno integer,
+  tradedate date,
+  buyqty numeric(18,4),
+  sellqty numeric(18,4),
+  turnover numeric(18,4),
+  premium numeric(18,4),
+  brokerage numeric(18,4),
+  deleted integer,
+  cancelled varchar(1),
+  financialyear integer,
+  booktype varchar(10),
+  expirydate date,
+  instrument varchar(10),
+  scripcode varchar(20),
+  tradeno varchar(20),
+  orderno varchar(20),
+  branchcode varchar(10),
+  branchho varchar(10),
+  productcode integer,
+  tradetype varchar(1),
+  newclient varchar(1)
 );
 
 create table fotrades (
@@ -1983,13 +2091,6 @@ create table dt_i_subbroker (
   active char(1),
   fromyear numeric(4),
   toyear numeric(4)
-);
-
-create table dt_i_subbrokershare (
-  firmnumber varchar(10),
-  subbrokercode varchar(20),
-  exchange varchar(10),
-  sharepercent numeric(6,2)
 );
 
 create table levelclient (
@@ -2248,13 +2349,6 @@ create table products (
   frontofficetag varchar(10),
   frontoffice_billinghead varchar(50),
   dispitem varchar(50)
-);
-
-create table gl_updownmacmapping (
-  financialyear integer,
-  jvmacname varchar(20),
-  jvmaccode varchar(20),
-  parentcode varchar(20)
 );
 
 create table clients_sebidetail (
@@ -2538,34 +2632,6 @@ create table levyadjust (
   lv65 numeric(18,4),
   lv66 numeric(18,4),
   lv67 numeric(18,4)
-);
-
-create table tradebook (
-  firmnumber varchar(10),
-  financialyear integer,
-  party_code varchar(20),
-  exchange varchar(10),
-  booktype varchar(10),
-  segment varchar(5),
-  settno integer,
-  tradedate date,
-  expirydate date,
-  instrument varchar(10),
-  scripcode varchar(20),
-  tradeno varchar(20),
-  orderno varchar(20),
-  buyqty numeric(18,4),
-  sellqty numeric(18,4),
-  turnover numeric(18,4),
-  premium numeric(18,4),
-  brokerage numeric(18,4),
-  branchcode varchar(10),
-  branchho varchar(10),
-  productcode integer,
-  tradetype varchar(1),
-  newclient varchar(1),
-  cancelled varchar(1),
-  deleted integer
 );
 
 create table brokslab (
@@ -3113,18 +3179,6 @@ create table dpholding (
   status char(1)
 );
 
-create table stockholding (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  scripcode varchar(20),
-  exchangecode varchar(10),
-  holdingdate date,
-  quantity numeric(18),
-  gcbranchid varchar(10),
-  gcregionid varchar(10),
-  gczoneid varchar(10)
-);
-
 create table beneficiarymst (
   firmnumber varchar(10),
   clientcode varchar(20),
@@ -3137,13 +3191,6 @@ create table scripmst (
   scripcode varchar(20),
   scripname varchar(100),
   active char(1)
-);
-
-create table closingrates (
-  exchangecode varchar(10),
-  scripcode varchar(20),
-  ratedate date,
-  closerate numeric(18,2)
 );
 
 create table dptransactions (
