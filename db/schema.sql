@@ -82,8 +82,8 @@ create table dt_i_usermaster (
   subbroker varchar(20),
   opco varchar(10),
   clienttype varchar(10),
-  pan varchar(10),
-  activeflag char(1)
+  activeflag char(1),
+  pan varchar(10)
 );
 
 create table dt_branchmaster (
@@ -1940,6 +1940,20 @@ create table tradebook (
   productcode integer,
   tradetype varchar(1),
   newclient varchar(1)
+);
+
+create table netposition (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchange varchar(10),
+  positiondate date,
+  buyqty numeric(18,4),
+  sellqty numeric(18,4),
+  buyvalue numeric(18,2),
+  sellvalue numeric(18,2),
+  closerate numeric(18,4),
+  csrmtrade numeric(10)
 );
 
 create table fotrades (
