@@ -86,6 +86,23 @@ delete from scripmst where scripcode in ('S1', 'S2'); insert into scripmst value
             Assert.Equal(90m, Val(Shortage(loVelmera), "C1", "netqty"));
         }
 
+        // A branch login (branch 01) keeps its own clients' trades, holdings, obligations, stock and entries; C3 of
+        // branch B2 drops out. The stock and entry parts then also need the branch's mapping row for the year.
+        [Fact]
+        public void Shortage_NetFinaldelivery_of_a_branch_login()
+        {
+            Db.Exec(Data_Sql + "\ndelete from dt_i_usermaster where clientkeyname = 'C3'; insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, clientname) values ('0001', 2024, 'C3', 'B2', 'GITA');\n" +
+                "insert into tradeconfirmation (firmnumber, clientcode, scripcode, exchange, settlementno, buysell, quantity, marketrate, productcode, branchcode, trandate, tradestatus) values ('0001', 'C3', 'S1', 'NSE', 101, 'B', 9, 10, 1, 'B2', '2024-06-27', 'N');\n" +
+                "delete from gl_updownmacmapping; insert into gl_updownmacmapping (financialyear, jvmacname, jvmaccode, parentcode) values (2024, '01', 'J1', 'HO');\n" +
+                "update tradeconfirmation set branchcode = '01' where clientcode <> 'C3'; update clientdelivery set branchcode = '01'; update dt_i_usermaster set branchid = '01' where clientkeyname in ('C1', 'C2');");
+            Velmera.branomex loVelmera = Db.BranchLogin("C01", "01", 0);
+            DataTable loTable = Shortage(loVelmera);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "clientcode"));
+            Assert.Equal(130m, Val(loTable, "C1", "finalqty"));
+            Assert.Equal(-75m, Val(loTable, "C2", "finalqty"));
+        }
+
         // The user-column angles put those columns after the trade totals of the first member but after the entry type
         // of the closing members (Oracle refuses such a union too): the job ends in its error path.
         [Fact]
