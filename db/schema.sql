@@ -1886,7 +1886,10 @@ create table illiquidscrip (
 create table clientcollateral (
   firmnumber varchar(10),
   clientcode varchar(20),
-  collateralvalue numeric(18,2)
+  collateralvalue numeric(18,2),
+  valuedate date,
+  scripcode varchar(20),
+  exchange varchar(10)
 );
 
 create table gl_updownmacmapping (
@@ -1954,6 +1957,22 @@ create table netposition (
   sellvalue numeric(18,2),
   closerate numeric(18,4),
   csrmtrade numeric(10)
+);
+
+create table futuredrcr (
+  firmnumber numeric(4),
+  clientcode varchar(20),
+  duedate date,
+  lastdate date,
+  drcr char(1),
+  amount numeric(18,2),
+  dr_cr_set_flag char(1),
+  dr_cr_col_flag char(1),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  branchcode varchar(10),
+  exchange varchar(10),
+  firmcategory varchar(10)
 );
 
 create table fotrades (
