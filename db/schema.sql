@@ -82,8 +82,8 @@ create table dt_i_usermaster (
   subbroker varchar(20),
   opco varchar(10),
   clienttype varchar(10),
-  activeflag char(1),
-  pan varchar(10)
+  pan varchar(10),
+  activeflag char(1)
 );
 
 create table dt_branchmaster (
@@ -921,8 +921,8 @@ create table ledger (
   credit numeric(18,2),
   subheadcode varchar(20),
   voucherstatus char(1),
-  trandate date,
-  exchange varchar(10)
+  exchange varchar(10),
+  trandate date
 );
 
 create table companydetails (
@@ -1446,6 +1446,19 @@ create table tradeconfirmation (
   tradestatus char(1)
 );
 
+create table stockholding (
+  productcode numeric(4),
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1831,48 +1844,36 @@ create table product_pool_groups (
   cd_dt_tm_add timestamp
 );
 
-create table stockholding (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  scripcode varchar(20),
-  holdingdate date,
-  quantity numeric(18),
-  exchangecode varchar(10),
-  gcbranchid varchar(10),
-  gcregionid varchar(10),
-  gczoneid varchar(10)
-);
-
 create table csrmtrade (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  scripcode varchar(20),
-  buysell char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  tradedate date,
-  cancelled varchar(1),
-  exchange varchar(10),
-  branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
   turnover numeric(18,4),
+  firmnumber varchar(10),
+  exchange varchar(10),
   booktype varchar(10),
   settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
   branchho varchar(10),
   saudatype varchar(1),
   gtt varchar(10),
   markettype varchar(10),
   ordertype varchar(10),
-  brokerage numeric(18,4)
+  brokerage numeric(18,4),
+  cancelled varchar(1),
+  scripcode varchar(20),
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4)
 );
 
 create table closingrates (
-  firmnumber varchar(10),
   exchangecode varchar(10),
   scripcode varchar(20),
   ratedate date,
-  closerate numeric(18,2)
+  closerate numeric(18,2),
+  firmnumber varchar(10)
 );
 
 create table illiquidscrip (
@@ -1902,9 +1903,9 @@ create table gl_updownmacmapping (
 create table dt_i_subbrokershare (
   firmnumber varchar(10),
   subbrokercode varchar(20),
-  financialyear integer,
+  exchange varchar(10),
   sharepercent numeric(6,2),
-  exchange varchar(10)
+  financialyear integer
 );
 
 create table clientobligation (
@@ -1919,30 +1920,30 @@ create table clientobligation (
 
 create table tradebook (
   firmnumber varchar(10),
+  financialyear integer,
   party_code varchar(20),
   exchange varchar(10),
+  booktype varchar(10),
   segment varchar(5),
   settno integer,
   tradedate date,
-  buyqty numeric(18,4),
-  sellqty numeric(18,4),
-  turnover numeric(18,4),
-  premium numeric(18,4),
-  brokerage numeric(18,4),
-  deleted integer,
-  cancelled varchar(1),
-  financialyear integer,
-  booktype varchar(10),
   expirydate date,
   instrument varchar(10),
   scripcode varchar(20),
   tradeno varchar(20),
   orderno varchar(20),
+  buyqty numeric(18,4),
+  sellqty numeric(18,4),
+  turnover numeric(18,4),
+  premium numeric(18,4),
+  brokerage numeric(18,4),
   branchcode varchar(10),
   branchho varchar(10),
   productcode integer,
   tradetype varchar(1),
-  newclient varchar(1)
+  newclient varchar(1),
+  cancelled varchar(1),
+  deleted integer
 );
 
 create table netposition (

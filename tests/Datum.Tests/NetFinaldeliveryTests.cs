@@ -32,9 +32,9 @@ delete from csrmtrade; insert into csrmtrade (firmnumber, clientcode, scripcode,
 delete from poadata; delete from closingrates; delete from illiquidscrip; delete from clientcollateral;
 delete from scripmst where scripcode in ('S1', 'S2'); insert into scripmst values ('NSE', 'S1', 'ALPHA LTD', 'Y'), ('NSE', 'S2', 'BETA LTD', 'Y');";
 
-        static DataTable Shortage(Velmera.branomex loVelmera, int tnAngleselection = 1, int tnProductgroup = 0, int tnLoginfirm = 0)
+        static DataTable Shortage(Velmera.branomex loVelmera, int tnAngleselection = 1, int tnProductgroup = 0, int tnLoginfirm = 0, string tcProducts = "")
         {
-            return new Shortage.Shortdelivery().NetFinaldelivery(tnAngleselection, Firms, Day, tnProductgroup, "", "", loVelmera, tnLoginfirm, "", new AldeRia.branomex());
+            return new Shortage.Shortdelivery().NetFinaldelivery(tnAngleselection, Firms, Day, tnProductgroup, "", "", loVelmera, tnLoginfirm, tcProducts, new AldeRia.branomex());
         }
 
         static decimal Val(DataTable loTable, string tcClient, string tcColumn)
@@ -67,7 +67,8 @@ delete from scripmst where scripcode in ('S1', 'S2'); insert into scripmst value
         }
 
         // The firm's delivery parameter decides whether DP holdings count; the logged-in firm's own rows give the same
-        // net; a product-group run splits each scrip by segment; a cut-off inside the last 12 hours leaves today's
+        // net; a product-group run splits each scrip by segment; a product filter keeps that product's trades and
+        // obligations (the stock rows carry no product here); a cut-off inside the last 12 hours leaves today's
         // confirmed trades out.
         [Fact]
         public void Shortage_NetFinaldelivery_holdings_loginfirm_productgroup_and_cutoff()
@@ -81,6 +82,10 @@ delete from scripmst where scripcode in ('S1', 'S2'); insert into scripmst value
             Assert.Equal(-90m, Val(loTable, "C2", "finalqty"));
             loVelmera = Db.Login();
             Assert.Equal(5, Shortage(loVelmera, 1, 1).Rows.Count);
+            loVelmera = Db.Login();
+            loTable = Shortage(loVelmera, 1, 0, 0, "1");
+            Assert.Equal(75m, Val(loTable, "C1", "finalqty"));
+            Assert.Equal(-90m, Val(loTable, "C2", "finalqty"));
             Db.Exec("delete from sbucutoff; insert into sbucutoff values ('0001', '20242025', 'Y', localtimestamp - interval '1 hour', localtimestamp - interval '1 hour');");
             loVelmera = Db.Login();
             Assert.Equal(90m, Val(Shortage(loVelmera), "C1", "netqty"));
