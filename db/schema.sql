@@ -1447,7 +1447,6 @@ create table tradeconfirmation (
 );
 
 create table stockholding (
-  productcode numeric(4),
   firmnumber varchar(10),
   clientcode varchar(20),
   scripcode varchar(20),
@@ -1456,7 +1455,8 @@ create table stockholding (
   quantity numeric(18),
   gcbranchid varchar(10),
   gcregionid varchar(10),
-  gczoneid varchar(10)
+  gczoneid varchar(10),
+  productcode numeric(4)
 );
 
 create table dglite_connection (
