@@ -108,10 +108,28 @@ delete from scripmst where scripcode in ('S1', 'S2'); insert into scripmst value
             Assert.Equal(-75m, Val(loTable, "C2", "finalqty"));
         }
 
-        // The user-column angles put those columns after the trade totals of the first member but after the entry type
-        // of the closing members (Oracle refuses such a union too): the job ends in its error path.
+        // The Brisalio version always carries the client's user columns and maps branches through gl_updownmacmapping:
+        // the same net for C1/C2 (holdings not counted here) with their branch.
         [Fact]
-        public void NetFinaldelivery_angle_with_user_columns_and_Brisalio_version_end_in_their_error_paths()
+        public void Brisalio_NetFinaldelivery_nets_with_the_user_columns()
+        {
+            Db.Exec(Data_Sql + "\nupdate deliveryparameter set includeholding = 'N';\n" +
+                "delete from gl_updownmacmapping; insert into gl_updownmacmapping (financialyear, jvmacname, jvmaccode, parentcode) values (2024, 'B1', 'J1', 'HO');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new Velrevel.Brisalioexternal().NetFinaldelivery(1, Firms, Day, 0, "", "", loVelmera, 0, "", null, 1, "", 1, "", 1, "");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("Finished fetching folio details.", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "clientcode"));
+            Assert.Equal(new[] { "B1", "B1" }, Db.Col(loTable, "branchcode"));
+            Assert.Equal(90m, Val(loTable, "C1", "finalqty"));
+            Assert.Equal(-90m, Val(loTable, "C2", "finalqty"));
+        }
+
+        // Shortassesment's user-column angles add those columns after the entry firm of its first member, where the
+        // closing members have other columns (Oracle refuses such a union too); the Brisalio version's holding part
+        // reads charges (turnover, brokerage ...) that no holding row has. Both end in their error paths.
+        [Fact]
+        public void NetFinaldelivery_user_column_angles_and_Brisalio_holdings_end_in_their_error_paths()
         {
             Db.Exec(Data_Sql);
             Velmera.branomex loVelmera = Db.Login();
@@ -121,6 +139,7 @@ delete from scripmst where scripcode in ('S1', 'S2'); insert into scripmst value
             loVelmera = Db.Login();
             Assert.Null(new Velrevel.Brisalioexternal().NetFinaldelivery(1, Firms, Day, 0, "", "", loVelmera, 0, "", null, 1, "", 1, "", 1, ""));
             Assert.StartsWith("Procedue : ", loVelmera.gcErrormessage);
+            Assert.Contains("turnover", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
     }
