@@ -1425,25 +1425,6 @@ create table sbucutoff (
   cutoffdate timestamp
 );
 
-create table deliveryparameter (
-  firmnumber varchar(10),
-  includeholding char(1)
-);
-
-create table tradeconfirmation (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  scripcode varchar(20),
-  exchange varchar(10),
-  settlementno numeric(10),
-  buysell char(1),
-  quantity numeric(18),
-  productcode numeric(4),
-  branchcode varchar(10),
-  trandate timestamp,
-  tradestatus char(1)
-);
-
 create table dglite_connection (
   dglitecode varchar(10),
   pathname varchar(500)
@@ -1829,69 +1810,28 @@ create table product_pool_groups (
   cd_dt_tm_add timestamp
 );
 
-create table stockholding (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  scripcode varchar(20),
-  holdingdate date,
-  quantity numeric(18),
-  exchangecode varchar(10),
-  gcbranchid varchar(10),
-  gcregionid varchar(10),
-  gczoneid varchar(10)
-);
-
 create table csrmtrade (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  scripcode varchar(20),
-  buysell char(1),
-  quantity numeric(18,4),
-  marketrate numeric(18,4),
-  tradedate date,
-  cancelled varchar(1),
-  exchange varchar(10),
-  branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
   turnover numeric(18,4),
+  firmnumber varchar(10),
+  exchange varchar(10),
   booktype varchar(10),
   settlementno integer,
+  tradedate date,
+  clientcode varchar(20),
+  branchcode varchar(10),
   branchho varchar(10),
   saudatype varchar(1),
   gtt varchar(10),
   markettype varchar(10),
   ordertype varchar(10),
-  brokerage numeric(18,4)
-);
-
-create table closingrates (
-  firmnumber varchar(10),
-  exchangecode varchar(10),
+  brokerage numeric(18,4),
+  cancelled varchar(1),
   scripcode varchar(20),
-  ratedate date,
-  closerate numeric(18,2)
-);
-
-create table illiquidscrip (
-  firmnumber varchar(10),
-  financialyear integer,
-  scripcode varchar(20),
-  illiquidflag char(1),
-  effectivedate date
-);
-
-create table clientcollateral (
-  firmnumber varchar(10),
-  clientcode varchar(20),
-  collateralvalue numeric(18,2)
-);
-
-create table gl_updownmacmapping (
-  financialyear integer,
-  jvmacname varchar(20),
-  jvmaccode varchar(20),
-  parentcode varchar(20)
+  buysell char(1),
+  quantity numeric(18,4),
+  marketrate numeric(18,4)
 );
 
 create table fotrades (
@@ -2308,6 +2248,13 @@ create table products (
   frontofficetag varchar(10),
   frontoffice_billinghead varchar(50),
   dispitem varchar(50)
+);
+
+create table gl_updownmacmapping (
+  financialyear integer,
+  jvmacname varchar(20),
+  jvmaccode varchar(20),
+  parentcode varchar(20)
 );
 
 create table clients_sebidetail (
@@ -3166,6 +3113,18 @@ create table dpholding (
   status char(1)
 );
 
+create table stockholding (
+  firmnumber varchar(10),
+  clientcode varchar(20),
+  scripcode varchar(20),
+  exchangecode varchar(10),
+  holdingdate date,
+  quantity numeric(18),
+  gcbranchid varchar(10),
+  gcregionid varchar(10),
+  gczoneid varchar(10)
+);
+
 create table beneficiarymst (
   firmnumber varchar(10),
   clientcode varchar(20),
@@ -3178,6 +3137,13 @@ create table scripmst (
   scripcode varchar(20),
   scripname varchar(100),
   active char(1)
+);
+
+create table closingrates (
+  exchangecode varchar(10),
+  scripcode varchar(20),
+  ratedate date,
+  closerate numeric(18,2)
 );
 
 create table dptransactions (
