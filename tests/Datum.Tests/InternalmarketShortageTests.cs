@@ -41,7 +41,7 @@ namespace Datum.Tests
             Setup(true);
             Velmera.branomex loVelmera = Db.Login();
             DataTable loRows = Run(loVelmera, " and nvl(a.nodelivery, 0) = 0");
-            Assert.Equal("No of records fetched - 2", loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1", "C2" }, Db.Column(loRows, "party_code"));
             Assert.Equal(new[] { "Client One", "Client Two" }, Db.Column(loRows, "party_name"));
             Assert.Equal(new[] { "50", "50" }, Db.Column(loRows, "shortqty"));
@@ -69,7 +69,7 @@ namespace Datum.Tests
             Setup(true);
             loVelmera = Db.Login();
             Assert.Null(Run(loVelmera, " and a.clientcode = 'C9'"));
-            Assert.Equal("No Data Found", loVelmera.gcErrormessage);
+            Assert.Equal("No Records Found", loVelmera.gcErrormessage);
             loVelmera = Db.Login();
             Assert.Null(Run(loVelmera, " and 1 = 1", " and s.nosuchcolumn = 1"));
             Assert.StartsWith("Error!!! while getting - ", loVelmera.gcErrormessage);
