@@ -12,11 +12,12 @@ namespace Datum.Tests
         static void Setup(bool tlAffix)
         {
             Db.Exec("delete from settlementmaster where firmnumber = '0001';\ndelete from shortageaffixformat where firmnumber = '0001';\n" +
-                "delete from dt_i_usermaster where clientkeyname in ('C1', 'C2', 'C3');\ndelete from clientdelivery;\ndelete from physicaldelivery;\ndelete from dematdelivery;\n" +
+                "delete from dt_i_usermaster where clientkeyname in ('C1', 'C2', 'C3');\ndelete from client2 where party_code in ('C1', 'C2', 'C3');\ndelete from clientdelivery;\ndelete from physicaldelivery;\ndelete from dematdelivery;\n" +
                 "delete from internalmktshortage;\ndelete from cashtrades;\ndelete from internalsettlement;\n" +
                 "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, closeflag, payindate, payoutdate) values ('0001', 2024, 'BSE', 'RL', 101, 'CM', 0, date '2024-06-26', date '2024-06-27');\n" +
                 (tlAffix ? "insert into shortageaffixformat (firmnumber, affixformat) values ('0001', 'AF1');\n" : "") +
                 "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, clientname, email, activeflag) values ('0001', 2024, 'C1', '01', 'Client One', 'c1@firm.in', 'Y'), ('0001', 2024, 'C2', '03', 'Client Two', null, 'Y'), ('0001', 2024, 'C3', '03', 'Client Three', null, 'Y');\n" +
+                "insert into client2 (party_code, party_name, branch_code) values ('C1', 'Client One', '01'), ('C2', 'Client Two', '03'), ('C3', 'Client Three', '03');\n" +
                 "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, branchcode, obligationqty, deliveredqty) values " +
                 "('0001', 2024, 'BSE', 'RL', 101, 'C1', 'SCR1', 'INE001', '01', 100, 0), ('0001', 2024, 'BSE', 'RL', 101, 'C2', 'SCR2', 'INE002', '03', 50, 0), ('0001', 2024, 'BSE', 'RL', 101, 'C3', 'SCR3', 'INE003', '03', 10, 0);\n" +
                 "insert into physicaldelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, quantity, deliverydate, status) values " +
@@ -50,7 +51,8 @@ namespace Datum.Tests
             Assert.Equal(new[] { "30", "0" }, Db.Column(loRows, "dematqty"));
             Assert.Equal(new[] { "0", "15" }, Db.Column(loRows, "dematpendingqty"));
             Assert.Equal(new[] { "40", "0" }, Db.Column(loRows, "internalshortqty"));
-            Assert.Equal(new[] { "100.0000", "50.0000" }, Db.Column(loRows, "tradedqty"));
+            Assert.Equal(new[] { "100.0000", "50.0000" }, Db.Column(loRows, "tradedqty1"));
+            Assert.Equal(new[] { "5.0000", "2.0000" }, Db.Column(loRows, "brokerage"));
             Assert.Equal(new[] { "AF1", "AF1" }, Db.Column(loRows, "affixformat"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
