@@ -243,7 +243,8 @@ create table booklock (
   locked varchar(1),
   lockeddate date,
   finalised varchar(1),
-  finalisedate date
+  finalisedate date,
+  margin varchar(1)
 );
 
 create table usersecurity (
@@ -793,6 +794,13 @@ create table cashtrades (
   branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
+  saudatype char(1),
+  symbol varchar(20),
+  underlying varchar(20),
+  segment varchar(10),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(5),
   firmnumber varchar(10),
   exchange varchar(10),
   booktype varchar(10),
@@ -1865,7 +1873,14 @@ create table csrmtrade (
   scripcode varchar(20),
   buysell char(1),
   quantity numeric(18,4),
-  marketrate numeric(18,4)
+  marketrate numeric(18,4),
+  tradetype char(1),
+  symbol varchar(20),
+  underlying varchar(20),
+  segmenttype varchar(10),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(5)
 );
 
 create table closingrates (
@@ -1979,6 +1994,7 @@ create table futuredrcr (
 create table fotrades (
   branchcode varchar(10),
   productcode varchar(10),
+  instrumenttype varchar(10),
   instrument varchar(10),
   firmnumber varchar(10),
   exchange varchar(10),
@@ -2124,7 +2140,10 @@ create table dt_i_subbroker (
   pannumber varchar(10),
   active char(1),
   fromyear numeric(4),
-  toyear numeric(4)
+  toyear numeric(4),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  branchcode varchar(10)
 );
 
 create table levelclient (
@@ -3224,7 +3243,10 @@ create table scripmst (
   exchangecode varchar(10),
   scripcode varchar(20),
   scripname varchar(100),
-  active char(1)
+  active char(1),
+  isin varchar(12),
+  lastvaluationrate numeric(18,4),
+  haircut numeric(9,4)
 );
 
 create table dptransactions (
@@ -3825,6 +3847,30 @@ create table fospanmargin (
   exposuremargin numeric(18,2)
 );
 
+create table spanmarginlevied (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  clientcode varchar(20),
+  transactiondate date,
+  setnumber numeric(10),
+  spanmargin numeric(18,2),
+  exposuremargin numeric(18,2),
+  benmargin numeric(18,2),
+  totalmargin numeric(18,2),
+  exposuretotal numeric(18,2)
+);
+
+create table exchangemargin (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  clientcode varchar(20),
+  transactiondate date,
+  marginamount numeric(18,2),
+  collateralmargin numeric(18,2),
+  benmargin numeric(18,2),
+  setnumber numeric(10)
+);
+
 create table exchangemaster (
   firm_nm varchar(10),
   exmcode varchar(10),
@@ -4077,6 +4123,69 @@ create table settlementmaster (
   tradeendtime varchar(8),
   deliverydate date,
   remarks varchar(100)
+);
+
+create table stocktrades (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  bendpcode varchar(10),
+  bendpid varchar(20),
+  accode varchar(20),
+  clientcode varchar(20),
+  familycode varchar(20),
+  branchid varchar(10),
+  hbranch varchar(10),
+  curdealercode varchar(20),
+  dpfamilycode varchar(20),
+  dpsubfamilycode varchar(20),
+  dpcode varchar(20),
+  currentdealer varchar(20),
+  dpteamcode varchar(20),
+  dpintroducercode varchar(20),
+  relationshipmgr varchar(20),
+  scripcode varchar(20),
+  series varchar(5),
+  expirydate date,
+  strikeprice numeric(18,2),
+  optiontype varchar(2),
+  transactiondate date,
+  buysell char(1),
+  quantity numeric(18),
+  rate numeric(18,4),
+  noncmvdate date
+);
+
+create table poaholding (
+  firmnumber varchar(10),
+  financialyear integer,
+  exchange varchar(10),
+  bendpcode varchar(10),
+  bendpid varchar(20),
+  clientcode varchar(20),
+  clientname varchar(100),
+  familycode varchar(20),
+  branchid varchar(10),
+  hbranch varchar(10),
+  curdealercode varchar(20),
+  dpfamilycode varchar(20),
+  dpsubfamilycode varchar(20),
+  dpcode varchar(20),
+  currentdealer varchar(20),
+  dpteamcode varchar(20),
+  dpintroducercode varchar(20),
+  relationshipmgr varchar(20),
+  scripcode varchar(20),
+  isin varchar(12),
+  poadate date,
+  poastatus varchar(10),
+  buysell char(1),
+  quantity numeric(18),
+  lockinqty numeric(18),
+  pledgeqty numeric(18),
+  freeqty numeric(18),
+  earmarkqty numeric(18),
+  noncmvdate date
 );
 
 create table cldbf_acct (

@@ -6,7 +6,7 @@ namespace Datum.Tests
 {
     // Brokerage detail (brokqry.getBrokeragedetail), sub-broker gross refund compare (brokqry.getSubbrokerGrossRefundcompare)
     // and stock across categories (stkacross.getStockacrosscategories). Their main SQL can't be written into a valid
-    // statement (see the report), so a logged-in run builds its filters and ends in the job's own error path.
+    // statement (fixed texts break it, see the report), so a logged-in run builds it and ends in the job's own error path.
     public class UntestedReportsTests
     {
         static readonly DateTime Start = new DateTime(2024, 6, 3), End = new DateTime(2024, 6, 28);
@@ -23,10 +23,10 @@ namespace Datum.Tests
                 1, "", 1, "", 1, "", "", loVelmera, new AldeRia.branomex(), 1, "", "A", "Z");
         }
 
-        static DataTable Stockacross(Velmera.branomex loVelmera, string tcExchange)
+        static DataTable Stockacross(Velmera.branomex loVelmera, string tcExchange, int tnLastvaluation = 0, int tnIlliquidpickup = 0)
         {
             return new Stockacrosscategories.stkacross().getStockacrosscategories(tcExchange, "", "", Start, End, End, End, "", "", "ORACLE", 1, 1, "", "", "",
-                0, 1, 1, 1, 0, 0, 0, End, "", loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 1, "", "");
+                0, 1, 1, 1, 0, tnLastvaluation, tnIlliquidpickup, End, "", loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 1, "", "");
         }
 
         [Fact]
@@ -51,14 +51,22 @@ namespace Datum.Tests
         }
 
         [Fact]
-        public void getStockacrosscategories_EndsInItsErrorPathAndClosesTheConnection()
+        public void getStockacrosscategories_EachVariantEndsInItsErrorPathAndClosesTheConnection()
         {
-            // Exchanges given as a ';' list: the list filter is built, then the query's texts are missing.
-            Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(Stockacross(loVelmera, "NSE;BSE"));
-            Assert.StartsWith("ERROR : ", loVelmera.gcErrormessage);
-            Assert.Contains("Error Trap On : getStockacrosscategories", loVelmera.gcErrormessage);
-            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            // Last valuation 0/1 with illiquid pickup 0/1 (exchanges as a ';' list). Without illiquid pickup the group by reads
+            // "... Clientname, a.exchangeClientname"; with it the trades part reads "... buyqty, " + " from " (last valuation 0)
+            // or "... illiquidqty," + ", round(" (last valuation 1).
+            string[] laFaults = { "column a.exchangeclientname does not exist", "syntax error at or near \"from\"",
+                "column a.exchangeclientname does not exist", "syntax error at or near \",\"" };
+            for (int lnVariant = 0; lnVariant < 4; lnVariant++)
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                Assert.Null(Stockacross(loVelmera, "NSE;BSE", lnVariant / 2, lnVariant % 2));
+                Assert.StartsWith("ERROR : ", loVelmera.gcErrormessage);
+                Assert.Contains(laFaults[lnVariant], loVelmera.gcErrormessage);
+                Assert.Contains("Error Trap On : getStockacrosscategories", loVelmera.gcErrormessage);
+                Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            }
         }
 
         [Fact]
