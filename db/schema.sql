@@ -243,7 +243,8 @@ create table booklock (
   locked varchar(1),
   lockeddate date,
   finalised varchar(1),
-  finalisedate date
+  finalisedate date,
+  margin varchar(1)
 );
 
 create table usersecurity (
@@ -793,6 +794,13 @@ create table cashtrades (
   branchcode varchar(10),
   productcode varchar(10),
   ctclid varchar(20),
+  saudatype char(1),
+  symbol varchar(20),
+  underlying varchar(20),
+  segment varchar(10),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(5),
   firmnumber varchar(10),
   exchange varchar(10),
   booktype varchar(10),
@@ -1865,7 +1873,14 @@ create table csrmtrade (
   scripcode varchar(20),
   buysell char(1),
   quantity numeric(18,4),
-  marketrate numeric(18,4)
+  marketrate numeric(18,4),
+  tradetype char(1),
+  symbol varchar(20),
+  underlying varchar(20),
+  segmenttype varchar(10),
+  expirydate date,
+  strikeprice numeric(18,4),
+  optiontype varchar(5)
 );
 
 create table closingrates (
@@ -1979,6 +1994,7 @@ create table futuredrcr (
 create table fotrades (
   branchcode varchar(10),
   productcode varchar(10),
+  instrumenttype varchar(10),
   instrument varchar(10),
   firmnumber varchar(10),
   exchange varchar(10),
@@ -2124,7 +2140,10 @@ create table dt_i_subbroker (
   pannumber varchar(10),
   active char(1),
   fromyear numeric(4),
-  toyear numeric(4)
+  toyear numeric(4),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  branchcode varchar(10)
 );
 
 create table levelclient (
@@ -3823,6 +3842,30 @@ create table fospanmargin (
   clientcode varchar(20),
   spanmargin numeric(18,2),
   exposuremargin numeric(18,2)
+);
+
+create table spanmarginlevied (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  clientcode varchar(20),
+  transactiondate date,
+  setnumber numeric(10),
+  spanmargin numeric(18,2),
+  exposuremargin numeric(18,2),
+  benmargin numeric(18,2),
+  totalmargin numeric(18,2),
+  exposuretotal numeric(18,2)
+);
+
+create table exchangemargin (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  clientcode varchar(20),
+  transactiondate date,
+  marginamount numeric(18,2),
+  collateralmargin numeric(18,2),
+  benmargin numeric(18,2),
+  setnumber numeric(10)
 );
 
 create table exchangemaster (

@@ -48,5 +48,20 @@ namespace Datum.Tests
             loRow = Run(loVelmera, 1008);
             Assert.Equal(new object[] { 1m, 1m, 1000m, 440m, "1.BROKERAGE " }, new[] { loRow["subbrokers"], loRow["clients"], loRow["buyvalue"], loRow["sellvalue"], loRow["charge"] });
         }
+
+        [Fact]
+        public void CashTurnover_AnglesOnTurnoverrefundColumns_EndInTheErrorPath()
+        {
+            // 6 reads getTurnoverrefund's contract-memo columns (tm.) that this statement has no table for; 7, 17, 30 and 33
+            // join gu. with (+) beside the statement's ANSI join, which no server takes. Each closes the connection.
+            foreach (int lnAngle in new[] { 6, 7, 17, 30, 33 })
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                new brokerage.brokqry().getCashTurnover(0, "NSE", 1, "", 0, 0, Jun03, Jun04, 0, lnAngle, 0, "", "", "", 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
+                Assert.StartsWith(lnAngle == 6 ? "Error : ORA-00942: missing FROM-clause entry for table \"tm\"" : "Error : ORA-00900: syntax error at or near \")\"", loVelmera.gcErrormessage);
+                Assert.Contains("Error in Function : getCashTurnover", loVelmera.gcErrormessage);
+                Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            }
+        }
     }
 }

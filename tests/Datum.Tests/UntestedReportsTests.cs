@@ -6,7 +6,8 @@ namespace Datum.Tests
 {
     // Brokerage detail (brokqry.getBrokeragedetail), sub-broker gross refund compare (brokqry.getSubbrokerGrossRefundcompare)
     // and stock across categories (stkacross.getStockacrosscategories). Their main SQL can't be written into a valid
-    // statement (see the report), so a logged-in run builds its filters and ends in the job's own error path.
+    // statement (see the report), so a logged-in run builds its filters and ends in the job's own error path. The first two
+    // read all their texts now; the statement stops at the fixed " select distinct " inside its first case expression.
     public class UntestedReportsTests
     {
         static readonly DateTime Start = new DateTime(2024, 6, 3), End = new DateTime(2024, 6, 28);
@@ -33,8 +34,8 @@ namespace Datum.Tests
         public void getBrokeragedetail_EndsInItsErrorPathAndClosesTheConnection()
         {
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(Brokeragedetail(loVelmera, 4, Start, End, ""));
-            Assert.StartsWith("Error is= ", loVelmera.gcErrormessage);
+            Assert.Null(Brokeragedetail(loVelmera, 4, Start, End, "Delivery"));
+            Assert.StartsWith("Error is= ORA-00900: syntax error at or near \"select\"", loVelmera.gcErrormessage);
             Assert.Contains("Error in Method= getBrokeragedetail", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
@@ -45,7 +46,7 @@ namespace Datum.Tests
             // One trade date (the date filter of one day) and a gross-brokerage angle.
             Velmera.branomex loVelmera = Db.Login();
             Assert.Null(Grossrefund(loVelmera, 1001, Start, Start));
-            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            Assert.StartsWith("Error : ORA-00900: syntax error at or near \"select\"", loVelmera.gcErrormessage);
             Assert.Contains("Error in Function : getSubbrokerGrossRefundcompare @ Line : ", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
