@@ -243,7 +243,8 @@ create table booklock (
   locked varchar(1),
   lockeddate date,
   finalised varchar(1),
-  finalisedate date
+  finalisedate date,
+  margin varchar(1)
 );
 
 create table usersecurity (
@@ -3823,6 +3824,30 @@ create table fospanmargin (
   clientcode varchar(20),
   spanmargin numeric(18,2),
   exposuremargin numeric(18,2)
+);
+
+create table spanmarginlevied (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  clientcode varchar(20),
+  transactiondate date,
+  setnumber numeric(10),
+  spanmargin numeric(18,2),
+  exposuremargin numeric(18,2),
+  benmargin numeric(18,2),
+  totalmargin numeric(18,2),
+  exposuretotal numeric(18,2)
+);
+
+create table exchangemargin (
+  firmnumber varchar(10),
+  exchange varchar(10),
+  clientcode varchar(20),
+  transactiondate date,
+  marginamount numeric(18,2),
+  collateralmargin numeric(18,2),
+  benmargin numeric(18,2),
+  setnumber numeric(10)
 );
 
 create table exchangemaster (

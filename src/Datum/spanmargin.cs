@@ -82,7 +82,7 @@ namespace spanmargin
                     {
                         DataTable ldtbllastsetno = new DataTable();
                         ldtbllastsetno = loAldeRia.getSettlementmaster(tnDatasessionid, 6, tcExchangecode, tcBooktypecode, -1, tdTransactiondate, loVelmeRa);
-                        if (loVelmeRa.gcErrormessage.Substring(0, 2) != "OK")
+                        if (loVelmeRa.gcErrormessage.Substring(0, 2) != "No")
                         {
                             if (((System.Data.Common.DbConnection)loVelmeRa.gcConn).State == System.Data.ConnectionState.Open)
                             {
@@ -108,7 +108,7 @@ namespace spanmargin
                             int lnLastsetno = Convert.ToInt32(ldtbllastsetno.Rows[0]["nlastsetno"]);
                             ldtbllastsetno.Clear();
                             ldtbllastsetno = loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, lnLastsetno, tdTransactiondate, loVelmeRa);
-                            if (loVelmeRa.gcErrormessage.Substring(0, 2) != "OK")
+                            if (loVelmeRa.gcErrormessage.Substring(0, 2) != "No")
                             {
                                 if (((System.Data.Common.DbConnection)loVelmeRa.gcConn).State == System.Data.ConnectionState.Open)
                                 {
@@ -131,7 +131,7 @@ namespace spanmargin
                                 DataTable ldtblcmpmst = new DataTable();
                                 Int32 lnopetype = 1;
                                 ldtblcmpmst = loCytarel.getCustodianmaster(lnopetype, tnDatasessionid, "custodian", "", "", loVelmeRa);
-                                if (loVelmeRa.gcErrormessage.Substring(0, 2) != "OK")
+                                if (loVelmeRa.gcErrormessage.Substring(0, 2) != "No")
                                 {
                                     if (((System.Data.Common.DbConnection)loVelmeRa.gcConn).State == System.Data.ConnectionState.Open)
                                     {
@@ -145,7 +145,7 @@ namespace spanmargin
                                     DataTable ldtblclientmst = null;
                                     ldtblclientmst = new DataTable();
                                     ldtblclientmst = getClientlisttable(17, loVelmeRa,"","","");
-                                    if (loVelmeRa.gcErrormessage.Substring(0, 2) != "OK")
+                                    if (loVelmeRa.gcErrormessage.Substring(0, 2) != "Ro")
                                     {
                                         if (((System.Data.Common.DbConnection)loVelmeRa.gcConn).State == System.Data.ConnectionState.Open)
                                         {
@@ -168,7 +168,7 @@ namespace spanmargin
                                         String lcmargincodessorclient = String.Empty;
                                         String lcmargincodessorclientisincode = String.Empty;
                                         ldtblcustinitial = myplusplus.cashplusfonetoutstandingposition(vargin, lcmargincodesorclient, lcmarginitem, lcmarginscrip, lcmarginisincode, lcmargincodesorclients, lcmargincodessorclient, lcmargincodessorclientisincode, ResourceStringTable.ReadString(2111080) + tcExchangecode + ResourceStringTable.ReadString(2111127) + tcBooktypecode + ResourceStringTable.ReadString(2111172) + tnVallan.ToString() + ResourceStringTable.ReadString(13298), loVelmeRa, "", true);
-                                        if (loVelmeRa.gcErrormessage.Substring(0, 2) != "OK")
+                                        if (loVelmeRa.gcErrormessage.Substring(0, 2) != "No")
                                         {
                                             if (((System.Data.Common.DbConnection)loVelmeRa.gcConn).State == System.Data.ConnectionState.Open)
                                             {
@@ -249,7 +249,7 @@ namespace spanmargin
                                             {
                                                 String lcClicode = Convert.ToString(ldtblclientspan.Rows[lnI][ResourceStringTable.ReadString(171164)]);
                                                 lcRowentryerrormessage = lcClicode;
-                                                DataRow ldrExisting = ldtblclientspan.Rows.Find(lcClicode);
+                                                DataRow ldrExisting = ldtblclientmargin.Rows.Find(lcClicode);
                                                 if (ldrExisting == null)
                                                 {
                                                     DataRow ln_Row = ldtblclientmst.Rows.Find(lcClicode);
