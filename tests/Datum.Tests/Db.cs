@@ -89,6 +89,18 @@ namespace Datum.Tests
             return toTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[tcColumn]).Trim()).ToArray();
         }
 
+        // Some columns of one row as text, "|" between them (decimals without trailing zeros, text trimmed).
+        public static string Row(DataRow toRow, params string[] taColumns)
+        {
+            string[] laValues = new string[taColumns.Length];
+            for (int lnI = 0; lnI < taColumns.Length; lnI++)
+            {
+                object loValue = toRow[taColumns[lnI]];
+                laValues[lnI] = loValue is decimal ? ((decimal)loValue).ToString("0.####") : Convert.ToString(loValue).Trim();
+            }
+            return string.Join("|", laValues);
+        }
+
         // A logged-in session whose connection is closed again (the jobs' closed-connection checks).
         public static Velmera.branomex Closed()
         {

@@ -8,17 +8,6 @@ namespace Datum.Tests
     // getsubbrokerage.getclientbrokdet (through Turnover.getClientTurnplusbrok, getTurnplusbrok angle 501).
     public class LiteralSqlPart2Tests
     {
-        static string Row(DataRow loRow, params string[] taColumns)
-        {
-            string[] laValues = new string[taColumns.Length];
-            for (int lnI = 0; lnI < taColumns.Length; lnI++)
-            {
-                object loValue = loRow[taColumns[lnI]];
-                laValues[lnI] = loValue is decimal ? ((decimal)loValue).ToString("0.####") : Convert.ToString(loValue).Trim();
-            }
-            return string.Join("|", laValues);
-        }
-
         // Two open settlements (NSE N 100, BSE B 200) and a closed one (NSE N 99), with demat vouchers in each.
         static void Settlements()
         {
@@ -39,7 +28,7 @@ insert into demattrans (firmnumber, finyear, exchgseg_code, booktype, sett_no, p
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = new ClientDemat.ClientDematdet().getclientdemat(new DateTime(2024, 6, 28), loVelmera, new AldeRia.branomex(), null, 1, "", 1, "");
             Assert.Equal("Rec count. =2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1|NSE|N|100|INFY|10", "C2|BSE|B|200|TCS|-5" }, new[] { Row(loTable.Rows[0], "party_code", "exchgseg_code", "booktype", "sett_no", "scrip_cd", "qty"), Row(loTable.Rows[1], "party_code", "exchgseg_code", "booktype", "sett_no", "scrip_cd", "qty") });
+            Assert.Equal(new[] { "C1|NSE|N|100|INFY|10", "C2|BSE|B|200|TCS|-5" }, new[] { Db.Row(loTable.Rows[0], "party_code", "exchgseg_code", "booktype", "sett_no", "scrip_cd", "qty"), Db.Row(loTable.Rows[1], "party_code", "exchgseg_code", "booktype", "sett_no", "scrip_cd", "qty") });
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
@@ -84,7 +73,7 @@ insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiond
             DataTable loTable = new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, null, 1, "", new DateTime(2024, 4, 1), new DateTime(2024, 4, 30), 0, "", "", 1, "");
             Assert.Equal("Following rows are fetched - 2", loVelmera.gcErrormessage);
             string[] laColumns = { "clientcode", "clientname", "subbrokername", "cashturnover", "foturnover", "turnover", "brokerage", "netbrokerage", "subbrokerage" };
-            Assert.Equal(new[] { "C1|Client one|Sub one|1000|400|1400|9|9|3.6", "C2|Able two||1000|0|1000|2|2|0" }, new[] { Row(loTable.Rows[0], laColumns), Row(loTable.Rows[1], laColumns) });
+            Assert.Equal(new[] { "C1|Client one|Sub one|1000|400|1400|9|9|3.6", "C2|Able two||1000|0|1000|2|2|0" }, new[] { Db.Row(loTable.Rows[0], laColumns), Db.Row(loTable.Rows[1], laColumns) });
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
         // One client: AldeRia's client list (angle 17) gets " AND a.party_code='C1' " after its closed subquery

@@ -53,7 +53,7 @@ insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '202
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = new Clientwisedetails.clientwisedetails().getbranchdetail(loVelmera, "", 1);
             Assert.Equal("No of Records fetched = 3", loVelmera.gcErrormessage);
-            Assert.Equal("0002|Beta Securities|Pune|1", Row(loTable.Select("trn_firmcd = '0002'")[0], "trn_firmcd", "firm_name1", "trn_branchname", "clients"));
+            Assert.Equal("0002|Beta Securities|Pune|1", Db.Row(loTable.Select("trn_firmcd = '0002'")[0], "trn_firmcd", "firm_name1", "trn_branchname", "clients"));
         }
 
         [Fact]
@@ -82,11 +82,11 @@ insert into cldbf_bankdet (party_code, micr_no, bank_acct_no, def_acc_flag) valu
             DataTable loBrok = loDetails.getclientBrdetail(loVelmera, 1, "", "", Start, End, 0);
             Assert.Equal("No of Records fetched = 2", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1|Asha|Delivery|0.5|Alpha Securities|Mumbai", "C3|Chitra|Delivery|0.3|Alpha Securities|Pune" },
-                new[] { Row(loBrok.Rows[0], "cl_code", "cl_name", "brtypename", "trn_frate", "firm_name1", "branch_name"), Row(loBrok.Rows[1], "cl_code", "cl_name", "brtypename", "trn_frate", "firm_name1", "branch_name") });
+                new[] { Db.Row(loBrok.Rows[0], "cl_code", "cl_name", "brtypename", "trn_frate", "firm_name1", "branch_name"), Db.Row(loBrok.Rows[1], "cl_code", "cl_name", "brtypename", "trn_frate", "firm_name1", "branch_name") });
             loVelmera = Db.Login();
             DataTable loBank = loDetails.getclientbankdet(loVelmera, 0, "C2", "", Start, End, 0);
             Assert.Equal("No of Records fetched = 1", loVelmera.gcErrormessage);
-            Assert.Equal("C2|Bala|222||", Row(loBank.Rows[0], "trn_client", "cl_name", "trn_bankacctno", "trn_bankname", "acccode"));
+            Assert.Equal("C2|Bala|222||", Db.Row(loBank.Rows[0], "trn_client", "cl_name", "trn_bankacctno", "trn_bankname", "acccode"));
         }
 
         [Fact]
@@ -110,15 +110,15 @@ insert into t values ('0002', 'INE009A01021', 'Infosys')");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loZone = loDetails.getclzonedetail(loVelmera, "", 0);
             Assert.Equal("No of Records fetched = 2", loVelmera.gcErrormessage);
-            Assert.Equal("Z1|B1|Mumbai|Alpha", Row(loZone.Rows[0], "trn_zonecd", "trn_branchcd", "trn_branchname", "firm_name1"));
-            Assert.Equal("Z2|B2|Pune|Alpha", Row(loZone.Rows[1], "trn_zonecd", "trn_branchcd", "trn_branchname", "firm_name1"));
+            Assert.Equal("Z1|B1|Mumbai|Alpha", Db.Row(loZone.Rows[0], "trn_zonecd", "trn_branchcd", "trn_branchname", "firm_name1"));
+            Assert.Equal("Z2|B2|Pune|Alpha", Db.Row(loZone.Rows[1], "trn_zonecd", "trn_branchcd", "trn_branchname", "firm_name1"));
             loVelmera = Db.Login();
             DataTable loRegion = loDetails.getclregiondetail(loVelmera, "", 0);
-            Assert.Equal(new[] { "R1|Konkan|West", "R2|Goa|West" }, new[] { Row(loRegion.Rows[0], "trn_brancd", "trn_brandesc", "trn_zonename"), Row(loRegion.Rows[1], "trn_brancd", "trn_brandesc", "trn_zonename") });
+            Assert.Equal(new[] { "R1|Konkan|West", "R2|Goa|West" }, new[] { Db.Row(loRegion.Rows[0], "trn_brancd", "trn_brandesc", "trn_zonename"), Db.Row(loRegion.Rows[1], "trn_brancd", "trn_brandesc", "trn_zonename") });
             loVelmera = Db.Login();
             DataTable loIsin = loDetails.getIsinnast(loVelmera, "", 0);
             Assert.Equal("No of Records fetched = 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "INE001A01036|HDFC", "INE002A01018|Reliance" }, new[] { Row(loIsin.Rows[0], "isin_cd", "isin_desc"), Row(loIsin.Rows[1], "isin_cd", "isin_desc") });
+            Assert.Equal(new[] { "INE001A01036|HDFC", "INE002A01018|Reliance" }, new[] { Db.Row(loIsin.Rows[0], "isin_cd", "isin_desc"), Db.Row(loIsin.Rows[1], "isin_cd", "isin_desc") });
         }
 
         [Fact]
@@ -137,7 +137,7 @@ insert into mbrokslab values ('SL1', 0, 1000, 0, 100000, 0.05)");
             DataTable loSlabs = loBrok.getclientwisebrokslab(loVelmera, null, 1, "", Start, End, 0, "", "");
             loSlabs.DefaultView.Sort = "scrips_clientcode";
             DataTable loSorted = loSlabs.DefaultView.ToTable();
-            Assert.Equal(new[] { "C1|0.3", "C2|0", "z|0" }, new[] { Row(loSorted.Rows[0], "scrips_clientcode", "brokerage_rate"), Row(loSorted.Rows[1], "scrips_clientcode", "brokerage_rate"), Row(loSorted.Rows[2], "scrips_clientcode", "brokerage_rate") });
+            Assert.Equal(new[] { "C1|0.3", "C2|0", "z|0" }, new[] { Db.Row(loSorted.Rows[0], "scrips_clientcode", "brokerage_rate"), Db.Row(loSorted.Rows[1], "scrips_clientcode", "brokerage_rate"), Db.Row(loSorted.Rows[2], "scrips_clientcode", "brokerage_rate") });
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             // ignoring the firm takes firm 0002's slab too
             Db.Exec(@"delete from sequence where firmnumber in ('0001', '0002');
@@ -146,12 +146,12 @@ insert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '202
             loVelmera.gcCmptable = "cmpscrips";
             DataTable loFirms = loBrok.getclientwisebrokslab(loVelmera, null, 1, "", Start, End, 1, "", "");
             Assert.Equal(4, loFirms.Rows.Count);
-            Assert.Equal("C4|B2|0.3", Row(loFirms.Select("scrips_clientcode = 'C4'")[0], "scrips_clientcode", "scrips_branchcode", "brokerage_rate"));
+            Assert.Equal("C4|B2|0.3", Db.Row(loFirms.Select("scrips_clientcode = 'C4'")[0], "scrips_clientcode", "scrips_branchcode", "brokerage_rate"));
             // a client filter without a client code: only the catch-all row
             loVelmera = Db.Login();
             loVelmera.gcCmptable = "cmpscrips";
             DataTable loNone = loBrok.getclientwisebrokslab(loVelmera, null, 0, "", Start, End, 0, "", "");
-            Assert.Equal("z", Row(loNone.Rows[0], "scrips_clientcode"));
+            Assert.Equal("z", Db.Row(loNone.Rows[0], "scrips_clientcode"));
             Assert.Equal(1, loNone.Rows.Count);
         }
 
@@ -171,11 +171,11 @@ insert into delhold values ('NSE', 'N', 99, 'C3', 'SBIN', 7)");
             DataTable loAll = loActual.getActualdel(new DateTime(2024, 6, 28), Db.Login(), new AldeRia.branomex(), 1, "", 1, "");
             loAll.DefaultView.Sort = "acctrno";
             loAll = loAll.DefaultView.ToTable();
-            Assert.Equal(new[] { "C1|NSE|100|INFY|10", "C2|BSE|200|TCS|5" }, new[] { Row(loAll.Rows[0], "acctrno", "exch_code", "book_no", "scrip_code", "qty"), Row(loAll.Rows[1], "acctrno", "exch_code", "book_no", "scrip_code", "qty") });
+            Assert.Equal(new[] { "C1|NSE|100|INFY|10", "C2|BSE|200|TCS|5" }, new[] { Db.Row(loAll.Rows[0], "acctrno", "exch_code", "book_no", "scrip_code", "qty"), Db.Row(loAll.Rows[1], "acctrno", "exch_code", "book_no", "scrip_code", "qty") });
             Velmera.branomex loVelmera = Db.Login();
             DataTable loNse = loActual.getActualdel(new DateTime(2024, 6, 28), loVelmera, new AldeRia.branomex(), 1, "", 0, "NSE");
             Assert.Equal("RESULTSET:1", loVelmera.gcErrormessage);
-            Assert.Equal("C1|National", Row(loNse.Rows[0], "acctrno", "exch_name"));
+            Assert.Equal("C1|National", Db.Row(loNse.Rows[0], "acctrno", "exch_name"));
             // a date after every settlement: the settlement master says so and nothing comes back
             loVelmera = Db.Login();
             Assert.Null(loActual.getActualdel(new DateTime(2024, 8, 30), loVelmera, new AldeRia.branomex(), 1, "", 1, ""));
@@ -215,17 +215,6 @@ insert into delhold values ('NSE', 'N', 99, 'C3', 'SBIN', 7)");
             loVelmera.gcErrormessage = "";
             Assert.Null(new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, null, 1, "", Start, End, 0, "", "", 1, ""));
             Assert.Equal("Please connect to DB", loVelmera.gcErrormessage);
-        }
-
-        static string Row(DataRow loRow, params string[] taColumns)
-        {
-            string[] laValues = new string[taColumns.Length];
-            for (int lnI = 0; lnI < taColumns.Length; lnI++)
-            {
-                object loValue = loRow[taColumns[lnI]];
-                laValues[lnI] = loValue is decimal ? ((decimal)loValue).ToString("0.####") : Convert.ToString(loValue).Trim();
-            }
-            return string.Join("|", laValues);
         }
 
         // Three detail reports whose literal SQL Oracle refuses too (tables outside their FROM, "FROM ( 2024"):
