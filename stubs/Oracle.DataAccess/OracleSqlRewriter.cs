@@ -13,6 +13,8 @@
 //                                     query block (note: after its ORDER BY, unlike Oracle).
 //   - a subquery in FROM / JOIN (or after a comma) with no alias -> the alias sq1, sq2, ... (Oracle needs
 //                                     none; PostgreSQL 15 does).
+//   - a number run into a word (502and, 0union) -> a blank between them (Oracle's reader ends a number at its
+//                                     first letter; PostgreSQL 15 refuses it as trailing junk). 1e5 stays.
 // Text inside string literals, quoted identifiers and comments is never touched; "::" casts are kept.
 // A query block whose shape is not understood (top-level OR in WHERE, ANSI joins mixed with (+), a (+)
 // on an unknown alias, ...) is left as written, and PostgreSQL reports the error.
@@ -46,7 +48,8 @@ namespace Oracle.DataAccess.Client
         {
             if (string.IsNullOrEmpty(sql)) return sql;
             List<Tok> toks = Lex(sql);
-            bool changed = RewriteSysdateAndSequences(toks);
+            bool changed = SeparateNumbers(toks);
+            changed |= RewriteSysdateAndSequences(toks);
             changed |= AliasSubqueries(toks);
             if (toks.Any(t => t.Kind == TokKind.OuterJoin || (t.Kind == TokKind.Ident && t.Is("rownum"))))
             {
@@ -192,6 +195,21 @@ namespace Oracle.DataAccess.Client
 
         static int NextSig(List<Tok> t, int i) { i++; while (i < t.Count && !t[i].Significant) i++; return i < t.Count ? i : -1; }
         static int PrevSig(List<Tok> t, int i) { i--; while (i >= 0 && !t[i].Significant) i--; return i; }
+
+        // ---------------------------------------------------------------- a number run into a word
+
+        static bool SeparateNumbers(List<Tok> t)
+        {
+            bool changed = false;
+            for (int i = 1; i < t.Count; i++)
+            {
+                if (t[i].Kind != TokKind.Ident || t[i - 1].Kind != TokKind.Number
+                    || (char.ToUpperInvariant(t[i].Text[0]) == 'E' && t[i].Text.Skip(1).All(char.IsDigit))) continue;
+                t.Insert(i++, new Tok(TokKind.Space, " "));
+                changed = true;
+            }
+            return changed;
+        }
 
         // ---------------------------------------------------------------- SYSDATE, NEXTVAL / CURRVAL
 

@@ -35,13 +35,14 @@ insert into vw_beninstructionmaster values ('0002', '2024-06-01', 1, 'D9', '2024
         {
             Db.Exec(@"delete from vw_ncicpackcodechgexception;
 insert into vw_ncicpackcodechgexception (firmno, yearmonth, deldate, interview_imot_comstartdt, slipno, subcode, fromqty, toqty, accname, accadd1, accadd2, acccity, accdist, accstate) values ('0001', 2024, '2024-06-05 10:30:00', 0, 'SL1', 'A1', 10, 12, 'RAM', 'MG ROAD', 'FORT', 'MUMBAI', 'MUMBAI', 'MH');
-insert into vw_ncicpackcodechgexception (firmno, yearmonth, deldate, interview_imot_comstartdt, slipno, subcode, fromqty, toqty, accname, accadd1, accadd2, acccity, accdist, accstate) values ('0001', 2024, '2024-06-06 11:00:00', 1, 'SL2', 'A2', 5, 5, 'SITA', 'A', 'B', 'C', 'D', 'E');
+insert into vw_ncicpackcodechgexception (firmno, yearmonth, deldate, interview_imot_comstartdt, slipno, subcode, fromqty, toqty, accname, accadd1, accadd2, acccity, accdist, accstate) values ('0001', 2024, '2024-06-06 11:00:00', 1, 'SL2', 'A2', 5, 5, 'SITA', 'A', null, 'C', 'D', 'E');
 insert into vw_ncicpackcodechgexception (firmno, yearmonth, deldate, interview_imot_comstartdt, slipno, subcode, accname, accadd1, accadd2, acccity, accdist, accstate) values ('0001', 2023, '2023-06-06', 0, 'SL3', 'A1', 'OLD', 'A', 'B', 'C', 'D', 'E');");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loTable = loAldeRia.getScripchgexception(1, 1, "", "", " ORDER BY SLIPNO", loVelmera);
             Assert.Equal(new[] { "SL1", "SL2" }, Db.Col(loTable, "SLIPNO"));
             Assert.Equal(new[] { "TRUE", "FALSE" }, Db.Col(loTable, "CTYPE"));
             Assert.Equal("RAM  MG ROAD  FORT  MUMBAI  MUMBAI  MH", loTable.Rows[0]["ACCNAME"]);
+            Assert.Equal("SITA  A    C  D  E", loTable.Rows[1]["ACCNAME"]);
             Assert.Equal("No Of Rows Get Affected : 2", loVelmera.gcErrormessage);
             Assert.Single(loAldeRia.getScripchgexception(1, 1, "", " And VW_NCICPACKCODECHGEXCEPTION.SUBCODE = 'A2'", "", loVelmera).Rows);
         }

@@ -112,6 +112,21 @@ namespace Datum.Tests
             Assert.Equal("RECORDS COUNT = " + loTable.Rows.Count, loVelmera.gcErrormessage);
             Assert.Equal(tcExpected, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["saudatype"] + ":" + Convert.ToDecimal(r["brok"]).ToString("0")).OrderBy(s => s)));
         }
+        // One exchange and one settlement: the code writes "and settno = 101" straight before "and firmnumber ...".
+        [Fact]
+        public void getcashbrokdatecompare_OneExchangeAndSettlement()
+        {
+            Db.Exec(Cash_Rows +
+                "insert into vw_brokeragetransaction (firmnumber, exchange, setttype, booktype, settno, branch, brokercode, saudatype, deal_brok, aggr_deal_brok, tradingdate, mapled_status, script_name, scriptdesc) values\n" +
+                " (1, 'NSE', 'N', 'CM', 102, 'B1', 'BR1', 'SOLE', 30, 30, date '2024-06-03', 'L', 'ABC', 'ABC LTD'), (1, 'BSE', 'N', 'CM', 101, 'B1', 'BR1', 'SOLE', 40, 40, date '2024-06-03', 'L', 'ABC', 'ABC LTD');\n" +
+                "insert into vw_exchange_wise_summary_m (settno, settype, dealdate) values (102, 'N', date '2023-06-04');\n");
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getcashbrokdatecompare(0, "NSE", 1, "", 101, 101, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
+            DataTable loTable = Field(loBrokqry, "table8");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("NONSOLE:2,SOLE:10", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["saudatype"] + ":" + Convert.ToDecimal(r["brok"]).ToString("0")).OrderBy(s => s)));
+        }
             // Charges of June 2024 and June 2023 (branch 0 = the head office's own branch; branch 5, an adjustment, a cancelled charge and firm 0002 are left out).
         const string Charges_Rows =
             "delete from chargesdetail; delete from tradecalendar;\n" +

@@ -99,9 +99,9 @@ namespace brokerage
                 if (tnEntireexchange == 0 && (Math.Abs(tnAngleselection) != 6))
                 {
                     if (tnStartsettlement == tnEndsettlement)
-                        settlement = "and settno = " + tnStartsettlement + "";
+                        settlement = "and br.settno = " + tnStartsettlement + "";
                     else
-                        settlement = "and settno between " + tnStartsettlement + " and " + tnEndsettlement + "";
+                        settlement = "and br.settno between " + tnStartsettlement + " and " + tnEndsettlement + "";
                 }
                 #region ignore for some customer
                 string firmnumber = "", legstatus = "'K','X'";
