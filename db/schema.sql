@@ -4399,3 +4399,9 @@ end $$;
 create or replace function todate(date) returns date language sql immutable as $$ select $1 $$;
 
 create table if not exists mstapp.mst_firm (firm_cd varchar(10), firm_name varchar(100), firmname varchar(100));
+
+create table dt_archiveswitch (
+  reportname varchar(30),
+  dayoffset numeric(4),
+  isback numeric(1)
+);

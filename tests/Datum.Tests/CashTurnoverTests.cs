@@ -43,9 +43,9 @@ namespace Datum.Tests
             " ('0001', 'NSE', 'N', 103, date '2024-06-05', 'C1', '01', 'EQ', 'B', 7, 100, 4),\n" +
             " ('0002', 'NSE', 'N', 101, date '2024-06-03', 'C9', '01', 'EQ', 'B', 9, 100, 9);\n";
 
-        static DataTable Run(Velmera.branomex loVelmera, brokerage.brokqry loBrokqry, string tcExchange, int tnStart, int tnEnd, DateTime tdStart, DateTime tdEnd, string tcFirms = "", string tcMainstring = "")
+        static DataTable Run(Velmera.branomex loVelmera, brokerage.brokqry loBrokqry, string tcExchange, int tnStart, int tnEnd, DateTime tdStart, DateTime tdEnd, string tcFirms = "", string tcMainstring = "", int tnAngle = 5)
         {
-            loBrokqry.getCashTurnover(0, tcExchange, 1, "", tnStart, tnEnd, tdStart, tdEnd, tcFirms == "" ? 0 : 1, 5, 0, "", tcMainstring, "", 0, 0, 0, loVelmera, tcFirms, 1, "", 1, "", 1, "", 1, "");
+            loBrokqry.getCashTurnover(0, tcExchange, 1, "", tnStart, tnEnd, tdStart, tdEnd, tcFirms == "" ? 0 : 1, tnAngle, 0, "", tcMainstring, "", 0, 0, 0, loVelmera, tcFirms, 1, "", 1, "", 1, "", 1, "");
             return (DataTable)typeof(brokerage.brokqry).GetField("table1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(loBrokqry);
         }
 
@@ -100,6 +100,36 @@ namespace Datum.Tests
             loVelmera.gcConn.Close();
             new brokerage.brokqry().getCashTurnover(0, "NSE", 1, "", 0, 0, Jun03, Jun04, 0, 5, 0, "", "", "", 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+        }
+    
+
+        // Angle 5009 counts the settlements of the period's trade lines (it ignores the settlement asked for) beside angle 5's
+        // totals. A sub-HO login over five days or more first asks its archive switch (no row: no switch) and sees only its
+        // branches 01/02. The other angles read before line 1200 end at fixed pieces: 27 orders by a.scripcode, which its
+        // trade subquery has not; 12, 16, 32, 112, 113 sum "... else 0 end and csrmtrade)"; 13 and 14 glue their date
+        // filter straight after "where 1 = 1" and "<> 'ERR'".
+        [Fact]
+        public void Angle5009_CountsSettlements_SubHoLoginKeepsItsBranches_OtherAnglesEndAtTheirFixedPieces()
+        {
+            Db.Exec(Rows);
+            DataRow loRow = Run(Login(), new brokerage.brokqry(), "NSE?~BSE", 101, 101, Jun03, Jun04, "", "", 5009).Rows[0];
+            Assert.Equal(new object[] { 2m, 2000m, 440m, 10m, 2440m }, new[] { loRow["settlements"], loRow["buyvalue"], loRow["sellvalue"], loRow["brokerage"], loRow["turnover"] });
+
+            // C2 trades at branch 03; 1-6 June brings in C1's trade of 5 June (settlement 103, 7 @ 100, brokerage 4).
+            Db.Exec("update cashtrades set branchcode = '03' where clientcode = 'C2'");
+            Velmera.branomex loVelmera = Db.BranchLogin("C01", "01", 1);
+            maSessions.Add(loVelmera);
+            loRow = Run(loVelmera, new brokerage.brokqry(), "NSE?~BSE", 0, 0, new DateTime(2024, 6, 1), new DateTime(2024, 6, 6), "", "", 5009).Rows[0];
+            Assert.Equal("No of Records : 1", loVelmera.gcErrormessage);
+            Assert.Equal(new object[] { 2m, 1700m, 440m, 11m, 2140m }, new[] { loRow["settlements"], loRow["buyvalue"], loRow["sellvalue"], loRow["brokerage"], loRow["turnover"] });
+
+            foreach (int lnAngle in new[] { 27, 12, 16, 32, 112, 113, 13, 14 })
+            {
+                loVelmera = Login();
+                Run(loVelmera, new brokerage.brokqry(), "NSE", 0, 0, Jun03, Jun04, "", "", lnAngle);
+                Assert.StartsWith(lnAngle == 27 ? "Error : ORA-00904: column a.scripcode does not exist" : lnAngle == 13 ? "Error : ORA-00900: syntax error at or near \"left\""
+                    : lnAngle == 14 ? "Error : ORA-00900: syntax error at or near \"s\"" : "Error : ORA-00904: column \"csrmtrade\" does not exist", loVelmera.gcErrormessage);
+            }
         }
     }
 }
