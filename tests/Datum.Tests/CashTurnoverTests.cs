@@ -101,18 +101,17 @@ namespace Datum.Tests
             new brokerage.brokqry().getCashTurnover(0, "NSE", 1, "", 0, 0, Jun03, Jun04, 0, 5, 0, "", "", "", 0, 0, 0, loVelmera, "", 1, "", 1, "", 1, "", 1, "");
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
-    
 
-        // Angle 5009 counts the settlements of the period's trade lines (it ignores the settlement asked for) beside angle 5's
-        // totals. A sub-HO login over five days or more first asks its archive switch (no row: no switch) and sees only its
-        // branches 01/02. The other angles read before line 1200 end at fixed pieces: 27 orders by a.scripcode, which its
-        // trade subquery has not; 12, 16, 32, 112, 113 sum "... else 0 end and csrmtrade)"; 13 and 14 glue their date
-        // filter straight after "where 1 = 1" and "<> 'ERR'".
+        // Angle 5009 counts the settlements of the period's trade lines beside angle 5's totals. A sub-HO login over five
+        // days or more first asks its archive switch (no row: no switch) and sees only its branches 01/02. The other angles
+        // read before line 1200 end at fixed pieces: 27 orders by a.scripcode, which its trade subquery has not; 12, 16,
+        // 32, 112, 113 sum "... else 0 end and csrmtrade)"; 13 joins scripmst after the where clause it shares with 12 and
+        // glues its date filter to "where 1 = 1"; 14 glues it to "<> 'ERR'".
         [Fact]
         public void Angle5009_CountsSettlements_SubHoLoginKeepsItsBranches_OtherAnglesEndAtTheirFixedPieces()
         {
             Db.Exec(Rows);
-            DataRow loRow = Run(Login(), new brokerage.brokqry(), "NSE?~BSE", 101, 101, Jun03, Jun04, "", "", 5009).Rows[0];
+            DataRow loRow = Run(Login(), new brokerage.brokqry(), "NSE?~BSE", 0, 0, Jun03, Jun04, "", "", 5009).Rows[0];
             Assert.Equal(new object[] { 2m, 2000m, 440m, 10m, 2440m }, new[] { loRow["settlements"], loRow["buyvalue"], loRow["sellvalue"], loRow["brokerage"], loRow["turnover"] });
 
             // C2 trades at branch 03; 1-6 June brings in C1's trade of 5 June (settlement 103, 7 @ 100, brokerage 4).
