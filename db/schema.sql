@@ -2315,7 +2315,9 @@ create table contractmemo (
   krishna numeric(18,4),
   pc numeric(18,4),
   iir numeric(18,4),
-  productcode integer
+  productcode integer,
+  clientcode varchar(20),
+  refundamount numeric(18,4)
 );
 
 create table contractmemo_prevyear (
@@ -2358,7 +2360,9 @@ create table contractmemo_prevyear (
   swachh numeric(18,4),
   krishna numeric(18,4),
   pc numeric(18,4),
-  iir numeric(18,4)
+  iir numeric(18,4),
+  clientcode varchar(20),
+  refundamount numeric(18,4)
 );
 
 create table contractexcdetail (
@@ -4399,3 +4403,15 @@ end $$;
 create or replace function todate(date) returns date language sql immutable as $$ select $1 $$;
 
 create table if not exists mstapp.mst_firm (firm_cd varchar(10), firm_name varchar(100), firmname varchar(100));
+
+create table exdocdate_prevyear (
+  docno varchar(20),
+  sbaceumn_tag varchar(1)
+);
+
+create table telraria.endorse_brokreport_prevyear (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
+);
