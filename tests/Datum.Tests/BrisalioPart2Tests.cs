@@ -145,5 +145,19 @@ namespace Datum.Tests
             Assert.Equal("Valid Firm/abbr. not selected.", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
+
+        // The charge forms (angles above 1000) add the charge column and the brokerage-tagged product split, but their
+        // refund branch puts the fixed " from " (32787) right after " 0 turnover," (483403): each ends in the error path.
+        [Fact]
+        public void getTurnplusbrok_ChargeAngles_EndAtTheRefundBranch()
+        {
+            Db.Exec(Trades);
+            foreach (int lnAngle in new[] { 1007, 1017, 1030, 1033, 1035, 1055 })
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                Assert.Null(Turnplusbrok(loVelmera, 1, "", lnAngle));
+                Assert.StartsWith("Source of error: ORA-00900: syntax error at or near \"from\"", loVelmera.gcErrormessage);
+            }
+        }
 }
 }
