@@ -2315,7 +2315,9 @@ create table contractmemo (
   krishna numeric(18,4),
   pc numeric(18,4),
   iir numeric(18,4),
-  productcode integer
+  productcode integer,
+  clientcode varchar(20),
+  refundamount numeric(18,4)
 );
 
 create table contractmemo_prevyear (
@@ -2358,7 +2360,9 @@ create table contractmemo_prevyear (
   swachh numeric(18,4),
   krishna numeric(18,4),
   pc numeric(18,4),
-  iir numeric(18,4)
+  iir numeric(18,4),
+  clientcode varchar(20),
+  refundamount numeric(18,4)
 );
 
 create table contractexcdetail (
@@ -4404,4 +4408,16 @@ create table dt_archiveswitch (
   reportname varchar(30),
   dayoffset numeric(4),
   isback numeric(1)
+);
+
+create table exdocdate_prevyear (
+  docno varchar(20),
+  sbaceumn_tag varchar(1)
+);
+
+create table telraria.endorse_brokreport_prevyear (
+  endorsementnumber varchar(20),
+  doctype varchar(10),
+  refund integer,
+  brokcode varchar(20)
 );
