@@ -303,5 +303,18 @@ namespace Datum.Tests
             Assert.Null(loTable);
             Assert.Equal(tcMessage, loVelmera.gcErrormessage);
         }
+    
+
+        // Issue 26: transaction type NEW, the trades of new clients only (P2's cash trade and P1's F&O trade).
+        [Fact]
+        public void getClientBrokslabdtl_NewClients()
+        {
+            Db.Exec(Turnover_Rows + Slab_Rows + "update tradebook set newclient = 'Y' where party_code = 'P2' or segment = 'FO';\n");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new brokerage.brokqry().getClientBrokslabdtl(1, "", 1, "", Start, End, "NEW", 1, "", "", "", loVelmera, 1, "", 1, "", 1, "", "");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("CASH:P2:300:0:0:1,FO:P1:5000:0:1:9,TOTAL::5300:0:1:10", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["segment"] + ":" + r["party_code"] + ":" + Convert.ToDecimal(r["turnover"]).ToString("0") + ":"
+                + Convert.ToDecimal(r["deliveryslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["tradingslabbrok"]).ToString("0") + ":" + Convert.ToDecimal(r["difference"]).ToString("0"))));
+        }
     }
 }

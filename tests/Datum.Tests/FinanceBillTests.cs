@@ -256,5 +256,22 @@ namespace Datum.Tests
             DataRow[] laRows = toTable.Select("", "clientcode, segment");
             return string.Join("|", Array.ConvertAll(laRows, r => r["clientcode"] + " " + r["segment"] + " " + r["priorflag"]));
         }
+    
+
+        // Issue 26: the bounced-contract filter (response B) stops at the fixed ") and cl.party_code in (..." (287318): no
+        // table cl in the statement; the LD copy already at its fixed " and (( and clientdatafull..." (a syntax error).
+        [Fact]
+        public void Billdetaildigfilter_BouncedContractsStopAtTheFixedClientTable()
+        {
+            Db.Exec(Clients_Sql + "delete from zsubscri;\ndelete from zdealmbr;\ndelete from zbilltyp;\n" +
+                "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata, inbranch, curbranch, curch, cursmn, zbilltyp) values " +
+                "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'B', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ');\n" +
+                "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\n");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new Billdetails.clientbill().Billdetaildigfilter(1, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "Client in ('C1','C2", 1, 0, "", System.IO.Path.GetTempPath(), new DateTime(2024, 6, 28)));
+            Assert.Contains("\"cl\"", loVelmera.gcErrormessage);
+            loVelmera = Db.Login();
+            Assert.Null(new Billdetails.clientbill().getClientlisttable(1, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "C", 1, 0, ""));
+        }
     }
 }

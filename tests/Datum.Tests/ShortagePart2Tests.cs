@@ -619,5 +619,22 @@ namespace Datum.Tests
             Assert.Null(loShort.Buyreversal(1, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, Jun28, 1, 0, "B1", "", 0, "", "", ""));
             Assert.Equal("Connection failed or already closed", loVelmera.gcErrormessage);
         }
+    
+
+        // Angles other than 1 (issue 26): the bought-in shorts client by client with the client's address; the statement
+        // ends in the fixed ", " (97164) and " " (215) after its order by, so it stops with a syntax error.
+        [Fact]
+        public void BuyreversalOtherAnglesEndAtTheFixedCommaAfterTheOrderBy()
+        {
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            foreach (int lnAngle in new[] { 2, 3 })
+            {
+                Velmera.branomex loVelmera = BuyreversalRowsSetup();
+                Assert.Null(loShort.Buyreversal(lnAngle, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, new DateTime(2024, 7, 1), 1, 0, "B1", "T1", 1, "09:00:00", "15:00:00", "T2"));
+                Assert.StartsWith("Error:", loVelmera.gcErrormessage);
+                Assert.Contains("syntax error at end of input", loVelmera.gcErrormessage);
+                Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            }
+        }
     }
 }
