@@ -272,11 +272,10 @@ insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client 
                 laKeys[i] = Convert.ToString(toRows.Rows[i][tcFirst]) + "|" + Convert.ToString(toRows.Rows[i][tcSecond]);
             return laKeys;
         }
-    
 
-        // Issue 26: getStockAgeing's branch, region and zone filters (a quote in a value doubled, as in the literal copy in
-        // src/BeneficiaryHolding), the exchange filter's fixed "upper(" ... "')" (no opening quote); DematTransactionReconciliation's
-        // error path (its error log named by 135837).
+        // Issue 26: getStockAgeing's branch, region and zone filters (the caller's quoted list kept as it is), the exchange
+        // filter stops at its fixed "upper(" ... "')" (no opening quote); DematTransactionReconciliation's error path (its
+        // error log named by 135837).
         [Fact]
         public void GetStockAgeing_filters_and_DematTransactionReconciliation_error()
         {

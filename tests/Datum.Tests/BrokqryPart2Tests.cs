@@ -303,7 +303,6 @@ namespace Datum.Tests
             Assert.Null(loTable);
             Assert.Equal(tcMessage, loVelmera.gcErrormessage);
         }
-    
 
         // Issue 26: transaction type NEW, the trades of new clients only (P2's cash trade and P1's F&O trade).
         [Fact]

@@ -256,7 +256,6 @@ namespace Datum.Tests
             DataRow[] laRows = toTable.Select("", "clientcode, segment");
             return string.Join("|", Array.ConvertAll(laRows, r => r["clientcode"] + " " + r["segment"] + " " + r["priorflag"]));
         }
-    
 
         // Issue 26: the bounced-contract filter (response B) stops at the fixed ") and cl.party_code in (..." (287318): no
         // table cl in the statement; the LD copy already at its fixed " and (( and clientdatafull..." (a syntax error).
@@ -272,6 +271,7 @@ namespace Datum.Tests
             Assert.Contains("\"cl\"", loVelmera.gcErrormessage);
             loVelmera = Db.Login();
             Assert.Null(new Billdetails.clientbill().getClientlisttable(1, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "C", 1, 0, ""));
+            Assert.StartsWith("Message: ORA-00900: syntax error at or near \"and\"", loVelmera.gcErrormessage);
         }
     }
 }

@@ -619,10 +619,9 @@ namespace Datum.Tests
             Assert.Null(loShort.Buyreversal(1, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, Jun28, 1, 0, "B1", "", 0, "", "", ""));
             Assert.Equal("Connection failed or already closed", loVelmera.gcErrormessage);
         }
-    
 
         // Angles other than 1 (issue 26): the bought-in shorts client by client with the client's address; the statement
-        // ends in the fixed ", " (97164) and " " (215) after its order by, so it stops with a syntax error.
+        // ends in the fixed ", " (97164) and " " (97215) after its order by, so it stops with a syntax error.
         [Fact]
         public void BuyreversalOtherAnglesEndAtTheFixedCommaAfterTheOrderBy()
         {
