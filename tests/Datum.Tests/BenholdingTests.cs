@@ -273,25 +273,16 @@ insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client 
             return laKeys;
         }
 
-        // Issue 26: getStockAgeing's branch, region and zone filters (the caller's quoted list kept as it is), the exchange
-        // filter stops at its fixed "upper(" ... "')" (no opening quote); DematTransactionReconciliation's error path (its
-        // error log named by 135837).
+        // getStockAgeing's branch, region and zone filters double the caller's quotes (as getDematholding's literal copy does),
+        // so a quoted list ends in the job's error path; the exchange filter stops at its fixed "upper(" ... "')" (no opening
+        // quote). DematTransactionReconciliation's error path (its error log named by 135837).
         [Fact]
         public void GetStockAgeing_filters_and_DematTransactionReconciliation_error()
         {
-            Db.Exec(@"delete from stockholding; delete from beneficiarymst; delete from scripmst; delete from closingrates; delete from dptransactions;
-insert into stockholding values ('0001', 'C1', 'S1', 'NSE', date '2024-06-28', 100, 'B1', 'R1', 'Z1'), ('0001', 'C2', 'S1', 'NSE', date '2024-06-28', 50, 'B2', 'R2', 'Z2');
-insert into beneficiarymst values ('0001', 'C1', 'Client one', 'Y'), ('0001', 'C2', 'Client two', 'Y');
-insert into scripmst values ('NSE', 'S1', 'Scrip one', 'Y');
-insert into closingrates values ('NSE', 'S1', date '2024-06-28', 10.5);");
             DateTime ldDate = new DateTime(2024, 6, 28);
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Equal(new[] { "C2|50" }, Rowkeys(goBen.getStockAgeing(1, 1, "", ldDate, loVelmera, "", 0, "'B2','B3'", 1, "", 1, ""), "CLIENTCODE", "HOLDINGQTY"));
-            loVelmera = Db.Login();
-            Assert.Equal(new[] { "C1|100" }, Rowkeys(goBen.getStockAgeing(1, 1, "", ldDate, loVelmera, "", 1, "", 0, "'R1'", 0, "'Z1','Z2'"), "CLIENTCODE", "HOLDINGQTY"));
-            loVelmera = Db.Login();
-            Assert.Null(goBen.getStockAgeing(1, 1, "", ldDate, loVelmera, "", 0, "'B9'", 1, "", 0, "'Z1'"));
-            Assert.Equal("There was no records exists", loVelmera.gcErrormessage);
+            Assert.Null(goBen.getStockAgeing(1, 1, "", ldDate, loVelmera, "", 0, "'B2','B3'", 0, "'R1'", 0, "'Z1','Z2'"));
+            Assert.StartsWith("Error : ORA-00900: syntax error at or near \"Z1\"", loVelmera.gcErrormessage);
             loVelmera = Db.Login();
             Assert.Null(goBen.getStockAgeing(1, 0, "NSE", ldDate, loVelmera, "", 1, "", 1, "", 1, ""));
             Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
