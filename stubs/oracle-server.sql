@@ -65,17 +65,16 @@ $$ language plpgsql immutable;
 
 -- Oracle's built-in CONCAT(char1, char2): two strings (a bound value of unknown type is taken as a string;
 -- PostgreSQL's own concat(VARIADIC "any") cannot type such a value). NULL only when both are NULL, as in Oracle.
-create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') || coalesce($2, '') end $$;
+create or replace function concat(text, text) returns text language sql immutable as $$ select case when $1 is null and $2 is null then null else coalesce($1, '') operator(pg_catalog.||) coalesce($2, '') end $$;
 
 -- '' is NULL, so TO_DATE('', fmt) is NULL (orafce gives year 1 BC, which .NET cannot read).
 create or replace function to_date(text, text) returns oracle.date language sql immutable as $$ select case when $1 = '' then null else oracle.to_date($1, $2) end $$;
 
--- Oracle's || : a NULL operand counts as empty text, the result is NULL only when both are NULL (PostgreSQL's ||
--- gives NULL when either is). Found before pg_catalog's || through the search path; pg_catalog.concat keeps the
--- two-argument CONCAT above (written with ||) from calling itself.
-create or replace function oracle_concat(text, text) returns text language sql stable as $$ select case when $1 is null and $2 is null then null else pg_catalog.concat($1, $2) end $$;
-create or replace function oracle_concat(anynonarray, text) returns text language sql stable as $$ select case when $1 is null and $2 is null then null else pg_catalog.concat($1, $2) end $$;
-create or replace function oracle_concat(text, anynonarray) returns text language sql stable as $$ select case when $1 is null and $2 is null then null else pg_catalog.concat($1, $2) end $$;
-create operator || (procedure = oracle_concat, leftarg = text, rightarg = text);
-create operator || (procedure = oracle_concat, leftarg = anynonarray, rightarg = text);
-create operator || (procedure = oracle_concat, leftarg = text, rightarg = anynonarray);
+-- Oracle's || is its CONCAT: a NULL operand counts as empty text, the result is NULL only when both are NULL
+-- (PostgreSQL's || gives NULL when either is). Found before pg_catalog's || through the search path; a value of
+-- another type on either side is joined as its text.
+create or replace function concat(anynonarray, text) returns text language sql stable as $$ select concat($1::text, $2) $$;
+create or replace function concat(text, anynonarray) returns text language sql stable as $$ select concat($1, $2::text) $$;
+create operator || (procedure = concat, leftarg = text, rightarg = text);
+create operator || (procedure = concat, leftarg = anynonarray, rightarg = text);
+create operator || (procedure = concat, leftarg = text, rightarg = anynonarray);
