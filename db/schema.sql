@@ -4421,3 +4421,21 @@ create table telraria.endorse_brokreport_prevyear (
   refund integer,
   brokcode varchar(20)
 );
+
+-- getTurnoverrefund previous-year angles (17, 30, 31, 33, 78): the branch and zone masters of the previous year
+create table branch_prevyear (
+  branchnumber varchar(10),
+  branchname varchar(100),
+  branchcode varchar(10),
+  branchdesc varchar(100),
+  zonecode varchar(10),
+  regioncode varchar(10),
+  gstin varchar(20)
+);
+
+create table zone_prevyear (
+  zonecode varchar(10),
+  zonedesc varchar(100)
+);
+
+alter table contractmemo_prevyear add productcode integer;
