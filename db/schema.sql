@@ -4422,5 +4422,5 @@ create table telraria.endorse_brokreport_prevyear (
   brokcode varchar(20)
 );
 
--- Issue 27 (h8): AldeRia getClientlisttable's client list (angles 18-22)
+-- AldeRia.branomex.getClientlisttable (h8): the firm's client list that angles 18, 19, 20 and 22 read
 create view clientlist as select cstfirmnumber firmnumber, cstaccno party_code, cstname1 party_name, cstfmcode familycode, cstbranchcode branchid, cstmobile mobile, case when nvl(cststatus, 'A') = 'I' then 0 else 1 end active from clientmst;

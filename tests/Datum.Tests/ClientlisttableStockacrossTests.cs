@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Issue 27 (h8): AldeRia.branomex.getClientlisttable's angles 22 and 53. Stock across categories
+    // AldeRia.branomex.getClientlisttable's angles 22 and 53. Stock across categories
     // (getStockacrosscategories) still ends in its error path in every mode: UntestedReportsTests asserts it.
     public class ClientlisttableStockacrossTests
     {
