@@ -2322,6 +2322,7 @@ create table contractmemo (
 
 create table contractmemo_prevyear (
   firmnumber varchar(10),
+  productcode integer,
   docno varchar(20),
   doctype varchar(10),
   vdt date,
@@ -4438,4 +4439,5 @@ create table zone_prevyear (
   zonedesc varchar(100)
 );
 
-alter table contractmemo_prevyear add productcode integer;
+-- AldeRia.branomex.getClientlisttable: the firm's client list that angles 18, 19, 20 and 22 read
+create view clientlist as select cstfirmnumber firmnumber, cstaccno party_code, cstname1 party_name, cstfmcode familycode, cstbranchcode branchid, cstmobile mobile, case when nvl(cststatus, 'A') = 'I' then 0 else 1 end active from clientmst;
