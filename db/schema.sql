@@ -4421,3 +4421,6 @@ create table telraria.endorse_brokreport_prevyear (
   refund integer,
   brokcode varchar(20)
 );
+
+-- Grossledgerplusnetposition / getRMreport: each client's turnover, brokerage and trading days per firm and exchange
+create view turnovers as select party_code pc, firmnumber, exchange, sum(nvl(turnover, 0)) turnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then nvl(turnover, 0) else 0 end) tradingturnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then 0 else nvl(turnover, 0) end) deliveryturnover, sum(nvl(brokerage, 0)) brokerage, count(distinct tradedate) noofdays, min(tradedate) fromdate, max(tradedate) todate from tradebook where nvl(deleted, 0) = 0 and nvl(cancelled, 'N') <> 'Y' group by party_code, firmnumber, exchange;
