@@ -257,8 +257,8 @@ namespace Datum.Tests
             return string.Join("|", Array.ConvertAll(laRows, r => r["clientcode"] + " " + r["segment"] + " " + r["priorflag"]));
         }
 
-        // Issue 26: the bounced-contract filter (response B) stops at the fixed ") and cl.party_code in (..." (287318): no
-        // table cl in the statement; the LD copy already at its fixed " and (( and clientdatafull..." (a syntax error).
+        // Issue 26: the LD copy of the bounced-contract filter stops at its fixed " and (( and clientdatafull..." (a syntax
+        // error); Billdetaildigfilter's bounced contracts run (ClientlistBouncedTests).
         [Fact]
         public void Billdetaildigfilter_BouncedContractsStopAtTheFixedClientTable()
         {
@@ -267,9 +267,6 @@ namespace Datum.Tests
                 "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'B', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ');\n" +
                 "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\n");
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(new Billdetails.clientbill().Billdetaildigfilter(1, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "Client in ('C1','C2", 1, 0, "", System.IO.Path.GetTempPath(), new DateTime(2024, 6, 28)));
-            Assert.Contains("\"cl\"", loVelmera.gcErrormessage);
-            loVelmera = Db.Login();
             Assert.Null(new Billdetails.clientbill().getClientlisttable(1, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "C", 1, 0, ""));
             Assert.StartsWith("Message: ORA-00900: syntax error at or near \"and\"", loVelmera.gcErrormessage);
         }

@@ -284,9 +284,8 @@ namespace Datum.Tests
         }
 
         // Issue 26: angle 2 for a sub-head-office login of more than 75 branches reads the user's branches from usersecurity;
-        // the bounced-contract filter stops at 287318's client table cl (the alias of AldeRia's client list, not in this statement),
-        // the merged forms at " q1 as (select" (2360095) after " and clientkeyname in ("; the failed bills alone now run
-        // (TurnoverrefundPrevyearClientlistTests).
+        // the merged forms stop at " q1 as (select" (2360095) after " and clientkeyname in ("; the failed bills alone and the
+        // bounced contracts now run (TurnoverrefundPrevyearClientlistTests, ClientlistBouncedTests).
         [Fact]
         public void GetClientlisttableOfTheUsersBranchesAndTheFailureFilters()
         {
@@ -300,11 +299,11 @@ namespace Datum.Tests
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C3 CASH", "C3 FO", "C4 CASH", "C4 FO" }, Rows(loTable, "clientcode", "segment").OrderBy(x => x).ToArray());
 
-            foreach (int[] laMode in new[] { new[] { 1, 0, 0, 1 }, new[] { 1, 0, 1, 1 }, new[] { 0, 1, 1, 7 } })
+            foreach (int[] laMode in new[] { new[] { 1, 0, 1, 1 }, new[] { 0, 1, 1, 7 } })
             {
                 loVelmera = Db.Login();
                 Assert.Null(new tranpluspos.tranposplus().getClientlisttable(laMode[3], 1, "", "CODE", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera, "", "", "", "", "", laMode[0], laMode[1], "", laMode[2], new DateTime(2024, 6, 27)));
-                Assert.Contains(laMode[2] == 0 ? "missing FROM-clause entry for table \"cl\"" : "syntax error at or near \"as\"", loVelmera.gcErrormessage);
+                Assert.Contains("syntax error at or near \"as\"", loVelmera.gcErrormessage);
             }
         }
     }
