@@ -4444,3 +4444,8 @@ create view clientlist as select cstfirmnumber firmnumber, cstaccno party_code, 
 
 -- Grossledgerplusnetposition / getRMreport: each client's turnover, brokerage and trading days per firm and exchange
 create view turnovers as select party_code pc, firmnumber, exchange, sum(nvl(turnover, 0)) turnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then nvl(turnover, 0) else 0 end) tradingturnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then 0 else nvl(turnover, 0) end) deliveryturnover, sum(nvl(brokerage, 0)) brokerage, count(distinct tradedate) noofdays, min(tradedate) fromdate, max(tradedate) todate from tradebook where nvl(deleted, 0) = 0 and nvl(cancelled, 'N') <> 'Y' group by party_code, firmnumber, exchange;
+
+-- AldeRia.branomex.getClientlisttable (second pass): the client master under the client list's names, read by the angles' inner select
+create view clientall as select clientmst.*, cstfirmnumber firmnumber, cstaccno party_code, cstname1 party_name, cstbranchcode branch_code, cstbranchcode branchcode, cstbranchcode branchid, cstfmcode familycode, case when nvl(cststatus, 'A') = 'I' then 0 else 1 end active from clientmst;
+-- AldeRia.branomex.getClientlisttable (second pass): a client's code, branch and firm, the inner select of the angles whose union partner lists these columns
+create view clientfirm as select cstaccno party_code, cstbranchcode branchid, cstfirmnumber firmnumber from clientmst;

@@ -46,8 +46,7 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
             // 1461547; 35 opens the client view in the shared head and closes with "'"; 31 reads the shared
             // fin-year condition 768902 on a client-master-only FROM; 75 ends in the shared column "... activeflag".
             var laCases = new[] {
-                Tuple.Create(19, "syntax error at or near \")\""), Tuple.Create(21, "syntax error at end of input"),
-                Tuple.Create(35, "syntax error at end of input"), Tuple.Create(31, "syntax error at or near \"0001\""),
+                Tuple.Create(21, "syntax error at end of input"), Tuple.Create(31, "syntax error at or near \"0001\""),
                 Tuple.Create(75, "syntax error at or near \"activeflag\"") };
             foreach (var loCase in laCases)
             {

@@ -33,7 +33,7 @@ insert into demattrans (firmnumber, finyear, exchgseg_code, booktype, sett_no, p
         }
 
         // A date after every settlement: the settlement master says so. One client: AldeRia's client list
-        // (angle 17) gets " And Dpmdpcltcode.Accno = ..." after its closed subquery, which Oracle refuses too.
+        // (angle 17) gets " And Dpmdpcltcode.Accno = ..." after its client rows, a table not in the statement.
         [Fact]
         public void Clientdemat_stops_at_the_settlement_master_and_the_client_lookup()
         {
@@ -44,7 +44,7 @@ insert into demattrans (firmnumber, finyear, exchgseg_code, booktype, sett_no, p
             Assert.Equal("Settlement dates starting from and greater than 08/30/2024", loVelmera.gcErrormessage);
             loVelmera = Db.Login();
             Assert.Null(loDemat.getclientdemat(new DateTime(2024, 6, 28), loVelmera, new AldeRia.branomex(), null, 0, "C1", 1, ""));
-            Assert.StartsWith("Error : ORA-00900", loVelmera.gcErrormessage);
+            Assert.StartsWith("Error : ORA-00942", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
         // Clients C1 (sub-broker SB1, 40% share) and C2 with cash trades on NSE and BSE and an F&O trade in April,
@@ -76,15 +76,15 @@ insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiond
             Assert.Equal(new[] { "C1|Client one|Sub one|1000|400|1400|9|9|3.6", "C2|Able two||1000|0|1000|2|2|0" }, new[] { Db.Row(loTable.Rows[0], laColumns), Db.Row(loTable.Rows[1], laColumns) });
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
-        // One client: AldeRia's client list (angle 17) gets " AND a.party_code='C1' " after its closed subquery
-        // (Oracle refuses it too), so the lookup's error comes back.
+        // One client: AldeRia's client list (angle 17) gets " AND a.party_code='C1' " after its client rows (no
+        // table a in the statement), so the lookup's error comes back.
         [Fact]
         public void Clientbrokdet_of_one_client_stops_at_the_client_lookup()
         {
             Trades();
             Velmera.branomex loVelmera = Db.Login();
             Assert.Null(new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, new AldeRia.branomex(), 0, "C1", new DateTime(2024, 4, 1), new DateTime(2024, 4, 30), 0, "", "", 1, ""));
-            Assert.StartsWith("Error : ORA-00900", loVelmera.gcErrormessage);
+            Assert.StartsWith("Error : ORA-00942", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
     }
