@@ -25,6 +25,48 @@ namespace Datum.Tests
             "('0001', 'C3', 'C3', 'BETA', 'RB3', 'Y', 'bill 3', '02', 'B2', 'CH2', 'S2', 'EQ');\n" +
             "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\ninsert into zbilltyp (zbilltyp, family) values ('EQ', 'F1');\n";
 
+        // Firm 0001's clients C1 (active, KYC, mobile), C2 (inactive, nothing filled in), C3 (active, family included 0 in
+        // 2024), its own account 0001 (inactive); C1's family is included in 2024 but not in 2023; C9 is another firm's.
+        const string Clients_Sql = @"delete from clientmst; delete from arremast;
+insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchcode, cstfmcode, cststatus, cstmobile, cstkycst, cstpan, cstcity, cststate, cstarea, cstzip, cstaddr1) values
+('0001', 2024, 'C1', 'RAM', '01', 'F1', 'A', '900001', 'Y', 'ABCDE1234F', 'PUNE', 'MH', 'KOTHRUD', '411038', '1 MAIN ROAD'),
+('0001', 2024, 'C2', 'SITA', '02', 'F1', 'I', null, null, null, null, null, null, null, null),
+('0001', 2024, 'C3', 'GITA', '01', 'F2', 'A', '900003', null, 'FGHIJ5678K', 'AGRA', 'UP', 'TAJGANJ', '282001', '3 MALL ROAD'),
+('0001', 2024, '0001', 'OWN ACCOUNT', '00', null, 'I', null, null, null, null, null, null, null, null),
+('0002', 2024, 'C9', 'OTHER', '01', 'F9', 'A', '900009', 'Y', null, null, null, null, null, null);
+insert into arremast (firmnumber, financialyear, cclientcode, cfamilyincl) values ('0001', 2024, 'C1', 1), ('0001', 2023, 'C1', 0), ('0001', 2024, 'C3', 0);";
+
+        [Fact]
+        public void Clientlisttable_active_inactive_and_all_clients_angles()
+        {
+            Db.Exec(Clients_Sql);
+            foreach (object[] laCase in new[] {
+                new object[] { 19, "PARTY_CODE PARTY_NAME ACTIVE", "C1|RAM|1,C3|GITA|1" },
+                new object[] { 20, "PARTY_CODE BRANCHID ACTIVE", "C2|02|0" },
+                new object[] { 25, "PARTY_CODE MOBILE", "0001|,C1|900001,C2|,C3|900003" },
+                new object[] { 35, "PARTY_CODE MOBILE CITY ACTIVE", "0001|||0,C1|900001|PUNE|1,C2|||0,C3|900003|AGRA|1" },
+                new object[] { 39, "PARTY_CODE BRANCHID", "0001|00,C1|01,C2|02,C3|01" },
+                new object[] { 49, "PARTY_CODE PAN STATE", "C1|ABCDE1234F|MH,C3|FGHIJ5678K|UP" },
+                new object[] { 51, "PARTY_CODE STATE", "0001|,C1|MH,C2|,C3|UP" },
+                new object[] { 50, "PARTY_CODE PINCODE CFAMILYINCL", "0001||,C2||,C3|282001|0" },
+                new object[] { 52, "PARTY_CODE AREA ADDRESS1", "0001||,C1|KOTHRUD|1 MAIN ROAD,C2||,C3|TAJGANJ|3 MALL ROAD" },
+                new object[] { 55, "PARTY_CODE PARTY_NAME", "0001|OWN ACCOUNT,C1|RAM,C2|SITA,C3|GITA" },
+                new object[] { 58, "PARTY_CODE FAMILYCODE", "0001|,C1|F1,C2|F1,C3|F2" } })
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                DataTable loTable = new AldeRia.branomex().getClientlisttable((int)laCase[0], 1, "", "", "", "", "ORACLE", loVelmera);
+                Assert.True(loTable != null, laCase[0] + ": " + loVelmera.gcErrormessage);
+                Assert.Equal("No of Records : " + loTable.Rows.Count, loVelmera.gcErrormessage);
+                Assert.Equal((string)laCase[2], string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => Db.Row(r, ((string)laCase[1]).Split(' '))).OrderBy(s => s, StringComparer.Ordinal)));
+            }
+            // a filter of the caller after the firm's clients (35), and a login of branch 02 (52: its clients only)
+            Assert.Equal("C1", Db.Column(new AldeRia.branomex().getClientlisttable(35, 1, "", "", " and party_code like 'C%' and mobile is not null and city = 'PUNE'", "", "ORACLE", Db.Login()), "PARTY_CODE").Single());
+            Db.Exec("delete from dt_branchlogin;\ninsert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '02', 0, 0, 0, 0, 0, 0, 0, 0, 0);");
+            Velmera.branomex loBranch = Db.Login("C02", true);
+            Db.Exec("delete from dt_branchlogin;");
+            Assert.Equal(new[] { "C2" }, Db.Column(new AldeRia.branomex().getClientlisttable(52, 1, "", "", "", "", "ORACLE", loBranch), "PARTY_CODE"));
+        }
+
         [Fact]
         public void Bounced_contracts_of_the_trading_clients_and_of_the_bill_files()
         {
@@ -47,6 +89,20 @@ namespace Datum.Tests
             Assert.True(loBills != null, loSession.gcErrormessage);
             Assert.Equal("Total Count: 2", loSession.gcErrormessage);
             Assert.Equal(new[] { "C1|B", "C2|B" }, loBills.Rows.Cast<DataRow>().Select(r => Db.Row(r, "zsubscri", "response_received")).OrderBy(s => s).ToArray());
+        }
+
+        // The failed bills of a client list: tranpluspos.cs:391 puts the list ("C2?~C3", codes between "?~") into
+        // 286704 + list.Replace("?~", 286779) + 1158, where 286779 must be the column zsubscri.zsubscri for
+        // clientbill.cs:161/179's literal "Client in ('..." filter: " and C2zsubscri.zsubscriC3')" is no condition.
+        [Fact]
+        public void Failed_bills_of_a_client_list_stop_at_the_list_put_into_the_bill_filter()
+        {
+            Db.Exec(Bounced_Sql);
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Null(new tranpluspos.tranposplus().getClientlisttable(1, 1, "", "CODE", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera,
+                "", "", "", "", "C2?~C3", 0, 1, "", 0, new DateTime(2024, 6, 27)));
+            Assert.StartsWith("Error : ORA-00900: syntax error", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
     }
 }

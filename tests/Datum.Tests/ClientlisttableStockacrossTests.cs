@@ -42,17 +42,18 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
         [Fact]
         public void Clientlisttable_angles_whose_shared_texts_cannot_close_end_in_the_error_path()
         {
-            // 19/20 share their head with angle 18, which closes it with "'"; 21 ends in " order by " and the shared
-            // 1461547; 35 opens the client view in the shared head and closes with "'"; 31 reads the shared
-            // fin-year condition 768902 on a client-master-only FROM; 75 ends in the shared column "... activeflag".
+            // 21 and 89 end in " order by " (96987) and the shared 1461547, 41 in " order by " (290793) and the shared
+            // 97215; 31 reads the shared fin-year condition 768902 (tables a, arremast) right after the firm of the
+            // client rows; 75 ends in the shared column "... activeflag" (768802).
             var laCases = new[] {
-                Tuple.Create(21, "syntax error at end of input"), Tuple.Create(31, "syntax error at or near \"0001\""),
-                Tuple.Create(75, "syntax error at or near \"activeflag\"") };
+                Tuple.Create(21, "ORA-00900: syntax error at end of input"), Tuple.Create(89, "ORA-00900: syntax error at end of input"),
+                Tuple.Create(41, "ORA-00900: syntax error at end of input"), Tuple.Create(31, "ORA-00942: missing FROM-clause entry for table \"a\""),
+                Tuple.Create(75, "ORA-00900: syntax error at or near \"activeflag\"") };
             foreach (var loCase in laCases)
             {
                 Velmera.branomex loVelmera = Db.Login();
                 Assert.Null(loAldeRia.getClientlisttable(loCase.Item1, 1, "", "", "", "", "ORACLE", loVelmera));
-                Assert.StartsWith("Error : ORA-00900: " + loCase.Item2, loVelmera.gcErrormessage);
+                Assert.StartsWith("Error : " + loCase.Item2, loVelmera.gcErrormessage);
                 Assert.Contains("Error in Function : getClientlisttable", loVelmera.gcErrormessage);
                 Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             }
