@@ -4,9 +4,9 @@ using Xunit;
 namespace Datum.Tests
 {
     // Shortage.Shortdelivery.InternalmarketShortage (issue 8), settlement BSE/RL/101. Its report statement always reads
-    // " and s.dpid is not null" + " group by " + " " + " or" + "))" ... (1883834 ...) and ", 0" + " then" + ")" (1908237,
-    // 1917847 ...): no operand before "or" / after "then", so with its filters, settlement and affix rows read the job
-    // ends in its own error path.
+    // " and s.dpid is not null" + " group by " + " " + " or" + "))" ... (1883834 ...) and ", (case when ... > 0" + " then"
+    // + ")" (1908237, 1917847 ...): no operand before "or" / after "then", so with its filters, settlement and affix rows
+    // read the job ends in its own error path.
     public class InternalmarketShortageTests
     {
         static void Setup(bool tlAffix)
