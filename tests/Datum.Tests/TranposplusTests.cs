@@ -284,10 +284,10 @@ namespace Datum.Tests
         }
 
         // Issue 26: angle 2 for a sub-head-office login of more than 75 branches reads the user's branches from usersecurity;
-        // the merged forms stop at " q1 as (select" (2360095) after " and clientkeyname in ("; the failed bills alone and the
-        // bounced contracts now run (TurnoverrefundPrevyearClientlistTests, ClientlistBouncedTests).
+        // the failed bills alone, the bounced contracts and their merged forms run (TurnoverrefundPrevyearClientlistTests,
+        // ClientlistBouncedTests, TranposplusMergedClientlistTests).
         [Fact]
-        public void GetClientlisttableOfTheUsersBranchesAndTheFailureFilters()
+        public void GetClientlisttableOfTheUsersBranches()
         {
             Velmera.branomex loVelmera = ClientlistSetup();
             Db.Exec("delete from usersecurity;\ninsert into usersecurity (firmnumber, userid, branchcode) values ('0001', '" + loVelmera.gcUserid + "', 'B2'), ('0002', '" + loVelmera.gcUserid + "', 'B1')");
@@ -298,13 +298,6 @@ namespace Datum.Tests
             DataTable loTable = Clients(loVelmera, 2, "CODE", "", "", " and 1 = 1");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C3 CASH", "C3 FO", "C4 CASH", "C4 FO" }, Rows(loTable, "clientcode", "segment").OrderBy(x => x).ToArray());
-
-            foreach (int[] laMode in new[] { new[] { 1, 0, 1, 1 }, new[] { 0, 1, 1, 7 } })
-            {
-                loVelmera = Db.Login();
-                Assert.Null(new tranpluspos.tranposplus().getClientlisttable(laMode[3], 1, "", "CODE", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera, "", "", "", "", "", laMode[0], laMode[1], "", laMode[2], new DateTime(2024, 6, 27)));
-                Assert.Contains("syntax error at or near \"as\"", loVelmera.gcErrormessage);
-            }
         }
     }
 }
