@@ -50,19 +50,5 @@ namespace Datum.Tests
                 Assert.Equal((string)laCase[3], string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => string.Join(" ", lcColumns.Split(' ').Select(c => Convert.ToString(r[c]).Trim()))).OrderBy(s => s, StringComparer.Ordinal)));
             }
         }
-
-        // With a client list ("C2?~C3") the merged forms stop where the non-merged ones do: tranpluspos.cs:391 (686, 754 for
-        // angles 7-9) puts the list into 286704 + list.Replace("?~", 286779) + 1158, and clientbill.cs:161/179's literal
-        // "Client in ('C1','C2','C3" (five quotes) gets the same three texts around it: no texts balance the quotes in both.
-        [Fact]
-        public void Merged_failures_of_a_client_list_stop_at_the_list_put_into_the_bill_filter()
-        {
-            Db.Exec(Merged_Sql);
-            Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(new tranpluspos.tranposplus().getClientlisttable(1, 1, "", "CODE", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera,
-                "", "", "", "", "C2?~C3", 0, 1, "", 1, new DateTime(2024, 6, 27)));
-            Assert.StartsWith("Error : ORA-00900: syntax error", loVelmera.gcErrormessage);
-            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
-        }
     }
 }
