@@ -12,15 +12,7 @@ namespace Datum.Tests
         // Clients C1 (cash and F&O trades), C2 (cash), C3 (F&O) with trades of 27 June 2024, all three subscribers of firm 0001;
         // bills of 27 June: C1's bounced (B) with its bill data, C2's bounced before any bill data, C3's not answered (N);
         // C3's bill of 26 June bounced, C2's of another firm delivered.
-        const string Merged_Sql =
-            "delete from dt_i_usermaster;\ndelete from cashtrades;\ndelete from fotrades;\ndelete from settlementmaster;\ndelete from zsubscri;\ndelete from bills;\n" +
-            "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, clienttype, familycode, dealercode, activeflag, subfamilycode) values " +
-            "('0001', 202425, 'C1', 'Zeta', 'B1', 'I', 'F1', 'D1', 'Y', 'S1'), ('0001', 202425, 'C2', 'Alpha', 'B1', 'I', 'F1', null, 'Y', 'S1'), ('0001', 202425, 'C3', 'Beta', 'B2', 'I', 'F2', 'D2', 'Y', 'S2');\n" +
-            "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, closeflag, status) values ('0001', 2024, 'NSE', '1', 101, 0, 'O'), ('0001', 2024, 'NFO', 'F', 201, 0, 'O');\n" +
-            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate) values " +
-            "('0001', 'NSE', '1', 101, date '2024-06-27', 'C1', 'INFY', 'B', 10, 1500), ('0001', 'NSE', '1', 101, date '2024-06-27', 'C2', 'INFY', 'S', 3, 1500);\n" +
-            "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate, bfflag) values " +
-            "('0001', 'NFO', 'F', 201, date '2024-06-27', 'C1', 'NIFTY', 'B', 50, 100, 0), ('0001', 'NFO', 'F', 201, date '2024-06-27', 'C3', 'NIFTY', 'S', 50, 100, 0);\n" +
+        const string Merged_Sql = ClientlisttableBouncedTests.Trades_Sql + "delete from zsubscri;\ndelete from bills;\n" +
             "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata, inbranch, curbranch, curch, cursmn, zbilltyp) values " +
             "('0001', 'C1', 'C1', 'ZETA', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'ALPHA', 'RB2', 'Y', 'bill 2', '01', 'B1', 'CH1', 'S1', 'EQ'), " +
             "('0001', 'C3', 'C3', 'BETA', 'RB3', 'Y', 'bill 3', '02', 'B2', 'CH2', 'S2', 'EQ');\n" +
