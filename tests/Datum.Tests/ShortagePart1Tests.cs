@@ -126,11 +126,11 @@ insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypec
             Assert.Equal(new[] { "RAM", "SITA" }, Db.Col(loTable, "clientname"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             Assert.Equal(new[] { "C1" }, Db.Col(Deliveries(32, Db.Login()), "clientcode"));
-            // the other angles end their query in " order by , ..." (shared pieces 290793 and 1050026): the job's error path
-            loVelmera = Db.Login();
-            Assert.Null(Deliveries(1, loVelmera));
-            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
-            Assert.Contains("syntax error", loVelmera.gcErrormessage);
+            // angle 1 (issue h1): the same short deliveries of settlement 101
+            loTable = Deliveries(1, Db.Login());
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "clientcode"));
+            Assert.Equal(new[] { "6", "8" }, Db.Col(loTable, "shortqty"));
+            Assert.Equal(new[] { "S1", "S1" }, Db.Col(loTable, "scripcode"));
         }
 
         [Fact]

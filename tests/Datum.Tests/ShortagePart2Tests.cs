@@ -620,18 +620,23 @@ namespace Datum.Tests
             Assert.Equal("Connection failed or already closed", loVelmera.gcErrormessage);
         }
 
-        // Angles other than 1 (issue 26): the bought-in shorts client by client with the client's address; the statement
-        // ends in the fixed ", " (97164) and " " (97215) after its order by, so it stops with a syntax error.
+        // Angles other than 1 (issue 26): the bought-in shorts client by client at the buy-in's average rate, with the
+        // client's address; the statement ends in 97164 " " and 97215 " " after its order by.
         [Fact]
-        public void BuyreversalOtherAnglesEndAtTheFixedCommaAfterTheOrderBy()
+        public void BuyreversalOtherAnglesReverseTheShortsAtTheBuyinRate()
         {
             Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
-            foreach (int lnAngle in new[] { 2, 3 })
+            foreach (int lnAngle in new[] { 2, 3, 4, 7 })
             {
                 Velmera.branomex loVelmera = BuyreversalRowsSetup();
-                Assert.Null(loShort.Buyreversal(lnAngle, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, new DateTime(2024, 7, 1), 1, 0, "B1", "T1", 1, "09:00:00", "15:00:00", "T2"));
-                Assert.StartsWith("Error:", loVelmera.gcErrormessage);
-                Assert.Contains("syntax error at end of input", loVelmera.gcErrormessage);
+                DataTable loRows = loShort.Buyreversal(lnAngle, 0, "", "", "", 1, loVelmera, new AldeRia.branomex(), 10, Jun28, new DateTime(2024, 7, 1), 1, 0, "B1", "T1", 1, "09:00:00", "15:00:00", "T2");
+                Assert.Equal(new[] { "C1", "C2" }, Db.Column(loRows, "clientcode"));
+                Assert.Equal(new[] { "IC1", "IC1" }, Db.Column(loRows, "internalcode"));
+                Assert.Equal(new[] { 80m, 30m }, Amounts(loRows, "shortqty"));
+                Assert.Equal(new[] { 80m, 80m }, Amounts(loRows, "buyqty"));
+                Assert.Equal(new[] { 63.75m, 63.75m }, Amounts(loRows, "buyrate"));
+                Assert.Equal(new[] { 80m, 30m }, Amounts(loRows, "reversalqty"));
+                Assert.Equal(new[] { 5100m, 1912.5m }, Amounts(loRows, "reversalamount"));
                 Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             }
         }
