@@ -27,8 +27,9 @@ namespace Datum.Tests
             "('0001', 'C3', 'C3', 'BETA', 'RB3', 'Y', 'bill 3', '02', 'B2', 'CH2', 'S2', 'EQ');\n" +
             "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\ninsert into zbilltyp (zbilltyp, family) values ('EQ', 'F1');\n";
 
-        // Firm 0001's clients C1 (active, KYC, mobile), C2 (inactive, nothing filled in), C3 (active, family included 0 in
-        // 2024), its own account 0001 (inactive); C1's family is included in 2024 but not in 2023; C9 is another firm's.
+        // Firm 0001's clients C1 (active, KYC, mobile, Aadhaar), C2 (inactive, nothing filled in), C3 (active, family included 0 in
+        // 2024), its own account 0001 (inactive); C1's family is included in 2024 but not in 2023; C9 is another firm's,
+        // and firm 0002's family rows of C2 and C3 decide nothing for firm 0001.
         const string Clients_Sql = @"delete from clientmst; delete from arremast;
 insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchcode, cstfmcode, cststatus, cstmobile, cstkycst, cstpan, cstcity, cststate, cstarea, cstzip, cstaddr1) values
 ('0001', 2024, 'C1', 'RAM', '01', 'F1', 'A', '900001', 'Y', 'ABCDE1234F', 'PUNE', 'MH', 'KOTHRUD', '411038', '1 MAIN ROAD'),
@@ -36,13 +37,15 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
 ('0001', 2024, 'C3', 'GITA', '01', 'F2', 'A', '900003', null, 'FGHIJ5678K', 'AGRA', 'UP', 'TAJGANJ', '282001', '3 MALL ROAD'),
 ('0001', 2024, '0001', 'OWN ACCOUNT', '00', null, 'I', null, null, null, null, null, null, null, null),
 ('0002', 2024, 'C9', 'OTHER', '01', 'F9', 'A', '900009', 'Y', null, null, null, null, null, null);
-insert into arremast (firmnumber, financialyear, cclientcode, cfamilyincl) values ('0001', 2024, 'C1', 1), ('0001', 2023, 'C1', 0), ('0001', 2024, 'C3', 0);";
+insert into arremast (firmnumber, financialyear, cclientcode, cfamilyincl) values ('0001', 2024, 'C1', 1), ('0001', 2023, 'C1', 0), ('0001', 2024, 'C3', 0), ('0002', 2024, 'C2', 1), ('0002', 2024, 'C3', 1);
+update clientmst set cstaadharno = '123412341234' where cstaccno = 'C1';";
 
         [Fact]
         public void Clientlisttable_active_inactive_and_all_clients_angles()
         {
             Db.Exec(Clients_Sql);
             foreach (object[] laCase in new[] {
+                new object[] { 18, "PARTY_CODE BRANCH_CODE BRANCHCODE ACTIVE", "C1|01|01|1,C2|02|02|0,C3|01|01|1" },
                 new object[] { 19, "PARTY_CODE PARTY_NAME ACTIVE", "C1|RAM|1,C3|GITA|1" },
                 new object[] { 20, "PARTY_CODE BRANCHID ACTIVE", "C2|02|0" },
                 new object[] { 25, "PARTY_CODE MOBILE", "0001|,C1|900001,C2|,C3|900003" },
@@ -53,7 +56,9 @@ insert into arremast (firmnumber, financialyear, cclientcode, cfamilyincl) value
                 new object[] { 50, "PARTY_CODE PINCODE CFAMILYINCL", "0001||,C2||,C3|282001|0" },
                 new object[] { 52, "PARTY_CODE AREA ADDRESS1", "0001||,C1|KOTHRUD|1 MAIN ROAD,C2||,C3|TAJGANJ|3 MALL ROAD" },
                 new object[] { 55, "PARTY_CODE PARTY_NAME", "0001|OWN ACCOUNT,C1|RAM,C2|SITA,C3|GITA" },
-                new object[] { 58, "PARTY_CODE FAMILYCODE", "0001|,C1|F1,C2|F1,C3|F2" } })
+                new object[] { 58, "PARTY_CODE FAMILYCODE", "0001|,C1|F1,C2|F1,C3|F2" },
+                new object[] { 64, "PARTY_CODE PARTY_NAME BRANCH_CODE BRANCHCODE FAMILYCODE ACTIVE PAN", "0001|OWN ACCOUNT|00|00||0|,C1|RAM|01|01|F1|1|ABCDE1234F,C2|SITA|02|02|F1|0|,C3|GITA|01|01|F2|1|FGHIJ5678K" },
+                new object[] { 84, "PARTY_CODE PARTY_NAME BRANCHCODE ACTIVE PAN", "C1|RAM|01|1|ABCDE1234F" } })
             {
                 Velmera.branomex loVelmera = Db.Login();
                 DataTable loTable = new AldeRia.branomex().getClientlisttable((int)laCase[0], 1, "", "", "", "", "ORACLE", loVelmera);
@@ -67,6 +72,51 @@ insert into arremast (firmnumber, financialyear, cclientcode, cfamilyincl) value
             Velmera.branomex loBranch = Db.Login("C02", true);
             Db.Exec("delete from dt_branchlogin;");
             Assert.Equal(new[] { "C2" }, Db.Column(new AldeRia.branomex().getClientlisttable(52, 1, "", "", "", "", "ORACLE", loBranch), "PARTY_CODE"));
+        }
+
+        // 31, 33, 36: the firm's clients with PAN and mobile whose user-master row of a year has the firm's account-holder row
+        // of that year (C1); C2's is firm 0002's, C3's user row is of 2023-24.
+        [Fact]
+        public void Clientlisttable_clients_with_the_account_holder_row_of_their_year()
+        {
+            Db.Exec(Clients_Sql + @"delete from dt_i_usermaster;
+insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001', 202425, 'C1'), ('0001', 202425, 'C2'), ('0001', 202324, 'C3'), ('0002', 202425, 'C3');");
+            foreach (int lnAngle in new[] { 31, 33, 36 })
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                DataTable loTable = new AldeRia.branomex().getClientlisttable(lnAngle, 1, "", "", "", "", "ORACLE", loVelmera);
+                Assert.True(loTable != null, lnAngle + ": " + loVelmera.gcErrormessage);
+                Assert.Equal("C1|RAM|ABCDE1234F|900001|1", Db.Row(Assert.Single(loTable.Rows.Cast<DataRow>()), "PARTY_CODE", "PARTY_NAME", "PAN", "MOBILE", "ACTIVE"));
+            }
+            Db.Exec("insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001', 202425, 'C3');");
+            Assert.Equal(new[] { "C1", "C3" }, Db.Column(new AldeRia.branomex().getClientlisttable(31, 1, "", "", "", "", "ORACLE", Db.Login()), "PARTY_CODE").OrderBy(s => s).ToArray());
+            Assert.Equal(new[] { "C3" }, Db.Column(new AldeRia.branomex().getClientlisttable(31, 1, "", "", " and party_code <> 'C1'", "", "ORACLE", Db.Login()), "PARTY_CODE"));
+        }
+
+        // 12, 13, 57, 66, 67 (client accounts of the account master, 4 the clients of the firm's account branches): the
+        // client's own name, branch, family, active flag and PAN, the account's after them (ACTIVE1, PAN1, ...).
+        [Fact]
+        public void Clientlisttable_account_angles_give_the_clients_own_columns()
+        {
+            Db.Exec(Clients_Sql + @"delete from acmaster; delete from acgroup; delete from dt_i_usermaster;
+insert into acgroup (firmnumber, groupcode) values ('0001', 'G1'), ('0001', 'G2');
+insert into acmaster (firmnumber, accode, acname, actype, groupcode, branchcode, familycode, pan, active) values
+('0001', 'C1', 'RAM AC', 'C', 'G1', '09', 'FX', 'PANB1', 'Y'), ('0001', 'C2', 'SITA AC', 'C', 'G1', '09', 'FX', 'PANB2', 'Y'),
+('0001', 'C3', 'GITA AC', 'C', 'G2', '09', 'FX', null, 'N'), ('0001', 'R1', 'BRANCH 02', 'R', null, '02', null, null, 'Y');
+insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001', 202425, 'C1'), ('0001', 202324, 'C2');");
+            const string lcAll = "C1|RAM|01|F1|1|ABCDE1234F|Y,C2|SITA|02|F1|0||Y,C3|GITA|01|F2|1|FGHIJ5678K|N";
+            foreach (object[] laCase in new[] { new object[] { 12, lcAll }, new object[] { 13, lcAll }, new object[] { 57, lcAll }, new object[] { 66, lcAll },
+                new object[] { 67, "C1|RAM|01|F1|1|ABCDE1234F|Y" } })
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                DataTable loTable = new AldeRia.branomex().getClientlisttable((int)laCase[0], 1, "", "", "", "", "ORACLE", loVelmera);
+                Assert.True(loTable != null, laCase[0] + ": " + loVelmera.gcErrormessage);
+                Assert.Equal((string)laCase[1], string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => Db.Row(r, "PARTY_CODE", "PARTY_NAME", "BRANCHCODE", "FAMILYCODE", "ACTIVE", "PAN", "ACTIVE1")).OrderBy(s => s, StringComparer.Ordinal)));
+                if ((int)laCase[0] == 13)
+                    Assert.Equal(new[] { "0001|G1", "0001|G1", "0001|G2" }, loTable.Rows.Cast<DataRow>().Select(r => Db.Row(r, "FIRMNUMBER1", "GROUPCODE")).OrderBy(s => s).ToArray());
+            }
+            Assert.Equal("C2|SITA|02|02|F1|0|", Db.Row(Assert.Single(new AldeRia.branomex().getClientlisttable(4, 1, "", "", "", "", "ORACLE", Db.Login()).Rows.Cast<DataRow>()),
+                "PARTY_CODE", "PARTY_NAME", "BRANCH_CODE", "BRANCHID", "FAMILYCODE", "ACTIVE", "PAN"));
         }
 
         [Fact]

@@ -43,11 +43,11 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
         public void Clientlisttable_angles_whose_shared_texts_cannot_close_end_in_the_error_path()
         {
             // 21 and 89 end in " order by " (96987) and the shared 1461547, 41 in " order by " (290793) and the shared
-            // 97215; 31 reads the shared fin-year condition 768902 (tables a, arremast) right after the firm of the
-            // client rows; 75 ends in the shared column "... activeflag" (768802).
+            // 97215; 75 ends in the shared select column "nvl(a.activeflag,'Y') activeflag" (768802: Datum.cs:796 reads
+            // nothing after it but lcFilter, the literal "" of Datum.cs:792, and the caller's filter).
             var laCases = new[] {
                 Tuple.Create(21, "ORA-00900: syntax error at end of input"), Tuple.Create(89, "ORA-00900: syntax error at end of input"),
-                Tuple.Create(41, "ORA-00900: syntax error at end of input"), Tuple.Create(31, "ORA-00942: missing FROM-clause entry for table \"a\""),
+                Tuple.Create(41, "ORA-00900: syntax error at end of input"),
                 Tuple.Create(75, "ORA-00900: syntax error at or near \"activeflag\"") };
             foreach (var loCase in laCases)
             {
