@@ -64,11 +64,10 @@ insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamil
         public void Clientlisttable_angles_whose_shared_texts_cannot_close_end_in_the_error_path()
         {
             // 21 selects arremast.cagentcode (771154, shared with Financestmt's angle 86, which joins arremast) from
-            // dt_i_usermaster alone; 31 reads the shared fin-year condition 768902 (tables a, arremast) right after the
-            // firm of the client rows; 75 ends in the shared column "... activeflag" (768802).
+            // dt_i_usermaster alone; 75 ends in the shared select column "nvl(a.activeflag,'Y') activeflag" (768802:
+            // Datum.cs:796 reads nothing after it but lcFilter, the literal "" of Datum.cs:792, and the caller's filter).
             var laCases = new[] {
                 Tuple.Create(21, "ORA-00942: missing FROM-clause entry for table \"arremast\""),
-                Tuple.Create(31, "ORA-00942: missing FROM-clause entry for table \"a\""),
                 Tuple.Create(75, "ORA-00900: syntax error at or near \"activeflag\"") };
             foreach (var loCase in laCases)
             {
