@@ -24,7 +24,7 @@ namespace Datum.Tests
             "insert into contractexcdetail (docno, doctype, product, party_code) values ('D1', 'C', 1, 'P1'), ('D2', 'C', 1, 'P2'), ('D3', 'C', 1, 'P1'), ('D4', 'C', 1, 'P1');\n" +
             "insert into client2 (party_code, party_name, branch_code, invstment_priority, familycode) values ('P1', 'Party one', 'B1', 'HNI', 'FAM1'), ('P2', 'Party two', 'B1', 'RET', 'FAM2');\n" +
             "insert into products (productcode, productdescription, frontofficetag) values (1, 'Equity', 'BROK');\n" +
-            "insert into gl_updownmacmapping (financialyear, jvmacname, jvmaccode, parentcode) values (2024, 'B1', 'GL01', 'B1');\n" +
+            "insert into gl_updownmacmapping (financialyear, jvmacname, jvmaccode, parentcode) values (2024, 'B1', 'GL01', 'B1'), (2023, 'B1', 'GL00', 'B1');\n" +
             "insert into branch (branchcode, branchdesc, zonecode, regioncode) values ('B1', 'Branch one', 'Z1', 'R1'); insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n" +
             "insert into exdocdate (docno, sbaceumn_tag) values ('D1', 'R'), ('D2', 'N');\n" +
             "insert into telraria.endorse_brokreport (endorsementnumber, doctype, refund) values ('D1', 'C', 1);\n";
@@ -45,6 +45,7 @@ namespace Datum.Tests
         [InlineData(33, "", "regioncode", "iir", "R1:0.3")]
         [InlineData(35, "", "party_code", "swachh", "P1:3")]
         [InlineData(55, "", "party_code", "stt", "P1:1")]
+        [InlineData(78, "", "docno", "zonedesc branchdesc party_code party_name turnover refundamount", "D1:Zone one:Branch one:P1:Party one:1000:2,D2:Zone one:Branch one:P2:Party two:500:0")]
         [InlineData(22, "", "", "", "Error : ORA-00604: column \"tm.clientcode\" must appear in the GROUP BY clause")]
         public void getTurnoverrefund_AnglesOfTheFirmsNotes(int tnAngle, string tcZonefilter, string tcKey, string tcValues, string tcExpected)
         {
