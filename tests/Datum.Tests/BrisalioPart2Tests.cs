@@ -146,18 +146,26 @@ namespace Datum.Tests
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
-        // The charge forms (angles above 1000) add the charge column and the brokerage-tagged product split, but their
-        // refund branch puts the fixed " from " (32787) right after " 0 turnover," (483403): each ends in the error path.
-        [Fact]
-        public void getTurnplusbrok_ChargeAngles_EndAtTheRefundBranch()
+        // The charge forms (angles above 1000) add the charge column; their csrmtrade and F&O turnover counts only
+        // trades of a BROK product (C1's F&O trade here, not C2's csrmtrade one), and the refund branch reads the refunds
+        // through one more derived table. Each angle keeps its clients and order.
+        [Theory]
+        [InlineData(1007, "C1,C2")]
+        [InlineData(1017, "C2,C1")]
+        [InlineData(1030, "C1,C2")]
+        [InlineData(1033, "C1,C2")]
+        [InlineData(1035, "C2,C1")]
+        [InlineData(1055, "C1")]
+        public void getTurnplusbrok_ChargeAngles(int tnAngleselection, string tcClients)
         {
-            Db.Exec(Trades);
-            foreach (int lnAngle in new[] { 1007, 1017, 1030, 1033, 1035, 1055 })
-            {
-                Velmera.branomex loVelmera = Db.Login();
-                Assert.Null(Turnplusbrok(loVelmera, 1, "", lnAngle));
-                Assert.StartsWith("Source of error: ORA-00900: syntax error at or near \"from\"", loVelmera.gcErrormessage);
-            }
+            Db.Exec(Trades + "delete from products; insert into products (dispitem, frontofficetag) values ('FUT', 'BROK'); update fotrades set productcode = 'FUT' where brokerage = 4;");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loData = Turnplusbrok(loVelmera, 1, "", tnAngleselection);
+            Assert.Equal(tcClients, string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]))));
+            string[] laColumns = { "clientcode", "cashturnover", "foturnover", "charge", "brokerage", "refundamount", "netbrokerage" };
+            Assert.Equal("C1 1600 400 1.BROKERAGE  12 2 10", Row(loData.Select("clientcode = 'C1'")[0], laColumns));
+            if (tnAngleselection != 1055)
+                Assert.Equal("C2 1000 0 1.BROKERAGE  3 0 3", Row(loData.Select("clientcode = 'C2'")[0], laColumns));
         }
 }
 }
