@@ -39,35 +39,35 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
             Assert.Equal(new[] { "C3" }, Db.Column(loAldeRia.getClientlisttable(53, 1, "", "", " and party_code <> 'C1'", "", "ORACLE", loVelmera), "PARTY_CODE"));
         }
 
-        // 41 ends in " order by " (290793) and 97215 " 1"; 89 and 90 in " order by " (96987) and 1461547 " 1 " (their
+        // 41 ends in " order by " (290793) and 97215 " 1"; 21, 89 and 90 in " order by " (96987) and 1461547 " 1 " (their
         // neighbours in Buyreversal, getClientspanmargin, Excisetaxpayable, Portfolioposition and getServicetaxPayable end in a comma).
         [Fact]
         public void Clientlisttable_clients_with_a_mobile_with_an_agent_and_with_the_family_included()
         {
             Db.Exec(Clients_Sql + @"
 delete from dt_i_usermaster; delete from arremast;
-insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid) values ('0001', 202425, 'C1', 'RAM', 'B1'), ('0001', 202425, 'C2', 'SITA', 'B2'), ('0001', 202425, 'C3', 'GITA', 'B1');
-insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamilyincl, cstatus) values ('0001', 2024, 'C1', 'AG1', 1, 'A'), ('0001', 2023, 'C1', 'AG1', 0, 'A'), ('0001', 2024, 'C2', 'AG2', 0, 'C'), ('0001', 2024, 'C3', null, 1, 'A');");
+insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, subfamilycode, region, zone) values ('0001', 202425, 'C1', 'RAM', 'B1', 'S1', 'NORTH', 'Z1'), ('0001', 202425, 'C2', 'SITA', 'B2', null, 'WEST', 'Z2'), ('0001', 202425, 'C3', 'GITA', 'B1', null, 'NORTH', 'Z1'), ('0001', 202425, 'C4', 'HARI', 'B2', 'S4', 'WEST', 'Z2'), ('0001', 202425, 'C5', 'RAVI', 'B2', null, null, 'Z2');
+insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamilyincl, cstatus) values ('0001', 2024, 'C1', 'AG1', 1, 'A'), ('0001', 2023, 'C1', 'AG1', 0, 'A'), ('0001', 2024, 'C2', 'AG2', 0, 'C'), ('0001', 2024, 'C3', null, 1, 'A'), ('0001', 2024, 'C4', 'AG4', 0, 'A'), ('0001', 2024, 'C5', 'AG5', 0, 'A');");
+            // 21: clients not closed with an agent in the client's year, a region and a zone, with the agent
+            Assert.Equal(new[] { "C1|S1|AG1", "C4|S4|AG4" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.Login()).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
             // 41: the firm's clients with a mobile number
             DataTable loMobile = loAldeRia.getClientlisttable(41, 1, "", "", "", "", "ORACLE", Db.Login());
             Assert.Equal(new[] { "C1|900001", "C2|900002", "C4|900004" }, loMobile.Rows.Cast<DataRow>().Select(r => Db.Row(r, "PARTY_CODE", "MOBILE")).OrderBy(s => s).ToArray());
-            // 89: clients with an agent in the client's year, their accounts; 90: clients not closed with the family included
+            // 89: clients with an agent in the client's year, their accounts; 90: clients not closed, with their family-included flag
             Velmera.branomex loVelmera = Db.Login();
             DataTable loAgents = loAldeRia.getClientlisttable(89, 1, "", "", "", "", "ORACLE", loVelmera);
-            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1|RAM|B1|1", "C2|SITA|B2|1" }, loAgents.Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "CLIENTNAME", "BRANCHID", "ACCOUNTS")).ToArray());
+            Assert.Equal("No of Records : 4", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1|RAM|B1|1", "C2|SITA|B2|1", "C4|HARI|B2|1", "C5|RAVI|B2|1" }, loAgents.Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "CLIENTNAME", "BRANCHID", "ACCOUNTS")).ToArray());
             DataTable loFamily = loAldeRia.getClientlisttable(90, 1, "", "", "", "", "ORACLE", Db.Login());
-            Assert.Equal(new[] { "C1|B1|1", "C3|B1|1" }, loFamily.Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "BRANCHID", "FAMILYINCL")).ToArray());
+            Assert.Equal(new[] { "C1|B1|1", "C3|B1|1", "C4|B2|0", "C5|B2|0" }, loFamily.Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "BRANCHID", "FAMILYINCL")).ToArray());
         }
 
         [Fact]
         public void Clientlisttable_angles_whose_shared_texts_cannot_close_end_in_the_error_path()
         {
-            // 21 selects arremast.cagentcode (771154, shared with Financestmt's angle 86, which joins arremast) from
-            // dt_i_usermaster alone; 75 ends in the shared select column "nvl(a.activeflag,'Y') activeflag" (768802:
+            // 75 ends in the shared select column "nvl(a.activeflag,'Y') activeflag" (768802:
             // Datum.cs:796 reads nothing after it but lcFilter, the literal "" of Datum.cs:792, and the caller's filter).
             var laCases = new[] {
-                Tuple.Create(21, "ORA-00942: missing FROM-clause entry for table \"arremast\""),
                 Tuple.Create(75, "ORA-00900: syntax error at or near \"activeflag\"") };
             foreach (var loCase in laCases)
             {
