@@ -11,17 +11,24 @@ namespace Datum.Tests
     {
         static readonly DateTime Day = new DateTime(2024, 6, 28);
 
-        // getRMreport's trade member reads " DT_I_USERMASTER.ACTIVEFLAG" (2348208) + ")" (341206) + " activeflag,":
-        // that ")" closes the outer "from (" early, and the parser stops at "0 openingqty" further on (its holding member
-        // reads " as" there and is fine).
+        // getRMreport: one row per client delivery obligation of the firm and year (clientdelivery), with the client's
+        // name from the user master and the quantity still short on a pay-in; firm 0002's row is not selected.
         [Fact]
-        public void getRMreport_ReportStatement_ErrorPath()
+        public void getRMreport_ReturnsObligationRows()
         {
-            Db.Exec("delete from sbucutoff; insert into sbucutoff values ('0001', '20242025', 'N', null, null);");
+            Db.Exec("delete from sbucutoff; insert into sbucutoff values ('0001', '20242025', 'N', null, null);\n" +
+                "delete from clientdelivery;\ndelete from dt_i_usermaster where clientkeyname in ('R1', 'R2');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid) values ('0001', 2024, 'R1', 'Client R1', '01');\n" +
+                "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, obligationqty, deliveredqty, marketrate) values " +
+                "('0001', 2024, 'NSE', 'N', 301, 'R1', 'INFY', 100, 40, 1500), ('0001', 2024, 'NSE', 'N', 301, 'R2', 'TCS', -50, 0, 3000), ('0002', 2024, 'NSE', 'N', 301, 'R1', 'TCS', 10, 0, 1);");
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(new Velrevel.Brisalioexternal().getRMreport(Day, Day, 0, 1, "", "'0001", "NSE", "BSE", "", 1, "", 1, "", 1, "", 1, "", loVelmera, 0, Day, 0));
-            Assert.StartsWith("Error : ORA-00900: syntax error at or near \"0\"", loVelmera.gcErrormessage);
-            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            DataTable loData = new Velrevel.Brisalioexternal().getRMreport(Day, Day, 0, 1, "", "'0001", "NSE", "BSE", "", 1, "", 1, "", 1, "", 1, "", loVelmera, 0, Day, 0);
+            Assert.Equal(2, loData.Rows.Count);
+            Assert.Equal(new object[] { "R1", "NSE", "N", 301m, "INFY", "0001", "Client R1", 100m, 60m },
+                new object[] { loData.Rows[0]["clientcode"], loData.Rows[0]["exchange"], loData.Rows[0]["settlement_type"], loData.Rows[0]["recordno"], loData.Rows[0]["scripcode"],
+                    loData.Rows[0]["firmnumber"], loData.Rows[0]["clientname"], loData.Rows[0]["obligationqty"], loData.Rows[0]["shortqty"] });
+            Assert.Equal(new object[] { "R2", "TCS", -50m, 0m, DBNull.Value },
+                new object[] { loData.Rows[1]["clientcode"], loData.Rows[1]["scripcode"], loData.Rows[1]["obligationqty"], loData.Rows[1]["shortqty"], loData.Rows[1]["clientname"] });
         }
 
         // Grossledgerplusnetposition: 828655 (" ") leaves "decode(exchange, 'NSE', 3,  end)", " sum(case when a.buysell =
