@@ -31,9 +31,10 @@ namespace Datum.Tests
                 new object[] { loData.Rows[1]["clientcode"], loData.Rows[1]["scripcode"], loData.Rows[1]["obligationqty"], loData.Rows[1]["shortqty"], loData.Rows[1]["clientname"] });
         }
 
-        // Grossledgerplusnetposition: 828655 (" ") leaves "decode(exchange, 'NSE', 3,  end)", " sum(case when a.buysell =
-        // 'B' then ... else 0 end" is followed by " end" and an alias inside the open sum(, and the firm filters
-        // 331705/331562 ("in (") meet a firm list the job quotes itself (SqlLiteral).
+        // Grossledgerplusnetposition: the firm list goes through SqlLiteral (src/source/Brisalioexternal.cs:81), which
+        // doubles the leading quote that the shared "in (" texts (737664, 331705, ... also read by getRMreport) expect, so
+        // a bare "0001" reads "firmnumber in (0001')". Its bsense column also reads "decode(exchange, 'NSE', 3," + 828655
+        // (" ") + 451680 (" end"), both shared with uses that need just those, after 810920 ("', 3,", ~60 uses).
         [Fact]
         public void Grossledgerplusnetposition_ReportStatement_ErrorPath()
         {
