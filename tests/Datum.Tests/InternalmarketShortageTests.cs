@@ -3,10 +3,8 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Shortage.Shortdelivery.InternalmarketShortage (issue 8), settlement BSE/RL/101. Its report statement always reads
-    // " and s.dpid is not null" + " group by " + " " + " or" + "))" ... (1883834 ...) and ", (case when ... > 0" + " then"
-    // + ")" (1908237, 1917847 ...): no operand before "or" / after "then", so with its filters, settlement and affix rows
-    // read the job ends in its own error path.
+    // Shortage.Shortdelivery.InternalmarketShortage (issue 8), settlement BSE/RL/101: each client's obligation less what
+    // came in physically and in demat, with its internal shortage and cash-trade columns (t.*).
     public class InternalmarketShortageTests
     {
         static void Setup(bool tlAffix)
@@ -23,12 +21,28 @@ namespace Datum.Tests
         }
 
         [Fact]
-        public void InternalmarketShortage_ReportStatement_ErrorPath()
+        public void InternalmarketShortage_lists_each_obligation_with_deliveries_and_trades()
         {
             Setup(true);
+            Db.Exec("delete from client2 where party_code in ('C1', 'C2');\ndelete from clientdelivery;\ndelete from physicaldelivery;\ndelete from dematdelivery;\n" +
+                "delete from internalmktshortage;\ndelete from cashtrades;\ndelete from dt_i_usermaster where clientkeyname in ('C1', 'C2');\n" +
+                "insert into client2 (party_code, party_name, branch_code) values ('C1', 'RAM', 'B1'), ('C2', 'SITA', 'B2');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, email) values ('0001', 2024, 'C1', 'RAM', 'ram@example.com'), ('0001', 2024, 'C2', 'SITA', null);\n" +
+                "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, obligationqty, deliveredqty) values " +
+                "('0001', 2024, 'BSE', 'RL', 101, 'C1', 'S1', 10, 0), ('0001', 2024, 'BSE', 'RL', 101, 'C2', 'S1', 8, 0);\n" +
+                "insert into physicaldelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, quantity, deliverydate) values ('0001', 2024, 'BSE', 'RL', 101, 'C1', 'S1', 3, '2024-06-20');\n" +
+                "insert into dematdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, isin, quantity, deliverydate, dpid) values ('0001', 2024, 'BSE', 'RL', 101, 'C2', 'S1', 'INE001', 5, '2024-06-21', 'IN300');\n" +
+                "insert into internalmktshortage (firmnumber, exchange, booktypecode, settlementno, clientcode, scripcode, markettype, shortqty, deliveredqty) values ('0001', 'BSE', 'RL', 101, 'C1', 'S1', 'I', 4, 1);\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, clientcode, scripcode, buysell, tradetype, quantity, marketrate) values " +
+                "('0001', 'BSE', 'RL', 101, 'C1', 'S1', 'B', 'I', 10, 50), ('0001', 'BSE', 'RL', 101, 'C2', 'S1', 'S', 'N', 8, 40);");
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(Run(loVelmera, " and nvl(a.nodelivery, 0) = 0"));
-            Assert.StartsWith("Error!!! while getting - ORA-00900: syntax error at or near \"or\"", loVelmera.gcErrormessage);
+            DataTable loRows = Run(loVelmera, " and nvl(a.nodelivery, 0) = 0");
+            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            loRows.DefaultView.Sort = "party_code";
+            loRows = loRows.DefaultView.ToTable();
+            string[] laCols = { "party_code", "shortqty", "physicalqty", "dematqty", "internalshortqty", "shortflag", "email", "affixformat", "internaladjustment", "auctionadjustment" };
+            Assert.Equal("C1|7|3|0|4|S|ram@example.com|AF1|10|0", Db.Row(loRows.Rows[0], laCols));
+            Assert.Equal("C2|3|0|5|0|S||AF1|0|8", Db.Row(loRows.Rows[1], laCols));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
