@@ -1,14 +1,15 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace Datum.Tests
 {
     // NetFinaldelivery of Shortage.Shortdelivery (PMS/Program/Shortageclass/Shortassesment.cs, issue 8) and of
-    // Velrevel.Brisalioexternal (Tradeconfirmationdeliverystatus_API.cs, issue 10). Both statements always read
-    // " isin," + " " (1827795) + " and" + " union all " + " " (1827888) + " sum(case ...": a select list that runs
-    // into "and union all" is refused (Oracle too), so with the firm's cut-off and delivery parameter rows read each
-    // job ends in its own error path. Their input checks are tested in ShortagePart1Tests / BrisalioPart1bTests.
+    // Velrevel.Brisalioexternal (Tradeconfirmationdeliverystatus_API.cs, issue 10). The Shortage one nets each client's
+    // DP holding against its open obligations. The Brisalio one's DP branch is read by its code with the brokerage sums
+    // 298223 ... 2273205 (sum(nvl(l.turnover,0)) turnover, ...) where its other branches hold the client's dealer
+    // columns, so it ends in its own error path. Their input checks are tested in ShortagePart1Tests / BrisalioPart1bTests.
     public class NetFinaldeliveryTests
     {
         static readonly DateTime Day = new DateTime(2024, 6, 28);
@@ -16,13 +17,22 @@ namespace Datum.Tests
         const string Data_Sql = "delete from sbucutoff; insert into sbucutoff values ('0001', '20242025', 'N', null, null);\n" +
             "delete from deliveryparameter; insert into deliveryparameter values ('0001', 'Y');";
 
+        const string Rows_Sql = "delete from dpholding; delete from clientdelivery; delete from stockholding; delete from csrmtrade; delete from tradeconfirmation; delete from settlementmaster where firmnumber = '0001';\n" +
+            "delete from dt_i_usermaster where clientkeyname in ('C1', 'C2');\n" +
+            "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid) values ('0001', 2024, 'C1', 'RAM', 'B1'), ('0001', 2024, 'C2', 'SITA', 'B1');\n" +
+            "insert into dpholding values ('0001', 'C1', 'S1', '20240627', 10, 'F'), ('0001', 'C2', 'S2', '20240627', 4, 'F');\n" +
+            "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, closeflag) values ('0001', 2024, 'BSE', 'RL', 101, 'CM', 0);\n" +
+            "insert into clientdelivery (firmnumber, finyear, exchange, settlement_type, recordno, clientcode, scripcode, branchcode, obligationqty, deliveredqty, marketrate, deliverydate) values ('0001', 2024, 'BSE', 'RL', 101, 'C2', 'S2', 'B1', 6, 0, 20, '2024-06-27');";
+
         [Fact]
-        public void Shortage_NetFinaldelivery_ReportStatement_ErrorPath()
+        public void Shortage_NetFinaldelivery_nets_holdings_against_obligations()
         {
-            Db.Exec(Data_Sql);
+            Db.Exec(Data_Sql + Rows_Sql);
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(new Shortage.Shortdelivery().NetFinaldelivery(1, Firms, Day, 0, "", "", loVelmera, 0, "", new AldeRia.branomex()));
-            Assert.StartsWith("Error : ORA-00900: syntax error at or near \"and\"", loVelmera.gcErrormessage);
+            DataTable loRows = new Shortage.Shortdelivery().NetFinaldelivery(1, Firms, Day, 0, "", "", loVelmera, 0, "", new AldeRia.branomex());
+            Assert.StartsWith("No of Records", loVelmera.gcErrormessage);
+            string[] laCols = { "clientcode", "scripcode", "openingqty", "pendingqty", "finalqty", "shortageqty", "surplusqty", "deliverystatus" };
+            Assert.Equal(new[] { "C1|S1|10|0|10|0|10|CLEAR", "C2|S2|4|6|-2|2|0|SHORT" }, loRows.Rows.Cast<DataRow>().Select(r => Db.Row(r, laCols)).ToArray());
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
@@ -32,7 +42,7 @@ namespace Datum.Tests
             Db.Exec(Data_Sql);
             Velmera.branomex loVelmera = Db.Login();
             Assert.Null(new Velrevel.Brisalioexternal().NetFinaldelivery(1, Firms, Day, 0, "", "", loVelmera, 0, "", null, 1, "", 1, "", 1, ""));
-            Assert.StartsWith("Procedue : ORA-00900: syntax error at or near \"and\"", loVelmera.gcErrormessage);
+            Assert.StartsWith("Procedue : ORA-00904: column l.turnover does not exist", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
     }
