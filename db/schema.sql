@@ -79,6 +79,7 @@ create table dt_i_usermaster (
   pincode varchar(10),
   address1 varchar(100),
   address2 varchar(100),
+  address4 varchar(100),
   subbroker varchar(20),
   opco varchar(10),
   clienttype varchar(10),

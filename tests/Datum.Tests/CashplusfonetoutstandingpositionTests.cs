@@ -45,5 +45,21 @@ namespace Datum.Tests
                 Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             }
         }
+
+        // The firm filter "0001?~0002" (ignore the login firm): firm 0002's NSE trade of C1 is listed under its own firm.
+        // ADDRESS4 is the client's fourth address line; FLAGS is 1 for an NSE and 2 for a BSE cash position (0 for F&O).
+        [Fact]
+        public void cashplusfonetoutstandingposition_FirmFilterAddressAndFlags()
+        {
+            Db.Exec(Rows + "update dt_i_usermaster set address4 = 'Lane ' || clientkeyname;\n" +
+                "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, closeflag, status) values " +
+                "('0002', 2024, 'NSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O');\n" +
+                "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate) values " +
+                "('0002', 'NSE', '1', 101, date '2024-06-25', 'C1', 'INFY', 'B', 7, 10);\n");
+            DataTable loData = new Velrevel.Brisalioexternal().cashplusfonetoutstandingposition(13, "", "", "", "", new DateTime(2024, 6, 28), 1, "", "", Db.Login(), "", true,
+                new AldeRia.branomex(), 1, "", 1, "", 1, "", "", 1, "0001?~0002", "");
+            Assert.Equal("0001|C1|NSE|1|100|Lane C1|1,0001|C1|NSE|F|50|Lane C1|0,0001|C2|BSE|1|-5|Lane C2|2,0001|C2|NSE|F|-25|Lane C2|0,0002|C1|NSE|1|7|Lane C1|1",
+                string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Db.Row(r, "firmnumber", "clientcode", "exchange", "booktype_cd", "netqty", "address4", "flags")).OrderBy(s => s, StringComparer.Ordinal)));
+        }
     }
 }
