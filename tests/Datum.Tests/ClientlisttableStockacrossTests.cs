@@ -6,7 +6,8 @@ using Xunit;
 namespace Datum.Tests
 {
     // AldeRia.branomex.getClientlisttable's angles 22 and 53. Stock across categories
-    // (getStockacrosscategories) still ends in its error path in every mode: UntestedReportsTests asserts it.
+    // (getStockacrosscategories) still ends in its error path in every mode (after its query without illiquid pickup):
+    // UntestedReportsTests asserts it.
     public class ClientlisttableStockacrossTests
     {
         readonly AldeRia.branomex loAldeRia = new AldeRia.branomex();
