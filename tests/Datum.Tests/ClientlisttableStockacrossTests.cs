@@ -5,8 +5,9 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // AldeRia.branomex.getClientlisttable's angles 22, 53, 41, 89 and 90. Stock across categories
-    // (getStockacrosscategories) still ends in its error path in every mode: UntestedReportsTests asserts it.
+    // AldeRia.branomex.getClientlisttable's angles 22, 53, 21, 41, 89 and 90. Stock across categories
+    // (getStockacrosscategories) still ends in its error path in every mode (after its query without illiquid pickup):
+    // UntestedReportsTests asserts it.
     public class ClientlisttableStockacrossTests
     {
         readonly AldeRia.branomex loAldeRia = new AldeRia.branomex();
