@@ -810,7 +810,8 @@ create table cashtrades (
   buysell char(1),
   quantity numeric(18,4),
   marketrate numeric(18,4),
-  brokerage numeric(18,4)
+  brokerage numeric(18,4),
+  csrmtrade numeric(10) default 0
 );
 
 create table family_segactivate (
