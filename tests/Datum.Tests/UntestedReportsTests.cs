@@ -1,26 +1,27 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace Datum.Tests
 {
     // Brokerage detail (brokqry.getBrokeragedetail), sub-broker gross refund compare (brokqry.getSubbrokerGrossRefundcompare)
-    // and stock across categories (stkacross.getStockacrosscategories). Their main SQL can't be written into a valid
-    // statement (fixed texts break it, see the report), so a logged-in run builds it and ends in the job's own error path. The first
-    // two read all their texts now; the statement stops at the fixed " select distinct " inside its first case expression.
+    // and stock across categories (stkacross.getStockacrosscategories). The first two give one row per client and segment:
+    // the cash trades, the csrmtrade trades (of clients in clientreg with a csrm taxable-exposure row), the F&O trades and the refunds.
+    // Stock across categories can't be written into a valid statement (fixed texts break it), so it ends in its error path.
     public class UntestedReportsTests
     {
         static readonly DateTime Start = new DateTime(2024, 6, 3), End = new DateTime(2024, 6, 28);
 
         static DataTable Brokeragedetail(Velmera.branomex loVelmera, int tnAngle, DateTime tdStart, DateTime tdEnd, string tcTransactiontype)
         {
-            return new brokerage.brokqry().getBrokeragedetail(0, "NSE", 0, "RL", 101, 102, tdStart, tdEnd, 0, tnAngle, 1, "ORACLE", "", "", "", tcTransactiontype,
-                1, "", 1, "", 0, "01~02", "", loVelmera, new AldeRia.branomex(), 0, "1~2");
+            return new brokerage.brokqry().getBrokeragedetail(0, "NSE", 0, "N", 1, 9, tdStart, tdEnd, 0, tnAngle, 1, "ORACLE", "", "", "", tcTransactiontype,
+                1, "", 1, "", 1, "", "", loVelmera, new AldeRia.branomex(), 1, "");
         }
 
         static DataTable Grossrefund(Velmera.branomex loVelmera, int tnAngle, DateTime tdStart, DateTime tdEnd)
         {
-            return new brokerage.brokqry().getSubbrokerGrossRefundcompare(0, "NSE", 0, "RL", 101, 101, tdStart, tdEnd, 0, tnAngle, 1, "ORACLE", "", "", "", "",
+            return new brokerage.brokqry().getSubbrokerGrossRefundcompare(0, "NSE", 0, "N", 1, 9, tdStart, tdEnd, 0, tnAngle, 1, "ORACLE", "", "", "", "",
                 1, "", 1, "", 1, "", "", loVelmera, new AldeRia.branomex(), 1, "", "A", "Z");
         }
 
@@ -30,25 +31,62 @@ namespace Datum.Tests
                 0, 1, 1, 1, 0, tnLastvaluation, tnIlliquidpickup, End, "", loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 1, "", "");
         }
 
-        [Fact]
-        public void getBrokeragedetail_EndsInItsErrorPathAndClosesTheConnection()
+        // Clients C1 (family F1, sub-broker SB1) and C2 (in clientreg, with a csrm taxable-exposure row); cash trades (one in July),
+        // csrmtrade trades (one cancelled), F&O trades and a refund, all of NSE book N in settlements 1-9.
+        const string Trades =
+            "delete from dt_i_usermaster; delete from familymaster; delete from dt_i_subbroker; delete from dt_i_subbrokershare;\n" +
+            "delete from cashtrades; delete from csrmtrade; delete from clientreg; delete from fotrades; delete from refundadjust; delete from gttaxable_exposure_bm;\n" +
+            "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, familycode, subbroker, clienttype) values\n" +
+            " ('0001', 2024, 'C1', 'Client one', '01', 'F1', 'SB1', 'CLI'), ('0001', 2024, 'C2', 'Able two', '02', 'F0', null, 'CLI');\n" +
+            "insert into familymaster values ('0001', 'F1', 'Family one');\n" +
+            "insert into dt_i_subbroker (firmnumber, finyear, subbrokercode, subbrokername, active, fromyear) values ('0001', 2024, 'SB1', 'Sub one', 'Y', 2020);\n" +
+            "insert into dt_i_subbrokershare values ('0001', 'SB1', 'NSE', 40);\n" +
+            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values\n" +
+            " ('0001', 'NSE', 'N', 1, '2024-06-05', 'C1', 'B', 100, 10, 5), ('0001', 'NSE', 'N', 2, '2024-06-10', 'C1', 'S', 50, 12, 3),\n" +
+            " ('0001', 'NSE', 'N', 3, '2024-06-15', 'C2', 'B', 10, 100, 2), ('0001', 'NSE', 'N', 4, '2024-07-02', 'C1', 'B', 1000, 1, 50);\n" +
+            "insert into clientreg (clientcode, firmnumber) values ('C2', '0001');\n" +
+            "insert into gttaxable_exposure_bm (firmnumber, clientcode, csrmtrade) values ('0001', 'C2', 1);\n" +
+            "insert into csrmtrade (firmnumber, exchange, booktype, settlementno, tradedate, clientcode, saudatype, turnover, brokerage, cancelled) values\n" +
+            " ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'S', 500, 1, 'N'), ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'B', 999, 9, 'Y');\n" +
+            "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values\n" +
+            " ('0001', 'NSE', 'N', 6, '2024-06-12', 'C1', 'B', 2, 200, 4), ('0001', 'NSE', 'N', 6, '2024-06-13', 'C1', 'S', 1, 50, 0);\n" +
+            "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 2, '2024-06-25', 'C1', 2);\n";
+
+        // Client, name, family name, sub-broker, segment, buy value, sell value, brokerage of each row, sorted.
+        static string[] Rows(DataTable loTable)
         {
+            return loTable.Rows.Cast<DataRow>().Select(r => string.Join(" ", r["clientcode"], r["clientname"], r["familyname"], r["subbrokercode"], r["segment"],
+                Convert.ToDecimal(r["buyvalue"]).ToString("0.##"), Convert.ToDecimal(r["sellvalue"]).ToString("0.##"), Convert.ToDecimal(r["brokerage"]).ToString("0.##")))
+                .OrderBy(x => x, StringComparer.Ordinal).ToArray();
+        }
+
+        static readonly string[] Expected = {
+            "C1 Client one Family one SB1 CASH 1000 600 8", "C1 Client one Family one SB1 FO 400 50 4", "C1 Client one Family one SB1 REFUND 0 0 2",
+            "C2 Able two   CASH 0 500 1", "C2 Able two   CASH 1000 0 2" };
+
+        [Fact]
+        public void getBrokeragedetail_ClientSegmentRows()
+        {
+            Db.Exec(Trades);
             Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(Brokeragedetail(loVelmera, 4, Start, End, "Delivery"));
-            Assert.StartsWith("Error is= ORA-00900: syntax error at or near \"select\"", loVelmera.gcErrormessage);
-            Assert.Contains("Error in Method= getBrokeragedetail", loVelmera.gcErrormessage);
-            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            DataTable loTable = Brokeragedetail(loVelmera, 4, Start, End, "");
+            Assert.Equal("Records fetched= 5", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C1", "C1", "C2", "C2" }, loTable.Rows.Cast<DataRow>().Select(r => (string)r["clientcode"]));
+            Assert.Equal(Expected, Rows(loTable));
         }
 
         [Fact]
-        public void getSubbrokerGrossRefundcompare_EndsInItsErrorPathAndClosesTheConnection()
+        public void getSubbrokerGrossRefundcompare_ClientSegmentRows()
         {
-            // One trade date (the date filter of one day) and a gross-brokerage angle.
-            Velmera.branomex loVelmera = Db.Login();
-            Assert.Null(Grossrefund(loVelmera, 1001, Start, Start));
-            Assert.StartsWith("Error : ORA-00900: syntax error at or near \"select\"", loVelmera.gcErrormessage);
-            Assert.Contains("Error in Function : getSubbrokerGrossRefundcompare @ Line : ", loVelmera.gcErrormessage);
-            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            // Angles 1, 2 and 4 build the same statement; the client-name range A-Z.
+            Db.Exec(Trades);
+            foreach (int lnAngle in new[] { 1, 2, 4 })
+            {
+                Velmera.branomex loVelmera = Db.Login();
+                DataTable loTable = Grossrefund(loVelmera, lnAngle, Start, End);
+                Assert.Equal("No of Records : 5", loVelmera.gcErrormessage);
+                Assert.Equal(Expected, Rows(loTable));
+            }
         }
 
         [Fact]
