@@ -35,7 +35,7 @@ namespace Datum.Tests
         // csrmtrade trades (one cancelled), F&O trades and a refund, all of NSE book N in settlements 1-9.
         const string Trades =
             "delete from dt_i_usermaster; delete from familymaster; delete from dt_i_subbroker; delete from dt_i_subbrokershare;\n" +
-            "delete from cashtrades; delete from csrmtrade; delete from clientreg; delete from fotrades; delete from refundadjust; delete from gttaxable_exposure_bm;\n" +
+            "delete from cashtrades; delete from csrmtrade; delete from clientreg; delete from fotrades; delete from refundadjust; delete from gttaxable_exposure_bm; delete from clientdelivery;\n" +
             "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, familycode, subbroker, clienttype) values\n" +
             " ('0001', 2024, 'C1', 'Client one', '01', 'F1', 'SB1', 'CLI'), ('0001', 2024, 'C2', 'Able two', '02', 'F0', null, 'CLI');\n" +
             "insert into familymaster values ('0001', 'F1', 'Family one');\n" +
@@ -50,7 +50,8 @@ namespace Datum.Tests
             " ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'S', 500, 1, 'N'), ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'B', 999, 9, 'Y');\n" +
             "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values\n" +
             " ('0001', 'NSE', 'N', 6, '2024-06-12', 'C1', 'B', 2, 200, 4), ('0001', 'NSE', 'N', 6, '2024-06-13', 'C1', 'S', 1, 50, 0);\n" +
-            "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 2, '2024-06-25', 'C1', 2);\n";
+            "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 2, '2024-06-25', 'C1', 2);\n" +
+            "insert into clientdelivery (firmnumber, clientcode, settlement_type) values ('0001', 'C1', 'N');\n";
 
         // Client, name, family name, sub-broker, segment, buy value, sell value, brokerage of each row, sorted.
         static string[] Rows(DataTable loTable)
@@ -73,6 +74,19 @@ namespace Datum.Tests
             Assert.Equal("Records fetched= 5", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1", "C1", "C1", "C2", "C2" }, loTable.Rows.Cast<DataRow>().Select(r => (string)r["clientcode"]));
             Assert.Equal(Expected, Rows(loTable));
+        }
+
+        [Fact]
+        public void getBrokeragedetail_Angle1_SettlementRows()
+        {
+            // The detail angle: the client's settlement type (clientdelivery) and the cash trades apart by settlement.
+            Db.Exec(Trades);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = Brokeragedetail(loVelmera, 1, Start, End, "");
+            Assert.Equal("Records fetched= 6", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "N", "N", "N", "N", "", "" }, loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["settlement_type"])));
+            Assert.Equal(new[] { "C1 Client one Family one SB1 CASH 0 600 3", "C1 Client one Family one SB1 CASH 1000 0 5", Expected[1], Expected[2], Expected[3], Expected[4] },
+                Rows(loTable));
         }
 
         [Fact]
