@@ -92,14 +92,14 @@ namespace Datum.Tests
         [Fact]
         public void getSubbrokerGrossRefundcompare_ClientSegmentRows()
         {
-            // Angles 1, 2 and 4 build the same statement; the client-name range A-Z.
+            // Angles 1, 2 and 4 build the same statement: the rows of the sub-brokers' clients (C2 has none) named A-Z.
             Db.Exec(Trades);
             foreach (int lnAngle in new[] { 1, 2, 4 })
             {
                 Velmera.branomex loVelmera = Db.Login();
                 DataTable loTable = Grossrefund(loVelmera, lnAngle, Start, End);
-                Assert.Equal("No of Records : 5", loVelmera.gcErrormessage);
-                Assert.Equal(Expected, Rows(loTable));
+                Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
+                Assert.Equal(Expected.Take(3), Rows(loTable));
             }
         }
 
