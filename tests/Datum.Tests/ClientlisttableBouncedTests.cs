@@ -101,7 +101,7 @@ insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001',
             Db.Exec(Clients_Sql + @"delete from acmaster; delete from acgroup; delete from dt_i_usermaster;
 insert into acgroup (firmnumber, groupcode) values ('0001', 'G1'), ('0001', 'G2');
 insert into acmaster (firmnumber, accode, acname, actype, groupcode, branchcode, familycode, pan, active) values
-('0001', 'C1', 'RAM AC', 'C', 'G1', '09', 'FX', 'PANB1', 'Y'), ('0001', 'C2', 'SITA AC', 'C', 'G1', '09', 'FX', 'PANB2', 'Y'),
+('0001', 'C1', 'RAM AC', 'C', 'G1', '01', 'FX', 'PANB1', 'Y'), ('0001', 'C2', 'SITA AC', 'C', 'G1', '09', 'FX', 'PANB2', 'Y'),
 ('0001', 'C3', 'GITA AC', 'C', 'G2', '09', 'FX', null, 'N'), ('0001', 'R1', 'BRANCH 02', 'R', null, '02', null, null, 'Y');
 insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001', 202425, 'C1'), ('0001', 202324, 'C2');");
             const string lcAll = "C1|RAM|01|F1|1|ABCDE1234F|Y,C2|SITA|02|F1|0||Y,C3|GITA|01|F2|1|FGHIJ5678K|N";
