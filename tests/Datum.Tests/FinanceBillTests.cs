@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 using Xunit;
 
 namespace Datum.Tests
@@ -213,7 +212,7 @@ namespace Datum.Tests
             Db.Exec(Clients_Sql + "delete from zsubscri;\ndelete from zdealmbr;\ndelete from zbilltyp;\ndelete from digitalstatement;\n" +
                 "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata, inbranch, curbranch, curch, cursmn, zbilltyp) values " +
                 "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'B', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ'), " +
-                "('0001', 'C3', 'C3', 'OLD YEAR', 'RB3', 'N', 'bill 3', '01', 'B1', 'CH1', 'S1', 'EQ');\n" +
+                "('0001', 'C3', 'C3', 'OLD YEAR', 'RB3', 'N', 'bill 3', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0002', 'C1', 'C1', 'OTHER FIRM', 'RB9', 'Y', 'bill 9', '01', 'B1', 'CH1', 'S1', 'EQ');\n" +
                 "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\ninsert into zbilltyp (zbilltyp, family) values ('EQ', 'F1');\n");
             string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i18bills");
             System.IO.Directory.CreateDirectory(lcPath);
@@ -221,6 +220,7 @@ namespace Datum.Tests
             Billdetails.clientbill loBill = new Billdetails.clientbill();
             Velmera.branomex loVelmera = Db.Login();
 
+            // firm 0002's bill RB9 for the client code C1 is not listed for firm 0001's client C1
             DataTable loTable = loBill.Billdetaildigfilter(1, 1, "", "Client Name", " and zsubscri.billdata is not null", "", loVelmera, "", "", "", "", "", 0, 0, "", lcPath, new DateTime(2024, 6, 28));
             Assert.Equal("Total Count: 2", loVelmera.gcErrormessage);
             Assert.Equal("C1 File Founded|C2 File Not Founded", loTable.Rows[0]["zsubscri"] + " " + loTable.Rows[0]["filestatus"] + "|" + loTable.Rows[1]["zsubscri"] + " " + loTable.Rows[1]["filestatus"]);
@@ -270,21 +270,6 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Db.Login();
             Assert.Null(new Billdetails.clientbill().getClientlisttable(1, 1, "", "", " and 1 = 1", "", loVelmera, "", "", "", "", "C", 1, 0, ""));
             Assert.StartsWith("Message: ORA-00900: syntax error at or near \"and\"", loVelmera.gcErrormessage);
-        }
-
-        // Firm 0002's bill for the client code C1 (zsubscri campcd 0002) is not listed for firm 0001's client C1.
-        [Fact]
-        public void Billdetaildigfilter_ListsTheLoginFirmsBillsOnly()
-        {
-            Db.Exec(Clients_Sql + "delete from zsubscri;\ndelete from zdealmbr;\ndelete from zbilltyp;\n" +
-                "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata, inbranch, curbranch, curch, cursmn, zbilltyp) values " +
-                "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0002', 'C1', 'C1', 'OTHER FIRM', 'RB9', 'Y', 'bill 9', '01', 'B1', 'CH1', 'S1', 'EQ'), " +
-                "('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'B', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ');\n" +
-                "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\n");
-            Velmera.branomex loVelmera = Db.Login();
-            DataTable loTable = new Billdetails.clientbill().Billdetaildigfilter(1, 1, "", "Client Code", " and 1 = 1", "", loVelmera, "", "", "", "", "", 0, 0, "", System.IO.Path.GetTempPath(), new DateTime(2024, 6, 28));
-            Assert.Equal("Total Count: 2", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "C1|ASHA RAO|RB1|0001", "C2|BALA IYER|RB2|0001" }, loTable.Rows.Cast<DataRow>().Select(r => Db.Row(r, "zsubscri", "zcompname", "zrawbill", "campcd")).ToArray());
         }
     }
 }
