@@ -4441,16 +4441,15 @@ create table zone_prevyear (
   zonedesc varchar(100)
 );
 
--- AldeRia.branomex.getClientlisttable: the firm's client list that angles 18, 19, 20 and 22 read
-create view clientlist as select cstfirmnumber firmnumber, cstaccno party_code, cstname1 party_name, cstfmcode familycode, cstbranchcode branchid, cstmobile mobile, case when nvl(cststatus, 'A') = 'I' then 0 else 1 end active, cstbranchcode branch_code, cstbranchcode branchcode from clientmst;
-
 -- Grossledgerplusnetposition / getRMreport: each client's turnover, brokerage and trading days per firm and exchange
 create view turnovers as select party_code pc, firmnumber, exchange, sum(nvl(turnover, 0)) turnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then nvl(turnover, 0) else 0 end) tradingturnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then 0 else nvl(turnover, 0) end) deliveryturnover, sum(nvl(brokerage, 0)) brokerage, count(distinct tradedate) noofdays, min(tradedate) fromdate, max(tradedate) todate from tradebook where nvl(deleted, 0) = 0 and nvl(cancelled, 'N') <> 'Y' group by party_code, firmnumber, exchange;
 
 -- AldeRia.branomex.getClientlisttable (second pass): the client master under the client list's names, read by the angles' inner select
 create view clientall as select clientmst.*, cstfirmnumber firmnumber, cstaccno party_code, cstname1 party_name, cstbranchcode branch_code, cstbranchcode branchcode, cstbranchcode branchid, cstfmcode familycode, case when nvl(cststatus, 'A') = 'I' then 0 else 1 end active from clientmst;
+-- AldeRia.branomex.getClientlisttable: the firm's client list that angles 18, 19, 20 and 22 read
+create view clientlist as select firmnumber, party_code, party_name, familycode, branchid, cstmobile mobile, active, branch_code, branchcode from clientall;
 -- AldeRia.branomex.getClientlisttable: a client's code, name, branch, family, active flag and PAN with its firm, the inner select of
 -- angles 4, 12, 13, 57, 64, 66, 67 and 84 (both members of their unions)
-create view clientfirm as select cstaccno party_code, cstname1 party_name, cstbranchcode branch_code, cstbranchcode branchcode, cstfmcode familycode, case when nvl(cststatus, 'A') = 'I' then 0 else 1 end active, cstbranchcode branchid, cstpan pan, cstfirmnumber firmnumber from clientmst;
+create view clientfirm as select party_code, party_name, branch_code, branchcode, familycode, active, branchid, cstpan pan, firmnumber from clientall;
 -- AldeRia.branomex.getClientlisttable angles 50, 52, 55, 58: a client's family inclusion of a firm and year
 create view clientfamily as select firmnumber f, cclientcode c, financialyear y, cfamilyincl from arremast;
