@@ -156,25 +156,5 @@ insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001',
             Assert.StartsWith("Error : ORA-00900: syntax error", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
-
-        // A sub-head-office login over branch B1: both halves of angle 1, like angle 3, keep the clients of branch B1
-        // (C1, C2) whatever branch a trade was booked in (C1's F&O trade in B2, C3's in B1).
-        [Fact]
-        public void Subho_login_lists_the_clients_of_its_branches()
-        {
-            Db.Exec(Trades_Sql + "update fotrades set branchcode = decode(clientcode, 'C1', 'B2', 'B1');\n");
-            foreach (var loCase in new[] { Tuple.Create(1, "C1 CASH,C1 FO,C2 CASH"), Tuple.Create(3, "C1 Zeta,C2 Alpha") })
-            {
-                Velmera.branomex loVelmera = Db.Login();
-                loVelmera.gcBranchid = "C01";
-                loVelmera.gnSubho = 1;
-                loVelmera.gnIndividuallogin = 1;
-                loVelmera.gaSubbranchho = new[] { "B1", "" };
-                DataTable loTable = new tranpluspos.tranposplus().getClientlisttable(loCase.Item1, 1, "", "CODE", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera,
-                    "", "", "", "", "", 0, 0, "", 0, new DateTime(2024, 6, 27));
-                Assert.True(loTable != null, loVelmera.gcErrormessage);
-                Assert.Equal(loCase.Item2, string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]).Trim() + " " + Convert.ToString(r[loCase.Item1 == 1 ? "segment" : "clientname"]).Trim()).OrderBy(s => s, StringComparer.Ordinal)));
-            }
-        }
     }
 }

@@ -65,7 +65,7 @@ namespace Datum.Tests
         }
 
         // Clients C1 (branch 01), C2 (02, sub-branch of 01), C3 (03); cash trades of all three in settlement 101, F&O trades of C1
-        // (booked at branch 01) and C3 (03); bills of C1 answered (Y), C2 bounced (B), C3 not answered (N).
+        // (booked at branch 03) and C3 (booked at 01: a branch login keeps to the client's branch, not the trade's); bills of C1 answered (Y), C2 bounced (B), C3 not answered (N).
         const string Clientlist_Rows =
             "delete from dt_i_usermaster; delete from cashtrades; delete from fotrades; delete from settlementmaster; delete from branch; delete from zsubscri;\n" +
             "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, clienttype, familycode, dealercode, activeflag, subfamilycode) values " +
@@ -74,7 +74,7 @@ namespace Datum.Tests
             "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate) values " +
             "('0001', 'NSE', '1', 101, date '2024-06-27', 'C1', 'INFY', 'B', 10, 1500), ('0001', 'NSE', '1', 101, date '2024-06-27', 'C2', 'INFY', 'S', 3, 1500), ('0001', 'NSE', '1', 101, date '2024-06-27', 'C3', 'TCS', 'B', 5, 3500);\n" +
             "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate, bfflag, branchcode) values " +
-            "('0001', 'NFO', 'F', 201, date '2024-06-27', 'C1', 'NIFTY', 'B', 50, 100, 0, '01'), ('0001', 'NFO', 'F', 201, date '2024-06-27', 'C3', 'NIFTY', 'S', 50, 100, 0, '03');\n" +
+            "('0001', 'NFO', 'F', 201, date '2024-06-27', 'C1', 'NIFTY', 'B', 50, 100, 0, '03'), ('0001', 'NFO', 'F', 201, date '2024-06-27', 'C3', 'NIFTY', 'S', 50, 100, 0, '01');\n" +
             "insert into branch (branchcode, branchdesc) values ('01', 'Branch 01'), ('02', 'Branch 02'), ('03', 'Branch 03');\n" +
             "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata) values " +
             "('0001', 'C1', 'C1', 'ZETA', 'RB1', 'Y', 'bill 1'), ('0001', 'C2', 'C2', 'ALPHA', 'RB2', 'B', 'bill 2'), ('0001', 'C3', 'C3', 'BETA', 'RB3', 'N', 'bill 3');\n";
