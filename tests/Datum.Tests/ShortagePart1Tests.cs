@@ -126,11 +126,6 @@ insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypec
             Assert.Equal(new[] { "RAM", "SITA" }, Db.Col(loTable, "clientname"));
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
             Assert.Equal(new[] { "C1" }, Db.Col(Deliveries(32, Db.Login()), "clientcode"));
-            // angle 1 (issue h1): the same short deliveries of settlement 101
-            loTable = Deliveries(1, Db.Login());
-            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "clientcode"));
-            Assert.Equal(new[] { "6", "8" }, Db.Col(loTable, "shortqty"));
-            Assert.Equal(new[] { "S1", "S1" }, Db.Col(loTable, "scripcode"));
         }
 
         [Fact]

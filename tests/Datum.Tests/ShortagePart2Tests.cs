@@ -621,7 +621,7 @@ namespace Datum.Tests
         }
 
         // Angles other than 1 (issue 26): the bought-in shorts client by client at the buy-in's average rate, with the
-        // client's address; the statement ends in 97164 " " and 97215 " " after its order by.
+        // client's address; the statement ends in 97164 " " and 97215 " 1" after its order by.
         [Fact]
         public void BuyreversalOtherAnglesReverseTheShortsAtTheBuyinRate()
         {
