@@ -47,14 +47,16 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
         {
             Db.Exec(Clients_Sql + @"
 delete from dt_i_usermaster; delete from arremast;
-insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, subfamilycode, region, zone) values ('0001', 202425, 'C1', 'RAM', 'B1', 'S1', 'NORTH', 'Z1'), ('0001', 202425, 'C2', 'SITA', 'B2', null, 'WEST', 'Z2'), ('0001', 202425, 'C3', 'GITA', 'B1', null, 'NORTH', 'Z1'), ('0001', 202425, 'C4', 'HARI', 'B2', 'S4', 'WEST', 'Z2'), ('0001', 202425, 'C5', 'RAVI', 'B2', null, null, 'Z2');
-insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamilyincl, cstatus) values ('0001', 2024, 'C1', 'AG1', 1, 'A'), ('0001', 2023, 'C1', 'AG1', 0, 'A'), ('0001', 2024, 'C2', 'AG2', 0, 'C'), ('0001', 2024, 'C3', null, 1, 'A'), ('0001', 2024, 'C4', 'AG4', 0, 'A'), ('0001', 2024, 'C5', 'AG5', 0, 'A');");
+insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, subfamilycode, region, zone) values ('0001', 202425, 'C1', 'RAM', 'B1', 'S1', 'NORTH', 'Z1'), ('0001', 202425, 'C2', 'SITA', 'B2', null, 'WEST', 'Z2'), ('0001', 202425, 'C3', 'GITA', 'B1', null, 'NORTH', 'Z1'), ('0001', 202425, 'C4', 'HARI', 'B2', 'S4', 'WEST', 'Z2'), ('0001', 202425, 'C5', 'RAVI', 'B2', null, null, 'Z2'), ('0001', 202425, 'C6', 'USHA', 'B1', null, 'NORTH', 'Z1');
+insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamilyincl, cstatus) values ('0001', 2024, 'C1', 'AG1', 1, 'A'), ('0001', 2023, 'C1', 'AG1', 0, 'A'), ('0001', 2024, 'C2', 'AG2', 0, 'C'), ('0001', 2024, 'C3', null, 1, 'A'), ('0001', 2024, 'C4', 'AG4', 0, 'A'), ('0001', 2024, 'C5', 'AG5', 0, 'A'),
+('0002', 2024, 'C1', 'AG1', 0, 'A'), ('0002', 2024, 'C4', 'AG4', 1, 'A'), ('0002', 2024, 'C6', 'AG6', 1, 'A');");
             // 21: clients not closed with an agent in the client's year, a region and a zone, with the agent
             Assert.Equal(new[] { "C1|S1|AG1", "C4|S4|AG4" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.Login()).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
             // 41: the firm's clients with a mobile number
             DataTable loMobile = loAldeRia.getClientlisttable(41, 1, "", "", "", "", "ORACLE", Db.Login());
             Assert.Equal(new[] { "C1|900001", "C2|900002", "C4|900004" }, loMobile.Rows.Cast<DataRow>().Select(r => Db.Row(r, "PARTY_CODE", "MOBILE")).OrderBy(s => s).ToArray());
             // 89: clients with an agent in the client's year, their accounts; 90: clients not closed, with their family-included flag
+            // (firm 0002's arremast rows of C1, C4 and C6 count in neither)
             Velmera.branomex loVelmera = Db.Login();
             DataTable loAgents = loAldeRia.getClientlisttable(89, 1, "", "", "", "", "ORACLE", loVelmera);
             Assert.Equal("No of Records : 4", loVelmera.gcErrormessage);
