@@ -94,7 +94,8 @@ insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001',
         }
 
         // 12, 13, 57, 66, 67 (client accounts of the account master, 4 the clients of the firm's account branches): the
-        // client's own name, branch, family, active flag and PAN, the account's after them (ACTIVE1, PAN1, ...).
+        // client's own name, branch, family, active flag and PAN, the account's after them (ACTIVE1, PAN1, ...). The firm's
+        // account C9 is no client of the firm (C9 is firm 0002's): no member of a union lists it.
         [Fact]
         public void Clientlisttable_account_angles_give_the_clients_own_columns()
         {
@@ -102,7 +103,8 @@ insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001',
 insert into acgroup (firmnumber, groupcode) values ('0001', 'G1'), ('0001', 'G2');
 insert into acmaster (firmnumber, accode, acname, actype, groupcode, branchcode, familycode, pan, active) values
 ('0001', 'C1', 'RAM AC', 'C', 'G1', '01', 'FX', 'PANB1', 'Y'), ('0001', 'C2', 'SITA AC', 'C', 'G1', '09', 'FX', 'PANB2', 'Y'),
-('0001', 'C3', 'GITA AC', 'C', 'G2', '09', 'FX', null, 'N'), ('0001', 'R1', 'BRANCH 02', 'R', null, '02', null, null, 'Y');
+('0001', 'C3', 'GITA AC', 'C', 'G2', '09', 'FX', null, 'N'), ('0001', 'R1', 'BRANCH 02', 'R', null, '02', null, null, 'Y'),
+('0001', 'C9', 'OTHER AC', 'C', 'G1', '01', 'FX', null, 'Y');
 insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001', 202425, 'C1'), ('0001', 202324, 'C2');");
             const string lcAll = "C1|RAM|01|F1|1|ABCDE1234F|Y,C2|SITA|02|F1|0||Y,C3|GITA|01|F2|1|FGHIJ5678K|N";
             foreach (object[] laCase in new[] { new object[] { 12, lcAll }, new object[] { 13, lcAll }, new object[] { 57, lcAll }, new object[] { 66, lcAll },

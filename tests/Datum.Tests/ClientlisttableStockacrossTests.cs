@@ -51,6 +51,9 @@ insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, bra
 insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamilyincl, cstatus) values ('0001', 2024, 'C1', 'AG1', 1, 'A'), ('0001', 2023, 'C1', 'AG1', 0, 'A'), ('0001', 2024, 'C2', 'AG2', 0, 'C'), ('0001', 2024, 'C3', null, 1, 'A'), ('0001', 2024, 'C4', 'AG4', 0, 'A'), ('0001', 2024, 'C5', 'AG5', 0, 'A');");
             // 21: clients not closed with an agent in the client's year, a region and a zone, with the agent
             Assert.Equal(new[] { "C1|S1|AG1", "C4|S4|AG4" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.Login()).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
+            // 21 on a login of branch B2 (766936 " and branchid = '") and a sub-HO login of B1 (766883 "branchid = '"): the branch's clients only
+            Assert.Equal(new[] { "C4|S4|AG4" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.BranchLogin("CB2", "B2", 0)).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
+            Assert.Equal(new[] { "C1|S1|AG1" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.BranchLogin("CB1", "B1", 1)).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
             // 41: the firm's clients with a mobile number
             DataTable loMobile = loAldeRia.getClientlisttable(41, 1, "", "", "", "", "ORACLE", Db.Login());
             Assert.Equal(new[] { "C1|900001", "C2|900002", "C4|900004" }, loMobile.Rows.Cast<DataRow>().Select(r => Db.Row(r, "PARTY_CODE", "MOBILE")).OrderBy(s => s).ToArray());
