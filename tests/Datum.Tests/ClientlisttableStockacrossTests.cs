@@ -52,6 +52,9 @@ insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamil
 ('0002', 2024, 'C1', 'AG1', 0, 'A'), ('0002', 2024, 'C4', 'AG4', 1, 'A'), ('0002', 2024, 'C6', 'AG6', 1, 'A');");
             // 21: clients not closed with an agent in the client's year, a region and a zone, with the agent
             Assert.Equal(new[] { "C1|S1|AG1", "C4|S4|AG4" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.Login()).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
+            // 21 on a login of branch B2 (766936 " and branchid = '") and a sub-HO login of B1 (766883 "branchid = '"): the branch's clients only
+            Assert.Equal(new[] { "C4|S4|AG4" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.BranchLogin("CB2", "B2", 0)).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
+            Assert.Equal(new[] { "C1|S1|AG1" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.BranchLogin("CB1", "B1", 1)).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
             // 41: the firm's clients with a mobile number
             DataTable loMobile = loAldeRia.getClientlisttable(41, 1, "", "", "", "", "ORACLE", Db.Login());
             Assert.Equal(new[] { "C1|900001", "C2|900002", "C4|900004" }, loMobile.Rows.Cast<DataRow>().Select(r => Db.Row(r, "PARTY_CODE", "MOBILE")).OrderBy(s => s).ToArray());
