@@ -147,8 +147,8 @@ namespace Datum.Tests
         }
 
         // The charge forms (angles above 1000) add the charge column; their csrmtrade and F&O turnover counts only
-        // trades of a BROK product (C1's F&O trade here, not C2's csrmtrade one), and the refund branch reads the refunds
-        // through one more derived table. Each angle keeps its clients and order.
+        // trades of a BROK product (C1's F&O trade here, not C2's csrmtrade one), and so does their refund: C1's refund
+        // on FUT (BROK) counts, its 0.70 on FUTIDX (not BROK) does not. Each angle keeps its clients and order.
         [Theory]
         [InlineData(1007, "C1,C2")]
         [InlineData(1017, "C2,C1")]
@@ -158,7 +158,8 @@ namespace Datum.Tests
         [InlineData(1055, "C1")]
         public void getTurnplusbrok_ChargeAngles(int tnAngleselection, string tcClients)
         {
-            Db.Exec(Trades + "delete from products; insert into products (dispitem, frontofficetag) values ('FUT', 'BROK'); update fotrades set productcode = 'FUT' where brokerage = 4;");
+            Db.Exec(Trades + "delete from products; insert into products (dispitem, frontofficetag) values ('FUT', 'BROK'), ('FUTIDX', 'FO'); update fotrades set productcode = 'FUT' where brokerage = 4;\n" +
+                "update refundadjust set productcode = 'FUT'; insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, productcode, refundamount) values ('0001', 'NSE', 'F', 6, '2024-04-26', 'C1', 'FUTIDX', 0.7);");
             Velmera.branomex loVelmera = Db.Login();
             DataTable loData = Turnplusbrok(loVelmera, 1, "", tnAngleselection);
             Assert.Equal(tcClients, string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["clientcode"]))));
