@@ -46,7 +46,10 @@ namespace Datum.Tests
             }
         }
 
-        // The firm filter "0001?~0002" (ignore the login firm): firm 0002's NSE trade of C1 is listed under its own firm.
+        // The firm filter "0001?~0002" (ignore the login firm): firm 0002's NSE trade of C1 is listed under its own firm,
+        // with its own firm's company name and mail format (companydetails of 0002, not of the login firm 0001).
+        // (The mail line itself is still built with the login firm's separator: src/Brisalioexternal.2.cs:1127/1132 read one
+        // mail format, of loVelmera.gcFirmnumber, for all rows.)
         // ADDRESS4 is the client's fourth address line; FLAGS is 1 for an NSE and 2 for a BSE cash position (0 for F&O).
         [Fact]
         public void cashplusfonetoutstandingposition_FirmFilterAddressAndFlags()
@@ -55,11 +58,12 @@ namespace Datum.Tests
                 "insert into settlementmaster (firmnumber, financialyear, exchangecode, booktypecode, settlementno, segment, startdate, enddate, payoutdate, closeflag, status) values " +
                 "('0002', 2024, 'NSE', '1', 101, 'CSH', date '2024-06-24', date '2024-06-28', date '2024-07-01', 0, 'O');\n" +
                 "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, scripcode, buysell, quantity, marketrate) values " +
-                "('0002', 'NSE', '1', 101, date '2024-06-25', 'C1', 'INFY', 'B', 7, 10);\n");
+                "('0002', 'NSE', '1', 101, date '2024-06-25', 'C1', 'INFY', 'B', 7, 10);\n" +
+                "delete from companydetails where firmnumber = '0002'; insert into companydetails (firmnumber, financialyear, companyname, mailformat) values ('0002', '" + Db.Year + "', 'Datum Two', 6);\n");
             DataTable loData = new Velrevel.Brisalioexternal().cashplusfonetoutstandingposition(13, "", "", "", "", new DateTime(2024, 6, 28), 1, "", "", Db.Login(), "", true,
                 new AldeRia.branomex(), 1, "", 1, "", 1, "", "", 1, "0001?~0002", "");
-            Assert.Equal("0001|C1|NSE|1|100|Lane C1|1,0001|C1|NSE|F|50|Lane C1|0,0001|C2|BSE|1|-5|Lane C2|2,0001|C2|NSE|F|-25|Lane C2|0,0002|C1|NSE|1|7|Lane C1|1",
-                string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Db.Row(r, "firmnumber", "clientcode", "exchange", "booktype_cd", "netqty", "address4", "flags")).OrderBy(s => s, StringComparer.Ordinal)));
+            Assert.Equal("0001|C1|NSE|1|100|Lane C1|1|Datum Broking|5,0001|C1|NSE|F|50|Lane C1|0|Datum Broking|5,0001|C2|BSE|1|-5|Lane C2|2|Datum Broking|5,0001|C2|NSE|F|-25|Lane C2|0|Datum Broking|5,0002|C1|NSE|1|7|Lane C1|1|Datum Two|6",
+                string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Db.Row(r, "firmnumber", "clientcode", "exchange", "booktype_cd", "netqty", "address4", "flags", "companyname", "mailformat")).OrderBy(s => s, StringComparer.Ordinal)));
         }
     }
 }
