@@ -79,8 +79,11 @@ namespace Datum.Tests
             "insert into zsubscri (campcd, clientkeyname, zsubscri, zcompname, zrawbill, response_received, billdata) values " +
             "('0001', 'C1', 'C1', 'ZETA', 'RB1', 'Y', 'bill 1'), ('0001', 'C2', 'C2', 'ALPHA', 'RB2', 'B', 'bill 2'), ('0001', 'C3', 'C3', 'BETA', 'RB3', 'N', 'bill 3');\n";
 
+        // C3 in branch 02 in the year before: the F&O half, like the cash half, takes the client's branch of the session year (03).
+        const string Earlieryear_Row = "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clientname, branchid, clienttype) values ('0001', 202324, 'C3', 'Beta', '02', 'I')";
+
         // Angles 1 and 3 for a sub-head-office login of branch 01 (its branches 01 and 02), and the failed bills only (angles 1 and 7,
-        // head office, no client list).
+        // head office, no client list); angle 1 of the sub-head office again with C3's row of the year before.
         [Fact]
         public void getClientlisttable_SubHeadOfficeLoginAndFailedBills()
         {
@@ -89,8 +92,10 @@ namespace Datum.Tests
                 new object[] { 1, 1, 0, "clientcode clientname segment", "C1 Zeta CASH,C1 Zeta FO,C2 Alpha CASH" },
                 new object[] { 3, 1, 0, "clientcode clientname", "C1 Zeta,C2 Alpha" },
                 new object[] { 1, 0, 1, "clientcode segment", "C2 CASH,C3 CASH,C3 FO" },
-                new object[] { 7, 0, 1, "clientcode segment settlementno", "C2 CASH 101,C3 CASH 101,C3 FO 201" } })
+                new object[] { 7, 0, 1, "clientcode segment settlementno", "C2 CASH 101,C3 CASH 101,C3 FO 201" },
+                new object[] { 1, 1, 0, "clientcode clientname segment", "C1 Zeta CASH,C1 Zeta FO,C2 Alpha CASH", Earlieryear_Row } })
             {
+                if (laCase.Length > 5) Db.Exec((string)laCase[5]);
                 Velmera.branomex loVelmera = (int)laCase[1] == 1 ? Db.BranchLogin("C01", "01", 1) : Db.Login();
                 DataTable loTable = new tranpluspos.tranposplus().getClientlisttable((int)laCase[0], 1, "", "CODE", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera,
                     "", "", "", "", "", 0, (int)laCase[2], "", 0, new DateTime(2024, 6, 27));
