@@ -4453,3 +4453,18 @@ create view clientlist as select firmnumber, party_code, party_name, familycode,
 create view clientfirm as select party_code, party_name, branch_code, branchcode, familycode, active, branchid, cstpan pan, firmnumber from clientall;
 -- AldeRia.branomex.getClientlisttable angles 50, 52, 55, 58: a client's family inclusion of a firm and year
 create view clientfamily as select firmnumber f, cclientcode c, financialyear y, cfamilyincl from arremast;
+-- brokqry.getCashTurnover 12, 16, 32, 112, 113: each contract memo beside each trade group of its party, day and exchange (the
+-- cashtrades lines with a quantity by book type, settlement, branch, product and buy/sell, as the statement's trade rows); the
+-- memo's turnover and charges stand beside its first group only, so the memo counts once however many groups it has (stt keeps
+-- its null, no STT, on every group: 0 beside the others)
+create view contractmemogroups as select m.firmnumber, m.docno, m.doctype, m.transactiondate, m.party_code, m.exchange, m.booktype, m.settno, m.branchcode, m.deleted, m.back,
+  g.booktype tradebooktype, g.settlementno tradesettlementno, g.branchcode tradebranchcode, g.productcode tradeproductcode, g.buysell tradebuysell,
+  case when g.groupno = 1 then m.sales_turnover end sales_turnover, case when g.groupno = 1 then m.stt else 0 * m.stt end stt,
+  case when g.groupno = 1 then m.st1amt end st1amt, case when g.groupno = 1 then m.sbcess end sbcess, case when g.groupno = 1 then m.swachh end swachh,
+  case when g.groupno = 1 then m.krishna end krishna, case when g.groupno = 1 then m.ipftamt end ipftamt, case when g.groupno = 1 then m.cdamt end cdamt,
+  case when g.groupno = 1 then m.mcsamt end mcsamt, case when g.groupno = 1 then m.tpamt end tpamt, case when g.groupno = 1 then m.epamt end epamt,
+  case when g.groupno = 1 then m.ocamt end ocamt
+  from contractmemo m join (select firmnumber, exchange, transactiondate, clientcode, booktype, settlementno, branchcode, productcode, buysell,
+    row_number() over (partition by firmnumber, exchange, transactiondate, clientcode order by booktype, settlementno, branchcode, productcode, buysell) groupno
+    from cashtrades where nvl(quantity, 0) <> 0 group by firmnumber, exchange, transactiondate, clientcode, booktype, settlementno, branchcode, productcode, buysell) g
+  on g.firmnumber = m.firmnumber and g.clientcode = m.party_code and g.transactiondate = m.transactiondate and g.exchange = m.exchange;

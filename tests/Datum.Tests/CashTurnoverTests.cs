@@ -130,8 +130,9 @@ namespace Datum.Tests
             }
         }
 
-        // Firm 0001: C1 trades EQ on NSE and BSE on 3 June (contract memo D1) and BE on 4 June (memo D3); C2's BSE trade of
-        // 4 June has memo D2 of the firm's own account (back OWN); C9 is firm 0002's. EQ bills under "Equity", BE under none.
+        // Firm 0001: C1 trades EQ on NSE and BSE on 3 June (two contract memos, D1 for NSE and D4 for BSE) and BE on 4 June
+        // (memo D3); C2's BSE trade of 4 June has memo D2 of the firm's own account (back OWN); C9 is firm 0002's. EQ bills
+        // under "Equity", BE under none.
         const string MemoRows =
             "delete from cashtrades; delete from dt_i_usermaster; delete from contractmemo; delete from products; delete from exdocdate; delete from gl_updownmacmapping;\n" +
             "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, clienttype) values ('0001', 20242025, 'C1', 'IND'), ('0001', 20242025, 'C2', 'IND'), ('0002', 20242025, 'C9', 'IND');\n" +
@@ -141,9 +142,9 @@ namespace Datum.Tests
             " ('0001', 'BSE', 'N', 102, date '2024-06-04', 'C2', '01', 'EQ', 'B', 5, 200, 3), ('0002', 'NSE', 'N', 101, date '2024-06-03', 'C9', '01', 'EQ', 'B', 9, 100, 9);\n" +
             "insert into products (productcode, frontofficetag, frontoffice_billinghead) values (1, 'EQ', 'Equity'), (2, 'BE', null);\n" +
             "insert into contractmemo (firmnumber, docno, doctype, transactiondate, party_code, exchange, sales_turnover, stt, st1amt, back) values\n" +
-            " ('0001', 'D1', 'CN', date '2024-06-03', 'C1', 'NSE', 1740, 1.0, 1.5, null), ('0001', 'D3', 'CN', date '2024-06-04', 'C1', 'NSE', 100, null, 0.5, null),\n" +
-            " ('0001', 'D2', 'CN', date '2024-06-04', 'C2', 'BSE', 1000, 2.0, 2, 'OWN');\n" +
-            "insert into exdocdate (docno) values ('D1'), ('D2'), ('D3');\n" +
+            " ('0001', 'D1', 'CN', date '2024-06-03', 'C1', 'NSE', 1440, 1.0, 1.5, null), ('0001', 'D4', 'CN', date '2024-06-03', 'C1', 'BSE', 300, 0.3, 0.2, null),\n" +
+            " ('0001', 'D3', 'CN', date '2024-06-04', 'C1', 'NSE', 100, null, 0.5, null), ('0001', 'D2', 'CN', date '2024-06-04', 'C2', 'BSE', 1000, 2.0, 2, 'OWN');\n" +
+            "insert into exdocdate (docno) values ('D1'), ('D2'), ('D3'), ('D4');\n" +
             "insert into gl_updownmacmapping (financialyear, jvmacname, jvmaccode, parentcode) values (2024, '01', 'J01', 'P01');\n";
 
         // The rows of one angle's table over MemoRows, sorted by their first column, as "a|b|c,a|b|c".
@@ -156,26 +157,26 @@ namespace Datum.Tests
                 Array.ConvertAll(taColumns, lcColumn => loRow[lcColumn] is DateTime ? ((DateTime)loRow[lcColumn]).ToString("yyyy-MM-dd") : Db.Row(loRow, lcColumn)))));
         }
 
-        // 12 / 16 / 32: each trade day's memo stamp duty (once per trade line of the client's day), trade turnover and
-        // brokerage; 12 leaves out the OWN memos, 16 also keeps to NSE, 32 takes only the OWN memos.
+        // 12 / 16 / 32: each trade day's trades (each beside the memo of its exchange, once), their turnover and brokerage and
+        // the memos' stamp duty (each memo once); 12 leaves out the OWN memos, 16 also keeps to NSE, 32 takes only the OWN memos.
         [Fact]
         public void Angles12_16_32_GiveEachTradeDaysMemoChargesAndTurnover()
         {
             Db.Exec(MemoRows);
             string[] laColumns = { "tradedays", "trades", "stampduty", "turnover", "brokerage" };
-            Assert.Equal("2024-06-03|3|4.5|1740|8,2024-06-04|1|0.5|100|1", MemoRun(12, laColumns));
-            Assert.Equal("2024-06-03|2|3|1440|7,2024-06-04|1|0.5|100|1", MemoRun(16, laColumns));
+            Assert.Equal("2024-06-03|3|1.7|1740|8,2024-06-04|1|0.5|100|1", MemoRun(12, laColumns));
+            Assert.Equal("2024-06-03|2|1.5|1440|7,2024-06-04|1|0.5|100|1", MemoRun(16, laColumns));
             Assert.Equal("2024-06-04|1|2|1000|3", MemoRun(32, laColumns));
         }
 
         // 112 / 113: the period's clients, contracts, trade turnover and brokerage per billing head of the product (none:
-        // "Brokerage") / per memo with or without STT, beside the memos' own turnover and STT summed over the trade lines.
+        // "Brokerage") / per memo with or without STT, beside the memos' own turnover and STT (each memo once).
         [Fact]
         public void Angles112_113_GroupByBillingHeadAndBySttCharge()
         {
             Db.Exec(MemoRows);
-            Assert.Equal("Brokerage|1|1|100|1,Equity|2|2|2740|11", MemoRun(112, "billinghead", "clients", "contracts", "turnover", "brokerage"));
-            Assert.Equal("STT (Impartial)|100|0|1|100|1,STT (Partial)|6220|5|2|2740|11", MemoRun(113, "sttcharge", "turnover", "stt", "contracts", "turnover1", "brokerage"));
+            Assert.Equal("Brokerage|1|1|100|1,Equity|2|3|2740|11", MemoRun(112, "billinghead", "clients", "contracts", "turnover", "brokerage"));
+            Assert.Equal("STT (Impartial)|100|0|1|100|1,STT (Partial)|2740|3.3|3|2740|11", MemoRun(113, "sttcharge", "turnover", "stt", "contracts", "turnover1", "brokerage"));
         }
     }
 }
