@@ -2012,6 +2012,8 @@ create table fotrades (
   scripcode varchar(20),
   expirydate date,
   brokerage numeric(18,4),
+  deliverybrokerage numeric(18,4),
+  tradingbrokerage numeric(18,4),
   bfflag numeric(1)
 );
 

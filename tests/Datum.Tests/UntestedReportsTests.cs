@@ -19,9 +19,9 @@ namespace Datum.Tests
                 1, "", 1, "", 1, "", "", loVelmera, new AldeRia.branomex(), 1, "");
         }
 
-        static DataTable Grossrefund(Velmera.branomex loVelmera, int tnAngle, DateTime tdStart, DateTime tdEnd)
+        static DataTable Grossrefund(Velmera.branomex loVelmera, int tnAngle, DateTime tdStart, DateTime tdEnd, string tcTransactiontype = "")
         {
-            return new brokerage.brokqry().getSubbrokerGrossRefundcompare(0, "NSE", 0, "N", 1, 9, tdStart, tdEnd, 0, tnAngle, 1, "ORACLE", "", "", "", "",
+            return new brokerage.brokqry().getSubbrokerGrossRefundcompare(0, "NSE", 0, "N", 1, 9, tdStart, tdEnd, 0, tnAngle, 1, "ORACLE", "", "", "", tcTransactiontype,
                 1, "", 1, "", 1, "", "", loVelmera, new AldeRia.branomex(), 1, "", "A", "Z");
         }
 
@@ -32,7 +32,8 @@ namespace Datum.Tests
         }
 
         // Clients C1 (family F1, sub-broker SB1) and C2 (in clientreg, with a csrm taxable-exposure row); cash trades (one in July),
-        // csrmtrade trades (one cancelled), F&O trades and a refund, all of NSE book N in settlements 1-9.
+        // csrmtrade trades (one cancelled), F&O trades and a refund, all of NSE book N in settlements 1-9. Delivery (D) and trading (N)
+        // cash and csrm trades; F&O trades with delivery or trading brokerage (C2's on 29 June, after End; one of firm 0002).
         const string Trades =
             "delete from dt_i_usermaster; delete from familymaster; delete from dt_i_subbroker; delete from dt_i_subbrokershare;\n" +
             "delete from cashtrades; delete from csrmtrade; delete from clientreg; delete from fotrades; delete from refundadjust; delete from gttaxable_exposure_bm; delete from clientdelivery;\n" +
@@ -41,15 +42,16 @@ namespace Datum.Tests
             "insert into familymaster values ('0001', 'F1', 'Family one');\n" +
             "insert into dt_i_subbroker (firmnumber, finyear, subbrokercode, subbrokername, active, fromyear) values ('0001', 2024, 'SB1', 'Sub one', 'Y', 2020);\n" +
             "insert into dt_i_subbrokershare values ('0001', 'SB1', 'NSE', 40);\n" +
-            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values\n" +
-            " ('0001', 'NSE', 'N', 1, '2024-06-05', 'C1', 'B', 100, 10, 5), ('0001', 'NSE', 'N', 2, '2024-06-10', 'C1', 'S', 50, 12, 3),\n" +
-            " ('0001', 'NSE', 'N', 3, '2024-06-15', 'C2', 'B', 10, 100, 2), ('0001', 'NSE', 'N', 4, '2024-07-02', 'C1', 'B', 1000, 1, 50);\n" +
+            "insert into cashtrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage, tradetype) values\n" +
+            " ('0001', 'NSE', 'N', 1, '2024-06-05', 'C1', 'B', 100, 10, 5, 'D'), ('0001', 'NSE', 'N', 2, '2024-06-10', 'C1', 'S', 50, 12, 3, 'N'),\n" +
+            " ('0001', 'NSE', 'N', 3, '2024-06-15', 'C2', 'B', 10, 100, 2, 'D'), ('0001', 'NSE', 'N', 4, '2024-07-02', 'C1', 'B', 1000, 1, 50, 'D');\n" +
             "insert into clientreg (clientcode, firmnumber) values ('C2', '0001');\n" +
             "insert into gttaxable_exposure_bm (firmnumber, clientcode, csrmtrade) values ('0001', 'C2', 1);\n" +
-            "insert into csrmtrade (firmnumber, exchange, booktype, settlementno, tradedate, clientcode, saudatype, turnover, brokerage, cancelled) values\n" +
-            " ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'S', 500, 1, 'N'), ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'B', 999, 9, 'Y');\n" +
-            "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage) values\n" +
-            " ('0001', 'NSE', 'N', 6, '2024-06-12', 'C1', 'B', 2, 200, 4), ('0001', 'NSE', 'N', 6, '2024-06-13', 'C1', 'S', 1, 50, 0);\n" +
+            "insert into csrmtrade (firmnumber, exchange, booktype, settlementno, tradedate, clientcode, saudatype, turnover, brokerage, cancelled, tradetype) values\n" +
+            " ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'S', 500, 1, 'N', 'N'), ('0001', 'NSE', 'N', 5, '2024-06-20', 'C2', 'B', 999, 9, 'Y', 'N');\n" +
+            "insert into fotrades (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, buysell, quantity, marketrate, brokerage, deliverybrokerage, tradingbrokerage) values\n" +
+            " ('0001', 'NSE', 'N', 6, '2024-06-12', 'C1', 'B', 2, 200, 4, 4, 0), ('0001', 'NSE', 'N', 6, '2024-06-13', 'C1', 'S', 1, 50, 0, 0, 0),\n" +
+            " ('0001', 'NSE', 'N', 7, '2024-06-29', 'C2', 'S', 3, 100, 2, 0, 2), ('0002', 'NSE', 'N', 6, '2024-06-12', 'C1', 'B', 1, 10, 1, 1, 1);\n" +
             "insert into refundadjust (firmnumber, exchange, booktype, settlementno, transactiondate, clientcode, refundamount) values ('0001', 'NSE', 'N', 2, '2024-06-25', 'C1', 2);\n" +
             "insert into clientdelivery (firmnumber, clientcode, settlement_type) values ('0001', 'C1', 'N');\n";
 
@@ -74,6 +76,12 @@ namespace Datum.Tests
             Assert.Equal("Records fetched= 5", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1", "C1", "C1", "C2", "C2" }, loTable.Rows.Cast<DataRow>().Select(r => (string)r["clientcode"]));
             Assert.Equal(Expected, Rows(loTable));
+            // Transaction type Delivery / Trading up to 30 June: the cash and csrm trades of that trade type, the F&O trades with
+            // delivery / trading brokerage (not firm 0002's), and the refund, which has no trade type.
+            loTable = Brokeragedetail(Db.Login(), 4, Start, new DateTime(2024, 6, 30), "Delivery");
+            Assert.Equal(new[] { "C1 Client one Family one SB1 CASH 1000 0 5", "C1 Client one Family one SB1 FO 400 0 4", Expected[2], Expected[4] }, Rows(loTable));
+            loTable = Brokeragedetail(Db.Login(), 4, Start, new DateTime(2024, 6, 30), "Trading");
+            Assert.Equal(new[] { "C1 Client one Family one SB1 CASH 0 600 3", Expected[2], Expected[3], "C2 Able two   FO 0 300 2" }, Rows(loTable));
         }
 
         [Fact]
@@ -101,6 +109,9 @@ namespace Datum.Tests
                 Assert.Equal("No of Records : 3", loVelmera.gcErrormessage);
                 Assert.Equal(Expected.Take(3), Rows(loTable));
             }
+            // Delivery: C1's delivery cash trade, its F&O trade with delivery brokerage and the refund.
+            Assert.Equal(new[] { "C1 Client one Family one SB1 CASH 1000 0 5", "C1 Client one Family one SB1 FO 400 0 4", Expected[2] },
+                Rows(Grossrefund(Db.Login(), 4, Start, End, "Delivery")));
         }
 
         // Trades of C1 (buy) and C2 (sell) and a POA holding of C1 in INFY, with the scrip, its rate and the clients.
