@@ -55,6 +55,15 @@ insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamil
             // 21 on a login of branch B2 (766936 " and branchid = '") and a sub-HO login of B1 (766883 "branchid = '"): the branch's clients only
             Assert.Equal(new[] { "C4|S4|AG4" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.BranchLogin("CB2", "B2", 0)).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
             Assert.Equal(new[] { "C1|S1|AG1" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", Db.BranchLogin("CB1", "B1", 1)).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
+            // 21 on a sub-HO login of B1 with family FAM1 (its user rows of 2024, dropped after the login: C1 of B1, C2 of B2): branches B1
+            // and B2, clients C1 and C2 (1453283 "party_code = '" on 1460341's "a.clientkeyname party_code"), so C4 of B2 is left out
+            Db.Exec("delete from dt_branchlogin; delete from dt_loginfilter;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', 'B1', 1, 1, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'FAM1');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, familycode) values ('0001', 202400, 'C1', 'B1', 'FAM1'), ('0001', 202400, 'C2', 'B2', 'FAM1');\n");
+            Velmera.branomex loFilter = Db.Login("CB1", true);
+            Db.Exec("delete from dt_branchlogin; delete from dt_i_usermaster where finyear = 202400;");
+            Assert.Equal(new[] { "C1|S1|AG1" }, loAldeRia.getClientlisttable(21, 1, "", "", "", "", "ORACLE", loFilter).Rows.Cast<DataRow>().Select(r => Db.Row(r, "CLIENTCODE", "SUBFAMILYCODE", "CAGENTCODE")).ToArray());
             // 41: the firm's clients with a mobile number
             DataTable loMobile = loAldeRia.getClientlisttable(41, 1, "", "", "", "", "ORACLE", Db.Login());
             Assert.Equal(new[] { "C1|900001", "C2|900002", "C4|900004" }, loMobile.Rows.Cast<DataRow>().Select(r => Db.Row(r, "PARTY_CODE", "MOBILE")).OrderBy(s => s).ToArray());
