@@ -2377,12 +2377,7 @@ create table contractexcdetail (
   party_code varchar(20)
 );
 
-create table contractexcdetail_prevyear (
-  docno varchar(20),
-  doctype varchar(10),
-  product integer,
-  party_code varchar(20)
-);
+create table contractexcdetail_prevyear (like contractexcdetail);
 
 create table telraria.endorse_brokreport (
   endorsementnumber varchar(20),
@@ -2398,12 +2393,7 @@ create table telraria.prodendorse_brokreport (
   brokcode varchar(20)
 );
 
-create table telraria.prodendorse_brokreport_prevyear (
-  endorsementnumber varchar(20),
-  doctype varchar(10),
-  refund integer,
-  brokcode varchar(20)
-);
+create table telraria.prodendorse_brokreport_prevyear (like telraria.prodendorse_brokreport);
 
 create table products (
   productcode integer,
@@ -4415,33 +4405,14 @@ create table dt_archiveswitch (
   isback numeric(1)
 );
 
-create table exdocdate_prevyear (
-  docno varchar(20),
-  sbaceumn_tag varchar(1)
-);
+create table exdocdate_prevyear (like exdocdate);
 
-create table telraria.endorse_brokreport_prevyear (
-  endorsementnumber varchar(20),
-  doctype varchar(10),
-  refund integer,
-  brokcode varchar(20)
-);
+create table telraria.endorse_brokreport_prevyear (like telraria.endorse_brokreport);
 
 -- getTurnoverrefund previous-year angles (17, 30, 31, 33, 78): the branch and zone masters of the previous year
-create table branch_prevyear (
-  branchnumber varchar(10),
-  branchname varchar(100),
-  branchcode varchar(10),
-  branchdesc varchar(100),
-  zonecode varchar(10),
-  regioncode varchar(10),
-  gstin varchar(20)
-);
+create table branch_prevyear (like branch);
 
-create table zone_prevyear (
-  zonecode varchar(10),
-  zonedesc varchar(100)
-);
+create table zone_prevyear (like zone);
 
 -- Grossledgerplusnetposition / getRMreport: each client's turnover, brokerage and trading days per firm and exchange
 create view turnovers as select party_code pc, firmnumber, exchange, sum(nvl(turnover, 0)) turnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then nvl(turnover, 0) else 0 end) tradingturnover, sum(case when nvl(buyqty, 0) > 0 and nvl(sellqty, 0) > 0 then 0 else nvl(turnover, 0) end) deliveryturnover, sum(nvl(brokerage, 0)) brokerage, count(distinct tradedate) noofdays, min(tradedate) fromdate, max(tradedate) todate from tradebook where nvl(deleted, 0) = 0 and nvl(cancelled, 'N') <> 'Y' group by party_code, firmnumber, exchange;
