@@ -73,7 +73,7 @@ namespace Shortage
 									}
 									else
 									{
-										lcSubstr = lcSubstr + " or" ;
+										lcSubstr = lcSubstr + " )" ;
 										break; 
 									}
 								}
@@ -125,7 +125,7 @@ namespace Shortage
 										}
 										else
 										{
-											lcSubstr1 = lcSubstr1 + " or" ;
+											lcSubstr1 = lcSubstr1 + " )" ;
 											break; 
 										}
 									}
@@ -470,7 +470,7 @@ namespace Shortage
 				{
 					if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace , ":line" ).Index > 0)
 					{
-						lnCounter = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0 ) + 6));
+						lnCounter = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0 ) + 6), "\\d+").Value);
 					}
 				} 
 				loVelmera.gcErrormessage = "An critical Error '" + ex.Message + Environment.NewLine + "In Module : " + System.Reflection.MethodBase.GetCurrentMethod().Name + ",Line: " + lnCounter;
