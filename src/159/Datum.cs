@@ -186,7 +186,7 @@ namespace AldeRia
                     lcSqlsentence += "\n LEFT OUTER JOIN " + loVelmera.gnSchema + "vierstpr R ON MST.CSTMISC18 = R.Parameter_code AND R.Main_Code='REMISIER_TYPE' ";
                     lcSqlsentence += "\n LEFT OUTER JOIN " + loVelmera.gnSchema + "tagot TR ON TR.TAGSTR208 = CLN.CSTBENTYPEORG ";
                     lcSqlsentence += "Where ";
-                    lcSqlsentence += "(mst.cstfirmnumber = '" + loVelmera.gcFirmnumber + "') " + tcMainstring;
+                    lcSqlsentence += "(mst.cstfirmnumber = '" + loVelmera.gcFirmnumber + "') " + lcSubbranch + tcMainstring;
                     lcSqlsentence += " And mst.cstfinyear = " + loVelmera.gnFinancialyear + " ";
                 }
 
@@ -216,7 +216,7 @@ namespace AldeRia
                 {
                     if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(loException.StackTrace, @"line").Index) > 0)
                     {
-                        lnErrornumber = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(@"line", 0) + 6));
+                        lnErrornumber = Convert.ToInt32(Conversion.Val(loException.StackTrace.Substring(loException.StackTrace.IndexOf(@"line", 0) + 5)));
                     }
                 }
                 loVelmera.gcErrormessage = "Error in: " + loException.Message + Environment.NewLine
