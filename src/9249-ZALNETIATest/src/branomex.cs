@@ -88,7 +88,7 @@ namespace Velmera
                         }
                         break;
                     case "LDCACNY":
-                        loConvdt.Clear();
+                        loConvdt = new DataTable();
                         loConvdt = toChgDbfalias;
                         lnCount = loConvdt.Rows.Count;
                         lnRecNo = 0;
@@ -592,7 +592,7 @@ namespace Velmera
                             }
                             else
                             {
-                                lcGetdescription = Convert.ToString(loConvdt.Rows[lnRecNo]["CHR_ACTNCOD"]);
+                                lcGetdescription = "ERROR- Record not found in Corporate Action File";
                             }
                         }
 
@@ -613,7 +613,7 @@ namespace Velmera
                 {
                     if (Regex.Match(ex.StackTrace, @"in [^\n]+:line (\d+)").Index > 0)
                     {
-                        lnLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
 
