@@ -62,6 +62,7 @@ int tnEntireExchange, string tcExchange)
                     return null;
                 }
 
+                string lcClientcode = String.Empty;
                 if (tcClientcode != null)
                 {
                     if (tcClientcode.Trim().Length > 0)
@@ -81,7 +82,7 @@ int tnEntireExchange, string tcExchange)
                                 loVelmera.gcConn.Close();
                             return null;
                         }
-                        string lcClientcode = Convert.ToString(ldtClientdetail.Rows[0][ResourceStringTable.ReadString(355584)]);
+                        lcClientcode = Convert.ToString(ldtClientdetail.Rows[0][ResourceStringTable.ReadString(355584)]);
                     }
                 }
 
@@ -90,6 +91,8 @@ int tnEntireExchange, string tcExchange)
                 int lvI;
                 for (lvI = 0; lvI <= ldtBrokeragemaster.Rows.Count - 1; lvI++)
                 {
+                    if (tnEntireExchange != 1 && !string.Equals(Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(353711)]).Trim(), (tcExchange ?? "").Trim(), StringComparison.OrdinalIgnoreCase))
+                        continue;
                     if (llEquity)
                     {
                         lcInclause = lcInclause + ResourceStringTable.ReadString(391);
@@ -111,6 +114,9 @@ int tnEntireExchange, string tcExchange)
                     lcInclause = lcInclause + ResourceStringTable.ReadString(17334);
                 }
 
+                if (llEquity && lcClientcode.Trim().Length > 0)
+                    lcInclause = lcInclause + " and b.clientcode = '" + lcClientcode + ResourceStringTable.ReadString(386);
+
                 ldtBrokeragemaster.Clear();
 
                 int lnCentreont = 1;
@@ -123,6 +129,12 @@ int tnEntireExchange, string tcExchange)
 
 
                 ldtBilldata = loAldeRia.Billsummary(String.Empty, 0, String.Empty, 0, lnCentreont, lcInclause, lcInclausetmp, tdTransactiondate, loVelmera);
+                if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
+                {
+                    if (loVelmera.gcConn.State == ConnectionState.Open)
+                        loVelmera.gcConn.Close();
+                    return null;
+                }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + Convert.ToString(ldtBilldata.Rows.Count);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
