@@ -68,7 +68,7 @@ namespace brokerage
 						}
 						if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
 						{
-							lcExchangerate += "(";
+							lcExchangerate += "(1=0";
 							for (i = 0; i <= loVelmera.gaSubbranchcode.Length - 1; i++)
 							{
 								if (loVelmera.gnFamilyfilter == 1)
@@ -107,7 +107,7 @@ namespace brokerage
 								{
 									if (loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)
 									{
-										lcExchangerate += " or";
+										lcExchangerate += " ";
 									}
 									else
 									{
@@ -116,6 +116,8 @@ namespace brokerage
 									}
 								}
 							}
+							lcBranchcode += " and " + lcExchangerate;
+							lcBranchcode1 += " and " + lcExchangerate;
 						}
 					}
 					else
@@ -135,6 +137,7 @@ namespace brokerage
 					if (string.IsNullOrWhiteSpace(tcFirmfilter.Trim()))
 					{
 						loVelmera.gcErrormessage = "Appropriate filter needs to be selected";
+						return null;
 					}
 					else
 					{
@@ -187,11 +190,11 @@ namespace brokerage
 
 				if (tnOptTurn == 0)
 				{
-					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "','" + tcKeyup + "') and acccodes.optiontype not in ('AP','AC','AS','AW')";
+					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "'" + (string.IsNullOrEmpty(tcKeyup) ? "" : ",'" + tcKeyup + "'") + ") and acccodes.optiontype not in ('AP','AC','AS','AW')";
 				}
 				else
 				{
-					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "','" + tcKeyup + "') and acccodes.optiontype in ('AP','AC','AS','AW')";
+					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "'" + (string.IsNullOrEmpty(tcKeyup) ? "" : ",'" + tcKeyup + "'") + ") and acccodes.optiontype in ('AP','AC','AS','AW')";
 				}
 
 				lcSql = string.Empty;
@@ -290,7 +293,7 @@ namespace brokerage
 				{
 					if (Regex.Match(ex.StackTrace, @"\:line\s\d+$").Index > 0)
 					{
-						lnlineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+						lnlineno = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6)));
 					}
 				}
 
