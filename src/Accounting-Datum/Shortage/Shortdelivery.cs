@@ -230,7 +230,7 @@ namespace Shortage
                     loOraser.Value = newserial.ToArray();
                     loOraser1.Value = newserial1.ToArray();
                     loOrasbBillcode.Value = users.ToArray();
-                    loOrauser.Value = oldserial.ToArray();
+                    loOrauser.Value = userid.ToArray();
                     loOrabBillcode.Value = BuyBookCode.ToArray();
                     loOrasBillcode.Value = userid.ToArray();
                     loOrabillamount.Value = billamount.ToArray();
@@ -255,6 +255,9 @@ namespace Shortage
                     loOracommand.Parameters.Add(loOranethcfcsamt);
                     loOracommand.Parameters.Add(loOrafirmcode);
                     loOracommand.Parameters.Add(loOrabookcode);
+                    loOracommand.Parameters.Add("status1", OracleDbType.Char, status.ToArray(), ParameterDirection.Input);
+                    loOracommand.Parameters.Add("sbillamount", OracleDbType.Double, billamount.ToArray(), ParameterDirection.Input);
+                    loOracommand.Parameters.Add("incode", OracleDbType.Varchar2, IncodeList.ToArray(), ParameterDirection.Input);
                     int j = loOracommand.ExecuteNonQuery();
                     #region Insert statementBuysales item Detail log
 
@@ -287,7 +290,7 @@ namespace Shortage
                                                   + ",modid,:status2,remarks,period,prefix,bookcode,invserial      ";
                     lcSqlcommand = lcSqlcommand + " ,incode,inwno,:userid,custcode,";
                     lcSqlcommand = lcSqlcommand + " billdate,slcdeptcode1,slcdeptcode2";
-                    lcSqlcommand = lcSqlcommand + ",hcfcs,rateperunit,-1*qty,autogengrnyn,reasoncode,syscode,purfinyear,stockinsurance,billdate ";
+                    lcSqlcommand = lcSqlcommand + ",stockcode,hcfcs,rateperunit,-1*qty,autogengrnyn,reasoncode,syscode,purfinyear,stockinsurance,billdate ";
                     lcSqlcommand = lcSqlcommand + ",grade,:rateperunit,:rateperunit*-1,bemamount                     ";
                     lcSqlcommand = lcSqlcommand + ",accitem,stocktype,schregister,taxcode                 ";
                     lcSqlcommand = lcSqlcommand + " ,storagesize,maintaincost,refno,refano,refserial ";
@@ -315,17 +318,17 @@ namespace Shortage
                     loOracommand.CommandType = CommandType.Text;
                     loOracommand.CommandText = lcSqlcommand;
                     loOracommand.BindByName = true;
-                    loOracommand.ArrayBindCount = igst.Count();
+                    loOracommand.ArrayBindCount = users.Count();
                     loOracommand.Parameters.Clear();
                     loOraser.Value = oldserial1.ToArray();
                     loOrasbBillcode.Value = users.ToArray();
-                    loOrauser.Value = oldserial.ToArray();
+                    loOrauser.Value = userid.ToArray();
                     loOraigst.Value = igst.ToArray();
                     loOracgst.Value = cgst.ToArray();
                     loOrasgst.Value = sgst.ToArray();
                     loORACESS.Value = cess.ToArray();
-                    loOrafirmcode.Value = Enumerable.Repeat(Convert.ToString(loVelmera.gcFirmnumber), igst.Count()).ToArray();
-                    loOrabookcode.Value = Enumerable.Repeat(tcBuyBooktypecode, igst.Count()).ToArray();
+                    loOrafirmcode.Value = Enumerable.Repeat(Convert.ToString(loVelmera.gcFirmnumber), users.Count()).ToArray();
+                    loOrabookcode.Value = Enumerable.Repeat(tcBuyBooktypecode, users.Count()).ToArray();
 
                     loOracommand.Parameters.Add(loOraser);
                     loOracommand.Parameters.Add(loOrasbBillcode);
@@ -336,6 +339,11 @@ namespace Shortage
                     loOracommand.Parameters.Add(loOrasgst);
                     loOracommand.Parameters.Add(loOrafirmcode);
                     loOracommand.Parameters.Add(loOrabookcode);
+                    loOracommand.Parameters.Add("newserial1", OracleDbType.NChar, newserial1.ToArray(), ParameterDirection.Input);
+                    loOracommand.Parameters.Add("status2", OracleDbType.Char, status.ToArray(), ParameterDirection.Input);
+                    loOracommand.Parameters.Add("rateperunit", OracleDbType.Double, rateperunit.ToArray(), ParameterDirection.Input);
+                    loOracommand.Parameters.Add("invserial", OracleDbType.Int32, inserialList.ToArray(), ParameterDirection.Input);
+                    loOracommand.Parameters.Add("incode", OracleDbType.Varchar2, IncodeList.ToArray(), ParameterDirection.Input);
                     int l = loOracommand.ExecuteNonQuery();
                     loOratransaction.Commit();
                 }
