@@ -201,7 +201,7 @@ namespace AldeRia
                     var loMatch = Regex.Match(loError.StackTrace, @":line (\d+)");
                     if (Conversion.Val(loMatch.Index) > 0)
                     {
-                        lnLineNumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
+                        lnLineNumber = Convert.ToInt32(loMatch.Groups[1].Value);
                     }
                 }
 
