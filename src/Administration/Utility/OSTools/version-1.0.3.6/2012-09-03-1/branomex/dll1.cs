@@ -81,7 +81,7 @@ namespace Velmera
                 int lnLineNumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d)+")) {
                     if ((Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d)+").Index) > 0)) {
-                        lnLineNumber = System.Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf(":line", 0) + 6)));
+                        lnLineNumber = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 this.gcErrormessage = ("Error while executing function "
@@ -168,6 +168,7 @@ namespace Velmera
                 string lcKeyvalue = tcfieldname;
                 foundRows = null;
                 for (lnCounterrows = 0; (lnCounterrows <= (tcCurdbfalias.Rows.Count - 1)); lnCounterrows++) {
+                    lcKeyvalue = "'" + this.QuoteSqlValue(System.Convert.ToString(tcCurdbfalias.Rows[lnCounterrows][tcfieldname])) + "'";
                     foundRows = lodtDetail.Select(("userid =" + lcKeyvalue));
                     if ((foundRows.Length > 0)) {
                         if ((tnOperationtype == 1)) {
@@ -175,9 +176,9 @@ namespace Velmera
                         }
                         else {
                             for (lnCounterrows2 = 0; (lnCounterrows2 <= (tcCurdbfalias.Columns.Count - 1)); lnCounterrows2++) {
-                                if ((System.Convert.ToString(tcCurdbfalias.Rows[lnCounterrows][0]) == string.Empty)) {
+                                if ((System.Convert.ToString(tcCurdbfalias.Rows[lnCounterrows][lnCounterrows2]) == string.Empty)) {
                                     string lcBlankstr;
-                                    lcBlankstr = new string('~', tcCurdbfalias.Columns[0].MaxLength);
+                                    lcBlankstr = new string('~', System.Math.Max(0, tcCurdbfalias.Columns[lnCounterrows2].MaxLength));
                                     tcCurdbfalias.Rows[lnCounterrows][lnCounterrows2] = lcBlankstr;
                                 }
                             }
@@ -191,7 +192,7 @@ namespace Velmera
                 int lnLineNumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (\d)+")) {
                     if ((System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d)+").Index > 0)) {
-                        lnLineNumber = System.Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf(":line", 0) + 6)));
+                        lnLineNumber = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 this.gcErrormessage = ("Error while executing function "
