@@ -404,7 +404,7 @@ namespace globalreports
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "] line"))
                 {
-                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "] line").Index > 0) { err = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6))); }
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "] line").Index > 0) { int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring((ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)), @"^\d+").Value, out err); }
                 }
                 loVelmera.gcErrormessage = "Error Message: " + ex.Message + System.Environment.NewLine + "Function Name: " +
                 System.Reflection.MethodBase.GetCurrentMethod().Name
