@@ -71,7 +71,7 @@ namespace beneficiaryholding
                             || (lobranomex.gnRelationshipfilter == 1) || (lobranomex.gnCurDealerfilter == 1))
                             {
                                 i = 0;
-                                lcSubbranchstatement1 = lcSubbranchstatement1 + " and (1 = 1 ";
+                                lcSubbranchstatement1 = lcSubbranchstatement1 + " and (1 = 0 ";
                                 for (i = 0; (i <= lobranomex.gaSubbranchcode.Length - 1) ; i++)
                                 {
                                     if (lobranomex.gnFamilyfilter == 1)
@@ -221,7 +221,7 @@ namespace beneficiaryholding
                 int nErrlinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(eLoadexception.StackTrace, @"(?<=.cs:)([0-9]*)"))
                     if (System.Text.RegularExpressions.Regex.Match(eLoadexception.StackTrace, @"(?<=.cs:)([0-9]*)").Index > 0)
-                        nErrlinenumber = Convert.ToInt32(eLoadexception.StackTrace.Substring((eLoadexception.StackTrace.IndexOf(@".cs:", 0) + 6)));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(eLoadexception.StackTrace, @"(?<=\.cs:[^0-9\r\n]*)[0-9]+").Value, out nErrlinenumber);
                 lobranomex.gcErrormessage = "Clarify - " + eLoadexception.Message 
                     + Environment.NewLine + "Error Occured in " + System.Reflection.MethodBase.GetCurrentMethod().Name
                     + "\nLine Number " + nErrlinenumber;
