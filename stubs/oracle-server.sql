@@ -78,3 +78,7 @@ create or replace function concat(text, anynonarray) returns text language sql s
 create operator || (procedure = concat, leftarg = text, rightarg = text);
 create operator || (procedure = concat, leftarg = anynonarray, rightarg = text);
 create operator || (procedure = concat, leftarg = text, rightarg = anynonarray);
+
+-- Oracle's LPAD(char, n, pad) with a number as pad: Oracle takes it as its text (getRegionmaster: lpad(trim(exg.full_name),30,4));
+-- PostgreSQL and orafce have no such form and find lpad(text, integer, integer) ambiguous.
+create or replace function lpad(text, integer, integer) returns text language sql immutable as $$ select pg_catalog.lpad($1, $2, $3::text) $$;

@@ -42,7 +42,7 @@ namespace Cytarel
             {
 
                 lcSqlcmd = "select rowidtochar(id_m.rowid) as rowid,";
-                lcSqlcmd = lcSqlcmd + " *";
+                lcSqlcmd = lcSqlcmd + " id_m.*";
 
                 lcSqlcmd = lcSqlcmd + " from  id_m";
                 lcSqlcmd = lcSqlcmd + " where id_m.firmcode = " + loVelmera.gcFirmnumber + "";
@@ -79,7 +79,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -126,7 +126,7 @@ namespace Cytarel
             {
 
                 lcSqlcmd = "select rowidtochar(dpreason.rowid) as rowid,";
-                lcSqlcmd = lcSqlcmd + " *";
+                lcSqlcmd = lcSqlcmd + " dpreason.*";
 
                 lcSqlcmd = lcSqlcmd + " from  dpreason";
                 lcSqlcmd = lcSqlcmd + " order by dpreason.Code";
@@ -162,7 +162,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -278,7 +278,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -401,7 +401,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -672,7 +672,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -795,7 +795,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -889,7 +889,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -1001,8 +1001,8 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from tb_iforder,angademand";
                         lcSqlcmd = lcSqlcmd + " where upper(tb_iforder.iford) = 'Y' and tb_iforder.codes = 'I' and tb_iforder.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and tb_iforder.freeze<>'2010-01-01' and tb_iforder.freeze<>to_date(sysdate)";
+                        lcSqlcmd = lcSqlcmd + " and tb_iforder.finyear = '" + loVelmera.gnFinancialyear + "' ";
                         lcSqlcmd = lcSqlcmd + " ) where rownum<100";
-                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' ";
                         break;
                     case 4:
                         lcSqlcmd = "select tb_iforder.iford as numgvl,";
@@ -1040,7 +1040,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -1108,7 +1108,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from pro_cli_m";
                         lcSqlcmd = lcSqlcmd + " where pro_cli_m.firmcode=" + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and pro_cli_m.grp_cd='DP' ";
-                        lcSqlcmd = lcSqlcmd + " and nvl(pro_cli_m.email_id,'') <> ''";
+                        lcSqlcmd = lcSqlcmd + " and pro_cli_m.email_id is not null";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + "";
                         break;
 
@@ -1138,7 +1138,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -1232,7 +1232,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -1318,7 +1318,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -1414,7 +1414,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -1615,8 +1615,8 @@ namespace Cytarel
                 lcSqlcmd = lcSqlcmd + " firmcode";
                 lcSqlcmd = lcSqlcmd + " from client1";
                 lcSqlcmd = lcSqlcmd + " where client1.firmcode=" + loVelmera.gcFirmnumber + "";
-                lcSqlcmd = lcSqlcmd + " and nvl(medinet_cash_acid,'')<>''";
-                lcSqlcmd = lcSqlcmd + " and nvl(medinet_cash_seg,'')<>''";
+                lcSqlcmd = lcSqlcmd + " and medinet_cash_acid is not null";
+                lcSqlcmd = lcSqlcmd + " and medinet_cash_seg is not null";
 
 
 
@@ -1926,7 +1926,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -2025,7 +2025,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -2097,7 +2097,7 @@ namespace Cytarel
                             tcBranch = " and exg.branch_cd in ( ";
                             for (I = 0; I <= loVelmera.gaZonalfilter.Length - 1; I++)
                             {
-                                tcBranch = tcBranch + " '" + loVelmera.gaZonalfilter[I].ToString() + "'";
+                                tcBranch = tcBranch + " '" + loVelmera.gaZonalfilter[I].ToString() + "'" + (I == loVelmera.gaZonalfilter.Length - 1 ? ") " : "");
                                 if (I + 1 <= loVelmera.gaZonalfilter.Length - 1)
                                 {
                                     if (loVelmera.gaZonalfilter[I + 1].Trim() != String.Empty)
@@ -2188,7 +2188,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -2254,7 +2254,7 @@ namespace Cytarel
                             tcBranch = " and exg.hocode in ( ";
                             for (I = 0; I <= loVelmera.gaRegionfilter.Length - 1; I++)
                             {
-                                tcBranch = tcBranch + " '" + loVelmera.gaRegionfilter[I].ToString() + "'";
+                                tcBranch = tcBranch + " '" + loVelmera.gaRegionfilter[I].ToString() + "'" + (I == loVelmera.gaRegionfilter.Length - 1 ? ") " : "");
                                 if (I + 1 <= loVelmera.gaRegionfilter.Length - 1)
                                 {
                                     if (loVelmera.gaRegionfilter[I + 1].Trim() != String.Empty)
@@ -2307,13 +2307,13 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + tcBranch;
                         break;
                     case 3:
-                        lcSqlcmd = "select ''||lpad(trim(distinct exg.full_name),30,4) as filler1,";
+                        lcSqlcmd = "select distinct ''||lpad(trim(exg.full_name),30,4) as filler1,";
                         lcSqlcmd = lcSqlcmd + " exg.exchange as exchange,";
                         lcSqlcmd = lcSqlcmd + " exg.bookno as bookno";
                         lcSqlcmd = lcSqlcmd + " from exg";
-                        lcSqlcmd = lcSqlcmd + " where exg.group_cd in ('84','81','DE','2','28'";
+                        lcSqlcmd = lcSqlcmd + " where exg.group_cd in ('84','81','DE','2','28')";
                         lcSqlcmd = lcSqlcmd + " and flag in ('R','O') " + tcMainstring + "" + tcBranch + "";
-                        lcSqlcmd = lcSqlcmd + " order by ''||lpad(trim(distinct exg.full_name),30,4)";
+                        lcSqlcmd = lcSqlcmd + " order by ''||lpad(trim(exg.full_name),30,4)";
                         break;
 
                 }
@@ -2345,7 +2345,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -2435,7 +2435,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -2602,7 +2602,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -2720,7 +2720,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -2870,7 +2870,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -3030,7 +3030,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
@@ -3152,7 +3152,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lnLastIndex = Convert.ToInt32(ex.StackTrace.Substring(lnlastindex1));
+                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
                     }
 
                 }
