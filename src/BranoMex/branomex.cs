@@ -124,7 +124,7 @@ namespace AldeRia
                                         }
                                         else if (loVelmera.gnCrossdealerfilter == 1)
                                         {
-                                            SubBranchFilter = SubBranchFilter + ResourceStringTable.ReadString(488) + loVelmera.gaSubbranchcode[SubBranchCount] + ResourceStringTable.ReadString(174760) + loVelmera.gaSubbranchcode[SubBranchCount] + ResourceStringTable.ReadString(386);
+                                            Dfilter = Dfilter + ResourceStringTable.ReadString(488) + loVelmera.gaSubbranchcode[SubBranchCount] + ResourceStringTable.ReadString(174760) + loVelmera.gaSubbranchcode[SubBranchCount] + ResourceStringTable.ReadString(386);
                                         }
                                         else if (loVelmera.gnTeamleaderfilter == 1)
                                         {
