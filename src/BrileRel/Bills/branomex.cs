@@ -458,14 +458,14 @@ public partial class branomex {
                     if(loRow != null) {
                         if(tcBooktypecode == ResourceStringTable.ReadString(167891) && tlFullscripname != false) {
                             if(Convert.ToDouble(loBillsdata.Tables[ResourceStringTable.ReadString(171149)].Rows[lnJ][ResourceStringTable.ReadString(171568)]) == 0) {
-                                lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439449) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171690)].ToString();
+                                lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439449) + loRow[ResourceStringTable.ReadString(171690)].ToString();
                             }
                             else {
                                 if(Convert.ToString(loBillsdata.Tables[ResourceStringTable.ReadString(171149)].Rows[lnJ][ResourceStringTable.ReadString(171245)]) != ResourceStringTable.ReadString(171454) && Convert.ToString(loBillsdata.Tables[ResourceStringTable.ReadString(171149)].Rows[lnJ][ResourceStringTable.ReadString(171245)]) != ResourceStringTable.ReadString(171459)) {
-                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171593)].ToString() + ResourceStringTable.ReadString(1439500) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171690)].ToString();
+                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loRow[ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loRow[ResourceStringTable.ReadString(171593)].ToString() + ResourceStringTable.ReadString(1439500) + loRow[ResourceStringTable.ReadString(171690)].ToString();
                                 }
                                 else {
-                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171593)].ToString() + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171245)];
+                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loRow[ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loRow[ResourceStringTable.ReadString(171593)].ToString() + loRow[ResourceStringTable.ReadString(171245)];
                                 }
                             }
                         }
@@ -517,14 +517,14 @@ public partial class branomex {
                     if(loRow1 != null) {
                         if(tcBooktypecode == ResourceStringTable.ReadString(167891) && tlFullscripname != false) {
                             if(Convert.ToDouble(loBillsdata.Tables[ResourceStringTable.ReadString(171616)].Rows[lnJ][ResourceStringTable.ReadString(171568)]) == 0) {
-                                lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow1[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439449) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171690)].ToString();
+                                lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow1[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439449) + loRow1[ResourceStringTable.ReadString(171690)].ToString();
                             }
                             else {
                                 if(Convert.ToString(loBillsdata.Tables[ResourceStringTable.ReadString(171616)].Rows[lnJ][ResourceStringTable.ReadString(171245)]) != ResourceStringTable.ReadString(171454) && Convert.ToString(loBillsdata.Tables[ResourceStringTable.ReadString(171616)].Rows[lnJ][ResourceStringTable.ReadString(171245)]) != ResourceStringTable.ReadString(171459)) {
-                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow1[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171593)].ToString() + ResourceStringTable.ReadString(1439500) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171690)].ToString();
+                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow1[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loRow1[ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loRow1[ResourceStringTable.ReadString(171593)].ToString() + ResourceStringTable.ReadString(1439500) + loRow1[ResourceStringTable.ReadString(171690)].ToString();
                                 }
                                 else {
-                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow1[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171593)].ToString() + loCompanylist.Rows[lnJ][ResourceStringTable.ReadString(171245)];
+                                    lcSubbrcodetext = Strings.Trim(Convert.ToString(loRow1[ResourceStringTable.ReadString(1439432)])) + ResourceStringTable.ReadString(1439478) + Strings.Trim(loRow1[ResourceStringTable.ReadString(171568)].ToString()) + ResourceStringTable.ReadString(1439489) + loRow1[ResourceStringTable.ReadString(171593)].ToString() + loRow1[ResourceStringTable.ReadString(171245)];
                                 }
                             }
                         }
@@ -580,7 +580,7 @@ public partial class branomex {
             lnError = 0;
             if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, ResourceStringTable.ReadString(16693))) {
                 if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0) {
-                    lnError = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704)) + 6));
+                    Int32.TryParse(System.Text.RegularExpressions.Regex.Match(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704)) + 6), @"^\d+").Value, out lnError);
                 }
             }
             loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + e.Message + System.Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnError;
