@@ -56,6 +56,7 @@ namespace Velrevel
                                     }
                                 }
                             }
+                            if (!lcGetZonalCondition.EndsWith(")")) lcGetZonalCondition += ")";
                         }
                         else if (!string.IsNullOrWhiteSpace(loVelmera.gcZonalcode))
                         {
@@ -82,7 +83,7 @@ namespace Velrevel
                         lcSqlcmd += "FROM    ";
 
                         lcSqlcmd += " ZONALMASTER  ";
-                        lcSqlcmd += " WHERE upper(" + tcMainstring + ") " + lcGetZonalCondition;
+                        lcSqlcmd += lcGetZonalCondition == "" ? "" : " WHERE upper(" + tcMainstring + ") " + lcGetZonalCondition;
 
                         lcSqlcmd += " ORDER BY  ";
 
@@ -115,7 +116,7 @@ namespace Velrevel
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
                     {
-                        lnlineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        lnlineno = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error Message  : " + ex.Message + System.Environment.NewLine + @"Function Name : " + System.Reflection.MethodBase.GetCurrentMethod().Name + @"
@@ -252,7 +253,7 @@ Line No :" + lnlineno;
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
                     {
-                        lnlineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        lnlineno = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error Message  : " + ex.Message + System.Environment.NewLine + @"Function Name : " + System.Reflection.MethodBase.GetCurrentMethod().Name + @"
@@ -321,6 +322,7 @@ Line No :" + lnlineno;
                                     }
                                 }
                             }
+                            if (!lcGetRegionCondition.EndsWith(")")) lcGetRegionCondition += ")";
                         }
                         else if (!string.IsNullOrWhiteSpace(loVelmera.gcRegioncode))
                         {
@@ -345,8 +347,8 @@ Line No :" + lnlineno;
 
                         lcSqlcmd += "FROM  ";
                         lcSqlcmd += " REGIONMASTER  ";
-                        lcSqlcmd += " WHERE upper(";
-                        lcSqlcmd = lcSqlcmd + tcMainstring + ") " + lcGetRegionCondition;
+                        lcSqlcmd += lcGetRegionCondition == "" ? "" : " WHERE upper(";
+                        lcSqlcmd = lcSqlcmd + (lcGetRegionCondition == "" ? "" : tcMainstring + ") " + lcGetRegionCondition);
 
 
                         lcSqlcmd += " ORDER BY  ";
@@ -375,7 +377,7 @@ Line No :" + lnlineno;
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
                     {
-                        lnlineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        lnlineno = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error Message  : " + ex.Message + System.Environment.NewLine + @"Function Name : " + System.Reflection.MethodBase.GetCurrentMethod().Name + @"
@@ -447,16 +449,16 @@ Line No :" + lnlineno;
                     lcSqlcmd += "  ( ";
                     lcSqlcmd += "    SELECT  ";
                     lcSqlcmd += " Branchmaster.BRNID  ";
-                    lcSqlcmd += " , Branchmaster.BRANCH_CODE   ";
+                    lcSqlcmd += " , Branchmaster.BRANCH_ACRONYM   ";
                     lcSqlcmd += " , Branchmaster.BRANCH_NAME   ";
-                    lcSqlcmd += " , Max(Branchmaster.SubRegion_Code) , Max(Subregionmaster.SubRegion_Name) ";
-                    lcSqlcmd += " , Max(Branchmaster.Region_Code), Max(Regionmaster.Region_Name) ";
-                    lcSqlcmd += " , Max(Branchmaster.Zonal_Code), Max(ZONALMASTER.Zonal_Name)  ";
-                    lcSqlcmd += " , Max(Branchmaster.jrcode)   ";
-                    lcSqlcmd += " , 'JUNIOR_MANAGER'   ";
+                    lcSqlcmd += " , Max(Branchmaster.SubRegion_Code) SubRegion_Code , Max(Subregionmaster.SubRegion_Name) SubRegion_Name ";
+                    lcSqlcmd += " , Max(Branchmaster.Region_Code) Region_Code, Max(Regionmaster.Region_Name) Region_Name ";
+                    lcSqlcmd += " , Max(Branchmaster.Zonal_Code) Zonal_Code, Max(ZONALMASTER.Zonal_Name) Zonal_Name  ";
+                    lcSqlcmd += " , Max(Branchmaster.jrcode) BMBM   ";
+                    lcSqlcmd += " , 'JUNIOR_MANAGER' BMBN   ";
                     lcSqlcmd += " , ' ',''";
                     lcSqlcmd += " , ' ',''";
-                    lcSqlcmd += " , Max(Branchmaster.Branchact) ";
+                    lcSqlcmd += " , Max(Branchmaster.Branchact) Branchact ";
                     lcSqlcmd += " , Max(Branchmaster.region_code)";
                     lcSqlcmd += "  FROM   ";
                     lcSqlcmd += "    BRANCHMASTER   ";
