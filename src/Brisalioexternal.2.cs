@@ -111,15 +111,15 @@ namespace Velrevel
                 lcFormattedfoclientlist = string.Empty;
                 if (!string.IsNullOrEmpty(tcClientfilter))
                 {
-                    lcFormattedclientlist += ResourceStringTable.ReadString(2277458) + tcClientfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(2277507)) + ResourceStringTable.ReadString(1158);
-                    lcFormattedfoclientlist += ResourceStringTable.ReadString(1764957) + tcClientfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1765002)) + ResourceStringTable.ReadString(1158);
+                    lcFormattedclientlist += ResourceStringTable.ReadString(2277458) + tcClientfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(2277507)) + ResourceStringTable.ReadString(1158);
+                    lcFormattedfoclientlist += ResourceStringTable.ReadString(1764957) + tcClientfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1765002)) + ResourceStringTable.ReadString(1158);
                 }
                 lcFormattedscriplist = string.Empty;
                 lcFormattedfoscriplist = string.Empty;
                 if (!string.IsNullOrEmpty(tcScripfilter))
                 {
-                    lcFormattedscriplist += ResourceStringTable.ReadString(776362) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776411)) + ResourceStringTable.ReadString(1158);
-                    lcFormattedfoscriplist += ResourceStringTable.ReadString(776274) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776319)) + ResourceStringTable.ReadString(1158);
+                    lcFormattedscriplist += ResourceStringTable.ReadString(776362) + tcScripfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776411)) + ResourceStringTable.ReadString(1158);
+                    lcFormattedfoscriplist += ResourceStringTable.ReadString(776274) + tcScripfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776319)) + ResourceStringTable.ReadString(1158);
                 }
 
                 lcFoht = string.Empty;
@@ -806,7 +806,7 @@ namespace Velrevel
                         sb.Append(ResourceStringTable.ReadString(2289796));
                 }
 
-                lcFirmcondition = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(2289876) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(2289831) + tcFirmfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(331758)) + ResourceStringTable.ReadString(1158);
+                lcFirmcondition = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(2289876) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(2289831) + tcFirmfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(331758)) + ResourceStringTable.ReadString(1158);
                 sb.Append(ResourceStringTable.ReadString(343292) + lcFirmcondition);
                 sb.Append(ResourceStringTable.ReadString(2289919));
                 sb.Append(ResourceStringTable.ReadString(1066844));
@@ -824,20 +824,20 @@ namespace Velrevel
                     sb.Append(ResourceStringTable.ReadString(2267883));
                     sb.Append(ResourceStringTable.ReadString(2268079));
                     sb.Append(ResourceStringTable.ReadString(2268206));
-                    sb.Append(ResourceStringTable.ReadString(2268317) + tcZonefilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297784)) + ResourceStringTable.ReadString(1158));
+                    sb.Append(ResourceStringTable.ReadString(2268317) + tcZonefilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297784)) + ResourceStringTable.ReadString(1158));
                 }
                 if (tnEntireregion == 0)
                 {
                     if (tnEntireZone == 0)
                     {
-                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
+                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
                     }
                     else
                     {
                         sb.Append(ResourceStringTable.ReadString(360966));
                         sb.Append(ResourceStringTable.ReadString(344139));
                         sb.Append(ResourceStringTable.ReadString(297307));
-                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
+                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
                     }
                 }
                 if (tnEntirebranch == 0 || tcTagtype.Trim() != ResourceStringTable.ReadString(17217))
@@ -847,7 +847,7 @@ namespace Velrevel
                 }
                 if (tnEntirebranch == 0)
                 {
-                    sb.Append(ResourceStringTable.ReadString(344299) + tcBranchfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(344342)) + ResourceStringTable.ReadString(1158));
+                    sb.Append(ResourceStringTable.ReadString(344299) + tcBranchfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(344342)) + ResourceStringTable.ReadString(1158));
                 }
                 if (tcTagtype.Trim() != ResourceStringTable.ReadString(17217))
                 {
@@ -993,7 +993,7 @@ namespace Velrevel
                         sb.Append(ResourceStringTable.ReadString(2293588));
                 }
 
-                lcFirmcondition = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(2293662) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(2293621) + tcFirmfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(331611)) + ResourceStringTable.ReadString(1158);
+                lcFirmcondition = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(2293662) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(2293621) + tcFirmfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(331611)) + ResourceStringTable.ReadString(1158);
                 sb.Append(ResourceStringTable.ReadString(343292) + lcFirmcondition);
                 sb.Append(ResourceStringTable.ReadString(2293701));
                 sb.Append(ResourceStringTable.ReadString(1077314));
@@ -1011,25 +1011,25 @@ namespace Velrevel
                     sb.Append(ResourceStringTable.ReadString(297307));
                     sb.Append(ResourceStringTable.ReadString(297497));
                     sb.Append(ResourceStringTable.ReadString(297618));
-                    sb.Append(ResourceStringTable.ReadString(297723) + tcZonefilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297784)) + ResourceStringTable.ReadString(1158));
+                    sb.Append(ResourceStringTable.ReadString(297723) + tcZonefilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297784)) + ResourceStringTable.ReadString(1158));
                 }
                 if (tnEntireregion == 0)
                 {
                     if (tnEntireZone == 0)
                     {
-                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
+                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
                     }
                     else
                     {
                         sb.Append(ResourceStringTable.ReadString(389561));
                         sb.Append(ResourceStringTable.ReadString(333037));
                         sb.Append(ResourceStringTable.ReadString(297307));
-                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
+                        sb.Append(ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158));
                     }
                 }
                 if (tnEntirebranch == 0)
                 {
-                    sb.Append(ResourceStringTable.ReadString(333189) + tcBranchfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(333228)) + ResourceStringTable.ReadString(1158));
+                    sb.Append(ResourceStringTable.ReadString(333189) + tcBranchfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(333228)) + ResourceStringTable.ReadString(1158));
                 }
                 if (tnEntirebranch == 0 || tcTagtype.Trim() != ResourceStringTable.ReadString(17217))
                 {
@@ -1247,7 +1247,7 @@ namespace Velrevel
                 {
                     if (Regex.Match(loException.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lnLineno = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lnLineno = Convert.ToInt32(Regex.Match(loException.StackTrace.Substring(loException.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), @"^\d+").Value);
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loException.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLineno;
