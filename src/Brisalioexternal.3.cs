@@ -201,21 +201,25 @@ namespace Velrevel
                 string lcDealerfilter = string.Empty;
                 if (tnEntirezone == 0)
                 {
+                    tcZonefilter = tcZonefilter.Replace("'", "''");
                     lcZonefilter = ResourceStringTable.ReadString(297723) + tcZonefilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297784)) + ResourceStringTable.ReadString(1158);
                 }
 
                 if (tnEntireregion == 0)
                 {
+                    tcRegionfilter = tcRegionfilter.Replace("'", "''");
                     lcRegionfilter = ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(2298204)) + ResourceStringTable.ReadString(1158);
                 }
 
                 if (tnEntirebranch == 0)
                 {
+                    tcBranchfilter = tcBranchfilter.Replace("'", "''");
                     lcBranchfilter = ResourceStringTable.ReadString(737908) + tcBranchfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(737959)) + ResourceStringTable.ReadString(1158);
                 }
 
                 if (tnEntiredealer == 0)
                 {
+                    tcDealerfilter = tcDealerfilter.Replace("'", "''");
                     lcDealerfilter = ResourceStringTable.ReadString(2364438) + tcDealerfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(2364491)) + ResourceStringTable.ReadString(1158);
                 }
 
@@ -256,6 +260,9 @@ namespace Velrevel
                 lcCommandText += ResourceStringTable.ReadString(2301903) + ResourceStringTable.ReadString(2301988) + ResourceStringTable.ReadString(657661) + ResourceStringTable.ReadString(657784);
                 lcCommandText += ResourceStringTable.ReadString(657916) + ResourceStringTable.ReadString(658021) + ResourceStringTable.ReadString(658130) + ResourceStringTable.ReadString(658239);
                 lcCommandText += ResourceStringTable.ReadString(658346) + ResourceStringTable.ReadString(68987);
+                tcFirstexchange = tcFirstexchange == null ? null : tcFirstexchange.Replace("'", "''");
+                tcSecondexchange = tcSecondexchange == null ? null : tcSecondexchange.Replace("'", "''");
+                tcThirdexchange = tcThirdexchange == null ? null : tcThirdexchange.Replace("'", "''");
                 lcCommandText += ResourceStringTable.ReadString(2302093) + tcFirstexchange + ResourceStringTable.ReadString(403174);
                 lcCommandText += ResourceStringTable.ReadString(2302178) + ResourceStringTable.ReadString(69306) + ResourceStringTable.ReadString(69357) + ResourceStringTable.ReadString(2302289) + ResourceStringTable.ReadString(68987);
                 lcCommandText += ResourceStringTable.ReadString(2302093) + tcSecondexchange + ResourceStringTable.ReadString(403174);
@@ -713,7 +720,7 @@ namespace Velrevel
                 {
                     if (Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        line = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        line = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
 
