@@ -41,6 +41,11 @@ namespace Velrevel
                 loDatatable = new DataTable(); Clientsumm = false;
                 lcAxle1 = ResourceStringTable.ReadString(387830);
                 lcAxle2 = ResourceStringTable.ReadString(387835);
+                tcExchangecode = tcExchangecode == null ? null : tcExchangecode.Replace("'", "''");
+                tcBooktypecode = tcBooktypecode == null ? null : tcBooktypecode.Replace("'", "''");
+                tcZonefilter = tcZonefilter == null ? null : tcZonefilter.Replace("'", "''");
+                tcRegionfilter = tcRegionfilter == null ? null : tcRegionfilter.Replace("'", "''");
+                tcBranchfilter = tcBranchfilter == null ? null : tcBranchfilter.Replace("'", "''");
                 if (string.IsNullOrWhiteSpace(tcExchangecode) == false)
                     lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329475) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(461446)) + "') " : "";
                 if (string.IsNullOrWhiteSpace(tcBooktypecode) == false)
@@ -705,7 +710,9 @@ namespace Velrevel
                 lcSettlement = "";
                 if (tnEntireexchange == 0 && tnEntirebooktype == 0)
                 {
-                    if (tnStartsettlement == tnEndSettlement)
+                    if (tnStartsettlement == 0 && tnEndSettlement == 0)
+                        lcSettlement = "";
+                    else if (tnStartsettlement == tnEndSettlement)
                         lcSettlement = ResourceStringTable.ReadString(295673) + tnStartsettlement + ResourceStringTable.ReadString(13298);
                     else
                         lcSettlement = ResourceStringTable.ReadString(295980) + tnStartsettlement + ResourceStringTable.ReadString(296049) + tnEndSettlement + ResourceStringTable.ReadString(13298);
