@@ -48,8 +48,8 @@ namespace AldeRia
 	                    lcStrsql = lcStrsql + "branchcode ";
 	                    lcStrsql = lcStrsql + "FROM BANKBRANCH ";
 	                    lcStrsql = lcStrsql + "WHERE branchname BETWEEN ";
-	                    lcStrsql = lcStrsql + "(SELECT branchname FROM BANKBRANCH WHERE  priorityserialnum = :firmnumber and  finyear = :finyear) AND ";
-	                    lcStrsql = lcStrsql + "(SELECT branchname FROM BANKBRANCH WHERE  priorityserialnum = :firmnumber and  finyear = :finyear) AND ";
+	                    lcStrsql = lcStrsql + "(SELECT MIN(branchname) FROM BANKBRANCH WHERE  priorityserialnum = :firmnumber and  finyear = :finyear) AND ";
+	                    lcStrsql = lcStrsql + "(SELECT MAX(branchname) FROM BANKBRANCH WHERE  priorityserialnum = :firmnumber and  finyear = :finyear) AND ";
 	                    lcStrsql = lcStrsql + "priorityserialnum = :firmnumber and ";
                         lcStrsql = lcStrsql + "finyear = :finyear ";
 				                   break ;
@@ -82,7 +82,7 @@ namespace AldeRia
                     {
                         if (Regex.Match(e.StackTrace, @":line\s+\d+").Index > 0)
                         {
-                            lnErrorlinenumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                            lnErrorlinenumber = Convert.ToInt32(Regex.Match(e.StackTrace, @":line\s+(\d+)").Groups[1].Value);
                         }
                     }
 
