@@ -89,7 +89,7 @@ namespace Velmera
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        mnLineNumber = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf(":line", 0) + 6)));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out mnLineNumber);
                     }
                 }
                 gcErrormessage = "WARNING! - " + ex.Message + Environment.NewLine + "Error in :" + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line : " + mnLineNumber;
@@ -185,7 +185,7 @@ namespace Velmera
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        mnLineNumber = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf(":line", 0) + 6)));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out mnLineNumber);
                     }
                 }
                 gcErrormessage = "WARNING! - " + ex.Message + Environment.NewLine + "Error in :" + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line : " + mnLineNumber;
