@@ -446,7 +446,7 @@ namespace globalreports
                     }
                 }
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335047) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-                lcStrsql = lcStrsql + lcFopartywiseclientbf + lcFopartywiseclientbf;
+                lcStrsql = lcStrsql + lcFopartywiseclientbf + lcsubbranchesTr;
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335110) + tdFoPayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335183) + tdFopayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
                 lcStrsql += ResourceStringTable.ReadString(1335256);
@@ -819,7 +819,7 @@ namespace globalreports
                 {
                     if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        ErrorNo = Convert.ToInt32((ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), @"^\d+").Value, out ErrorNo);
                     }
                 }
 
