@@ -201,7 +201,7 @@ namespace beneficiaryholding
 				int lnlinenumber = 0;
 				if (Regex.IsMatch(Exp.StackTrace, ReadText(16693))) {
 					if (Regex.Match(Exp.StackTrace, ReadText(16693)).Index > 0) {
-						lnlinenumber = Convert.ToInt32(Exp.StackTrace.Substring((Exp.StackTrace.IndexOf(ReadText(16704), 0) + 6)));
+						int.TryParse(Regex.Match(Exp.StackTrace.Substring((Exp.StackTrace.IndexOf(ReadText(16704), 0) + 6)), @"^\d+").Value, out lnlinenumber);
 					}
 				}
 
