@@ -83,6 +83,7 @@ namespace ClientDemat
                 lnCount = 0;
                 while (lnCount <= loSettmasterdt.Rows.Count - 1)
                 {
+                    if (tnEntireExchange == 1 || string.Equals(Convert.ToString(loSettmasterdt.Rows[lnCount]["GcExch"]).Trim(), (tcExchange ?? "").Trim(), StringComparison.OrdinalIgnoreCase))
                     {
                         if (llFirst == true)
                         {
