@@ -41,8 +41,8 @@ namespace brokerage
                 lcSql += ResourceStringTable.ReadString(625527);
                 lcSql += ResourceStringTable.ReadString(625580) + loVelmera.gcFirmnumber + "' ";
                 lcSql += ResourceStringTable.ReadString(625655) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-                lcSql += ResourceStringTable.ReadString(625736) + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/MON/yyyy') ";
-                lcSql += ResourceStringTable.ReadString(625862) + tdEnddate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(625953);
+                lcSql += ResourceStringTable.ReadString(625736) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/MON/yyyy') ";
+                lcSql += ResourceStringTable.ReadString(625862) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(625953);
                 lcSql += ResourceStringTable.ReadString(625994);
                 lcSql += ResourceStringTable.ReadString(626117);
                 lcSql += ResourceStringTable.ReadString(626238);
