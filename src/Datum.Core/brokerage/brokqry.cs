@@ -879,7 +879,11 @@ namespace brokerage
                 lcSettlementcondition = "";
                 if (tnEntireexchange == 0 && tnEntirebooktype == 0)
                 {
-                    if (tnStartsettlement == tnEndSettlement)
+                    if (tnStartsettlement == 0 && tnEndSettlement == 0)
+                    {
+                        lcSettlementcondition = "";
+                    }
+                    else if (tnStartsettlement == tnEndSettlement)
                     {
                         lcSettlementcondition = ResourceStringTable.ReadString(295673) + tnStartsettlement + ResourceStringTable.ReadString(13298);
                     }
@@ -1092,8 +1096,8 @@ namespace brokerage
                 lcSQL = lcSQL + ResourceStringTable.ReadString(526681) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 if (!string.IsNullOrEmpty(tcStartclientname) && !string.IsNullOrEmpty(tcEndclientname))
                 {
-                    lcSQL = lcSQL + ResourceStringTable.ReadString(736415) + tcStartclientname + ResourceStringTable.ReadString(386);
-                    lcSQL = lcSQL + ResourceStringTable.ReadString(736470) + tcEndclientname + ResourceStringTable.ReadString(386);
+                    lcSQL = lcSQL + ResourceStringTable.ReadString(736415) + tcStartclientname.Replace("'", "''") + ResourceStringTable.ReadString(386);
+                    lcSQL = lcSQL + ResourceStringTable.ReadString(736470) + tcEndclientname.Replace("'", "''") + ResourceStringTable.ReadString(386);
                 }
                 if (tnEntireZone == 0)
                 {
@@ -1138,7 +1142,7 @@ namespace brokerage
                 {
                     if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        linenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @"line\s+(\d+)").Groups[1].Value, out linenumber);
                     }
                 }
 
