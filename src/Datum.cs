@@ -78,7 +78,7 @@ namespace ftpservertransfer
 
                 if (lcPort == 22 || lcPort == 999)
                 {
-                    CopyFileusingSFTP(tcSourcefile, tcSourcefile, tcFilename, lcPort, lcMacaddress, lcUsername2, lcPassword2, lobranomex);
+                    CopyFileusingSFTP(tcOutputlocation, tcSourcefile, tcOutputlocation.Trim() + "/" + tcFilename, lcPort, lcMacaddress, lcUsername2, lcPassword2, lobranomex);
                     if (lobranomex.gcErrormessage.Substring(0, 1) == "Y")
                     {
                         lobranomex.gcErrormessage = "Y";
@@ -113,7 +113,7 @@ namespace ftpservertransfer
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                     {
-                        linenumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
+                        linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                     }
                 }
 
@@ -156,12 +156,14 @@ namespace ftpservertransfer
                if (string.IsNullOrEmpty(host))
                {
                    lobranomex.gcErrormessage = "Port Number or IP Address Empty";
+                   return;
            
                }
                success = sftp.Connect(hostname, port);
                if (!success)
                {
                    lobranomex.gcErrormessage = "aaaa2 " + sftp.LastErrorText;
+                   return;
                   
                }
 
@@ -170,6 +172,7 @@ namespace ftpservertransfer
                if (!success)
                {
                    lobranomex.gcErrormessage = "aaaa2 " + sftp.LastErrorText;
+                   return;
                  
                }
 
@@ -178,6 +181,7 @@ namespace ftpservertransfer
                if (!success)
                {
                    lobranomex.gcErrormessage = "ddd " + sftp.LastErrorText;
+                   return;
                    
                }
 
@@ -186,6 +190,7 @@ namespace ftpservertransfer
                if (!success)
                {
                    lobranomex.gcErrormessage = "fff " + sftp.LastErrorText;
+                   return;
                
                }
         
@@ -200,7 +205,7 @@ namespace ftpservertransfer
                {
                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                    {
-                       linenumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
+                       linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                    }
                }
 
@@ -267,7 +272,7 @@ namespace ftpservertransfer
                                 if (Convert.ToString(loDatatable.Rows[0]["fname"]).Trim() != "")
                                 {
                                     lcMacaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
-                                    SecureCopy2(tcFilename, tcWritefilename, lcMacaddress, lcPort, lcUsername2, lcPassword2,  lobranomex);
+                                    SecureCopy2(tcFilename, string.IsNullOrWhiteSpace(tcWritefilename) ? tcFilepath + tcFilename : tcWritefilename, lcMacaddress, lcPort, lcUsername2, lcPassword2,  lobranomex);
 
 
                                 }
@@ -297,7 +302,7 @@ namespace ftpservertransfer
                             {
                                 lofileObj = new StreamWriter(tcFilepath + tcFilename);
                             }
-                            lofileObj.Write(new StreamReader(response.GetResponseStream()).ReadToEnd().ToString());
+                            responseStream.CopyTo(lofileObj.BaseStream);
                             lofileObj.Close();
                             lobranomex.gcErrormessage = "Y";
 
@@ -312,7 +317,7 @@ namespace ftpservertransfer
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                     {
-                        linenumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
+                        linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                     }
                 }
 
@@ -428,7 +433,7 @@ namespace ftpservertransfer
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                     {
-                        linenumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
+                        linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                     }
                 }
 
