@@ -469,7 +469,7 @@ namespace financialstatement
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(Regex.Match(err.StackTrace, ".cs:line").Index) > 0)
                     {
-                        lnThreadID = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf(".cs:line", 0) + 6));
+                        lnThreadID = Convert.ToInt32(Regex.Match(err.StackTrace.Substring(err.StackTrace.IndexOf(".cs:line", 0) + 8), @"\d+").Value);
                     }
                 }
                 loVelmera.gcErrormessage = "Error in Getclientprintinformation :" + err.Message +
