@@ -174,7 +174,7 @@ namespace AldeRia
                     {
                         if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (?<line>\d+)$").Index > 0)
                         {
-                            lnStartindex = Convert.ToInt32((ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6)));
+                            lnStartindex = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (?<line>\d+)$").Groups["line"].Value);
                         }
                     }
                 loVelmera.gcErrormessage = "Error" + ex.Message + Environment.NewLine + "Position" +
@@ -366,7 +366,7 @@ namespace AldeRia
                         {
                             if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (?<line>\d+)$").Index > 0)
                             {
-                                lnErrordata = Convert.ToInt32((ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6)));
+                                lnErrordata = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (?<line>\d+)$").Groups["line"].Value);
                             }
                         }
                     Velmera.gcErrormessage = "Error" + ex.Message + Environment.NewLine + "Position" +
