@@ -234,7 +234,7 @@ namespace beneficiaryholding
                 lcCommand = lcCommand + " from afacmst a,isinmst b,anxproducttype c";
                 lcCommand = lcCommand + " ,(select v.acno,v.isin,v.dpid,sum(v.quantity) quantity,v.trantype,v.systemdate";
                 lcCommand = lcCommand + " from dptran v where v.slipdate between to_date('" + tdStartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')";
-                lcCommand = lcCommand + " and v.trantype not in (136,80) and v.firmnumber='" + lobranomex.gcFirmnumber + "' " + tcBeneficiaryfilter + lcScripfilter + lcExchangefilter; // the client filter (a.acno) is applied where afacmst a is joined
+                lcCommand = lcCommand + " and v.trantype not in (136,80) and v.firmnumber='" + lobranomex.gcFirmnumber + "' " + tcBeneficiaryfilter + " and v.isin in (select b.isin from isinmst b where 1=1 " + lcScripfilter + lcExchangefilter + ")"; // the client filter (a.acno) is applied where afacmst a is joined
                 lcCommand = lcCommand + " group by v.acno,v.isin,v.dpid,v.trantype,v.systemdate ";
                 //branch
                 lcCommand = lcCommand + " )d,branchmst k,regionmst l,zonemst m";
@@ -245,7 +245,7 @@ namespace beneficiaryholding
                 //Branch
                 lcCommand = lcCommand + " group by a.acno,a.dpid,b.isinname,b.isin,c.entityname,d.systemdate,d.trantype ";
                 lcCommand = lcCommand +" )a";
-                lcCommand = lcCommand + " where 1=1 " + lctrantypefilter + lcExchangefilter + lcScripfilter + lcClientfilter;
+                lcCommand = lcCommand + " where 1=1 " + lctrantypefilter + " and sc_isin in (select b.isin from isinmst b where 1=1 " + lcExchangefilter + lcScripfilter + ")" + lcClientfilter;
                 lcCommand = lcCommand+ " group by scid_exchcd,scid_segment_desc,scrip_cd,sh_name,sc_no,sc_name";
                 lcCommand = lcCommand + " ,prikey,acno,dpid,beneficiaryfilter,transerialno,displ_accsync";
                 lcCommand = lcCommand + " ,trandate,sc_isin,instruction,trantype,topic_id,trandatetime,active,seqno,firmnumber";
@@ -287,7 +287,7 @@ namespace beneficiaryholding
                 {
                     if (Regex.Match(loException.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lnErrorline = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+                        int.TryParse(Regex.Match(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6), @"^\d+").Value, out lnErrorline);
                     }
                 }
                 lobranomex.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + loException.Message + Environment.NewLine
