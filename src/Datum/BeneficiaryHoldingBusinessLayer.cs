@@ -41,10 +41,10 @@ namespace beneficiaryholding
                     if (lobranomex.gnSubho == 1)
                     {
                         int lnCount = 0;
-                        lcClientepo = "(DD.FIRMNUMBER,DD.BRANCHCODE) IN (";
+                        lcClientepo = " AND (CA.FIRMNUMBER,CA.DEALERCODE) IN (";
                         for (lnCount = 0; lnCount <= lobranomex.gaSubbranchho.Length - 1; lnCount++)
                         {
-                            lcClientepo = lcClientepo + "(" + ",'" + lobranomex.gaSubbranchho[lnCount] + "')";
+                            lcClientepo = lcClientepo + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchho[lnCount] + "')";
                             if ((lnCount + 1) <= lobranomex.gaSubbranchho.Length - 1)
                             {
                                 if (lobranomex.gaSubbranchho[(lnCount + 1)].Trim() != string.Empty)
@@ -66,31 +66,31 @@ namespace beneficiaryholding
                             {
                                 if (lobranomex.gnFamilyfilter == 1)
                                 {
-                                    lcClientho = lcClientho + "CD.HOFAMILYMEMBERCODE)  IN (" + "(" + ",'" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOFAMILYMEMBERCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnSubFamilyfilter == 1)
                                 {
-                                    lcClientho = lcClientho + "CD.HOSUBFAMILYCODE)  IN (" + "(" + ",'" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOSUBFAMILYCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnDealerfilter == 1)
                                 {
-                                    lcClientho = lcClientho + "CD.HODEALERCODE)  IN (" + "(" + ",'" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HODEALERCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnCurDealerfilter == 1)
                                 {
-                                    lcClientho = lcClientho + "CD.HOCURRENTDEALER)  IN (" + "(" + ",'" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOCURRENTDEALER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnTeamleaderfilter == 1)
                                 {
-                                    lcClientho = lcClientho + "CD.HOTEAMLEADER)  IN (" + "(" + ",'" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOTEAMLEADER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnIntroducerfilter == 1)
                                 {
-                                    lcClientho = lcClientho + "CD.HOINTRODUCER)  IN (" + "(" + ",'" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOINTRODUCER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else
                                 {
-                                    lcClientho = lcClientho + "CD.HORELATIONSHIPMANAGER)  IN (" + "(" + ",'" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HORELATIONSHIPMANAGER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 if ((lnCount + 1) <= lobranomex.gaSubbranchcode.Length - 1)
                                 {
@@ -121,7 +121,7 @@ namespace beneficiaryholding
                 string lcregionfilter = string.Empty;
                 if (tnEntireregion == 0)
                 {
-                    lcregionfilter = " AND CD.ZONECODE IN (" + tcRegionfilter.Replace(@"'", @""".""") + ")";
+                    lcregionfilter = " AND SD.SAUDSECITYTERRICODE IN (" + tcRegionfilter.Replace(@"'", @""".""") + ")";
                 }
                 string lczonefilter = string.Empty;
                 if (tnEntirezone == 0)
@@ -131,7 +131,7 @@ namespace beneficiaryholding
                 string lcExchange = "";
                 if (tnEntireexchange == 0)
                 {
-                    lcExchange += " AND T.IDENTIFIERCODE IN (" + tcExchangecode.Replace(@"'", @""".""") + ")";
+                    lcExchange += " AND I.IDENTIFIERCODE IN (" + tcExchangecode.Replace(@"'", @""".""") + ")";
                 }
                 string lcscripfilter = "";
                 if (!String.IsNullOrEmpty(tcScripfilter))
