@@ -114,7 +114,7 @@ namespace Billdetails
                                 }
                                 else if (loVelmera.gnCrossdealerfilter == 1)
                                 {
-                                    lcSubbranchcodefilter = lcSubbranchcodefilter + " zdealmbr.ecode = '" + loVelmera.gaSubbranchcode[lnSubbranchcodefilter] + "' OR ( zdealmbr.ecode = '" + loVelmera.gaSubbranchcode[lnSubbranchcodefilter] + "'";
+                                    lcSubbranchcodefilter = lcSubbranchcodefilter + " zdealmbr.ecode = '" + loVelmera.gaSubbranchcode[lnSubbranchcodefilter] + "' OR ( zdealmbr.ecode = '" + loVelmera.gaSubbranchcode[lnSubbranchcodefilter] + "')";
                                 }
                                 else if (loVelmera.gnTeamleaderfilter == 1)
                                 {
@@ -312,7 +312,7 @@ namespace Billdetails
                 {
                     if (Regex.Match(ex.StackTrace, "SourceCodeLine").Index > 0)
                     {
-                        lnErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lnErrorLine = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "Database Error: " + ex.Message + Environment.NewLine + "Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ",SourceCodeLine " + lnErrorLine;
