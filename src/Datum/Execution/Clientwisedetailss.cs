@@ -164,10 +164,9 @@ FROM
    Pqr_Cm_Master.Invisible,
    Pqr_Cm_Master.Exchdisplay
    
-  FROM Pqr_Acct_b, 
-  Pqr_Cm_Master ,
+  FROM Pqr_Cm_Master ,
   Mstapp.Mst_Firm G  " + lcFirmFilter +
-@" ) tClient
+@" AND G.Firm_Cd = Pqr_Cm_Master.Firm_Cd ) tClient
  
 ORDER  BY firm_cd, Trn_Zonecd ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
@@ -258,7 +257,7 @@ ORDER  BY firm_cd, Trn_Zonecd ";
    
   FROM Pqr_Zn_Master,
   Mstapp.Mst_Firm G  " + lcFirmFilter +
- @" )tZOne
+ @" AND G.Firm_Cd = Pqr_Zn_Master.Firm_Cd )tZOne
   ORDER BY firm_cd, Zone_Cd, Region_Cd, Head_Cd ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
                 int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
