@@ -234,7 +234,7 @@ using Brokerage;
                 var lnStacklinenum = 0;
                 if ((System.Text.RegularExpressions.Regex.IsMatch(loException.StackTrace, "[fnm(running)]"))) {
                     if (System.Text.RegularExpressions.Regex.Match(loException.StackTrace, "[fnm(running)]").Index > 0) {
-                        lnStacklinenum = System.Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line", 0) + 6), "^\\d+").Value, out lnStacklinenum);
                     }
                 }
 				loVelmera.gcErrormessage = "Error is " + loException.Message + Environment.NewLine + "Function Name :" + System.Reflection.MethodBase.GetCurrentMethod().Name + "Error line Position:" + (lnStacklinenum);
