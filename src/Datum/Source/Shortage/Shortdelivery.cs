@@ -440,16 +440,16 @@ namespace Shortage
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "<ShortageRetailData.DataSet1.workretail_Row.cs:line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "<ShortageRetailData.DataSet1.workretail_Row.cs:line").Index > 0)
-                        RowID = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        RowID = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), "\\d+").Value);
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + System.Environment.NewLine + "\n\nAt " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at Line " + RowID + "";
-                if (loVelmera.gcConn.State == ConnectionState.Open)
-                {
-                    loVelmera.gcConn.Close();
-                }
                 if (oTrans != null)
                 {
                     oTrans.Rollback();
+                }
+                if (loVelmera.gcConn.State == ConnectionState.Open)
+                {
+                    loVelmera.gcConn.Close();
                 }
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, "");
                 return null;
