@@ -197,7 +197,7 @@ namespace Velmera
                         lcsql = lcsql + "    To_Char(Round(ptfsycldelta,4),'9999999999999999.9999') as ptfsycldelta, ";
                         lcsql = lcsql + "    To_Char(Round(c_val,4),'9999999999999999.9999') as c_val,    To_Char(Round(c_price,4),'9999999999999999.9999') as c_price,";
                         lcsql = lcsql + "    To_Char(Round(weeks_high,4),'9999999999999999.9999') as weeks_high ,    To_Char(Round(weeks_low,4),'9999999999999999.9999') as weeks_low,";
-                        lcsql = lcsql + "    To_Char(Round(ldfxrate,4),'9999999999999999.9999') as ldfxrate,    To_char(m.emr_tstamp,'dd-MM-yyyy hh:mm:ss','nls_date_language=english') as emrts,";
+                        lcsql = lcsql + "    To_Char(Round(ldfxrate,4),'9999999999999999.9999') as ldfxrate,    To_char(m.emr_tstamp,'dd-MM-yyyy hh:mi:ss','nls_date_language=english') as emrts,";
                         lcsql = lcsql + "    To_Char(Round(nvl(cu.trbc_sector, 0), 0), '9999999999999999') AS trbc_sector,    To_Char(Round(nvl(cu.trbc_industry_gp, 0), 0), '9999999999999999') AS trbc_industry_gp,";
                         lcsql = lcsql + "    To_Char(Round(nvl(cu.trbc_industry, 0), 0), '9999999999999999') AS trbc_industry,    To_Char(Round(nvl(cu.trbc_activity, 0), 0), '9999999999999999') AS trbc_activity,";
                         lcsql = lcsql + "    To_Char(Round(nvl(cu.msci_sectorcode, 0), 0), '9999999999999999') AS msci_sectorcode,    To_Char(Round(nvl(cu.msci_activitycode, 0), 0), '9999999999999999') AS msci_activitycode,";
@@ -224,7 +224,7 @@ namespace Velmera
                         lcsql = "create or replace view vw_getmarketrate as	 select c_data.equity_key,";
                         lcsql = lcsql + "	 To_Char(Round(c_val,4),'9999999999999999.9999') as c_val,	 To_Char(Round(c_price,4),'9999999999999999.9999') as c_price,";
                         lcsql = lcsql + "	 To_Char(Round(weeks_high,4),'9999999999999999.9999') as weeks_high,	 To_Char(Round(weeks_low,4),'9999999999999999.9999') as weeks_low,";
-                        lcsql = lcsql + "	 To_Char(Round(ldfxrate,4),'9999999999999999.9999') as ldfxrate,	 To_char(m.emr_tstamp,'dd-MM-yyyy hh:mm:ss','nls_date_language=english')  as emrts,";
+                        lcsql = lcsql + "	 To_Char(Round(ldfxrate,4),'9999999999999999.9999') as ldfxrate,	 To_char(m.emr_tstamp,'dd-MM-yyyy hh:mi:ss','nls_date_language=english')  as emrts,";
                         lcsql = lcsql + "	 To_Char(Round(nvl(m.trbc_sector, 0), 0), '9999999999999999') as trbc_sector,	 To_Char(Round(nvl(m.trbc_industry_gp, 0), 0), '9999999999999999') AS trbc_industry_gp,";
                         lcsql = lcsql + "    To_Char(Round(nvl(m.trbc_industry, 0), 0), '9999999999999999') AS trbc_industry,	 To_Char(Round(nvl(m.trbc_activity, 0), 0), '9999999999999999') AS trbc_activity,";
                         lcsql = lcsql + "	 To_Char(Round(nvl(m.msci_sectorcode, 0), 0), '9999999999999999') AS msci_sectorcode,	 To_Char(Round(nvl(m.msci_activitycode, 0), 0), '9999999999999999') AS msci_activitycode,	 ac_conv.get_isocode_name(m.ccy1_bcode) isocode,	 m.ccy1_bcode curr_id";
@@ -238,7 +238,7 @@ namespace Velmera
                         lcsql = lcsql + "    To_Char(Round(ptfsycldelta,4),'9999999999999999.9999') as ptfsycldelta, ";
                         lcsql = lcsql + "	 To_Char(Round(c_val,4),'9999999999999999.9999') as c_val,	 To_Char(Round(c_price,4),'9999999999999999.9999') as c_price,";
                         lcsql = lcsql + "	 To_Char(Round(weeks_high,4),'9999999999999999.9999') as weeks_high,	 To_Char(Round(weeks_low,4),'9999999999999999.9999') as weeks_low,";
-                        lcsql = lcsql + "	 To_Char(Round(ldfxrate,4),'9999999999999999.9999') as ldfxrate,	 To_char(m.emr_tstamp,'dd-MM-yyyy hh:mm:ss','nls_date_language=english')  as emrts,";
+                        lcsql = lcsql + "	 To_Char(Round(ldfxrate,4),'9999999999999999.9999') as ldfxrate,	 To_char(m.emr_tstamp,'dd-MM-yyyy hh:mi:ss','nls_date_language=english')  as emrts,";
                         lcsql = lcsql + "	 To_Char(Round(nvl(m.trbc_sector, 0), 0), '9999999999999999') as trbc_sector,	 To_Char(Round(nvl(m.trbc_industry_gp, 0), 0), '9999999999999999') AS trbc_industry_gp,";
                         lcsql = lcsql + "    To_Char(Round(nvl(m.trbc_industry, 0), 0), '9999999999999999') AS trbc_industry,	 To_Char(Round(nvl(m.trbc_activity, 0), 0), '9999999999999999') AS trbc_activity,";
                         lcsql = lcsql + "	 To_Char(Round(nvl(m.msci_sectorcode, 0), 0), '9999999999999999') AS msci_sectorcode,	 To_Char(Round(nvl(m.msci_activitycode, 0), 0), '9999999999999999') AS msci_activitycode,	 ac_conv.get_isocode_name(m.ccy1_bcode) isocode,	 m.ccy1_bcode curr_id";
@@ -265,7 +265,7 @@ namespace Velmera
                 {
                     if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, "line").Index > 0)
                     {
-                        lcLineno = Convert.ToInt32(exc.StackTrace.Substring((exc.StackTrace.IndexOf("line", 0) + 6)));
+                        lcLineno = Convert.ToInt32(Conversion.Val(exc.StackTrace.Substring((exc.StackTrace.IndexOf("line", 0) + 5))));
                     }
                 }
                 gcErrormessage = "Error: " + exc.Message + Environment.NewLine + "Function Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " ; Return Code: " + lcLineno;
