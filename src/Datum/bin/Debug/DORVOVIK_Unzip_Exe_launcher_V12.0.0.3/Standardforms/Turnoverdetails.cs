@@ -48,9 +48,9 @@ namespace Turnoverdetails
 						{
 							lcBackstroringcompcodes = lcBackstroringcompcodes
 								+ ResourceStringTable.ReadString(1856299)
-								+ tcStartclientcode
+								+ tcStartclientcode.Replace("'", "''")
 								+ ResourceStringTable.ReadString(1856348)
-								+ tcEndclientcode
+								+ tcEndclientcode.Replace("'", "''")
 								+ ResourceStringTable.ReadString(386);
 						}
 					}
@@ -59,9 +59,9 @@ namespace Turnoverdetails
 					{
 						lcBackstroringcompcodes = lcBackstroringcompcodes
 							+ ResourceStringTable.ReadString(1856399)
-							+ tcStartclientname
+							+ tcStartclientname.Replace("'", "''")
 							+ ResourceStringTable.ReadString(1856448)
-							+ tcEndclientname
+							+ tcEndclientname.Replace("'", "''")
 							+ ResourceStringTable.ReadString(386);
 					}
 				}
@@ -76,9 +76,9 @@ namespace Turnoverdetails
 					{
 						lcBackstroringcompcodes = lcBackstroringcompcodes
 							+ ResourceStringTable.ReadString(1855870)
-							+ tcStartclientcode
+							+ tcStartclientcode.Replace("'", "''")
 							+ ResourceStringTable.ReadString(1855917)
-							+ tcEndclientcode
+							+ tcEndclientcode.Replace("'", "''")
 							+ ResourceStringTable.ReadString(386);
 					}
 
@@ -86,9 +86,9 @@ namespace Turnoverdetails
 					{
 						lcBackstroringcompcodes = lcBackstroringcompcodes
 							+ ResourceStringTable.ReadString(286530)
-							+ tcStartclientname
+							+ tcStartclientname.Replace("'", "''")
 							+ ResourceStringTable.ReadString(286577)
-							+ tcEndclientname
+							+ tcEndclientname.Replace("'", "''")
 							+ ResourceStringTable.ReadString(386);
 					}
 				}				 
@@ -330,7 +330,7 @@ namespace Turnoverdetails
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lnError = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), "^\\d+").Value, out lnError);
                     }
                 }
 
