@@ -166,7 +166,7 @@ namespace brokerage
                 lcMainstring = string.Empty;
                 if (tcMainstring.Contains("count(distinct"))
                 {
-                    lcMainstring = lcMainstring.Replace("count(distinct", "decode(sign(sum( decode(b.recordtype, 'N',0,1)) ), 1, 0, 1 ) rectype from ");
+                    lcMainstring = tcMainstring.Replace("count(distinct", "decode(sign(sum( decode(b.recordtype, 'N',0,1)) ), 1, 0, 1 ) rectype from ");
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace brokerage
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, "line").Index) > 0)
                     {
-                        lnLinenumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @"line\s+(\d+)").Groups[1].Value, out lnLinenumber);
                     }
                 }
                 loVelmera.gcErrormessage = "Error" + ex.Message + Environment.NewLine + "    At File:" + MethodBase.GetCurrentMethod().Name + " At Line:" + lnLinenumber;
