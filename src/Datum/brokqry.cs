@@ -130,7 +130,7 @@ namespace brokerage
                         else
                         {
                             lcOrderSql = "  order by ";
-                            lcOrderSql += "br.branchcode,party_code, charge, transaction_value,endorsement_number ";
+                            lcOrderSql += "br.branchcode,party_code, transaction_value,endorsement_number ";
                         }
                         lcTableSql += ", BRANCH br, ZONE zn ";
                         if (tnAngleselection == 32 || tnAngleselection == 232 || tnAngleselection == 1032 || tnAngleselection == 1232)
@@ -212,7 +212,7 @@ namespace brokerage
                         }
                         if (tnAngleselection == 1021 || tnAngleselection == 1221 || tnAngleselection == 1020 || tnAngleselection == 1220)
                         {
-                            lcOrderSql += ", invType";
+                            lcOrderSql += ", investortype";
                         }
                         lcOrderSql += ", transaction_value,endorsement_number ";
                         lcTableSql += ", BRANCH br, ZONE zn ";
@@ -280,7 +280,7 @@ namespace brokerage
                                 else
                                 {
                                     lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, CASE WHEN SUBBROKER=BROKER THEN 'STT (Partial)' WHEN SUBBROKER=SHARESUBBROK THEN 'STT (Business Sharing)' ELSE 'STT (Sub Broker)' END as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE";
-                                    lcOrderSql = "  order by br.branchcode,party_code, charge, transaction_value ";
+                                    lcOrderSql = "  order by party_code, charge, transaction_value ";
                                 }
                                 break;
                             case 25:
@@ -428,7 +428,7 @@ namespace brokerage
                             {
                                 lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                             }
-                            lcSelectSql += "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, servicetax as SERVICE_CHARGE";
+                            lcSelectSql += "  , TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, servicetax as SERVICE_CHARGE";
                             lcSelectSql += "  , br.branchcode, br.branchdesc ";
                             lcOrderSql += "  order by ";
                             lcOrderSql += "br.branchcode, ";
@@ -491,7 +491,7 @@ namespace brokerage
                         }
                         if (tnEntireZone == 0)
                         {
-                            lcTableSql += ", BRANCH br ";
+                            lcTableSql += ", BRANCH br, ZONE zn ";
                             lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
                             lcJoinSql += " and tm.branchcode = Gu.parentcode(+) ";
                             lcJoinSql += " and br.zonecode = zn.zonecode ";
@@ -509,6 +509,11 @@ namespace brokerage
                                 lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
                                 lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
                             }
+                        }
+                        else if (tnEntireZone != 0)
+                        {
+                            lcTableSql += ", BRANCH br ";
+                            lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
                         }
                         if (tnEntirebranch == 0)
                         {
@@ -636,7 +641,7 @@ namespace brokerage
                             lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                             lcOrderSql = "  order by ";
                             lcOrderSql += "charge, ";
-                            lcOrderSql += "party_code, transaction_value,endorsement_number ";
+                            lcOrderSql += "party_code, transaction_value ";
                         }
                         else
                         {
@@ -797,7 +802,7 @@ namespace brokerage
                         lcSqlstring += " and br.branchcode = gu.jvmacname(+) AND GU.JVMACCODE is not null " + lcFilterBack;
                         lcSqlstring += " and nvl(cb.refund,0)=0 " + lcFilterBack;
                         lcSqlstring += lcExchangeSql + lcBooktypeSql;
-                        lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry;
+                        lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry + lcZoneSql + lcRegionSql + lcBranchSql;
                         lcSqlstring += tcSubstring + lcFilterSubTree + " " + lcOrderSql;
                         break;
 
@@ -816,7 +821,7 @@ namespace brokerage
                         lcSqlstring += " AND GU.FINANCIALYEAR = " + loVelmera.gnFinancialyear + " ";
                         lcSqlstring += " and br.branchcode = gu.jvmacname(+) AND GU.JVMACCODE is not null " + lcFilterBack;
                         lcSqlstring += " and nvl(cb.refund,0)=0 " + lcFilterBack + lcExchangeSql + lcBooktypeSql;
-                        lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
+                        lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry + lcZoneSql + lcRegionSql + lcBranchSql + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
                         break;
 
                     case 35:
@@ -839,11 +844,11 @@ namespace brokerage
                         lcSqlstring += "  , servicetax as SERVICE_CHARGE ";
                         if (lnzNo == 47 || lnzNo == 55 || lnzNo == 255 || lnzNo == 1055 || lnzNo == 1255)
                         {
-                            lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.ENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
+                            lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.ENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
                         }
                         else
                         {
-                            lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.PRODENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
+                            lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.PRODENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
                         }
                         lcSqlstring += " WHERE TM.VDT BETWEEN To_DATE('" + lcStartdate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND To_DATE('" + lcEnddate + "','DD/MM/YYYY') ";
@@ -854,19 +859,19 @@ namespace brokerage
                         {
                             lcSqlstring += " and br.branchcode = gu.jvmacname(+) AND GU.JVMACCODE is not null " + lcFilterBack;
                             lcSqlstring += " and nvl(cb.refund,0)=0 " + lcFilterBack + lcExchangeSql + lcBooktypeSql;
-                            lcSqlstring += lcSettlementSql + lcFilterFirm + lcProductQry + tcMainstring + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
+                            lcSqlstring += lcSettlementSql + lcFilterFirm + lcProductQry + lcZoneSql + lcRegionSql + lcBranchSql + tcMainstring + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
                         }
                         else if (lnzNo == 47 || lnzNo == 55 || lnzNo == 255 || lnzNo == 1055 || lnzNo == 1255)
                         {
                             lcSqlstring += " and br.branchcode = gu.jvmacname(+) AND GU.JVMACCODE is not null and NOT (CM.STTFLAG ='0' AND TM.TURNOVERTAX>0 AND TM.SERVICETAX=0) " + lcFilterBack;
                             lcSqlstring += " and nvl(cb.refund,0)=0 " + lcFilterBack + lcExchangeSql + lcBooktypeSql;
-                            lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
+                            lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry + lcZoneSql + lcRegionSql + lcBranchSql + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
                         }
                         else
                         {
                             lcSqlstring += " and br.branchcode = gu.jvmacname(+) AND GU.JVMACCODE is not null and NOT (CM.STTFLAG<>'0' AND TM.TURNOVERTAX > 0 AND TM.SERVICETAX=0) " + lcFilterBack;
                             lcSqlstring += " and nvl(cb.refund,0)=0 " + lcFilterBack + lcExchangeSql + lcBooktypeSql;
-                            lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
+                            lcSqlstring += lcSettlementSql + lcFilterFirm + tcMainstring + lcProductQry + lcZoneSql + lcRegionSql + lcBranchSql + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
                         }
                         break;
 
@@ -874,7 +879,7 @@ namespace brokerage
                         lcFilterBack = tcBackend == "4" ? " and nvl(back,'4') ='4' " : "";
                         lcSqlstring = "selECT TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Swach Bharat Cess (Sub.Broker) ' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, ";
                         lcSqlstring += "  TM.SALES_TURNOVER AS TRANSACTION_VALUE, servicetax as SERVICE_CHARGE ";
-                        lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.PRODENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, EXDOCDATE exd ";
+                        lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.PRODENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, EXDOCDATE exd ";
                         lcSqlstring += " WHERE TM.VDT BETWEEN To_DATE('" + lcStartdate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND To_DATE('" + lcEnddate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND TM.DOCNO=T.DOCNO AND TM.DOCTYPE=T.DOCTYPE AND T.PRODUCT=TP.PRODUCTCODE AND TM.PARTY_CODE = CM.PARTY_CODE ";
@@ -910,7 +915,7 @@ namespace brokerage
                     case 1233:
                         lcSqlstring = "selECT " + lcSelectSql;
                         lcSqlstring += "  , servicetax as SERVICE_CHARGE ";
-                        lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.PRODENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD " + lcTableSql;
+                        lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.PRODENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD " + lcTableSql;
                         lcSqlstring += " WHERE TM.VDT BETWEEN To_DATE('" + lcStartdate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND To_DATE('" + lcEnddate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND TM.DOCNO=T.DOCNO AND TM.DOCTYPE=T.DOCTYPE AND T.PRODUCT=TP.PRODUCTCODE AND TM.PARTY_CODE = CM.PARTY_CODE AND TM.DOCNO = cb.endorsementnumber(+) and TM.DOCTYPE = CB.DOCTYPE(+) and CM.PARTY_CODE=CSD.PARTY_CODE(+) ";
@@ -923,7 +928,7 @@ namespace brokerage
                     case 43:
                         lcSqlstring = "selECT " + lcSelectSql;
                         lcSqlstring += "  , servicetax as SERVICE_CHARGE ";
-                        lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.PRODENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
+                        lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.PRODENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
                         lcSqlstring += " WHERE TM.VDT BETWEEN To_DATE('" + lcStartdate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND To_DATE('" + lcEnddate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND TM.DOCNO=T.DOCNO AND TM.DOCTYPE=T.DOCTYPE AND T.PRODUCT=TP.PRODUCTCODE AND TM.PARTY_CODE = CM.PARTY_CODE AND TM.DOCNO = cb.endorsementnumber(+) and TM.DOCTYPE = CB.DOCTYPE(+) and CM.PARTY_CODE=CSD.PARTY_CODE(+) ";
@@ -940,7 +945,7 @@ namespace brokerage
                     case 1234:
                         lcSqlstring = "selECT " + lcSelectSql;
                         lcSqlstring += "  , servicetax as SERVICE_CHARGE ";
-                        lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.PRODENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
+                        lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.PRODENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
                         lcSqlstring += " WHERE TM.VDT BETWEEN To_DATE('" + lcStartdate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND To_DATE('" + lcEnddate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND TM.DOCNO=T.DOCNO AND TM.DOCTYPE=T.DOCTYPE AND T.PRODUCT=TP.PRODUCTCODE AND TM.PARTY_CODE = CM.PARTY_CODE AND TM.DOCNO = cb.endorsementnumber(+) and TM.DOCTYPE = CB.DOCTYPE(+) and CM.PARTY_CODE=CSD.PARTY_CODE(+) ";
@@ -954,7 +959,7 @@ namespace brokerage
                     case 51:
                         lcSqlstring = "selECT " + lcSelectSql;
                         lcSqlstring += "  , servicetax as SERVICE_CHARGE ";
-                        lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.PRODENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
+                        lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.PRODENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
                         lcSqlstring += " WHERE TM.VDT BETWEEN To_DATE('" + lcStartdate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND To_DATE('" + lcEnddate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND TM.DOCNO=T.DOCNO AND TM.DOCTYPE=T.DOCTYPE AND T.PRODUCT=TP.PRODUCTCODE AND TM.PARTY_CODE = CM.PARTY_CODE ";
@@ -968,7 +973,7 @@ namespace brokerage
                     default:
                         lcSqlstring = "selECT " + lcSelectSql;
                         lcSqlstring += "  , servicetax as SERVICE_CHARGE ";
-                        lcSqlstring += " FROM CONTRACTMEMO TM, CONTRACTEXCDETAIL T, telraria.ENDORSE_BROKREPORT CB, CLIENT2 CM, PRODUCTS TP, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD " + lcTableSql;
+                        lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.ENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD " + lcTableSql;
                         lcSqlstring += " WHERE TM.VDT BETWEEN To_DATE('" + lcStartdate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND To_DATE('" + lcEnddate + "','DD/MM/YYYY') ";
                         lcSqlstring += " AND GU.FINANCIALYEAR = " + loVelmera.gnFinancialyear + " ";
@@ -1000,7 +1005,11 @@ namespace brokerage
                 {
                     if (Regex.Match(loError.StackTrace, ".cs").Index > 0)
                     {
-                        lnErrorLine = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(".cs", 0) + 6));
+                        Match loLineMatch = Regex.Match(loError.StackTrace, @"\.cs:line (\d+)");
+                        if (loLineMatch.Success)
+                        {
+                            int.TryParse(loLineMatch.Groups[1].Value, out lnErrorLine);
+                        }
                     }
                 }
                 loVelmera.gcErrormessage = "Error Message: " + loError.Message + "; Method Name:" + MethodBase.GetCurrentMethod().Name + "; lnErrorLine  = " + lnErrorLine;
