@@ -126,8 +126,8 @@ namespace tranpluspos
 				#region ClientCode
 				if (!string.IsNullOrEmpty(tcStartclientcode) && !string.IsNullOrEmpty(tcEndclientcode))
 				{
-                    lcActiveclientstring = string.Concat(lcActiveclientstring, ResourceStringTable.ReadString(2386775), tcStartclientcode, ResourceStringTable.ReadString(993180), tcEndclientcode, ResourceStringTable.ReadString(386));
-                    lcContractstring = string.Concat(lcContractstring, ResourceStringTable.ReadString(1855721), tcStartclientcode, ResourceStringTable.ReadString(993082), tcEndclientcode, ResourceStringTable.ReadString(386));
+                    lcActiveclientstring = string.Concat(lcActiveclientstring, ResourceStringTable.ReadString(2386775), tcStartclientcode.Replace("'", "''"), ResourceStringTable.ReadString(993180), tcEndclientcode.Replace("'", "''"), ResourceStringTable.ReadString(386));
+                    lcContractstring = string.Concat(lcContractstring, ResourceStringTable.ReadString(1855721), tcStartclientcode.Replace("'", "''"), ResourceStringTable.ReadString(993082), tcEndclientcode.Replace("'", "''"), ResourceStringTable.ReadString(386));
 				}
 				#endregion
 
@@ -136,8 +136,8 @@ namespace tranpluspos
 				{
 					if (!string.IsNullOrEmpty(tcEndclientname))
 					{
-                        lcActiveclientstring = string.Concat(lcActiveclientstring, ResourceStringTable.ReadString(286530), tcStartclientname, ResourceStringTable.ReadString(286577), tcEndclientname, ResourceStringTable.ReadString(386));
-                        lcContractstring = string.Concat(lcContractstring, ResourceStringTable.ReadString(286530), tcStartclientname, ResourceStringTable.ReadString(286577), tcEndclientname, ResourceStringTable.ReadString(386));
+                        lcActiveclientstring = string.Concat(lcActiveclientstring, ResourceStringTable.ReadString(286530), tcStartclientname.Replace("'", "''"), ResourceStringTable.ReadString(286577), tcEndclientname.Replace("'", "''"), ResourceStringTable.ReadString(386));
+                        lcContractstring = string.Concat(lcContractstring, ResourceStringTable.ReadString(286530), tcStartclientname.Replace("'", "''"), ResourceStringTable.ReadString(286577), tcEndclientname.Replace("'", "''"), ResourceStringTable.ReadString(386));
 					}
 				}
                 #endregion
@@ -936,7 +936,7 @@ namespace tranpluspos
 				{
 					if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
 					{
-                        ln_linenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), @"^\d+").Value, out ln_linenumber);
 					}
 				}
 
