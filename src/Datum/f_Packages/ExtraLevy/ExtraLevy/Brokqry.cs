@@ -228,7 +228,7 @@ namespace brokerage
                         {
                             lcwhere_clause = ResourceStringTable.ReadString(295606) + tnStartsettlement + ResourceStringTable.ReadString(13298);
                         }
-                        lcwhere_clause5 = ResourceStringTable.ReadString(295673) + tnStartsettlement + ResourceStringTable.ReadString(13298);
+                        lcwhere_clause5 = lcwhere_clause5 + ResourceStringTable.ReadString(295673) + tnStartsettlement + ResourceStringTable.ReadString(13298);
                     }
                     else
                     {
@@ -622,8 +622,7 @@ namespace brokerage
                 {
                     if ((Regex.Match(loError.StackTrace, ResourceStringTable.ReadString(16693)).Index) > 0)
                     {
-                        tnErrorno = Convert.ToInt32(loError.StackTrace.Substring(
-                            loError.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        int.TryParse(Regex.Match(loError.StackTrace, @"line\s+(\d+)").Groups[1].Value, out tnErrorno);
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loError.Message + System.Environment.NewLine +
