@@ -103,7 +103,7 @@ namespace financialstatement
                 }
                 if (tnIgnoreExchange == 1)
                 {
-                    lcIgnoreExchStmt = " where (work." + lcFldDatecontractclose
+                    lcIgnoreExchStmt = " and (work." + lcFldDatecontractclose
                                      + ")=TIMESTAMP('9999-12-31 00:00:00') and (work." + lcFlddateflightopen
                                      + ")=TIMESTAMP('9999-12-31 00:00:00') and (work." + lcFldofflinecommdate
                                      + ")=TIMESTAMP('9999-12-31 00:00:00') and (work." + lcFldonlinecommdate
@@ -118,7 +118,7 @@ namespace financialstatement
                                      + ")=TIMESTAMP('9999-12-31 00:00:00') and (work." + lcFldformoneffdate
                                      + ")=TIMESTAMP('9999-12-31 00:00:00') and (work." + lcFldeffectivedt
                                      + ")=TIMESTAMP('9999-12-31 00:00:00') and (work." + lcFldexpdaccountingdt
-                                     + "')";
+                                     + ")=TIMESTAMP('9999-12-31 00:00:00')";
                 }
 
                 lcSubbranchdec = string.Empty;
@@ -132,7 +132,7 @@ namespace financialstatement
                         lnSubBalsheetrequired = true;
                         if (loVelmera.gnSubho == 1)
                         {
-                            lcSubbranchdec = "(";
+                            lcSubbranchdec = " and (";
                             for (lnSubbrcnt = 0; lnSubbrcnt <= loVelmera.gaSubbranchho.Length - 1; lnSubbrcnt++)
                             {
                                 lcSubbranchdec = lcSubbranchdec + "(fndealercode='" + loVelmera.gaSubbranchho[lnSubbrcnt] + "')";
@@ -234,27 +234,27 @@ namespace financialstatement
                         lcCommand = lcCommand + ".ledgername end) as ledgername,(case when (select count(*) from ldledgers where ldledgers.ledgercode = " + lcFinanceview;
                         lcCommand = lcCommand + ".ledgercode) > 0 then 1 else 0 end) as ledgerfound from " + lcFinanceview;
                         lcCommand = lcCommand + ",work where work.lnref = 1";
-                        lcCommand = lcCommand + " and incmstmtviewall.balsheetty in ('D','U')";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".balsheetty in ('D','U')";
                         if (lnSubBalsheetrequired)
                         {
-                            lcCommand = lcCommand + " and incmstmtviewall.fndealercode <> 'CMAIN01'";
+                            lcCommand = lcCommand + " and " + lcFinanceview + ".fndealercode <> 'CMAIN01'";
                         }
-                        lcCommand = lcCommand + " and incmstmtviewall.debitamount + incmstmtviewall.creditamount <> 0";
-                        lcCommand = lcCommand + " and incmstmtviewall.balsheetty <> 'X'";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".debitamount + " + lcFinanceview + ".creditamount <> 0";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".balsheetty <> 'X'";
                         if (lnSubBalsheetrequired)
                         {
-                            lcCommand = lcCommand + " and incmstmtviewall.fndealercode is not null";
+                            lcCommand = lcCommand + " and " + lcFinanceview + ".fndealercode is not null";
                         }
-                        lcCommand = lcCommand + " and incmstmtviewall.description is not null";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".description is not null";
                         if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9)
                         {
-                            lcCommand = lcCommand + " and incmstmtviewall.belvevikcode is not null";
+                            lcCommand = lcCommand + " and " + lcFinanceview + ".belvevikcode is not null";
                         }
-                        lcCommand = lcCommand + " " + lcStmt + lcFirmStmt + ",";
-                        lcCommand = lcCommand + tcMainstring + "," + tcSubstring + "," + lcIgnoreExchStmt + ",";
-                        lcCommand = lcCommand + lcExchStmt + "," + lcSubbranchdec + "," + lcBranchStmt + ",";
+                        lcCommand = lcCommand + " " + lcStmt + lcFirmStmt;
+                        lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
+                        lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
                         lcCommand = lcCommand + ") incmstmt where finyear = " + loVelmera.gnFinancialyear;
-                        if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9)
+                        if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9) && !string.IsNullOrEmpty(lcFinacialdec))
                         {
                             lcCommand = lcCommand + " and " + lcFinacialdec;
                         }
@@ -273,10 +273,10 @@ namespace financialstatement
                             {
                                 lcCommand = lcCommand + " and incmstmtviewall.belvevikcode is not null";
                             }
-                            lcCommand = lcCommand + " " + lcStmt1 + lcFirmStmt + ",";
-                            lcCommand = lcCommand + tcMainstring + "," + tcSubstring + "," + lcIgnoreExchStmt + ",";
-                            lcCommand = lcCommand + lcExchStmt + "," + lcSubbranchdec + "," + lcBranchStmt + ",";
-                            if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9)
+                            lcCommand = lcCommand + " " + lcStmt1 + lcFirmStmt;
+                            lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
+                            lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
+                            if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9) && !string.IsNullOrEmpty(lcFinacialdec))
                             {
                                 lcCommand = lcCommand + " and " + lcFinacialdec;
                             }
@@ -305,23 +305,23 @@ namespace financialstatement
                         lcCommand = lcCommand + ".ledgername end) as ledgername,(case when (select count(*) from ldledgers where ldledgers.ledgercode = " + lcFinanceview;
                         lcCommand = lcCommand + ".ledgercode) > 0 then 1 else 0 end) as ledgerfound from " + lcFinanceview;
                         lcCommand = lcCommand + ",work where work.lnref = 1";
-                        lcCommand = lcCommand + " and incmstmtviewall.balsheetty in ('I','E')";
-                        lcCommand = lcCommand + " and incmstmtviewall.debitamount + incmstmtviewall.creditamount <> 0";
-                        lcCommand = lcCommand + " and incmstmtviewall.sortcolumn is not null";
-                        lcCommand = lcCommand + " and incmstmtviewall.description is not null";
-                        lcCommand = lcCommand + " and incmstmtviewall.ledgercode is not null";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".balsheetty in ('I','E')";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".debitamount + " + lcFinanceview + ".creditamount <> 0";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".sortcolumn is not null";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".description is not null";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".ledgercode is not null";
                         if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19)
                         {
-                            lcCommand = lcCommand + " and incmstmtviewall.belvevikcode is not null";
+                            lcCommand = lcCommand + " and " + lcFinanceview + ".belvevikcode is not null";
                         }
-                        lcCommand = lcCommand + " " + lcStmt + lcFirmStmt + ",";
-                        lcCommand = lcCommand + tcMainstring + "," + tcSubstring + "," + lcIgnoreExchStmt + ",";
-                        lcCommand = lcCommand + lcExchStmt + "," + lcSubbranchdec + "," + lcBranchStmt + ",";
+                        lcCommand = lcCommand + " " + lcStmt + lcFirmStmt;
+                        lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
+                        lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
                         lcCommand = lcCommand + ") incmstmt";
                         lcCommand = lcCommand + " where finyear in (" + loVelmera.gnFinancialyear + ",";
                         lcCommand = lcCommand + " 0)";
                         lcCommand = lcCommand + " and finyear = " + loVelmera.gnFinancialyear;
-                        if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19)
+                        if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19) && !string.IsNullOrEmpty(lcFinacialdec))
                         {
                             lcCommand = lcCommand + " and " + lcFinacialdec;
                         }
@@ -336,13 +336,13 @@ namespace financialstatement
                             {
                                 lcCommand = lcCommand + " and incmstmtviewall.belvevikcode is not null";
                             }
-                            lcCommand = lcCommand + " " + lcStmt1 + lcFirmStmt + ",";
-                            lcCommand = lcCommand + tcMainstring + "," + tcSubstring + "," + lcIgnoreExchStmt + ",";
-                            lcCommand = lcCommand + lcExchStmt + "," + lcSubbranchdec + "," + lcBranchStmt + ",";
+                            lcCommand = lcCommand + " " + lcStmt1 + lcFirmStmt;
+                            lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
+                            lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
                             lcCommand = lcCommand + ") incmstmt";
                             lcCommand = lcCommand + " where finyear in (" + loVelmera.gnFinancialyear + ",";
                             lcCommand = lcCommand + " 0)";
-                            if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19)
+                            if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19) && !string.IsNullOrEmpty(lcFinacialdec))
                             {
                                 lcCommand = lcCommand + " and " + lcFinacialdec;
                             }
@@ -362,14 +362,14 @@ namespace financialstatement
                         lcCommand = lcCommand + ".ledgername end) as ledgername,(case when (select count(*) from ldledgers where ldledgers.ledgercode = " + lcFinanceview;
                         lcCommand = lcCommand + ".ledgercode) > 0 then 1 else 0 end) as ledgerfound from " + lcFinanceview;
                         lcCommand = lcCommand + ",work where work.lnref = 1";
-                        lcCommand = lcCommand + " and incmstmtviewall.debitamount + incmstmtviewall.creditamount <> 0";
-                        lcCommand = lcCommand + " and incmstmtviewall.description is not null";
-                        lcCommand = lcCommand + " and incmstmtviewall.fndealercode is not null";
-                        lcCommand = lcCommand + " " + lcStmt + lcFirmStmt + ",";
-                        lcCommand = lcCommand + tcMainstring + "," + tcSubstring + "," + lcIgnoreExchStmt + ",";
-                        lcCommand = lcCommand + lcExchStmt + "," + lcSubbranchdec + "," + lcBranchStmt + ",";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".debitamount + " + lcFinanceview + ".creditamount <> 0";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".description is not null";
+                        lcCommand = lcCommand + " and " + lcFinanceview + ".fndealercode is not null";
+                        lcCommand = lcCommand + " " + lcStmt + lcFirmStmt;
+                        lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
+                        lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
                         lcCommand = lcCommand + ") incmstmt where finyear = " + loVelmera.gnFinancialyear;
-                        lcCommand = lcCommand + " and " + lcFinacialdec;
+                        lcCommand = lcCommand + (string.IsNullOrEmpty(lcFinacialdec) ? "" : " and " + lcFinacialdec);
                         lcCommand = lcCommand + " and finyear in (" + loVelmera.gnFinancialyear + ",";
                         lcCommand = lcCommand + " 0)";
                         /* Adding these values for Prior Period Component */
@@ -380,10 +380,10 @@ namespace financialstatement
                             lcCommand = lcCommand + " from incmstmtviewall,work where work.lnref = 1";
                             lcCommand = lcCommand + " and incmstmtviewall.description is not null";
                             lcCommand = lcCommand + " and incmstmtviewall.fndealercode is not null";
-                            lcCommand = lcCommand + " " + lcStmt1 + lcFirmStmt + ",";
-                            lcCommand = lcCommand + tcMainstring + "," + tcSubstring + "," + lcIgnoreExchStmt + ",";
-                            lcCommand = lcCommand + lcExchStmt + "," + lcSubbranchdec + "," + lcBranchStmt + ",";
-                            lcCommand = lcCommand + ") incmstmt where " + lcFinacialdec;
+                            lcCommand = lcCommand + " " + lcStmt1 + lcFirmStmt;
+                            lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
+                            lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
+                            lcCommand = lcCommand + ") incmstmt where " + (string.IsNullOrEmpty(lcFinacialdec) ? "1=1" : lcFinacialdec);
                             lcCommand = lcCommand + " and finyear in (" + loVelmera.gnFinancialyear + ",";
                             lcCommand = lcCommand + " 0))";
                             lcCommand = lcCommand + ") incmstmtprior)";
@@ -442,7 +442,7 @@ namespace financialstatement
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "datumcal").Index > 0)
                     {
-                        lnmessageno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("datumcal, line ", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("datumcal", 0)), "\\d+").Value, out lnmessageno);
                     }
                 }
 
