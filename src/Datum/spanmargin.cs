@@ -348,7 +348,12 @@ namespace spanmargin
                                                                 lnTotalspan = lnTotalspan + Convert.ToDouble(ldtblclientspan.Rows[lnJ][ResourceStringTable.ReadString(2109435)]);
                                                                 lnTotalexposure = lnTotalexposure + Convert.ToDouble(ldtblclientspan.Rows[lnJ][ResourceStringTable.ReadString(2109369)]);
                                                             }
-                                                            DataRow ldrReverse = ldtblclientmargin.NewRow();
+                                                            DataRow ldrReverse = ldtblclientmargin.Rows.Find(ldtblclientmst.Rows[lnI][ResourceStringTable.ReadString(171164)]);
+                                                            Boolean lbNewreverse = ldrReverse == null;
+                                                            if (lbNewreverse)
+                                                            {
+                                                                ldrReverse = ldtblclientmargin.NewRow();
+                                                            }
                                                             ldrReverse[ResourceStringTable.ReadString(169592)] = tcExchangecode;
                                                             ldrReverse[ResourceStringTable.ReadString(171164)] = ldtblclientmst.Rows[lnI][ResourceStringTable.ReadString(171164)];
                                                             ldrReverse[ResourceStringTable.ReadString(2111940)] = lnTotalspan + lnTotalexposure;
@@ -357,7 +362,10 @@ namespace spanmargin
                                                             ldrReverse[ResourceStringTable.ReadString(2112048)] = 0;
                                                             ldrReverse[ResourceStringTable.ReadString(286051)] = ldtblclientmst.Rows[lnI][ResourceStringTable.ReadString(286051)];
                                                             ldrReverse[ResourceStringTable.ReadString(285743)] = 0;
-                                                            ldtblclientmargin.Rows.Add(ldrReverse);
+                                                            if (lbNewreverse)
+                                                            {
+                                                                ldtblclientmargin.Rows.Add(ldrReverse);
+                                                            }
                                                         }
                                                     }
                                                 }
@@ -658,7 +666,7 @@ namespace spanmargin
                                                                     }
                                                                     else
                                                                     {
-                                                                        lnvaluesettled = lnnetbenval;
+                                                                        lnvaluesettled = lnnetbenval / ldt_row.Length;
                                                                     }
 
                                                                     Double mymultiply = 0;
@@ -876,7 +884,7 @@ namespace spanmargin
                                                 lcCmd.BindByName = true;
                                                 lcCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumbersc.Count);
                                                 OracleParameter Oraclecscripcode = new OracleParameter(ResourceStringTable.ReadString(1928264), OracleDbType.Char, 10, ParameterDirection.Input);
-                                                OracleParameter Oraclecisincode = new OracleParameter(ResourceStringTable.ReadString(2126427), OracleDbType.Char, 10, ParameterDirection.Input);
+                                                OracleParameter Oraclecisincode = new OracleParameter(ResourceStringTable.ReadString(2126427), OracleDbType.Char, 12, ParameterDirection.Input);
                                                 OracleParameter Oraclenspanvaluesc = new OracleParameter(ResourceStringTable.ReadString(2125866), OracleDbType.Double, 1, ParameterDirection.Input);
                                                 OracleParameter Oraclenexposurevaluesc = new OracleParameter(ResourceStringTable.ReadString(2125893), OracleDbType.Double, 1, ParameterDirection.Input);
                                                 Oraclecfirmnumber.Value = lcsavecfirmnumbersc.ToArray();
@@ -1030,7 +1038,7 @@ namespace spanmargin
                     if (Regex.IsMatch(e.StackTrace, "(Line )([0-9]*?)"))
                     {
                         if (Regex.Match(e.StackTrace, "(Line )([0-9]*?)").Index > 0)
-                            ErrorCode = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("Line", 0) + 6));
+                            ErrorCode = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf("Line", 0) + 5)));
                     }
                     loVelmeRa.gcErrormessage = "Error:" + e.Message + Environment.NewLine + "...Function Name : " + MethodBase.GetCurrentMethod().Name + "...Error Code : " + ErrorCode;
                     loVelmeRa.WriteToErrorLog("caltradingapprovsal", e.StackTrace, loVelmeRa.gcErrormessage, loVelmeRa.gcFirmnumber, loVelmeRa.gcUserid, lcSql + "  " + lcRowentryerrormessage);                       
