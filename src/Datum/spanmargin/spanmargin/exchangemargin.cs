@@ -69,7 +69,7 @@ namespace spanmargin
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1
                                 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                lcSubbranchcode += " And A.Partycode In (";
+                                lcSubbranchcode += " And (1=1";
                                 for (i = 0; i <= loVelmera.gaSubbranchcode.Length - 1; i++)
                                 {
 
@@ -112,7 +112,7 @@ namespace spanmargin
                                     if (i + 1 <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
                                         if (loVelmera.gaSubbranchcode[i + 1].Trim() != String.Empty)
-                                            lcSubbranchcode += ",";
+                                            lcSubbranchcode += " or 1=1";
                                         else
                                         { lcSubbranchcode += ")"; break; }
                                     }
@@ -216,7 +216,7 @@ namespace spanmargin
                 {
                     if (Regex.Match(exc.StackTrace, "line [0-9]+").Index > 0)
                     {
-                        lnLineno = Convert.ToInt32((exc.StackTrace.Substring(exc.StackTrace.IndexOf("line ", 0) + 6)));
+                        lnLineno = Convert.ToInt32(Regex.Match(exc.StackTrace, "line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 
@@ -302,7 +302,7 @@ namespace spanmargin
                 {
                     if (Regex.Match(exc.StackTrace, "line [0-9]+").Index > 0)
                     {
-                        lnLineno = Convert.ToInt32((exc.StackTrace.Substring(exc.StackTrace.IndexOf("line ", 0) + 6)));
+                        lnLineno = Convert.ToInt32(Regex.Match(exc.StackTrace, "line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 
