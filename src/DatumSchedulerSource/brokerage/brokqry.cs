@@ -86,7 +86,7 @@ namespace brokerage
 									}
 									else if (loVelmera.gnCrossdealerfilter == 1)
 									{
-										lcsubbranch = lcsubbranch + " DT_I_USERMASTER.DEALERCODE LIKE '" + loVelmera.gaSubbranchcode[iterator] + "' OR DT_I_USERMASTER.CURDEALERCODE ='" + loVelmera.gaSubbranchcode[iterator] + "%'";
+										lcsubbranch = lcsubbranch + " DT_I_USERMASTER.DEALERCODE LIKE '" + loVelmera.gaSubbranchcode[iterator] + "' OR DT_I_USERMASTER.CURDEALERCODE LIKE '" + loVelmera.gaSubbranchcode[iterator] + "%'";
 									}
 									else if (loVelmera.gnTeamleaderfilter == 1)
 									{
@@ -123,11 +123,11 @@ namespace brokerage
 				}
 				if (! string.IsNullOrWhiteSpace(tcExchangecode))
 				{
-					lcexchangecondition = " AND DT_I_MDTAN.BK_NSECODE IN ('" + tcExchangecode.Replace("_", "','") + "') ";
+					lcexchangecondition = " AND DT_I_MDTAN.BK_NSECODE IN ('" + tcExchangecode.Replace("'", "''").Replace("_", "','") + "') ";
 				}
 				if (! string.IsNullOrWhiteSpace(tcBooktypecode))
 				{
-					lcbooktypecondition = (tnEntireexchange == 0 && tnEntirebooktype == 0 ? " AND DT_I_MDTAN.SEGMENT IN ('" + tcBooktypecode.Replace("_", "','") + "') " : "");
+					lcbooktypecondition = (tnEntireexchange == 0 && tnEntirebooktype == 0 ? " AND DT_I_MDTAN.SEGMENT IN ('" + tcBooktypecode.Replace("'", "''").Replace("_", "','") + "') " : "");
 				}
 				
 				lcsettlementcondition = "";
@@ -146,7 +146,7 @@ namespace brokerage
 					}
 				}
 				
-				lcfirmnumbercondition = (tnIgnorefirmnumber == 0 ? " AND DT_I_USERMASTER.FIRMNUMBER LIKE '" + loVelmera.gcFirmnumber + "%'" : " AND DT_I_USERMASTER.FIRMNUMBER IN ('" + tcFirmFilter.Replace("_", "','") + "') ");
+				lcfirmnumbercondition = (tnIgnorefirmnumber == 0 ? " AND DT_I_USERMASTER.FIRMNUMBER LIKE '" + loVelmera.gcFirmnumber + "%'" : " AND DT_I_USERMASTER.FIRMNUMBER IN ('" + tcFirmFilter.Replace("'", "''").Replace("_", "','") + "') ");
 				lctransactiondate = "";
 				switch(tcTransactiontype)
 				{
@@ -171,22 +171,22 @@ namespace brokerage
 				string lcregioncondition = string.Empty;
 				if (tnEntireZone == 0)
 				{
-					lczonecondition = " AND DT_I_USERMASTER.ZONE IN ('" + tcZonefilter.Replace("_", "','") + "') ";
+					lczonecondition = " AND DT_I_USERMASTER.ZONE IN ('" + tcZonefilter.Replace("'", "''").Replace("_", "','") + "') ";
 				}
 				if (tnEntireregion == 0)
 				{
 					if (tnEntireZone == 0)
 					{
-						lcregioncondition = " AND DT_I_USERMASTER.REGION IN ('" + tcRegionfilter.Replace("_", "','") + "') ";
+						lcregioncondition = " AND DT_I_USERMASTER.REGION IN ('" + tcRegionfilter.Replace("'", "''").Replace("_", "','") + "') ";
 					}
 					else
 					{
-						lcregioncondition = " AND DT_I_USERMASTER.REGION IN ('" + tcRegionfilter.Replace("_", "','") + "') ";
+						lcregioncondition = " AND DT_I_USERMASTER.REGION IN ('" + tcRegionfilter.Replace("'", "''").Replace("_", "','") + "') ";
 					}
 				}
 				if (tnEntirebranch == 0)
 				{
-					lcwhereclausebranch = lcwhereclausebranch + " AND DT_I_USERMASTER.BRANCHID IN ('" + tcBranchfilter.Replace("_", "','") + "') ";
+					lcwhereclausebranch = lcwhereclausebranch + " AND DT_I_USERMASTER.BRANCHID IN ('" + tcBranchfilter.Replace("'", "''").Replace("_", "','") + "') ";
 				}
 				switch(tnAngleselection)
 				{
@@ -200,8 +200,8 @@ namespace brokerage
 						cSqlstring = AppendSubbrokerageParts(cSqlstring, 727054, 339208, 339293, 339378, 339469, 339564, 339653, 339746, 339849, 339960, 340079, 340172, 340269, 340366, 340461, 727151, 727266, 727307, 341245, 341206, 727424, 727517, 727588, 727307, 727627, 341206, 341245, 727722, 727266, 727797, 727627, 728019, 341245, 728064, 340896, 728129, 727627, 728019, 341245, 728353, 340896, 728418, 727627, 728019, 341245, 728744, 340896, 728815, 727627, 728019, 341245, 729143, 560848, 729216, 729540, 729633, 473706, 729676, 729751, 729790, 729540, 424591, 473706, 730118, 730193, 730331, 730503, 730628);
 						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(39287) + loVelmera.gnFinancialyear;
 						cSqlstring = AppendSubbrokerageParts(cSqlstring, 730745, 730868);
-						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(730975) + tdStartdate.ToString("dd-MMM-yyyy") + Brokerage.ResourceStringTable.ReadString(314563);
-						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(731074) + tdEnddate.ToString("dd-MMM-yyyy") + Brokerage.ResourceStringTable.ReadString(314563);
+						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(730975) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.ResourceStringTable.ReadString(314563);
+						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(731074) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.ResourceStringTable.ReadString(314563);
 						cSqlstring = AppendSubbrokerageParts(cSqlstring, 731173, 731288, 731403, 40223, 731526);
 						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(40581) + lczonecondition + lcregioncondition + lcwhereclausebranch + tcMainstring;
 						cSqlstring = cSqlstring + lctransactiondate + lcsubbranch + lcexchangecondition + lcbooktypecondition + lcsettlementcondition;
@@ -229,8 +229,8 @@ namespace brokerage
 						cSqlstring = AppendSubbrokerageParts(cSqlstring, 733109, 733234);
 						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(733353) + loVelmera.gnFinancialyear;
 						cSqlstring = AppendSubbrokerageParts(cSqlstring, 730745, 730868);
-						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(730975) + tdStartdate.ToString("dd-MMM-yyyy") + Brokerage.ResourceStringTable.ReadString(314563);
-						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(731074) + tdEnddate.ToString("dd-MMM-yyyy") + Brokerage.ResourceStringTable.ReadString(314563);
+						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(730975) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.ResourceStringTable.ReadString(314563);
+						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(731074) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.ResourceStringTable.ReadString(314563);
 						cSqlstring = AppendSubbrokerageParts(cSqlstring, 731173, 731288, 731403, 40223, 731526);
 						cSqlstring = cSqlstring + Brokerage.ResourceStringTable.ReadString(40581) + lczonecondition + lcregioncondition + lcwhereclausebranch;
 						cSqlstring = cSqlstring + lctransactiondate + lcsubbranch + lcexchangecondition + lcbooktypecondition + lcsettlementcondition;
