@@ -171,6 +171,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 {
                     if (!string.IsNullOrEmpty(tcEndclientcode))
                     {
+                        tcStartclientcode = tcStartclientcode.Replace("'", "''");
+                        tcEndclientcode = tcEndclientcode.Replace("'", "''");
                         lcPartyfilter = lcPartyfilter + ResourceStringTable.ReadString(993035) + tcStartclientcode + ResourceStringTable.ReadString(993082) + tcEndclientcode + ResourceStringTable.ReadString(1158);
                         lcSrpartyfilter = lcSrpartyfilter + ResourceStringTable.ReadString(993129) + tcStartclientcode + ResourceStringTable.ReadString(993180) + tcEndclientcode + ResourceStringTable.ReadString(1158);
                         lcValuefilter = lcValuefilter + ResourceStringTable.ReadString(993231) + tcStartclientcode + ResourceStringTable.ReadString(993278) + tcEndclientcode + ResourceStringTable.ReadString(1158);
@@ -182,6 +184,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 }
                 if (!string.IsNullOrEmpty(tcScripfilter))
                 {
+                    tcScripfilter = tcScripfilter.Replace("'", "''");
                     lcPartyfilter = lcPartyfilter + ResourceStringTable.ReadString(776274) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776319)) + ResourceStringTable.ReadString(1158);
                     lcSrpartyfilter = lcSrpartyfilter + ResourceStringTable.ReadString(776362) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776411)) + ResourceStringTable.ReadString(1158);
                     lcValuefilter = lcValuefilter + ResourceStringTable.ReadString(993745) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(993792)) + ResourceStringTable.ReadString(1158);
@@ -194,6 +197,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 {
                     if (!string.IsNullOrEmpty(tcEndscripcode))
                     {
+                        tcStartscripcode = tcStartscripcode.Replace("'", "''");
+                        tcEndscripcode = tcEndscripcode.Replace("'", "''");
                         lcPartyfilter = lcPartyfilter + ResourceStringTable.ReadString(994247) + tcStartscripcode + ResourceStringTable.ReadString(994294) + tcEndscripcode + ResourceStringTable.ReadString(1158);
                         lcSrpartyfilter = lcSrpartyfilter + ResourceStringTable.ReadString(994341) + tcStartscripcode + ResourceStringTable.ReadString(994392) + tcEndscripcode + ResourceStringTable.ReadString(1158);
                         lcValuefilter = lcValuefilter + ResourceStringTable.ReadString(994443) + tcStartscripcode + ResourceStringTable.ReadString(994490) + tcEndscripcode + ResourceStringTable.ReadString(1158);
@@ -873,7 +878,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 {
                     if (Regex.Match(loException.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lnLinenumber = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        int.TryParse(Regex.Match(loException.StackTrace.Substring(loException.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), "\\d+").Value, out lnLinenumber);
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loException.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLinenumber;
