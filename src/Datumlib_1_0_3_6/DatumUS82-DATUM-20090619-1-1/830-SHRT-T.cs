@@ -183,7 +183,7 @@ namespace Shortage
                 lcSqlselect = lcSqlselect + ResourceStringTable.ReadString(22182) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 lcSqlselect = lcSqlselect + ResourceStringTable.ReadString(1953488);
 
-                lcSqlselect = lcSqlselect + ResourceStringTable.ReadString(1953593) + tcInternalfilter + lcSubmainstring;
+                lcSqlselect = lcSqlselect + ResourceStringTable.ReadString(1953593) + tcInternalfilter + lcSubmainstring + lcSubinternalfilter;
 
                 lcSqlselect = lcSqlselect + ResourceStringTable.ReadString(1953690);
                 lcSqlselect = lcSqlselect + ResourceStringTable.ReadString(1953801);
