@@ -1103,7 +1103,7 @@ namespace tranpluspos
                 int lineNumber = 0;
                 if (Regex.IsMatch(error.StackTrace, ResourceStringTable.ReadString(16693)) && (Regex.Match(error.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0))
                 {
-                    lineNumber = Convert.ToInt32(error.StackTrace.Substring(error.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                    int.TryParse(Regex.Match(error.StackTrace.Substring(error.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), "\\d+").Value, out lineNumber);
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + error.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + Convert.ToString(lineNumber);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
