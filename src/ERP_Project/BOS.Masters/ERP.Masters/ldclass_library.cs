@@ -146,7 +146,7 @@ namespace Velmera
                 linenum = 0;
                 if (Regex.IsMatch(ex.StackTrace, "\\d+\\r"))
                     if (Conversion.Val(Regex.Match(ex.StackTrace, "\\d+\\r").Index) > 0)
-                        linenum = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("Line", 0) + 6));
+                        linenum = Convert.ToInt32(Regex.Match(ex.StackTrace, "\\d+\\r").Value.Trim());
                 gcErrormessage = "Error occured while Converting" + ex.Message + Environment.NewLine + " In Method : " + MethodBase.GetCurrentMethod().Name + " Line No: " + linenum;
 
                 if (gcConn.State == ConnectionState.Open)
