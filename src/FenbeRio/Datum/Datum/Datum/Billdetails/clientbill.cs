@@ -281,7 +281,7 @@ namespace Billdetails
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, ResourceStringTable.ReadString(16693)).Index) > 0)
                     {
-                        i = System.Convert.ToInt32((err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 6)));
+                        i = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 5)));
                     }
                 }
 
