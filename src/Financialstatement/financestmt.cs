@@ -74,7 +74,7 @@ namespace financialstatement
 
                 lcBranchmstbranchcodefilter = "";
                 lcSubfamilyfilter = "";
-                lcClientnamefilter = "";
+                lcClientnamefilter = tcClientnamefilter;
 
 
 
