@@ -976,7 +976,11 @@ namespace brokerage
                 lcSettlementnostring = "";
                 if (tnEntireexchange == 0 && tnEntirebooktype == 0)
                 { // checkin for exchange and book type code
-                    if (tnStartsettlement == tnEndSettlement)
+                    if (tnStartsettlement == 0 && tnEndSettlement == 0)
+                    {
+                        lcSettlementnostring = "";
+                    }
+                    else if (tnStartsettlement == tnEndSettlement)
                     {
                         lcSettlementnostring = ResourceStringTable.ReadString(295673) + tnStartsettlement + ResourceStringTable.ReadString(13298);
                     }
@@ -1455,7 +1459,7 @@ namespace brokerage
                 {
                     if (Regex.Match(loE.StackTrace, "Line").Index > 0)
                     {
-                        vnlinenumber = Convert.ToInt32(loE.StackTrace.Substring(loE.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        int.TryParse(Regex.Match(loE.StackTrace, @"line\s+(\d+)").Groups[1].Value, out vnlinenumber);
                     }
                 } // error line no
                 loVelmera.gcErrormessage = "Error is= " + loE.Message + Environment.NewLine + "Error in Method= " + MethodBase.GetCurrentMethod().Name + "Error on Line No=  " + vnlinenumber;
