@@ -177,9 +177,9 @@ namespace Billdetails
 
                     if (tnPrintbouncedcontract == 1)
                     {
-                        lcBounceaddquery = " and (clientdatafull.clientstatus = 0 and clientdatafull.subscriberstat in ('EV','IV') " + " and (clientdatafull.dighseponln not in('Y','P') or nvl(trim(clientdatafull.chfromad),'N') !='Y'))" + tcClientfilter.Replace("'", "''") + "%'";
+                        lcBounceaddquery = " and (clientdatafull.clientstatus = 0 and clientdatafull.subscriberstat in ('EV','IV') " + " and (clientdatafull.dighseponln not in('Y','P') or nvl(trim(clientdatafull.chfromad),'N') !='Y'))";
                         lcRejectquery = lcRejectquery + " and clientdatafull.subscriberstat in('EV','IV')";
-                        lcRejectquery = lcRejectquery + " and clientdatafull.firmnumber = " + loVelmera.gcFirmnumber + "'";
+                        lcRejectquery = lcRejectquery + " and clientdatafull.firmnumber = '" + loVelmera.gcFirmnumber + "'";
                         lcRejectquery = lcRejectquery + ResourceStringTable.ReadString(287107);
                         lcRejectquery = lcRejectquery + ResourceStringTable.ReadString(287182);
                         lcRejectquery = lcRejectquery + tcDigitalfilter + ResourceStringTable.ReadString(13298) + lcBounceaddquery;
@@ -191,9 +191,9 @@ namespace Billdetails
                     }
                     else if(tnOnlyfailures == 1)
                     {
-                        lcBounceaddquery = " and (clientdatafull.clientstatus = 0 and clientdatafull.subscriberstat in ('EV','IV') " + " and (clientdatafull.dighseponln not in('Y','P') or nvl(trim(clientdatafull.chfromad),'N') !='Y'))" + tcClientfilter.Replace("'", "''") + "%'";
+                        lcBounceaddquery = " and (clientdatafull.clientstatus = 0 and clientdatafull.subscriberstat in ('EV','IV') " + " and (clientdatafull.dighseponln not in('Y','P') or nvl(trim(clientdatafull.chfromad),'N') !='Y'))";
                         lcRejectquery = lcRejectquery + " and clientdatafull.subscriberstat in('EV','IV')";
-                        lcRejectquery = lcRejectquery + " and clientdatafull.firmnumber = " + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(287657);
+                        lcRejectquery = lcRejectquery + " and clientdatafull.firmnumber = '" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(287657);
                         lcRejectquery = lcRejectquery + tcDigitalfilter + ResourceStringTable.ReadString(287664);
                         lcRejectquery = lcRejectquery + ResourceStringTable.ReadString(287675) + lcBounceaddquery + ResourceStringTable.ReadString(17334);
                     }
