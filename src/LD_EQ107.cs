@@ -326,7 +326,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(loError.StackTrace, @":line \b\d+\b").Index > 0)
                     {
-                        lnError = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnError = Convert.ToInt32(Regex.Match(loError.StackTrace, @":line \b(\d+)\b").Groups[1].Value);
                     }
                 }
                 loVelmera.gcErrormessage = "Error................!" + loError.Message + Environment.NewLine + "Error in Method name : " + MethodBase.GetCurrentMethod().Name + " at Line : " + lnError;
