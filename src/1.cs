@@ -664,7 +664,7 @@ namespace AldeRia
 				{
 					if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
 					{
-						linenum = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+						linenum = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
 					}
 				}
 

@@ -344,7 +344,7 @@ namespace Velmera
                 {
                     if (Regex.Match(err.StackTrace, @":line+(.+)").Index > 0)
                     {
-                        lnError = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf(":line", 0) + 6));
+                        lnError = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf(":line", 0) + 6)));
                     }
 
                 }

@@ -1209,7 +1209,7 @@ namespace brokerage
                 {
                     if (Regex.Match(ex.StackTrace, StringLookup.ReadString(16693)).Index > 0)
                     {
-                        lnErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringLookup.ReadString(16704), 0) + 6));
+                        lnErrorLine = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringLookup.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = StringLookup.ReadString(16717) + ex.Message + Environment.NewLine

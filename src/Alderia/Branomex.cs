@@ -253,7 +253,7 @@ namespace AldeRia
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loException.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lnLinenumber = System.Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+                        lnLinenumber = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = string.Concat(Brokerage.ResourceStringTable.ReadString(16717), loException.Message, System.Environment.NewLine, Brokerage.ResourceStringTable.ReadString(16764), System.Reflection.MethodBase.GetCurrentMethod().Name, Brokerage.ResourceStringTable.ReadString(16783), lnLinenumber);

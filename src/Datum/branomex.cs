@@ -86,7 +86,7 @@ namespace AldeRia
                     {
                         if (Regex.Match(ex.StackTrace, @":line ([0-9]+)$").Index > 0)
                         {
-                            lnErrorLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line") + 6));
+                            lnErrorLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line") + 6)));
                         }
                     }
 
@@ -151,7 +151,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, @":line ([0-9]+)$").Index > 0)
                     {
-                        lnErrorLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line") + 6));
+                        lnErrorLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line") + 6)));
                     }
                 }
 

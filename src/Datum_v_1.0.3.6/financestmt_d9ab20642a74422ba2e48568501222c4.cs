@@ -209,7 +209,7 @@
 					{
 						if (System.Text.RegularExpressions.Regex.Match(loException.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index > 0)
 						{
-							lnLine = System.Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+							lnLine = System.Convert.ToInt32(Conversion.Val(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6)));
 						}
 					}
 					loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + loException.Message + System.Environment.NewLine + Brokerage.ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + Brokerage.ResourceStringTable.ReadString(16783) + lnLine;
@@ -269,7 +269,7 @@
 					{
 						if (System.Text.RegularExpressions.Regex.Match(loException.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index > 0)
 						{
-							lnLine = System.Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+							lnLine = System.Convert.ToInt32(Conversion.Val(loException.StackTrace.Substring(loException.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6)));
 						}
 					}
 					loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + loException.Message + System.Environment.NewLine + Brokerage.ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + Brokerage.ResourceStringTable.ReadString(16783) + lnLine;

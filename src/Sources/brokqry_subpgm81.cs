@@ -2101,7 +2101,7 @@ namespace brokerage
 				if ( Regex.IsMatch(loe.StackTrace, ResourceStringTable.ReadString(16693)) == true &&
 					Regex.Match(loe.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0 )
 				{
-					lnLineNumber = Convert.ToInt32( loe.StackTrace.Substring((loe.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)) );
+					lnLineNumber = Convert.ToInt32( Microsoft.VisualBasic.Conversion.Val(loe.StackTrace.Substring((loe.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)) ));
 				}
 				loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loe.Message + System.Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLineNumber;
 				if ( loVelmera.gcConn.State == System.Data.ConnectionState.Open )

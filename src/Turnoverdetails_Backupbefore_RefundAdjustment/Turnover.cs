@@ -428,7 +428,7 @@ namespace Turnoverdetails
                 {
                     if (Regex.Match(Ex.StackTrace, StringTable.ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        loLinepos = Convert.ToInt32(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(StringTable.ResourceStringTable.ReadString(16704), 0) + 6));
+                        loLinepos = Convert.ToInt32(Conversion.Val(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(StringTable.ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = StringTable.ResourceStringTable.ReadString(16717) + Ex.Message + System.Environment.NewLine + StringTable.ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.ResourceStringTable.ReadString(16783) + loLinepos;

@@ -275,7 +275,7 @@ namespace brokerage
                 {
                     if (Regex.Match(loException.StackTrace, "line ").Index > 0)
                     {
-                        lnErrorNo = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnErrorNo = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line ", 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "Error Message : " + loException.Message + Environment.NewLine + "Error Source : When processing " + MethodBase.GetCurrentMethod().Name + ", Error on line : " + lnErrorNo;

@@ -363,7 +363,7 @@ namespace brokerage
                 {
                     if ((Regex.Match(loException.StackTrace, ReadText(16693)).Index > 0))
                     {
-                        lnErrorno = Convert.ToInt32(loException.StackTrace.Substring((loException.StackTrace.IndexOf(ReadText(16704), 0) + 6)));
+                        lnErrorno = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loException.StackTrace.Substring((loException.StackTrace.IndexOf(ReadText(16704), 0) + 6))));
                     }
                 }
                 loVelmera.gcErrormessage = (ReadText(16717) + (loException.Message + (Environment.NewLine + (ReadText(16764)

@@ -723,7 +723,7 @@ namespace Velrevel
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, Text(16693)).Index > 0)
                     {
-                        lnExceptionLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Text(16704), 0) + 6));
+                        lnExceptionLineNumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Text(16704), 0) + 6)));
                     }
                 }
 

@@ -248,7 +248,7 @@ namespace spanmargin
 
                     if (Regex.Match(ex.StackTrace, @":line\s\d*").Index > 0)
                     {
-                        lnI = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnI = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "EXCEPTION : " + ex.Message + System.Environment.NewLine + "METHOD : " + System.Reflection.MethodBase.GetCurrentMethod().Name + ".LINENO:" + lnI;

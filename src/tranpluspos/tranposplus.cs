@@ -204,7 +204,7 @@ namespace tranpluspos
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, "line").Index > 0)
                     {
-                        rn = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        rn = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 5)));
                     }
                 }
                 loVelmera.gcErrormessage = "Error during Transactionsummary" + e.Message + System.Environment.NewLine + "Catch Exception: " + "Error near Line No: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line No: " + rn;

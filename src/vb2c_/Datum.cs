@@ -1120,7 +1120,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(loErr.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        voInt = Convert.ToInt32(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        voInt = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loErr.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + voInt;

@@ -231,7 +231,7 @@ namespace beneficiaryholding
                     // The stack trace holds the line number after the source file name
                     if (Regex.Match(ex.StackTrace, ".cs:line ").Index > 0)
                     {
-                        x = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        x = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
 
                 }

@@ -264,7 +264,7 @@ namespace AldeRia
 				if (Regex.IsMatch(exc.StackTrace, ResourceStringTable.ReadString(16693)))
 				{
 					if (Regex.Match(exc.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0) {
-						startlnno = Convert.ToInt32(exc.StackTrace.Substring(exc.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+						startlnno = Convert.ToInt32(Conversion.Val(exc.StackTrace.Substring(exc.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
 					}
 				}
 				Velmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exc.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + startlnno;

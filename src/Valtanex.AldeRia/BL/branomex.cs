@@ -294,7 +294,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(oex.StackTrace, @":line \d").Index > 0)
                     {
-                        vnLineNo = Convert.ToInt32(oex.StackTrace.Substring(oex.StackTrace.IndexOf(":line ", 0) + 6));
+                        vnLineNo = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(oex.StackTrace.Substring(oex.StackTrace.IndexOf(":line ", 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "Program Error " + oex.Message + Environment.NewLine + "Program Name" + System.Reflection.MethodBase.GetCurrentMethod().Name + ":line" + vnLineNo;

@@ -1165,7 +1165,7 @@ namespace Velrevel
                 if (Regex.IsMatch(err.StackTrace, "line"))
                 {
                     if (Regex.Match(err.StackTrace, "line").Index > 0)
-                    { vintErrorLine = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 6)); }
+                    { vintErrorLine = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 5))); }
                 }
                 loVelmera.gcErrormessage = "Error - " + err.Message + Environment.NewLine + "-In Procedure - " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line - " + vintErrorLine;
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, err.StackTrace, loVelmera.gcErrormessage, tcFirmfilter, loVelmera.gcUserid, lcsqlstring);

@@ -230,7 +230,7 @@ namespace beneficiaryholding
                   {
                       if (Regex.Match(loerror.StackTrace, "line").Index > 0)
                       {
-                          lnErrorline = Convert.ToInt32(loerror.StackTrace.Substring(loerror.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                          lnErrorline = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loerror.StackTrace.Substring(loerror.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                       }
                   }
 

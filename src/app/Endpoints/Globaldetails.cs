@@ -80,7 +80,7 @@ namespace globalreports
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"Line").Index > 0)
                     {
-                        w_line = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("Line", 0) + 6));
+                        w_line = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf("Line", 0) + 5)));
                     }
                 }
                 objclass.gcErrormessage = "Error Message: " + ex.Message + System.Environment.NewLine + "In Procedure " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Errorline No: " + Convert.ToString(w_line);

@@ -349,7 +349,7 @@ namespace spanmargin
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        lnErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lnErrorLine = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "Error:- " + ex.Message + Environment.NewLine + "Method:- " + MethodBase.GetCurrentMethod().Name + " , At line:- " + lnErrorLine + "";

@@ -49,7 +49,7 @@ namespace Billdetails
                 int lnerrorlinenumber = 0;
                 if (Regex.IsMatch(loerr.StackTrace, "Line\\s[0-9]"))
                 {
-                    if (Conversion.Val((System.Text.RegularExpressions.Regex.Match(loerr.StackTrace, "Line\\s[0-9]")).Index) > 0) { lnerrorlinenumber = Convert.ToInt32(loerr.StackTrace.Substring(loerr.StackTrace.IndexOf("Line", 0) + 6)); }
+                    if (Conversion.Val((System.Text.RegularExpressions.Regex.Match(loerr.StackTrace, "Line\\s[0-9]")).Index) > 0) { lnerrorlinenumber = Convert.ToInt32(Conversion.Val(loerr.StackTrace.Substring(loerr.StackTrace.IndexOf("Line", 0) + 5))); }
                 }
                 lobranomex.gcErrormessage = "Error : " + loerr.Message + Environment.NewLine + "Module : " + MethodBase.GetCurrentMethod().Name + " ; Line Number : " + lnerrorlinenumber;
                 if (lobranomex.gcConn.State == ConnectionState.Open) { lobranomex.gcConn.Close(); }

@@ -394,7 +394,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        nLineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        nLineno = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + nLineno;

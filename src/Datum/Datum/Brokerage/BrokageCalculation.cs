@@ -382,7 +382,7 @@ namespace brokerage
                 {
                     if (Regex.Match(ex.StackTrace, Fragment(16693)).Index > 0)
                     {
-                        lnlinestart = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Fragment(16704), 0) + 6));
+                        lnlinestart = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Fragment(16704), 0) + 6)));
                     }
                 }
 

@@ -201,7 +201,7 @@ namespace Turnoverdetails
 				{
 					if (Regex.Match(e.StackTrace,"Line").Index > 0)
 					{
-						lnLinenumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+						lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
 					}
 				}
 				loVelmera.gcErrormessage = "Error :" + e.Message + Environment.NewLine + "---------------\r\nError in Function : " + MethodBase.GetCurrentMethod().Name + " @ Line : " + lnLinenumber;
@@ -307,7 +307,7 @@ namespace Turnoverdetails
 				{
 					if (Regex.Match(e.StackTrace,"Line").Index > 0)
 					{
-						lnLinenumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+						lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
 					}
 				}
 				loVelmera.gcErrormessage = "Error :" + e.Message + Environment.NewLine + "---------------\r\nError in Function : " + MethodBase.GetCurrentMethod().Name + " @ Line : " + lnLinenumber;

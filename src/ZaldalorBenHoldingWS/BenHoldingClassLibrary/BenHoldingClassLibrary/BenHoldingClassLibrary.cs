@@ -929,7 +929,7 @@ namespace beneficiaryholding
                 {
                     if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lnLinenumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lnLinenumber = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }//if (Regex.Match(ex.StackTrace, @":line [0-9]+$").Index > 0)
                 }
 

@@ -467,7 +467,7 @@ namespace beneficiaryholding
                 {
                     if (Regex.Match(loe.StackTrace, @"line ").Index > 0)
                     {
-                        lnError = Convert.ToInt32(loe.StackTrace.Substring(loe.StackTrace.IndexOf("line ", 0) + 6));
+                        lnError = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loe.StackTrace.Substring(loe.StackTrace.IndexOf("line ", 0) + 5)));
                     }
                 }
                 

@@ -236,7 +236,7 @@ namespace Shortage
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)))
                 {
                     if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index) > 0)
-                        nErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+                        nErrorLine = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6)));
                 }
 
                 loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine +

@@ -346,7 +346,7 @@ namespace brokerage
                 {
                     if (Conversion.Val(Regex.Match(loErr.StackTrace, @":line\s\d+$").Index) > 0)
                     {
-                        lnLineNumber = Convert.ToInt32(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(":line", 0) + 6));
+                        lnLineNumber = Convert.ToInt32(Conversion.Val(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(":line", 0) + 6)));
                     }
                 }
 

@@ -348,7 +348,7 @@ namespace Velmera
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        lnlinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6)));
                     }
                 }
                 gcErrormessage = "Error: " + ex.Message + Environment.NewLine + "Function: " + MethodBase.GetCurrentMethod().Name + "Line No: " + lnlinenumber;

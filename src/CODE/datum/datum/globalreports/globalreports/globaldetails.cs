@@ -68,7 +68,7 @@ namespace globalreports
 
                     if ((Conversion.Val(Regex.Match(ex.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index) > 0) == true)
                     {
-                        lineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+                        lineNumber = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 library.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + Brokerage.ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + Brokerage.ResourceStringTable.ReadString(16783) + lineNumber;

@@ -246,7 +246,7 @@ namespace tranpluspos
                 {
                     if ((Regex.Match(loEx.StackTrace, @":line \d+").Index > 0))
                     {
-                        lnSourceLineNumber = Convert.ToInt32(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(@":line ", 0) + 6));
+                        lnSourceLineNumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(@":line ", 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "Error: " + loEx.Message.ToString() + Environment.NewLine + "Exception raised in " + System.Reflection.MethodBase.GetCurrentMethod().Name + "! on line number - " + lnSourceLineNumber;

@@ -113,7 +113,7 @@ namespace Turnoverdetails
                     Match match = Regex.Match(exception.StackTrace, ResourceStringTable.ReadString(16693));
                     if (match.Index > 0)
                     {
-                        num = Convert.ToInt32(exception.StackTrace.Substring(exception.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        num = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(exception.StackTrace.Substring(exception.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exception.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + num;

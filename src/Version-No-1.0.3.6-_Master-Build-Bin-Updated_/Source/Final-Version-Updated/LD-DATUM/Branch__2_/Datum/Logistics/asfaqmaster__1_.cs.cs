@@ -1458,7 +1458,7 @@ namespace Velmera
                 {
                     if (System.Text.RegularExpressions.Regex.Match(erre.StackTrace, @":line (?<int>\d+)$").Index > 0)
                     {
-                        lnerror = Convert.ToInt32(erre.StackTrace.Substring(erre.StackTrace.IndexOf(@":line ", 0) + 6));
+                        lnerror = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(erre.StackTrace.Substring(erre.StackTrace.IndexOf(@":line ", 0) + 6)));
                     }
                 }
                 gcErrormessage = "FORM ERROR MESSAGE:  " + erre.Message + Environment.NewLine + "METHOD NAME: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "  String PROBLEM  " + lnerror;
