@@ -56,7 +56,7 @@ namespace Datum.Tests
             Db.Exec(BooktypeRows);
             DataTable loTurn = Brokqry.getBooktypeTurn("", 1, Jun01, Jun30, 1, " ", 1, 0, 0, "", "", loVelmera);
             Assert.Equal("Appropriate filter needs to be selected", loVelmera.gcErrormessage);
-            Assert.Equal(4, Count(loTurn, "record_no = 4"));
+            Assert.Null(loTurn);
 
             loVelmera.gcConn.Close();
             Assert.Null(Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera));
@@ -178,6 +178,12 @@ namespace Datum.Tests
             Assert.Equal("V1", loTurn.Select("record_no = 4").Single()["voucher_no"]);
             Assert.Equal("V1", loTurn.Select("record_no = 10").Single()["voucher_no"]);
             Assert.Equal(12, Count(loTurn, "record_no = 3"));
+
+            // a family-filtered login sees only its families' contracts (V1 is family F1)
+            loVelmera.gnFamilyfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "F9", "" };
+            loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
+            Assert.Equal(0, Count(loTurn, "record_no = 4"));
 
             loVelmera = Db.BranchLogin("S03", "03", 0);
             loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);

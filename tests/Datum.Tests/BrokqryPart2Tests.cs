@@ -82,6 +82,9 @@ namespace Datum.Tests
             Assert.Null(Field(loBrokqry, "currentPeriodTable"));
             Assert.Equal("P1,P2", Values(loTable, "party_code"));
             Assert.Equal("STT (Partial),STT (Impartial)", Values(loTable, "charge"));
+
+            // angle 17 of the previous year reads the _PREVYEAR notes too
+            Assert.Equal("P1,P2", Values(Field(Turninclbrok(loVelmera, 17, 1), "previousPeriodTable"), "party_code"));
         }
 
         // Brokerage of ledger-posted cash trades of June 2024 and June 2023, joined to the month's settlements.
