@@ -269,6 +269,18 @@ namespace Datum.Tests
 
             Assert.Null(loShort.SaveProvauctiondr(loVelmera, lcFile, "RV", 0, Jun28, Jun28));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
+
+            // an insert that fails inside the transaction (a document number longer than its column): all of it is rolled back
+            lcFile = ProvauctionSetup();
+            DataTable loXml = new DataTable();
+            loXml.ReadXml(lcFile);
+            loXml.Rows[2]["CDOCNO"] = "D3-2024-06-28-0000000001";
+            loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
+            loVelmera = Db.Login();
+            Assert.Null(loShort.SaveProvauctiondr(loVelmera, lcFile, "RV", 0, Jun28, Jun28));
+            Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Equal(0, Db.Query("select * from provauctiondr where cdocno is not null").Rows.Count);
         }
             // Short positions of firm 0001: internal (IC1) shorts of C1 in INFY and C3 in RELI, a flat C2, another
         // internal server's C6; cash shorts of C4 (settlement 201, pay-in 27 June) and C5 (202, pay-in 2 July).
@@ -544,6 +556,16 @@ namespace Datum.Tests
             loVelmera = Db.Login("C01");
             loRows = loShort.Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (101, 102)", loVelmera, new AldeRia.branomex(), "");
             Db.Exec("delete from dt_branchlogin");
+            Assert.Equal(new[] { "D1" }, Db.Column(loRows, "accode"));
+
+            // a sub-branch login with a family filter (family F1 of D1 and D9, branches 01 and 02) sees its family's clients only
+            Db.Exec("delete from dt_branchlogin;\ndelete from dt_loginfilter;\ndelete from dt_i_usermaster where clientkeyname = 'D9';\nupdate dt_i_usermaster set familycode = 'F1' where clientkeyname = 'D1';\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 1, 1, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'F1');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, familycode) values ('0001', 202400, 'D1', '01', 'F1'), ('0001', 202400, 'D9', '02', 'F1')");
+            loVelmera = Db.Login("C01", true);
+            loRows = loShort.Dematreversal(1, 0, "", "", "", " and i.settlementno in (201, 202)", " and y.settlementno in (101, 102)", loVelmera, new AldeRia.branomex(), "");
+            Db.Exec("delete from dt_branchlogin;\ndelete from dt_loginfilter;\ndelete from dt_i_usermaster where finyear = 202400 and clientkeyname in ('D1', 'D9')");
             Assert.Equal(new[] { "D1" }, Db.Column(loRows, "accode"));
 
             loVelmera = Db.Login();
