@@ -94,6 +94,7 @@ insert into cldbf_bankdet (party_code, micr_no, bank_acct_no, def_acc_flag) valu
         {
             Db.Exec(@"delete from pqr_cm_master; delete from pqr_zn_master; delete from t; delete from pqr_acct_b; delete from mstapp.mst_firm;
 insert into mstapp.mst_firm values ('0001', 'Alpha Securities', 'Alpha');
+insert into mstapp.mst_firm values ('0002', 'Beta Securities', 'Beta');
 insert into pqr_acct_b values ('B1', 'Mumbai', date '2020-01-01', date '2030-12-31');
 insert into pqr_cm_master values ('0001', 'Z2', 'B2', 'Pune', 'N', 'NSE');
 insert into pqr_cm_master values ('0001', 'Z1', 'B1', 'Mumbai', 'N', 'BSE');

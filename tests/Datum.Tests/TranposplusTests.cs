@@ -271,6 +271,8 @@ namespace Datum.Tests
             Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201", "C2 CASH 101" }, Rows(Clients(loVelmera, 7), "clientcode", "segment", "settlementno").OrderBy(x => x).ToArray());
             Assert.Equal(new[] { "C1 CASH 101", "C1 FO 201" }, Rows(Clients(loVelmera, 9), "clientcode", "segment", "settlementno").OrderBy(x => x).ToArray());
             Assert.Equal(new[] { "C2 CASH 101" }, Rows(new tranpluspos.tranposplus().getClientlisttable(8, 1, "", "NAME", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera, "C2", "C3", "A", "B", "", 0, 0, "", 0, new DateTime(2024, 6, 27)), "clientcode", "segment", "settlementno"));
+            // a name range that ends at a name with an apostrophe
+            Assert.Equal(new[] { "C2 CASH 101" }, Rows(new tranpluspos.tranposplus().getClientlisttable(8, 1, "", "NAME", " and ct.settlementno = 101", " and ft.exchange = 'NFO'", "", loVelmera, "C2", "C3", "A", "B'Souza", "", 0, 0, "", 0, new DateTime(2024, 6, 27)), "clientcode", "segment", "settlementno"));
         }
 
         [Fact]

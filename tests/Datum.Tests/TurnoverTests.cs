@@ -66,6 +66,9 @@ namespace Datum.Tests
             Assert.Single(loList.Rows);
             Assert.Equal("C2", loList.Rows[0]["clientcode"]);
             Assert.Equal("F1", loList.Rows[0]["familycode"]);
+            // a name range that ends at a name with an apostrophe
+            loList = loTurnover.getClientlisttable(1, 1, "", "NAME", loVelmera, "", "", "Alpha", "Beta's", "");
+            Assert.Equal(new[] { "Alpha", "Beta" }, Db.Col(loList, "clientname"));
 
             loList = loTurnover.getClientlisttable(3, 1, "", "", loVelmera, "", "", "", "", "");
             Assert.Equal(2, loList.Rows.Count);
