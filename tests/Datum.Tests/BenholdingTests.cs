@@ -35,6 +35,12 @@ insert into countrymaster values ('0001', 'R1', 'Region one', '0');");
             Assert.Equal("National", loRows.Rows[1]["IDENTIFIERNAME"]);
             Assert.Equal("Injection", loRows.Rows[0]["SCRIPNAME"]);
             Assert.Equal(40m, loRows.Rows[1]["QUANTITY"]);
+
+            loVelmera = Db.Login();
+            loVelmera.gcBranchid = "#01";
+            loVelmera.gnSubho = 1;
+            loVelmera.gaSubbranchho = new[] { "D1", "" };
+            Assert.Equal(2, goBen.getPersonalPoatransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", "", "", 1, "", 1, "", 1, "").Rows.Count);
         }
 
         [Fact]
@@ -97,6 +103,8 @@ insert into fmsmsdetails values ('0001', 'AC1', 15, date '2024-06-06'), ('0001',
             Assert.Equal(2, goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 1, "RD", "", "", 1, "", 1, "", 1, "").Rows.Count);
             loVelmera = Db.Login();
             Assert.Equal(new[] { "SMS|0" }, Rowkeys(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "SMS", "", "", 1, "", 1, "", 1, ""), "TYPEOFTRANASCTION", "QUANTITY"));
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "DEMAT|15", "DEMAT|7" }, Rowkeys(goBen.getDematbentransaction(1, 0, "'NSE'", gdFrom, gdTo, loVelmera, "", 1, "RD", "'INE1'", "", 1, "", 1, "", 1, ""), "TYPEOFTRANASCTION", "QUANTITY"));
         }
 
         [Fact]

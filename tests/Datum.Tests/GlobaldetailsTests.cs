@@ -150,9 +150,11 @@ namespace Datum.Tests
         {
             BillSetup();
             Db.Exec("update bills set branchcode = case clientcode when 'C1' then '01' else '02' end;\nupdate contractmemo set branchcode = '01'");
+            Db.Exec("update contractmemo set branchcode = '02' where productcode = 1");
             string[] laLines = Lines(Billplusfinance(Db.BranchLogin("C01", "01", 0)));
             Assert.Contains("CASH C1 NSE 1000.00", laLines);
             Assert.DoesNotContain("CASH C2 NSE -500.00", laLines);
+            Assert.DoesNotContain("FO C1 NFO 20.00", laLines);
         }
 
         [Fact]
@@ -222,6 +224,8 @@ namespace Datum.Tests
             Assert.Equal(16m, Value(loRows.Rows[0], "MARKETRATE"));
             loVelmera = Db.Login();
             Assert.Equal(new[] { "C2" }, Db.Column(Portfolio(loVelmera, 1, 0, "C2", "C2"), "CLIENTCODE"));
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(Portfolio(loVelmera, 1, 0, "B'1", "C2"), "CLIENTCODE"));
         }
 
         [Fact]
