@@ -179,6 +179,9 @@ namespace Datum.Tests
             Assert.Equal(3, loTable.Rows.Count);
             Assert.Equal(lcPath + "Familyone\\C1\\20240630\\C1.pdf", loTable.Select("zsubscri = 'C1'")[0]["filename"]);
             Assert.Equal("Not Transferred", loTable.Rows[0]["filemoved"]);
+            // the client name filter keeps the named client
+            loTable = loStmt.Financedigitalclifilter(Db.Login(), "", 1, ldStart, ldEnd, 0, 2, " and a.clientname like 'Bala%'", "ND48", lcPath, new AldeRia.branomex());
+            Assert.Equal("C2", Assert.Single(loTable.Select())["zsubscri"]);
 
             // no client matches the filter
             loVelmera = Db.Login();
