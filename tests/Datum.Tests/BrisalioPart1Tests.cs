@@ -52,7 +52,7 @@ namespace Datum.Tests
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
-        // A sub-branch login sees its own zones; a head-office login adds no condition to "WHERE upper(ACODE)": an error.
+        // A sub-branch login sees its own zones; a head-office login sees every zone.
         [Fact]
         public void getZonalmaster_SubBranchZones_HeadOfficeError()
         {
@@ -73,7 +73,7 @@ namespace Datum.Tests
             AssertError(Brisalio.getZonalmaster(1, 1, "", "ACODE", "", loVelmera), loVelmera, "Connection state is close, pls try again");
 
             loVelmera = HeadOfficeLogin();
-            AssertError(Brisalio.getZonalmaster(1, 1, "", "ACODE", "", loVelmera), loVelmera, "Error Message  : ORA-00604: argument of WHERE must be type boolean");
+            Assert.Equal("Z1,Z2,Z3", Values(Brisalio.getZonalmaster(1, 1, "", "ACODE", "", loVelmera), "REF_CODE"));
         }
 
         [Fact]
@@ -89,7 +89,7 @@ namespace Datum.Tests
             Assert.Equal("SOUTH", Values(Brisalio.getRegionmaster(1, 1, "", "RCODE", "", loVelmera), "REF_CODE"));
 
             loVelmera = HeadOfficeLogin();
-            AssertError(Brisalio.getRegionmaster(1, 1, "", "RCODE", "", loVelmera), loVelmera, "Error Message  : ORA-00604: argument of WHERE must be type boolean");
+            Assert.Equal("NORTH,SOUTH,WEST", Values(Brisalio.getRegionmaster(1, 1, "", "RCODE", "", loVelmera), "REF_CODE"));
         }
 
         // Dealers of the login's firm and year; a sub-branch login only its own branches' dealers.
@@ -108,13 +108,16 @@ namespace Datum.Tests
             Assert.Equal("Record count = 2", loVelmera.gcErrormessage);
         }
 
-        // Its SQL groups by BRANCH_ACRONYM but selects BRANCH_CODE and reads columns its subquery never names: Oracle refuses it too.
+        // Every branch with its acronym as Branch_code, its region's name and its status.
         [Fact]
         public void getBranchmaster_MalformedSqlGivesItsErrorPath()
         {
-            Db.Exec(Masters);
+            Db.Exec(Masters + "update regionmaster set region_code = rcode, region_name = rname;");
             Velmera.branomex loVelmera = HeadOfficeLogin();
-            AssertError(Brisalio.getBranchmaster(1, 1, "", "", "", "", loVelmera), loVelmera, "Error Message  : ORA-00604: column \"branchmaster.branch_code\" must appear in the GROUP BY");
+            DataTable loData = Brisalio.getBranchmaster(1, 1, "", "", "", "", loVelmera);
+            Assert.Equal("B1,B2,B3,B4", Values(loData, "REF_CODE"));
+            Assert.Equal("BO North JUNIOR_MANAGER", string.Join(" ", loData.Select("REF_CODE = 'B1'")[0]["BRANCH_CODE"], loData.Select("REF_CODE = 'B1'")[0]["ACNAME"], loData.Select("REF_CODE = 'B1'")[0]["REGNAME"]));
+            Assert.Equal("Record count = 4", loVelmera.gcErrormessage);
         }
 
         [Fact]

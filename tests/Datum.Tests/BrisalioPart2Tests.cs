@@ -56,6 +56,12 @@ namespace Datum.Tests
             string[] laColumns = { "clientcode", "clientname", "familyname", "subbrokername", "cashturnover", "foturnover", "turnover", "brokerage", "refundamount", "netbrokerage", "subbrokerage" };
             Assert.Equal("C1 Client one Family one Sub one 1600 400 2000 12 2 10 4", Row(loData.Rows[0], laColumns));
             Assert.Equal("C2 Able two   1500 0 1500 3 0 3 0", Row(loData.Rows[1], laColumns));
+
+            // Settlements 0 to 0 (all settlements) of NSE/N keep C1's refund.
+            loVelmera = Db.Login();
+            loData = new Velrevel.Brisalioexternal().getTurnplusbrok(0, "NSE", 0, "N", 0, 0, Start, End, 0, 501, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, "",
+                1, "", 1, "", 1, "", 1, "", "", "", "", "", "", 0, "");
+            Assert.Equal("C1 1600 2", Row(loData.Rows[0], "clientcode", "cashturnover", "refundamount"));
         }
 
         // The angles: 17 by client name, 30 the F&O clients, 33 the cash clients by cash turnover, 35 the clients
