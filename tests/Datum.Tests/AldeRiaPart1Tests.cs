@@ -59,6 +59,9 @@ insert into bankbranch values ('CUR', 'BR3', 'SBI ANDHERI', '0002', 2024);");
             Assert.Equal(new[] { "BR1" }, Db.Col(loTable, "BRANCHCODE"));
             Assert.Equal("SAV", loTable.Rows[0]["BANKTYPE"]);
             Assert.Equal("Total Records Selected------1", loVelmera.gcErrormessage);
+            // several branches of the firm in the year: the range runs from the first to the last
+            Db.Exec("insert into bankbranch values ('CUR', 'BR4', 'ICICI PUNE', '0001', 2024);");
+            Assert.Equal(new[] { "BR1", "BR4" }, Db.Col(loAldeRia.getBranchlimit(1, 1, "", "", "", Db.Login()), "BRANCHCODE").OrderBy(s => s).ToArray());
             Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getBranchlimit(1, 1, "", "", "", loClosed));
             Assert.Equal("Connection is not open,Check network", loClosed.gcErrormessage);
@@ -123,6 +126,10 @@ insert into clientbeneficiary (cstaccno, cstbenname, cstbensex, cstbencity, cstb
             Assert.Equal("NA", loSita["KYCSTATUS"]);
             Assert.Equal("Total Records Got :2", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            // a branch login sees only its branch's clients
+            Db.Exec("update clientmst set cstsubho = '01' where cstaccno = 'C1';");
+            loVelmera = Db.BranchLogin("001", "01", 0);
+            Assert.Equal(new[] { "C1" }, Db.Col(loAldeRia.getClientbankdetails(1, 1, "", " And mst.cststatus = 'A'", "", loVelmera), "CSTACCNO"));
         }
 
         [Fact]

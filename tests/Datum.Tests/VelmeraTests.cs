@@ -120,19 +120,19 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Db.Login();
             DataTable loClients = new DataTable();
             loClients.Columns.Add("clientcode", typeof(string));
-            loClients.Rows.Add("C1");
+            loClients.Rows.Add("U1");
             loClients.Rows.Add("C2");
             loClients.AcceptChanges();
 
-            DataTable loRows = loVelmera.ClientSecurity(loClients, 1, 0, "test", 1, "'U1'", false, 1, "");
+            DataTable loRows = loVelmera.ClientSecurity(loClients, 1, 0, "test", 1, "clientcode", false, 1, "");
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
             Assert.Equal(new object[] { "U1", "U2" }, new object[] { loRows.Rows[0]["userid"], loRows.Rows[1]["userid"] });
             Assert.Equal(2, loClients.Rows.Count);
 
-            Assert.Single(loVelmera.ClientSecurity(loClients, 1, 0, "test", 1, "'U3'", false, 3, "").Rows);
-            // operation 1 drops the rows of the caller's table when the user is among those found
-            loVelmera.ClientSecurity(loClients, 1, 1, "test", 1, "'U1'", false, 1, " and U.BRANCHCODE = 'B01'");
-            Assert.Equal(new[] { DataRowState.Deleted, DataRowState.Deleted }, new[] { loClients.Rows[0].RowState, loClients.Rows[1].RowState });
+            Assert.Single(loVelmera.ClientSecurity(loClients, 1, 0, "test", 1, "clientcode", false, 3, "").Rows);
+            // operation 1 drops the rows of the caller's table whose user (the value of the field) is among those found
+            loVelmera.ClientSecurity(loClients, 1, 1, "test", 1, "clientcode", false, 1, " and U.BRANCHCODE = 'B01'");
+            Assert.Equal(new[] { DataRowState.Deleted, DataRowState.Unchanged }, new[] { loClients.Rows[0].RowState, loClients.Rows[1].RowState });
         }
 
         [Fact]
@@ -209,6 +209,7 @@ namespace Datum.Tests
             loRows = Db.Query("select * from vw_getmarketrate order by equity_key");
             Assert.Equal(2, loRows.Rows.Count);
             Assert.Equal(new object[] { ".5000", "6" }, new object[] { loRows.Rows[0]["ptfsycldelta"].ToString().Trim(), loRows.Rows[1]["trbc_sector"].ToString().Trim() });
+            Assert.Equal("28-06-2024 03:30:00", loRows.Rows[0]["emrts"]);
 
             Db.Exec("drop view vw_getmarketrate;\n");
             loVelmera = Db.Login();
@@ -268,7 +269,10 @@ namespace Datum.Tests
             Assert.Equal("EV01", loVelmera.getdescription("LDCAMASN", loSecurity, loActions));
             Assert.Equal("", loVelmera.getdescription("LDOTHER", loSecurity, loActions));
             Assert.Equal("Currency change", loVelmera.getdescription("LDCACNY", loSecurity, loActions));
+            Assert.Equal(2, loSecurity.Rows.Count);
             Assert.Equal("ERROR- Record not found in Security Description File", loVelmera.getdescription("LDSEC", new DataTable(), loActions));
+            loActions.Rows.RemoveAt(1);
+            Assert.Equal("ERROR- Record not found in Corporate Action File", loVelmera.getdescription("LDCACNY", loSecurity, loActions));
         }
 
         [Fact]
