@@ -119,6 +119,7 @@ namespace Datum.Tests
         [InlineData("Zonalmaster", 2, "branch_cd", "Z1,Z2,Z4")]
         [InlineData("Regionmaster", 1, "full_name", "Zone one,Zone two")]
         [InlineData("Regionmaster", 2, "full_name", "Zone one,Zone three,Zone two")]
+        [InlineData("Regionmaster", 3, "bookno", ",,")]
         [InlineData("Subfamily", 1, "pro_cli", "SF1")]
         [InlineData("Subfamily", 2, "pro_cli", "C007")]
         [InlineData("Subfamily", 3, "pro_cli", "C004")]

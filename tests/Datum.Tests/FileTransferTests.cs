@@ -105,6 +105,22 @@ namespace Datum.Tests
             ftpservertransfer.WebRequestput.Serverfiledownload("", "contract2.txt", mcLocal + "/", "", loVelmera);
             Assert.Equal("Y", loVelmera.gcErrormessage);
             Assert.Equal("contract two", File.ReadAllText(Local("contract2.txt")));
+            byte[] laBytes = { 0x50, 0x4B, 0x03, 0x04, 0xFF, 0x00, 0xC3, 0x28 };
+            File.WriteAllBytes(Path.Combine(moFtp.Root, "contract3.zip"), laBytes);
+            ftpservertransfer.WebRequestput.Serverfiledownload("", "contract3.zip", mcLocal + "/", "", loVelmera);
+            Assert.Equal("Y", loVelmera.gcErrormessage);
+            Assert.Equal(laBytes, File.ReadAllBytes(Local("contract3.zip")));
+        }
+
+        // DIE/JAN/WHA firms download over SFTP from the sparemst address: the refused licence is reported, not "Y".
+        [Fact]
+        public void Serverfiledownload_of_a_DIE_firm_reports_the_sftp_error()
+        {
+            Velmera.branomex loVelmera = Login("127.0.0.1", "user", "pass", moFtp.Port);
+            Db.Exec("insert into sparemst (module_type, submodule_type, key_value) values ('FG', 'MAILING_FTP_ADDRESS', '127.0.0.1'); update cinmaster set fname = 'die.invalid' where firmid = 3;");
+            loVelmera.gcFirmnumber = "DIE01";
+            ftpservertransfer.WebRequestput.Serverfiledownload("", "contract1.txt", mcLocal + "/", "", loVelmera);
+            Assert.StartsWith("aaaa2 UnlockComponent", loVelmera.gcErrormessage);
         }
 
         // DIE/JAN/WHA firms take the FTP address from sparemst when cinmaster holds none.

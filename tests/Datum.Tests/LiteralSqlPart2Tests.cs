@@ -30,6 +30,10 @@ insert into demattrans (firmnumber, finyear, exchgseg_code, booktype, sett_no, p
             Assert.Equal("Rec count. =2", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1|NSE|N|100|INFY|10", "C2|BSE|B|200|TCS|-5" }, new[] { Db.Row(loTable.Rows[0], "party_code", "exchgseg_code", "booktype", "sett_no", "scrip_cd", "qty"), Db.Row(loTable.Rows[1], "party_code", "exchgseg_code", "booktype", "sett_no", "scrip_cd", "qty") });
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            loVelmera = Db.Login();
+            loTable = new ClientDemat.ClientDematdet().getclientdemat(new DateTime(2024, 6, 28), loVelmera, new AldeRia.branomex(), null, 1, "", 0, "BSE");
+            Assert.Equal("Rec count. =1", loVelmera.gcErrormessage);
+            Assert.Equal("C2|BSE", Db.Row(loTable.Rows[0], "party_code", "exchgseg_code"));
         }
 
         // A date after every settlement: the settlement master says so. One client: AldeRia's client list

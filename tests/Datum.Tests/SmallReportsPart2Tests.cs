@@ -120,10 +120,19 @@ namespace Datum.Tests
             Clientbill.Clientbill loBill = new Clientbill.Clientbill();
             DataTable loRows = loBill.getclientbill(Jun28, loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 0, "C1", 1, "");
             Assert.True(loRows != null, loVelmera.gcErrormessage);
-            Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
+            Assert.Equal("No of Records : 1", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1|101" }, Keys(loRows, "clientcode", "recordno"));
+            Assert.Equal(new[] { 400m }, loRows.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["openingdebit"])).ToArray());
+
+            loVelmera = Db.Login();
+            loRows = loBill.getclientbill(Jun28, loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 1, "", 1, "");
             Assert.Equal(new[] { "C1|101", "C2|101" }, Keys(loRows, "clientcode", "recordno"));
-            Assert.Equal(new[] { 400m, 0m }, loRows.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["openingdebit"])).ToArray());
             Assert.Equal(200m, Convert.ToDecimal(loRows.Rows[1]["openingcredit"]));
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "C1|101" }, Keys(loBill.getclientbill(Jun28, loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 0, "C1", 0, "NSE"), "clientcode", "recordno"));
+            loVelmera = Db.Login();
+            Assert.Null(loBill.getclientbill(Jun28, loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 0, "C1", 0, "BSE"));
+            Assert.Equal("Please select the settlements for the outstanding", loVelmera.gcErrormessage);
 
             loVelmera = Db.Login();
             Assert.Null(loBill.getclientbill(Jun28, loVelmera, new AldeRia.branomex(), new Cytarel.branomex(), 0, "C2", 1, ""));
