@@ -58,15 +58,15 @@ namespace Velrevel
                             DateTime ldCutofftime = Convert.ToDateTime(loUnsettledpos.Rows[0][ResourceStringTable.ReadString(1815621)]);
                             if (ldCutofftime.AddHours(12) >= Convert.ToDateTime(cekcutoff.Rows[0][ResourceStringTable.ReadString(1815671)]))
                             {
-                                lcSBUcutoffstr = ResourceStringTable.ReadString(1815682) + Convert.ToDateTime(cekcutoff.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                                lcSBUcutoffstr = ResourceStringTable.ReadString(1815682) + Convert.ToDateTime(cekcutoff.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                             }
                         }
                     }
                 }
 
                 string lcStartdate = string.Empty;
-                lcStartdate = ResourceStringTable.ReadString(737463) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                lcStartdate += ResourceStringTable.ReadString(2298007) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcStartdate = ResourceStringTable.ReadString(737463) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                lcStartdate += ResourceStringTable.ReadString(2298007) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 
                 string lcFirmfilter = string.Empty;
                 string lcFirmfilter2 = string.Empty;
@@ -549,7 +549,7 @@ namespace Velrevel
                 lcCommandText += ResourceStringTable.ReadString(1846343) + ResourceStringTable.ReadString(1846392) + ResourceStringTable.ReadString(1846437) + ResourceStringTable.ReadString(1846482);
                 lcCommandText += ResourceStringTable.ReadString(1846531) + ResourceStringTable.ReadString(1846618) + ResourceStringTable.ReadString(1846665) + ResourceStringTable.ReadString(1846861);
                 lcCommandText += ResourceStringTable.ReadString(2348405) + ResourceStringTable.ReadString(2348583);
-                lcCommandText += ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                lcCommandText += ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcCommandText += ResourceStringTable.ReadString(1847151);
                 lcCommandText += ResourceStringTable.ReadString(13298) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcSubhofilter3 + lcSubbrkinstr;
                 lcCommandText += ResourceStringTable.ReadString(2276565) + ResourceStringTable.ReadString(297307) + ResourceStringTable.ReadString(297497) + ResourceStringTable.ReadString(297618);
@@ -646,7 +646,7 @@ namespace Velrevel
                 if (tnLoginfirm == 0)
                 {
                     lcCommandText += ResourceStringTable.ReadString(1850119) + ResourceStringTable.ReadString(1850220) + ResourceStringTable.ReadString(1850317) + ResourceStringTable.ReadString(1850434);
-                    lcCommandText += ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1850596);
+                    lcCommandText += ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcCommandText += ResourceStringTable.ReadString(1850641) + ResourceStringTable.ReadString(299997) + ResourceStringTable.ReadString(166694) + ResourceStringTable.ReadString(1850746);
                     lcCommandText += ResourceStringTable.ReadString(1850821);
                     lcCommandText += lcFirmfilter3 + (lcClientpart7.Trim() != string.Empty ? ResourceStringTable.ReadString(287664) : ResourceStringTable.ReadString(13298));
@@ -656,7 +656,7 @@ namespace Velrevel
                 else
                 {
                     lcCommandText += ResourceStringTable.ReadString(1850119) + ResourceStringTable.ReadString(1850220) + ResourceStringTable.ReadString(1850317) + ResourceStringTable.ReadString(1850434);
-                    lcCommandText += ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1850596);
+                    lcCommandText += ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcCommandText += ResourceStringTable.ReadString(1851181) + ResourceStringTable.ReadString(451680) + ResourceStringTable.ReadString(535948) + ResourceStringTable.ReadString(1851294);
                     lcCommandText += ResourceStringTable.ReadString(1850821);
                     if (!string.IsNullOrEmpty(lcClientpart7))
@@ -676,7 +676,7 @@ namespace Velrevel
                 lcCommandText += ResourceStringTable.ReadString(1852009) + lcFirmfilter4 + ResourceStringTable.ReadString(13298);
                 lcCommandText += ResourceStringTable.ReadString(313858) + ResourceStringTable.ReadString(1852088) + ResourceStringTable.ReadString(1852173) + ResourceStringTable.ReadString(1852280);
                 lcCommandText += ResourceStringTable.ReadString(1852407) + ResourceStringTable.ReadString(1852532);
-                lcCommandText += ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                lcCommandText += ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcCommandText += ResourceStringTable.ReadString(1852726) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 lcCommandText += lcFirmfilter9 + ResourceStringTable.ReadString(13298);
                 lcCommandText += ResourceStringTable.ReadString(348722) + ResourceStringTable.ReadString(1852821) + ResourceStringTable.ReadString(1852922) + ResourceStringTable.ReadString(1852999);

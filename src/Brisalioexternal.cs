@@ -69,9 +69,9 @@ namespace Velrevel
                     if (Convert.ToString(tdEnddate) != string.Empty)
                     {
                         if (tdStartdate == tdEnddate)
-                            lcDateFilter = ResourceStringTable.ReadString(330205) + tdStartdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314563);
+                            lcDateFilter = ResourceStringTable.ReadString(330205) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                         else
-                            lcDateFilter = ResourceStringTable.ReadString(330459) + tdStartdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(461489) + tdEnddate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314563);
+                            lcDateFilter = ResourceStringTable.ReadString(330459) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(461489) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                     }
                 }
                 lcFirmfilter = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(331658) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(331562) + tcFirmFilter.Replace("?~", ResourceStringTable.ReadString(331611)) + ") ";
@@ -276,9 +276,9 @@ namespace Velrevel
                     if (Convert.ToString(tdEnddate) != string.Empty)
                     {
                         if (tdStartdate == tdEnddate)
-                            lcDateFilter = ResourceStringTable.ReadString(330256) + tdStartdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314681);
+                            lcDateFilter = ResourceStringTable.ReadString(330256) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                         else
-                            lcDateFilter = ResourceStringTable.ReadString(330573) + tdStartdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(468346) + tdEnddate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314681);
+                            lcDateFilter = ResourceStringTable.ReadString(330573) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(468346) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                     }
                 }
                 lcFirmfilter = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(331809) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(331705) + tcFirmFilter.Replace("?~", ResourceStringTable.ReadString(331758)) + ") ";
@@ -520,9 +520,9 @@ namespace Velrevel
                     if (Convert.ToString(tdEnddate) != string.Empty)
                     {
                         if (tdStartdate == tdEnddate)
-                            lcDateFilter = ResourceStringTable.ReadString(330311) + tdStartdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314563);
+                            lcDateFilter = ResourceStringTable.ReadString(330311) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                         else
-                            lcDateFilter = ResourceStringTable.ReadString(330695) + tdStartdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(373395) + tdEnddate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314681);
+                            lcDateFilter = ResourceStringTable.ReadString(330695) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(373395) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                     }
                 }
                 lcFirmfilter = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(331984) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(331860) + tcFirmFilter.Replace("?~", ResourceStringTable.ReadString(331923)) + ") ";
@@ -818,8 +818,8 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(296763);
                 if (tnEntireregion == 0 && tnEntireZone != 0)
                     cQryhk += ResourceStringTable.ReadString(389561);
-                cQryhk = cQryhk + ResourceStringTable.ReadString(484916) + tdStartdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314681);
-                cQryhk = cQryhk + ResourceStringTable.ReadString(485023) + tdEnddate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(314563);
+                cQryhk = cQryhk + ResourceStringTable.ReadString(484916) + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
+                cQryhk = cQryhk + ResourceStringTable.ReadString(485023) + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 cQryhk += ResourceStringTable.ReadString(2270660);
                 cQryhk += ResourceStringTable.ReadString(2270790);
                 cQryhk = cQryhk + lcExchange + lcBooktype + lcSettlement + lcFirmfilter;

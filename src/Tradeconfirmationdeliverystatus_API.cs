@@ -75,7 +75,7 @@ namespace Velrevel
                         {
                             if (Convert.ToDateTime(loDataTable.Rows[0][ResourceStringTable.ReadString(1815621)]).AddHours(12) >= Convert.ToDateTime(laDataTable.Rows[0][ResourceStringTable.ReadString(1815671)]))
                             {
-                                lcEntrydatetime = ResourceStringTable.ReadString(1815682) + Convert.ToDateTime(laDataTable.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                                lcEntrydatetime = ResourceStringTable.ReadString(1815682) + Convert.ToDateTime(laDataTable.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                             }
                         }
                     }
@@ -608,7 +608,7 @@ namespace Velrevel
                 {
                     lcSqlStatement += ResourceStringTable.ReadString(389561);
                 }
-                lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcSqlStatement += ResourceStringTable.ReadString(1847151);
                 lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(13298) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcImpactfileupdationho + lcProgressiveunitssub;
                 if (tnEntireZone == 0)
@@ -730,7 +730,7 @@ namespace Velrevel
                 if (tnLoginfirm == 0)
                 {
                     lcSqlStatement += ResourceStringTable.ReadString(1850119) + ResourceStringTable.ReadString(1850220) + ResourceStringTable.ReadString(1850317) + ResourceStringTable.ReadString(1850434);
-                    lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1850596);
+                    lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcSqlStatement += ResourceStringTable.ReadString(1850641) + ResourceStringTable.ReadString(299997) + ResourceStringTable.ReadString(166694);
                     lcSqlStatement += ResourceStringTable.ReadString(1850746) + ResourceStringTable.ReadString(1850821);
                     lcSqlStatement = lcSqlStatement + lcOrderupdation + (lcConfirmationbill.Trim() != string.Empty ? ResourceStringTable.ReadString(287664) : ResourceStringTable.ReadString(13298));
@@ -740,7 +740,7 @@ namespace Velrevel
                 else
                 {
                     lcSqlStatement += ResourceStringTable.ReadString(1850119) + ResourceStringTable.ReadString(1850220) + ResourceStringTable.ReadString(1850317) + ResourceStringTable.ReadString(1850434);
-                    lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1850596);
+                    lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcSqlStatement += ResourceStringTable.ReadString(1851181) + ResourceStringTable.ReadString(451680) + ResourceStringTable.ReadString(535948);
                     lcSqlStatement += ResourceStringTable.ReadString(1851294) + ResourceStringTable.ReadString(1850821);
                     if (!string.IsNullOrEmpty(lcConfirmationbill))
@@ -760,7 +760,7 @@ namespace Velrevel
                 lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1852009) + lcTradeupdation + ResourceStringTable.ReadString(13298);
                 lcSqlStatement += ResourceStringTable.ReadString(313858) + ResourceStringTable.ReadString(1852088) + ResourceStringTable.ReadString(1852173);
                 lcSqlStatement += ResourceStringTable.ReadString(1852280) + ResourceStringTable.ReadString(1852407) + ResourceStringTable.ReadString(1852532);
-                lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1852726) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 lcSqlStatement = lcSqlStatement + lcFirmclosingupdation + ResourceStringTable.ReadString(13298);
                 lcSqlStatement += ResourceStringTable.ReadString(348722) + ResourceStringTable.ReadString(1852821) + ResourceStringTable.ReadString(1852922);

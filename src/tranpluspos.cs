@@ -193,8 +193,8 @@ namespace tranpluspos
 
                 lcSqlValue += " from SYSMAST,GLOBALMAST LEFT JOIN SLIPCASTE ON ((CASE WHEN SLIPCASTE.BRANCHCODE IS NULL THEN GLOBALMAST.BRANCHCODE ELSE SLIPCASTE.BRANCHCODE END)=GLOBALMAST.BRANCHCODE ) AND (GLOBALMAST.TRANSACTIONNO=SLIPCASTE.TRANSACTIONNO) AND (GLOBALMAST.BRANCHNO=SLIPCASTE.BRANCHNO) and (GLOBALMAST.FIRMNO=SLIPCASTE.FIRMNO) AND SLIPCASTE.TYPE='APERIOD'  LEFT JOIN  RELATEDINST ON (GLOBALMAST.BRANCHCODE=RELATEDINST.BRANCHCODE)  AND (GLOBALMAST.FIRMNO=RELATEDINST.FIRMNO) AND (GLOBALMAST.BRANCHNO=RELATEDINST.BRANCHNO)  AND (GLOBALMAST.TRANSACTIONNO=RELATEDINST.TRANSACTIONNO) where SYSMAST.FIRMNO=" + firmNoString;
 
-                lcSqlValue += " and GLOBALMAST.businessdate >= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(0, 10))).ToString("dd-MMM-yyyy") + "'";
-                lcSqlValue += " and GLOBALMAST.businessdate <= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(11, 10))).ToString("dd-MMM-yyyy") + "'";
+                lcSqlValue += " and GLOBALMAST.businessdate >= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(0, 10))).ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                lcSqlValue += " and GLOBALMAST.businessdate <= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(11, 10))).ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
 
                 lcSqlValue += " and sysmast.firmno=:pFirmnumber";
                 lcSqlValue += " and GLOBALMAST.BCONFLAG='Y'";
@@ -242,8 +242,8 @@ namespace tranpluspos
                 lcSqlValue += "globalmast.formno ORIGINALBOFORMNONOBRMS,'    ' FILLER10,SYSMAST.DPID FILLER10M,' ' FILLER10C,' ' FEE1,instructionmaster.cdscharges FEE2,' ' FEECOL,' ' FEEONSCRIP,'' AS SOURCEDP5,INSTRUCTIONMASTER.NRINO AS SOURCEDP6,";
                 lcSqlValue += " ' ' FILLER11 from INSTRUCTIONMASTER,sysmast,GLOBALMAST,clientmast,CITYMAST,CLIENTMASTEXTRA ,ACCOUNTBANK where instructionmaster.firmno=" + firmNoString + "";
 
-                lcSqlValue += " and GLOBALMAST.businessdate >= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(0, 10))).ToString("dd-MMM-yyyy") + "'";
-                lcSqlValue += " and GLOBALMAST.businessdate <= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(11, 10))).ToString("dd-MMM-yyyy") + "'";
+                lcSqlValue += " and GLOBALMAST.businessdate >= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(0, 10))).ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                lcSqlValue += " and GLOBALMAST.businessdate <= '" + (System.Convert.ToDateTime(loVelmera.gcFinancialyear.ToString().Substring(11, 10))).ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
 
                 lcSqlValue += " and instructionmaster.firmno=sysmast.firmno ";
                 lcSqlValue += " and instructionmaster.firmno=:pFirmnumber";

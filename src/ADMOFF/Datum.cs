@@ -78,11 +78,11 @@ namespace brokerage
                 {
                     if ((tdStartdate == tdEnddate))
                     {
-                        lcFilterstring5 = StringLookup.ReadString(330311) + tdStartdate.ToString(StringLookup.ReadString(6135)) + StringLookup.ReadString(314563);
+                        lcFilterstring5 = StringLookup.ReadString(330311) + tdStartdate.ToString(StringLookup.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + StringLookup.ReadString(314563);
                     }
                     else
                     {
-                        lcFilterstring5 = StringLookup.ReadString(330695) + tdStartdate.ToString(StringLookup.ReadString(6135)) + StringLookup.ReadString(373395) + tdEnddate.ToString(StringLookup.ReadString(6135)) + StringLookup.ReadString(314681);
+                        lcFilterstring5 = StringLookup.ReadString(330695) + tdStartdate.ToString(StringLookup.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + StringLookup.ReadString(373395) + tdEnddate.ToString(StringLookup.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + StringLookup.ReadString(314681);
                     }
                 }
 

@@ -153,7 +153,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(5697);
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(5820) + lcSubbranchstatement + lcExc;
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(5933) + tcBeneficiaryfilter;
-                lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(6038) + tdHoldingupto.ToString("dd/MMM/yyyy") + "','dd/MON/yyyy')" + " - mch_trx_date >= 0 ";
+                lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(6038) + tdHoldingupto.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/MON/yyyy')" + " - mch_trx_date >= 0 ";
 
                 foreach (int lnPartid in new int[] { 6191, 6256, 6321, 6392, 6453, 6514, 6571, 6658, 6747, 6846,
                                                      6943, 7042, 7125, 7200, 7287, 7370, 7463, 7572, 7689, 7792,
@@ -181,7 +181,7 @@ namespace beneficiaryholding
                 foreach (int lnPartid in new int[] { 13722, 13825, 13924, 14054, 14179, 14306 })
                     lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(lnPartid);
 
-                lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(14423) + tdHoldingupto.ToString("dd/MMM/yyyy") + "','dd/MON/yyyy')" + " - mch_trx_date >= 0 ";
+                lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(14423) + tdHoldingupto.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/MON/yyyy')" + " - mch_trx_date >= 0 ";
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(14526) + lobranomex.gcFirmnumber + "' ";
 
                 foreach (int lnPartid in new int[] { 14617, 14700, 14811, 14914, 15033, 15165, 15282, 15397, 15547, 15681,

@@ -3107,7 +3107,7 @@ namespace Cytarel
                 lcSqlcmd = lcSqlcmd + " where  firmcode=" + loVelmera.gcFirmnumber;
                 lcSqlcmd = lcSqlcmd + " and id_m.stl_rflg = 'T' and id_m.remiser = 'T' and id_m.exchange not in ('ACN') and id_m.MEMBERCODE not in ('T') and id_m.LED_CLTYP ='CL' ";
                 lcSqlcmd = lcSqlcmd + " and id_m.leg=1 and id_m.TRANS_CAT in ('D','F','M') and id_m.MOVEMENT IN ( '+','-')";
-                lcSqlcmd = lcSqlcmd + "  and id_m.ex_dt = to_date('" + tdExpirydate.ToString("dd-MMM-yyyy") + "')";
+                lcSqlcmd = lcSqlcmd + "  and id_m.ex_dt = to_date('" + tdExpirydate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "')";
                 lcSqlcmd = lcSqlcmd + "  and id_m.ex_dt >= sysdate)";
                 lcSqlcmd = lcSqlcmd + "group by id_m.underly,id_m.ex_dt)";
                 lcSqlcmd = lcSqlcmd + " left Join (select id_m.underly ,";

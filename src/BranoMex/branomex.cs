@@ -211,7 +211,7 @@ namespace AldeRia
                             lcQuery += ResourceStringTable.ReadString(1548427) + ResourceStringTable.ReadString(1336934);
                             lcQuery += ResourceStringTable.ReadString(1548462) + ResourceStringTable.ReadString(1548589);
                             lcQuery += ResourceStringTable.ReadString(1548684) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-                            lcQuery += ResourceStringTable.ReadString(1548757) + tdLedgerdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcQuery += ResourceStringTable.ReadString(1548757) + tdLedgerdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcQuery += ResourceStringTable.ReadString(1548844) + Controlfilter;
                             lcQuery += ResourceStringTable.ReadString(872558) + ResourceStringTable.ReadString(1548957) + ResourceStringTable.ReadString(1549014);
                             lcQuery += ResourceStringTable.ReadString(291128) + ResourceStringTable.ReadString(291282) + ResourceStringTable.ReadString(291203);
@@ -302,7 +302,7 @@ namespace AldeRia
                             lcQuery += ResourceStringTable.ReadString(1560917);
                             lcQuery += ResourceStringTable.ReadString(1441869) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + SubBranchFilter + tcBillsumfilter + ResourceStringTable.ReadString(1561073);
                             lcQuery += ResourceStringTable.ReadString(1561100) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-                            lcQuery += ResourceStringTable.ReadString(1561930) + tdLedgerdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcQuery += ResourceStringTable.ReadString(1561930) + tdLedgerdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcQuery += ResourceStringTable.ReadString(1562005) + Controlfilter;
                             lcQuery += ResourceStringTable.ReadString(635659) + ResourceStringTable.ReadString(1562108) + ResourceStringTable.ReadString(1562187);
                             lcQuery += ResourceStringTable.ReadString(1562302) + ResourceStringTable.ReadString(1562401) + ResourceStringTable.ReadString(1562516);
@@ -363,7 +363,7 @@ namespace AldeRia
                             j = j.Replace(ResourceStringTable.ReadString(1564362), Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]).Trim());
                             j = j.Replace(ResourceStringTable.ReadString(1564367), Convert.ToString(loRow[ResourceStringTable.ReadString(169611)]).Trim());
                             j = j.Replace(ResourceStringTable.ReadString(1564372), lcOpeningBalance);
-                            j = j.Replace(ResourceStringTable.ReadString(1564377), Convert.ToDateTime(loRow[ResourceStringTable.ReadString(1564073)]).ToString(ResourceStringTable.ReadString(6135)));
+                            j = j.Replace(ResourceStringTable.ReadString(1564377), Convert.ToDateTime(loRow[ResourceStringTable.ReadString(1564073)]).ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture));
                             j = j.Replace(ResourceStringTable.ReadString(1564382), Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)]) > 0d ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)])) + ResourceStringTable.ReadString(1564273) : "");
                             j = j.Replace(ResourceStringTable.ReadString(1564387), Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564328)]) > 0d ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564328)])) + ResourceStringTable.ReadString(1564264) : "");
                             j = j.Replace(ResourceStringTable.ReadString(1564392), Convert.ToString(loRow[ResourceStringTable.ReadString(171086)]).Trim());

@@ -158,8 +158,8 @@ namespace beneficiaryholding
                 lcsqlcmd += " left join POATRANSACTION S on CA.FIRMNUMBER = S.FIRMNUMBER AND CA.PARTICULARSCODE = S.POATRANSACTIONCODE ";
                 lcsqlcmd += " left join COUNTRYMASTER RM on CA.FIRMNUMBER = RM.FIRMNUMBER and CA.USERID = RM.COUNTRYCODE ";
                 lcsqlcmd += " where CA.firmnumber IN ('" + lobranomex.gcFirmnumber + "')";
-                lcsqlcmd += " and CA.Date1 between '" + tdStartdate.ToString("dd/MMM/yyyy") + "' ";
-                lcsqlcmd += " and '" + tdEnddate.ToString("dd/MMM/yyyy") + "' ";
+                lcsqlcmd += " and CA.Date1 between '" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ";
+                lcsqlcmd += " and '" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 lcsqlcmd += " and S.DELETESTATUS = '0' and RM.DELETESTATUS = '0' and (YEARPERIODCODE = " + lobranomex.gnFinancialyear + ") ";
                 lcsqlcmd += " and I.CODETYPE = '05' ";
                 lcsqlcmd += " and((CA.PARTICULARSCODE = 'TRFERINJ' OR (CA.PARTICULARSCODE = 'MGTAUTH' AND CA.DONORS = 'FROM ACCOUNT')) ";

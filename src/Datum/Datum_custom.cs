@@ -88,8 +88,8 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501736);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(393431);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501789) + lcServicetaxAccountCode + ResourceStringTable.ReadString(17334);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501854) + tdFromdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501931) + tdTodate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501854) + tdFromdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501931) + tdTodate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1502008);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(313858);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(395404);
@@ -115,8 +115,8 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504524);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(426978);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504579) + lcServicetaxAccountCode + ResourceStringTable.ReadString(17334);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504648) + tdFromdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504729) + tdTodate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504648) + tdFromdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504729) + tdTodate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504810);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504877);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504932);
@@ -138,8 +138,8 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505584);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505651);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505746) + lcServicetaxAccountCode + ResourceStringTable.ReadString(17334);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505839) + tdFromdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505946) + tdTodate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505839) + tdFromdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505946) + tdTodate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(313858);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(787564);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(328904);
@@ -203,8 +203,8 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501736);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(393431);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1510069) + lcServicetaxAccountCode + ResourceStringTable.ReadString(17334);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501854) + tdFromdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501931) + tdTodate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501854) + tdFromdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1501931) + tdTodate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1502008);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(313858);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(395404);
@@ -232,8 +232,8 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1512609);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1512660);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1512703) + lcServicetaxAccountCode + ResourceStringTable.ReadString(17334);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504648) + tdFromdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504729) + tdTodate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504648) + tdFromdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504729) + tdTodate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1504810);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(313858);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1123137);
@@ -256,8 +256,8 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1505584);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1513289);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1513348) + lcServicetaxAccountCode + ResourceStringTable.ReadString(17334);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1513423) + tdFromdate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
-                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1513512) + tdTodate.ToString("dd/MMM/yyyy") + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1513423) + tdFromdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1513512) + tdTodate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(313858);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(783389);
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(783275);

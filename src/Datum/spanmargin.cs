@@ -386,12 +386,12 @@ namespace spanmargin
                                                     lcSql += ResourceStringTable.ReadString(2112839);
                                                     lcSql += ResourceStringTable.ReadString(2112916);
                                                     lcSql += ResourceStringTable.ReadString(2113029);
-                                                    lcSql += ResourceStringTable.ReadString(2113130) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2113227);
-                                                    lcSql += ResourceStringTable.ReadString(2113328) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                                                    lcSql += ResourceStringTable.ReadString(2113130) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2113227);
+                                                    lcSql += ResourceStringTable.ReadString(2113328) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                                                     lcSql += ResourceStringTable.ReadString(2113425);
                                                     lcSql += ResourceStringTable.ReadString(2113563);
                                                     lcSql += ResourceStringTable.ReadString(2113703) + loVelmeRa.gnFinancialyear;
-                                                    lcSql += ResourceStringTable.ReadString(2113804) + ldtFromdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                                                    lcSql += ResourceStringTable.ReadString(2113804) + ldtFromdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                                                     lcSql += ResourceStringTable.ReadString(2113919);
                                                     lcSql += ResourceStringTable.ReadString(2113946);
                                                 }
@@ -404,8 +404,8 @@ namespace spanmargin
                                                     lcSql += ResourceStringTable.ReadString(2112839);
                                                     lcSql += ResourceStringTable.ReadString(2112916);
                                                     lcSql += ResourceStringTable.ReadString(2113029);
-                                                    lcSql += ResourceStringTable.ReadString(2113130) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2113227);
-                                                    lcSql += ResourceStringTable.ReadString(2113328) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                                                    lcSql += ResourceStringTable.ReadString(2113130) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2113227);
+                                                    lcSql += ResourceStringTable.ReadString(2113328) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                                                     lcSql += ResourceStringTable.ReadString(2113919);
                                                     lcSql += ResourceStringTable.ReadString(2113946);
                                                 }
@@ -415,9 +415,9 @@ namespace spanmargin
                                                 lcSql += ResourceStringTable.ReadString(2114676);
                                                 lcSql += ResourceStringTable.ReadString(2114852);
                                                 lcSql += ResourceStringTable.ReadString(2114915) + loVelmeRa.gcFirmnumber + ResourceStringTable.ReadString(386);
-                                                lcSql += ResourceStringTable.ReadString(2114992) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                                                lcSql += ResourceStringTable.ReadString(2114992) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                                                 lcSql += ResourceStringTable.ReadString(2115085);
-                                                lcSql += ResourceStringTable.ReadString(2115271) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                                                lcSql += ResourceStringTable.ReadString(2115271) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                                                 lcSql += ResourceStringTable.ReadString(2115366);
                                                 lcSql += ResourceStringTable.ReadString(2113946);
                                                 lcSql += ResourceStringTable.ReadString(1859594);
@@ -438,7 +438,7 @@ namespace spanmargin
                                                     lcSql += ResourceStringTable.ReadString(2116699);
                                                     lcSql += ResourceStringTable.ReadString(2116818);
                                                     lcSql += ResourceStringTable.ReadString(2116943) + loVelmeRa.gnFinancialyear;
-                                                    lcSql += ResourceStringTable.ReadString(2117040) + ldtFromdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                                                    lcSql += ResourceStringTable.ReadString(2117040) + ldtFromdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                                                     lcSql += ResourceStringTable.ReadString(77831);
                                                     lcSql += ResourceStringTable.ReadString(77856);
                                                 }
@@ -467,7 +467,7 @@ namespace spanmargin
                                                 lcSql += ResourceStringTable.ReadString(2117948);
                                                 lcSql += ResourceStringTable.ReadString(2118021) + loVelmeRa.gcFirmnumber + ResourceStringTable.ReadString(386);
                                                 lcSql += ResourceStringTable.ReadString(2118106) + tcExchangecode + ResourceStringTable.ReadString(386);
-                                                lcSql += ResourceStringTable.ReadString(2118189) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                                                lcSql += ResourceStringTable.ReadString(2118189) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                                                 lcSql += ResourceStringTable.ReadString(635659);
                                                 lcSql += ResourceStringTable.ReadString(2118286);
                                                 lcSql += ResourceStringTable.ReadString(2118361);

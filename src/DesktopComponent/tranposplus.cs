@@ -568,7 +568,7 @@ namespace tranpluspos
                 format = format + ResourceStringTable.ReadString(2443461) + tnSettlement.ToString() + ResourceStringTable.ReadString(13298) + ssql;
                 if ((string.IsNullOrEmpty(tcClientfilter) || string.IsNullOrEmpty(tcScripfilter)))
                 {
-                    format = format + ResourceStringTable.ReadString(2443514) + tdCloseoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                    format = format + ResourceStringTable.ReadString(2443514) + tdCloseoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 }
                 format = format + ResourceStringTable.ReadString(13298) + clientFilter + ResourceStringTable.ReadString(13298) + scripFilter;
                 format = format + ResourceStringTable.ReadString(343987);
@@ -693,8 +693,8 @@ namespace tranpluspos
                 string separator = ResourceStringTable.ReadString(809);
                 string blank = ResourceStringTable.ReadString(13298);
                 string closeStamp = tdCloseoutdate.ToString(ResourceStringTable.ReadString(293799));
-                string closeDate = tdCloseoutdate.ToString(ResourceStringTable.ReadString(2083690));
-                string closeDay = tdCloseoutdate.ToString(ResourceStringTable.ReadString(2037636));
+                string closeDate = tdCloseoutdate.ToString(ResourceStringTable.ReadString(2083690), System.Globalization.CultureInfo.InvariantCulture);
+                string closeDay = tdCloseoutdate.ToString(ResourceStringTable.ReadString(2037636), System.Globalization.CultureInfo.InvariantCulture);
 
                 int tradeNumber = 1;
                 int orderNumber = 1;
@@ -861,8 +861,8 @@ namespace tranpluspos
                                 accountValue, separator,
                                 Convert.ToString(current[ResourceStringTable.ReadString(1564402)]), ResourceStringTable.ReadString(2444534),
                                 Convert.ToString(orderNumber), separator,
-                                tdCloseoutdate.ToString(ResourceStringTable.ReadString(6135)), ResourceStringTable.ReadString(2444545),
-                                tdCloseoutdate.ToString(ResourceStringTable.ReadString(6135)), ResourceStringTable.ReadString(2444545),
+                                tdCloseoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture), ResourceStringTable.ReadString(2444545),
+                                tdCloseoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture), ResourceStringTable.ReadString(2444545),
                                 Convert.ToString(tradeNumber), ResourceStringTable.ReadString(2444566)
                             });
                         }
@@ -900,7 +900,7 @@ namespace tranpluspos
                             tradeQty < 0d ? dealer : blank, separator,
                             tradeQty > 0d ? dealer : blank, ResourceStringTable.ReadString(2444671),
                             closeDay.ToUpper(), ResourceStringTable.ReadString(2444584),
-                            tdCloseoutdate.ToString(ResourceStringTable.ReadString(2444702)).ToUpper(), ResourceStringTable.ReadString(2444584)
+                            tdCloseoutdate.ToString(ResourceStringTable.ReadString(2444702), System.Globalization.CultureInfo.InvariantCulture).ToUpper(), ResourceStringTable.ReadString(2444584)
                         });
                     }
                     else
@@ -910,11 +910,11 @@ namespace tranpluspos
                         {
                             if (Convert.ToString(current[instrumentColumn]) == ResourceStringTable.ReadString(172142))
                             {
-                                expiry = Convert.ToDateTime(current[ResourceStringTable.ReadString(171690)]).ToString(ResourceStringTable.ReadString(2083690));
+                                expiry = Convert.ToDateTime(current[ResourceStringTable.ReadString(171690)]).ToString(ResourceStringTable.ReadString(2083690), System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                expiry = Convert.ToDateTime(current[ResourceStringTable.ReadString(171690)]).ToString(ResourceStringTable.ReadString(2037636));
+                                expiry = Convert.ToDateTime(current[ResourceStringTable.ReadString(171690)]).ToString(ResourceStringTable.ReadString(2037636), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
                         else

@@ -1188,7 +1188,7 @@ namespace Shortage
                     lcSqlstring += ResourceStringTable.ReadString(1802145);
                     lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1802240) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                     lcSqlstring += ResourceStringTable.ReadString(1802325);
-                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1802599) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1802599) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 }
                 lcSqlstring += ResourceStringTable.ReadString(1802696);
                 lcSqlstring += ResourceStringTable.ReadString(1802755);

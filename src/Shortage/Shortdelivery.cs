@@ -170,7 +170,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2039352);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039469);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039584);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2039693) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcStr = lcStr + ResourceStringTable.ReadString(2039693) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039786);
                             lcStr = lcStr + ResourceStringTable.ReadString(731798);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039881);
@@ -203,7 +203,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2039352);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039469);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039584);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2039693) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcStr = lcStr + ResourceStringTable.ReadString(2039693) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2041804);
                             lcStr = lcStr + ResourceStringTable.ReadString(731798);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039881);
@@ -251,7 +251,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2045157);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045234);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045327) + lcBrwhere;
-                            lcStr = lcStr + ResourceStringTable.ReadString(2045410) + tdReversaldate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcStr = lcStr + ResourceStringTable.ReadString(2045410) + tdReversaldate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045481);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045594);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045691);
@@ -373,7 +373,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2053236);
                             lcStr = lcStr + ResourceStringTable.ReadString(2053333);
                             lcStr = lcStr + ResourceStringTable.ReadString(2053428) + lcBrwhere;
-                            lcStr = lcStr + ResourceStringTable.ReadString(2053517) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcStr = lcStr + ResourceStringTable.ReadString(2053517) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2053600);
                             lcStr = lcStr + ResourceStringTable.ReadString(665892);
                             lcStr = lcStr + ResourceStringTable.ReadString(1769142);
@@ -546,7 +546,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2067400);
                             lcStr = lcStr + ResourceStringTable.ReadString(2067515);
                             lcStr = lcStr + ResourceStringTable.ReadString(2067628);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2067735) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcStr = lcStr + ResourceStringTable.ReadString(2067735) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2067826);
                             lcStr = lcStr + ResourceStringTable.ReadString(731798);
                             lcStr = lcStr + ResourceStringTable.ReadString(2039881);
@@ -568,7 +568,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2069015);
                             lcStr = lcStr + ResourceStringTable.ReadString(2069128);
                             lcStr = lcStr + ResourceStringTable.ReadString(2069239);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2069344) + tdReversaldate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcStr = lcStr + ResourceStringTable.ReadString(2069344) + tdReversaldate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2069443);
                             lcStr = lcStr + ResourceStringTable.ReadString(2069530);
                             lcStr = lcStr + ResourceStringTable.ReadString(2069655);

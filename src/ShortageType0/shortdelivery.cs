@@ -241,9 +241,9 @@ namespace Shortage
                     laSqlstring += ":acccode,:counter_engcode,:type,:clientname,:clientengcode,:clientcenter,:typeenglish,:taxapplicable,:notesbookflag,";
                     laSqlstring += ":slipnum,:dematexchange,:reversebooktype,'USER1',systimestamp,";
                     laSqlstring = laSqlstring + "'" + Convert.ToString(loVelmera.gcFirmnumber).Replace("'", "''") + "',";
-                    laSqlstring = laSqlstring + "'" + tdTransactiondate.ToString("dd-MMM-yyyy") + "','A' from dual where not exists(select null from opbook where dematexchange=:dematexchange and booktype=:booktype and oldbooknum=:bookkey";
+                    laSqlstring = laSqlstring + "'" + tdTransactiondate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','A' from dual where not exists(select null from opbook where dematexchange=:dematexchange and booktype=:booktype and oldbooknum=:bookkey";
                     laSqlstring += " and newbooknum=:newbookkey and tran_reference=:tran_reference and internalcode=:internalcode and acccode=:acccode and counter_engcode=:counter_engcode and type=:type and clientname=:clientname and clientengcode=:clientengcode and clientcenter=:clientcenter and reversebooktype=:reversebooktype";
-                    laSqlstring = laSqlstring + " and funct='" + lcFunct + "' and trandate='" + tdTransactiondate.ToString("dd-MMM-yyyy") + "')";
+                    laSqlstring = laSqlstring + " and funct='" + lcFunct + "' and trandate='" + tdTransactiondate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "')";
                     oCmd.CommandType = CommandType.Text;
                     oCmd.CommandText = laSqlstring;
                     oOraTran = loVelmera.gcConn.BeginTransaction();

@@ -108,11 +108,11 @@ namespace brokerage
 					{
 						if ( tdStartdate == tdEnddate )
 						{
-							lcStartdate = ResourceStringTable.ReadString(13298) + lcSalescolcond + ResourceStringTable.ReadString(387969) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+							lcStartdate = ResourceStringTable.ReadString(13298) + lcSalescolcond + ResourceStringTable.ReadString(387969) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 						}
 						else
 						{
-							lcStartdate = ResourceStringTable.ReadString(13298) + lcSalescolcond + ResourceStringTable.ReadString(388008) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049) + lcSalescolcond + ResourceStringTable.ReadString(388090) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+							lcStartdate = ResourceStringTable.ReadString(13298) + lcSalescolcond + ResourceStringTable.ReadString(388008) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049) + lcSalescolcond + ResourceStringTable.ReadString(388090) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 						}
 					}
 				}
@@ -1994,7 +1994,7 @@ namespace brokerage
 						lcSql += ResourceStringTable.ReadString(414834);
 						lcSql += ResourceStringTable.ReadString(414897);
 						lcSql += ResourceStringTable.ReadString(340896);
-						lcSql = lcSql + ResourceStringTable.ReadString(414988) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+						lcSql = lcSql + ResourceStringTable.ReadString(414988) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 						lcSql = lcSql + ResourceStringTable.ReadString(415075) + lcEntireexchange + ResourceStringTable.ReadString(415158);
 						lcSql += ResourceStringTable.ReadString(415219);
 						lcSql += ResourceStringTable.ReadString(341206);
@@ -2007,7 +2007,7 @@ namespace brokerage
 						lcSql += ResourceStringTable.ReadString(341245);
 						lcSql += ResourceStringTable.ReadString(415458);
 						lcSql += ResourceStringTable.ReadString(340896);
-						lcSql = lcSql + ResourceStringTable.ReadString(414988) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(415519);
+						lcSql = lcSql + ResourceStringTable.ReadString(414988) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
 						lcSql += ResourceStringTable.ReadString(415562);
 						lcSql += ResourceStringTable.ReadString(415613);
 						lcSql += ResourceStringTable.ReadString(415726);

@@ -44,8 +44,8 @@ namespace Stockacrosscategories
 
                 if (tnEntireexchange == 1 && tnEntiredp == 1 && tnEntiredate == 0)
                 {
-                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
-                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
+                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 }
                 else if (tnEntireexchange == 1 && tnEntiredp == 0 && tnEntiredate == 1)
                 {
@@ -74,14 +74,14 @@ namespace Stockacrosscategories
                 }
                 else if (tnEntireexchange == 0 && tnEntiredp == 1 && tnEntiredate == 0)
                 {
-                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
-                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
+                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
+                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
                     lcWherestring = lcWherestring + ResourceStringTable.ReadString(2213959) + tcExchangecode + "'";
                 }
                 else if (tnEntireexchange == 1 && tnEntiredp == 0 && tnEntiredate == 0)
                 {
-                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
-                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
+                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
+                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
                     lcWherestring = lcWherestring + " and bEndpcode = '" + tcBendpcode + "' and Bendpid = '" + tcBendpid + "'";
                 }
                 else if (tnEntireexchange == 0 && tnEntiredp == 0 && tnEntiredate == 1)
@@ -109,8 +109,8 @@ namespace Stockacrosscategories
                 }
                 else if (tnEntireexchange == 0 && tnEntiredp == 0 && tnEntiredate == 0)
                 {
-                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
-                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
+                    lcWherestring = ResourceStringTable.ReadString(1493494) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
+                    lcWherestring = lcWherestring + ResourceStringTable.ReadString(1523121) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
                     lcWherestring = lcWherestring + " and bEndpcode = '" + tcBendpcode + "' and Bendpid = '" + tcBendpid + "'";
 
                     if (tcExchangecode.Contains(ResourceStringTable.ReadString(2213880)))
@@ -389,8 +389,8 @@ namespace Stockacrosscategories
                     lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217050) + tcPerPoastring + lcSubstring + ResourceStringTable.ReadString(287664);
                     lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217155) + ResourceStringTable.ReadString(2217276) + ResourceStringTable.ReadString(2217393) + ResourceStringTable.ReadString(2217537);
                     lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217677) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(287664);
-                    lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217762) + tdPoadate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563) + lcLClientstr + ResourceStringTable.ReadString(287664);
-                    lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                    lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217762) + tdPoadate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563) + lcLClientstr + ResourceStringTable.ReadString(287664);
+                    lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 }
                 else
                 {
@@ -406,7 +406,7 @@ namespace Stockacrosscategories
                     lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2216931);
                     lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217050) + tcPerPoastring + lcSubstring + ResourceStringTable.ReadString(13298);
                     lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2219231) + ResourceStringTable.ReadString(2217276);
-                    lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217762) + tdPoadate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563) + lcLClientstr;
+                    lcPerPoastring = lcPerPoastring + ResourceStringTable.ReadString(2217762) + tdPoadate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563) + lcLClientstr;
                 }
 
                 lcQuery = lcQuery + ResourceStringTable.ReadString(2219361) + ResourceStringTable.ReadString(2219450) + ResourceStringTable.ReadString(2219549) + ResourceStringTable.ReadString(2219640);
@@ -445,7 +445,7 @@ namespace Stockacrosscategories
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2228777) + tcSubstring + ResourceStringTable.ReadString(13298) + lcSubstring + ResourceStringTable.ReadString(287664);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2228856) + ResourceStringTable.ReadString(2228951) + ResourceStringTable.ReadString(2229044) + ResourceStringTable.ReadString(2229161);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2217677) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(287664);
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                         lcQuery = lcQuery + lcWherestring + lcLClientstr + ResourceStringTable.ReadString(13298);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(635659) + ResourceStringTable.ReadString(2229272) + ResourceStringTable.ReadString(2229333) + ResourceStringTable.ReadString(1884331);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(1208928) + ResourceStringTable.ReadString(2229390) + ResourceStringTable.ReadString(2229475) + ResourceStringTable.ReadString(2229542);
@@ -462,12 +462,12 @@ namespace Stockacrosscategories
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2231148) + tcMainstring + lcSubstring + ResourceStringTable.ReadString(287664);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2231233) + ResourceStringTable.ReadString(2231336) + ResourceStringTable.ReadString(2231431) + ResourceStringTable.ReadString(2231556);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2217677) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(287664);
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(2231675) + tdPoadate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563) + lcWherestringGrp + lcLClientstr + lcPerPoastring + ResourceStringTable.ReadString(2231744);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(2231675) + tdPoadate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563) + lcWherestringGrp + lcLClientstr + lcPerPoastring + ResourceStringTable.ReadString(2231744);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2231769) + ResourceStringTable.ReadString(2231854) + ResourceStringTable.ReadString(2231935);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2232002) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2232077) + ResourceStringTable.ReadString(2232160);
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(1337100) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2232223);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(1337100) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2232223);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(387132) + ResourceStringTable.ReadString(2232278) + ResourceStringTable.ReadString(313858) + ResourceStringTable.ReadString(2232375);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2232432) + ResourceStringTable.ReadString(96987) + ResourceStringTable.ReadString(2232485) + ResourceStringTable.ReadString(2232550);
                     }
@@ -513,11 +513,11 @@ namespace Stockacrosscategories
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2231047);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2231148) + tcMainstring + lcSubstring + ResourceStringTable.ReadString(287664);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2231233) + ResourceStringTable.ReadString(2231336);
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(2231675) + tdPoadate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563) + lcWherestringGrp + lcLClientstr + lcPerPoastring + ResourceStringTable.ReadString(2231744);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(2231675) + tdPoadate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563) + lcWherestringGrp + lcLClientstr + lcPerPoastring + ResourceStringTable.ReadString(2231744);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2231769) + ResourceStringTable.ReadString(2231854) + ResourceStringTable.ReadString(2231935);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2232002) + loVelmera.gcFirmnumber + "'";
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2237380);
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(2237461) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2232223);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(2237461) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2232223);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(387132) + ResourceStringTable.ReadString(2232278) + ResourceStringTable.ReadString(313858) + ResourceStringTable.ReadString(2232375);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(2232432) + ResourceStringTable.ReadString(96987) + ResourceStringTable.ReadString(2232485) + ResourceStringTable.ReadString(2232550);
                     }
@@ -549,7 +549,7 @@ namespace Stockacrosscategories
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2228777) + tcSubstring + ResourceStringTable.ReadString(13298) + lcSubstring + ResourceStringTable.ReadString(287664);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2228856) + ResourceStringTable.ReadString(2228951) + ResourceStringTable.ReadString(2229044) + ResourceStringTable.ReadString(2229161);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2217677) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(287664);
-                    lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                    lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                     lcQuery = lcQuery + lcWherestring + lcLClientstr + ResourceStringTable.ReadString(13298);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(313858) + ResourceStringTable.ReadString(2236618) + ResourceStringTable.ReadString(2132132) + ResourceStringTable.ReadString(1526659);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(835604) + ResourceStringTable.ReadString(2240763) + ResourceStringTable.ReadString(2236722) + ResourceStringTable.ReadString(2240838);
@@ -566,13 +566,13 @@ namespace Stockacrosscategories
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2231148) + tcMainstring + lcSubstring + ResourceStringTable.ReadString(287664);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2231233) + ResourceStringTable.ReadString(2231336) + ResourceStringTable.ReadString(2231431) + ResourceStringTable.ReadString(2231556);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2217677) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(287664);
-                    lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(388049);
-                    lcQuery = lcQuery + ResourceStringTable.ReadString(2231675) + tdPoadate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                    lcQuery = lcQuery + ResourceStringTable.ReadString(2217849) + tdIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(388049);
+                    lcQuery = lcQuery + ResourceStringTable.ReadString(2231675) + tdPoadate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                     lcQuery = lcQuery + lcWherestringGrp + lcLClientstr + lcPerPoastring + ResourceStringTable.ReadString(2231744);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2231769) + ResourceStringTable.ReadString(2231854) + ResourceStringTable.ReadString(2240962);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2232002) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2241029);
-                    lcQuery = lcQuery + ResourceStringTable.ReadString(2241118) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2232223);
+                    lcQuery = lcQuery + ResourceStringTable.ReadString(2241118) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2232223);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(387132) + ResourceStringTable.ReadString(2232278) + ResourceStringTable.ReadString(313858) + ResourceStringTable.ReadString(2232375);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2232432) + ResourceStringTable.ReadString(96987) + ResourceStringTable.ReadString(2232485) + ResourceStringTable.ReadString(2232550);
                 }
@@ -621,12 +621,12 @@ namespace Stockacrosscategories
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2245644) + tcMainstring + lcSubstring + ResourceStringTable.ReadString(287664);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2245727) + ResourceStringTable.ReadString(2245828) + ResourceStringTable.ReadString(2245921) + ResourceStringTable.ReadString(2246042);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2246157);
-                    lcQuery = lcQuery + ResourceStringTable.ReadString(2246270) + tdPoadate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                    lcQuery = lcQuery + ResourceStringTable.ReadString(2246270) + tdPoadate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                     lcQuery = lcQuery + lcWherestringGrp + lcLClientstr + lcPerPoastring + ResourceStringTable.ReadString(2231744);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2231769) + ResourceStringTable.ReadString(2246337) + ResourceStringTable.ReadString(2246428) + ResourceStringTable.ReadString(387132);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2246485) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2246546);
-                    lcQuery = lcQuery + ResourceStringTable.ReadString(2246621) + tdPoadate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(664570);
+                    lcQuery = lcQuery + ResourceStringTable.ReadString(2246621) + tdPoadate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(664570);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(2246694) + ResourceStringTable.ReadString(313858) + ResourceStringTable.ReadString(2232375) + ResourceStringTable.ReadString(2232432);
                     lcQuery = lcQuery + ResourceStringTable.ReadString(96987) + ResourceStringTable.ReadString(2232485) + ResourceStringTable.ReadString(2232550);
                 }
@@ -709,7 +709,7 @@ namespace Stockacrosscategories
             try
             {
 
-                lcQuery = " select firmcode,accode,scripcode,tranrdate from ldlimitbal_tmp where firmcode = '" + loVelmera.gcFirmnumber + "'  and tranrdate = to_date('" + tdTransactionDate.ToString("dd/MMM/yyyy") + "','DD/MON/YYYY') and LOGINID = '"+loVelmera.Loginoperatorfilter("", "", 1, true) + "'";
+                lcQuery = " select firmcode,accode,scripcode,tranrdate from ldlimitbal_tmp where firmcode = '" + loVelmera.gcFirmnumber + "'  and tranrdate = to_date('" + tdTransactionDate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/MON/YYYY') and LOGINID = '"+loVelmera.Loginoperatorfilter("", "", 1, true) + "'";
 
 
                 /**Filling the primary datatable **/

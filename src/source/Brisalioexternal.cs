@@ -67,7 +67,7 @@ namespace Velrevel
                             if (unlockedOMON.AddHours(12) >= Convert.ToDateTime(mDateLocking.Rows[0][Text(1815671)]))
                             {
                                 lcDatelockfilter = Text(1815682) +
-                                           Convert.ToDateTime(mDateLocking.Rows[0][Text(1815743)]).ToString(Text(6135)) +
+                                           Convert.ToDateTime(mDateLocking.Rows[0][Text(1815743)]).ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) +
                                            Text(6156);
                             }
                         }
@@ -75,8 +75,8 @@ namespace Velrevel
                 }
 
                 string lcDatefilter = string.Empty;
-                lcDatefilter = Text(737463) + tdStartdate.ToString(Text(6135)) + Text(314563);
-                lcDatefilter = lcDatefilter + Text(2298007) + tdEnddate.ToString(Text(6135)) + Text(314563);
+                lcDatefilter = Text(737463) + tdStartdate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(314563);
+                lcDatefilter = lcDatefilter + Text(2298007) + tdEnddate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(314563);
 
                 tcFirmfilter = SqlLiteral(tcFirmfilter);
                 tcZonefilter = SqlLiteral(tcZonefilter);
@@ -331,13 +331,13 @@ namespace Velrevel
                     2306165, 2306345, 2306446, 2306467, 2306566, 2304386, 2304493, 2304608, 2304723, 2304838,
                     2304970, 2305083, 2305215, 2305355, 2305466, 2306681, 2305688, 2305787, 2305886, 2306780,
                     2306873, 2306982, 2307085, 68987, 2307190);
-                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135)) + Text(1850596);
+                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(1850596);
                 lcString = lcString + Text(2307469, 2307605);
-                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135)) + Text(1850596);
+                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(1850596);
                 lcString = lcString + Text(2307833, 69306, 69357, 2308033, 68987, 2308112);
-                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135)) + Text(1850596);
+                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(1850596);
                 lcString = lcString + Text(2308274, 2308420);
-                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135)) + Text(1850596);
+                lcString = lcString + Text(2307352) + tdStartdate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(1850596);
                 lcString = lcString + Text(2307833, 69306, 69357, 2308648, 68987);
                 lcString = lcString + Text(2308729) + tnIgnorespan + Text(2308909);
 
@@ -426,7 +426,7 @@ namespace Velrevel
                 lcString = lcString + Text(2320771, 2320985);
                 lcString = lcString + Text(2321159) + lcFirmfilter2;
                 lcString = lcString + Text(2321289, 2321410, 2321523);
-                lcString = lcString + Text(2321642) + tdFopayindate.ToString(Text(6135)) + Text(6156);
+                lcString = lcString + Text(2321642) + tdFopayindate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(6156);
                 lcString = lcString + Text(2321751, 2321887, 2322006, 2322146, 2322282, 2322418, 2322545, 2322672,
                     2322797, 2322924, 2323043, 2323168, 2323285, 2323410, 2323527, 2323671, 2323801, 2323963,
                     2324109);
@@ -534,7 +534,7 @@ namespace Velrevel
                     2348283, 2348332, 1817913, 339849, 339960, 1818006, 340079, 340172, 340269, 340366, 340461,
                     1846245, 1846296, 1846343, 1846392, 1846437, 1846482, 1846531, 1846618, 1846665, 1846861,
                     2348405, 2348583);
-                lcString = lcString + Text(1847078) + tdPoaorIlliquiddate.ToString(Text(6135)) + Text(6156);
+                lcString = lcString + Text(1847078) + tdPoaorIlliquiddate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(6156);
                 lcString = lcString + Text(1847151);
                 lcString = lcString + Text(13298) + loVelmera.gnFinancialyear + Text(13298) + lcBranchTeambasedco + lcTeamfilter;
                 lcString = lcString + Text(2276565, 297307, 297497, 297618);
@@ -616,7 +616,7 @@ namespace Velrevel
                 if (tnLoginfirm == 0)
                 {
                     lcString = lcString + Text(1850119, 1850220, 1850317, 1850434);
-                    lcString = lcString + Text(1850477) + tdPoaorIlliquiddate.ToString(Text(6135)) + Text(1850596);
+                    lcString = lcString + Text(1850477) + tdPoaorIlliquiddate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(1850596);
                     lcString = lcString + Text(1850641, 299997, 166694, 1850746, 1850821);
                     lcString = lcString + lcFirmfilter12 + (lcClientfilterfirm.Trim() != string.Empty ? Text(287664) : Text(13298));
                     lcString = lcString + lcClientfilterfirm + Text(13298);
@@ -625,7 +625,7 @@ namespace Velrevel
                 else
                 {
                     lcString = lcString + Text(1850119, 1850220, 1850317, 1850434);
-                    lcString = lcString + Text(1851054) + tdPoaorIlliquiddate.ToString(Text(6135)) + Text(1850596);
+                    lcString = lcString + Text(1851054) + tdPoaorIlliquiddate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(1850596);
                     lcString = lcString + Text(1851181, 451680, 535948, 1851294, 1850821);
                     if (!string.IsNullOrEmpty(lcClientfilterfirm))
                     {
@@ -642,7 +642,7 @@ namespace Velrevel
                 lcString = lcString + Text(1851462, 1851557, 1851602, 1851766, 1851877, 69306, 69357, 1851932, 1682417);
                 lcString = lcString + Text(1852009) + lcFirmfilter4 + Text(13298);
                 lcString = lcString + Text(313858, 1852088, 1852173, 1852280, 1852407, 1852532);
-                lcString = lcString + Text(1852619) + tdPoaorIlliquiddate.ToString(Text(6135)) + Text(6156);
+                lcString = lcString + Text(1852619) + tdPoaorIlliquiddate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(6156);
                 lcString = lcString + Text(1852726) + loVelmera.gnFinancialyear + Text(13298);
                 lcString = lcString + lcFirmfilter6 + Text(13298);
                 lcString = lcString + Text(348722, 1852821, 1852922, 1852999, 1853082);
@@ -666,7 +666,7 @@ namespace Velrevel
                 }
                 lcString = lcString + Text(2350385, 2350571, 2348583);
 
-                lcString = lcString + Text(2350747) + tdEnddate.ToString(Text(6135)) + Text(6156) + lcFirmfilter10;
+                lcString = lcString + Text(2350747) + tdEnddate.ToString(Text(6135), System.Globalization.CultureInfo.InvariantCulture) + Text(6156) + lcFirmfilter10;
                 lcString = lcString + Text(2350850) + loVelmera.gnFinancialyear + Text(13298);
                 lcString = lcString + Text(2206994);
                 lcString = lcString + Text(2207117) + lcBranchTeambasedco;

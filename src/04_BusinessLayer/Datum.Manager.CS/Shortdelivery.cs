@@ -347,7 +347,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + " WHERE MEMBERS.firmnumber='" + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1813218);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1813321);
-						lcSQLselect = lcSQLselect + " and poadata.poadate<to_date(\'" + tdPoadate.ToString("dd/MMM/yyyy") + "\')";
+						lcSQLselect = lcSQLselect + " and poadata.poadate<to_date(\'" + tdPoadate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "\')";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1812184);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289544);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289663);

@@ -51,7 +51,7 @@ namespace tranpluspos
                 loOracommand.Parameters.Add(loSymbol);
 
                 loTransactiondate = new OracleParameter("tdTransactiondate", OracleDbType.Date, 15);
-                loTransactiondate.Value = tdTransactiondate.ToString("dd/MMM/yyyy");
+                loTransactiondate.Value = tdTransactiondate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 loOracommand.Parameters.Add(loTransactiondate);
 
                 loAdjustFactor = new OracleParameter("tnAdjustFactor", OracleDbType.Double);

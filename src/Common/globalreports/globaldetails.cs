@@ -247,8 +247,8 @@ namespace globalreports
                 lcStrsql += ResourceStringTable.ReadString(233059);
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(1322336) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 lcStrsql += ResourceStringTable.ReadString(1322395);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1322456) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1322525) + tdCashpayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1322456) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1322525) + tdCashpayoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcStrsql += ResourceStringTable.ReadString(1322594);
                 lcStrsql += ResourceStringTable.ReadString(1322695);
                 lcStrsql += ResourceStringTable.ReadString(1322788);
@@ -308,8 +308,8 @@ namespace globalreports
                 lcStrsql += ResourceStringTable.ReadString(1326129);
                 lcStrsql += ResourceStringTable.ReadString(1326238);
                 lcStrsql += ResourceStringTable.ReadString(1326331);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1326428) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1326509) + tdCashpayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1326428) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1326509) + tdCashpayoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcStrsql = lcStrsql + lcFoposbf + lcsubbranchesTr;
                 if (!string.IsNullOrEmpty(tcStartclientname) && !string.IsNullOrEmpty(tcEndclientname))
                 {
@@ -385,8 +385,8 @@ namespace globalreports
                 lcStrsql += ResourceStringTable.ReadString(1330989);
                 lcStrsql += ResourceStringTable.ReadString(1331114);
                 lcStrsql = lcStrsql + lcCashpartywiseclientbf + lcsubbranchesDl;
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1331248) + tdFoPayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1331321) + tdFopayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1331248) + tdFoPayindate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1331321) + tdFopayoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcStrsql += ResourceStringTable.ReadString(1331394);
                 lcStrsql += ResourceStringTable.ReadString(1331497);
                 lcStrsql += ResourceStringTable.ReadString(1331592);
@@ -447,8 +447,8 @@ namespace globalreports
                 }
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335047) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 lcStrsql = lcStrsql + lcFopartywiseclientbf + lcsubbranchesTr;
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335110) + tdFoPayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335183) + tdFopayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335110) + tdFoPayindate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1335183) + tdFopayoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcStrsql += ResourceStringTable.ReadString(1335256);
                 lcStrsql += ResourceStringTable.ReadString(1335381);
                 lcStrsql += ResourceStringTable.ReadString(1335515);
@@ -478,7 +478,7 @@ namespace globalreports
                 lcStrsql += ResourceStringTable.ReadString(1336901);
                 lcStrsql += ResourceStringTable.ReadString(1336934);
                 lcStrsql += ResourceStringTable.ReadString(1337025);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1337100) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1337145);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1337100) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1337145);
                 lcStrsql += ResourceStringTable.ReadString(1318758);
                 lcStrsql += ResourceStringTable.ReadString(1337220);
                 lcStrsql += ResourceStringTable.ReadString(1337350);
@@ -490,7 +490,7 @@ namespace globalreports
                 lcStrsql += ResourceStringTable.ReadString(1337731);
                 lcStrsql += ResourceStringTable.ReadString(1337861);
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(1337944) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1338019) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1338019) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcStrsql += ResourceStringTable.ReadString(1338106);
                 lcStrsql += ResourceStringTable.ReadString(1338217);
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(576232) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
@@ -552,8 +552,8 @@ namespace globalreports
                 lcStrsql += ResourceStringTable.ReadString(1341654);
                 lcStrsql = lcStrsql + ResourceStringTable.ReadString(1337944) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 lcStrsql = lcStrsql + lcDematclientbf + lcsubbranchesIr;
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1341818) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                lcStrsql = lcStrsql + ResourceStringTable.ReadString(764063) + tdCashpayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(1341818) + tdCashpayindate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                lcStrsql = lcStrsql + ResourceStringTable.ReadString(764063) + tdCashpayoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcStrsql += ResourceStringTable.ReadString(1341907);
                 lcStrsql += ResourceStringTable.ReadString(1341984);
                 lcStrsql += ResourceStringTable.ReadString(1342109);

@@ -118,11 +118,11 @@ namespace brokerage
                 {
                     if (tdStartdate == tdEnddate)
                     {
-                        lcDatecondition = ResourceStringTable.ReadString(330205) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                        lcDatecondition = ResourceStringTable.ReadString(330205) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                     }
                     else
                     {
-                        lcDatecondition = ResourceStringTable.ReadString(330459) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(461489) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                        lcDatecondition = ResourceStringTable.ReadString(330459) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(461489) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                     }
                 }
                 //-- Prepare condition for Firm / Entire Firm Variation
@@ -396,11 +396,11 @@ namespace brokerage
                     {
                         if (tdStartdate == tdEnddate)
                         {
-                            lcDatecondition = ResourceStringTable.ReadString(330256) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                            lcDatecondition = ResourceStringTable.ReadString(330256) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                         }
                         else
                         {
-                            lcDatecondition = ResourceStringTable.ReadString(330573) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(468346) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                            lcDatecondition = ResourceStringTable.ReadString(330573) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(468346) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                         }
                     }
                 }
@@ -690,11 +690,11 @@ namespace brokerage
                 {
                     if (tdStartdate == tdEnddate)
                     {
-                        lcDatecondition = ResourceStringTable.ReadString(330311) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                        lcDatecondition = ResourceStringTable.ReadString(330311) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                     }
                     else
                     {
-                        lcDatecondition = ResourceStringTable.ReadString(330695) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(373395) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                        lcDatecondition = ResourceStringTable.ReadString(330695) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(373395) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                     }
                 }
                 lcFamilycondition = (tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(331984) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(331860) + tcFirmFilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(331923)) + ResourceStringTable.ReadString(1158));
@@ -992,8 +992,8 @@ namespace brokerage
                 lcSQL += ResourceStringTable.ReadString(483403);
                 lcSQL += ResourceStringTable.ReadString(484665);
                 lcSQL = lcSQL + ResourceStringTable.ReadString(547902) + (lnexists ? ResourceStringTable.ReadString(537453) : "");
-                lcSQL = lcSQL + ResourceStringTable.ReadString(548001) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
-                lcSQL = lcSQL + ResourceStringTable.ReadString(548114) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcSQL = lcSQL + ResourceStringTable.ReadString(548001) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
+                lcSQL = lcSQL + ResourceStringTable.ReadString(548114) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcSQL = lcSQL + lcExchangecondition + lcBooktypecondition + lcSettlementcondition + lcFamilycondition;
                 if (tnAngleselection == 5 || tnAngleselection == 1005)
                 {

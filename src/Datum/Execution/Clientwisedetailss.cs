@@ -616,9 +616,9 @@ AND Cldbf_Acct.Branch_Cd = g.FirmCode ";
                 lcSqlQuery = lcSqlQuery + @"
 AND Cldbf_acct.Branch_Cd = Pqr_Acct_b.Acc_Code ";
                 lcSqlQuery = lcSqlQuery + @"
-AND Cldbf_acct.Brok_Sch_Tot_Dt >= TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy") + @"','DD-MON-YYYY')";
+AND Cldbf_acct.Brok_Sch_Tot_Dt >= TO_DATE('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + @"','DD-MON-YYYY')";
                 lcSqlQuery = lcSqlQuery + @"
-AND Cldbf_acct.Brok_Sch_Fr_Dt < TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy") + @"','DD-MON-YYYY')+1";
+AND Cldbf_acct.Brok_Sch_Fr_Dt < TO_DATE('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + @"','DD-MON-YYYY')+1";
                 lcSqlQuery = lcSqlQuery + @"
 AND Pqr_Acct_b.Eff_Fr_Dt  < SYSDATE
 AND Pqr_Acct_b.Eff_To_Dt+1 > SYSDATE

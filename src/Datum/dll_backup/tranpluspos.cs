@@ -356,7 +356,7 @@ namespace tranpluspos
 
                                 lcOnlyfailuresfilter = string.Concat(lcOnlyfailuresfilter, ResourceStringTable.ReadString(2418879), loVelmera.gcFirmnumber, ResourceStringTable.ReadString(386));
 								lcOnlyfailuresfilter += ResourceStringTable.ReadString(2418962);
-								lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+								lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 
 								lcOnlyfailuresfilter += ResourceStringTable.ReadString(2419174);
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2419257);
@@ -376,7 +376,7 @@ namespace tranpluspos
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2418796);
                                 lcOnlyfailuresfilter = string.Concat(lcOnlyfailuresfilter, ResourceStringTable.ReadString(2420223), loVelmera.gcFirmnumber, ResourceStringTable.ReadString(386));
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2420308);
-                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420417) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420417) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 								lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420528) + lcBouncedaccountfilter;
 
 								lcOnlyfailuresfilter += ResourceStringTable.ReadString(17334);
@@ -406,7 +406,7 @@ namespace tranpluspos
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2420609);
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2418796);
                                 lcOnlyfailuresfilter = string.Concat(lcOnlyfailuresfilter, ResourceStringTable.ReadString(2420223), loVelmera.gcFirmnumber, ResourceStringTable.ReadString(386));
-                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                                 lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(287664);
                                 lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420730) + lcBouncedaccountfilter + ResourceStringTable.ReadString(17334);
 							}
@@ -719,7 +719,7 @@ namespace tranpluspos
 
                                 lcOnlyfailuresfilter = string.Concat(lcOnlyfailuresfilter, ResourceStringTable.ReadString(2418879), loVelmera.gcFirmnumber, ResourceStringTable.ReadString(386));
 								lcOnlyfailuresfilter += ResourceStringTable.ReadString(2418962);
-								lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+								lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 
 								lcOnlyfailuresfilter += ResourceStringTable.ReadString(2419174);
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2419257);
@@ -739,7 +739,7 @@ namespace tranpluspos
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2418796);
                                 lcOnlyfailuresfilter = string.Concat(lcOnlyfailuresfilter, ResourceStringTable.ReadString(2420223), loVelmera.gcFirmnumber, ResourceStringTable.ReadString(386));
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2420308);
-                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420417) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420417) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 								lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420528) + lcBouncedaccountfilter;
 
 								lcOnlyfailuresfilter += ResourceStringTable.ReadString(17334);
@@ -769,7 +769,7 @@ namespace tranpluspos
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2420609);
                                 lcOnlyfailuresfilter += ResourceStringTable.ReadString(2418796);
                                 lcOnlyfailuresfilter = string.Concat(lcOnlyfailuresfilter, ResourceStringTable.ReadString(2420223), loVelmera.gcFirmnumber, ResourceStringTable.ReadString(386));
-                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                                lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2419067) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                                 lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(287664);
                                 lcOnlyfailuresfilter = lcOnlyfailuresfilter + ResourceStringTable.ReadString(2420730) + lcBouncedaccountfilter + ResourceStringTable.ReadString(17334);
 							}

@@ -216,8 +216,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(995289);
                 SQL = SQL + ResourceStringTable.ReadString(995394);
                 SQL = SQL + ResourceStringTable.ReadString(995451) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcHofileterfilter;
-                SQL = SQL + ResourceStringTable.ReadString(995530) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(995623) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(995530) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(995623) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(656101);
                 SQL = SQL + ResourceStringTable.ReadString(995716);
                 SQL = SQL + ResourceStringTable.ReadString(995779);
@@ -240,8 +240,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(996581) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 SQL = SQL + ResourceStringTable.ReadString(13298) + lcClientsubbrokercode + ResourceStringTable.ReadString(13298) + lcValuefilter;
                 SQL = SQL + ResourceStringTable.ReadString(996656);
-                SQL = SQL + ResourceStringTable.ReadString(996735) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(996824) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(996735) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(996824) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(996913);
                 SQL = SQL + ResourceStringTable.ReadString(996980);
                 SQL = SQL + ResourceStringTable.ReadString(997077);
@@ -273,8 +273,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(997937);
                 SQL = SQL + ResourceStringTable.ReadString(998016);
                 SQL = SQL + ResourceStringTable.ReadString(998063) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcValuefilter + ResourceStringTable.ReadString(13298) + lcClientsubbrokercode;
-                SQL = SQL + ResourceStringTable.ReadString(998136) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(998221) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(998136) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(998221) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(998306);
                 SQL = SQL + ResourceStringTable.ReadString(998381);
                 SQL = SQL + ResourceStringTable.ReadString(998458);
@@ -320,8 +320,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1000269);
                 SQL = SQL + ResourceStringTable.ReadString(1000350);
                 SQL = SQL + ResourceStringTable.ReadString(1000397) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcSrvaluefilter + ResourceStringTable.ReadString(13298) + lcClientparticipantcode;
-                SQL = SQL + ResourceStringTable.ReadString(1000470) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1000555) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1000470) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1000555) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1000640);
                 SQL = SQL + ResourceStringTable.ReadString(1000715);
                 SQL = SQL + ResourceStringTable.ReadString(1000792);
@@ -341,8 +341,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1001975);
                 SQL = SQL + ResourceStringTable.ReadString(1002048) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 SQL = SQL + lcScrip_codefilter + lcSrbranchcode;
-                SQL = SQL + ResourceStringTable.ReadString(1002137) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1002234) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1002137) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1002234) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1002331);
                 SQL = SQL + ResourceStringTable.ReadString(1002533);
                 SQL = SQL + ResourceStringTable.ReadString(1002610);
@@ -380,8 +380,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1003954);
                 SQL = SQL + ResourceStringTable.ReadString(1004031);
                 SQL = SQL + ResourceStringTable.ReadString(1004150);
-                SQL = SQL + ResourceStringTable.ReadString(1004263) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1004350) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1004263) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1004350) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1004437);
                 SQL = SQL + ResourceStringTable.ReadString(1004466);
                 SQL = SQL + ResourceStringTable.ReadString(1004525);
@@ -446,11 +446,11 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1011190);
                 SQL = SQL + ResourceStringTable.ReadString(1011370);
                 SQL = SQL + ResourceStringTable.ReadString(1011483) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcSrpartyfilter + ResourceStringTable.ReadString(13298) + lcHobranchcode;
-                SQL = SQL + ResourceStringTable.ReadString(1011550) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1011627) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1011550) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1011627) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1011704);
                 SQL = SQL + ResourceStringTable.ReadString(1011807);
-                SQL = SQL + ResourceStringTable.ReadString(1011902) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1011902) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1011983);
                 SQL = SQL + ResourceStringTable.ReadString(1012046);
                 SQL = SQL + ResourceStringTable.ReadString(1012180);
@@ -538,8 +538,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1019182) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcValuefilter + lcClientsubbrokercode;
                 SQL = SQL + ResourceStringTable.ReadString(1019283);
                 SQL = SQL + ResourceStringTable.ReadString(1019386);
-                SQL = SQL + ResourceStringTable.ReadString(1019499) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1019610) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1019499) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1019610) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1019721);
                 SQL = SQL + ResourceStringTable.ReadString(1019778);
                 SQL = SQL + ResourceStringTable.ReadString(1019861);
@@ -557,8 +557,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1021072) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcSrvaluefilter + lcClientparticipantcode;
                 SQL = SQL + ResourceStringTable.ReadString(1021173);
                 SQL = SQL + ResourceStringTable.ReadString(1021280);
-                SQL = SQL + ResourceStringTable.ReadString(1021393) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1021504) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1021393) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1021504) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1021615);
                 SQL = SQL + ResourceStringTable.ReadString(1021704);
                 SQL = SQL + ResourceStringTable.ReadString(1021819);
@@ -575,8 +575,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1022975) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 SQL = SQL + ResourceStringTable.ReadString(1023080) + lcHovaluefilter + lcSrsubbrokercode;
                 SQL = SQL + ResourceStringTable.ReadString(1023095);
-                SQL = SQL + ResourceStringTable.ReadString(1023212) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1023327) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1023212) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1023327) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1023442);
                 SQL = SQL + ResourceStringTable.ReadString(1023656);
                 SQL = SQL + ResourceStringTable.ReadString(1019721);
@@ -594,8 +594,8 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1024917);
                 SQL = SQL + ResourceStringTable.ReadString(1025121);
                 SQL = SQL + ResourceStringTable.ReadString(1025206) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcHofileterfilter;
-                SQL = SQL + ResourceStringTable.ReadString(1025313) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                SQL = SQL + ResourceStringTable.ReadString(1025434) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1025313) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                SQL = SQL + ResourceStringTable.ReadString(1025434) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1025555);
                 SQL = SQL + ResourceStringTable.ReadString(1025650);
                 SQL = SQL + ResourceStringTable.ReadString(1025749);
@@ -828,7 +828,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                     SQL = SQL + ResourceStringTable.ReadString(1049546);
                     SQL = SQL + ResourceStringTable.ReadString(1049135) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                     SQL = SQL + ResourceStringTable.ReadString(1049226);
-                    SQL = SQL + ResourceStringTable.ReadString(1049651) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                    SQL = SQL + ResourceStringTable.ReadString(1049651) + tdMarketdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 }
                 SQL = SQL + ResourceStringTable.ReadString(290793);
                 if (tnAngleselection == 1 || tnAngleselection == 3)

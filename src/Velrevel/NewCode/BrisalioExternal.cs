@@ -57,7 +57,7 @@ namespace Velrevel
                             DateTime paymentdate = Convert.ToDateTime(loDatatable1.Rows[0]["paymentdate"]);
                             if (paymentdate.AddHours(12) >= Convert.ToDateTime(loDatatable2.Rows[0]["CUTOVERTIME"]))
                             {
-                                bankdatestring = " AND SLCUTOFTIME = To_date('" + Convert.ToDateTime(loDatatable2.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(6156);
+                                bankdatestring = " AND SLCUTOFTIME = To_date('" + Convert.ToDateTime(loDatatable2.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                             }
                         }
                     }
@@ -65,8 +65,8 @@ namespace Velrevel
 
                 lcsqlstring = string.Empty;
                 string lcmainstring = string.Empty;
-                lcmainstring = " AND DUEDATE <= to_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','DD-MON-yyyy')";
-                lcmainstring = lcmainstring + " AND LASTDATE <= to_date('" + tdLastdate.ToString("dd-MMM-yyyy") + "','DD-MON-yyyy')";
+                lcmainstring = " AND DUEDATE <= to_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-yyyy')";
+                lcmainstring = lcmainstring + " AND LASTDATE <= to_date('" + tdLastdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-yyyy')";
                 string lcfirmstring = string.Empty;
                 string lcfirmstring2 = string.Empty;
                 string lcfirmstring3 = string.Empty;
@@ -305,49 +305,49 @@ namespace Velrevel
                 lcsqlstring += ResourceStringTable.ReadString(340366);
                 lcsqlstring += ResourceStringTable.ReadString(340461);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + tdEnddate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360749);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate1.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate1.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360812);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate2.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate2.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360877);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate3.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate3.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360942);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate4.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate4.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2361007);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate5.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate5.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2361072);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate6.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate6.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2361137);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + tdLastdate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + tdLastdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
@@ -879,7 +879,7 @@ namespace Velrevel
                 lcsqlstring += ResourceStringTable.ReadString(1846861);
                 lcsqlstring += ResourceStringTable.ReadString(2348405);
                 lcsqlstring += ResourceStringTable.ReadString(2348583);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(6156);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcsqlstring += ResourceStringTable.ReadString(1847151);
                 lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(13298) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lczonestring4 + lcbranchstring;
                 lcsqlstring += ResourceStringTable.ReadString(2276565);
@@ -1038,7 +1038,7 @@ namespace Velrevel
                     lcsqlstring += ResourceStringTable.ReadString(1850220);
                     lcsqlstring += ResourceStringTable.ReadString(1850317);
                     lcsqlstring += ResourceStringTable.ReadString(1850434);
-                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(1850596);
+                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcsqlstring += ResourceStringTable.ReadString(1850641);
                     lcsqlstring += ResourceStringTable.ReadString(299997);
                     lcsqlstring += ResourceStringTable.ReadString(166694);
@@ -1056,7 +1056,7 @@ namespace Velrevel
                     lcsqlstring += ResourceStringTable.ReadString(1850220);
                     lcsqlstring += ResourceStringTable.ReadString(1850317);
                     lcsqlstring += ResourceStringTable.ReadString(1850434);
-                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(1850596);
+                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcsqlstring += ResourceStringTable.ReadString(1851181);
                     lcsqlstring += ResourceStringTable.ReadString(451680);
                     lcsqlstring += ResourceStringTable.ReadString(535948);
@@ -1091,7 +1091,7 @@ namespace Velrevel
                 lcsqlstring += ResourceStringTable.ReadString(1852280);
                 lcsqlstring += ResourceStringTable.ReadString(1852407);
                 lcsqlstring += ResourceStringTable.ReadString(1852532);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(6156);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(1852726) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 lcsqlstring = lcsqlstring + lcfirmstring10 + ResourceStringTable.ReadString(13298);
                 lcsqlstring += ResourceStringTable.ReadString(348722);

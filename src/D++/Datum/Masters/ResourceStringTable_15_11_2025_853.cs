@@ -118,7 +118,7 @@ namespace beneficiaryholding
 				lcsqlstatement += ReadText(76230, 76331, 76402, 76487, 76560, 76657);
 				lcsqlstatement = lcsqlstatement + ReadText(21713) + lcFirmnumber + ReadText(386);
 				lcsqlstatement += ReadText(76730, 76837, 76934, 77023, 77116, 77193, 77318);
-				lcsqlstatement = lcsqlstatement + ReadText(77441) + tdHoldingupto.ToString(ReadText(6135)) + ReadText(6156);
+				lcsqlstatement = lcsqlstatement + ReadText(77441) + tdHoldingupto.ToString(ReadText(6135), System.Globalization.CultureInfo.InvariantCulture) + ReadText(6156);
 				lcsqlstatement = lcsqlstatement + ReadText(77552) + lobranomex.gnFinancialyear + ReadText(13298);
 				lcsqlstatement += ReadText(77649);
 				lcsqlstatement = lcsqlstatement + ReadText(77744) + bkf;
@@ -144,7 +144,7 @@ namespace beneficiaryholding
 				lcsqlstatement = lcsqlstatement + ReadText(22182) + lobranomex.gnFinancialyear + ReadText(13298);
 				lcsqlstatement = lcsqlstatement + ReadText(79872) + bkf.Replace(ReadText(79883), ReadText(79896));
 				lcsqlstatement += ReadText(79911, 80014, 80105, 80210, 80311, 80447);
-				lcsqlstatement = lcsqlstatement + ReadText(77441) + tdHoldingupto.ToString(ReadText(6135)) + ReadText(6156);
+				lcsqlstatement = lcsqlstatement + ReadText(77441) + tdHoldingupto.ToString(ReadText(6135), System.Globalization.CultureInfo.InvariantCulture) + ReadText(6156);
 				lcsqlstatement = lcsqlstatement + ReadText(77552) + lobranomex.gnFinancialyear + ReadText(13298);
 				if (tnAngleselection == 1) {
 					lcsqlstatement += ReadText(77831);

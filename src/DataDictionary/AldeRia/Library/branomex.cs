@@ -63,11 +63,11 @@ namespace AldeRia
                 {
                     if (tdStartDate == tdEnddate)
                     {
-                        cDatefilter = " and billdate=to_date('" + tdStartDate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(737432);
+                        cDatefilter = " and billdate=to_date('" + tdStartDate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(737432);
                     }
                     else
                     {
-                        cDatefilter = " and billdate>=to_date('" + tdStartDate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') and billdate<= to_date('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
+                        cDatefilter = " and billdate>=to_date('" + tdStartDate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') and billdate<= to_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                     }
                 }
 
@@ -75,11 +75,11 @@ namespace AldeRia
                 {
                     if (tdStartDate == tdEnddate)
                     {
-                        cDatefilter = " and party_code is not null AND OrderDate=to_date('" + tdStartDate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
+                        cDatefilter = " and party_code is not null AND OrderDate=to_date('" + tdStartDate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                     }
                     else
                     {
-                        cDatefilter = " and party_code is not null AND OrderDate>=to_date('" + tdStartDate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') and OrderDate<= to_date('" + tdEnddate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
+                        cDatefilter = " and party_code is not null AND OrderDate>=to_date('" + tdStartDate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') and OrderDate<= to_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD-MON-YYYY') ";
                     }
                 }
 

@@ -253,7 +253,7 @@ namespace Shortage
                    1984457, 1984500, 1984601, 1984690, 1984813, 1984866, 1984957, 1985084,
                    1985201, 1985312);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(50386) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1985417) + tdTransferdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156) + lcFamilystrg;
+               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1985417) + tdTransferdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156) + lcFamilystrg;
                lcSqlstrg = lcSqlstrg + ConcatResourceStrings(1985508, 1985543, 1985610, 1985677, 1985708, 1985799, 1985943);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1985992) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1986071);
@@ -262,7 +262,7 @@ namespace Shortage
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1986776) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                lcSqlstrg = lcSqlstrg + ConcatResourceStrings(1986865, 1986988);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(66074) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcSubFamilystrg;
-               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1987103) + tdTransferdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1987103) + tdTransferdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                lcSqlstrg = lcSqlstrg + ConcatResourceStrings(1987204, 1987241, 1987312, 1987381, 1987406, 1987445, 1987605, 1987680,
                    1987759, 1987838, 1987925, 1988044, 1988119, 1988192, 1988265, 1988346,
                    1988457, 1988534, 1988609, 1988684, 1988767, 1988878, 1988955, 1989030,
@@ -299,14 +299,14 @@ namespace Shortage
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(2003320);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(701062) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                lcSqlstrg = lcSqlstrg + ConcatResourceStrings(2003443, 2003558, 2003675);
-               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(2003782) + tdPayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(2003782) + tdPayoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1971747);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(1971866) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                lcSqlstrg = lcSqlstrg + ConcatResourceStrings(2003891, 2003972, 2004081, 2004188, 2004291, 2004398);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(2004501) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                lcSqlstrg = lcSqlstrg + ConcatResourceStrings(2004578, 2004673);
                lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(2004766) + lcCrossdealermembers;
-               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(2004853) + tdPayoutdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+               lcSqlstrg = lcSqlstrg + ResourceStringTable.ReadString(2004853) + tdPayoutdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                lcSqlstrg = lcSqlstrg + ConcatResourceStrings(2004946, 2005051, 2005140, 1972807, 1972878, 239905, 2005235, 2005356,
                    240571, 2005437, 214041, 1973510, 1973561, 282405, 1979018, 1973723,
                    1973824, 2005496, 2005601, 2005722, 2005785, 635835, 2005822, 2005925,

@@ -245,8 +245,8 @@ namespace brokerage
                     586912, 586983, 587050, 587125, 587196, 587269, 587360, 587437, 587567, 587713,
                     585204, 587834, 586068, 585651, 586181, 587994, 588079, 588148, 588213, 588280,
                     588359, 588440, 588521, 588620);
-                lcSql = lcSql + Fragment(588715) + tdStartdate.ToString(Fragment(6135)) + Fragment(314563);
-                lcSql = lcSql + Fragment(588806) + tdEnddate.ToString(Fragment(6135)) + Fragment(314563);
+                lcSql = lcSql + Fragment(588715) + tdStartdate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
+                lcSql = lcSql + Fragment(588806) + tdEnddate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
                 lcSql = lcSql + lcFirmnumber.Replace(Fragment(353198), Fragment(353032)) + lcBranch.Replace(Fragment(79896), Fragment(353032));
                 lcSql += lcExchange.Replace(Fragment(353198), Fragment(353032));
                 lcSql += lcBooktype.Replace(Fragment(353198), Fragment(353032));
@@ -284,8 +284,8 @@ namespace brokerage
                     599473, 599625, 599730, 599868, 599961, 598987, 600028, 600135, 600210, 600331,
                     600426, 600590, 600426, 600685, 600806, 600972, 601089, 601162, 601231, 601302,
                     601397, 601494, 601587, 601680, 601791);
-                lcSql = lcSql + Fragment(601898) + tdStartdate.ToString(Fragment(6135)) + Fragment(314563);
-                lcSql = lcSql + Fragment(602003) + tdEnddate.ToString(Fragment(6135)) + Fragment(314563);
+                lcSql = lcSql + Fragment(601898) + tdStartdate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
+                lcSql = lcSql + Fragment(602003) + tdEnddate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
                 lcSql = lcSql + lcFirmnumber.Replace(Fragment(353198), Fragment(353045)) + lcBranch.Replace(Fragment(79896), Fragment(353045));
                 lcSql += lcExchange.Replace(Fragment(353198), Fragment(353045));
                 lcSql += lcBooktype.Replace(Fragment(353198), Fragment(353045));
@@ -309,8 +309,8 @@ namespace brokerage
                 lcSql = AppendFragments(lcSql, 604639, 604708, 593573, 593646, 604785, 593800, 604866, 604929, 596531, 605000,
                     605063, 597628, 605134, 605205, 598554, 605284, 605355, 598807, 605434, 605501,
                     601089, 605576, 601231, 605718, 605845, 605950, 606051, 606152, 606271);
-                lcSql = lcSql + Fragment(606386) + tdStartdate.ToString(Fragment(6135)) + Fragment(314563);
-                lcSql = lcSql + Fragment(606520) + tdEnddate.ToString(Fragment(6135)) + Fragment(314563);
+                lcSql = lcSql + Fragment(606386) + tdStartdate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
+                lcSql = lcSql + Fragment(606520) + tdEnddate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
                 lcSql = lcSql + lcFirmnumber.Replace(Fragment(606654), Fragment(353118)) + lcBranch.Replace(Fragment(606701), Fragment(606728));
                 lcSql += lcExchange.Replace(Fragment(606783), Fragment(606826));
                 lcSql += lcBooktype.Replace(Fragment(606885), Fragment(606924));
@@ -339,8 +339,8 @@ namespace brokerage
                     613392, 613509, 613594, 613671, 613744, 613817, 613908, 613995);
                 lcSql = lcSql + lcFirmnumber + lcBranch.Replace(Fragment(606701), Fragment(614133));
                 lcSql = lcSql + lcExchange + lcBooktype + lcClient + lcBrokerage;
-                lcSql = lcSql + Fragment(614180) + tdStartdate.ToString(Fragment(6135)) + Fragment(314563);
-                lcSql = lcSql + Fragment(614295) + tdEnddate.ToString(Fragment(6135)) + Fragment(314563);
+                lcSql = lcSql + Fragment(614180) + tdStartdate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
+                lcSql = lcSql + Fragment(614295) + tdEnddate.ToString(Fragment(6135), System.Globalization.CultureInfo.InvariantCulture) + Fragment(314563);
                 lcSql = AppendFragments(lcSql, 614410, 614531, 614656);
                 lcSql = lcSql + Fragment(589405) + loVelmera.gnFinancialyear + Fragment(13298);
                 lcSql = AppendFragments(lcSql, 602833, 602954, 603152, 603294, 590133);

@@ -125,8 +125,8 @@ namespace beneficiaryholding
 				{
 					case 1:
 						csurl = AppendResourceStrings(csurl, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 136207, 97414, 97489, 136282, 136385, 136484, 136587, 136650, 136796);
-						csurl += ResourceStringTable.ReadString(136875) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(136968) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(136875) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(136968) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl += ResourceStringTable.ReadString(137061);
 						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
@@ -138,8 +138,8 @@ namespace beneficiaryholding
 						csurl = AppendResourceStrings(csurl, 139981, 140149);
 						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl = AppendResourceStrings(csurl, 140763, 140858, 140998, 141164);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
@@ -157,8 +157,8 @@ namespace beneficiaryholding
 						break;
 					case 2:
 						csurl = AppendResourceStrings(csurl, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 146312, 97414, 97489, 136282, 136385, 136484, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147104, 147225, 147328, 147433, 147548, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147104, 147225, 147692, 136796);
-						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl += ResourceStringTable.ReadString(137061);
 						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
@@ -170,8 +170,8 @@ namespace beneficiaryholding
 						csurl = AppendResourceStrings(csurl, 139981, 140149);
 						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl += ResourceStringTable.ReadString(150625);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
@@ -187,8 +187,8 @@ namespace beneficiaryholding
 						break;
 					case 3:
 						csurl = AppendResourceStrings(csurl, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 146312, 97414, 97489, 136282, 136385, 136484, 156494, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147225, 156599, 156706, 147433, 147548, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147225, 156599, 156706, 156825, 136796);
-						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl += ResourceStringTable.ReadString(137061);
 						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
@@ -200,8 +200,8 @@ namespace beneficiaryholding
 						csurl = AppendResourceStrings(csurl, 139981, 140149);
 						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl += ResourceStringTable.ReadString(150625);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
@@ -217,8 +217,8 @@ namespace beneficiaryholding
 						break;
 					case 4:
 						csurl = AppendResourceStrings(csurl, 158491, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 158526, 97414, 97489, 158611, 136282, 136385, 5194, 158716, 158860, 158996, 159132, 159264, 159396, 159542, 159669, 159799, 159939, 160115, 160188, 160297, 160443, 160581, 160719, 160853, 160987, 161135, 161265, 161425);
-						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl += ResourceStringTable.ReadString(137061);
 						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
@@ -230,8 +230,8 @@ namespace beneficiaryholding
 						csurl = AppendResourceStrings(csurl, 139981, 140149);
 						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
 						csurl += ResourceStringTable.ReadString(140763);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{

@@ -155,7 +155,7 @@ namespace Shortage
                     lcSql = lcSql + ResourceStringTable.ReadString(2035219);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035361);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035525);
-                    lcSql = lcSql + ResourceStringTable.ReadString(2035542) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(2035555) + tdReversalDate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1939936);
+                    lcSql = lcSql + ResourceStringTable.ReadString(2035542) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(2035555) + tdReversalDate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1939936);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035723) + lcStockExchangeCode + ResourceStringTable.ReadString(2035766);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035883);
                     oCmd.CommandType = CommandType.Text;
@@ -193,7 +193,7 @@ namespace Shortage
                     lcSql = lcSql + ResourceStringTable.ReadString(2035361);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035525);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035542) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(2036027);
-                    lcSql = lcSql + ResourceStringTable.ReadString(2036219) + tdReversalDate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2036250);
+                    lcSql = lcSql + ResourceStringTable.ReadString(2036219) + tdReversalDate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2036250);
                     lcSql = lcSql + ResourceStringTable.ReadString(2036386);
                     oCmd.CommandType = CommandType.Text;
                     oCmd.CommandText = lcSql;
@@ -305,7 +305,7 @@ namespace Shortage
                     XCompKey.Add(Convert.ToString(dt.Rows[l]["nissuenos"]).Trim() + Convert.ToString(l).PadRight(15, ' ').Trim());
                     CModuledel.Add(Convert.ToString(dt.Rows[l]["nissuenos"]).Trim() + Convert.ToString(l).PadRight(15, ' ').Trim());
                     cvoucherdatearray.Add("D");
-                    maxdate.Add(ldTrandate.ToString("dd-MMM-yyyy"));
+                    maxdate.Add(ldTrandate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture));
                     invoicenoasonprevious= Convert.ToInt32(dt.Rows[l]["nissuenos"]);
                 }
                 if (cbookCode.Count > 0)

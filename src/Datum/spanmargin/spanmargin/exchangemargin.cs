@@ -184,7 +184,7 @@ namespace spanmargin
                 lcSqlstrnew += "-(case when nvl(TOT_SPREAD_CREDIT,0) < 0 Then nvl(TOT_SPREAD_CREDIT,0) Else 0 End))*12/100) End) netdueamount ";
                 lcSqlstrnew += "From REP_INITIAL_MARGIN Where Exchange='NSEFO' and Segment='FUTURES' and ";
                 lcSqlstrnew += "Acc_Type='P' and Extreme_Loss_Margin > 0 ";
-                lcSqlstrnew += "And CREATE_DATE Between '" + tdStartdate.ToString("dd-MMM-yyyy") + "' And '" + tdEnddate.ToString("dd-MMM-yyyy") + "' ";
+                lcSqlstrnew += "And CREATE_DATE Between '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' And '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 lcSqlstrnew += "Group by create_date,PARTY_CODE) t1 ";
                 lcSqlstrnew += "on A.PARTY_CODE=t1.specialparty and to_date(A.Summarydate)=to_date(t1.create_date) ";
 
@@ -196,7 +196,7 @@ namespace spanmargin
                 lcSqlstrnew += "Where B.Exchange In ('NSX','NSE','BSE','MCD','NCX','NDX','MSE') ";
                 lcSqlstrnew += "And B.Segment In ('FNO','CD','CURRENCY','COM','CAPITAL','DEBT') ";
                 lcSqlstrnew += "And A.Firmnumber = '" + SqlText(loVelmera.gcFirmnumber) + "' ";
-                lcSqlstrnew += "And A.Summarydate Between '" + tdStartdate.ToString("dd-MMM-yyyy") + "' And '" + tdEnddate.ToString("dd-MMM-yyyy") + "' ";
+                lcSqlstrnew += "And A.Summarydate Between '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' And '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' ";
                 lcSqlstrnew += lcSubbranchho + lcSubbranchcode + "";
                 lcSqlstrnew += "Group By A.Summarydate, A.Party_Code, A.Run_No, A.Branchcode ";
                 lcSqlstrnew += ",b.exchange,b.segment,PartyNamee,a.T1_Dummy,F.Filename,A.SpreadCredit,A.CollapseMarginFlag ";
@@ -266,27 +266,27 @@ namespace spanmargin
 
                 lcSqlstrnew = "SELECT A.PARTY_CODE AS PARTYCODE,A.SUMMARYDATE,'Probable' AS DATASET,RUN_NO AS RUNNO,'Span' AS EXCHANGE,'' AS FILENNAME,SPAN_POAT AS REQUIREDAMOUNT FROM MSAJAG.msaj_process_margin_FUTURES A ";
                 lcSqlstrnew += "inner join msajag.setup_client_info B on A.party_code=B.partycode ";
-                lcSqlstrnew += " WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy") + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND A.MODE='Current' and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
+                lcSqlstrnew += " WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND A.MODE='Current' and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
                 lcSqlstrnew += "UNION ALL ";
                 lcSqlstrnew += "SELECT A.PARTY_CODE AS PARTYCODE,A.SUMMARYDATE,'Probable' AS DATASET,RUN_NO AS RUNNO,'NSE' AS  EXCHANGE,'' AS FILENNAME,ECOM_POAT AS REQUIREDAMOUNT FROM MSAJAG.msaj_process_margin_COM A ";
                lcSqlstrnew += "inner join msajag.setup_client_info B on A.party_code=B.partycode ";
-                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy") + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
+                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
                 lcSqlstrnew += "UNION ALL ";
                 lcSqlstrnew += "SELECT A.PARTY_CODE AS PARTYCODE,A.SUMMARYDATE,'Probable' AS DATASET,RUN_NO AS RUNNO,'NSECD' AS EXCHANGE,'' AS FILENNAME,ECOM_POAT+ESPAN_POAT AS REQUIREDAMOUNT FROM MSAJAG.msaj_process_margin_CD A ";
                 lcSqlstrnew += "inner join msajag.setup_client_info B on A.party_code=B.partycode ";
-                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy") + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
+                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
                 lcSqlstrnew += "UNION ALL ";
                 lcSqlstrnew += "SELECT A.PARTY_CODE AS PARTYCODE,A.SUMMARYDATE,'Probable' AS DATASET,RUN_NO AS RUNNO,'MCDX' AS  EXCHANGE,'' AS FILENNAME,ECOM_POAT+ESPAN_POAT AS REQUIREDAMOUNT FROM MSAJAG.msaj_process_margin_MCD A ";
                 lcSqlstrnew += "inner join msajag.setup_client_info B on A.party_code=B.partycode ";
-                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy") + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
+                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
                 lcSqlstrnew += "UNION ALL ";
                 lcSqlstrnew += "SELECT A.PARTY_CODE AS PARTYCODE,A.SUMMARYDATE,'Probable' AS DATASET,RUN_NO AS RUNNO,'CX9' AS  EXCHANGE,'' AS FILENNAME,ECOM_POAT+ESPAN_POAT AS REQUIREDAMOUNT FROM MSAJAG.msaj_process_margin_20XX A ";
                 lcSqlstrnew += "inner join msajag.setup_client_info B on A.party_code=B.partycode ";
-                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy") + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
+                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "' ";
                 lcSqlstrnew += "UNION ALL ";
                 lcSqlstrnew += "SELECT A.PARTY_CODE AS PARTYCODE,A.SUMMARYDATE,'Probable' AS DATASET,RUN_NO AS RUNNO,'NDX' AS  EXCHANGE,'' AS FILENNAME,ECOM_POAT+ESPAN_POAT AS REQUIREDAMOUNT FROM MSAJAG.msaj_process_margin_NDX A ";
                 lcSqlstrnew += "inner join msajag.setup_client_info B on A.party_code=B.partycode ";
-                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy") + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "'";
+                lcSqlstrnew += "WHERE A.SUMMARYDATE BETWEEN '" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND '" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "' AND A.MODE='Current'  and B.checkowncredit = 'Y' and A.Firmnumber = '" + lcFirmnumber + "'";
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstrnew, loVelmera.gcConn);

@@ -93,11 +93,11 @@ namespace Turnoverdetails
 					{
 						if (tdStartdate == tdEnddate)
 						{
-							lcDatestring = ResourceStringTable.ReadString(13298) + lcTableprefix + ResourceStringTable.ReadString(387969) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+							lcDatestring = ResourceStringTable.ReadString(13298) + lcTableprefix + ResourceStringTable.ReadString(387969) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
 						}
 						else
 						{
-							lcDatestring = ResourceStringTable.ReadString(13298) + lcTableprefix + ResourceStringTable.ReadString(388008) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(419211) + lcTableprefix + ResourceStringTable.ReadString(388090) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+							lcDatestring = ResourceStringTable.ReadString(13298) + lcTableprefix + ResourceStringTable.ReadString(388008) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(419211) + lcTableprefix + ResourceStringTable.ReadString(388090) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
 						}
 					}
 				}
@@ -269,11 +269,11 @@ namespace Turnoverdetails
 				{
 					if (tdStartdate == tdEnddate)
 					{
-						lcDatestring = ResourceStringTable.ReadString(330311) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+						lcDatestring = ResourceStringTable.ReadString(330311) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 					}
 					else
 					{
-						lcDatestring = ResourceStringTable.ReadString(330695) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(373395) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+						lcDatestring = ResourceStringTable.ReadString(330695) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(373395) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
 					}
 				}
 				lcFirmnumberstring = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(331984) + EscapeSqlLiteral(tcFirmnumber) + ResourceStringTable.ReadString(386) : "";

@@ -56,8 +56,8 @@ namespace Market
                     lcSqlcommand += " SELECT ISIN_CODE,SETTLEMENTDATE,CLOSEPRICE ";
                     lcSqlcommand += " FROM TMARKETRATES ";
                     lcSqlcommand += " WHERE ";
-                    lcSqlcommand = lcSqlcommand + " SETTLEMENTDATE >= TO_DATE('" + tdStartdate.ToString("dd/MMM/yyyy") + "','DD/MON/YYYY') ";
-                    lcSqlcommand = lcSqlcommand + " AND SETTLEMENTDATE <= TO_DATE('" + tdEnddate.ToString("dd/MMM/yyyy") + "','DD/MON/YYYY') ";
+                    lcSqlcommand = lcSqlcommand + " SETTLEMENTDATE >= TO_DATE('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/MON/YYYY') ";
+                    lcSqlcommand = lcSqlcommand + " AND SETTLEMENTDATE <= TO_DATE('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/MON/YYYY') ";
                     lcSqlcommand += " AND MSETOFFLAG = 0 ";
                     lcSqlcommand += " AND SETTLEMENTTYPE = '002' ";
 

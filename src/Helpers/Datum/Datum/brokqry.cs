@@ -87,11 +87,11 @@ namespace brokerage
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcDaterangestring = ResourceStringTable.ReadString(330205) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcDaterangestring = ResourceStringTable.ReadString(330205) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                         }
                         else
                         {
-                            lcDaterangestring = ResourceStringTable.ReadString(330459) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(461489) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcDaterangestring = ResourceStringTable.ReadString(330459) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(461489) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                         }
                     }
                 } // checking for start date date
@@ -409,11 +409,11 @@ namespace brokerage
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcDaterangestring = ResourceStringTable.ReadString(330256) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                            lcDaterangestring = ResourceStringTable.ReadString(330256) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                         }
                         else
                         {
-                            lcDaterangestring = ResourceStringTable.ReadString(330573) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(468346) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                            lcDaterangestring = ResourceStringTable.ReadString(330573) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(468346) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                         }
                     }
                 } // checking for start date date
@@ -729,11 +729,11 @@ namespace brokerage
 
                         if (tdStartdate == tdEnddate)
                         {
-                            lcDaterangestring = ResourceStringTable.ReadString(330311) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                            lcDaterangestring = ResourceStringTable.ReadString(330311) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                         }
                         else
                         {
-                            lcDaterangestring = ResourceStringTable.ReadString(330695) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(373395) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                            lcDaterangestring = ResourceStringTable.ReadString(330695) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(373395) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                         }
                     }
                 } // checking for start date date
@@ -1132,8 +1132,8 @@ namespace brokerage
 
                 lcSQLString += ResourceStringTable.ReadString(483403) + ResourceStringTable.ReadString(484665);
                 lcSQLString = lcSQLString + ResourceStringTable.ReadString(547902) + (lcDummy ? ResourceStringTable.ReadString(537453) : "");
-                lcSQLString = lcSQLString + ResourceStringTable.ReadString(548001) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
-                lcSQLString = lcSQLString + ResourceStringTable.ReadString(548114) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                lcSQLString = lcSQLString + ResourceStringTable.ReadString(548001) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
+                lcSQLString = lcSQLString + ResourceStringTable.ReadString(548114) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcSQLString = lcSQLString + lcExchangecodestring + lcBooktypecodestring + lcSettlementnostring + lcFirmstr;
                 if (tnAngleselection == 5 || tnAngleselection == 1005)
                 {

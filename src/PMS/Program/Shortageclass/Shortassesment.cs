@@ -65,7 +65,7 @@ namespace Shortage
                         {
                             if (Convert.ToDateTime(dtConn.Rows[0][ResourceStringTable.ReadString(1815621)]).AddHours(12) >= Convert.ToDateTime(dtDate.Rows[0][ResourceStringTable.ReadString(1815671)]))
                             {
-                                lcDematdate = ResourceStringTable.ReadString(1815682) + Convert.ToDateTime(dtDate.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                                lcDematdate = ResourceStringTable.ReadString(1815682) + Convert.ToDateTime(dtDate.Rows[0][ResourceStringTable.ReadString(1815743)]).ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                             }
                         }
                     }
@@ -889,7 +889,7 @@ namespace Shortage
                 }
                 lcSql = lcSql + ResourceStringTable.ReadString(1846861);
                 lcSql = lcSql + ResourceStringTable.ReadString(1846995) + (llSubbranch || tnAngleselection == 2 || tnAngleselection == 3 ? ResourceStringTable.ReadString(537453) : "");
-                lcSql = lcSql + ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                lcSql = lcSql + ResourceStringTable.ReadString(1847078) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcSql = lcSql + (llSubbranch || tnAngleselection == 2 || tnAngleselection == 3 ? ResourceStringTable.ReadString(1847151) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcBranchPoaquery + lcSubbranchcodequery : "");
                 if (tnLoginfirm == 0)
                 {
@@ -1015,7 +1015,7 @@ namespace Shortage
                     lcSql = lcSql + ResourceStringTable.ReadString(1850220);
                     lcSql = lcSql + ResourceStringTable.ReadString(1850317);
                     lcSql = lcSql + ResourceStringTable.ReadString(1850434);
-                    lcSql = lcSql + ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1850596);
+                    lcSql = lcSql + ResourceStringTable.ReadString(1850477) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcSql = lcSql + ResourceStringTable.ReadString(1850641);
                     lcSql = lcSql + ResourceStringTable.ReadString(299997);
                     lcSql = lcSql + ResourceStringTable.ReadString(166694);
@@ -1033,7 +1033,7 @@ namespace Shortage
                     lcSql = lcSql + ResourceStringTable.ReadString(1850220);
                     lcSql = lcSql + ResourceStringTable.ReadString(1850317);
                     lcSql = lcSql + ResourceStringTable.ReadString(1850434);
-                    lcSql = lcSql + ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(1850596);
+                    lcSql = lcSql + ResourceStringTable.ReadString(1851054) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1850596);
                     lcSql = lcSql + ResourceStringTable.ReadString(1851181);
                     lcSql = lcSql + ResourceStringTable.ReadString(451680);
                     lcSql = lcSql + ResourceStringTable.ReadString(535948);
@@ -1068,7 +1068,7 @@ namespace Shortage
                 lcSql = lcSql + ResourceStringTable.ReadString(1852280);
                 lcSql = lcSql + ResourceStringTable.ReadString(1852407);
                 lcSql = lcSql + ResourceStringTable.ReadString(1852532);
-                lcSql = lcSql + ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                lcSql = lcSql + ResourceStringTable.ReadString(1852619) + tdPoaorIlliquiddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                 lcSql = lcSql + ResourceStringTable.ReadString(1852726) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 lcSql = lcSql + lcFirmTransquery + ResourceStringTable.ReadString(13298);
                 lcSql = lcSql + ResourceStringTable.ReadString(348722);

@@ -139,8 +139,8 @@ namespace brokerage
                     monthViewSql = "vw_exchange_wise_summary_m";
                     joinfilter = " and br.settNo = dp.settNo";
                     joinfilter += " and br.settype = dp.settype ";
-                    previous_selection = " dp where dp.DealDate >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy')";
-                    previous_selection = previous_selection + " and dp.DealDate <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy')";
+                    previous_selection = " dp where dp.DealDate >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy')";
+                    previous_selection = previous_selection + " and dp.DealDate <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy')";
                 }
                 else
                 {
@@ -150,8 +150,8 @@ namespace brokerage
                     joinfilter += " and br.settype = dp.settype ";
                     joinfilter += " and br.script_name = dp.script_name";
                     joinfilter += " and br.scriptdesc = dp.scriptdesc ";
-                    previous_selection = " dp where dp.TradeDate >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy')";
-                    previous_selection = previous_selection + " and dp.TradeDate <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy')";
+                    previous_selection = " dp where dp.TradeDate >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy')";
+                    previous_selection = previous_selection + " and dp.TradeDate <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy')";
                 }
                 brokcolumns = "br.FirmNumber, ";
                 brokcolumns += "br.Exchange, ";
@@ -177,14 +177,14 @@ namespace brokerage
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
                                        Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
-                                    where TRADINGDATE >= to_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdEnddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
+                                    where TRADINGDATE >= to_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
                                     union all
                                     select FirmNumber, Exchange, SettType settype, BookType booktype, settno settNo, Branch, BrokerCode,
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
                                        Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
-                                    where TRADINGDATE >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
+                                    where TRADINGDATE >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
                                     ) br, " + yearMonthViewSql + previous_selection + @"
                                     " + joinfilter + exchange + booktype + settlement + firmnumber + tcMainstring + tcSubstring;
@@ -200,14 +200,14 @@ namespace brokerage
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
                                        Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
-                                    where TRADINGDATE >= to_date('" + tdStartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdEnddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
+                                    where TRADINGDATE >= to_date('" + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
                                     union all
                                     select FirmNumber, Exchange, SettType settype, BookType booktype, settno settNo, Branch, BrokerCode,
                                        family_head_code, subhead_code, Dealer_Code, cur_dealer_code, TL_Code team_leader_code, Introducer_Code,
                                        Saudatype, DEAL_BROK deal_brok, aggr_deal_brok diff_brok, script_name, scriptdesc
                                     from vw_brokeragetransaction
-                                    where TRADINGDATE >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy") + @"','dd-mon-yyyy')
+                                    where TRADINGDATE >= to_date('" + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd-mon-yyyy') and TRADINGDATE <= to_date('" + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + @"','dd-mon-yyyy')
                                     and mapled_status = 'L'
                                     ) br, " + monthViewSql + previous_selection + @"
                                     " + joinfilter + exchange + booktype + settlement + firmnumber;

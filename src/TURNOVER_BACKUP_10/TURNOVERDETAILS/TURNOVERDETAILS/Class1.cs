@@ -56,11 +56,11 @@ namespace Turnoverdetails
                 if (Convert.ToString(tdStartdate) != null && Convert.ToString(tdEnddate) != null)
                 {
                     if (tdStartdate == tdEnddate)
-                        lcdatestring = ResourceStringTable.ReadString(13298) + lcAlias + ResourceStringTable.ReadString(387969) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
+                        lcdatestring = ResourceStringTable.ReadString(13298) + lcAlias + ResourceStringTable.ReadString(387969) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 
                     else
-                        lcdatestring = ResourceStringTable.ReadString(13298) + lcAlias + ResourceStringTable.ReadString(388008) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) +
-                                       ResourceStringTable.ReadString(388049) + lcAlias + ResourceStringTable.ReadString(388090) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) +
+                        lcdatestring = ResourceStringTable.ReadString(13298) + lcAlias + ResourceStringTable.ReadString(388008) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) +
+                                       ResourceStringTable.ReadString(388049) + lcAlias + ResourceStringTable.ReadString(388090) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) +
                                        ResourceStringTable.ReadString(314563);
                 }
                 if (tnIgnorefirmnumber == 0)

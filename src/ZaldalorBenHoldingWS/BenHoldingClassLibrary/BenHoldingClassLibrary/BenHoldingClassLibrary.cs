@@ -185,8 +185,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(100057);
                     lcSqlstatement += ResourceStringTable.ReadString(100130);
                     lcSqlstatement += ResourceStringTable.ReadString(100203);
-                    lcSqlstatement += ResourceStringTable.ReadString(22745) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(22664) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(22745) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(22664) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(16891) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
@@ -235,8 +235,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(99988);
                     lcSqlstatement += ResourceStringTable.ReadString(100057);
                     lcSqlstatement += ResourceStringTable.ReadString(103521);
-                    lcSqlstatement += ResourceStringTable.ReadString(22745) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(22664) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(22745) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(22664) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(16891) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
@@ -322,8 +322,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(109714);
                     lcSqlstatement += ResourceStringTable.ReadString(109771) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
                     lcSqlstatement += ResourceStringTable.ReadString(109848) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(110111) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(110176)) + ResourceStringTable.ReadString(1158);
@@ -395,8 +395,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(116392);
                     lcSqlstatement += ResourceStringTable.ReadString(116453) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
                     lcSqlstatement += ResourceStringTable.ReadString(109848) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(110111) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(110176)) + ResourceStringTable.ReadString(1158);
@@ -564,8 +564,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(123529);
                     lcSqlstatement += ResourceStringTable.ReadString(123612);
                     lcSqlstatement += ResourceStringTable.ReadString(123695);
-                    lcSqlstatement += ResourceStringTable.ReadString(60164) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(123780) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(60164) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(123780) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(123871) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
@@ -610,8 +610,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(103521);
                     lcSqlstatement += ResourceStringTable.ReadString(123926);
                     lcSqlstatement += ResourceStringTable.ReadString(124037);
-                    lcSqlstatement += ResourceStringTable.ReadString(60164) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(123780) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(60164) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(123780) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(123871) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
@@ -691,8 +691,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(128483);
                     lcSqlstatement += ResourceStringTable.ReadString(128536) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
                     lcSqlstatement += ResourceStringTable.ReadString(128609) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(110111) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(110176)) + ResourceStringTable.ReadString(1158);
@@ -769,8 +769,8 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(132882);
                     lcSqlstatement += ResourceStringTable.ReadString(132937) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
                     lcSqlstatement += ResourceStringTable.ReadString(133012) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
-                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+                    lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     if (!string.IsNullOrEmpty(tcScripfilter))
                     {
                         lcSqlstatement += ResourceStringTable.ReadString(110111) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(110176)) + ResourceStringTable.ReadString(1158);

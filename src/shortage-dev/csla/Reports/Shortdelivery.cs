@@ -182,7 +182,7 @@ namespace Shortage // Set the namespace
                 sqlStmt = sqlStmt + Querytext(1938831) + loVelmera.gcFirmnumber + Querytext(1187657);
                 sqlStmt = sqlStmt + Querytext(1938908) + loVelmera.gcFinancialyear + Querytext(1187657);
                 sqlStmt = sqlStmt + Querytext(1938985, 1939110, 1939244, 1939376, 1939506, 1939609, 1939736);
-                sqlStmt = sqlStmt + Querytext(1939843) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135)) + Querytext(1939936);
+                sqlStmt = sqlStmt + Querytext(1939843) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + Querytext(1939936);
                 sqlStmt = sqlStmt + Querytext(1234174, 1939973);
                 sqlStmt = sqlStmt + Querytext(1940060) + tnDratleastavg + Querytext(1937594);
                 sqlStmt = sqlStmt + Querytext(1940155);

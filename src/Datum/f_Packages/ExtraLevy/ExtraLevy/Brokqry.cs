@@ -420,8 +420,8 @@ namespace brokerage
                         lcQuery = lcQuery + lcwhere_clause3 + ResourceStringTable.ReadString(13298) + lcwhere_clause4 +
                             ResourceStringTable.ReadString(13298) + lcwhere_clause + lcsubquery3;
                         lcQuery = lcQuery + lcwhere_clause1 + lcsubbranchfilter + lcsubquery10 + lcsubquery5 + lcsubquery6;
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(314478) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                        lcQuery = lcQuery + ResourceStringTable.ReadString(314596) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(314478) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                        lcQuery = lcQuery + ResourceStringTable.ReadString(314596) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                         lcQuery = AppendText(lcQuery, 314716, 314843, 314966, 315087);
                         lcQuery = lcQuery + ResourceStringTable.ReadString(315221) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                         lcQuery += ResourceStringTable.ReadString(315320);
@@ -573,8 +573,8 @@ namespace brokerage
                             lcQuery = lcQuery + lcwhere_clause3 + ResourceStringTable.ReadString(13298) + lcwhere_clause4 +
                                 ResourceStringTable.ReadString(13298) + lcwhere_clause + lcsubquery3;
                             lcQuery = lcQuery + lcwhere_clause1 + lcsubbranchfilter + lcsubquery10 + lcsubquery5 + lcsubquery6;
-                            lcQuery = lcQuery + ResourceStringTable.ReadString(327471) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314563);
-                            lcQuery = lcQuery + ResourceStringTable.ReadString(327574) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
+                            lcQuery = lcQuery + ResourceStringTable.ReadString(327471) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                            lcQuery = lcQuery + ResourceStringTable.ReadString(327574) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                             lcQuery = AppendText(lcQuery, 327677, 327823, 327965, 328105, 328253);
                             lcQuery = lcQuery + ResourceStringTable.ReadString(315221) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                             lcQuery += ResourceStringTable.ReadString(328405);

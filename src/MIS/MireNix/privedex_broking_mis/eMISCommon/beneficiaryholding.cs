@@ -287,8 +287,8 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is null and trx.cdsldate is null) ";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
                 lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection;
-                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
-                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
                 //'=================================================================
                 //'= Settlement
@@ -314,8 +314,8 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is not null or trx.cdsldate is not null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
                 lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection;
-                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
-                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
                 //'==================================================================
                 //'= Direct Pay Out
@@ -343,8 +343,8 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is null and trx.cdsldate is null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
                 lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection;
-                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
-                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
                 //'=================================================================
                 //'= Payout
@@ -394,8 +394,8 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " and ( trx.nsdldate is not null or trx.cdsldate is not null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber = :firmnumber ";
                 lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
-                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
-                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter;
                 //'==================================================================
                 //'= Receipts
@@ -440,8 +440,8 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where rct.firmnumber=:firmnumber "; 
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
                 lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter;
-                lcSqlstatement = lcSqlstatement + " and rct.receiptdate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
-                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and rct.receiptdate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
+                lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 //'=============================================================
                 //'= Exciute Query
                 //'=============================================================

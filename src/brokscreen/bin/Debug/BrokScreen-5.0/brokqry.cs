@@ -206,8 +206,8 @@ namespace brokerage
                     lcBranchdate = Brokerage.StringLookup.ReadString(558933);
                     lcBranchdate1 = " csrmtrade.gtt,";
                     lcBranchdate1 += " csrmtrade.markettype,";
-                    lcBranchdate3 = " AND fobrok.datr BETWEEN " + "'" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "'";
-                    lcBranchdate3 += " AND " + "'" + tdPrevenddate.ToString("dd-MMM-yyyy") + "'";
+                    lcBranchdate3 = " AND fobrok.datr BETWEEN " + "'" + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                    lcBranchdate3 += " AND " + "'" + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
                 }
                 else
                 {
@@ -217,8 +217,8 @@ namespace brokerage
                     lcBranchdate1 += " csrmtrade.markettype,";
                     lcBranchdate1 += " clientreg.introducer,";
                     lcBranchdate1 += " csrmtrade.branchcode,";
-                    lcBranchdate3 = " AND fobrok.datr BETWEEN " + "'" + tdPrevstartdate.ToString("dd-MMM-yyyy") + "'";
-                    lcBranchdate3 += " AND " + "'" + tdPrevenddate.ToString("dd-MMM-yyyy") + "'";
+                    lcBranchdate3 = " AND fobrok.datr BETWEEN " + "'" + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                    lcBranchdate3 += " AND " + "'" + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
                 }
 
                 lcBranchdate2 = Brokerage.StringLookup.ReadString(559932);
@@ -281,15 +281,15 @@ namespace brokerage
 
                     lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(560831) + lcSaudatype + lcBranchdate2;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(560848);
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdStartdate.ToString("dd-MMM-yyyy") + "'";
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdEnddate.ToString("dd-MMM-yyyy") + Brokerage.StringLookup.ReadString(415519);
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.StringLookup.ReadString(415519);
                     lcSqlstatement += lcTradejoin;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(341206);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(473706);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(567799);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(560848);
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdPrevstartdate.ToString("dd-MMM-yyyy") + "'";
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdPrevenddate.ToString("dd-MMM-yyyy") + Brokerage.StringLookup.ReadString(415519);
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.StringLookup.ReadString(415519);
                     lcSqlstatement += lcTradejoin;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(424591);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(341245);
@@ -304,15 +304,15 @@ namespace brokerage
                 {
                     lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(150949) + lcSaudatype + lcBranchdate2;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(560848);
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdStartdate.ToString("dd-MMM-yyyy") + "'";
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdEnddate.ToString("dd-MMM-yyyy") + Brokerage.StringLookup.ReadString(415519);
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.StringLookup.ReadString(415519);
                     lcSqlstatement += lcTradejoin;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(341206);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(473706);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(567799);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(560848);
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdPrevstartdate.ToString("dd-MMM-yyyy") + "'";
-                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdPrevenddate.ToString("dd-MMM-yyyy") + Brokerage.StringLookup.ReadString(415519);
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567330) + tdPrevstartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                    lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567421) + tdPrevenddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + Brokerage.StringLookup.ReadString(415519);
                     lcSqlstatement += lcTradejoin;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(424591);
                     lcSqlstatement += Brokerage.StringLookup.ReadString(341245);

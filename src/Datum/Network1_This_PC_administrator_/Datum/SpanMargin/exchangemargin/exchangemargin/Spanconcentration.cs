@@ -85,8 +85,8 @@ using Brokerage;
                     strsql += ResourceStringTable.ReadString(2146705);
                 }
                 strsql = strsql + ResourceStringTable.ReadString(2146756) + loVelmera.gcFirmnumber + " ";
-                strsql = strsql + ResourceStringTable.ReadString(2146841) + tdStartdate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(314563);
-                strsql = strsql + ResourceStringTable.ReadString(2146948) + tdEnddate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(314563);
+                strsql = strsql + ResourceStringTable.ReadString(2146841) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                strsql = strsql + ResourceStringTable.ReadString(2146948) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 
 				if (!String.IsNullOrEmpty(lcBranchsubtreetrnho)) {
 					strsql += ReadSpanconcentrationtext(2147055, 2147176);
@@ -160,8 +160,8 @@ using Brokerage;
 
                 strsql += ReadSpanconcentrationtext(2194470, 2194587, 2194694, 2194821, 2194944, 2195074, 2195195, 2195316, 2195435, 2195518, 2195639);
 
-                strsql = strsql + ResourceStringTable.ReadString(2195744) + tdStartdate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(314563);
-                strsql = strsql + ResourceStringTable.ReadString(2195837) + tdEnddate.ToString("dd-MMM-yyyy") + ResourceStringTable.ReadString(314563);
+                strsql = strsql + ResourceStringTable.ReadString(2195744) + tdStartdate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
+                strsql = strsql + ResourceStringTable.ReadString(2195837) + tdEnddate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
 
                 strsql += ReadSpanconcentrationtext(
                     2195930, 2195973, 2196046, 2196119, 958469, 2196192, 2196261, 2196348, 2196427, 2196504,

@@ -82,8 +82,8 @@ namespace Turnoverdetails
                             text2 = ResourceStringTable.ReadString(150949) + text7;
                             text2 = text2 + ResourceStringTable.ReadString(369333);
                             text2 = text2 + ResourceStringTable.ReadString(371957);
-                            text2 = text2 + ResourceStringTable.ReadString(368702) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
-                            text2 = text2 + ResourceStringTable.ReadString(330922) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2541960);
+                            text2 = text2 + ResourceStringTable.ReadString(368702) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
+                            text2 = text2 + ResourceStringTable.ReadString(330922) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2541960);
                             text2 = text2 + ResourceStringTable.ReadString(372908) + text4 + text5;
                             text2 = text2 + text6 + text9 + tcMainstring + tcSubstring + ResourceStringTable.ReadString(13298) + text8;
                             break;
@@ -94,8 +94,8 @@ namespace Turnoverdetails
                     default:
                         text2 = text2 + ResourceStringTable.ReadString(150949) + text7;
                         text2 = text2 + ResourceStringTable.ReadString(369333);
-                        text2 = text2 + ResourceStringTable.ReadString(2542104) + tdStartdate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(314681);
-                        text2 = text2 + ResourceStringTable.ReadString(368142) + tdEnddate.ToString(ResourceStringTable.ReadString(6135)) + ResourceStringTable.ReadString(2542318);
+                        text2 = text2 + ResourceStringTable.ReadString(2542104) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
+                        text2 = text2 + ResourceStringTable.ReadString(368142) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(2542318);
                         text2 = text2 + ResourceStringTable.ReadString(369664) + text4 + text5;
                         text2 = text2 + text6 + text9 + tcMainstring + tcSubstring + ResourceStringTable.ReadString(13298) + text8;
                         break;
