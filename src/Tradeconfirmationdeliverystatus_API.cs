@@ -249,6 +249,7 @@ namespace Velrevel
 
                 if (!string.IsNullOrEmpty(tcScripfilter) == true)
                 {
+                    tcScripfilter = tcScripfilter.Replace("'", "''");
                     lcConfirmationquerytrade = lcConfirmationquerytrade + ResourceStringTable.ReadString(776274) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776319)) + ResourceStringTable.ReadString(1158);
                     lcConfirmationqueryho = lcConfirmationqueryho + ResourceStringTable.ReadString(776362) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776411)) + ResourceStringTable.ReadString(1158);
                     lcConfirmationqueryholoop = lcConfirmationqueryholoop + ResourceStringTable.ReadString(16891) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1816799)) + ResourceStringTable.ReadString(1158);

@@ -254,6 +254,7 @@ namespace Shortage
                 }
                 if (!string.IsNullOrEmpty(tcScripfilter))
                 {
+                    tcScripfilter = tcScripfilter.Replace("'", "''");
                     if (tnAngleselection == 23 || tnAngleselection == 24)
                     {
                         lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(1053135) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1765045)) + ResourceStringTable.ReadString(1158);

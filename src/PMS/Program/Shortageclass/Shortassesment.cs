@@ -234,6 +234,7 @@ namespace Shortage
                 }
                 if (!String.IsNullOrEmpty(tcScripfilter))
                 {
+                    tcScripfilter = tcScripfilter.Replace("'", "''");
                     lcClientMainquery = lcClientMainquery + ResourceStringTable.ReadString(776274) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776319)) + ResourceStringTable.ReadString(1158);
                     lcClientHoldingquery = lcClientHoldingquery + ResourceStringTable.ReadString(776362) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776411)) + ResourceStringTable.ReadString(1158);
                     lcClientExcquery = lcClientExcquery + ResourceStringTable.ReadString(16891) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1816799)) + ResourceStringTable.ReadString(1158);
