@@ -347,8 +347,7 @@ Line No :" + lnlineno;
 
                         lcSqlcmd += "FROM  ";
                         lcSqlcmd += " REGIONMASTER  ";
-                        lcSqlcmd += lcGetRegionCondition == "" ? "" : " WHERE upper(";
-                        lcSqlcmd = lcSqlcmd + (lcGetRegionCondition == "" ? "" : tcMainstring + ") " + lcGetRegionCondition);
+                        lcSqlcmd += lcGetRegionCondition == "" ? "" : " WHERE upper(" + tcMainstring + ") " + lcGetRegionCondition;
 
 
                         lcSqlcmd += " ORDER BY  ";
