@@ -238,7 +238,7 @@ namespace Shortage
                 {
                     if (tnAngleselection == 21 || tnAngleselection == 22)
                     {
-                        lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(1764957) + tcClientfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1765002)) + ResourceStringTable.ReadString(1158);
+                        lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(1764957) + tcClientfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1765002)) + ResourceStringTable.ReadString(1158);
                     }
                     else if (tnAngleselection == 31 || tnAngleselection == 32)
                     {
@@ -249,8 +249,9 @@ namespace Shortage
                     }
                     else if (tnAngleselection == 23 || tnAngleselection == 24)
                     {
-                        lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(775814) + tcClientfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(775863)) + ResourceStringTable.ReadString(1158);
+                        lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(775814) + tcClientfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(775863)) + ResourceStringTable.ReadString(1158);
                     }
+                    tcClientfilter = tcClientfilter.Replace("'", "''");
                 }
                 if (!string.IsNullOrEmpty(tcScripfilter))
                 {
@@ -264,6 +265,7 @@ namespace Shortage
                         lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(776274) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1765092)) + ResourceStringTable.ReadString(1158);
                     }
                 }
+                tcFirmfilter = tcFirmfilter == null ? null : tcFirmfilter.Replace("'", "''");
                 string lcnodem1 = string.Empty;
                 string lcnodef1 = string.Empty;
                 string lcnodecl1 = string.Empty;
