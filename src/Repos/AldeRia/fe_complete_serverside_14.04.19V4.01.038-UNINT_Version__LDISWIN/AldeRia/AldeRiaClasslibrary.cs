@@ -70,7 +70,10 @@ namespace AldeRia
                 Velmera.moDataadapter = new OracleDataAdapter(lcSql, Velmera.gcConn);
                 int result;
                 result = Velmera.moDataadapter.Fill(loTable);
-                loTable.PrimaryKey = new DataColumn[] { loTable.Columns["irecctyp"] };
+                if (loTable.DefaultView.ToTable(true, "irecctyp").Rows.Count == loTable.Rows.Count)
+                {
+                    loTable.PrimaryKey = new DataColumn[] { loTable.Columns["irecctyp"] };
+                }
 
                 Velmera.gcErrormessage = "Rows returned: " + loTable.Rows.Count.ToString();
                 loReturnTable = loTable;
