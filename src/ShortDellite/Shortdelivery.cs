@@ -92,7 +92,7 @@ namespace Shortage
                                     }
                                     else
                                     {
-                                        lcBranchcode = lcBranchcode + ") OR ";
+                                        lcBranchcode = lcBranchcode + ")) ";
                                         break;
                                     }
                                 }
@@ -102,7 +102,7 @@ namespace Shortage
                             {
                                 lnI = 0;
 
-                                lcSubbranch = lcSubbranch + " AND (M.Branchcode IN (";
+                                lcSubbranch = lcSubbranch + " AND (";
                                 for (lnI = 0; lnI <= loVelmera.gaSubbranchcode.Length - 1; lnI++)
                                 {
 
@@ -143,7 +143,7 @@ namespace Shortage
                                     {
                                         if (loVelmera.gaSubbranchcode[lnI + 1].Trim() != "")
                                         {
-                                            lcSubbranch = lcSubbranch + ", ";
+                                            lcSubbranch = lcSubbranch + " OR ";
                                         }
                                         else
                                         {
