@@ -250,7 +250,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2045074);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045157);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045234);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2045327) + lcBrwhere;
+                            lcStr = lcStr + ResourceStringTable.ReadString(2045327) + lcBrwhere + lcSbwhere;
                             lcStr = lcStr + ResourceStringTable.ReadString(2045410) + tdReversaldate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045481);
                             lcStr = lcStr + ResourceStringTable.ReadString(2045594);
@@ -372,7 +372,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2053131);
                             lcStr = lcStr + ResourceStringTable.ReadString(2053236);
                             lcStr = lcStr + ResourceStringTable.ReadString(2053333);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2053428) + lcBrwhere;
+                            lcStr = lcStr + ResourceStringTable.ReadString(2053428) + lcBrwhere + lcSbwhere;
                             lcStr = lcStr + ResourceStringTable.ReadString(2053517) + tdTransactiondate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                             lcStr = lcStr + ResourceStringTable.ReadString(2053600);
                             lcStr = lcStr + ResourceStringTable.ReadString(665892);
@@ -572,7 +572,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2069443);
                             lcStr = lcStr + ResourceStringTable.ReadString(2069530);
                             lcStr = lcStr + ResourceStringTable.ReadString(2069655);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2069764) + lcBrwhere;
+                            lcStr = lcStr + ResourceStringTable.ReadString(2069764) + lcBrwhere + lcSbwhere;
                             lcStr = lcStr + ResourceStringTable.ReadString(2069863);
                             lcStr = lcStr + ResourceStringTable.ReadString(2070013);
                             lcStr = lcStr + ResourceStringTable.ReadString(2070171);
