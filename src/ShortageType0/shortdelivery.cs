@@ -123,6 +123,7 @@ namespace Shortage
                 {
                     if (Convert.ToDouble(mdt.Rows[i]["totalbrokerage"]) > 0)
                     {
+                        id = -1;
                         for (int k = 0; k < RevArray.Length; k++)
                         {
                             if (RevArray[k] == Convert.ToString(mdt.Rows[i]["id"]))
@@ -131,6 +132,8 @@ namespace Shortage
                                 break;
                             }
                         }
+                        if (id < 0)
+                            continue;
                         lcdematexc.Add(Convert.ToString(RevArray[id]));
                         lcReverseBooktype.Add(Convert.ToString(ReverseBookArray[id]));
                         lnBooktype.Add((Int64)Convert.ToInt32(RevsettArray[id]));
@@ -145,8 +148,8 @@ namespace Shortage
                         lctype.Add("NR");
                         lntaxapplicable.Add(12);
                         lctran_reference.Add(tcInternalcode);
-                        lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
-                        lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
+                        lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
+                        lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                         lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
                         datatable1 = new DataTable();
                         laSqlstring = "select maxbooknum,lastbooknum from books";
@@ -169,8 +172,8 @@ namespace Shortage
                         lctran_reference.Add(tcInternalcode);
                         lnRate.Add(0);
                         lnMarketRate.Add(Convert.ToDouble(mdt.Rows[i]["totalbrokerage"]));
-                        lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
-                        lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
+                        lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
+                        lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                         lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
                         datatable2 = new DataTable();
                         laSqlstring = "select maxbooknum,lastbooknum from books";
@@ -195,8 +198,8 @@ namespace Shortage
                             lctran_reference.Add("");
                             lnRate.Add(Convert.ToDouble(mdt.Rows[i]["totalbrokerage"]));
                             lnMarketRate.Add(0);
-                            lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
-                            lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
+                            lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
+                            lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                             lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
                             datatable1 = new DataTable();
                             laSqlstring = "select maxbooknum,lastbooknum from books";
@@ -219,8 +222,8 @@ namespace Shortage
                             lctran_reference.Add(Convert.ToString(mdt.Rows[i]["branchcode"]));
                             lnRate.Add(Convert.ToDouble(mdt.Rows[i]["totalbrokerage"]));
                             lnMarketRate.Add(0);
-                            lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
-                            lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).Substring(0, 2).Equals("IN") ? "1" : "0");
+                            lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
+                            lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                             lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
                             datatable2 = new DataTable();
                             laSqlstring = "select maxbooknum,lastbooknum from books";
