@@ -58,7 +58,7 @@ namespace brokerage
                                  
                             {
                                 int i = 0;
-                                subbranch_filter += "and branch in ("; 
+                                subbranch_filter += "and ("; 
                                 for (i = 0; i <= loVelmera.gaSubbranchcode.Length - 1; i++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
@@ -79,7 +79,7 @@ namespace brokerage
                                     { subbranch_filter = subbranch_filter + " introducer_code = '" + loVelmera.gaSubbranchcode[i] + "'"; }
                                     else
                                     {subbranch_filter = subbranch_filter + " branch = '" + loVelmera.gaSubbranchcode[i] + "'";}
-                                    if ((i + 1) <= loVelmera.gaSubbranchcode.Length - 1) { if ((loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)) { subbranch_filter = subbranch_filter + ","; }
+                                    if ((i + 1) <= loVelmera.gaSubbranchcode.Length - 1) { if ((loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)) { subbranch_filter = subbranch_filter + " or "; }
                                         else
                                         { subbranch_filter = subbranch_filter + ")"; break; } } }        }     } 
                             else { subbranch_filter = "and branch = '" + loVelmera.gcBranchcode + "'"; }
