@@ -136,7 +136,7 @@ namespace tranpluspos
                                     {
                                         if (loVelmera.gaSubbranchcode[lnLoop + 1].Trim() != string.Empty)
                                         {
-                                            lcFamilyCodes += " or";
+                                            lcFamilyCodes += " or ";
                                         }
                                         else
                                         {
