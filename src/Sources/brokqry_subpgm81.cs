@@ -26,6 +26,12 @@ namespace brokerage
 				lodatatable  = new DataTable();
 				String lcMainstring = string.Empty;  String lcSubstring = string.Empty;  String lcExtracolumns = string.Empty;  String lcColumnlist = string.Empty;  String lcTailclause = string.Empty;  String lcPrefix = string.Empty;  String lcExtrafilter = string.Empty;  String lcOuterfilter = string.Empty;  
 				llSwitch = false;
+				tcExchangecode = EscapeSqlText(tcExchangecode);
+				tcBooktypecode = EscapeSqlText(tcBooktypecode);
+				tcFirmFilter = EscapeSqlText(tcFirmFilter);
+				tcZonefilter = EscapeSqlText(tcZonefilter);
+				tcRegionfilter = EscapeSqlText(tcRegionfilter);
+				tcBranchfilter = EscapeSqlText(tcBranchfilter);
 
 				if ( loVelmera.gnSubho == 1 )
 				{
