@@ -14,6 +14,11 @@ namespace Stockacrosscategories
         {
         }
 
+        private static string EscapeSqlValue(string tcValue)
+        {
+            return tcValue == null ? null : tcValue.Replace("'", "''");
+        }
+
         public DataTable getStockacrosscategories(string tcExchangecode, string tcBendpcode, string tcBendpid, DateTime tdStartdate, DateTime tdEnddate, DateTime tdPoadate, DateTime tdMarketdate, string tcStartcode, string tcEndcode, string tcBackend, int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, int tnEntireexchange, int tnEntiredp, int tnEntiredate, int tnEntireclients, int tnLasclients, int tnLastvaluation, int tnIlliquidpickup, DateTime tdIlliquiddate, string tcPerPoastring, Velmera.branomex loVelmera, AldeRia.branomex loAldeRia, Cytarel.branomex loCytarel, int tnEntirescrips, string tcStartscripcode, string tcEndscripcode)
         {
             string lcQuery = string.Empty;
@@ -41,6 +46,14 @@ namespace Stockacrosscategories
                 string lcWherestringGrp = string.Empty;
                 string lctempExchangefillers = string.Empty;
                 string lcSeriescode = string.Empty;
+
+                tcExchangecode = EscapeSqlValue(tcExchangecode);
+                tcBendpcode = EscapeSqlValue(tcBendpcode);
+                tcBendpid = EscapeSqlValue(tcBendpid);
+                tcStartcode = EscapeSqlValue(tcStartcode);
+                tcEndcode = EscapeSqlValue(tcEndcode);
+                tcStartscripcode = EscapeSqlValue(tcStartscripcode);
+                tcEndscripcode = EscapeSqlValue(tcEndscripcode);
 
                 if (tnEntireexchange == 1 && tnEntiredp == 1 && tnEntiredate == 0)
                 {
@@ -129,7 +142,7 @@ namespace Stockacrosscategories
                     }
                     else
                     {
-                        lcWherestring = " and EXCHANGE = '" + tcExchangecode + "'";
+                        lcWherestring += " and EXCHANGE = '" + tcExchangecode + "'";
                     }
                 }
                 else if (tnEntireexchange == 1 && tnEntiredp == 1 && tnEntiredate == 1)
