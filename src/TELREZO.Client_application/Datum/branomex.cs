@@ -91,6 +91,13 @@ namespace Velmera
                     {
                         if (laOutputParams == null)
                         {
+                            // Close the Connection
+                            if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
+                            return ("SUCCESS");
+                        }
+                        else
+                        if (laOutputParams == null)
+                        {
                             if (loOraclecommand.Parameters[laOutputParams[0]].Value.ToString().Substring(0, 2) == "SU" | loOraclecommand.Parameters[laOutputParams[0]].Value.ToString().Substring(0, 2) == "Su" | loOraclecommand.Parameters[laOutputParams[0]].Value.ToString().Substring(0, 2) == "su" | loOraclecommand.Parameters[laOutputParams[0]].Value.ToString().Substring(0, 2) == "sU")
                             {
                                 //Procedure called func and it returned Success so do not close cursor or connection
@@ -125,14 +132,14 @@ namespace Velmera
 
                             for (int i = 0; i <= laOutputParams.Length - 1; i++)
                             {
-                                if (loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Substring(0, 2) == "SU" | loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Substring(0, 2) == "Su" | loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Substring(0, 2) == "su" | loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Substring(0, 2) == "sU")
+                                if (Convert.ToString(loOraclecommand.Parameters[laOutputParams[i]].Value).StartsWith("SU", StringComparison.OrdinalIgnoreCase))
                                 {
                                     //Procedure called func and it returned Success
                                     if (lcSpace == false) lcSpace = true;
                                     lcRetVal += loOraclecommand.Parameters[laOutputParams[i]].Value.ToString();
                                 }
                                 else
-                                if (loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Substring(0, 2) == "NO")
+                                if (Convert.ToString(loOraclecommand.Parameters[laOutputParams[i]].Value).StartsWith("NO", StringComparison.Ordinal))
                                 {
                                     if (loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Substring(2, 5) != "MAINT")
                                     {
@@ -164,7 +171,7 @@ namespace Velmera
                     {
                         // Close the Connection
                         if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
-                        if (loOraclecommand.Parameters[0].Value.ToString().Substring(0, 2).ToUpper() == "SU")
+                        if (Convert.ToString(loOraclecommand.Parameters[0].Value).StartsWith("SU", StringComparison.OrdinalIgnoreCase))
                         {
                             return loOraclecommand.Parameters[0].Value.ToString();
                         }
