@@ -165,7 +165,7 @@ namespace AldeRia
                         {
                             DataRow loDr = loDt.NewRow();
                             loDr["datasessionid"] = "0";
-                            loDr["cexchange_cd"] = tcExchangecode;
+                            loDr["cexchange_cd"] = vcExchangecode;
                             loDr["coperation"] = tcOperation;
                             loDr["mainstring"] = "";
                             loDr["substring"] = "";
