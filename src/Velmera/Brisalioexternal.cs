@@ -122,11 +122,11 @@ namespace Velrevel
                                     {
                                         if (loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                         {
-                                            Wherestring += " union ";
+                                            Wherestring += " ";
                                         }
                                         else
                                         {
-                                            Wherestring += " ) ";
+                                            Wherestring = Wherestring.Substring(0, Wherestring.Length - 3) + " ) ";
                                             break;
                                         }
                                     }
