@@ -35,9 +35,15 @@ namespace Velmera
                 }
 
                 //Ven-00187 added since only 10 char in the database.
-                if (tcFirmnumber.Length > 10)
+                if (tcFirmnumber.Length > 10 || tcFirmnumber.Contains("'"))
                 {
                     gcErrormessage = "Invalid From Mumber " + tcFirmnumber + "";
+                    return Strings.ReadString(1655287);
+                }
+
+                if (tcSqluser.Contains("'"))
+                {
+                    gcErrormessage = "Invalid User Name ";
                     return Strings.ReadString(1655287);
                 }
 
