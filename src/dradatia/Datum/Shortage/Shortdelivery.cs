@@ -56,7 +56,7 @@ namespace Shortage
                         if (loVelmera.gnSubho == 1)
                         {
                             int lnCounter = 1;
-                            lcCheckbranchcode = "and (";
+                            lcCheckbranchcode = "and sy.sub_broker in (";
                             for (lnCounter = 0; lnCounter <= loVelmera.gaSubbranchho.Length - 1; lnCounter++)
                             {
                                 lcCheckbranchcode = lcCheckbranchcode + "'" + loVelmera.gaSubbranchho[lnCounter] + "' ";
@@ -99,7 +99,7 @@ namespace Shortage
                                     if (lnCounter + 1 <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
                                         if (loVelmera.gaSubbranchcode[lnCounter + 1].Trim() != string.Empty)
-                                            lcCheckbranchcodedp += " , ";
+                                            lcCheckbranchcodedp += " or ";
                                         else
                                         {
                                             lcCheckbranchcodedp += ")";
