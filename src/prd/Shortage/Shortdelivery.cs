@@ -182,6 +182,7 @@ lcncountno += 1;
 lcncountbalesetno += 1;
 }
 
+lcoOracletransaction = loVelmera.gcConn.BeginTransaction();
 OracleParameter lcp_firmnumber = new OracleParameter(ResourceStringTable.ReadString(1948046),OracleDbType.Char,10,ParameterDirection.Input);
 OracleParameter lcp_oldrecord = new OracleParameter(ResourceStringTable.ReadString(1948073),OracleDbType.Double,1,ParameterDirection.Input);
 OracleParameter lcp_newrecord = new OracleParameter(ResourceStringTable.ReadString(1948102),OracleDbType.Double,1,ParameterDirection.Input);
