@@ -196,17 +196,17 @@ namespace brokerage
                 if ((tnEntireZone == 0))
                 {
                     lcSqlStrTmp5_1 = (ReadText(297723)
-                                + (tcZonefilter.Replace(ReadText(809), ReadText(297784)) + ReadText(1158)));
+                                + (EscapeSqlText(tcZonefilter).Replace(ReadText(809), ReadText(297784)) + ReadText(1158)));
                 }
                 if ((tnEntireregion == 0))
                 {
                     lcSqlStrTmp5_2 = (ReadText(297843)
-                                + (tcRegionfilter.Replace(ReadText(809), ReadText(297906)) + ReadText(1158)));
+                                + (EscapeSqlText(tcRegionfilter).Replace(ReadText(809), ReadText(297906)) + ReadText(1158)));
                 }
                 if ((tnEntirebranch == 0))
                 {
-                    lcSqlStrTmp_4 = (lcSqlStrTmp_4 + (ReadText(333189) + (tcBranchfilter.Replace(ReadText(809), ReadText(333228)) + ReadText(1158))));
-                    lcSqlStrTmp_3 = (lcSqlStrTmp_3 + (ReadText(344299) + (tcBranchfilter.Replace(ReadText(809), ReadText(344342)) + ReadText(1158))));
+                    lcSqlStrTmp_4 = (lcSqlStrTmp_4 + (ReadText(333189) + (EscapeSqlText(tcBranchfilter).Replace(ReadText(809), ReadText(333228)) + ReadText(1158))));
+                    lcSqlStrTmp_3 = (lcSqlStrTmp_3 + (ReadText(344299) + (EscapeSqlText(tcBranchfilter).Replace(ReadText(809), ReadText(344342)) + ReadText(1158))));
                 }
                 lcDateformat = ReadText(6135);
 
@@ -231,11 +231,11 @@ namespace brokerage
                 lcSqlStrFinal += ReadText(662589, 662686, 662777, 662850, 662935, 663014);
                 if ((tnEntireexchange == 0))
                 {
-                    lcSqlStrFinal += ReadText(663107) + tcExchangecode.Replace(ReadText(809), ReadText(461446)) + ReadText(1158);
+                    lcSqlStrFinal += ReadText(663107) + EscapeSqlText(tcExchangecode).Replace(ReadText(809), ReadText(461446)) + ReadText(1158);
                 }
                 if ((tnEntirebooktype == 0))
                 {
-                    lcSqlStrFinal += ReadText(663164) + tcBooktypecode.Replace(ReadText(809), ReadText(329889)) + ReadText(1158);
+                    lcSqlStrFinal += ReadText(663164) + EscapeSqlText(tcBooktypecode).Replace(ReadText(809), ReadText(329889)) + ReadText(1158);
                 }
                 lcSqlStrFinal += ReadText(663217, 663316, 663401, 663478, 663569, 663664, 663743);
                 lcSqlStrFinal += ReadText(663828) + loVelmera.gnFinancialyear + ReadText(13298);
@@ -292,11 +292,11 @@ namespace brokerage
                 lcSqlStrFinal += ReadText(662589, 662686, 662777, 662850, 662935, 674005);
                 if ((tnEntireexchange == 0))
                 {
-                    lcSqlStrFinal += ReadText(674102) + tcExchangecode.Replace(ReadText(809), ReadText(468299)) + ReadText(1158);
+                    lcSqlStrFinal += ReadText(674102) + EscapeSqlText(tcExchangecode).Replace(ReadText(809), ReadText(468299)) + ReadText(1158);
                 }
                 if ((tnEntirebooktype == 0))
                 {
-                    lcSqlStrFinal += ReadText(674163) + tcBooktypecode.Replace(ReadText(809), ReadText(329973)) + ReadText(1158);
+                    lcSqlStrFinal += ReadText(674163) + EscapeSqlText(tcBooktypecode).Replace(ReadText(809), ReadText(329973)) + ReadText(1158);
                 }
                 lcSqlStrFinal += ReadText(674220, 674323, 663401, 674412, 674507, 674606, 674689);
                 if (string.IsNullOrEmpty(tcFirmFilter))
