@@ -204,7 +204,7 @@ namespace spanmargin
                         lcSql = lcSql + "," + " 0 as Mglpcnt";
                         lcSql = lcSql + "," + " ' ' as Mgldate";
                         lcSql = lcSql + "," + " DECODE(COMPCODE,' ', '*', '', '*', NULL, '*', (SELECT cnt.username FROM RELATIONSHIP_ONL ";
-                        lcSql += "cnt WHERE cnt.compcode=v.compcode AND cnt.FIRMNUMBER=FIRMNUMBER AND cnt.FINANCIALYEAR=FINANCIALYEAR AND cnt.usertype ='U' AND rownum=1)) as Userlongname ";
+                        lcSql += "cnt WHERE cnt.compcode=v.compcode AND cnt.FIRMNUMBER='" + loVelmera.gcFirmnumber + "' AND cnt.FINANCIALYEAR=v.FINANCIALYEAR AND cnt.usertype ='U' AND rownum=1)) as Userlongname ";
                         lcSql += "," + " FINANCIALYEAR ";   
                         lcSql += "," + " '' as getcrp ";   
                         lcSql = lcSql + "," + loVelmera.gcFirmnumber + "  as  Firmnumber ";
