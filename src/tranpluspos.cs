@@ -56,7 +56,7 @@ namespace tranpluspos
                         return null;
                     }
                 }
-                var firmNoString = "1335";
+                var firmNoString = Convert.ToString(loVelmera.gcFirmnumber);
 
                 string lcBranchfilter = string.Empty;
                 if (loVelmera.gcBranchid.Substring(0, 1) == "1")
