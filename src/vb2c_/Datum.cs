@@ -240,7 +240,7 @@ namespace AldeRia
                         break;
                     case 3:
                     case 6:
-                        if ((tnAngleselection == 3))
+                        if ((Math.Abs(tnAngleselection) == 3))
                         {
                             lcquery = ResourceStringTable.ReadString(1453357);
                             lcquery = (lcquery + ResourceStringTable.ReadString(1453487));
@@ -580,7 +580,7 @@ namespace AldeRia
                         break;
                     case 49:
                     case 51:
-                        lcCondition = ((tnAngleselection == 49) ? ResourceStringTable.ReadString(752575) : "");
+                        lcCondition = ((Math.Abs(tnAngleselection) == 49) ? ResourceStringTable.ReadString(752575) : "");
                         lcquery = (lcquery + ResourceStringTable.ReadString(1453357));
                         lcquery = (lcquery + ResourceStringTable.ReadString(1465826));
                         lcquery = (lcquery + ResourceStringTable.ReadString(1466861));
@@ -590,7 +590,7 @@ namespace AldeRia
                     case 52:
                     case 55:
                     case 58:
-                        lcFilter = ((tnAngleselection == 50) ? ResourceStringTable.ReadString(769205) : "");
+                        lcFilter = ((Math.Abs(tnAngleselection) == 50) ? ResourceStringTable.ReadString(769205) : "");
                         lcquery = (lcquery + ResourceStringTable.ReadString(1453357));
                         lcquery = (lcquery + ResourceStringTable.ReadString(1465826));
                         lcquery = (lcquery + ResourceStringTable.ReadString(1467079));
@@ -707,7 +707,7 @@ namespace AldeRia
                         break;
                     case 103:
                     case 106:
-                        if ((tnAngleselection == 103))
+                        if ((Math.Abs(tnAngleselection) == 103))
                         {
                             lcquery = ResourceStringTable.ReadString(1453357);
                             lcquery = (lcquery + ResourceStringTable.ReadString(1453487));
@@ -876,7 +876,7 @@ namespace AldeRia
                         break;
                     case 86:
                     case 87:
-                        if ((tnAngleselection == 86))
+                        if ((Math.Abs(tnAngleselection) == 86))
                         {
                             lcquery = ResourceStringTable.ReadString(1453357);
                             lcquery = (lcquery + ResourceStringTable.ReadString(1456991));
