@@ -286,7 +286,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where trx.firmnumber=:firmnumber ";
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is null and trx.cdsldate is null) ";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
                 lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
@@ -313,7 +313,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where trx.firmnumber = :firmnumber ";
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is not null or trx.cdsldate is not null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
                 lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
@@ -342,7 +342,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where trx.firmnumber = :firmnumber ";
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is null and trx.cdsldate is null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
                 lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
@@ -404,15 +404,15 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " select 'Settled Trades' as ReportHeader, rct.receipttype as transactiontype,0 as buysell,rct.receiptdate as tradedate, ";
                 lcSqlstatement = lcSqlstatement + " rct.receiptnumber as TransactionNumber,' ' as scripcode,' ' as securityname,";
                 lcSqlstatement = lcSqlstatement + " rct.clientcode as accounttype,rct.clientcode as accountcode, ";
-                lcSqlstatement = lcSqlstatement + " case when rct.clientcode='0350' then accbro.accounttypename";
-                lcSqlstatement = lcSqlstatement + " when rct.clientcode='0350' and rct.posinstruction ='C' then accch.accounttypename ";
+                lcSqlstatement = lcSqlstatement + " case when rct.clientcode='0350' and rct.posinstruction ='C' then accch.accounttypename ";
                 lcSqlstatement = lcSqlstatement + " when rct.clientcode='0350' and rct.posinstruction ='B' then accmb.accounttypename";
+                lcSqlstatement = lcSqlstatement + " when rct.clientcode='0350' then accbro.accounttypename";
                 lcSqlstatement = lcSqlstatement + " else acc.accounttypename";
                 lcSqlstatement = lcSqlstatement + " end as accounttypename,";
                 lcSqlstatement = lcSqlstatement + " case";
-                lcSqlstatement = lcSqlstatement + " when rct.clientcode='0350' then rct.clientname"; 
                 lcSqlstatement = lcSqlstatement + " when rct.clientcode='0350' and rct.posinstruction='C' then ldh.clientname";
                 lcSqlstatement = lcSqlstatement + " when rct.clientcode='0350' and rct.posinstruction='B' then ldm.clientname";
+                lcSqlstatement = lcSqlstatement + " when rct.clientcode='0350' then rct.clientname"; 
                 lcSqlstatement = lcSqlstatement + " else acc.accounttypename";
                 lcSqlstatement = lcSqlstatement + " end as clientname,";
                 lcSqlstatement = lcSqlstatement + " 0 as marketrate,0 as tradequantity,0 as brokeragerate,nvl(rct.relationshipfeesmodeofpayment ,'BB') as branchbacktype,rct.receiptdate as settleddate,rct.receiptnumber as settlednumber,brn.branchname, ";
