@@ -314,7 +314,7 @@ namespace financialstatement
                 {
                     if (Regex.Match(loError.StackTrace, @"\b(\d)").Index > 0)
                     {
-                        lnX = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loError.StackTrace.Substring(loError.StackTrace.IndexOf(".cs Fa", 0) + 6)));
+                        lnX = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line ", 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "Error while reading the data - " + loError.Message + Environment.NewLine + "Error occured in the method " + MethodInfo.GetCurrentMethod().Name + " in line number " + lnX;
