@@ -74,6 +74,8 @@ insert into transreceipts (firmnumber, receipttype, receiptdate, receiptnumber, 
             Assert.Equal(4, goBen.getPooltransaction(1, 1, "", "ALL", gdFrom, gdTo, loVelmera, "ALL", 0, "", "", 1, "", 1, "", 1, "").Rows.Count);
             loVelmera = Db.Login();
             Assert.Equal(new[] { "Settled Trades|T2", "Settled Trades|T2", "Settled Trades|R1" }, Rowkeys(goBen.getPooltransaction(1, 1, "", "ST", gdFrom, gdTo, loVelmera, "NSDL", 1, "", "", 1, "", 1, "", 1, ""), "REPORTHEADER", "TRANSACTIONNUMBER"));
+            loVelmera = Db.Login();
+            Assert.Empty(goBen.getPooltransaction(1, 1, "", "ALL", gdFrom, gdTo, loVelmera, "ALL", 1, "", "", 0, "2", 1, "", 1, "").Rows);
         }
 
         private const string Dematbenrows = @"delete from afacmst; delete from isinmst; delete from anxproducttype; delete from dptran; delete from branchmst; delete from regionmst; delete from zonemst;
