@@ -69,6 +69,23 @@ namespace Datum.Tests
             Assert.Null(loShort.ShortageTradefile(1, "", "", lcPath, " AND 1 = 1", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28));
             Assert.Equal("Connection with the server is lost. please reopen the application.", loVelmera.gcErrormessage);
         }
+
+        // An additional-HO login of branch BR1 with a relationship filter (branches BR1, BR2): the branch list is closed,
+        // the filter's conditions are joined by OR.
+        [Fact]
+        public void ShortageTradefileOfASubHoLoginWithAFilter()
+        {
+            Velmera.branomex loVelmera = TradefileSetup();
+            loVelmera.gcBranchid = "B1";
+            loVelmera.gnSubho = 1;
+            loVelmera.gnRelationshipfilter = 1;
+            loVelmera.gaSubbranchho = new[] { "BR1", "" };
+            loVelmera.gaSubbranchcode = new[] { "BR1", "BR2", "" };
+            DataTable loFiles;
+            DataTable loRows = new Shortage.Shortdelivery().ShortageTradefile(1, "", "", Path.Combine(Path.GetTempPath(), "i41trade" + Guid.NewGuid().ToString("N")), " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 1, Jun28);
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2", "C3", "C4" }, Db.Column(loRows, "CASENO").OrderBy(x => x).ToArray());
+        }
             // Two bought bills to reverse (exchange BSE, book type N, bills 101 and 102), written as the
         // exported XML the job reads; the base invoices INC1/INC2 of book B01 and their settlements.
         static string BuyreversalSetup()
