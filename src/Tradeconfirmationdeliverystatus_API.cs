@@ -466,11 +466,13 @@ namespace Velrevel
                 lcSqlStatement += ResourceStringTable.ReadString(1837789) + ResourceStringTable.ReadString(1837957);
                 if (tnEntireZone == 0)
                 {
+                    tcZonefilter = tcZonefilter.Replace("'", "''");
                     lcSqlStatement += ResourceStringTable.ReadString(333037) + ResourceStringTable.ReadString(297307) + ResourceStringTable.ReadString(297497) + ResourceStringTable.ReadString(297618);
                     lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(297723) + tcZonefilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297784)) + ResourceStringTable.ReadString(1158);
                 }
                 if (tnEntireregion == 0)
                 {
+                    tcRegionfilter = tcRegionfilter.Replace("'", "''");
                     if (tnEntireZone == 0)
                     {
                         lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158);
@@ -483,6 +485,7 @@ namespace Velrevel
                 }
                 if (tnEntirebranch == 0)
                 {
+                    tcBranchfilter = tcBranchfilter.Replace("'", "''");
                     lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(333189) + tcBranchfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(333228)) + ResourceStringTable.ReadString(1158);
                 }
                 lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(13298) + lcProgressiveunitsho + lcConfirmationquerytrade + lcBranchunitsho + lcProgressiveunitssub;
