@@ -28,6 +28,11 @@ insert into scrip2 (scrip_cd, long_name) values ('S1', 'ALPHA LTD'), ('S2', 'BET
             Assert.Equal("Record found for Shortage Delivery Voucher Sheet : 2", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C3" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 5, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
             Assert.Equal(new[] { "C2" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 7, "('C2','C3')", "", loVelmera, "", "", "", "", "S2", "S9", "BETA", "BZ"), "party_code"));
+            loVelmera.gcBranchid = "S01";
+            loVelmera.gnSubho = 1;
+            loVelmera.gaSubbranchho = new[] { "SB2", "SB3", "" };
+            Assert.Equal(new[] { "C3" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 5, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
+            Assert.Empty(Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 7, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
         }
 
         const string Poa_Sql = @"delete from members; delete from poadata; delete from branch where branchnumber in ('B1', 'B2');
