@@ -55,13 +55,13 @@ namespace brokerage
 
                             for (lnI = 0; lnI <= loVelmera.gaSubbranchho.Length - 1; lnI++)
                             {
-                                lcBranchfilter = lcBranchfilter + " or microlinkfc.branchho = '" + loVelmera.gaSubbranchho[lnI] + "'";
+                                lcBranchfilter = lcBranchfilter + " microlinkfc.branchho = '" + loVelmera.gaSubbranchho[lnI] + "'";
 
                                 if (lnI + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[lnI + 1].Trim() != string.Empty)
                                     {
-                                        lcBranchfilter += " ";
+                                        lcBranchfilter += " or ";
                                     }
                                     else
                                     {
@@ -116,7 +116,7 @@ namespace brokerage
                                     {
                                         if (loVelmera.gaSubbranchcode[lnI + 1].Trim() != string.Empty)
                                         {
-                                            lcBranchfilter += " ";
+                                            lcBranchfilter += " or ";
                                         }
                                         else
                                         {
@@ -129,7 +129,7 @@ namespace brokerage
                         }
                         else
                         {
-                            lcBranchfilter = " and (microlinkfc.branchho = '" + loVelmera.gcBranchcode + "'";
+                            lcBranchfilter = " and (microlinkfc.branchho = '" + loVelmera.gcBranchcode + "')";
                         }
                     }
                 }
@@ -163,11 +163,11 @@ namespace brokerage
                 lcFirmnumbercondition = string.Empty;
                 if (tnEntirebooktype == 0 && tcBooktypecode == "NRI")
                 {
-                    lcFirmnumbercondition = tnIgnorefirmnumber == 0 ? " and csrmtrade.firmnumber = '" + lcBrand + "'" : "";
+                    lcFirmnumbercondition = tnIgnorefirmnumber == 0 ? " and csrmtrade.firmnumber = '" + loVelmera.gcFirmnumber + "'" + lcBrand : "";
                 }
                 else
                 {
-                    lcFirmnumbercondition = tnIgnorefirmnumber == 0 ? " and csrmtrade.firmnumber = '" + loVelmera.gcFirmnumber + "'" : " and CSRMTRADE.firmnumber = '" + tcFirmFilter.Replace("'", "''").Replace(",", "','") + "')";
+                    lcFirmnumbercondition = tnIgnorefirmnumber == 0 ? " and csrmtrade.firmnumber = '" + loVelmera.gcFirmnumber + "'" : " and CSRMTRADE.firmnumber in ('" + tcFirmFilter.Replace("'", "''").Replace(",", "','") + "')";
                 }
 
                 lcSaudafilter = string.Empty;
