@@ -130,6 +130,26 @@ namespace Datum.Tests
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("NONSOLE:2,SOLE:10", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["saudatype"] + ":" + Convert.ToDecimal(r["brok"]).ToString("0")).OrderBy(s => s)));
         }
+
+        // A sub-HO login "H01" with a family filter (branches 01/02, families FAM1/FAM2): the families' conditions are joined by "or".
+        [Fact]
+        public void getcashbrokdatecompare_SubHoFamilyLogin()
+        {
+            Db.Exec(Cash_Rows + "update vw_brokeragetransaction set branch = '01', family_head_code = case when deal_brok = 20 then 'FAM1' when deal_brok = 5 then 'FAM2' else 'FAM9' end;\n" +
+                "delete from dt_branchlogin; delete from dt_loginfilter; delete from dt_i_usermaster; delete from dt_branchmaster; delete from dt_regionmaster;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 1, 1, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'FAM1'), ('0001', 'datum', 'FAM2');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, familycode) values ('0001', 202400, 'CL1', '01', 'FAM1'), ('0001', 202400, 'CL2', '02', 'FAM2');\n" +
+                "insert into dt_branchmaster (firmnumber, branchcode, hobranchcode, region) values ('0001', '01', '00', 'NORTH'), ('0001', '02', '01', 'WEST');\n" +
+                "insert into dt_regionmaster (firmnumber, region, zone) values ('0001', 'NORTH', 'Z1'), ('0001', 'WEST', 'Z2');\n");
+            Velmera.branomex loVelmera = Db.Login("H01", true);
+            Db.Exec("delete from dt_branchlogin");
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getcashbrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 0, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "");
+            DataTable loTable = Field(loBrokqry, "table8");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("NONSOLE:2,SOLE:6", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["saudatype"] + ":" + Convert.ToDecimal(r["brok"]).ToString("0")).OrderBy(s => s)));
+        }
             // Charges of June 2024 and June 2023 (branch 0 = the head office's own branch; branch 5, an adjustment, a cancelled charge and firm 0002 are left out).
         const string Charges_Rows =
             "delete from chargesdetail; delete from tradecalendar;\n" +
@@ -192,6 +212,18 @@ namespace Datum.Tests
             Assert.Equal("No. of records: 2", loVelmera.gcErrormessage);
             Assert.Equal("I1:100:40:60,I1:50:40:10", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["introducer"] + ":" + Convert.ToDecimal(r["brokerage"]).ToString("0") + ":"
                 + Convert.ToDecimal(r["prevbrokerage"]).ToString("0") + ":" + Convert.ToDecimal(r["difference"]).ToString("0")).OrderBy(s => s)));
+        }
+
+        // A firm list with the ignore-firm flag ("firmnumber in" the list) and the NRI book (the login's firm and the LDB flag) read the same two trades.
+        [Fact]
+        public void getfobrokdatecompare_FirmListAndNriBook()
+        {
+            Db.Exec(Fo_Rows + "update csrmtrade set booktype = 'NRI', settlementno = 0;");
+            Velmera.branomex loVelmera = Db.Login();
+            new brokerage.brokqry().getfobrokdatecompare(1, "", 1, "", 0, 0, Start, End, PrevStart, PrevEnd, 1, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "0001,0002");
+            Assert.Equal("No. of records: 2", loVelmera.gcErrormessage);
+            new brokerage.brokqry().getfobrokdatecompare(0, "", 0, "NRI", 0, 0, Start, End, PrevStart, PrevEnd, 0, 2, 1, "", "", "", "", "", "", 0, 1, loVelmera, "");
+            Assert.Equal("No. of records: 2", loVelmera.gcErrormessage);
         }
 
             // Refund turnover: the contract notes above by transaction date, per client (angle 29) and per product (angle 28, previous year).
