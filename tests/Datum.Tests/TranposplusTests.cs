@@ -159,6 +159,22 @@ namespace Datum.Tests
             Assert.Single(Contracts(loVelmera, 5).Rows);
         }
 
+        // A sub-HO login "F01" with families FAM1 and FAM2 (branches 01 and 02): the family conditions are joined by " or ".
+        [Fact]
+        public void ContractdetailsOfASubHoFamilyLogin()
+        {
+            ContractSetup();
+            Db.Exec("update tranposplus.firm_location set fnbranchho = '02', fnfamily = 'FAM2' where fcbranchcode = 'BR1';\ndelete from dt_branchlogin;\ndelete from dt_loginfilter;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 1, 1, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'FAM1'), ('0001', 'datum', 'FAM2');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, familycode) values ('0001', 202400, 'CL1', '01', 'FAM1'), ('0001', 202400, 'CL2', '02', 'FAM2');");
+            Velmera.branomex loVelmera = Db.Login("F01", true);
+            Db.Exec("delete from dt_branchlogin;\ndelete from dt_i_usermaster where finyear = 202400;");
+            DataTable loTable = Contracts(loVelmera, 1);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "A1", "B1" }, Db.Col(loTable, "fcclientcode").OrderBy(x => x).ToArray());
+        }
+
         [Fact]
         public void ContractdetailsNeedsTheContractFilterAndAConnection()
         {
