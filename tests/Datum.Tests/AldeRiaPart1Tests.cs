@@ -297,6 +297,7 @@ insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cstbranchc
             Assert.Equal("ABCDE1234F", loAll.Rows[0]["PAN"]);
             Assert.Equal("No of Records : 2", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1" }, Db.Col(loAldeRia.getClientlisttable(3, 1, "", "", "", "", "ORACLE", loVelmera), "PARTY_CODE"));
+            Assert.True(loAldeRia.getClientlisttable(-3, 1, "", "", "", "", "ORACLE", loVelmera).Columns.Contains("CITY"));
             Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getClientlisttable(2, 1, "", "", "", "", "ORACLE", loClosed));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);

@@ -242,6 +242,10 @@ namespace Datum.Tests
             loVelmera = Db.Login();
             laParameters[0] = "p_bcode|v|i|840";
             Assert.Equal("USD", loVelmera.LD_ExecProcedure("ac_conv.get_isocode_name", laParameters, 1, new OracleCommand(), null, loVelmera));
+            loVelmera = Db.Login();
+            Assert.Equal("SUCCESS", loVelmera.LD_ExecProcedure("ac_conv.get_isocode_name", new ArrayList { "p_bcode|v|i|840" }, 1, new OracleCommand(), null, loVelmera));
+            loVelmera = Db.Login();
+            Assert.Equal("", loVelmera.LD_ExecProcedure("ac_conv.get_isocode_name", new ArrayList { "p_bcode|v|i|999", "p_isocode|o" }, 1, new OracleCommand(), null, loVelmera));
 
             loVelmera = Db.Login();
             Assert.StartsWith("DB Error - ", loVelmera.LD_ExecProcedure("ac_conv.no_such_function", laParameters, 0, new OracleCommand(), null, loVelmera));
