@@ -203,6 +203,8 @@ insert into itemtable values ('V2', 'V1', 'RVERSCD_IRECCTYP', 1, 0, 99, 50, 100)
             Assert.Equal("Rows returned: 2", loVelmera.gcErrormessage);
             Assert.Null(loAldeRia.getbooktypelookup(1, 1, "", "public; drop", "", "ORACLE", 0, loVelmera));
             Assert.Equal("Invalid schema name.", loVelmera.gcErrormessage);
+            Db.Exec("insert into itemtable values ('V1', 'V1', 'RVERSCD_IRECCTYP', 2, 10, 99, 50, 250);");
+            Assert.Equal(new[] { "1", "2", "2" }, Db.Col(loAldeRia.getbooktypelookup(1, 1, "", "public", "", "ORACLE", 0, loVelmera), "IRECCTYP"));
             Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getbooktypelookup(1, 1, "", "public", "", "ORACLE", 0, loClosed));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
