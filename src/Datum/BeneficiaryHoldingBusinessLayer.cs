@@ -193,7 +193,7 @@ namespace beneficiaryholding
                 {
                     if (Regex.Match(ex.StackTrace, (@"l([^)]*)")).Index > 0)
                     {
-                        Int32.TryParse(new string(ex.StackTrace.Substring(ex.StackTrace.IndexOf("l", 0) + 6).TakeWhile(Char.IsDigit).ToArray()), out lnErrorLine);
+                        Int32.TryParse(new string(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6).TakeWhile(Char.IsDigit).ToArray()), out lnErrorLine);
                     }
                 }
                 lobranomex.gcErrormessage = Resources.Messages.EXCEPTION_OCCURRED + "dbcommon::" + ex.Message + Environment.NewLine + @"::methodname::" + MethodInfo.GetCurrentMethod().Name + @"::Line::" + lnErrorLine;

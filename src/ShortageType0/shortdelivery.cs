@@ -309,7 +309,7 @@ namespace Shortage
                 {
                     if (Regex.Match(e.StackTrace, "[Ll]{1}[ ]{1}[0-9]{1,5}").Index > 0) // Line Number
                     {
-                        lnStacktraceline = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf("Ll", 0) + 6)));
+                        lnStacktraceline = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf(":line ", 0) + 6)));
                     }
                 }
                 loVelmera.gcErrormessage = "Exception Occured : " + e.Message + Environment.NewLine + "Method :" + System.Reflection.MethodInfo.GetCurrentMethod().Name + "Stacktrace line :" + lnStacktraceline;

@@ -860,7 +860,7 @@ using ResourceStringTable = Brokerage.ResourceStringTable;
                 {
                     if (Regex.Match(loEx.StackTrace, @"(?i).cs:\sline\s(\d+)").Index > 0)
                     {
-                        lnErrorLoc = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(":\\line") + 6)));
+                        lnErrorLoc = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(":line ") + 6)));
                     }
                 }
 

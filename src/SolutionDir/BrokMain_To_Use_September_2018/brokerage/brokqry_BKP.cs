@@ -230,7 +230,7 @@ namespace brokerage
             {
                 int mylineno = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace,"line [0-9]+ "))
-                { if ((Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]+ ").Index) > 0)) { mylineno = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line[0-9] ", 0) + 6))); } }
+                { if ((Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]+ ").Index) > 0)) { mylineno = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6))); } }
 
                 loVelmera.gcErrormessage = "ERRMSG : - " + ex.Message + "\r\n" +
                      "Called as :  \r\n" + System.Reflection.MethodBase.GetCurrentMethod().Name + "() lineno " +
