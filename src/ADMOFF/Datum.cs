@@ -239,8 +239,8 @@ namespace brokerage
                     case 1207:
                     case 1212:
                     case 1232:
-                        if (tnAngleselection == 12 || tnAngleselection == 212 || tnAngleselection == 1012 || tnAngleselection == 1212 ||
-                            tnAngleselection == 32 || tnAngleselection == 232 || tnAngleselection == 1032 || tnAngleselection == 1232)
+                        if (Math.Abs(tnAngleselection) == 12 || Math.Abs(tnAngleselection) == 212 || Math.Abs(tnAngleselection) == 1012 || Math.Abs(tnAngleselection) == 1212 ||
+                            Math.Abs(tnAngleselection) == 32 || Math.Abs(tnAngleselection) == 232 || Math.Abs(tnAngleselection) == 1032 || Math.Abs(tnAngleselection) == 1232)
                         {
                             lcColumnstring = StringLookup.ReadString(375473);
                         }
@@ -248,8 +248,8 @@ namespace brokerage
                         {
                             lcColumnstring = StringLookup.ReadString(375552);
                         }
-                        if (tnAngleselection == 1007 || tnAngleselection == 1207 || tnAngleselection == 1212 ||
-                            tnAngleselection == 1012 || tnAngleselection == 1032 || tnAngleselection == 1232)
+                        if (Math.Abs(tnAngleselection) == 1007 || Math.Abs(tnAngleselection) == 1207 || Math.Abs(tnAngleselection) == 1212 ||
+                            Math.Abs(tnAngleselection) == 1012 || Math.Abs(tnAngleselection) == 1032 || Math.Abs(tnAngleselection) == 1232)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -268,8 +268,8 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(358429);
                         lcColumnstring += StringLookup.ReadString(358520);
                         lcColumnstring += StringLookup.ReadString(358619);
-                        if (tnAngleselection == 1007 || tnAngleselection == 1207 || tnAngleselection == 1212 ||
-                            tnAngleselection == 1012 || tnAngleselection == 1032 || tnAngleselection == 1232)
+                        if (Math.Abs(tnAngleselection) == 1007 || Math.Abs(tnAngleselection) == 1207 || Math.Abs(tnAngleselection) == 1212 ||
+                            Math.Abs(tnAngleselection) == 1012 || Math.Abs(tnAngleselection) == 1032 || Math.Abs(tnAngleselection) == 1232)
                         {
                             lcGroupstring = StringLookup.ReadString(375700);
                             lcGroupstring += StringLookup.ReadString(375747);
@@ -279,7 +279,7 @@ namespace brokerage
                             lcGroupstring = StringLookup.ReadString(375794);
                         }
                         lcTablestring += StringLookup.ReadString(296763);
-                        if (tnAngleselection == 32 || tnAngleselection == 232 || tnAngleselection == 1032 || tnAngleselection == 1232)
+                        if (Math.Abs(tnAngleselection) == 32 || Math.Abs(tnAngleselection) == 232 || Math.Abs(tnAngleselection) == 1032 || Math.Abs(tnAngleselection) == 1232)
                         {
                             lcTablestring += StringLookup.ReadString(375841);
                         }
@@ -287,7 +287,7 @@ namespace brokerage
                         lcJoinstring += StringLookup.ReadString(297307);
                         lcJoinstring += StringLookup.ReadString(297497);
                         lcJoinstring += StringLookup.ReadString(297618);
-                        if (tnAngleselection == 32 || tnAngleselection == 232 || tnAngleselection == 1032 || tnAngleselection == 1232)
+                        if (Math.Abs(tnAngleselection) == 32 || Math.Abs(tnAngleselection) == 232 || Math.Abs(tnAngleselection) == 1032 || Math.Abs(tnAngleselection) == 1232)
                         {
                             lcJoinstring += StringLookup.ReadString(375884);
                             lcJoinstring = lcJoinstring + StringLookup.ReadString(376072) + loVelmera.gnFinancialyear + StringLookup.ReadString(13298);
@@ -310,12 +310,12 @@ namespace brokerage
                     case 1112:
                     case 1312:
                         lcColumnstring = StringLookup.ReadString(361061);
-                        if (tnAngleselection == 1112 || tnAngleselection == 1312)
+                        if (Math.Abs(tnAngleselection) == 1112 || Math.Abs(tnAngleselection) == 1312)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
                         lcColumnstring += StringLookup.ReadString(361231);
-                        if (tnAngleselection == 1112 || tnAngleselection == 1312)
+                        if (Math.Abs(tnAngleselection) == 1112 || Math.Abs(tnAngleselection) == 1312)
                         {
                             lcGroupstring = StringLookup.ReadString(376195);
                             lcGroupstring += StringLookup.ReadString(376248);
@@ -349,12 +349,12 @@ namespace brokerage
                     case 1113:
                     case 1313:
                         lcColumnstring = StringLookup.ReadString(376651);
-                        if (tnAngleselection == 1113 || tnAngleselection == 1313)
+                        if (Math.Abs(tnAngleselection) == 1113 || Math.Abs(tnAngleselection) == 1313)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
                         lcColumnstring += StringLookup.ReadString(376742);
-                        if (tnAngleselection == 1113 || tnAngleselection == 1313)
+                        if (Math.Abs(tnAngleselection) == 1113 || Math.Abs(tnAngleselection) == 1313)
                         {
                             lcGroupstring = StringLookup.ReadString(376825);
                             lcGroupstring += StringLookup.ReadString(376248);
@@ -391,7 +391,7 @@ namespace brokerage
                     case 1013:
                     case 1208:
                     case 1213:
-                        if (tnAngleselection == 1008 || tnAngleselection == 1208 || tnAngleselection == 1013 || tnAngleselection == 1213)
+                        if (Math.Abs(tnAngleselection) == 1008 || Math.Abs(tnAngleselection) == 1208 || Math.Abs(tnAngleselection) == 1013 || Math.Abs(tnAngleselection) == 1213)
                         {
                             lcColumnstring = StringLookup.ReadString(377268);
                             lcGroupstring = StringLookup.ReadString(377416);
@@ -434,7 +434,7 @@ namespace brokerage
                     case 1017:
                     case 1217:
                         lcColumnstring = StringLookup.ReadString(377631);
-                        if (tnAngleselection == 1017 || tnAngleselection == 1217)
+                        if (Math.Abs(tnAngleselection) == 1017 || Math.Abs(tnAngleselection) == 1217)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -444,7 +444,7 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(362535);
                         lcColumnstring += StringLookup.ReadString(362618);
                         lcGroupstring = StringLookup.ReadString(377714);
-                        if (tnAngleselection == 1017 || tnAngleselection == 1217)
+                        if (Math.Abs(tnAngleselection) == 1017 || Math.Abs(tnAngleselection) == 1217)
                         {
                             lcGroupstring += StringLookup.ReadString(376248);
                         }
@@ -471,7 +471,7 @@ namespace brokerage
                     case 1230:
                         lcColumnstring = StringLookup.ReadString(363123);
                         lcColumnstring += StringLookup.ReadString(377923);
-                        if (tnAngleselection == 1030 || tnAngleselection == 1230)
+                        if (Math.Abs(tnAngleselection) == 1030 || Math.Abs(tnAngleselection) == 1230)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -479,7 +479,7 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(377998);
                         lcGroupstring = StringLookup.ReadString(378071);
                         lcGroupstring += StringLookup.ReadString(378124);
-                        if (tnAngleselection == 1030 || tnAngleselection == 1230)
+                        if (Math.Abs(tnAngleselection) == 1030 || Math.Abs(tnAngleselection) == 1230)
                         {
                             lcGroupstring += StringLookup.ReadString(378177);
                         }
@@ -512,7 +512,7 @@ namespace brokerage
                     case 1234:
                         lcColumnstring = StringLookup.ReadString(363198);
                         lcColumnstring += StringLookup.ReadString(362618);
-                        if (tnAngleselection == 34 || tnAngleselection == 234 || tnAngleselection == 1034 || tnAngleselection == 1234)
+                        if (Math.Abs(tnAngleselection) == 34 || Math.Abs(tnAngleselection) == 234 || Math.Abs(tnAngleselection) == 1034 || Math.Abs(tnAngleselection) == 1234)
                         {
                             lcColumnstring += StringLookup.ReadString(378326);
                             lcColumnstring += StringLookup.ReadString(378339);
@@ -521,12 +521,12 @@ namespace brokerage
                             lcColumnstring += StringLookup.ReadString(378500);
                             lcColumnstring += StringLookup.ReadString(378523);
                         }
-                        if (tnAngleselection == 1033 || tnAngleselection == 1233 || tnAngleselection == 1034 || tnAngleselection == 1234)
+                        if (Math.Abs(tnAngleselection) == 1033 || Math.Abs(tnAngleselection) == 1233 || Math.Abs(tnAngleselection) == 1034 || Math.Abs(tnAngleselection) == 1234)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
                         lcGroupstring = StringLookup.ReadString(378564);
-                        if (tnAngleselection == 34 || tnAngleselection == 234 || tnAngleselection == 1034 || tnAngleselection == 1234)
+                        if (Math.Abs(tnAngleselection) == 34 || Math.Abs(tnAngleselection) == 234 || Math.Abs(tnAngleselection) == 1034 || Math.Abs(tnAngleselection) == 1234)
                         {
                             lcGroupstring += StringLookup.ReadString(378613);
                             lcGroupstring += StringLookup.ReadString(378339);
@@ -535,7 +535,7 @@ namespace brokerage
                             lcGroupstring += StringLookup.ReadString(378500);
                             lcGroupstring += StringLookup.ReadString(378628);
                         }
-                        if (tnAngleselection == 1033 || tnAngleselection == 1233 || tnAngleselection == 1034 || tnAngleselection == 1234)
+                        if (Math.Abs(tnAngleselection) == 1033 || Math.Abs(tnAngleselection) == 1233 || Math.Abs(tnAngleselection) == 1034 || Math.Abs(tnAngleselection) == 1234)
                         {
                             lcGroupstring += StringLookup.ReadString(376248);
                         }
@@ -568,7 +568,7 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(378481);
                         lcColumnstring += StringLookup.ReadString(378500);
                         lcColumnstring += StringLookup.ReadString(378523);
-                        if (tnAngleselection == 1031 || tnAngleselection == 1231)
+                        if (Math.Abs(tnAngleselection) == 1031 || Math.Abs(tnAngleselection) == 1231)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -579,7 +579,7 @@ namespace brokerage
                         lcGroupstring += StringLookup.ReadString(378481);
                         lcGroupstring += StringLookup.ReadString(378500);
                         lcGroupstring += StringLookup.ReadString(378628);
-                        if (tnAngleselection == 1031 || tnAngleselection == 1231)
+                        if (Math.Abs(tnAngleselection) == 1031 || Math.Abs(tnAngleselection) == 1231)
                         {
                             lcGroupstring += StringLookup.ReadString(376248);
                         }
@@ -605,7 +605,7 @@ namespace brokerage
                     case 1020:
                     case 1220:
                         lcColumnstring = StringLookup.ReadString(375552);
-                        if (tnAngleselection == 1020 || tnAngleselection == 1220)
+                        if (Math.Abs(tnAngleselection) == 1020 || Math.Abs(tnAngleselection) == 1220)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -631,7 +631,7 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(378500);
                         lcColumnstring += StringLookup.ReadString(378523);
                         lcGroupstring = StringLookup.ReadString(378690);
-                        if (tnAngleselection == 1020 || tnAngleselection == 1220)
+                        if (Math.Abs(tnAngleselection) == 1020 || Math.Abs(tnAngleselection) == 1220)
                         {
                             lcGroupstring += StringLookup.ReadString(378177);
                         }
@@ -664,7 +664,7 @@ namespace brokerage
                     case 1026:
                     case 1226:
                         lcColumnstring = StringLookup.ReadString(378739);
-                        if (tnAngleselection == 1026 || tnAngleselection == 1226)
+                        if (Math.Abs(tnAngleselection) == 1026 || Math.Abs(tnAngleselection) == 1226)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -682,7 +682,7 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(378500);
                         lcColumnstring += StringLookup.ReadString(378523);
                         lcGroupstring = StringLookup.ReadString(378980);
-                        if (tnAngleselection == 1026 || tnAngleselection == 1226)
+                        if (Math.Abs(tnAngleselection) == 1026 || Math.Abs(tnAngleselection) == 1226)
                         {
                             lcGroupstring += StringLookup.ReadString(378177);
                         }
@@ -724,7 +724,7 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(378481);
                         lcColumnstring += StringLookup.ReadString(378500);
                         lcColumnstring += StringLookup.ReadString(378523);
-                        if (tnAngleselection == 1021 || tnAngleselection == 1221)
+                        if (Math.Abs(tnAngleselection) == 1021 || Math.Abs(tnAngleselection) == 1221)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -735,7 +735,7 @@ namespace brokerage
                         lcGroupstring += StringLookup.ReadString(378481);
                         lcGroupstring += StringLookup.ReadString(378500);
                         lcGroupstring += StringLookup.ReadString(378628);
-                        if (tnAngleselection == 1021 || tnAngleselection == 1221)
+                        if (Math.Abs(tnAngleselection) == 1021 || Math.Abs(tnAngleselection) == 1221)
                         {
                             lcGroupstring += StringLookup.ReadString(376248);
                         }
@@ -772,7 +772,7 @@ namespace brokerage
                     case 1022:
                     case 1222:
                         lcColumnstring = StringLookup.ReadString(379772);
-                        if (tnAngleselection == 1022 || tnAngleselection == 1222)
+                        if (Math.Abs(tnAngleselection) == 1022 || Math.Abs(tnAngleselection) == 1222)
                         {
                             lcColumnstring += StringLookup.ReadString(375625);
                         }
@@ -784,7 +784,7 @@ namespace brokerage
                         lcColumnstring += StringLookup.ReadString(378500);
                         lcColumnstring += StringLookup.ReadString(378523);
                         lcGroupstring = StringLookup.ReadString(379847);
-                        if (tnAngleselection == 1022 || tnAngleselection == 1222)
+                        if (Math.Abs(tnAngleselection) == 1022 || Math.Abs(tnAngleselection) == 1222)
                         {
                             lcGroupstring += StringLookup.ReadString(378177);
                         }
@@ -1011,12 +1011,12 @@ namespace brokerage
                     case 1028:
                     case 1228:
                         lcColumnstring = StringLookup.ReadString(381822);
-                        if (tnAngleselection == 1028 || tnAngleselection == 1228)
+                        if (Math.Abs(tnAngleselection) == 1028 || Math.Abs(tnAngleselection) == 1228)
                         {
                             lcColumnstring += StringLookup.ReadString(381899);
                         }
                         lcGroupstring = StringLookup.ReadString(381972);
-                        if (tnAngleselection == 1028 || tnAngleselection == 1228)
+                        if (Math.Abs(tnAngleselection) == 1028 || Math.Abs(tnAngleselection) == 1228)
                         {
                             lcGroupstring += StringLookup.ReadString(376248);
                         }
