@@ -78,7 +78,7 @@ namespace tranpluspos
 				#endregion
 
 				#region DefaultValueAssignment
-				if (tnAngleselection == 2)
+				if (Math.Abs(tnAngleselection) == 2)
 				{
 					if (string.IsNullOrEmpty(tcCashstring))
 					{
@@ -110,7 +110,8 @@ namespace tranpluspos
 				#region ClientFilter
 				if (!(tcClientfilter.Trim() == string.Empty))
 				{
-					if (tnAngleselection == 2)
+					tcClientfilter = tcClientfilter.Replace("'", "''");
+					if (Math.Abs(tnAngleselection) == 2)
 					{
 						lcActiveclientstring = lcActiveclientstring + ResourceStringTable.ReadString(775910) + tcClientfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(775963)) + ResourceStringTable.ReadString(1158);
 						lcContractstring = lcContractstring + ResourceStringTable.ReadString(775814) + tcClientfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(775863)) + ResourceStringTable.ReadString(1158);
@@ -429,7 +430,7 @@ namespace tranpluspos
                         lcActivecontractstring += ResourceStringTable.ReadString(288947);
                         lcActivecontractstring += ResourceStringTable.ReadString(289064);
                         lcActivecontractstring += ResourceStringTable.ReadString(2420892);
-						if (tnAngleselection == 4)
+						if (Math.Abs(tnAngleselection) == 4)
 						{
 							lcActivecontractstring += ResourceStringTable.ReadString(289373);
 						}
@@ -446,7 +447,7 @@ namespace tranpluspos
                         lcActivecontractstring += ResourceStringTable.ReadString(290169);
                         lcActivecontractstring += ResourceStringTable.ReadString(1811986);
                         lcActivecontractstring = lcActivecontractstring + ResourceStringTable.ReadString(2421096) + lcContractstring;
-						if (tnAngleselection == 4)
+						if (Math.Abs(tnAngleselection) == 4)
 						{
                             lcActivecontractstring += ResourceStringTable.ReadString(290509);
                             lcActivecontractstring += ResourceStringTable.ReadString(290596);
@@ -479,7 +480,7 @@ namespace tranpluspos
                         lcActivecontractstring += ResourceStringTable.ReadString(288947);
                         lcActivecontractstring += ResourceStringTable.ReadString(289064);
                         lcActivecontractstring += ResourceStringTable.ReadString(2421183);
-                        if (tnAngleselection == 4)
+                        if (Math.Abs(tnAngleselection) == 4)
 						{
 							lcActivecontractstring += ResourceStringTable.ReadString(289373);
                         }
@@ -496,7 +497,7 @@ namespace tranpluspos
                         lcActivecontractstring += ResourceStringTable.ReadString(290169);
                         lcActivecontractstring += ResourceStringTable.ReadString(2421395);
                         lcActivecontractstring = lcActivecontractstring + ResourceStringTable.ReadString(2421502) + lcActiveclientstring;
-						if (tnAngleselection == 4)
+						if (Math.Abs(tnAngleselection) == 4)
 						{
                             lcActivecontractstring += ResourceStringTable.ReadString(290509);
                             lcActivecontractstring += ResourceStringTable.ReadString(290596);
@@ -814,13 +815,13 @@ namespace tranpluspos
                         lcActivecontractstring += ResourceStringTable.ReadString(2423621);
                         lcActivecontractstring += ResourceStringTable.ReadString(2423710);
                         lcActivecontractstring += ResourceStringTable.ReadString(2423819);
-						if (tnAngleselection == 8 || tnAngleselection == 9)
+						if (Math.Abs(tnAngleselection) == 8 || Math.Abs(tnAngleselection) == 9)
 						{
-							if (tnAngleselection == 8)
+							if (Math.Abs(tnAngleselection) == 8)
 							{
                                 lcActivecontractstring = lcActivecontractstring + ResourceStringTable.ReadString(2370916) + lcContractstring;
 							}
-							else if (tnAngleselection == 9)
+							else if (Math.Abs(tnAngleselection) == 9)
 							{
                                 lcActivecontractstring = lcActivecontractstring + ResourceStringTable.ReadString(290675) + lcContractstring;
 							}
@@ -875,14 +876,14 @@ namespace tranpluspos
                         lcActivecontractstring += ResourceStringTable.ReadString(2423819);
                         lcActivecontractstring += ResourceStringTable.ReadString(2423429);
                         lcActivecontractstring += ResourceStringTable.ReadString(2424231);
-						if (tnAngleselection == 8 || tnAngleselection == 9)
+						if (Math.Abs(tnAngleselection) == 8 || Math.Abs(tnAngleselection) == 9)
 						{
-							if (tnAngleselection == 8)
+							if (Math.Abs(tnAngleselection) == 8)
 							{
 								lcActivecontractstring += ResourceStringTable.ReadString(2370916);
 							}
 
-							if (tnAngleselection == 9)
+							if (Math.Abs(tnAngleselection) == 9)
 							{
 								lcActivecontractstring += ResourceStringTable.ReadString(290675);
 							}
