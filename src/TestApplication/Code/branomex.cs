@@ -49,7 +49,7 @@ namespace AldeRia
 				//condition looks for selection of sub branch ho
 				if (Velmera.gcBranchid.Substring(0, 1) == ResourceStringTable.ReadString(326)) {
 					if (Velmera.gcBranchid != ResourceStringTable.ReadString(329)) {
-						if (Math.Abs(tnAngleselection) == 1 || Math.Abs(tnAngleselection) == 4 || tnAngleselection == 9 || Math.Abs(tnAngleselection) == 6 || Math.Abs(tnAngleselection) == 7) {
+						if (Math.Abs(tnAngleselection) == 1 || Math.Abs(tnAngleselection) == 4 || Math.Abs(tnAngleselection) == 9 || Math.Abs(tnAngleselection) == 6 || Math.Abs(tnAngleselection) == 7) {
 							if (Velmera.gnSubho == 1) {
 								lchoofilter = ResourceStringTable.ReadString(340);
 
