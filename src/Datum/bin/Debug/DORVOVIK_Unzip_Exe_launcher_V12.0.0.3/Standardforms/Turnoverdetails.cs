@@ -34,6 +34,7 @@ namespace Turnoverdetails
               				string lcBackstroringcompcodes = string.Empty;
 
 				lcBackstroringcompcodes = string.Empty;
+				tcClientfilter = tcClientfilter.Replace("'", "''");
 
 				if(tnAngleselection==3)
 				{
