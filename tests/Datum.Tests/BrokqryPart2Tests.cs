@@ -236,6 +236,7 @@ namespace Datum.Tests
         [InlineData(82, 0, "table4", "exchange", "NSE:1500:27")]
         [InlineData(8, 0, "table4", "charge", "STT (Sub Broker):1500:1")]
         [InlineData(1008, 0, "table4", "charge", "STT (Impartial):500:0,STT (Partial):1000:1")]
+        [InlineData(-1008, 0, "table4", "charge", "STT (Impartial):500:0,STT (Partial):1000:1")]
         [InlineData(79, 0, "table4", "branchcode", "B1:1500:27")]
         [InlineData(80, 0, "table4", "investortype", "HNI:1000:18,RET:500:9")]
         public void getTurnoverrefund_TurnoverAndTaxOfTheFirmsNotes(int tnAngle, int tnPreviousyear, string tcField, string tcKey, string tcExpected)

@@ -25,10 +25,11 @@ namespace Datum.Tests
         {
             Db.Exec(Merged_Sql);
             // bounced (C1 with bill data, C2 without) or failures only (also C3's unanswered bill); angles 1 (clients with trades),
-            // 4 (family, subfamily and dealer needed: not C2), 7 (trades of the open settlements)
+            // 4 and -4 (family, subfamily and dealer needed: not C2), 7 (trades of the open settlements)
             foreach (object[] laCase in new[] {
                 new object[] { 1, 1, 0, "C1 CASH,C1 FO,C2 CASH" },
                 new object[] { 4, 1, 0, "C1 CASH,C1 FO" },
+                new object[] { -4, 1, 0, "C1 CASH,C1 FO" },
                 new object[] { 7, 1, 0, "C1 CASH 101,C1 FO 201,C2 CASH 101" },
                 new object[] { 1, 0, 1, "C1 CASH,C1 FO,C2 CASH,C3 FO" },
                 new object[] { 7, 0, 1, "C1 CASH 101,C1 FO 201,C2 CASH 101,C3 FO 201" } })
