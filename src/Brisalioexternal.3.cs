@@ -260,9 +260,9 @@ namespace Velrevel
                 lcCommandText += ResourceStringTable.ReadString(2301903) + ResourceStringTable.ReadString(2301988) + ResourceStringTable.ReadString(657661) + ResourceStringTable.ReadString(657784);
                 lcCommandText += ResourceStringTable.ReadString(657916) + ResourceStringTable.ReadString(658021) + ResourceStringTable.ReadString(658130) + ResourceStringTable.ReadString(658239);
                 lcCommandText += ResourceStringTable.ReadString(658346) + ResourceStringTable.ReadString(68987);
-                tcFirstexchange = tcFirstexchange == null ? null : tcFirstexchange.Replace("'", "''");
-                tcSecondexchange = tcSecondexchange == null ? null : tcSecondexchange.Replace("'", "''");
-                tcThirdexchange = tcThirdexchange == null ? null : tcThirdexchange.Replace("'", "''");
+                tcFirstexchange = EscapeSql(tcFirstexchange);
+                tcSecondexchange = EscapeSql(tcSecondexchange);
+                tcThirdexchange = EscapeSql(tcThirdexchange);
                 lcCommandText += ResourceStringTable.ReadString(2302093) + tcFirstexchange + ResourceStringTable.ReadString(403174);
                 lcCommandText += ResourceStringTable.ReadString(2302178) + ResourceStringTable.ReadString(69306) + ResourceStringTable.ReadString(69357) + ResourceStringTable.ReadString(2302289) + ResourceStringTable.ReadString(68987);
                 lcCommandText += ResourceStringTable.ReadString(2302093) + tcSecondexchange + ResourceStringTable.ReadString(403174);

@@ -41,11 +41,11 @@ namespace Velrevel
                 loDatatable = new DataTable(); Clientsumm = false;
                 lcAxle1 = ResourceStringTable.ReadString(387830);
                 lcAxle2 = ResourceStringTable.ReadString(387835);
-                tcExchangecode = tcExchangecode == null ? null : tcExchangecode.Replace("'", "''");
-                tcBooktypecode = tcBooktypecode == null ? null : tcBooktypecode.Replace("'", "''");
-                tcZonefilter = tcZonefilter == null ? null : tcZonefilter.Replace("'", "''");
-                tcRegionfilter = tcRegionfilter == null ? null : tcRegionfilter.Replace("'", "''");
-                tcBranchfilter = tcBranchfilter == null ? null : tcBranchfilter.Replace("'", "''");
+                tcExchangecode = EscapeSql(tcExchangecode);
+                tcBooktypecode = EscapeSql(tcBooktypecode);
+                tcZonefilter = EscapeSql(tcZonefilter);
+                tcRegionfilter = EscapeSql(tcRegionfilter);
+                tcBranchfilter = EscapeSql(tcBranchfilter);
                 if (string.IsNullOrWhiteSpace(tcExchangecode) == false)
                     lcExchange = tnEntireexchange == 0 ? ResourceStringTable.ReadString(329475) + tcExchangecode.Replace("?~", ResourceStringTable.ReadString(461446)) + "') " : "";
                 if (string.IsNullOrWhiteSpace(tcBooktypecode) == false)

@@ -265,7 +265,7 @@ namespace Shortage
                         lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(776274) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(1765092)) + ResourceStringTable.ReadString(1158);
                     }
                 }
-                tcFirmfilter = tcFirmfilter == null ? null : tcFirmfilter.Replace("'", "''");
+                tcFirmfilter = Escapeliteral(tcFirmfilter);
                 string lcnodem1 = string.Empty;
                 string lcnodef1 = string.Empty;
                 string lcnodecl1 = string.Empty;

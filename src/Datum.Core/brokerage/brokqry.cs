@@ -60,9 +60,9 @@ namespace brokerage
                 lccodefieldname = ResourceStringTable.ReadString(387830);
                 lcnamefieldname = ResourceStringTable.ReadString(387835);
                 lnexists = false;
-                tcZonefilter = tcZonefilter == null ? null : tcZonefilter.Replace("'", "''");
-                tcRegionfilter = tcRegionfilter == null ? null : tcRegionfilter.Replace("'", "''");
-                tcBranchfilter = tcBranchfilter == null ? null : tcBranchfilter.Replace("'", "''");
+                tcZonefilter = EscapeSqlText(tcZonefilter);
+                tcRegionfilter = EscapeSqlText(tcRegionfilter);
+                tcBranchfilter = EscapeSqlText(tcBranchfilter);
 
                 //-- Prepare condition for Exchanges
                 if (string.IsNullOrWhiteSpace(tcExchangecode) == false)

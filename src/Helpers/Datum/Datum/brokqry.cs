@@ -51,9 +51,9 @@ namespace brokerage
                 String lcIntermediategroupstring = ResourceStringTable.ReadString(387830);
                 String lcIntermediatefilterstring = ResourceStringTable.ReadString(387835);
                 bool lcDummy = false;
-                tcZonefilter = tcZonefilter == null ? null : tcZonefilter.Replace("'", "''");
-                tcRegionfilter = tcRegionfilter == null ? null : tcRegionfilter.Replace("'", "''");
-                tcBranchfilter = tcBranchfilter == null ? null : tcBranchfilter.Replace("'", "''");
+                tcZonefilter = EscapeSqlText(tcZonefilter);
+                tcRegionfilter = EscapeSqlText(tcRegionfilter);
+                tcBranchfilter = EscapeSqlText(tcBranchfilter);
 
                 if (!String.IsNullOrWhiteSpace(tcExchangecode))
                 { //checking for exchange code

@@ -286,17 +286,17 @@ namespace brokerage
 
                 if (tnEntireZone == 0)
                 {
-                    tcZonefilter = tcZonefilter.Replace("'", "''");
+                    tcZonefilter = EscapeSqlText(tcZonefilter);
                     lcsubquery5 = ResourceStringTable.ReadString(297723) + tcZonefilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297784)) + ResourceStringTable.ReadString(1158);
                 }
                 if (tnEntireregion == 0)
                 {
-                    tcRegionfilter = tcRegionfilter.Replace("'", "''");
+                    tcRegionfilter = EscapeSqlText(tcRegionfilter);
                     lcsubquery6 = ResourceStringTable.ReadString(297843) + tcRegionfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(297906)) + ResourceStringTable.ReadString(1158);
                 }
                 if (tnEntirebranch == 0)
                 {
-                    tcBranchfilter = tcBranchfilter.Replace("'", "''");
+                    tcBranchfilter = EscapeSqlText(tcBranchfilter);
                     lcwhere_clause1 = lcwhere_clause1 + ResourceStringTable.ReadString(297967) + tcBranchfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(298008)) + ResourceStringTable.ReadString(1158);
                 }
 
