@@ -1,6 +1,0 @@
-namespace tranpluspos
-{
-    public partial class tranposplus
-    {
-    }
-}
