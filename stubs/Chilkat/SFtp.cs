@@ -1,7 +1,7 @@
 // Stand-in for Chilkat's SFtp class (ChilkatDotNet4), a paid, licence-locked library that
 // cannot be had here. Like a licence server that says no, UnlockComponent always refuses,
 // and every later call fails with that reason in LastErrorText. Only the members that
-// src/Datum.cs calls are here.
+// src/ftpservertransfer/WebRequestput.cs calls are here.
 namespace Chilkat
 {
     public class SFtp

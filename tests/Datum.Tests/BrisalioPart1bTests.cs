@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Velrevel.Brisalioexternal jobs, part 1 (b): Grossledgerplusnetposition (src/source/Brisalioexternal.cs),
-    // NetFinaldelivery (src/Tradeconfirmationdeliverystatus_API.cs) and getRMreport (src/Brisalioexternal.3.cs):
+    // Velrevel.Brisalioexternal jobs, part 1 (b): Grossledgerplusnetposition (src/Velrevel/Brisalioexternal.Grossledgerplusnetposition.cs),
+    // NetFinaldelivery (src/Velrevel/Brisalioexternal.NetFinaldelivery.cs) and getRMreport (src/Velrevel/Brisalioexternal.RMreport.cs):
     // the checks each job makes before its report statement (the statements themselves have no texts yet).
     public class BrisalioPart1bTests
     {

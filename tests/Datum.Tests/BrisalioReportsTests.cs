@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Velrevel.Brisalioexternal.getRMreport (src/Brisalioexternal.3.cs) and Grossledgerplusnetposition
-    // (src/source/Brisalioexternal.cs): with the firm's cut-off row read, both report statements are malformed, so each
+    // Velrevel.Brisalioexternal.getRMreport (src/Velrevel/Brisalioexternal.RMreport.cs) and Grossledgerplusnetposition
+    // (src/Velrevel/Brisalioexternal.Grossledgerplusnetposition.cs): with the firm's cut-off row read, both report statements are malformed, so each
     // job ends in its own error path (the firm filter is passed with its leading quote, "'0001").
     public class BrisalioReportsTests
     {
@@ -31,7 +31,7 @@ namespace Datum.Tests
                 new object[] { loData.Rows[1]["clientcode"], loData.Rows[1]["scripcode"], loData.Rows[1]["obligationqty"], loData.Rows[1]["shortqty"], loData.Rows[1]["clientname"] });
         }
 
-        // Grossledgerplusnetposition: the firm list goes through SqlLiteral (src/source/Brisalioexternal.cs:81), which
+        // Grossledgerplusnetposition: the firm list goes through SqlLiteral (src/Velrevel/Brisalioexternal.Grossledgerplusnetposition.cs:81), which
         // doubles the leading quote that the shared "in (" texts (737664, 331705, ... also read by getRMreport) expect, so
         // a bare "0001" reads "firmnumber in (0001')". Its bsense column also reads "decode(exchange, 'NSE', 3," + 828655
         // (" ") + 451680 (" end"), both shared with uses that need just those, after 810920 ("', 3,", ~60 uses).

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // brokerage.brokqry.getCashTurnover (src/Sources/brokqry_subpgm81.cs): angle 5, the period's cash turnover total.
+    // brokerage.brokqry.getCashTurnover (src/brokerage/brokqry.CashTurnover.cs): angle 5, the period's cash turnover total.
     public class CashTurnoverTests : IDisposable
     {
         readonly List<Velmera.branomex> maSessions = new List<Velmera.branomex>();

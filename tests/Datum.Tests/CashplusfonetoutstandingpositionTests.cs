@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Velrevel.Brisalioexternal.cashplusfonetoutstandingposition (src/Brisalioexternal.2.cs): the open settlements of the
+    // Velrevel.Brisalioexternal.cashplusfonetoutstandingposition (src/Velrevel/Brisalioexternal.cashplusfonetoutstandingposition.cs): the open settlements of the
     // day (AldeRia.getSettlementmaster angle 509) give the cash and F&O settlement filters; one statement of the cash
     // positions (cashtrades) and the F&O positions (fotrades) follows, then the firm's mail format (companydetails)
     // and a mail line a position.
@@ -48,7 +48,7 @@ namespace Datum.Tests
 
         // The firm filter "0001?~0002" (ignore the login firm): firm 0002's NSE trade of C1 is listed under its own firm,
         // with its own firm's company name and mail format (companydetails of 0002, not of the login firm 0001).
-        // (The mail line itself is still built with the login firm's separator: src/Brisalioexternal.2.cs:1127/1132 read one
+        // (The mail line itself is still built with the login firm's separator: src/Velrevel/Brisalioexternal.cashplusfonetoutstandingposition.cs:1127/1132 read one
         // mail format, of loVelmera.gcFirmnumber, for all rows.)
         // ADDRESS4 is the client's fourth address line; FLAGS is 1 for an NSE and 2 for a BSE cash position (0 for F&O).
         [Fact]

@@ -145,9 +145,9 @@ insert into dt_i_usermaster (firmnumber, finyear, clientkeyname) values ('0001',
             Assert.Equal(new[] { "C1|B", "C2|B" }, loBills.Rows.Cast<DataRow>().Select(r => Db.Row(r, "zsubscri", "response_received")).OrderBy(s => s).ToArray());
         }
 
-        // The failed bills of a client list: tranpluspos.cs:391 puts the list ("C2?~C3", codes between "?~") into
+        // The failed bills of a client list: tranposplus.Clientlisttable.cs:391 puts the list ("C2?~C3", codes between "?~") into
         // 286704 + list.Replace("?~", 286779) + 1158, where 286779 must be the column zsubscri.zsubscri for
-        // clientbill.cs:161/179's literal "Client in ('..." filter: " and C2zsubscri.zsubscriC3')" is no condition.
+        // clientbill.Billdetaildigfilter.cs:161/179's literal "Client in ('..." filter: " and C2zsubscri.zsubscriC3')" is no condition.
         [Fact]
         public void Failed_bills_of_a_client_list_stop_at_the_list_put_into_the_bill_filter()
         {

@@ -81,7 +81,7 @@ insert into arremast (firmnumber, financialyear, cclientcode, cagentcode, cfamil
         public void Clientlisttable_angles_whose_shared_texts_cannot_close_end_in_the_error_path()
         {
             // 75 ends in the shared select column "nvl(a.activeflag,'Y') activeflag" (768802:
-            // Datum.cs:796 reads nothing after it but lcFilter, the literal "" of Datum.cs:792, and the caller's filter).
+            // branomex.Clientlisttable.cs:796 reads nothing after it but lcFilter, the literal "" of branomex.Clientlisttable.cs:792, and the caller's filter).
             var laCases = new[] {
                 Tuple.Create(75, "ORA-00900: syntax error at or near \"activeflag\"") };
             foreach (var loCase in laCases)

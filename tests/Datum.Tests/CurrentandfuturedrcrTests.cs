@@ -4,12 +4,12 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Velrevel.Brisalioexternal.getCurrentandfuturedrcr (src/Velrevel/NewCode/BrisalioExternal.cs). Its report statement
+    // Velrevel.Brisalioexternal.getCurrentandfuturedrcr (src/Velrevel/Brisalioexternal.Currentandfuturedrcr.cs). Its report statement
     // reads " DT_I_USERMASTER.FIRMNUMBER firmnumber," (340461) directly followed by ", round(sum(nvl(" (340896): the other
     // readers of 340461 need its comma (1846245 " count(*) noofrecords," after it) and the other readers of 340896 need
-    // its comma (column lists 388273... in brokqry_subpgm81.cs), so no split within the original lengths closes (1836103,
+    // its comma (column lists 388273... in brokqry.CashTurnover.cs), so no split within the original lengths closes (1836103,
     // on the 1846245 side, is already past its length). Further on the code's own pieces stop it even so: line 68's
-    // literal " AND DUEDATE ..." right after " where " (347967, which brokqry_subpgm81.cs:111 follows with " " and a
+    // literal " AND DUEDATE ..." right after " where " (347967, which brokqry.CashTurnover.cs:111 follows with " " and a
     // 2-7 character table prefix, no room for " and"), and line 82's literal " AND FIRMNUMBER IN (" + the firm list
     // without quotes (a varchar compared with a number). So the job ends in its own error path (a syntax error).
     public class CurrentandfuturedrcrTests

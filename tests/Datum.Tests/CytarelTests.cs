@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Cytarel.branomex master lookups (src/BranoMex/branomex.2.cs): literal SQL on the firm's masters.
+    // Cytarel.branomex master lookups (src/Cytarel/branomex.cs): literal SQL on the firm's masters.
     public class CytarelTests
     {
         static readonly Cytarel.branomex Cytarel = new Cytarel.branomex();

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // brokerage.brokqry.getTurnoverrefund (src/ADMOFF/Datum.cs): the client, family, branch, zone/region and charge-wise
+    // brokerage.brokqry.getTurnoverrefund (src/brokerage/brokqry.Turnoverrefund.cs): the client, family, branch, zone/region and charge-wise
     // angles over the contract notes of June 2024 (refund adjustments on the notes, refund tags in exdocdate and
     // telraria.endorse_brokreport).
     public class TurnoverrefundTests

@@ -125,7 +125,7 @@ namespace Datum.Tests
             "('0001', 2024, 'NSE', 'DP1', 'ID1', 'C1', 'RAM', 'F1', '01', '01', 'D1', 'INFY', 'INE009A01021', date '2024-06-20', 'A', 'B', 5);\n";
 
         // Last valuation 0/1 with illiquid pickup 0/1 (exchanges as a ';' list). Without illiquid pickup the query runs; then
-        // the job waits for "OK" in gcErrormessage, which getIsinmaster never sets (StkAcrossCategories.cs:641), and after a
+        // the job waits for "OK" in gcErrormessage, which getIsinmaster never sets (stkacross.cs:641), and after a
         // job that left "OK" it selects the query's rows on Unique_client, a column getIsinmaster's rows lack (653). With
         // illiquid pickup the POA part sums without a group by (last valuation 0) or reads "illiquidqty,," (last valuation 1).
         [Fact]
