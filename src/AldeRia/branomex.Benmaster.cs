@@ -74,7 +74,7 @@ namespace AldeRia
                     }
                      Velmera.moDataadapter = new OracleDataAdapter(lcSqlquery, Velmera.gcConn);
                      Velmera.moDataadapter.SelectCommand.Parameters.Add("FIRMNO", Velmera.gcFirmnumber);
-                int lnRowsaffected = Velmera.moDataadapter.Fill(loDatatable);
+                Velmera.moDataadapter.Fill(loDatatable);
                 loDatatable.PrimaryKey = new DataColumn[] { loDatatable.Columns["INSDATE"], loDatatable.Columns["INSSNO"] };
                 Velmera.gcErrormessage = "No Of Rows Get Affected : " + loDatatable.Rows.Count.ToString();
                      return loDatatable;
@@ -138,7 +138,7 @@ namespace AldeRia
                      Velmera.moDataadapter = new OracleDataAdapter(lcSqlquery, Velmera.gcConn);
                      Velmera.moDataadapter.SelectCommand.Parameters.Add("FIRMNO", Velmera.gcFirmnumber);
                      Velmera.moDataadapter.SelectCommand.Parameters.Add("YEARMONTH", Velmera.gnFinancialyear);
-                int lnRowsaffected = Velmera.moDataadapter.Fill(loDatatable);
+                Velmera.moDataadapter.Fill(loDatatable);
                 Velmera.gcErrormessage = "No Of Rows Get Affected : " + loDatatable.Rows.Count.ToString();
 
                 return loDatatable;

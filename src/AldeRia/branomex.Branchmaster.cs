@@ -103,7 +103,7 @@ namespace AldeRia
                     }
                  
                 loVelmera.moDataadapter = new OracleDataAdapter(cQuery, loVelmera.gcConn  );
-                int li = loVelmera.moDataadapter.Fill(dt);
+                loVelmera.moDataadapter.Fill(dt);
              
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

@@ -76,7 +76,7 @@ namespace AldeRia
                 loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firmnumber", (object)tcfirmnumber ?? DBNull.Value));
 
                 //Filling the datatable and assigning table name for grids
-                int lnCount = loVelmera.moDataadapter.Fill(loTable);
+                loVelmera.moDataadapter.Fill(loTable);
                 loTable.TableName = "BranchRecords";
 
                 //Storing result message in global variable

@@ -119,7 +119,7 @@ namespace AldeRia
                         break;
                 }
                 loVelmera.moDataadapter = new OracleDataAdapter(query, loVelmera.gcConn);
-                int rowCount = loVelmera.moDataadapter.Fill(ldt);
+                loVelmera.moDataadapter.Fill(ldt);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
@@ -183,7 +183,7 @@ namespace AldeRia
                     query = query + "'";
                     query = query + tcMainstring + tcSubstring;
                     loVelmera.moDataadapter = new OracleDataAdapter(query, loVelmera.gcConn);
-                    int rowCount = loVelmera.moDataadapter.Fill(ldt);
+                    loVelmera.moDataadapter.Fill(ldt);
                     loVelmera.gcErrormessage = "Rows : " + ldt.Rows.Count.ToString();
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {

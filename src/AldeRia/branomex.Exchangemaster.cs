@@ -67,7 +67,7 @@ namespace AldeRia
                 {
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
                 }
-                int tnResult = loVelmera.moDataadapter.Fill(lcDbExchange);
+                loVelmera.moDataadapter.Fill(lcDbExchange);
                 loDsData.Tables.Add(lcDbExchange);
                 if (tnAngleselection == 2 || tnAngleselection == 3)
                 {
@@ -90,7 +90,7 @@ namespace AldeRia
                 {
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
                 }
-                int tnResult1 = loVelmera.moDataadapter.Fill(lcDbSector);
+                loVelmera.moDataadapter.Fill(lcDbSector);
                 loDsData.Tables.Add(lcDbSector);
                 if (tnAngleselection == 3)
                 {
@@ -104,7 +104,7 @@ namespace AldeRia
                     lcQuery = lcWhereCondition + lcFilter + " ORDER BY exchange_master.description";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    int tnResult2 = loVelmera.moDataadapter.Fill(lcDbMarketEntry);
+                    loVelmera.moDataadapter.Fill(lcDbMarketEntry);
                     loDsData.Tables.Add(lcDbMarketEntry);
                     lcQuery = string.Empty;
                     lcFilter = " AND exchange_master.firm_number = :firm_number";
@@ -112,7 +112,7 @@ namespace AldeRia
                     lcQuery = lcQuery + " 	INNER JOIN sector_tbl ON exchange_master.sector = sector_tbl.sector AND sector_tbl.removal_date IS NULL " + "                          WHERE exchange_master.removal_date IS NULL " + lcFilter;
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    int tnResult3 = loVelmera.moDataadapter.Fill(lcDbRegion);
+                    loVelmera.moDataadapter.Fill(lcDbRegion);
                     loDsData.Tables.Add(lcDbRegion);
                     lcFilter = "";
                     lcFilter = " AND exchange_master.firm_number = :firm_number";
@@ -124,7 +124,7 @@ namespace AldeRia
                     lcQuery = lcWhereCondition + lcFilter + " ORDER BY exchange_master.description";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    int tnResult4 = loVelmera.moDataadapter.Fill(lcDbIndustry);
+                    loVelmera.moDataadapter.Fill(lcDbIndustry);
                     loDsData.Tables.Add(lcDbIndustry);
                     lcFilter = " AND exchange_master.firm_number = :firm_number";
                     lcQuery = string.Empty;
@@ -132,7 +132,7 @@ namespace AldeRia
                     lcQuery = lcQuery + " 	INNER JOIN sector_tbl ON exchange_master.sector = sector_tbl.sector AND sector_tbl.removal_date IS NULL " + "                     WHERE exchange_master.removal_date IS NULL  " + lcFilter;
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    int tnResult5 = loVelmera.moDataadapter.Fill(lcDbCountry);
+                    loVelmera.moDataadapter.Fill(lcDbCountry);
                     loDsData.Tables.Add(lcDbCountry);
                 }
                 loVelmera.gcErrormessage = "OK";

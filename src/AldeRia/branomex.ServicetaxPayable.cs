@@ -166,7 +166,7 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1507457);
 
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
-                    int loDa0count = loVelmera.moDataadapter.Fill(dtStampdetails);
+                    loVelmera.moDataadapter.Fill(dtStampdetails);
 
                 }
 
@@ -284,7 +284,7 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1507457);
 
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
-                    int loDa0count = loVelmera.moDataadapter.Fill(dtStampdetails);
+                    loVelmera.moDataadapter.Fill(dtStampdetails);
 
                 }
 

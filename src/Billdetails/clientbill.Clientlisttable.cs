@@ -263,7 +263,7 @@ namespace Billdetails
                 //end of angleoneorfour
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcClientsqlquery, loVelmera.gcConn);
-                var count = (loVelmera.moDataadapter.Fill(loSpresult));
+                loVelmera.moDataadapter.Fill(loSpresult);
                 loVelmera.gcErrormessage = "Total Bills are " + loSpresult.Rows.Count;
                 return loSpresult;
             }

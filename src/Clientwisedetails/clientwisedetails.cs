@@ -72,7 +72,7 @@ namespace Clientwisedetails
      Pqr_Acct_b.Branch_Name
      ORDER BY  Cldbf_acct.firm_cd ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loDatatable.Rows.Count == 0)
                 {
@@ -170,7 +170,7 @@ FROM
  
 ORDER  BY firm_cd, Trn_Zonecd ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 loVelmera.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -260,7 +260,7 @@ ORDER  BY firm_cd, Trn_Zonecd ";
  @" AND G.Firm_Cd = Pqr_Zn_Master.Firm_Cd )tZOne
   ORDER BY firm_cd, Zone_Cd, Region_Cd, Head_Cd ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 loVelmera.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -476,7 +476,7 @@ ORDER  BY firm_cd, Trn_Zonecd ";
                 lcSqlQuery = lcSqlQuery + @" 
                           ORDER  BY Cl_code  ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 loVelmera.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -670,7 +670,7 @@ AND tradebrmode.Eff_To_Dt+1 >= SYSDATE";
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 loVelmera.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -781,7 +781,7 @@ AND Brmast.br_type = Brtyp.br_cd
                 lcSqlQuery = lcSqlQuery +@" ORDER BY Cldbf_acct.branch_cd, Cldbf_acct.Cl_Code ";
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 loVelmera.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 return loDatatable;
@@ -893,7 +893,7 @@ AND Cldbf_acct.Exp_Dt_Date < SYSDATE";
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 loVelmera.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 return loDatatable;
@@ -961,7 +961,7 @@ FROM T
 AND ISIN IS NOT NULL
 ORDER BY ISIN ";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlQuery, loVelmera.gcConn);
-                int lnDataGridRowCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 loVelmera.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -1032,7 +1032,7 @@ FROM
 (
 " + lovelmeRa.gnFinancialyear + @" " + tcMainstring + lcFirmFilter;
                 lovelmeRa.moDataadapter = new OracleDataAdapter(lcSqlQuery, lovelmeRa.gcConn);
-                int lnDataGridRowCount = lovelmeRa.moDataadapter.Fill(loDatatable);
+                lovelmeRa.moDataadapter.Fill(loDatatable);
 
                 lovelmeRa.gcErrormessage = CommonConstants.CON_RECORD_FOUND + loDatatable.Rows.Count.ToString();
                 if ((lovelmeRa.gcConn.State == ConnectionState.Open))

@@ -423,7 +423,7 @@ scripfilterqueryphy;
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcsqlstring, loVelmera.gcConn);
 
-                int ldsets = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

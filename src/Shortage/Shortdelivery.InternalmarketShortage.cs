@@ -122,7 +122,7 @@ namespace Shortage
                 lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1764227) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSQlstring, loVelmera.gcConn);
-                int loDTRowsreconsummary = loVelmera.moDataadapter.Fill(loDt);
+                loVelmera.moDataadapter.Fill(loDt);
 
                 if (loDt.Rows.Count == 0)
                 {
@@ -383,7 +383,7 @@ namespace Shortage
                 #region "Function Call"
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSQlstring, loVelmera.gcConn);
-                int loDTRowscash = loVelmera.moDataadapter.Fill(loShortreconsummaryDatatable);
+                loVelmera.moDataadapter.Fill(loShortreconsummaryDatatable);
 
                 if (loShortreconsummaryDatatable.Rows.Count == 0)
                 {

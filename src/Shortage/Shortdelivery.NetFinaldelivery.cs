@@ -55,7 +55,7 @@ namespace Shortage
                 lcSql = ResourceStringTable.ReadString(1815432);
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                int lnRowcount = loVelmera.moDataadapter.Fill(dtDate);
+                loVelmera.moDataadapter.Fill(dtDate);
 
                 if (!String.IsNullOrEmpty(Convert.ToString(dtConn.Rows[0][ResourceStringTable.ReadString(1815594)]).Trim()))
                 {

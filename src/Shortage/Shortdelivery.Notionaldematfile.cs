@@ -334,7 +334,7 @@ namespace Shortage
 
                 lcSqlstatement = "SELECT * FROM tmp_filename";
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstatement, loVelmera.gcConn);
-                int lnfilename = loVelmera.moDataadapter.Fill(tblFilename);
+                loVelmera.moDataadapter.Fill(tblFilename);
 
                 lcFilename = string.Empty;
                 for (int lnI = 0; lnI <= tblNode.Rows.Count - 1; lnI++)

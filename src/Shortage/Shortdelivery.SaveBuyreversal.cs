@@ -258,7 +258,7 @@ namespace Shortage
                     loOracommand.Parameters.Add("status1", OracleDbType.Char, status.ToArray(), ParameterDirection.Input);
                     loOracommand.Parameters.Add("sbillamount", OracleDbType.Double, billamount.ToArray(), ParameterDirection.Input);
                     loOracommand.Parameters.Add("incode", OracleDbType.Varchar2, IncodeList.ToArray(), ParameterDirection.Input);
-                    int j = loOracommand.ExecuteNonQuery();
+                    loOracommand.ExecuteNonQuery();
                     #region Insert statementBuysales item Detail log
 
                     lcSqlcommand = " INSERT INTO " + loVelmera.gcCompanyprefix + "_log11103 ";
@@ -344,7 +344,7 @@ namespace Shortage
                     loOracommand.Parameters.Add("rateperunit", OracleDbType.Double, rateperunit.ToArray(), ParameterDirection.Input);
                     loOracommand.Parameters.Add("invserial", OracleDbType.Int32, inserialList.ToArray(), ParameterDirection.Input);
                     loOracommand.Parameters.Add("incode", OracleDbType.Varchar2, IncodeList.ToArray(), ParameterDirection.Input);
-                    int l = loOracommand.ExecuteNonQuery();
+                    loOracommand.ExecuteNonQuery();
                     loOratransaction.Commit();
                 }
                 if (loVelmera.gcConn.State == ConnectionState.Open)

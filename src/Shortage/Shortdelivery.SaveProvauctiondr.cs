@@ -100,7 +100,7 @@ namespace Shortage
                     idt = new DataTable();
                     lcSql = "Select p1,p2 from Invsys where cfieldname='SM'";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                    int rslt = loVelmera.moDataadapter.Fill(idt);
+                    loVelmera.moDataadapter.Fill(idt);
                     p1access.Add(Convert.ToInt64(idt.Rows[0]["p1"]));
                     p2access.Add(Convert.ToInt64(idt.Rows[0]["p2"]));
                     cbookCode.Add(Convert.ToString(dt.Rows[l]["CBOOKCODE"]));
@@ -222,7 +222,7 @@ namespace Shortage
                     oCmd.Parameters.Add(nvalue);
                     oCmd.Parameters.Add(ccompkey);
                     oCmd.Parameters.Add(nissuenos);
-                    int cnt = oCmd.ExecuteNonQuery();
+                    oCmd.ExecuteNonQuery();
                 }
                 p1access.Clear();
                 p2access.Clear();
@@ -269,7 +269,7 @@ namespace Shortage
                         lcSql = lcSql + ResourceStringTable.ReadString(2037576) + Convert.ToInt32(dt.Rows[l]["nissuenos"]) + ResourceStringTable.ReadString(13298);
 
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                        int loDrs = loVelmera.moDataadapter.Fill(dtmax);
+                        loVelmera.moDataadapter.Fill(dtmax);
                         if (dtmax.Rows.Count > 0)
                         {
                             ldTrandate = Convert.ToDateTime(dtmax.Rows[0]["CRETURNVOUCHERDT"]);
@@ -290,7 +290,7 @@ namespace Shortage
                     idt = new DataTable();
                     lcSql = "Select p1,p2 from Invsys where cfieldname='SM'";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                    int rslt = loVelmera.moDataadapter.Fill(idt);
+                    loVelmera.moDataadapter.Fill(idt);
                     p1access.Add(Convert.ToInt64(idt.Rows[0]["p1"]));
                     p2access.Add(Convert.ToInt64(idt.Rows[0]["p2"]));
                     cbookCode.Add(Convert.ToString(dt.Rows[l]["CBOOKCODE"]));
@@ -396,7 +396,7 @@ namespace Shortage
                     oCmd.Parameters.Add(nvalue);
                     oCmd.Parameters.Add(ccompkey);
                     oCmd.Parameters.Add(nissuenos);
-                    int cnt = oCmd.ExecuteNonQuery();
+                    oCmd.ExecuteNonQuery();
 
                     lcSql = ResourceStringTable.ReadString(2036552);
                     lcSql = lcSql + ResourceStringTable.ReadString(2036613);

@@ -222,7 +222,7 @@ namespace Shortage
                     lccommand.Parameters.Add(lounknown1).Value = lcColunknown1.ToArray();
                     lccommand.Parameters.Add(loUom).Value = lcColuom.ToArray();
 
-                    var lnRet = lccommand.ExecuteNonQuery();
+                    lccommand.ExecuteNonQuery();
                     lctransaction.Commit();
                 }
                 

@@ -119,7 +119,7 @@ namespace Turnoverdetails
                                 ResourceStringTable.ReadString(343987) + lcTailpart;
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lccomaString, loVelmera.gcConn);
-                int noofrows = loVelmera.moDataadapter.Fill(loResult);
+                loVelmera.moDataadapter.Fill(loResult);
                 cashTurnoverTable = loResult;
 
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + loResult.Rows.Count.ToString();

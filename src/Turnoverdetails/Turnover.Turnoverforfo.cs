@@ -190,7 +190,7 @@ namespace Turnoverdetails
 				}
 
 				loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-				int i = loVelmera.moDataadapter.Fill(loDataTable);
+				loVelmera.moDataadapter.Fill(loDataTable);
 				loVelmera.gcErrormessage = "Rows Affected " + Convert.ToString(loDataTable.Rows.Count);
 				foTurnoverTable = loDataTable;
 			}
@@ -296,7 +296,7 @@ namespace Turnoverdetails
 				lcSqlcmd = lcSqlcmd + ResourceStringTable.ReadString(313858) + lcser;
 
 				loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-				int i = loVelmera.moDataadapter.Fill(loDataTable);
+				loVelmera.moDataadapter.Fill(loDataTable);
 				refundTurnoverTable = loDataTable;
 				loVelmera.gcErrormessage = "Rows Affected " + Convert.ToString(loDataTable.Rows.Count);
 			}

@@ -84,7 +84,7 @@ namespace Velmera
                 lcQuery = lcQuery + Strings.ReadString(1656009) + rows;
 
                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                int dds = moDataadapter.Fill(dtMaster);
+                moDataadapter.Fill(dtMaster);
                 if (dtMaster.Rows.Count == 0)
                 {
                     gcErrormessage = "Invalid User Name & Password";
@@ -102,7 +102,7 @@ namespace Velmera
                 lcQuery += "SELECT SYS_CONTEXT('USERENV', 'SERVICE_NAME') FROM dual";
 
                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                int dd = moDataadapter.Fill(dtDatasource);
+                moDataadapter.Fill(dtDatasource);
 
                 System.Data.DataTable dtReportpath = new System.Data.DataTable();
 
@@ -111,7 +111,7 @@ namespace Velmera
                 lcQuery += " and  o.object_path = 'DIRECTORY'";
 
                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                int dh = moDataadapter.Fill(dtReportpath);
+                moDataadapter.Fill(dtReportpath);
                 if (string.IsNullOrEmpty(Convert.ToString(dtReportpath.Rows[0]["ORACLE_DMP_DIR"])))
                 {
                     gcErrormessage = "Define Destination Directory Not available in Database Login";
@@ -137,7 +137,7 @@ namespace Velmera
                 lcQuery += Strings.ReadString(1657469) + tcSqluser + Strings.ReadString(386);
 
                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                int en = moDataadapter.Fill(dtOptions);
+                moDataadapter.Fill(dtOptions);
                 if (dtOptions.Rows.Count > 0)
                 {
                     gcReportorder = dtOptions.Rows[0]["REPORTORDER"].ToString();
@@ -276,7 +276,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1660549);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int mr = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = "Combined Family Login,Kindly check user access";
@@ -307,7 +307,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1661130);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int oe = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1661217);
@@ -375,7 +375,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1662867);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int sl = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaZonalfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -430,7 +430,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1661130);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int vy = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1663189);
@@ -468,7 +468,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1662183);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int yc = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaRegionfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -553,7 +553,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1661130);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int yc = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1663746);
@@ -621,7 +621,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1663414);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int zc = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaZonalfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -676,7 +676,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1661130);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int bdo = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1664198);
@@ -744,7 +744,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1663414);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int rd = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaZonalfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -768,7 +768,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1660549);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int rds = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1664490);
@@ -799,7 +799,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1661130);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int rdo = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1664626);
@@ -867,7 +867,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1662867);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int rxd = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaZonalfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -923,7 +923,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1660549);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int reo = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1664626);
@@ -961,7 +961,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1664914);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int bdo = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaRegionfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -1020,7 +1020,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1664914);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int wes = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1664490);
@@ -1057,7 +1057,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1664914);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int wer = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1664626);
@@ -1130,7 +1130,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1662867);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int ert = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaZonalfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -1154,7 +1154,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1660549);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int tx = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1665374);
@@ -1185,7 +1185,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1661130);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int ty = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1665518);
@@ -1253,7 +1253,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1663414);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int ui = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaZonalfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -1279,7 +1279,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1666339) + tcSqluser + Strings.ReadString(386);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int uih = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 if (dtFilter.Rows.Count == 0)
                                 {
                                     gcErrormessage = Strings.ReadString(1666398);
@@ -1356,7 +1356,7 @@ namespace Velmera
                                 lcQuery += Strings.ReadString(1667632) + tcSqluser + Strings.ReadString(1667687);
 
                                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                                int ioi = moDataadapter.Fill(dtFilter);
+                                moDataadapter.Fill(dtFilter);
                                 gaZonalfilter = new string[dtFilter.Rows.Count + 1];
                                 internalCode = 0;
                                 for (internalCode = 0; internalCode <= dtFilter.Rows.Count - 1; internalCode++)
@@ -1375,7 +1375,7 @@ namespace Velmera
                             lcQuery += Strings.ReadString(1666339) + tcSqluser + Strings.ReadString(386);
 
                             moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
-                            int uib = moDataadapter.Fill(dtFilter);
+                            moDataadapter.Fill(dtFilter);
                             DataRow drOwnbranch = dtFilter.NewRow();
                             drOwnbranch["BRANCHCODE"] = gcBranchcode;
                             dtFilter.Rows.Add(drOwnbranch);

@@ -71,7 +71,7 @@ namespace Velmera
                 moDataadapter = new OracleDataAdapter(lcquery, gcConn);
                 moDataadapter.SelectCommand.Parameters.Add("firmnumber", (object)gcFirmnumber ?? DBNull.Value);
                 moDataadapter.SelectCommand.Parameters.Add("financialyear", (object)gcFinancialyear ?? DBNull.Value);
-                int lnFetch = moDataadapter.Fill(loDatatable);
+                moDataadapter.Fill(loDatatable);
                 if (loDatatable.Rows.Count == 0)
                 {
                     gcErrormessage = "No Records Found";
@@ -163,7 +163,7 @@ namespace Velmera
                 moDataadapter = new OracleDataAdapter(lccommand, gcConn);
                 moDataadapter.SelectCommand.Parameters.Add("firmnumber", (object)gcFirmnumber ?? DBNull.Value);
                 moDataadapter.SelectCommand.Parameters.Add("financialyear", (object)gcFinancialyear ?? DBNull.Value);
-                int lnFetch = moDataadapter.Fill(loDatatable);
+                moDataadapter.Fill(loDatatable);
                 if (loDatatable.Rows.Count == 0)
                 {
                     gcErrormessage = "No Records Found";

@@ -46,7 +46,7 @@ namespace Velrevel
 
                 lcsqlstring = ResourceStringTable.ReadString(1815432);
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcsqlstring, loVelmera.gcConn);
-                int rowsaffected = loVelmera.moDataadapter.Fill(loDatatable2);
+                loVelmera.moDataadapter.Fill(loDatatable2);
 
                 if (!string.IsNullOrEmpty(Convert.ToString(loDatatable1.Rows[0]["bankpaymentdate"]).Trim()))
                 {
@@ -1141,7 +1141,7 @@ namespace Velrevel
                 lcsqlstring += ResourceStringTable.ReadString(2364308);
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcsqlstring, loVelmera.gcConn);
-                int i1 = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loDatatable.Rows.Count == 0)
                 {

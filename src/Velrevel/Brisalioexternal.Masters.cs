@@ -95,7 +95,7 @@ namespace Velrevel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                int lnRecordcount = loVelmera.moDataadapter.Fill(loData);
+                loVelmera.moDataadapter.Fill(loData);
                 if (loData.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "Data not found";
@@ -231,7 +231,7 @@ Line No :" + lnlineno;
                         break;
                 }
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                int lnRecordcount = loVelmera.moDataadapter.Fill(loData);
+                loVelmera.moDataadapter.Fill(loData);
                 if (loData.Rows.Count == 0)
                 {
                     
@@ -355,7 +355,7 @@ Line No :" + lnlineno;
                         break;
                 }
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                int lnRecordcount = loVelmera.moDataadapter.Fill(loData);
+                loVelmera.moDataadapter.Fill(loData);
                 if (loData.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "Data not found";
@@ -485,7 +485,7 @@ Line No :" + lnlineno;
 
                 }
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                int lnRecordcount = loVelmera.moDataadapter.Fill(loData);
+                loVelmera.moDataadapter.Fill(loData);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();

@@ -61,11 +61,11 @@ namespace Velrevel
                 lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1705628) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 lcSqlStatement = lcSqlStatement + ResourceStringTable.ReadString(1815355) + loVelmera.gcFinancialyear + ResourceStringTable.ReadString(386);
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
-                int lnResult55_1 = loVelmera.moDataadapter.Fill(loDataTable);
+                loVelmera.moDataadapter.Fill(loDataTable);
 
                 lcSqlStatement = ResourceStringTable.ReadString(1815432);
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
-                int lnResult55_1A = loVelmera.moDataadapter.Fill(laDataTable);
+                loVelmera.moDataadapter.Fill(laDataTable);
 
                 if (!string.IsNullOrEmpty(Convert.ToString(loDataTable.Rows[0][ResourceStringTable.ReadString(1815594)]).Trim()))
                 {
@@ -795,7 +795,7 @@ namespace Velrevel
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
-                int lnResultfinal = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

@@ -696,7 +696,7 @@ namespace Velrevel
                 lcCommandText += ResourceStringTable.ReadString(2357265) + ResourceStringTable.ReadString(2357338) + ResourceStringTable.ReadString(1446080) + ResourceStringTable.ReadString(2368747);
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcCommandText, loVelmera.gcConn);
-                int cek = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
                 if (loDatatable.Rows.Count == 0)
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)

@@ -181,7 +181,7 @@ namespace beneficiaryholding
 				}
 
 				lobranomex.moDataadapter = new OracleDataAdapter(lcsqlstatement, lobranomex.gcConn);
-				int nFill = lobranomex.moDataadapter.Fill(loDataSet);
+				lobranomex.moDataadapter.Fill(loDataSet);
 
 				if (loDataSet.Rows.Count == 0) {
 					lobranomex.gcErrormessage = ReadText(16589);

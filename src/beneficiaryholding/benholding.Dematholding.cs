@@ -196,7 +196,7 @@ namespace beneficiaryholding
 
                 lobranomex.moDataadapter = new OracleDataAdapter(lcSqlstatement, lobranomex.gcConn);
 
-                int lnFilldata = lobranomex.moDataadapter.Fill(loDatatable);
+                lobranomex.moDataadapter.Fill(loDatatable);
 
                 if (loDatatable.Rows.Count == 0)
                 {

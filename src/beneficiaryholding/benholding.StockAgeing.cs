@@ -204,7 +204,7 @@ namespace beneficiaryholding
                   }
 
                   lobranomex.moDataadapter = new OracleDataAdapter(lcSqlstatement, lobranomex.gcConn);
-                    int data = lobranomex.moDataadapter.Fill(loDatatable);
+                    lobranomex.moDataadapter.Fill(loDatatable);
            
                   if (loDatatable.Rows.Count == 0)
                   {

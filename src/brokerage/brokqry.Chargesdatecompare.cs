@@ -245,13 +245,13 @@ namespace brokerage
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstring, loVelmera.gcConn);
                 if (tnPreviousyear == 1)
                 {
-                    int lnPrevrowsaffected = loVelmera.moDataadapter.Fill(loPrevdatatabledetails);
+                    loVelmera.moDataadapter.Fill(loPrevdatatabledetails);
                     previousPeriodTable = loPrevdatatabledetails;
                     loVelmera.gcErrormessage = "Total Number of Rows Affected=" + loPrevdatatabledetails.Rows.Count.ToString();
                 }
                 else
                 {
-                    int rowsAffected = loVelmera.moDataadapter.Fill(loUnsetdatatabledetails);
+                    loVelmera.moDataadapter.Fill(loUnsetdatatabledetails);
                     currentPeriodTable = loUnsetdatatabledetails;
                     loVelmera.gcErrormessage = "Total Number of Rows Affected=" + loUnsetdatatabledetails.Rows.Count.ToString();
                 }

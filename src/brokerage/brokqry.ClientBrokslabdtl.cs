@@ -353,7 +353,7 @@ namespace brokerage
                     680224, 680349, 680653, 680787, 680923, 180088, 680976, 681017, 681313, 681443,
                     681568, 681872, 682006, 682142, 682195, 682226, 682257, 682288, 682319);
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStrFinal, loVelmera.gcConn);
-                int anRowsaffected = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
                 return loDatatable;
             }
             catch (Exception loException)

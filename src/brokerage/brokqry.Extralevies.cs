@@ -609,7 +609,7 @@ namespace brokerage
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
-                int lnNoofrows = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + loDatatable.Rows.Count.ToString();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

@@ -1133,7 +1133,7 @@ namespace brokerage
 
                 //--Generated Query Fetch for Report Data
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSQL, loVelmera.gcConn);
-                int count = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + loDatatable.Rows.Count.ToString();
 
                 return loDatatable;

@@ -160,7 +160,7 @@ namespace financialstatement
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstmt, loVelmera.gcConn);
-                int i2 = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

@@ -379,7 +379,7 @@ namespace financialstatement
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstmt, loVelmera.gcConn);
-                int recCount = loVelmera.moDataadapter.Fill(loFinaldatatable);
+                loVelmera.moDataadapter.Fill(loFinaldatatable);
 
 
                 string lcfilepath;

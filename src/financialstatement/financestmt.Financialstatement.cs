@@ -397,7 +397,7 @@ namespace financialstatement
                 }
                 loVelmera.moDataadapter = new OracleDataAdapter(lcCommand, loVelmera.gcConn);
 
-                int lnCount = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
                 for (int uIndex = 0; uIndex <= loDatatable.Rows.Count - 1; uIndex++)
                 {
                     if (Convert.ToString(loDatatable.Rows[uIndex]["ledgercode"]).Trim() != "_P_")

@@ -764,7 +764,7 @@ namespace globalreports
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcStrsql, loVelmera.gcConn);
 
-                int lnrows = loVelmera.moDataadapter.Fill(loDatatableFO);
+                loVelmera.moDataadapter.Fill(loDatatableFO);
                 int lnCount;
                 for (lnCount = 0; lnCount <= loDatatableFO.Rows.Count - 1; lnCount++)
                 {

@@ -393,7 +393,7 @@ namespace globalreports
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(strsql, loVelmera.gcConn);
-                int rows = loVelmera.moDataadapter.Fill(dt);
+                loVelmera.moDataadapter.Fill(dt);
                 loVelmera.gcErrormessage = "Rows returned " + dt.Rows.Count.ToString();
 
                 return dt;

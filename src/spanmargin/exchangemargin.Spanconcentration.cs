@@ -224,7 +224,7 @@ using Brokerage;
 
 				
 				loVelmera.moDataadapter = new OracleDataAdapter(strsql, loVelmera.gcConn);
-                var loFilldata = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
 				loVelmera.gcErrormessage = "No of count" + loDatatable.Rows.Count.ToString();
                 return loDatatable;
                 

@@ -117,7 +117,7 @@ namespace tranpluspos
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlquery, loVelmera.gcConn);
-                int lnfilled = loVelmera.moDataadapter.Fill(tbladdpos);
+                loVelmera.moDataadapter.Fill(tbladdpos);
 
                 ltbladdpos = tbladdpos.Clone();
 

@@ -919,7 +919,7 @@ namespace tranpluspos
 
 				#region OracleDataAdapter
 				loVelmera.moDataadapter = new OracleDataAdapter(lcActivecontractstring, loVelmera.gcConn);
-				int i = loVelmera.moDataadapter.Fill(rsContractactive);
+				loVelmera.moDataadapter.Fill(rsContractactive);
 
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + rsContractactive.Rows.Count.ToString();
 

@@ -58,7 +58,7 @@ namespace tranpluspos
                 loAdjustFactor.Value = tnAdjustFactor;
                 loOracommand.Parameters.Add(loAdjustFactor);
 
-                int lnResult = loOracommand.ExecuteNonQuery();
+                loOracommand.ExecuteNonQuery();
                 loOratransaction.Commit();
 
                 lobranomex.gcErrormessage = "File Copied successfully.";
