@@ -7,7 +7,7 @@ namespace Datum.Tests
 {
     // AldeRia.branomex.getClientlisttable's angles 22, 53, 21, 41, 89 and 90. Stock across categories
     // (getStockacrosscategories) still ends in its error path in every mode (after its query without illiquid pickup):
-    // UntestedReportsTests asserts it.
+    // BrokeragedetailRefundcompareAndStockacrossTests asserts it.
     public class ClientlisttableStockacrossTests
     {
         readonly AldeRia.branomex loAldeRia = new AldeRia.branomex();

@@ -10,7 +10,7 @@ namespace Datum.Tests
     // DP holding against its open obligations. The Brisalio one runs without the DP branch (deliveryparameter.includeholding
     // not 'Y'); with it, its code reads the brokerage sums 298223 ... 2273205 (sum(nvl(l.turnover,0)) turnover, ...) where
     // its other branches hold the client's dealer columns, so it ends in its own error path.
-    // Their input checks are tested in ShortagePart1Tests / BrisalioPart1bTests.
+    // Their input checks are tested in ShortdeliveryListsAndInternalShortageTests / BrisalioReportChecksTests.
     public class NetFinaldeliveryTests
     {
         static readonly DateTime Day = new DateTime(2024, 6, 28);

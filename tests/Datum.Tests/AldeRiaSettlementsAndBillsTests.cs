@@ -7,7 +7,7 @@ namespace Datum.Tests
 {
     // AldeRia.branomex jobs, part 2: branch security, client-scrip brokerage, family segment activation,
     // actual delivery and firm rights, slip books, settlement master.
-    public class AldeRiaPart2Tests
+    public class AldeRiaSettlementsAndBillsTests
     {
         static readonly DateTime Jun28 = new DateTime(2024, 6, 28), Jun30 = new DateTime(2024, 6, 30);
         static readonly AldeRia.branomex Alderia = new AldeRia.branomex();

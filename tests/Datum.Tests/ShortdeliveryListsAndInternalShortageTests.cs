@@ -7,7 +7,7 @@ using Xunit;
 namespace Datum.Tests
 {
     // Shortage.Shortdelivery jobs, part 1 (issue 8): each job through a logged-in Velmera.branomex.
-    public class ShortagePart1Tests
+    public class ShortdeliveryListsAndInternalShortageTests
     {
         readonly Shortage.Shortdelivery loShortage = new Shortage.Shortdelivery();
 

@@ -8,7 +8,7 @@ namespace Datum.Tests
     // brokerage.brokqry.getCashTurnover (src/brokerage/brokqry.CashTurnover.cs), the angles coded from line 1200 on:
     // 21/22 (totals grouped by the per-trade counts), 25/55/56/1035 (client-wise charges from the contract memos:
     // SB cess, STT and turnover tax refunded, Swachh cess), and the angles whose fixed pieces end in the error path.
-    public class CashTurnoverPart2Tests
+    public class CashTurnoverChargeAnglesTests
     {
         static readonly DateTime Jun03 = new DateTime(2024, 6, 3), Jun04 = new DateTime(2024, 6, 4);
 

@@ -7,7 +7,7 @@ using Xunit;
 namespace Datum.Tests
 {
     // brokerage.brokqry jobs, part 2: the date-compare and turnover reports of the brokerage module.
-    public class BrokqryPart2Tests
+    public class BrokqryDatecompareAndTurnoverTests
     {
         static readonly DateTime Start = new DateTime(2024, 6, 1), End = new DateTime(2024, 6, 30);
         static readonly DateTime PrevStart = new DateTime(2023, 6, 1), PrevEnd = new DateTime(2023, 6, 30);

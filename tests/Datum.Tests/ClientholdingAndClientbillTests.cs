@@ -7,7 +7,7 @@ namespace Datum.Tests
 {
     // The smaller report classes, part 2: Clientholding.Clientholding and Clientbill.Clientbill,
     // both on the settlements open on the day (getSettlementmaster angle 9) and the client list.
-    public class SmallReportsPart2Tests
+    public class ClientholdingAndClientbillTests
     {
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun28 = new DateTime(2024, 6, 28), Jun30 = new DateTime(2024, 6, 30);
 

@@ -7,7 +7,7 @@ namespace Datum.Tests
 {
     // brokerage.brokqry, part 1c: Excisetaxpayable (the service tax on brokerage: charged, due at the firm's rate,
     // billed, refunded, and the tax account's ledger), a row a branch/exchange/segment (angle 1) or a client (else).
-    public class BrokqryPart1cTests
+    public class BrokqryExcisetaxpayableTests
     {
         // A branch login of user "datum" on branch tcBranch, no sub-HO login: branches 01 and 02, both under head office 00
         // (not Db.BranchLogin: there 02 is a sub-branch of 01).

@@ -7,7 +7,7 @@ using Xunit;
 namespace Datum.Tests
 {
     // Shortage.Shortdelivery jobs, part 2 (issue 9).
-    public class ShortagePart2Tests
+    public class ShortdeliveryFilesReversalsAndCloseoutsTests
     {
         static readonly DateTime Jun28 = new DateTime(2024, 6, 28);
 

@@ -6,7 +6,7 @@ namespace Datum.Tests
 {
     // Issue 21, part 2: ClientDemat.getclientdemat (through Shortage.Shortdelivery.demattransaction) and
     // getsubbrokerage.getclientbrokdet (through Turnover.getClientTurnplusbrok, getTurnplusbrok angle 501).
-    public class LiteralSqlPart2Tests
+    public class LiteralSqlClientdematAndBrokdetTests
     {
         // Two open settlements (NSE N 100, BSE B 200) and a closed one (NSE N 99), with demat vouchers in each.
         static void Settlements()

@@ -9,7 +9,7 @@ namespace Datum.Tests
     // and stock across categories (stkacross.getStockacrosscategories). The first two give one row per client and segment:
     // the cash trades, the csrmtrade trades (of clients in clientreg with a csrm taxable-exposure row), the F&O trades and the refunds.
     // Stock across categories runs its query but stops after it (see its test), so it ends in its error path.
-    public class UntestedReportsTests
+    public class BrokeragedetailRefundcompareAndStockacrossTests
     {
         static readonly DateTime Start = new DateTime(2024, 6, 3), End = new DateTime(2024, 6, 28);
 

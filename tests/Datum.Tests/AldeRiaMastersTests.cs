@@ -6,7 +6,7 @@ using Xunit;
 namespace Datum.Tests
 {
     // AldeRia.branomex jobs, part 1 (issue 5): each job through a logged-in Velmera.branomex.
-    public class AldeRiaPart1Tests
+    public class AldeRiaMastersTests
     {
         readonly AldeRia.branomex loAldeRia = new AldeRia.branomex();
 

@@ -5,7 +5,7 @@ using Xunit;
 namespace Datum.Tests
 {
     // tranpluspos.tranposplus jobs of issue 15, part 2 (Transactionsummary, focloseout): the checks they rest on.
-    public class TranposplusPart2Tests
+    public class TranposplusSummaryAndCloseoutChecksTests
     {
         // No cash and no F&O settlement filter, or no bill settlement filter: its own message, the session closed;
         // a closed session: the backend message added to the last one.

@@ -7,7 +7,7 @@ namespace Datum.Tests
 {
     // tranpluspos.tranposplus jobs of issue 15, part 3 (Strikemodification, Ps03Filegeneration, Confdigitalclientfilter,
     // Ps04Filegeneration). Each stops where its own code stops: the tests show that point and the checks before it.
-    public class TranposplusPart3Tests
+    public class TranposplusStrikeAndFilegenerationTests
     {
         static string TempDir()
         {

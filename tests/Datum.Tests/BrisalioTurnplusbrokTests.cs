@@ -7,7 +7,7 @@ namespace Datum.Tests
 {
     // Velrevel.Brisalioexternal jobs, part 2: getTurnplusbrok (src/Velrevel/Brisalioexternal.Turnplusbrok.cs), as
     // getsubbrokerage.getbrokerage.getclientbrokdet calls it through Turnover.getClientTurnplusbrok (angle 501).
-    public class BrisalioPart2Tests
+    public class BrisalioTurnplusbrokTests
     {
         static readonly DateTime Start = new DateTime(2024, 4, 1), End = new DateTime(2024, 4, 30);
 

@@ -8,7 +8,7 @@ namespace Datum.Tests
     // brokerage.brokqry.getCashTurnover (src/brokerage/brokqry.CashTurnover.cs), the angles beside 5 that share its statement:
     // the statement has no group by, so each angle gives one total row with its own counts (8 sub-brokers, 9 settlements,
     // 10 trade days, 11 exchanges, 28 products; the 1xxx forms add the charge label).
-    public class MoreAnglesTests
+    public class CashTurnoverCountAnglesTests
     {
         static readonly DateTime Jun03 = new DateTime(2024, 6, 3), Jun04 = new DateTime(2024, 6, 4);
 

@@ -7,7 +7,7 @@ namespace Datum.Tests
 {
     // Velrevel.Brisalioexternal jobs, part 1: the Brisalio masters (src/Velrevel/Brisalioexternal.Masters.cs),
     // getExchdetails and getActiveclientcode.
-    public class BrisalioPart1Tests
+    public class BrisalioMastersTests
     {
         static readonly Velrevel.Brisalioexternal Brisalio = new Velrevel.Brisalioexternal();
 

@@ -7,7 +7,7 @@ namespace Datum.Tests
     // Velrevel.Brisalioexternal jobs, part 1 (b): Grossledgerplusnetposition (src/Velrevel/Brisalioexternal.Grossledgerplusnetposition.cs),
     // NetFinaldelivery (src/Velrevel/Brisalioexternal.NetFinaldelivery.cs) and getRMreport (src/Velrevel/Brisalioexternal.RMreport.cs):
     // the checks each job makes before its report statement (the statements themselves have no texts yet).
-    public class BrisalioPart1bTests
+    public class BrisalioReportChecksTests
     {
         static readonly Velrevel.Brisalioexternal Brisalio = new Velrevel.Brisalioexternal();
         static readonly DateTime Day = new DateTime(2024, 6, 28);
