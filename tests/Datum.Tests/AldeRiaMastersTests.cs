@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // AldeRia.branomex jobs, part 1 (issue 5): each job through a logged-in Velmera.branomex.
+    // AldeRia.branomex jobs: each job through a logged-in Velmera.branomex.
     public class AldeRiaMastersTests
     {
         readonly AldeRia.branomex loAldeRia = new AldeRia.branomex();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // AldeRia.branomex jobs, part 2: branch security, client-scrip brokerage, family segment activation,
+    // AldeRia.branomex jobs: branch security, client-scrip brokerage, family segment activation,
     // actual delivery and firm rights, slip books, settlement master.
     public class AldeRiaSettlementsAndBillsTests
     {

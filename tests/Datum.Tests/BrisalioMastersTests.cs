@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Velrevel.Brisalioexternal jobs, part 1: the Brisalio masters (src/Velrevel/Brisalioexternal.Masters.cs),
+    // Velrevel.Brisalioexternal jobs: the Brisalio masters (src/Velrevel/Brisalioexternal.Masters.cs),
     // getExchdetails and getActiveclientcode.
     public class BrisalioMastersTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Velrevel.Brisalioexternal jobs, part 1 (b): Grossledgerplusnetposition (src/Velrevel/Brisalioexternal.Grossledgerplusnetposition.cs),
+    // Velrevel.Brisalioexternal jobs: Grossledgerplusnetposition (src/Velrevel/Brisalioexternal.Grossledgerplusnetposition.cs),
     // NetFinaldelivery (src/Velrevel/Brisalioexternal.NetFinaldelivery.cs) and getRMreport (src/Velrevel/Brisalioexternal.RMreport.cs):
     // the checks each job makes before its report statement (the statements themselves have no texts yet).
     public class BrisalioReportChecksTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Velrevel.Brisalioexternal jobs, part 2: getTurnplusbrok (src/Velrevel/Brisalioexternal.Turnplusbrok.cs), as
+    // Velrevel.Brisalioexternal jobs: getTurnplusbrok (src/Velrevel/Brisalioexternal.Turnplusbrok.cs), as
     // getsubbrokerage.getbrokerage.getclientbrokdet calls it through Turnover.getClientTurnplusbrok (angle 501).
     public class BrisalioTurnplusbrokTests
     {

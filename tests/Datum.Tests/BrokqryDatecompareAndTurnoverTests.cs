@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // brokerage.brokqry jobs, part 2: the date-compare and turnover reports of the brokerage module.
+    // brokerage.brokqry jobs: the date-compare and turnover reports of the brokerage module.
     public class BrokqryDatecompareAndTurnoverTests
     {
         static readonly DateTime Start = new DateTime(2024, 6, 1), End = new DateTime(2024, 6, 30);
@@ -355,7 +355,7 @@ namespace Datum.Tests
             Assert.Equal(tcMessage, loVelmera.gcErrormessage);
         }
 
-        // Issue 26: transaction type NEW, the trades of new clients only (P2's cash trade and P1's F&O trade).
+        // Transaction type NEW, the trades of new clients only (P2's cash trade and P1's F&O trade).
         [Fact]
         public void getClientBrokslabdtl_NewClients()
         {

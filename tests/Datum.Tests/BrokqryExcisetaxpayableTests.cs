@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // brokerage.brokqry, part 1c: Excisetaxpayable (the service tax on brokerage: charged, due at the firm's rate,
+    // brokerage.brokqry: Excisetaxpayable (the service tax on brokerage: charged, due at the firm's rate,
     // billed, refunded, and the tax account's ledger), a row a branch/exchange/segment (angle 1) or a client (else).
     public class BrokqryExcisetaxpayableTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // brokerage.brokqry, part 1b: Levelbrok (and getsubbrokerage's getclientsubbrok, which runs through it).
+    // brokerage.brokqry: Levelbrok (and getsubbrokerage's getclientsubbrok, which runs through it).
     public class BrokqryLevelbrokTests
     {
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // brokerage.brokqry, part 1: getBooktypeTurn, getAutojvEntry, getSubbrokerage.
+    // brokerage.brokqry: getBooktypeTurn, getAutojvEntry, getSubbrokerage.
     public class BrokqryTurnJvAndSubbrokerageTests
     {
         static readonly DateTime Jun01 = new DateTime(2024, 6, 1), Jun30 = new DateTime(2024, 6, 30);

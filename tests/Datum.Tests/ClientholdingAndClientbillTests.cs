@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // The smaller report classes, part 2: Clientholding.Clientholding and Clientbill.Clientbill,
+    // The smaller report classes: Clientholding.Clientholding and Clientbill.Clientbill,
     // both on the settlements open on the day (getSettlementmaster angle 9) and the client list.
     public class ClientholdingAndClientbillTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Shortage.Shortdelivery.Deliveryposition (issue 9, src/Shortage/Shortdelivery.Deliveryposition.cs).
+    // Shortage.Shortdelivery.Deliveryposition (src/Shortage/Shortdelivery.Deliveryposition.cs).
     public class DeliverypositionTests
     {
         // NSE settlement 301 of firm 0001: D1 (branch 01) owes 100 INFY (40 delivered: 30 by demat, 10 physical; 15 physical

@@ -261,7 +261,7 @@ namespace Datum.Tests
             return string.Join("|", Array.ConvertAll(laRows, r => r["clientcode"] + " " + r["segment"] + " " + r["priorflag"]));
         }
 
-        // Issue 26: the LD copy of the bounced-contract filter stops at its fixed " and (( and clientdatafull..." (a syntax
+        // The LD copy of the bounced-contract filter stops at its fixed " and (( and clientdatafull..." (a syntax
         // error); Billdetaildigfilter's bounced contracts run (ClientlistBouncedTests).
         [Fact]
         public void Billdetaildigfilter_BouncedContractsStopAtTheFixedClientTable()

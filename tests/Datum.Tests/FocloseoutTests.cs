@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // tranpluspos.tranposplus.focloseout (issue 15): the close-out of the F&O positions expiring on a date, one line per
+    // tranpluspos.tranposplus.focloseout: the close-out of the F&O positions expiring on a date, one line per
     // open position in the close-out file. Its closed-connection check is in TranposplusSummaryAndCloseoutChecksTests.
     public class FocloseoutTests
     {

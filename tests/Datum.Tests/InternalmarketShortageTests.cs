@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Shortage.Shortdelivery.InternalmarketShortage (issue 8), settlement BSE/RL/101: each client's obligation less what
+    // Shortage.Shortdelivery.InternalmarketShortage, settlement BSE/RL/101: each client's obligation less what
     // came in physically and in demat, with its internal shortage and cash-trade columns (t.*).
     public class InternalmarketShortageTests
     {

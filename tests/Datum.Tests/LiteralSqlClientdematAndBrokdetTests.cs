@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Issue 21, part 2: ClientDemat.getclientdemat (through Shortage.Shortdelivery.demattransaction) and
+    // ClientDemat.getclientdemat (through Shortage.Shortdelivery.demattransaction) and
     // getsubbrokerage.getclientbrokdet (through Turnover.getClientTurnplusbrok, getTurnplusbrok angle 501).
     public class LiteralSqlClientdematAndBrokdetTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Issue 21: the literal-SQL classes (Clientwisedetails, getsubbrokerage, OracleErrortrap,
+    // The literal-SQL classes (Clientwisedetails, getsubbrokerage, OracleErrortrap,
     // Actualdelivery, ClientDemat), run from a logged-in session on rows each test writes.
     public class LiteralSqlTests
     {

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // NetFinaldelivery of Shortage.Shortdelivery (src/Shortage/Shortdelivery.NetFinaldelivery.cs, issue 8) and of
-    // Velrevel.Brisalioexternal (src/Velrevel/Brisalioexternal.NetFinaldelivery.cs, issue 10). The Shortage one nets each client's
+    // NetFinaldelivery of Shortage.Shortdelivery (src/Shortage/Shortdelivery.NetFinaldelivery.cs) and of
+    // Velrevel.Brisalioexternal (src/Velrevel/Brisalioexternal.NetFinaldelivery.cs). The Shortage one nets each client's
     // DP holding against its open obligations. The Brisalio one runs without the DP branch (deliveryparameter.includeholding
     // not 'Y'); with it, its code reads the brokerage sums 298223 ... 2273205 (sum(nvl(l.turnover,0)) turnover, ...) where
     // its other branches hold the client's dealer columns, so it ends in its own error path.

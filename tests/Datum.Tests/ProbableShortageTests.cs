@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Shortage.Shortdelivery.ProbableShortagedeliveries (issue 9): obligations of settlement NSE/N/101 less what came in
+    // Shortage.Shortdelivery.ProbableShortagedeliveries: obligations of settlement NSE/N/101 less what came in
     // against them, pending deliveries included.
     public class ProbableShortageTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Shortage.Shortdelivery jobs, part 2 (issue 9).
+    // Shortage.Shortdelivery jobs.
     public class ShortdeliveryFilesReversalsAndCloseoutsTests
     {
         static readonly DateTime Jun28 = new DateTime(2024, 6, 28);
@@ -659,7 +659,7 @@ namespace Datum.Tests
             Assert.Equal("Connection failed or already closed", loVelmera.gcErrormessage);
         }
 
-        // Angles other than 1 (issue 26): the bought-in shorts client by client at the buy-in's average rate, with the
+        // Angles other than 1: the bought-in shorts client by client at the buy-in's average rate, with the
         // client's address; the statement ends in 97164 " " and 97215 " 1" after its order by.
         [Fact]
         public void BuyreversalOtherAnglesReverseTheShortsAtTheBuyinRate()

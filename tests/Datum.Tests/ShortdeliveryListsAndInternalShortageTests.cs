@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Shortage.Shortdelivery jobs, part 1 (issue 8): each job through a logged-in Velmera.branomex.
+    // Shortage.Shortdelivery jobs: each job through a logged-in Velmera.branomex.
     public class ShortdeliveryListsAndInternalShortageTests
     {
         readonly Shortage.Shortdelivery loShortage = new Shortage.Shortdelivery();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // tranpluspos.tranposplus jobs of issue 15, part 3 (Strikemodification, Ps03Filegeneration, Confdigitalclientfilter,
+    // tranpluspos.tranposplus jobs (Strikemodification, Ps03Filegeneration, Confdigitalclientfilter,
     // Ps04Filegeneration). Each stops where its own code stops: the tests show that point and the checks before it.
     public class TranposplusStrikeAndFilegenerationTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // tranpluspos.tranposplus jobs of issue 15, part 2 (Transactionsummary, focloseout): the checks they rest on.
+    // tranpluspos.tranposplus jobs (Transactionsummary, focloseout): the checks they rest on.
     public class TranposplusSummaryAndCloseoutChecksTests
     {
         // No cash and no F&O settlement filter, or no bill settlement filter: its own message, the session closed;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // tranpluspos.tranposplus jobs (issue 15).
+    // tranpluspos.tranposplus jobs.
     public class TranposplusTests
     {
         static string TempFile(string tcName, string tcText)
@@ -301,7 +301,7 @@ namespace Datum.Tests
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
-        // Issue 26: angle 2 for a sub-head-office login of more than 75 branches reads the user's branches from usersecurity;
+        // Angle 2 for a sub-head-office login of more than 75 branches reads the user's branches from usersecurity;
         // the failed bills alone, the bounced contracts and their merged forms run (TurnoverrefundPrevyearClientlistTests,
         // ClientlistBouncedTests, TranposplusMergedClientlistTests).
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // tranpluspos.tranposplus.Transactionsummary (issue 15): cash (csrmtrade), F&O (fotrades) and bill (billdetails)
+    // tranpluspos.tranposplus.Transactionsummary: cash (csrmtrade), F&O (fotrades) and bill (billdetails)
     // rows of the firm's clients in one table, with the client's name and branch.
     public class TransactionsummaryTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Datum.Tests
 {
-    // Issue of h7: brokerage.brokqry.getTurnoverrefund's previous-year angles and the angles it has no columns for;
+    // brokerage.brokqry.getTurnoverrefund's previous-year angles and the angles it has no columns for;
     // tranpluspos.tranposplus.getClientlisttable for a sub-head-office login and with the failed-bills filter.
     public class TurnoverrefundPrevyearClientlistTests
     {
