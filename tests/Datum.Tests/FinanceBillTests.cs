@@ -262,7 +262,7 @@ namespace Datum.Tests
         }
 
         // The LD copy of the bounced-contract filter stops at its fixed " and (( and clientdatafull..." (a syntax
-        // error); Billdetaildigfilter's bounced contracts run (ClientlistBouncedTests).
+        // error); Billdetaildigfilter's bounced contracts run (ClientlisttableBouncedTests).
         [Fact]
         public void Billdetaildigfilter_BouncedContractsStopAtTheFixedClientTable()
         {

@@ -303,7 +303,7 @@ namespace Datum.Tests
 
         // Angle 2 for a sub-head-office login of more than 75 branches reads the user's branches from usersecurity;
         // the failed bills alone, the bounced contracts and their merged forms run (TurnoverrefundPrevyearClientlistTests,
-        // ClientlistBouncedTests, TranposplusMergedClientlistTests).
+        // ClientlisttableBouncedTests, TranposplusMergedClientlistTests).
         [Fact]
         public void GetClientlisttableOfTheUsersBranches()
         {
