@@ -161,7 +161,7 @@ namespace AldeRia
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstatement, loVelmera.gcConn);
-                Int32 lnRecordsreturned = loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.moDataadapter.Fill(loDatatable);
                 
                 loVelmera.gcErrormessage = "RESULTSET:" + loDatatable.Rows.Count.ToString();
                 return loDatatable;
@@ -249,7 +249,7 @@ namespace AldeRia
                 }
 
                 Velmera.moDataadapter = new OracleDataAdapter(lcSqlstatement, Velmera.gcConn);
-                Int32 lnRecordsreturned = Velmera.moDataadapter.Fill(loDatatable);
+                Velmera.moDataadapter.Fill(loDatatable);
                 Velmera.gcErrormessage = "RESULTSET:" + loDatatable.Rows.Count.ToString();
                 return loDatatable;
             }

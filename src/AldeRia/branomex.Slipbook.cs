@@ -71,7 +71,7 @@ namespace AldeRia
 
                   
                     loVelmera.moDataadapter = new OracleDataAdapter(strSQL, loVelmera.gcConn);
-                    Int32 Ret = loVelmera.moDataadapter.Fill(xoQuerycursor);
+                    loVelmera.moDataadapter.Fill(xoQuerycursor);
 
                     xoQuerycursor.PrimaryKey = new DataColumn[] { xoQuerycursor.Columns["CUNICODENUMBER"], xoQuerycursor.Columns["CPEILLNUMBER"], xoQuerycursor.Columns["CDEDUCTIBLEEXPLANATION"], xoQuerycursor.Columns["CRECORDTYPE"] };
 

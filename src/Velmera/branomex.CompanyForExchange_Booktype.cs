@@ -333,7 +333,7 @@ namespace Velmera
                         break;
                 }
                 moDataadapter = new OracleDataAdapter(lcSql, gcConn);
-                Int32 roAffected = moDataadapter.Fill(loTcode);
+                moDataadapter.Fill(loTcode);
                 this.gcErrormessage = "Equity/Exchange/Booktype No : " + loTcode.Rows.Count.ToString();
                 return loTcode;
             }

@@ -230,7 +230,7 @@ namespace spanmargin
                     loCmdlocal.Parameters.Add(loOraMvmamt);
                     loCmdlocal.Parameters.Add(loOraFirmnumber);
                     loCmdlocal.Parameters.Add(loOraExchangecode);
-                    Int32 lnResult = loCmdlocal.ExecuteNonQuery();
+                    loCmdlocal.ExecuteNonQuery();
 
                     loVelmeRa.gcErrormessage = "Import Successfully Completed, Total Rows Imported: " + tblForreturn.Rows.Count.ToString();
                    

@@ -18,7 +18,6 @@ namespace tranpluspos
             string mycmdstr = string.Empty;
             OracleTransaction loOratran = null;
             OracleCommand mycmd = loVelmera.gcConn.CreateCommand();
-            bool llok = false;
             try
             {
                 DataTable loOMdata = new DataTable();
