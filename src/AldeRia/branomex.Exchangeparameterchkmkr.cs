@@ -11,11 +11,11 @@ namespace AldeRia
         {
             OracleCommand loCmd = new OracleCommand(tcSql, loVelmera.gcConn);
             loCmd.BindByName = true;
-            loCmd.Parameters.Add("firmnumber", (object)loVelmera.gcFirmnumber);
-            loCmd.Parameters.Add("financialyear", (object)loVelmera.gcFinancialyear);
+            loCmd.Parameters.Add("firmnumber", loVelmera.gcFirmnumber);
+            loCmd.Parameters.Add("financialyear", loVelmera.gcFinancialyear);
             if (tcExchangecode != null)
             {
-                loCmd.Parameters.Add("exchangecode", (object)tcExchangecode);
+                loCmd.Parameters.Add("exchangecode", tcExchangecode);
             }
             return new OracleDataAdapter(loCmd);
         }

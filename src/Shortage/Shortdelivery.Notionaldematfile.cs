@@ -349,7 +349,7 @@ namespace Shortage
                         loVar = new StreamWriter(lcFullfilename);
                         lcFilename = Convert.ToString(tblNode.Rows[lnI]["clg_subbroker_id"]);
                         DataRow loFilename = tblFilename.NewRow();
-                        loFilename["filename"] = (object)lcFullfilename;
+                        loFilename["filename"] = lcFullfilename;
                         tblFilename.Rows.Add(loFilename);
                     }
 

@@ -18,11 +18,11 @@ namespace Velmera
                 functionReturnValue = 0;
                 functionReturnValue = 0;
 
-                switch ((string)(tcUnitofTrading.Trim()))
+                switch (tcUnitofTrading.Trim())
                 {
                     case "MT":
                         {
-                            switch ((string)(tcUnitofmeasurement.Trim()))
+                            switch (tcUnitofmeasurement.Trim())
                             {
                                 case "KG":
                                     {
@@ -43,7 +43,7 @@ namespace Velmera
 
                     case "BA":
                         {
-                            switch ((string)(tcUnitofmeasurement.Trim()))
+                            switch (tcUnitofmeasurement.Trim())
                             {
                                 case "KG COMPR":
                                     {
@@ -82,7 +82,7 @@ namespace Velmera
 
                     case "KG":
                         {
-                            switch ((string)(tcUnitofmeasurement.Trim()))
+                            switch (tcUnitofmeasurement.Trim())
                             {
                                 case "GM":
                                     {
@@ -103,7 +103,7 @@ namespace Velmera
 
                     case "BD":
                         {
-                            switch ((string)(tcUnitofmeasurement.Trim()))
+                            switch (tcUnitofmeasurement.Trim())
                             {
                                 case "BD":
                                     {
@@ -118,7 +118,7 @@ namespace Velmera
 
                     case "PCS":
                         {
-                            switch ((string)(tcUnitofmeasurement.Trim()))
+                            switch (tcUnitofmeasurement.Trim())
                             {
                                 case "KG":
                                     {
