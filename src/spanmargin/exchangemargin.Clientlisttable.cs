@@ -28,7 +28,6 @@ namespace spanmargin
             String lcSql = string.Empty, lcLabelnew, lcLabelnew1;
             int lnI;
             int lnClmnCnt;
-            int lnCheckEmailGSM;
             try
 
             {
@@ -231,7 +230,7 @@ namespace spanmargin
                 }
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSql, loVelmera.gcConn);
 
-                lnCheckEmailGSM = loVelmera.moDataadapter.Fill(loDs);
+                loVelmera.moDataadapter.Fill(loDs);
 
                 loVelmera.gcErrormessage = "Rows Fetched=" + loDs.Rows.Count.ToString();
                 return loDs;
