@@ -331,9 +331,9 @@ namespace spanmargin
                 loVelmera.moDataadapter.Fill(dt);
                 loVelmera.gcErrormessage = "No. of Records  :  " + dt.Rows.Count;
 
-                System.Diagnostics.StackTrace lcStack = new System.Diagnostics.StackTrace();
+                System.Diagnostics.StackTrace loStack = new System.Diagnostics.StackTrace();
 
-                if (lcStack.GetFrame(1).GetMethod().Name.ToString().ToUpper().Trim() != ResourceStringTable.ReadString(992873))
+                if (loStack.GetFrame(1).GetMethod().Name.ToString().ToUpper().Trim() != ResourceStringTable.ReadString(992873))
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
                     {
