@@ -110,7 +110,7 @@ namespace spanmargin
                 loVelmeRa.moDataadapter.Fill(tblForreturn);
                 
                 lsr = File.OpenText(tcExchMvmfile);
-                string lcdummyforHeader = lsr.ReadLine();
+                lsr.ReadLine();
                 string[] stRowvalues;
                 while (lsr.Peek() != -1)
                 {
@@ -130,16 +130,16 @@ namespace spanmargin
                         return false;
                     }
                     DataRow dr = tblForreturn.NewRow();
-                    double lichkprice = 0;
-                    if(double.TryParse(stRowvalues[0],out lichkprice))
+                    double lnParsedvalue = 0;
+                    if(double.TryParse(stRowvalues[0],out lnParsedvalue))
                         {
                         dr["EXERCISEPRICE"] = stRowvalues[0];
                     }
                     else
                     {
                         loVelmeRa.gcErrormessage = "Error While Reading Data for: " + tcExchangecode.Trim() +
-                            ", Exercise price is not a valid value: " + Convert.ToString(stRowvalues[1]) +
-                            ", has Exercise price: "+Convert.ToString(stRowvalues[0]);
+                            ", Exercise price is not a valid value: " + stRowvalues[1] +
+                            ", has Exercise price: "+stRowvalues[0];
                         if (loVelmeRa.gcConn.State == ConnectionState.Open)
                         {
                             loVelmeRa.gcConn.Close();
@@ -151,15 +151,15 @@ namespace spanmargin
                         return false;
                     }
                     dr["CUSTOM_FILE"] = stRowvalues[1];
-                    if (double.TryParse(stRowvalues[2], out lichkprice))
+                    if (double.TryParse(stRowvalues[2], out lnParsedvalue))
                     {
                         dr["EXPIRYDATE"] = Convert.ToDouble(stRowvalues[2]);
                     }
                     else
                     {
                         loVelmeRa.gcErrormessage = "Error While Reading Data for: " + tcExchangecode.Trim() +
-                            ", Expiry Date is not a valid value: " + Convert.ToString(stRowvalues[1]) +
-                            ", has Exercise price: " + Convert.ToString(stRowvalues[2]);
+                            ", Expiry Date is not a valid value: " + stRowvalues[1] +
+                            ", has Exercise price: " + stRowvalues[2];
                         if (loVelmeRa.gcConn.State == ConnectionState.Open)
                         {
                             loVelmeRa.gcConn.Close();
