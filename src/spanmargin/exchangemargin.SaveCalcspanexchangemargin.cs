@@ -37,8 +37,8 @@ namespace spanmargin
             {
                 String lcSql = String.Empty;
                 String lcRowentryerrormessage = String.Empty;
-                OracleCommand lcCmd = loVelmeRa.gcConn.CreateCommand();
-                OracleTransaction lctransaction = null;
+                OracleCommand loCmd = loVelmeRa.gcConn.CreateCommand();
+                OracleTransaction loTransaction = null;
                 StreamReader lostreamreader = null;
                 try
                 {
@@ -519,60 +519,60 @@ namespace spanmargin
                                             List<Double> lnsavenbenvalueben = new List<Double>();
                                             List<int> lnsavensetnumberben = new List<int>();
 
-                                            lcCmd.CommandType = CommandType.Text;
-                                            lctransaction = loVelmeRa.gcConn.BeginTransaction();
-                                            lcCmd.Transaction = lctransaction;
+                                            loCmd.CommandType = CommandType.Text;
+                                            loTransaction = loVelmeRa.gcConn.BeginTransaction();
+                                            loCmd.Transaction = loTransaction;
                                             String lcMarginsource = ResourceStringTable.ReadString(171268);
-                                            lcCmd.CommandText = ResourceStringTable.ReadString(2122439);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2122536);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2122672) + lcMarginsource + ResourceStringTable.ReadString(2122697);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2122672) + lcMarginsource + ResourceStringTable.ReadString(2122790);
-                                            lcCmd.Parameters.Clear();
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), lnLastsetno);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122922), tnVallan);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122941), tcBooktypecode);
-                                            lcCmd.ExecuteNonQuery();
+                                            loCmd.CommandText = ResourceStringTable.ReadString(2122439);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2122536);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2122672) + lcMarginsource + ResourceStringTable.ReadString(2122697);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2122672) + lcMarginsource + ResourceStringTable.ReadString(2122790);
+                                            loCmd.Parameters.Clear();
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), lnLastsetno);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122922), tnVallan);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122941), tcBooktypecode);
+                                            loCmd.ExecuteNonQuery();
 
-                                            lcCmd.CommandText = ResourceStringTable.ReadString(2122960);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2123057);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2122672) + lcMarginsource + ResourceStringTable.ReadString(2123162);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2123237) + lcMarginsource + ResourceStringTable.ReadString(2123308);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2123351);
-                                            lcCmd.Parameters.Clear();
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), lnLastsetno);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122922), tnVallan);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122941), tcBooktypecode);
-                                            lcCmd.ExecuteNonQuery();
+                                            loCmd.CommandText = ResourceStringTable.ReadString(2122960);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2123057);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2122672) + lcMarginsource + ResourceStringTable.ReadString(2123162);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2123237) + lcMarginsource + ResourceStringTable.ReadString(2123308);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2123351);
+                                            loCmd.Parameters.Clear();
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), lnLastsetno);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122922), tnVallan);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122941), tcBooktypecode);
+                                            loCmd.ExecuteNonQuery();
 
-                                            lcCmd.CommandText = ResourceStringTable.ReadString(2123428);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2123537);
-                                            lcCmd.Parameters.Clear();
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), tdTransactiondate);
-                                            lcCmd.ExecuteNonQuery();
+                                            loCmd.CommandText = ResourceStringTable.ReadString(2123428);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2123537);
+                                            loCmd.Parameters.Clear();
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), tdTransactiondate);
+                                            loCmd.ExecuteNonQuery();
 
-                                            lcCmd.CommandText = ResourceStringTable.ReadString(2123638);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2123782);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2123944);
-                                            lcCmd.Parameters.Clear();
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), tdTransactiondate);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122922), loVelmeRa.gnFinancialyear);
-                                            lcCmd.ExecuteNonQuery();
+                                            loCmd.CommandText = ResourceStringTable.ReadString(2123638);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2123782);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2123944);
+                                            loCmd.Parameters.Clear();
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), tdTransactiondate);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122922), loVelmeRa.gnFinancialyear);
+                                            loCmd.ExecuteNonQuery();
 
-                                            lcCmd.CommandText = ResourceStringTable.ReadString(2124035);
-                                            lcCmd.CommandText += ResourceStringTable.ReadString(2124156);
-                                            lcCmd.Parameters.Clear();
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
-                                            lcCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), tdTransactiondate);
-                                            lcCmd.ExecuteNonQuery();
+                                            loCmd.CommandText = ResourceStringTable.ReadString(2124035);
+                                            loCmd.CommandText += ResourceStringTable.ReadString(2124156);
+                                            loCmd.Parameters.Clear();
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667952), loVelmeRa.gcFirmnumber);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(1667971), tcExchangecode);
+                                            loCmd.Parameters.Add(ResourceStringTable.ReadString(2122903), tdTransactiondate);
+                                            loCmd.ExecuteNonQuery();
 
                                             List<String> lcsavecfirmnumbertr = new List<String>();
                                             List<Double> lnsavenbuyvaluetr = new List<Double>();
@@ -813,23 +813,23 @@ namespace spanmargin
                                                 lcSql += ResourceStringTable.ReadString(2124807);
                                                 lcSql += ResourceStringTable.ReadString(2124957);
                                                 lcSql += ResourceStringTable.ReadString(2124972) + tcExchangecode + ResourceStringTable.ReadString(2125007);
-                                                lcCmd.CommandText = lcSql;
-                                                lcCmd.CommandType = CommandType.Text;
-                                                lcCmd.BindByName = true;
-                                                lcCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumberben.Count);
+                                                loCmd.CommandText = lcSql;
+                                                loCmd.CommandType = CommandType.Text;
+                                                loCmd.BindByName = true;
+                                                loCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumberben.Count);
                                                 OracleParameter Oraclenbenvalue = new OracleParameter(ResourceStringTable.ReadString(2125126), OracleDbType.Double, 1, ParameterDirection.Input);
                                                 Oraclecfirmnumber.Value = lcsavecfirmnumberben.ToArray();
                                                 Oraclecclicode.Value = lcsaveclicodeben.ToArray();
                                                 Oracledtrandate.Value = ldsavedtrandateben.ToArray();
                                                 Oraclenbenvalue.Value = lnsavenbenvalueben.ToArray();
                                                 Oraclensetnumber.Value = lnsavensetnumberben.ToArray();
-                                                lcCmd.Parameters.Clear();
-                                                lcCmd.Parameters.Add(Oraclecfirmnumber);
-                                                lcCmd.Parameters.Add(Oraclecclicode);
-                                                lcCmd.Parameters.Add(Oracledtrandate);
-                                                lcCmd.Parameters.Add(Oraclenbenvalue);
-                                                lcCmd.Parameters.Add(Oraclensetnumber);
-                                                lcCmd.ExecuteNonQuery();
+                                                loCmd.Parameters.Clear();
+                                                loCmd.Parameters.Add(Oraclecfirmnumber);
+                                                loCmd.Parameters.Add(Oraclecclicode);
+                                                loCmd.Parameters.Add(Oracledtrandate);
+                                                loCmd.Parameters.Add(Oraclenbenvalue);
+                                                loCmd.Parameters.Add(Oraclensetnumber);
+                                                loCmd.ExecuteNonQuery();
                                             }
 
                                             OracleParameter Oraclenbenmargin = new OracleParameter(ResourceStringTable.ReadString(2125155), OracleDbType.Double, 1, ParameterDirection.Input);
@@ -841,10 +841,10 @@ namespace spanmargin
                                                 lcSql += ResourceStringTable.ReadString(2125409);
                                                 lcSql += ResourceStringTable.ReadString(2125547);
                                                 lcSql = lcSql + ResourceStringTable.ReadString(2125753) + loVelmeRa.gnFinancialyear + ResourceStringTable.ReadString(17334);
-                                                lcCmd.CommandText = lcSql;
-                                                lcCmd.CommandType = CommandType.Text;
-                                                lcCmd.BindByName = true;
-                                                lcCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumber.Count);
+                                                loCmd.CommandText = lcSql;
+                                                loCmd.CommandType = CommandType.Text;
+                                                loCmd.BindByName = true;
+                                                loCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumber.Count);
                                                 OracleParameter Oraclenspanvalue = new OracleParameter(ResourceStringTable.ReadString(2125866), OracleDbType.Double, 1, ParameterDirection.Input);
                                                 OracleParameter Oraclenexposurevalue = new OracleParameter(ResourceStringTable.ReadString(2125893), OracleDbType.Double, 1, ParameterDirection.Input);
                                                 OracleParameter Oraclentotalvalue = new OracleParameter(ResourceStringTable.ReadString(2125918), OracleDbType.Double, 1, ParameterDirection.Input);
@@ -859,18 +859,18 @@ namespace spanmargin
                                                 Oraclenbenmargin.Value = lnsavenbenvalue.ToArray();
                                                 Oraclentotalvalue.Value = lnsaventotalvalue.ToArray();
                                                 Oraclenexposuretotal.Value = lnsavenexposuretotal.ToArray();
-                                                lcCmd.Parameters.Clear();
-                                                lcCmd.Parameters.Add(Oraclecfirmnumber);
-                                                lcCmd.Parameters.Add(Oraclecexchangecode);
-                                                lcCmd.Parameters.Add(Oraclecclicode);
-                                                lcCmd.Parameters.Add(Oracledtrandate);
-                                                lcCmd.Parameters.Add(Oraclenspanvalue);
-                                                lcCmd.Parameters.Add(Oraclenexposurevalue);
-                                                lcCmd.Parameters.Add(Oraclensetnumber);
-                                                lcCmd.Parameters.Add(Oraclenbenmargin);
-                                                lcCmd.Parameters.Add(Oraclentotalvalue);
-                                                lcCmd.Parameters.Add(Oraclenexposuretotal);
-                                                lcCmd.ExecuteNonQuery();
+                                                loCmd.Parameters.Clear();
+                                                loCmd.Parameters.Add(Oraclecfirmnumber);
+                                                loCmd.Parameters.Add(Oraclecexchangecode);
+                                                loCmd.Parameters.Add(Oraclecclicode);
+                                                loCmd.Parameters.Add(Oracledtrandate);
+                                                loCmd.Parameters.Add(Oraclenspanvalue);
+                                                loCmd.Parameters.Add(Oraclenexposurevalue);
+                                                loCmd.Parameters.Add(Oraclensetnumber);
+                                                loCmd.Parameters.Add(Oraclenbenmargin);
+                                                loCmd.Parameters.Add(Oraclentotalvalue);
+                                                loCmd.Parameters.Add(Oraclenexposuretotal);
+                                                loCmd.ExecuteNonQuery();
                                             }
 
                                             if (lcsavecfirmnumbersc.Count != 0)
@@ -879,10 +879,10 @@ namespace spanmargin
                                                 lcSql = ResourceStringTable.ReadString(2125994);
                                                 lcSql += ResourceStringTable.ReadString(2126039);
                                                 lcSql += ResourceStringTable.ReadString(2126203);
-                                                lcCmd.CommandText = lcSql;
-                                                lcCmd.CommandType = CommandType.Text;
-                                                lcCmd.BindByName = true;
-                                                lcCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumbersc.Count);
+                                                loCmd.CommandText = lcSql;
+                                                loCmd.CommandType = CommandType.Text;
+                                                loCmd.BindByName = true;
+                                                loCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumbersc.Count);
                                                 OracleParameter Oraclecscripcode = new OracleParameter(ResourceStringTable.ReadString(1928264), OracleDbType.Char, 10, ParameterDirection.Input);
                                                 OracleParameter Oraclecisincode = new OracleParameter(ResourceStringTable.ReadString(2126427), OracleDbType.Char, 12, ParameterDirection.Input);
                                                 OracleParameter Oraclenspanvaluesc = new OracleParameter(ResourceStringTable.ReadString(2125866), OracleDbType.Double, 1, ParameterDirection.Input);
@@ -895,16 +895,16 @@ namespace spanmargin
                                                 Oraclenspanvaluesc.Value = lnsavenspanvaluesc.ToArray();
                                                 Oraclenexposurevaluesc.Value = lnsavenexposurevaluesc.ToArray();
                                                 Oraclecisincode.Value = lcsavecisincodesc.ToArray();
-                                                lcCmd.Parameters.Clear();
-                                                lcCmd.Parameters.Add(Oraclecfirmnumber);
-                                                lcCmd.Parameters.Add(Oraclecexchangecode);
-                                                lcCmd.Parameters.Add(Oraclecclicode);
-                                                lcCmd.Parameters.Add(Oraclecscripcode);
-                                                lcCmd.Parameters.Add(Oracledtrandate);
-                                                lcCmd.Parameters.Add(Oraclenspanvaluesc);
-                                                lcCmd.Parameters.Add(Oraclenexposurevaluesc);
-                                                lcCmd.Parameters.Add(Oraclecisincode);
-                                                lcCmd.ExecuteNonQuery();
+                                                loCmd.Parameters.Clear();
+                                                loCmd.Parameters.Add(Oraclecfirmnumber);
+                                                loCmd.Parameters.Add(Oraclecexchangecode);
+                                                loCmd.Parameters.Add(Oraclecclicode);
+                                                loCmd.Parameters.Add(Oraclecscripcode);
+                                                loCmd.Parameters.Add(Oracledtrandate);
+                                                loCmd.Parameters.Add(Oraclenspanvaluesc);
+                                                loCmd.Parameters.Add(Oraclenexposurevaluesc);
+                                                loCmd.Parameters.Add(Oraclecisincode);
+                                                loCmd.ExecuteNonQuery();
                                             }
 
                                             OracleParameter Oraclenbuyvalue = new OracleParameter(ResourceStringTable.ReadString(1948073), OracleDbType.Double, 1, ParameterDirection.Input);
@@ -929,10 +929,10 @@ namespace spanmargin
                                                 lcSql += ResourceStringTable.ReadString(1948925);
                                                 lcSql += ResourceStringTable.ReadString(2126755);
                                                 lcSql += ResourceStringTable.ReadString(2126963);
-                                                lcCmd.CommandText = lcSql;
-                                                lcCmd.CommandType = CommandType.Text;
-                                                lcCmd.BindByName = true;
-                                                lcCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumbertr.Count);
+                                                loCmd.CommandText = lcSql;
+                                                loCmd.CommandType = CommandType.Text;
+                                                loCmd.BindByName = true;
+                                                loCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumbertr.Count);
                                                 Oraclecfirmnumber.Value = lcsavecfirmnumbertr.ToArray();
                                                 Oraclenbuyvalue.Value = lnsavenbuyvaluetr.ToArray();
                                                 Oraclensellvalue.Value = lnsavensellvaluetr.ToArray();
@@ -950,25 +950,25 @@ namespace spanmargin
                                                 Oraclecmargintype.Value = lcsavecmargintypetr.ToArray();
                                                 Oraclecexchangememberid.Value = lcsavecexchangememberidtr.ToArray();
                                                 Oraclensetnumber.Value = lnsavensetnumbertr.ToArray();
-                                                lcCmd.Parameters.Clear();
-                                                lcCmd.Parameters.Add(Oraclecfirmnumber);
-                                                lcCmd.Parameters.Add(Oraclenbuyvalue);
-                                                lcCmd.Parameters.Add(Oraclensellvalue);
-                                                lcCmd.Parameters.Add(Oraclecexchangecode);
-                                                lcCmd.Parameters.Add(Oraclenvallan);
-                                                lcCmd.Parameters.Add(Oraclecbooktypecode);
-                                                lcCmd.Parameters.Add(Oracledsettlementdate);
-                                                lcCmd.Parameters.Add(Oraclecmarginhead);
-                                                lcCmd.Parameters.Add(Oraclecclicode);
-                                                lcCmd.Parameters.Add(Oraclenmultiplier);
-                                                lcCmd.Parameters.Add(Oracleccurrency);
-                                                lcCmd.Parameters.Add(Oraclenmarginvalue);
-                                                lcCmd.Parameters.Add(Oraclenoriginalvalue);
-                                                lcCmd.Parameters.Add(Oraclecmarginsource);
-                                                lcCmd.Parameters.Add(Oraclecmargintype);
-                                                lcCmd.Parameters.Add(Oraclecexchangememberid);
-                                                lcCmd.Parameters.Add(Oraclensetnumber);
-                                                lcCmd.ExecuteNonQuery();
+                                                loCmd.Parameters.Clear();
+                                                loCmd.Parameters.Add(Oraclecfirmnumber);
+                                                loCmd.Parameters.Add(Oraclenbuyvalue);
+                                                loCmd.Parameters.Add(Oraclensellvalue);
+                                                loCmd.Parameters.Add(Oraclecexchangecode);
+                                                loCmd.Parameters.Add(Oraclenvallan);
+                                                loCmd.Parameters.Add(Oraclecbooktypecode);
+                                                loCmd.Parameters.Add(Oracledsettlementdate);
+                                                loCmd.Parameters.Add(Oraclecmarginhead);
+                                                loCmd.Parameters.Add(Oraclecclicode);
+                                                loCmd.Parameters.Add(Oraclenmultiplier);
+                                                loCmd.Parameters.Add(Oracleccurrency);
+                                                loCmd.Parameters.Add(Oraclenmarginvalue);
+                                                loCmd.Parameters.Add(Oraclenoriginalvalue);
+                                                loCmd.Parameters.Add(Oraclecmarginsource);
+                                                loCmd.Parameters.Add(Oraclecmargintype);
+                                                loCmd.Parameters.Add(Oraclecexchangememberid);
+                                                loCmd.Parameters.Add(Oraclensetnumber);
+                                                loCmd.ExecuteNonQuery();
                                             }
 
                                             if (lcsaveclicodest.Count != 0)
@@ -980,10 +980,10 @@ namespace spanmargin
                                                 lcSql += ResourceStringTable.ReadString(1948925);
                                                 lcSql += ResourceStringTable.ReadString(2126755);
                                                 lcSql += ResourceStringTable.ReadString(2126963);
-                                                lcCmd.CommandText = lcSql;
-                                                lcCmd.CommandType = CommandType.Text;
-                                                lcCmd.BindByName = true;
-                                                lcCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumberst.Count);
+                                                loCmd.CommandText = lcSql;
+                                                loCmd.CommandType = CommandType.Text;
+                                                loCmd.BindByName = true;
+                                                loCmd.ArrayBindCount = Convert.ToInt16(lcsavecfirmnumberst.Count);
                                                 Oraclecfirmnumber.Value = lcsavecfirmnumberst.ToArray();
                                                 Oraclenbuyvalue.Value = lnsavenbuyvaluest.ToArray();
                                                 Oraclensellvalue.Value = lnsavensellvaluest.ToArray();
@@ -1001,27 +1001,27 @@ namespace spanmargin
                                                 Oraclecmargintype.Value = lcsavecmargintypest.ToArray();
                                                 Oraclecexchangememberid.Value = lcsavecexchangememberidst.ToArray();
                                                 Oraclensetnumber.Value = lnsavensetnumberst.ToArray();
-                                                lcCmd.Parameters.Clear();
-                                                lcCmd.Parameters.Add(Oraclecfirmnumber);
-                                                lcCmd.Parameters.Add(Oraclenbuyvalue);
-                                                lcCmd.Parameters.Add(Oraclensellvalue);
-                                                lcCmd.Parameters.Add(Oraclecexchangecode);
-                                                lcCmd.Parameters.Add(Oraclenvallan);
-                                                lcCmd.Parameters.Add(Oraclecbooktypecode);
-                                                lcCmd.Parameters.Add(Oracledsettlementdate);
-                                                lcCmd.Parameters.Add(Oraclecmarginhead);
-                                                lcCmd.Parameters.Add(Oraclecclicode);
-                                                lcCmd.Parameters.Add(Oraclenmultiplier);
-                                                lcCmd.Parameters.Add(Oracleccurrency);
-                                                lcCmd.Parameters.Add(Oraclenmarginvalue);
-                                                lcCmd.Parameters.Add(Oraclenoriginalvalue);
-                                                lcCmd.Parameters.Add(Oraclecmarginsource);
-                                                lcCmd.Parameters.Add(Oraclecmargintype);
-                                                lcCmd.Parameters.Add(Oraclecexchangememberid);
-                                                lcCmd.Parameters.Add(Oraclensetnumber);
-                                                lcCmd.ExecuteNonQuery();
+                                                loCmd.Parameters.Clear();
+                                                loCmd.Parameters.Add(Oraclecfirmnumber);
+                                                loCmd.Parameters.Add(Oraclenbuyvalue);
+                                                loCmd.Parameters.Add(Oraclensellvalue);
+                                                loCmd.Parameters.Add(Oraclecexchangecode);
+                                                loCmd.Parameters.Add(Oraclenvallan);
+                                                loCmd.Parameters.Add(Oraclecbooktypecode);
+                                                loCmd.Parameters.Add(Oracledsettlementdate);
+                                                loCmd.Parameters.Add(Oraclecmarginhead);
+                                                loCmd.Parameters.Add(Oraclecclicode);
+                                                loCmd.Parameters.Add(Oraclenmultiplier);
+                                                loCmd.Parameters.Add(Oracleccurrency);
+                                                loCmd.Parameters.Add(Oraclenmarginvalue);
+                                                loCmd.Parameters.Add(Oraclenoriginalvalue);
+                                                loCmd.Parameters.Add(Oraclecmarginsource);
+                                                loCmd.Parameters.Add(Oraclecmargintype);
+                                                loCmd.Parameters.Add(Oraclecexchangememberid);
+                                                loCmd.Parameters.Add(Oraclensetnumber);
+                                                loCmd.ExecuteNonQuery();
                                             }
-                                            lctransaction.Commit();
+                                            loTransaction.Commit();
                                             tblSpantobelevied = ldtblspantobelevied;
                                             tblCollateralused = ldtblcollateral;
                                             return true;
@@ -1044,8 +1044,8 @@ namespace spanmargin
                     loVelmeRa.WriteToErrorLog("caltradingapprovsal", e.StackTrace, loVelmeRa.gcErrormessage, loVelmeRa.gcFirmnumber, loVelmeRa.gcUserid, lcSql + "  " + lcRowentryerrormessage);                       
                     if (lostreamreader != null)
                         lostreamreader.Close();
-                    if (lctransaction != null)
-                        lctransaction.Rollback();
+                    if (loTransaction != null)
+                        loTransaction.Rollback();
                     if (((System.Data.Common.DbConnection)loVelmeRa.gcConn).State == System.Data.ConnectionState.Open)
                     {
                         ((System.Data.Common.DbConnection)loVelmeRa.gcConn).Close();
