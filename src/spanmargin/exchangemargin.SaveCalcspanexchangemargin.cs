@@ -158,8 +158,8 @@ namespace spanmargin
                                         ldtblclientmst.PrimaryKey = new DataColumn[] { ldtblclientmst.Columns["cclicode"] };
                                         DataTable ldtblcustinitial = null;
                                         ldtblcustinitial = new DataTable();
-                                        tranpluspos.tranposplus myplusplus = new tranpluspos.tranposplus();
-                                        Int32 vargin = 7;
+                                        tranpluspos.tranposplus loTranpos = new tranpluspos.tranposplus();
+                                        Int32 lnAngleselection = 7;
                                         String lcmargincodesorclient = String.Empty;
                                         String lcmarginitem = String.Empty;
                                         String lcmarginscrip = String.Empty;
@@ -167,7 +167,7 @@ namespace spanmargin
                                         String lcmargincodesorclients = String.Empty;
                                         String lcmargincodessorclient = String.Empty;
                                         String lcmargincodessorclientisincode = String.Empty;
-                                        ldtblcustinitial = myplusplus.cashplusfonetoutstandingposition(vargin, lcmargincodesorclient, lcmarginitem, lcmarginscrip, lcmarginisincode, lcmargincodesorclients, lcmargincodessorclient, lcmargincodessorclientisincode, ResourceStringTable.ReadString(2111080) + tcExchangecode + ResourceStringTable.ReadString(2111127) + tcBooktypecode + ResourceStringTable.ReadString(2111172) + tnVallan.ToString() + ResourceStringTable.ReadString(13298), loVelmeRa, "", true);
+                                        ldtblcustinitial = loTranpos.cashplusfonetoutstandingposition(lnAngleselection, lcmargincodesorclient, lcmarginitem, lcmarginscrip, lcmarginisincode, lcmargincodesorclients, lcmargincodessorclient, lcmargincodessorclientisincode, ResourceStringTable.ReadString(2111080) + tcExchangecode + ResourceStringTable.ReadString(2111127) + tcBooktypecode + ResourceStringTable.ReadString(2111172) + tnVallan.ToString() + ResourceStringTable.ReadString(13298), loVelmeRa, "", true);
                                         if (loVelmeRa.gcErrormessage.Substring(0, 2) != "No")
                                         {
                                             if (((System.Data.Common.DbConnection)loVelmeRa.gcConn).State == System.Data.ConnectionState.Open)
@@ -252,23 +252,23 @@ namespace spanmargin
                                                 DataRow ldrExisting = ldtblclientmargin.Rows.Find(lcClicode);
                                                 if (ldrExisting == null)
                                                 {
-                                                    DataRow ln_Row = ldtblclientmst.Rows.Find(lcClicode);
-                                                    if (ln_Row != null)
+                                                    DataRow ldrClient = ldtblclientmst.Rows.Find(lcClicode);
+                                                    if (ldrClient != null)
                                                     {
-                                                        Double lnExposureabs = Convert.ToString(ln_Row[ResourceStringTable.ReadString(2111905)]) == ResourceStringTable.ReadString(169634) ? Math.Abs(Convert.ToDouble(ldtblclientspan.Rows[lnI][ResourceStringTable.ReadString(2109369)])) : 0;
+                                                        Double lnExposureabs = Convert.ToString(ldrClient[ResourceStringTable.ReadString(2111905)]) == ResourceStringTable.ReadString(169634) ? Math.Abs(Convert.ToDouble(ldtblclientspan.Rows[lnI][ResourceStringTable.ReadString(2109369)])) : 0;
                                                         Double lnSpanvalue = Convert.ToDouble(ldtblclientspan.Rows[lnI][ResourceStringTable.ReadString(2109435)]);
-                                                        Double lnExtravalue = Convert.ToString(ln_Row[ResourceStringTable.ReadString(2111967)]) == ResourceStringTable.ReadString(169634) ? lnSpanvalue * tnExtramargin / 100 : 0;
+                                                        Double lnExtravalue = Convert.ToString(ldrClient[ResourceStringTable.ReadString(2111967)]) == ResourceStringTable.ReadString(169634) ? lnSpanvalue * tnExtramargin / 100 : 0;
                                                         DataRow ldrNew = ldtblclientmargin.NewRow();
                                                         ldrNew[ResourceStringTable.ReadString(169592)] = tcExchangecode;
-                                                        ldrNew[ResourceStringTable.ReadString(171164)] = ln_Row[ResourceStringTable.ReadString(171164)];
+                                                        ldrNew[ResourceStringTable.ReadString(171164)] = ldrClient[ResourceStringTable.ReadString(171164)];
                                                         ldrNew[ResourceStringTable.ReadString(2111940)] = lnSpanvalue + lnExtravalue + lnExposureabs;
                                                         ldrNew[ResourceStringTable.ReadString(2111988)] = tdTransactiondate;
                                                         ldrNew[ResourceStringTable.ReadString(2112021)] = 0;
                                                         ldrNew[ResourceStringTable.ReadString(2112048)] = 0;
-                                                        ldrNew[ResourceStringTable.ReadString(286051)] = ln_Row[ResourceStringTable.ReadString(286051)];
+                                                        ldrNew[ResourceStringTable.ReadString(286051)] = ldrClient[ResourceStringTable.ReadString(286051)];
                                                         ldrNew[ResourceStringTable.ReadString(285743)] = 0;
                                                         ldtblclientmargin.Rows.Add(ldrNew);
-                                                        DataRow[] ldt_row = ldtblcustinitial.Select(ResourceStringTable.ReadString(171122) + Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]) + ResourceStringTable.ReadString(386));
+                                                        DataRow[] ldt_row = ldtblcustinitial.Select(ResourceStringTable.ReadString(171122) + Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]) + ResourceStringTable.ReadString(386));
                                                         if (ldt_row.Length != 0)
                                                         {
                                                             Double TotBT = 0;
@@ -283,7 +283,7 @@ namespace spanmargin
                                                                 ldrNew = ldtblspantobelevied.NewRow();
                                                                 ldrNew[ResourceStringTable.ReadString(2112084)] = loVelmeRa.gcFirmnumber;
                                                                 ldrNew[ResourceStringTable.ReadString(169592)] = tcExchangecode;
-                                                                ldrNew[ResourceStringTable.ReadString(171164)] = ln_Row[ResourceStringTable.ReadString(171164)];
+                                                                ldrNew[ResourceStringTable.ReadString(171164)] = ldrClient[ResourceStringTable.ReadString(171164)];
                                                                 ldrNew[ResourceStringTable.ReadString(171913)] = tdTransactiondate;
                                                                 ldrNew[ResourceStringTable.ReadString(2109435)] = (lnSpanvalue + lnExtravalue) * lnWeight / lnDivisor;
                                                                 ldrNew[ResourceStringTable.ReadString(2109369)] = lnExposureabs != 0 ? lnExposureabs * lnWeight / lnDivisor : 0;
@@ -294,7 +294,7 @@ namespace spanmargin
                                                                 ldtblspantobelevied.Rows.Add(ldrNew);
                                                                 lcsavecfirmnumber.Add(loVelmeRa.gcFirmnumber);
                                                                 lcsavecexchangecode.Add(tcExchangecode);
-                                                                lcsaveclicode.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]));
+                                                                lcsaveclicode.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]));
                                                                 ldsavedtrandate.Add(tdTransactiondate);
                                                                 lnsavenspanvalue.Add(Convert.ToDouble(ldrNew[ResourceStringTable.ReadString(2109435)]));
                                                                 lnsavenexposurevalue.Add(Convert.ToDouble(ldrNew[ResourceStringTable.ReadString(2109369)]));
@@ -309,7 +309,7 @@ namespace spanmargin
                                                             ldrNew = ldtblspantobelevied.NewRow();
                                                             ldrNew[ResourceStringTable.ReadString(2112084)] = loVelmeRa.gcFirmnumber;
                                                             ldrNew[ResourceStringTable.ReadString(169592)] = tcExchangecode;
-                                                            ldrNew[ResourceStringTable.ReadString(171164)] = ln_Row[ResourceStringTable.ReadString(171164)];
+                                                            ldrNew[ResourceStringTable.ReadString(171164)] = ldrClient[ResourceStringTable.ReadString(171164)];
                                                             ldrNew[ResourceStringTable.ReadString(171913)] = tdTransactiondate;
                                                             ldrNew[ResourceStringTable.ReadString(2109435)] = lnSpanvalue + lnExtravalue;
                                                             ldrNew[ResourceStringTable.ReadString(2109369)] = lnExposureabs;
@@ -320,7 +320,7 @@ namespace spanmargin
                                                             ldtblspantobelevied.Rows.Add(ldrNew);
                                                             lcsavecfirmnumber.Add(loVelmeRa.gcFirmnumber);
                                                             lcsavecexchangecode.Add(tcExchangecode);
-                                                            lcsaveclicode.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]));
+                                                            lcsaveclicode.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]));
                                                             ldsavedtrandate.Add(tdTransactiondate);
                                                             lnsavenspanvalue.Add(Convert.ToDouble(ldrNew[ResourceStringTable.ReadString(2109435)]));
                                                             lnsavenexposurevalue.Add(Convert.ToDouble(ldrNew[ResourceStringTable.ReadString(2109369)]));
@@ -612,15 +612,15 @@ namespace spanmargin
 
                                             for (int lnJ = 0; lnJ <= ldtblclientmargin.Rows.Count - 1; lnJ++)
                                             {
-                                                DataRow ln_Row = ldtblclientmst.Rows.Find(ldtblclientmargin.Rows[lnJ][ResourceStringTable.ReadString(171164)]);
-                                                if(ln_Row!=null)
+                                                DataRow ldrClient = ldtblclientmst.Rows.Find(ldtblclientmargin.Rows[lnJ][ResourceStringTable.ReadString(171164)]);
+                                                if(ldrClient!=null)
                                                 {
-                                                    if(Convert.ToString(ln_Row[ResourceStringTable.ReadString(2124294)])==ResourceStringTable.ReadString(169634))
+                                                    if(Convert.ToString(ldrClient[ResourceStringTable.ReadString(2124294)])==ResourceStringTable.ReadString(169634))
                                                     {
                                                         Double lnnetbenval = Convert.ToDouble(ldtblclientmargin.Rows[lnJ][ResourceStringTable.ReadString(2111940)]) - Convert.ToDouble(ldtblclientmargin.Rows[lnJ][ResourceStringTable.ReadString(2112048)]);
                                                         if (tnBenmargincredit == 1)
                                                         {
-                                                            if(Convert.ToString(ln_Row[ResourceStringTable.ReadString(2112223)])!=ResourceStringTable.ReadString(169634))
+                                                            if(Convert.ToString(ldrClient[ResourceStringTable.ReadString(2112223)])!=ResourceStringTable.ReadString(169634))
                                                             {
                                                                 DataRow ldr_row = ldtblcollateral.Rows.Find(ldtblclientmargin.Rows[lnJ][ResourceStringTable.ReadString(171164)]);
                                                                 if(ldr_row!=null)
@@ -649,7 +649,7 @@ namespace spanmargin
                                                         }
                                                         if (lnnetbenval>0)
                                                         {
-                                                            DataRow[] ldt_row = ldtblcustinitial.Select(ResourceStringTable.ReadString(171122) + Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]) + ResourceStringTable.ReadString(386));
+                                                            DataRow[] ldt_row = ldtblcustinitial.Select(ResourceStringTable.ReadString(171122) + Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]) + ResourceStringTable.ReadString(386));
                                                             if (ldt_row.Length != 0)
                                                             {
                                                                 Double TotBT = 0;
@@ -669,22 +669,22 @@ namespace spanmargin
                                                                         lnvaluesettled = lnnetbenval / ldt_row.Length;
                                                                     }
 
-                                                                    Double mymultiply = 0;
+                                                                    Double lnMultiplier = 0;
                                                                     if (lnvaluesettled <= 99999.99)
                                                                     {
-                                                                        mymultiply = 1;
+                                                                        lnMultiplier = 1;
                                                                     }
                                                                     else if (lnvaluesettled <= 9999999.99)
                                                                     {
                                                                         lnvaluesettled = lnvaluesettled / 100;
                                                                         lnvaluesettled = Math.Round(lnvaluesettled, 4);
-                                                                        mymultiply = 100;
+                                                                        lnMultiplier = 100;
                                                                     }
                                                                     else
                                                                     {
                                                                         lnvaluesettled = lnvaluesettled / 10000;
                                                                         lnvaluesettled = Math.Round(lnvaluesettled, 4);
-                                                                        mymultiply = 10000;
+                                                                        lnMultiplier = 10000;
                                                                     }
 
                                                                     DataTable lodtblexchange = new DataTable();
@@ -703,14 +703,14 @@ namespace spanmargin
                                                                     lnsavenvallantr.Add(tnVallan);
                                                                     ldsavedtrandatetr.Add(tdTransactiondate);
                                                                     lcsavecmarginheadtr.Add(ResourceStringTable.ReadString(2124720));
-                                                                    lcsaveclicodetr.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]));
-                                                                    lnsavenmultipliertr.Add(mymultiply);
+                                                                    lcsaveclicodetr.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]));
+                                                                    lnsavenmultipliertr.Add(lnMultiplier);
                                                                     lcsaveccurrencytr.Add(ResourceStringTable.ReadString(572227));
                                                                     lnsavenmarginvaluetr.Add(lnvaluesettled);
                                                                     lnsavenoriginalvaluetr.Add(lnvaluesettled);
                                                                     lcsavecmarginsourcetr.Add(ResourceStringTable.ReadString(171268));
                                                                     lcsavecmargintypetr.Add(ResourceStringTable.ReadString(171318));
-                                                                    lcsavecexchangememberidtr.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(294136)]));
+                                                                    lcsavecexchangememberidtr.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(294136)]));
                                                                     lnsavensetnumbertr.Add(lnSetnumber);
 
                                                                     lcsavecfirmnumberst.Add(loVelmeRa.gcFirmnumber);
@@ -721,36 +721,36 @@ namespace spanmargin
                                                                     lnsavenvallanst.Add(lnLastsetno);
                                                                     ldsavedtrandatest.Add(ldtLaststlmtdate);
                                                                     lcsavecmarginheadst.Add(ResourceStringTable.ReadString(2124720));
-                                                                    lcsaveclicodest.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]));
-                                                                    lnsavenmultiplierst.Add(mymultiply);
+                                                                    lcsaveclicodest.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]));
+                                                                    lnsavenmultiplierst.Add(lnMultiplier);
                                                                     lcsaveccurrencyst.Add(ResourceStringTable.ReadString(1673308));
                                                                     lnsavenmarginvaluest.Add(lnvaluesettled);
                                                                     lnsavenoriginalvaluest.Add(lnvaluesettled);
                                                                     lcsavecmarginsourcest.Add(ResourceStringTable.ReadString(171268));
                                                                     lcsavecmargintypest.Add(ResourceStringTable.ReadString(171318));
-                                                                    lcsavecexchangememberidst.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(294136)]));
+                                                                    lcsavecexchangememberidst.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(294136)]));
                                                                     lnsavensetnumberst.Add(lnSetnumber);
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 Double lnvaluesettled = lnnetbenval;
-                                                                Double mymultiply = 0;
+                                                                Double lnMultiplier = 0;
                                                                 if (lnvaluesettled <= 99999.99)
                                                                 {
-                                                                    mymultiply = 1;
+                                                                    lnMultiplier = 1;
                                                                 }
                                                                 else if (lnvaluesettled <= 9999999.99)
                                                                 {
                                                                     lnvaluesettled = lnvaluesettled / 100;
                                                                     lnvaluesettled = Math.Round(lnvaluesettled, 4);
-                                                                    mymultiply = 100;
+                                                                    lnMultiplier = 100;
                                                                 }
                                                                 else
                                                                 {
                                                                     lnvaluesettled = lnvaluesettled / 10000;
                                                                     lnvaluesettled = Math.Round(lnvaluesettled, 4);
-                                                                    mymultiply = 10000;
+                                                                    lnMultiplier = 10000;
                                                                 }
 
                                                                 DataTable lodtblexchange = new DataTable();
@@ -768,14 +768,14 @@ namespace spanmargin
                                                                 lnsavenvallantr.Add(tnVallan);
                                                                 ldsavedtrandatetr.Add(tdTransactiondate);
                                                                 lcsavecmarginheadtr.Add(ResourceStringTable.ReadString(2124720));
-                                                                lcsaveclicodetr.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]));
-                                                                lnsavenmultipliertr.Add(mymultiply);
+                                                                lcsaveclicodetr.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]));
+                                                                lnsavenmultipliertr.Add(lnMultiplier);
                                                                 lcsaveccurrencytr.Add(ResourceStringTable.ReadString(572227));
                                                                 lnsavenmarginvaluetr.Add(lnvaluesettled);
                                                                 lnsavenoriginalvaluetr.Add(lnvaluesettled);
                                                                 lcsavecmarginsourcetr.Add(ResourceStringTable.ReadString(171268));
                                                                 lcsavecmargintypetr.Add(ResourceStringTable.ReadString(171318));
-                                                                lcsavecexchangememberidtr.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(294136)]));
+                                                                lcsavecexchangememberidtr.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(294136)]));
                                                                 lnsavensetnumbertr.Add(0);
 
                                                                 lcsavecfirmnumberst.Add(loVelmeRa.gcFirmnumber);
@@ -786,14 +786,14 @@ namespace spanmargin
                                                                 lnsavenvallanst.Add(lnLastsetno);
                                                                 ldsavedtrandatest.Add(ldtLaststlmtdate);
                                                                 lcsavecmarginheadst.Add(ResourceStringTable.ReadString(2124720));
-                                                                lcsaveclicodest.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(171164)]));
-                                                                lnsavenmultiplierst.Add(mymultiply);
+                                                                lcsaveclicodest.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(171164)]));
+                                                                lnsavenmultiplierst.Add(lnMultiplier);
                                                                 lcsaveccurrencyst.Add(ResourceStringTable.ReadString(1673308));
                                                                 lnsavenmarginvaluest.Add(lnvaluesettled);
                                                                 lnsavenoriginalvaluest.Add(lnvaluesettled);
                                                                 lcsavecmarginsourcest.Add(ResourceStringTable.ReadString(171268));
                                                                 lcsavecmargintypest.Add(ResourceStringTable.ReadString(171318));
-                                                                lcsavecexchangememberidst.Add(Convert.ToString(ln_Row[ResourceStringTable.ReadString(294136)]));
+                                                                lcsavecexchangememberidst.Add(Convert.ToString(ldrClient[ResourceStringTable.ReadString(294136)]));
                                                                 lnsavensetnumberst.Add(0);
                                                             }
                                                         }
@@ -1034,13 +1034,13 @@ namespace spanmargin
                 }
                 catch (Exception e)
                 {
-                    Int32 ErrorCode = 0;
+                    Int32 lnLinenumber = 0;
                     if (Regex.IsMatch(e.StackTrace, "(Line )([0-9]*?)"))
                     {
                         if (Regex.Match(e.StackTrace, "(Line )([0-9]*?)").Index > 0)
-                            ErrorCode = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf("Line", 0) + 5)));
+                            lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf("Line", 0) + 5)));
                     }
-                    loVelmeRa.gcErrormessage = "Error:" + e.Message + Environment.NewLine + "...Function Name : " + MethodBase.GetCurrentMethod().Name + "...Error Code : " + ErrorCode;
+                    loVelmeRa.gcErrormessage = "Error:" + e.Message + Environment.NewLine + "...Function Name : " + MethodBase.GetCurrentMethod().Name + "...Error Code : " + lnLinenumber;
                     loVelmeRa.WriteToErrorLog("caltradingapprovsal", e.StackTrace, loVelmeRa.gcErrormessage, loVelmeRa.gcFirmnumber, loVelmeRa.gcUserid, lcSql + "  " + lcRowentryerrormessage);                       
                     if (lostreamreader != null)
                         lostreamreader.Close();
