@@ -22,8 +22,7 @@ namespace globalreports
                 if (loVelmera.gcConn.State != ConnectionState.Open)
                 {
                     loVelmera.gcErrormessage = ResourceStringTable.ReadString(1);
-                    loDatatable = null;
-                    return loDatatable;
+                    return null;
 
                 }
                 if (Environment.Is64BitOperatingSystem)
@@ -35,8 +34,7 @@ namespace globalreports
                         {
                             loVelmera.gcConn.Close();
                         }
-                        loDatatable = null;
-                        return loDatatable;
+                        return null;
                     }
                 }
 
@@ -814,16 +812,16 @@ namespace globalreports
             }
             catch (Exception ex)
             {
-                int ErrorNo = 0;
+                int lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), @"^\d+").Value, out ErrorNo);
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), @"^\d+").Value, out lnLinenumber);
                     }
                 }
 
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + System.Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + ErrorNo;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + System.Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLinenumber;
                 loVelmera.WriteToErrorLog(ResourceStringTable.ReadString(1356521), ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, ResourceStringTable.ReadString(13298), lcStrsql);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
