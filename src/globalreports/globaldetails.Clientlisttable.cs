@@ -144,8 +144,8 @@ namespace globalreports
                 }
 
                 /* OPCO CHECK*/
-                Boolean flag = string.IsNullOrEmpty(tcFirmFilter);
-                string lcFirmFilter = (flag == true) ? ResourceStringTable.ReadString(630262) + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "'" : " and (A.OPCO IN(" + tcFirmFilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(630150)) + ")) ";
+                Boolean llNofirmfilter = string.IsNullOrEmpty(tcFirmFilter);
+                string lcFirmFilter = (llNofirmfilter == true) ? ResourceStringTable.ReadString(630262) + EscapeSqlLiteral(loVelmera.gcFirmnumber) + "'" : " and (A.OPCO IN(" + tcFirmFilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(630150)) + ")) ";
                 #endregion
 
                 int angle = Math.Abs(tnAngleselection);
@@ -400,15 +400,15 @@ namespace globalreports
             }
             catch (Exception ex)
             {
-                int err = 0;
+                int lnLinenumber = 0;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "] line"))
                 {
-                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "] line").Index > 0) { int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring((ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)), @"^\d+").Value, out err); }
+                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "] line").Index > 0) { int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring((ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)), @"^\d+").Value, out lnLinenumber); }
                 }
                 loVelmera.gcErrormessage = "Error Message: " + ex.Message + System.Environment.NewLine + "Function Name: " +
                 System.Reflection.MethodBase.GetCurrentMethod().Name
-                + " Line Number:" + err;
+                + " Line Number:" + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
