@@ -156,7 +156,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 string lcSrvaluefilter = string.Empty;
                 string lcHovaluefilter = string.Empty;
                 string lcScrip_codefilter = string.Empty;
-                string lcHofileterfilter = string.Empty;
+                string lcHofilter = string.Empty;
                 if (!string.IsNullOrEmpty(tcClientfilter))
                 {
                     lcPartyfilter = loVelmera.Inputstringsplitter(tcClientfilter, 1);
@@ -165,7 +165,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                     lcSrvaluefilter = loVelmera.Inputstringsplitter(tcClientfilter, 10);
                     lcHovaluefilter = loVelmera.Inputstringsplitter(tcClientfilter, 11);
                     lcScrip_codefilter = loVelmera.Inputstringsplitter(tcClientfilter, 8);
-                    lcHofileterfilter = loVelmera.Inputstringsplitter(tcClientfilter, 21);
+                    lcHofilter = loVelmera.Inputstringsplitter(tcClientfilter, 21);
                 }
                 if (!string.IsNullOrEmpty(tcStartclientcode))
                 {
@@ -179,7 +179,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                         lcSrvaluefilter = lcSrvaluefilter + ResourceStringTable.ReadString(993325) + tcStartclientcode + ResourceStringTable.ReadString(993372) + tcEndclientcode + ResourceStringTable.ReadString(1158);
                         lcHovaluefilter = lcHovaluefilter + ResourceStringTable.ReadString(993419) + tcStartclientcode + ResourceStringTable.ReadString(993470) + tcEndclientcode + ResourceStringTable.ReadString(1158);
                         lcScrip_codefilter = lcScrip_codefilter + ResourceStringTable.ReadString(993521) + tcStartclientcode + ResourceStringTable.ReadString(993580) + tcEndclientcode + ResourceStringTable.ReadString(1158);
-                        lcHofileterfilter = lcHofileterfilter + ResourceStringTable.ReadString(993639) + tcStartclientcode + ResourceStringTable.ReadString(993692) + tcEndclientcode + ResourceStringTable.ReadString(1158);
+                        lcHofilter = lcHofilter + ResourceStringTable.ReadString(993639) + tcStartclientcode + ResourceStringTable.ReadString(993692) + tcEndclientcode + ResourceStringTable.ReadString(1158);
                     }
                 }
                 if (!string.IsNullOrEmpty(tcScripfilter))
@@ -191,7 +191,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                     lcSrvaluefilter = lcSrvaluefilter + ResourceStringTable.ReadString(993835) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(993882)) + ResourceStringTable.ReadString(1158);
                     lcHovaluefilter = lcHovaluefilter + ResourceStringTable.ReadString(993925) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(993976)) + ResourceStringTable.ReadString(1158);
                     lcScrip_codefilter = lcScrip_codefilter + ResourceStringTable.ReadString(994023) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(994082)) + ResourceStringTable.ReadString(1158);
-                    lcHofileterfilter = lcHofileterfilter + ResourceStringTable.ReadString(994137) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(994194)) + ResourceStringTable.ReadString(1158);
+                    lcHofilter = lcHofilter + ResourceStringTable.ReadString(994137) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(994194)) + ResourceStringTable.ReadString(1158);
                 }
                 if (!string.IsNullOrEmpty(tcStartscripcode))
                 {
@@ -205,7 +205,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                         lcSrvaluefilter = lcSrvaluefilter + ResourceStringTable.ReadString(994537) + tcStartscripcode + ResourceStringTable.ReadString(994584) + tcEndscripcode + ResourceStringTable.ReadString(1158);
                         lcHovaluefilter = lcHovaluefilter + ResourceStringTable.ReadString(994631) + tcStartscripcode + ResourceStringTable.ReadString(994682) + tcEndscripcode + ResourceStringTable.ReadString(1158);
                         lcScrip_codefilter = lcScrip_codefilter + ResourceStringTable.ReadString(994733) + tcStartscripcode + ResourceStringTable.ReadString(994792) + tcEndscripcode + ResourceStringTable.ReadString(1158);
-                        lcHofileterfilter = lcHofileterfilter + ResourceStringTable.ReadString(994851) + tcStartscripcode + ResourceStringTable.ReadString(994908) + tcEndscripcode + ResourceStringTable.ReadString(1158);
+                        lcHofilter = lcHofilter + ResourceStringTable.ReadString(994851) + tcStartscripcode + ResourceStringTable.ReadString(994908) + tcEndscripcode + ResourceStringTable.ReadString(1158);
                     }
                 }
                 #region sql
@@ -215,7 +215,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(995186);
                 SQL = SQL + ResourceStringTable.ReadString(995289);
                 SQL = SQL + ResourceStringTable.ReadString(995394);
-                SQL = SQL + ResourceStringTable.ReadString(995451) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcHofileterfilter;
+                SQL = SQL + ResourceStringTable.ReadString(995451) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcHofilter;
                 SQL = SQL + ResourceStringTable.ReadString(995530) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(995623) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(656101);
@@ -593,7 +593,7 @@ string tcMainstring, string tcSubstring, string tcClientfilter, int tnMarkethist
                 SQL = SQL + ResourceStringTable.ReadString(1024785);
                 SQL = SQL + ResourceStringTable.ReadString(1024917);
                 SQL = SQL + ResourceStringTable.ReadString(1025121);
-                SQL = SQL + ResourceStringTable.ReadString(1025206) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcHofileterfilter;
+                SQL = SQL + ResourceStringTable.ReadString(1025206) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lcHofilter;
                 SQL = SQL + ResourceStringTable.ReadString(1025313) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1025434) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 SQL = SQL + ResourceStringTable.ReadString(1025555);
