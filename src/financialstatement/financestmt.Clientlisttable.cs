@@ -26,7 +26,7 @@ namespace financialstatement
             int lnX = 0;
 
             string lcAnglewhere = null;
-            int lnFamilyinclusion;
+            int lnAngleselection;
             try
             {
                 if (loVelmera.gcConn.State != ConnectionState.Open)
@@ -63,8 +63,8 @@ namespace financialstatement
                             lcBranchwhere = ResourceStringTable.ReadString(403);
                             for (lnX = 0; lnX <= loVelmera.gaSubbranchho.Length - 1; lnX++)
                             {
-                                lnFamilyinclusion = System.Math.Abs(tnAngleselection);
-                                if (lnFamilyinclusion == 18)
+                                lnAngleselection = System.Math.Abs(tnAngleselection);
+                                if (lnAngleselection == 18)
                                 {
                                     lcBranchwhere = lcBranchwhere + "'" + loVelmera.gaSubbranchho[lnX] + "'" + " ";
                                 }
@@ -141,8 +141,8 @@ namespace financialstatement
                         else
                         {
 
-                            lnFamilyinclusion = System.Math.Abs(tnAngleselection);
-                            if (lnFamilyinclusion == 18)
+                            lnAngleselection = System.Math.Abs(tnAngleselection);
+                            if (lnAngleselection == 18)
                             {
                                 lcBranchwhere = lcBranchwhere + "arremast.CBRANCHCODE ='" + loVelmera.gcBranchcode + "'" + " ";
                             }
