@@ -22,7 +22,7 @@ namespace financialstatement
             string lcSqlstring = string.Empty;
             string lcBranchfilter, lcFamilyfilter, lcSubfamilyfilter,lcSubheadcode;
             string lcColumnlist;
-            int lnThreadID;
+            int lnI;
             DataTable loDatatable;
             try
             {
@@ -64,15 +64,15 @@ namespace financialstatement
                             lcBranchfilter = ResourceStringTable.ReadString(340);
                             lcSubheadcode = ResourceStringTable.ReadString(340);
                             lcFamilyfilter = ResourceStringTable.ReadString(340);
-                            for (lnThreadID = 0; lnThreadID < loVelmera.gaSubbranchho.Length - 1; lnThreadID++)
+                            for (lnI = 0; lnI < loVelmera.gaSubbranchho.Length - 1; lnI++)
                             {
-                                lcBranchfilter = lcBranchfilter + "  (branchho='" + loVelmera.gaSubbranchho[lnThreadID] + ResourceStringTable.ReadString(386);
-                                lcSubheadcode = lcSubheadcode + "(subheadcode='" + loVelmera.gaSubbranchho[lnThreadID] + ResourceStringTable.ReadString(386);
-                                lcFamilyfilter = lcFamilyfilter + "  (client_master.branchcode='" + loVelmera.gaSubbranchho[lnThreadID] + ResourceStringTable.ReadString(386);
+                                lcBranchfilter = lcBranchfilter + "  (branchho='" + loVelmera.gaSubbranchho[lnI] + ResourceStringTable.ReadString(386);
+                                lcSubheadcode = lcSubheadcode + "(subheadcode='" + loVelmera.gaSubbranchho[lnI] + ResourceStringTable.ReadString(386);
+                                lcFamilyfilter = lcFamilyfilter + "  (client_master.branchcode='" + loVelmera.gaSubbranchho[lnI] + ResourceStringTable.ReadString(386);
 
-                                if ((lnThreadID + 1) <= (loVelmera.gaSubbranchho.Length - 1))
+                                if ((lnI + 1) <= (loVelmera.gaSubbranchho.Length - 1))
                                 {
-                                    if (loVelmera.gaSubbranchho[lnThreadID + 1].Trim() != string.Empty)
+                                    if (loVelmera.gaSubbranchho[lnI + 1].Trim() != string.Empty)
                                     {
                                         lcBranchfilter = lcBranchfilter + " OR ";
                                         lcSubheadcode = lcSubheadcode + " OR ";
@@ -99,61 +99,61 @@ namespace financialstatement
                                 (loVelmera.gnCrossdealerfilter == 1))
                             {
                                 lcSubfamilyfilter = lcSubfamilyfilter + ResourceStringTable.ReadString(403);
-                                for (lnThreadID = 0; lnThreadID <= loVelmera.gaSubbranchcode.Length - 1; lnThreadID++)
+                                for (lnI = 0; lnI <= loVelmera.gaSubbranchcode.Length - 1; lnI++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + "  (familygroup='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
                                     else if (loVelmera.gnSubFamilyfilter == 1)
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + "  (subfamilygroup='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + "  (dealercode='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + "  (curdealer='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + "  (dealercode='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + "' or curdealer='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + "' or curdealer='" +
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + "  (teamleadercode='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + "  (introducercode='" +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
                                     else
                                     {
                                         lcSubfamilyfilter = lcSubfamilyfilter + ResourceStringTable.ReadString(672) +
-                                                            loVelmera.gaSubbranchcode[lnThreadID] + ResourceStringTable.ReadString(386);
+                                                            loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
 
                                     }
 
-                                    if ((lnThreadID + 1) <= (loVelmera.gaSubbranchcode.Length - 1))
+                                    if ((lnI + 1) <= (loVelmera.gaSubbranchcode.Length - 1))
                                     {
-                                        if (loVelmera.gaSubbranchcode[lnThreadID + 1].Trim() != string.Empty)
+                                        if (loVelmera.gaSubbranchcode[lnI + 1].Trim() != string.Empty)
                                         {
                                             lcSubfamilyfilter = lcSubfamilyfilter + " OR ";
                                         }
@@ -464,17 +464,17 @@ namespace financialstatement
             }
             catch (Exception err)
             {
-                lnThreadID = 0;
+                lnI = 0;
                 if (Regex.IsMatch(err.StackTrace, ".cs:line"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(Regex.Match(err.StackTrace, ".cs:line").Index) > 0)
                     {
-                        lnThreadID = Convert.ToInt32(Regex.Match(err.StackTrace.Substring(err.StackTrace.IndexOf(".cs:line", 0) + 8), @"\d+").Value);
+                        lnI = Convert.ToInt32(Regex.Match(err.StackTrace.Substring(err.StackTrace.IndexOf(".cs:line", 0) + 8), @"\d+").Value);
                     }
                 }
                 loVelmera.gcErrormessage = "Error in Getclientprintinformation :" + err.Message +
                                             System.Environment.NewLine + "Error in Function : " +
-                                            MethodBase.GetCurrentMethod().Name + ", at Line No : " + lnThreadID;
+                                            MethodBase.GetCurrentMethod().Name + ", at Line No : " + lnI;
                 if ((loVelmera.gcConn.State) == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
