@@ -140,8 +140,8 @@ namespace financialstatement
                         }
                     }
                 }
-                int i = Convert.ToInt32(tnAngleselection);
-                if (i == 6)
+                int lnAngleselection = tnAngleselection;
+                if (lnAngleselection == 6)
                 {
                     lcSqlstmt += ResourceStringTable.ReadString(771798);
                     lcSqlstmt += ResourceStringTable.ReadString(771885);
@@ -172,16 +172,16 @@ namespace financialstatement
             catch (Exception ex)
             {
 
-                string strLnum = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        strLnum = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
 
                 }
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodInfo.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + strLnum;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodInfo.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
