@@ -484,18 +484,18 @@ namespace financialstatement
             }
             catch (Exception loEr)
             {
-                String lcActualstring = String.Empty;
+                String lcLinenumber = String.Empty;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(loEr.StackTrace, @"^([a-zA-Z0-9# \.\-\s]+)(:[0-9]{3,})"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loEr.StackTrace, @"^([a-zA-Z0-9# \.\-\s]+)(:[0-9]{3,})").Index > 0)
                     {
-                        lcActualstring = Convert.ToString(loEr.StackTrace.Substring(loEr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenumber = loEr.StackTrace.Substring(loEr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "ERROR : " + loEr.Message + System.Environment.NewLine + "FUNCTION : " + System.Reflection.MethodBase.GetCurrentMethod().Name + ": LINE " + lcActualstring;
+                loVelmera.gcErrormessage = "ERROR : " + loEr.Message + System.Environment.NewLine + "FUNCTION : " + System.Reflection.MethodBase.GetCurrentMethod().Name + ": LINE " + lcLinenumber;
 
                 loVelmera.WriteToErrorLog (System.Reflection.MethodBase.GetCurrentMethod().Name, loEr.StackTrace, loVelmera.gcErrormessage,"", ResourceStringTable.ReadString(13298), lcSqlstmt);
 
