@@ -124,12 +124,12 @@ namespace financialstatement
                 lcSubbranchdec = string.Empty;
                 lcFinacialdec = string.Empty;
 
-                bool lnSubBalsheetrequired = false;
+                bool llSubBalsheetrequired = false;
                 if (loVelmera.gcBranchid.Substring(0, 1) == "C")
                 {
                     if (loVelmera.gcBranchid != "CMAIN01")
                     {
-                        lnSubBalsheetrequired = true;
+                        llSubBalsheetrequired = true;
                         if (loVelmera.gnSubho == 1)
                         {
                             lcSubbranchdec = " and (";
@@ -235,18 +235,18 @@ namespace financialstatement
                         lcCommand = lcCommand + ".ledgercode) > 0 then 1 else 0 end) as ledgerfound from " + lcFinanceview;
                         lcCommand = lcCommand + ",work where work.lnref = 1";
                         lcCommand = lcCommand + " and " + lcFinanceview + ".balsheetty in ('D','U')";
-                        if (lnSubBalsheetrequired)
+                        if (llSubBalsheetrequired)
                         {
                             lcCommand = lcCommand + " and " + lcFinanceview + ".fndealercode <> 'CMAIN01'";
                         }
                         lcCommand = lcCommand + " and " + lcFinanceview + ".debitamount + " + lcFinanceview + ".creditamount <> 0";
                         lcCommand = lcCommand + " and " + lcFinanceview + ".balsheetty <> 'X'";
-                        if (lnSubBalsheetrequired)
+                        if (llSubBalsheetrequired)
                         {
                             lcCommand = lcCommand + " and " + lcFinanceview + ".fndealercode is not null";
                         }
                         lcCommand = lcCommand + " and " + lcFinanceview + ".description is not null";
-                        if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9)
+                        if (llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9)
                         {
                             lcCommand = lcCommand + " and " + lcFinanceview + ".belvevikcode is not null";
                         }
@@ -254,7 +254,7 @@ namespace financialstatement
                         lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
                         lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
                         lcCommand = lcCommand + ") incmstmt where finyear = " + loVelmera.gnFinancialyear;
-                        if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9) && !string.IsNullOrEmpty(lcFinacialdec))
+                        if ((llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9) && !string.IsNullOrEmpty(lcFinacialdec))
                         {
                             lcCommand = lcCommand + " and " + lcFinacialdec;
                         }
@@ -264,26 +264,26 @@ namespace financialstatement
                             lcCommand = lcCommand + " union all ";
                             lcCommand = lcCommand + "(select '_P_' as ledgercode,ledgername,debitamount,creditamount,belvevikcode,description,PRIOR_MONTH from (select ledgercode,ledgername,debitamount,creditamount,belvevikcode,description,(case when work.transdate < TIMESTAMP('" + tdStartdate.ToString("MM/dd/yyyy") + "') then 1 else 0 end) as PRIOR_MONTH";
                             lcCommand = lcCommand + " from incmstmtviewall,work where work.lnref = 1 and incmstmtviewall.balsheetty in ('D','U')";
-                            if (lnSubBalsheetrequired)
+                            if (llSubBalsheetrequired)
                             {
                                 lcCommand = lcCommand + " and incmstmtviewall.fndealercode <> 'CMAIN01'";
                             }
                             lcCommand = lcCommand + " and incmstmtviewall.description is not null";
-                            if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9)
+                            if (llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9)
                             {
                                 lcCommand = lcCommand + " and incmstmtviewall.belvevikcode is not null";
                             }
                             lcCommand = lcCommand + " " + lcStmt1 + lcFirmStmt;
                             lcCommand = lcCommand + tcMainstring + tcSubstring + lcIgnoreExchStmt;
                             lcCommand = lcCommand + lcExchStmt + lcSubbranchdec + lcBranchStmt;
-                            if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9) && !string.IsNullOrEmpty(lcFinacialdec))
+                            if ((llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 9) && !string.IsNullOrEmpty(lcFinacialdec))
                             {
                                 lcCommand = lcCommand + " and " + lcFinacialdec;
                             }
                             lcCommand = lcCommand + ") incmstmtprior)";
                         }
                         lcCommand = lcCommand + ") order by 5,1,2";
-                        if (lnSubBalsheetrequired)
+                        if (llSubBalsheetrequired)
                         {
                             lcCommand = lcCommand + " desc ";
                         }
@@ -310,7 +310,7 @@ namespace financialstatement
                         lcCommand = lcCommand + " and " + lcFinanceview + ".sortcolumn is not null";
                         lcCommand = lcCommand + " and " + lcFinanceview + ".description is not null";
                         lcCommand = lcCommand + " and " + lcFinanceview + ".ledgercode is not null";
-                        if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19)
+                        if (llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19)
                         {
                             lcCommand = lcCommand + " and " + lcFinanceview + ".belvevikcode is not null";
                         }
@@ -321,7 +321,7 @@ namespace financialstatement
                         lcCommand = lcCommand + " where finyear in (" + loVelmera.gnFinancialyear + ",";
                         lcCommand = lcCommand + " 0)";
                         lcCommand = lcCommand + " and finyear = " + loVelmera.gnFinancialyear;
-                        if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19) && !string.IsNullOrEmpty(lcFinacialdec))
+                        if ((llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19) && !string.IsNullOrEmpty(lcFinacialdec))
                         {
                             lcCommand = lcCommand + " and " + lcFinacialdec;
                         }
@@ -332,7 +332,7 @@ namespace financialstatement
                             lcCommand = lcCommand + "(select '_P_' as ledgercode,ledgername,debitamount,creditamount,belvevikcode,description,PRIOR_MONTH,sortcolumn from (select ledgercode,ledgername,debitamount,creditamount,belvevikcode,description,(case when work.transdate < TIMESTAMP('" + tdStartdate.ToString("MM/dd/yyyy") + "') then 1 else 0 end) as PRIOR_MONTH";
                             lcCommand = lcCommand + " from incmstmtviewall,work where work.lnref = 1 and incmstmtviewall.balsheetty in ('I','E')";
                             lcCommand = lcCommand + " and incmstmtviewall.description is not null";
-                            if (lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19)
+                            if (llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19)
                             {
                                 lcCommand = lcCommand + " and incmstmtviewall.belvevikcode is not null";
                             }
@@ -342,7 +342,7 @@ namespace financialstatement
                             lcCommand = lcCommand + ") incmstmt";
                             lcCommand = lcCommand + " where finyear in (" + loVelmera.gnFinancialyear + ",";
                             lcCommand = lcCommand + " 0)";
-                            if ((lnSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19) && !string.IsNullOrEmpty(lcFinacialdec))
+                            if ((llSubBalsheetrequired || !string.IsNullOrEmpty(tcMainstring) || tnAngleselection == 19) && !string.IsNullOrEmpty(lcFinacialdec))
                             {
                                 lcCommand = lcCommand + " and " + lcFinacialdec;
                             }
@@ -437,16 +437,16 @@ namespace financialstatement
 
             catch (System.Exception ex)
             {
-                int lnmessageno = 0;
+                int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "datumcal"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "datumcal").Index > 0)
                     {
-                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("datumcal", 0)), "\\d+").Value, out lnmessageno);
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("datumcal", 0)), "\\d+").Value, out lnLinenumber);
                     }
                 }
 
-                loVelmera.gcErrormessage = "Error in " + ex.Message + " at module " + System.Reflection.MethodBase.GetCurrentMethod().Name + " in line " + lnmessageno;
+                loVelmera.gcErrormessage = "Error in " + ex.Message + " at module " + System.Reflection.MethodBase.GetCurrentMethod().Name + " in line " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
