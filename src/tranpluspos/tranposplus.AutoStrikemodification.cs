@@ -128,11 +128,11 @@ namespace tranpluspos
 
                     while (lsRead.Peek() != -1)
                     {
-                        string tetstrin = lsRead.ReadLine();
-                        string[] tsttStrNew;
-                        tsttStrNew = tetstrin.Split(',');
+                        string lcLine = lsRead.ReadLine();
+                        string[] laFields;
+                        laFields = lcLine.Split(',');
 
-                        if (tsttStrNew.Length != 22)
+                        if (laFields.Length != 22)
                         {
                             lsRead.Close();
                             loVelmera.gcErrormessage = ResourceStringTable.ReadString(2136645) + tcExchangecode.Trim() + "的‘ExistPos文件’結構無效.";
@@ -145,7 +145,7 @@ namespace tranpluspos
 
                         DataRow row = tbladdpos.NewRow();
 
-                        if (Convert.ToDateTime(tsttStrNew[0]) != tdTransactiondate)  /* tranasaction date. */
+                        if (Convert.ToDateTime(laFields[0]) != tdTransactiondate)  /* tranasaction date. */
                         {
                             lsRead.Close();
                             loVelmera.gcErrormessage = ResourceStringTable.ReadString(1620119) + tcExchangecode.Trim() + " has a different Date." + tdTransactiondate.ToString();
@@ -156,28 +156,28 @@ namespace tranpluspos
                             return false;
                         }
 
-                        row["Dtdate"] = tsttStrNew[0];                                             //dtdate
-                        row["Centerid"] = tsttStrNew[1];                                          //centerid
-                        row["partycode"] = tsttStrNew[2];                                       //partycode
-                        row["BranchCode"] = tsttStrNew[3];                                         //branchcode
-                        row["Booktypecode"] = tsttStrNew[4];                                       //booktypecode
-                        row["Contractcode"] = tsttStrNew[5];                                    //contractcode
-                        row["ExercisePrice"] = tsttStrNew[6];                                      //exercise price
-                        row["Opttype"] = tsttStrNew[7];                                            //opttype
-                        row["Symbol"] = tsttStrNew[8];                                          //symbol
-                        row["netbalance"] = tsttStrNew[9];
-                        row["Settlementlots"] = tsttStrNew[10];
-                        row["Exercised"] = tsttStrNew[11];                                     //exercised
-                        row["expired"] = tsttStrNew[12];                                       //expired
-                        row["Assigned"] = tsttStrNew[13];                                      //assigned
-                        row["CarryForward"] = tsttStrNew[14];                                  //carryforward
-                        row["Closingvalue"] = tsttStrNew[15];                                   //closingvalue
-                        row["Closingrate"] = tsttStrNew[16];                                    //closingrate
-                        row["Systemvalue"] = tsttStrNew[17];                                    //system value
-                        row["DevelopmentValue"] = tsttStrNew[18];
-                        row["Netpremium"] = tsttStrNew[19];                                     //ne premium
-                        row["Openingvalue"] = tsttStrNew[20];                                   //openigvalue
-                        row["Openingrate"] = tsttStrNew[21];                                    //openingrate
+                        row["Dtdate"] = laFields[0];                                             //dtdate
+                        row["Centerid"] = laFields[1];                                          //centerid
+                        row["partycode"] = laFields[2];                                       //partycode
+                        row["BranchCode"] = laFields[3];                                         //branchcode
+                        row["Booktypecode"] = laFields[4];                                       //booktypecode
+                        row["Contractcode"] = laFields[5];                                    //contractcode
+                        row["ExercisePrice"] = laFields[6];                                      //exercise price
+                        row["Opttype"] = laFields[7];                                            //opttype
+                        row["Symbol"] = laFields[8];                                          //symbol
+                        row["netbalance"] = laFields[9];
+                        row["Settlementlots"] = laFields[10];
+                        row["Exercised"] = laFields[11];                                     //exercised
+                        row["expired"] = laFields[12];                                       //expired
+                        row["Assigned"] = laFields[13];                                      //assigned
+                        row["CarryForward"] = laFields[14];                                  //carryforward
+                        row["Closingvalue"] = laFields[15];                                   //closingvalue
+                        row["Closingrate"] = laFields[16];                                    //closingrate
+                        row["Systemvalue"] = laFields[17];                                    //system value
+                        row["DevelopmentValue"] = laFields[18];
+                        row["Netpremium"] = laFields[19];                                     //ne premium
+                        row["Openingvalue"] = laFields[20];                                   //openigvalue
+                        row["Openingrate"] = laFields[21];                                    //openingrate
                         row[ResourceStringTable.ReadString(2532826)] = 0;
 
                         row["systranno"] = 0;
@@ -190,11 +190,11 @@ namespace tranpluspos
 
                     while (lsRead.Peek() != -1)
                     {
-                        string tetstrin = lsRead.ReadLine();
-                        string[] tsttStrNew;
-                        tsttStrNew = tetstrin.Split(',');
+                        string lcLine = lsRead.ReadLine();
+                        string[] laFields;
+                        laFields = lcLine.Split(',');
 
-                        if (tsttStrNew.Length != 24)
+                        if (laFields.Length != 24)
                         {
                             lsRead.Close();
                             loVelmera.gcErrormessage = ResourceStringTable.ReadString(2136645) + tcExchangecode.Trim() + " file structure not valid.";
@@ -207,7 +207,7 @@ namespace tranpluspos
 
                         DataRow row = ltbladdpos.NewRow();
 
-                        if (Convert.ToDateTime(tsttStrNew[0]) != tdTransactiondate)  /* tranasaction date. */
+                        if (Convert.ToDateTime(laFields[0]) != tdTransactiondate)  /* tranasaction date. */
                         {
                             lsRead.Close();
                             loVelmera.gcErrormessage = ResourceStringTable.ReadString(1620119) + tcExchangecode.Trim() + " has a different Date." + tdTransactiondate.ToString();
@@ -218,28 +218,28 @@ namespace tranpluspos
                             return false;
                         }
 
-                        row["Dtdate"] = tsttStrNew[0];                                             //dtdate
-                        row["Centerid"] = tsttStrNew[1];                                          //centerid
-                        row["partycode"] = tsttStrNew[2];                                       //partycode
-                        row["BranchCode"] = tsttStrNew[3];                                         //branchcode
-                        row["Booktypecode"] = tsttStrNew[4];                                       //booktypecode
-                        row["Contractcode"] = tsttStrNew[5];                                    //contractcode
-                        row["ExercisePrice"] = tsttStrNew[6];                                      //exercise price
-                        row["Opttype"] = tsttStrNew[7];                                            //opttype
-                        row["Symbol"] = tsttStrNew[8];                                          //symbol
-                        row["netbalance"] = tsttStrNew[9];
-                        row["Settlementlots"] = tsttStrNew[10];
-                        row["Exercised"] = tsttStrNew[11];                                     //exercised
-                        row["expired"] = tsttStrNew[12];                                       //expired
-                        row["Assigned"] = tsttStrNew[13];                                      //assigned
-                        row["CarryForward"] = tsttStrNew[14];                                  //carryforward
-                        row["Closingvalue"] = tsttStrNew[15];                                   //closingvalue
-                        row["Closingrate"] = tsttStrNew[16];                                    //closingrate
-                        row["Systemvalue"] = tsttStrNew[17];                                    //system value
-                        row["DevelopmentValue"] = tsttStrNew[18];
-                        row["Netpremium"] = tsttStrNew[19];                                     //ne premium
-                        row["Openingvalue"] = tsttStrNew[20];                                   //openigvalue
-                        row["Openingrate"] = tsttStrNew[21];                                    //openingrate
+                        row["Dtdate"] = laFields[0];                                             //dtdate
+                        row["Centerid"] = laFields[1];                                          //centerid
+                        row["partycode"] = laFields[2];                                       //partycode
+                        row["BranchCode"] = laFields[3];                                         //branchcode
+                        row["Booktypecode"] = laFields[4];                                       //booktypecode
+                        row["Contractcode"] = laFields[5];                                    //contractcode
+                        row["ExercisePrice"] = laFields[6];                                      //exercise price
+                        row["Opttype"] = laFields[7];                                            //opttype
+                        row["Symbol"] = laFields[8];                                          //symbol
+                        row["netbalance"] = laFields[9];
+                        row["Settlementlots"] = laFields[10];
+                        row["Exercised"] = laFields[11];                                     //exercised
+                        row["expired"] = laFields[12];                                       //expired
+                        row["Assigned"] = laFields[13];                                      //assigned
+                        row["CarryForward"] = laFields[14];                                  //carryforward
+                        row["Closingvalue"] = laFields[15];                                   //closingvalue
+                        row["Closingrate"] = laFields[16];                                    //closingrate
+                        row["Systemvalue"] = laFields[17];                                    //system value
+                        row["DevelopmentValue"] = laFields[18];
+                        row["Netpremium"] = laFields[19];                                     //ne premium
+                        row["Openingvalue"] = laFields[20];                                   //openigvalue
+                        row["Openingrate"] = laFields[21];                                    //openingrate
                         row[ResourceStringTable.ReadString(2532826)] = 0;
                         row["systranno"] = 0;
 
@@ -259,7 +259,7 @@ namespace tranpluspos
                 PrimaryKeyColumns[7] = ltbladdpos.Columns["Exercised"];
                 PrimaryKeyColumns[8] = ltbladdpos.Columns["expired"];
                 ltbladdpos.PrimaryKey = PrimaryKeyColumns;
-                double ldClosingrate = 0;
+                double lnClosingrate = 0;
 
                 for (int lnI = 0; lnI <= tbladdpos.Rows.Count - 1; lnI++)
                 {
@@ -284,12 +284,12 @@ namespace tranpluspos
 
                     if (Convert.ToDouble(tbladdpos.Rows[lnI][ResourceStringTable.ReadString(2532826)]) != 0)
                     {
-                        ldClosingrate = Convert.ToDouble(tbladdpos.Rows[lnI][ResourceStringTable.ReadString(2532826)]);
+                        lnClosingrate = Convert.ToDouble(tbladdpos.Rows[lnI][ResourceStringTable.ReadString(2532826)]);
                     }
                 }
 
                 bool lbReturn;
-                lbReturn = CopyTradeFiletoServer(tcSymbol, loVelmera, tcExchangecode, tcBooktypecode, tnSettlement, tdTransactiondate, ldClosingrate);
+                lbReturn = CopyTradeFiletoServer(tcSymbol, loVelmera, tcExchangecode, tcBooktypecode, tnSettlement, tdTransactiondate, lnClosingrate);
                 if (!lbReturn)
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open && loTransaction != null)
@@ -318,7 +318,7 @@ namespace tranpluspos
                 if (Regex.IsMatch(lsexp.StackTrace, @"[.][\d_a-zA-Z]+[(]"))
                 {
                     if (Regex.Match(lsexp.StackTrace, @"[.][\d_a-zA-Z]+[(]").Index > 0)
-                        currentMethodname = Convert.ToString(lsexp.StackTrace.Substring((lsexp.StackTrace.IndexOf(@"\tranbasenw\", 0) + 6)));
+                        currentMethodname = lsexp.StackTrace.Substring((lsexp.StackTrace.IndexOf(@"\tranbasenw\", 0) + 6));
                 }
 
                 loVelmera.gcErrormessage = "Method: " + lsexp.Message + Environment.NewLine + "Class Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", method name:" + currentMethodname;
