@@ -93,9 +93,9 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
             return null;
         }
             
-        XmlReadMode mlReadmode = loPositionTable.ReadXml(tcPositionXmlFilename);
-        XmlReadMode mlStrikereadmode = loStrikeTable.ReadXml(tcStrikexmlfile);
-        string tcRegclient = string.Empty;
+        loPositionTable.ReadXml(tcPositionXmlFilename);
+        loStrikeTable.ReadXml(tcStrikexmlfile);
+        string lcRegclient = string.Empty;
 
         // Retrive all the client and control a/c linkage information
         DataTable loclientlink = new DataTable();
@@ -118,8 +118,8 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
             return null;
         }
 
-        tcRegclient = Convert.ToString(loclientlink.Rows[0]["fcCampcode"]);  //clientcode
-        string tcCurrexchangecode = loVelmera.getStockexchangecode(tcExchangeOperation);
+        lcRegclient = Convert.ToString(loclientlink.Rows[0]["fcCampcode"]);  //clientcode
+        string lcCurrexchangecode = loVelmera.getStockexchangecode(tcExchangeOperation);
 
         // Entries of the positions of other exchanges
         List<long> laVouchernumber1 = new List<long>();
@@ -185,7 +185,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
         OracleParameter lcPafcexptype = new OracleParameter("afcexptype", OracleDbType.Char, System.Data.ParameterDirection.Input);
             for (int i = 0; i <= loPositionTable.Rows.Count - 1; i++)
         {
-                    if (tcCurrexchangecode != Convert.ToString(loPositionTable.Rows[i]["fcStkexcg"]))
+                    if (lcCurrexchangecode != Convert.ToString(loPositionTable.Rows[i]["fcStkexcg"]))
                     {
                         loEntryNoTable.Clear();
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
@@ -238,7 +238,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcAfccod.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnNetqty"]) > 0 ? "SI" : "BI");
                         lcArate.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnNetsttprice"]));
                         lcAfcvousername.Add(Convert.ToString(loPositionTable.Rows[i]["fcNeworder"]));
-                        lcAextractcodes.Add(tcRegclient);
+                        lcAextractcodes.Add(lcRegclient);
 
                         // Check this condition if client credit strike
                         if (tnBonusmultiplier > 0)
@@ -302,7 +302,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcAfccod.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnNetqty"]) > 0 ? "BI" : "SI");
                         lcArate.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnExtacsprc"]) == 0 ? Convert.ToDouble(loPositionTable.Rows[i]["fnRegisval"]) : Convert.ToDouble(loPositionTable.Rows[i]["fnNetsttprice"]));
                         lcAfcvousername.Add(Convert.ToString(loPositionTable.Rows[i]["fcNeworder"]));
-                        lcAextractcodes.Add(tcRegclient);
+                        lcAextractcodes.Add(lcRegclient);
                     }
                     else
                     {
@@ -349,7 +349,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcAfccod.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnNetqty"]) > 0 ? "SI" : "BI");
                         lcArate.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnNetsttprice"]));
                         lcAfcvousername.Add(Convert.ToString(loPositionTable.Rows[i]["fcNeworder"]));
-                        lcAextractcodes.Add(tcRegclient);
+                        lcAextractcodes.Add(lcRegclient);
 
                         // Check this condition if client credit strike
                         if (tnBonusmultiplier > 0)
@@ -409,7 +409,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcAfccod.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnNetqty"]) > 0 ? "BI" : "SI");
                         lcArate.Add(Convert.ToDouble(loPositionTable.Rows[i]["fnExtacsprc"]) == 0 ? Convert.ToDouble(loPositionTable.Rows[i]["fnRegisval"]) : Convert.ToDouble(loPositionTable.Rows[i]["fnNetsttprice"]));
                         lcAfcvousername.Add(Convert.ToString(loPositionTable.Rows[i]["fcNeworder"]));
-                        lcAextractcodes.Add(tcRegclient);
+                        lcAextractcodes.Add(lcRegclient);
                     }
         }
                 if (laVouchernumber.Count > 0)
@@ -428,7 +428,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
 
                     loCmd.CommandText = lcSqlStatement;
 
-                    loCmd.ArrayBindCount = (System.Convert.ToInt32(laVouchernumber.Count)); //Array count as per the Data
+                    loCmd.ArrayBindCount = laVouchernumber.Count; //Array count as per the Data
 
                     loCmd.Parameters.Clear();
                     lcParavoucherno.Value = laVouchernumber.ToArray();
@@ -459,7 +459,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                     loCmd.Parameters.Add(lcPafcvousername);
                     loCmd.Parameters.Add(lcParaextcode);
 
-                    int intRowAffected = loCmd.ExecuteNonQuery();
+                    loCmd.ExecuteNonQuery();
 
 
                     lcSqlStatement = "insert into stt_filex (fxdl_no ,fxdl_doc , fcextrefa ,fcstrcod ,fxforsstat , fxforcex ,fcextcode ,fforigosy , fccod ,fnqty , fcfrseries , fcfrbrnch , fcfrinst , fcfrsegmnt  , fcface , frforpr  , fcfromuic , fcfromzone , ";
@@ -473,7 +473,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
 
                     loCmd.CommandText = lcSqlStatement;
 
-                    loCmd.ArrayBindCount = (System.Convert.ToInt32(laVouchernumber1.Count)); //Array count as per the Data
+                    loCmd.ArrayBindCount = laVouchernumber1.Count; //Array count as per the Data
 
                     loCmd.Parameters.Clear();
                     lcParavoucherno.Value = laVouchernumber1.ToArray();
@@ -498,7 +498,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                     loCmd.Parameters.Add(lcPafcepdcode);
                     loCmd.Parameters.Add(lcPafcexptype);
 
-                    intRowAffected = loCmd.ExecuteNonQuery();
+                    loCmd.ExecuteNonQuery();
 
                     // Entries of the positions of the current exchange
                     if (laSamevouchernumber.Count > 0)
@@ -515,7 +515,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
 
                         loCmd.CommandText = lcSqlStatement;
 
-                        loCmd.ArrayBindCount = (System.Convert.ToInt32(laSamevouchernumber.Count)); //Array count as per the Data
+                        loCmd.ArrayBindCount = laSamevouchernumber.Count; //Array count as per the Data
 
                         loCmd.Parameters.Clear();
                         lcParavoucherno.Value = laSamevouchernumber.ToArray();
@@ -546,7 +546,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         loCmd.Parameters.Add(lcPafcvousername);
                         loCmd.Parameters.Add(lcParaextcode);
 
-                        intRowAffected = loCmd.ExecuteNonQuery();
+                        loCmd.ExecuteNonQuery();
                     }
 
                     loTrans.Commit();
@@ -563,16 +563,16 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
         {
             loTrans.Rollback();
         }
-        string tnDisplaytrace = string.Empty;
+        string lcDisplaytrace = string.Empty;
         if (Regex.IsMatch(e.StackTrace, lDisplaystackscript))
         {
             if (Regex.Match(e.StackTrace, lDisplaystackscript).Index > 0)
             {
-                tnDisplaytrace =
-                    Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf(":line", 0) + 6));
+                lcDisplaytrace =
+                    e.StackTrace.Substring(e.StackTrace.IndexOf(":line", 0) + 6);
             }
         }
-        loVelmera.gcErrormessage = lQuotes + e.Message + Environment.NewLine + lScriptName + MethodBase.GetCurrentMethod().Name + lQuotes + tnDisplaytrace;
+        loVelmera.gcErrormessage = lQuotes + e.Message + Environment.NewLine + lScriptName + MethodBase.GetCurrentMethod().Name + lQuotes + lcDisplaytrace;
         loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name,
             e.StackTrace, loVelmera.gcErrormessage,
             loVelmera.gcFirmnumber,
