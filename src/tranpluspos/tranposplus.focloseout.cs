@@ -13,7 +13,7 @@ namespace tranpluspos
         {
             StreamWriter writer = null;
             string format = string.Empty;
-            DataSet set = new DataSet();
+            DataSet resultSet = new DataSet();
             try
             {
                 string folderPath;
@@ -99,7 +99,7 @@ namespace tranpluspos
                 {
                     scripFilter = scripFilter + ResourceStringTable.ReadString(776362) + tcScripfilter.Replace("'", "''").Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(776411)) + ResourceStringTable.ReadString(1158);
                 }
-                DataTable table = new DataTable();
+                DataTable closeoutTable = new DataTable();
                 format = format + ResourceStringTable.ReadString(1054665);
                 format = format + ResourceStringTable.ReadString(291039);
                 format = format + ResourceStringTable.ReadString(757358);
@@ -653,8 +653,8 @@ namespace tranpluspos
                     format = format + ResourceStringTable.ReadString(835857);
                 }
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(format, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(table);
-                if (table.Rows.Count == 0)
+                loVelmera.moDataadapter.Fill(closeoutTable);
+                if (closeoutTable.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = ResourceStringTable.ReadString(1126373);
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -676,7 +676,7 @@ namespace tranpluspos
                 }
                 else
                 {
-                    fileName = string.Concat(folderPath, ResourceStringTable.ReadString(2444063), tcExchangecode.Trim(), ResourceStringTable.ReadString(293796), tcBooktypecode.Trim(), ResourceStringTable.ReadString(293796), tnSettlement.ToString(), ResourceStringTable.ReadString(293796), Convert.ToString(table.Rows[table.Rows.Count - 1][splitColumn]).Trim(), ResourceStringTable.ReadString(2444066));
+                    fileName = string.Concat(folderPath, ResourceStringTable.ReadString(2444063), tcExchangecode.Trim(), ResourceStringTable.ReadString(293796), tcBooktypecode.Trim(), ResourceStringTable.ReadString(293796), tnSettlement.ToString(), ResourceStringTable.ReadString(293796), Convert.ToString(closeoutTable.Rows[closeoutTable.Rows.Count - 1][splitColumn]).Trim(), ResourceStringTable.ReadString(2444066));
                 }
                 if (File.Exists(fileName))
                 {
@@ -699,10 +699,10 @@ namespace tranpluspos
                 int tradeNumber = 1;
                 int orderNumber = 1;
                 writer = new StreamWriter(fileName);
-                string splitValue = Convert.ToString(table.Rows[table.Rows.Count - 1][splitColumn]);
-                for (int i = table.Rows.Count - 1; i >= 0; tradeNumber++, orderNumber++, i--)
+                string splitValue = Convert.ToString(closeoutTable.Rows[closeoutTable.Rows.Count - 1][splitColumn]);
+                for (int i = closeoutTable.Rows.Count - 1; i >= 0; tradeNumber++, orderNumber++, i--)
                 {
-                    DataRow current = table.Rows[i];
+                    DataRow current = closeoutTable.Rows[i];
                     if ((tnSeperatefile == 1) && (splitValue != Convert.ToString(current[splitColumn])))
                     {
                         if (writer != null)
@@ -1085,7 +1085,7 @@ namespace tranpluspos
                     }
                     writer.WriteLine(line);
                 }
-                table.AcceptChanges();
+                closeoutTable.AcceptChanges();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
@@ -1094,9 +1094,9 @@ namespace tranpluspos
                 {
                     writer.Close();
                 }
-                set.Tables.Add(table);
-                set.Tables.Add(fileTable);
-                return set;
+                resultSet.Tables.Add(closeoutTable);
+                resultSet.Tables.Add(fileTable);
+                return resultSet;
             }
             catch (Exception error)
             {
