@@ -22,11 +22,10 @@ namespace tranpluspos
 			int i;
 			string lctran_sett_norfilterstring, lcPartycodefilter;
 			DataTable loOutputset;
-            int nof_rows;
 			string lcfilename;
 			DataRow loDr;
-			string errormsg;
-            DataTable loTable1;
+			string lcErrorline;
+            DataTable loResulttable;
 
             try
             {
@@ -488,7 +487,7 @@ namespace tranpluspos
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
 
-                nof_rows = loVelmera.moDataadapter.Fill(loTable);
+                loVelmera.moDataadapter.Fill(loTable);
                 if (loTable.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "204~No data found";
@@ -505,7 +504,7 @@ namespace tranpluspos
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
 
-                nof_rows = loVelmera.moDataadapter.Fill(loOutputset);
+                loVelmera.moDataadapter.Fill(loOutputset);
 
                 for (i = 0; i <= (loTable.Rows.Count - 1); i++)
                 {
@@ -642,17 +641,17 @@ namespace tranpluspos
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
 
-                loTable1 = loOutputset.DefaultView.ToTable();
+                loResulttable = loOutputset.DefaultView.ToTable();
 			} catch (Exception exp) {
-				errormsg = string.Empty;
+				lcErrorline = string.Empty;
 
 				if (System.Text.RegularExpressions.Regex.IsMatch(exp.StackTrace, @"[A-Za-z]:\\[^:]+")) {
 					if (System.Text.RegularExpressions.Regex.Match(exp.StackTrace, @"[A-Za-z]:\\[^:]+").Index > 0) {
-						errormsg = Convert.ToString(exp.StackTrace.Substring(exp.StackTrace.IndexOf("at", 0) + 6));
+						lcErrorline = exp.StackTrace.Substring(exp.StackTrace.IndexOf("at", 0) + 6);
 					}
 				}
 
-				loVelmera.gcErrormessage = "386~\nFound Problem in " + exp.Message + Environment.NewLine + "80~\nFound error Module Name :- " + System.Reflection.MethodBase.GetCurrentMethod().Name + "\n570~\nFound error Method In Line No. :- " + errormsg;
+				loVelmera.gcErrormessage = "386~\nFound Problem in " + exp.Message + Environment.NewLine + "80~\nFound error Module Name :- " + System.Reflection.MethodBase.GetCurrentMethod().Name + "\n570~\nFound error Method In Line No. :- " + lcErrorline;
 
 				loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, Convert.ToString(exp.StackTrace), loVelmera.gcErrormessage, "", "", lcSql);
 
@@ -660,9 +659,9 @@ namespace tranpluspos
 					loVelmera.gcConn.Close();
 				}
 
-				loTable1 = null;
+				loResulttable = null;
 			}
-            return loTable1;
+            return loResulttable;
         }
 	}
 }
