@@ -82,16 +82,16 @@ namespace tranpluspos
             }
             catch (Exception ex)
             {
-                string sln = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, @"([⁄:] line [0-9]+)$"))
                 {
                     if (Regex.Match(ex.StackTrace, @"([⁄:] line [0-9]+)$").Index > 0)
-                    { sln = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(" line", 0) + 6)); }
+                    { lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf(" line", 0) + 6); }
                 }
                 lobranomex.gcErrormessage = "Error in TRANSPLUSPOS / " + ex.Message + Environment.NewLine +
                                                    "C - "
                                                    + MethodBase.GetCurrentMethod().Name
-                                                   + ":" + sln;
+                                                   + ":" + lcLinenumber;
 
                 if (loOratransaction != null)
                 {
