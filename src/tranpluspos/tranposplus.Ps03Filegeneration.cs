@@ -107,7 +107,7 @@ namespace tranpluspos
                 {
                     try
                     {
-                        System.IO.DirectoryInfo LoDir = System.IO.Directory.CreateDirectory(lcFolderpath);
+                        System.IO.Directory.CreateDirectory(lcFolderpath);
                     }
                     catch (Exception eX1)
                     {
@@ -390,8 +390,8 @@ namespace tranpluspos
 
                     if (lbWritestring == true)
                     {
-                        DateTime ldDtv1 = Convert.ToDateTime(loDt.Rows[i]["Transactiondate"]);
-                        lcTransactiondate = ldDtv1.ToString("dd-MM-yyyy");
+                        DateTime ldTransactiondate = Convert.ToDateTime(loDt.Rows[i]["Transactiondate"]);
+                        lcTransactiondate = ldTransactiondate.ToString("dd-MM-yyyy");
                         lcTransactiontype = string.Empty;
                         if (Convert.ToDouble(loDt.Rows[i]["Quantity"]) == 0)
                         {
@@ -427,16 +427,16 @@ namespace tranpluspos
             }
             catch (Exception ex)
             {
-                int lnTrow = 0;
+                int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line \\d+") == true)
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line \\d+").Index > 0)
                     {
-                        lnTrow = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line \\d+").Value.Substring(5));
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line \\d+").Value.Substring(5));
                     }
                 }
 
-                loVelmera.gcErrormessage = "StoreProc: " + ex.Message + Environment.NewLine + "StackTrace: " + MethodInfo.GetCurrentMethod().Name + ",From Line: " + lnTrow;
+                loVelmera.gcErrormessage = "StoreProc: " + ex.Message + Environment.NewLine + "StackTrace: " + MethodInfo.GetCurrentMethod().Name + ",From Line: " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
                 loVelmera.WriteToErrorLog("PS03generation", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcSqlValue);

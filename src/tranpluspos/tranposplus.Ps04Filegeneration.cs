@@ -196,7 +196,7 @@ using ResourceStringTable = Brokerage.ResourceStringTable;
                 {
                     try
                     {
-                        System.IO.DirectoryInfo oDirectory = System.IO.Directory.CreateDirectory(lcPath);
+                        System.IO.Directory.CreateDirectory(lcPath);
                     }
                     catch(Exception loErr)
                     {
@@ -346,7 +346,7 @@ using ResourceStringTable = Brokerage.ResourceStringTable;
                     }
 
                     // Getting PS Sub Detail Records
-                    if (Convert.ToString(laFileseparator4[4]).Trim() != Convert.ToString(loExchangeparameter.Rows[0]["varextl01"]).Trim())
+                    if (laFileseparator4[4].Trim() != Convert.ToString(loExchangeparameter.Rows[0]["varextl01"]).Trim())
                     {
                         loCommpsdataheaderrow = loCommpsdataheader.NewRow();
 
