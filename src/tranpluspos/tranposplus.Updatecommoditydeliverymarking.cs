@@ -56,9 +56,9 @@ namespace tranpluspos
                 string[] calbarcode = new string[loOMdata.Rows.Count];
                 string[] cprefix = new string[loOMdata.Rows.Count];
                 int[] ndefaultpack = new int[loOMdata.Rows.Count];
-                double[] ldsellprice = new double[loOMdata.Rows.Count];
-                int[] ldelivery = new int[loOMdata.Rows.Count];
-                double[] lddeliveryrate = new double[loOMdata.Rows.Count];
+                double[] nsellprice = new double[loOMdata.Rows.Count];
+                int[] ndelivery = new int[loOMdata.Rows.Count];
+                double[] ndeliveryrate = new double[loOMdata.Rows.Count];
 
                 int lni=0;
                 for (lni = 0; lni <= loOMdata.Rows.Count - 1; lni++)
@@ -68,9 +68,9 @@ namespace tranpluspos
                     calbarcode[lni] = Convert.ToString(loOMdata.Rows[lni]["Alt_Barcode_str"]);
                     cprefix[lni] = Convert.ToString(loOMdata.Rows[lni]["Prefix"]);
                     ndefaultpack[lni] = Convert.ToInt32(loOMdata.Rows[lni]["DefaultPack_num"]);
-                    ldsellprice[lni] = Convert.ToDouble(loOMdata.Rows[lni]["Sellprice_lon"]);
-                    ldelivery[lni] = 1;
-                    lddeliveryrate[lni] = tcFiltercriteria.ToString().ToUpperInvariant().Equals("BARCODE") ? Convert.ToDouble(tnRateofDelivery) : Convert.ToDouble(loOMdata.Rows[lni]["Delivery_rate"]);
+                    nsellprice[lni] = Convert.ToDouble(loOMdata.Rows[lni]["Sellprice_lon"]);
+                    ndelivery[lni] = 1;
+                    ndeliveryrate[lni] = tcFiltercriteria.ToString().ToUpperInvariant().Equals("BARCODE") ? tnRateofDelivery : Convert.ToDouble(loOMdata.Rows[lni]["Delivery_rate"]);
                 }
                 if (barcode.Count() != 0)
                 {
@@ -115,9 +115,9 @@ and b.sellind_num = :sell_price ";
                     paltbarcode.Value = calbarcode.ToArray();
                     pprefix.Value = cprefix.ToArray();
                     pdefaultpack.Value = ndefaultpack.ToArray();
-                    psellprice.Value = ldsellprice.ToArray();
-                    pdelivery.Value = ldelivery.ToArray();
-                    pdeliveryrate.Value = lddeliveryrate.ToArray();
+                    psellprice.Value = nsellprice.ToArray();
+                    pdelivery.Value = ndelivery.ToArray();
+                    pdeliveryrate.Value = ndeliveryrate.ToArray();
 
                     mycmd.Parameters.Add(pbarcode);
                     mycmd.Parameters.Add(pfirmnumber);
