@@ -198,16 +198,16 @@ namespace tranpluspos
             }
             catch (Exception e)
             {
-                int rn;
-                rn = 0;
+                int lnLinenumber;
+                lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, "line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, "line").Index > 0)
                     {
-                        rn = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 5)));
+                        lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 5)));
                     }
                 }
-                loVelmera.gcErrormessage = "Error during Transactionsummary" + e.Message + System.Environment.NewLine + "Catch Exception: " + "Error near Line No: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line No: " + rn;
+                loVelmera.gcErrormessage = "Error during Transactionsummary" + e.Message + System.Environment.NewLine + "Catch Exception: " + "Error near Line No: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line No: " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open) { loVelmera.gcConn.Close(); }
                 loVelmera.WriteToErrorLog("Ldsmserver", e.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcSqlstatement);
                 return null;
