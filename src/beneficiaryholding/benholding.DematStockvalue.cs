@@ -12,7 +12,7 @@ namespace beneficiaryholding
 		public System.Data.DataTable DematStockvalue(int tnAngleselection, System.DateTime tdHoldingupto, Velmera.branomex lobranomex)
 		{
 			string lcsqlstatement = string.Empty;
-			DataTable loDataSet = new DataTable();
+			DataTable loDatatable = new DataTable();
 
 			try {
 				if (lobranomex.gcConn.State != ConnectionState.Open) {
@@ -27,57 +27,57 @@ namespace beneficiaryholding
 					return null;
 				}
 
-				loDataSet = new System.Data.DataTable();
-				string bkf = "";
-				string bk = "";
+				loDatatable = new System.Data.DataTable();
+				string lcBranchfilter = "";
+				string lcGroupfilter = "";
 
 				if (lobranomex.gcBranchid.Substring(0, 1) == ReadText(326)) {
 					if (!(lobranomex.gcBranchid == ReadText(329))) {
 						if (lobranomex.gnSubho == 1) {
 							int nCntr = 0;
-							bkf = ReadText(340);
+							lcBranchfilter = ReadText(340);
 							for (nCntr = 0; nCntr <= lobranomex.gaSubbranchho.Length - 1; nCntr++) {
-								bkf = bkf + ReadText(355) + QuoteLiteral(lobranomex.gaSubbranchho[nCntr]) + ReadText(386);
+								lcBranchfilter = lcBranchfilter + ReadText(355) + QuoteLiteral(lobranomex.gaSubbranchho[nCntr]) + ReadText(386);
 								if (nCntr + 1 <= lobranomex.gaSubbranchho.Length - 1) {
 									if (lobranomex.gaSubbranchho[nCntr + 1].Trim() != string.Empty) {
-										bkf += ReadText(391);
+										lcBranchfilter += ReadText(391);
 									} else {
-										bkf += ReadText(400);
+										lcBranchfilter += ReadText(400);
 										break;
 									}
 								}
 							}
 							if (lobranomex.gnFamilyfilter == 1 | lobranomex.gnSubFamilyfilter == 1 | lobranomex.gnDealerfilter == 1 | lobranomex.gnTeamleaderfilter == 1 | lobranomex.gnIntroducerfilter == 1 | lobranomex.gnRelationshipfilter == 1 | lobranomex.gnCurDealerfilter == 1) {
 								nCntr = 0;
-								bk += ReadText(403);
+								lcGroupfilter += ReadText(403);
 								for (nCntr = 0; nCntr <= lobranomex.gaSubbranchcode.Length - 1; nCntr++) {
 									if (lobranomex.gnFamilyfilter == 1) {
-										bk = bk + ReadText(416) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
+										lcGroupfilter = lcGroupfilter + ReadText(416) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
 									} else if (lobranomex.gnSubFamilyfilter == 1) {
-										bk = bk + ReadText(449) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
+										lcGroupfilter = lcGroupfilter + ReadText(449) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
 									} else if (lobranomex.gnDealerfilter == 1) {
-										bk = bk + ReadText(488) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
+										lcGroupfilter = lcGroupfilter + ReadText(488) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
 									} else if (lobranomex.gnCurDealerfilter == 1) {
-										bk = bk + ReadText(529) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
+										lcGroupfilter = lcGroupfilter + ReadText(529) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
 									} else if (lobranomex.gnTeamleaderfilter == 1) {
-										bk = bk + ReadText(578) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
+										lcGroupfilter = lcGroupfilter + ReadText(578) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
 									} else if (lobranomex.gnIntroducerfilter == 1) {
-										bk = bk + ReadText(621) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
+										lcGroupfilter = lcGroupfilter + ReadText(621) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
 									} else {
-										bk = bk + ReadText(672) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
+										lcGroupfilter = lcGroupfilter + ReadText(672) + QuoteLiteral(lobranomex.gaSubbranchcode[nCntr]) + ReadText(386);
 									}
 									if (nCntr + 1 <= lobranomex.gaSubbranchcode.Length - 1) {
 										if (lobranomex.gaSubbranchcode[nCntr + 1].Trim() != string.Empty) {
-											bk += ReadText(391);
+											lcGroupfilter += ReadText(391);
 										} else {
-											bk += ReadText(400);
+											lcGroupfilter += ReadText(400);
 											break;
 										}
 									}
 								}
 							}
 						} else {
-							bkf = ReadText(727) + QuoteLiteral(lobranomex.gcBranchcode) + ReadText(386);
+							lcBranchfilter = ReadText(727) + QuoteLiteral(lobranomex.gcBranchcode) + ReadText(386);
 						}
 					}
 				}
@@ -121,7 +121,7 @@ namespace beneficiaryholding
 				lcsqlstatement = lcsqlstatement + ReadText(77441) + tdHoldingupto.ToString(ReadText(6135), System.Globalization.CultureInfo.InvariantCulture) + ReadText(6156);
 				lcsqlstatement = lcsqlstatement + ReadText(77552) + lobranomex.gnFinancialyear + ReadText(13298);
 				lcsqlstatement += ReadText(77649);
-				lcsqlstatement = lcsqlstatement + ReadText(77744) + bkf;
+				lcsqlstatement = lcsqlstatement + ReadText(77744) + lcBranchfilter;
 				lcsqlstatement += ReadText(77831);
 				if (tnAngleselection == 1) {
 					lcsqlstatement += ReadText(77856);
@@ -142,7 +142,7 @@ namespace beneficiaryholding
 				lcsqlstatement = lcsqlstatement + ReadText(79538) + lcFirmnumber + ReadText(386);
 				lcsqlstatement += ReadText(79607, 79674, 79777);
 				lcsqlstatement = lcsqlstatement + ReadText(22182) + lobranomex.gnFinancialyear + ReadText(13298);
-				lcsqlstatement = lcsqlstatement + ReadText(79872) + bkf.Replace(ReadText(79883), ReadText(79896));
+				lcsqlstatement = lcsqlstatement + ReadText(79872) + lcBranchfilter.Replace(ReadText(79883), ReadText(79896));
 				lcsqlstatement += ReadText(79911, 80014, 80105, 80210, 80311, 80447);
 				lcsqlstatement = lcsqlstatement + ReadText(77441) + tdHoldingupto.ToString(ReadText(6135), System.Globalization.CultureInfo.InvariantCulture) + ReadText(6156);
 				lcsqlstatement = lcsqlstatement + ReadText(77552) + lobranomex.gnFinancialyear + ReadText(13298);
@@ -163,9 +163,9 @@ namespace beneficiaryholding
 				lcsqlstatement += ReadText(85013, 85205, 85393, 85581, 85773, 85961, 86149, 86337, 86509, 86697, 86885);
 				if (tnAngleselection == 1) {
 					lcsqlstatement += ReadText(87067, 87138, 87249, 87393);
-					lcsqlstatement = lcsqlstatement + ReadText(87458) + lcFirmnumber + ReadText(386) + bkf.Replace(ReadText(79883), ReadText(79896));
+					lcsqlstatement = lcsqlstatement + ReadText(87458) + lcFirmnumber + ReadText(386) + lcBranchfilter.Replace(ReadText(79883), ReadText(79896));
 					lcsqlstatement += ReadText(87533);
-					lcsqlstatement = lcsqlstatement + ReadText(87733) + lobranomex.gnFinancialyear + ReadText(13298) + bk;
+					lcsqlstatement = lcsqlstatement + ReadText(87733) + lobranomex.gnFinancialyear + ReadText(13298) + lcGroupfilter;
 					lcsqlstatement += ReadText(87814, 87833, 87926, 88029, 88130, 88241, 88350, 88467, 88590, 88715, 88847);
 					lcsqlstatement += ReadText(88981, 89121, 89253, 89385, 89510, 89637, 89767, 89903, 90039, 90175, 90309);
 					lcsqlstatement += ReadText(90443, 90579, 90713, 90847, 90981, 91108, 91244, 91378, 91503);
@@ -181,16 +181,16 @@ namespace beneficiaryholding
 				}
 
 				lobranomex.moDataadapter = new OracleDataAdapter(lcsqlstatement, lobranomex.gcConn);
-				lobranomex.moDataadapter.Fill(loDataSet);
+				lobranomex.moDataadapter.Fill(loDatatable);
 
-				if (loDataSet.Rows.Count == 0) {
+				if (loDatatable.Rows.Count == 0) {
 					lobranomex.gcErrormessage = ReadText(16589);
 					if (lobranomex.gcConn.State == ConnectionState.Open) {
 						lobranomex.gcConn.Close();
 					}
 					return null;
 				} else {
-					lobranomex.gcErrormessage = ReadText(16686) + Convert.ToString(loDataSet.Rows.Count);
+					lobranomex.gcErrormessage = ReadText(16686) + Convert.ToString(loDatatable.Rows.Count);
 				}
 
 				if (lobranomex.gcConn.State == ConnectionState.Open) {
@@ -212,9 +212,9 @@ namespace beneficiaryholding
 				}
 
 				lobranomex.WriteToErrorLog(ReadText(68584) + System.Reflection.MethodInfo.GetCurrentMethod().Name, Exp.StackTrace, lobranomex.gcErrormessage, lobranomex.gcFirmnumber, lobranomex.gcUserid + lobranomex.gcLoginipaddress, lcsqlstatement);
-				loDataSet = null;
+				loDatatable = null;
 			}
-			return loDataSet;
+			return loDatatable;
 		}
 
 		private static string ReadText(params int[] tnIds)
