@@ -14,7 +14,7 @@ namespace beneficiaryholding
         public System.Data.DataTable DematholdingReconciliation(int tnAngleselection,  DateTime tdStartdate, DateTime tdEnddate, Velmera.branomex lobranomex, string tcBeneficiaryfilter, string tcScripfilter)
         {
             string lcSql = string.Empty;
-            int x = 0;
+            int lnLinenumber = 0;
             try
             {
                 if (lobranomex.gcConn.State != ConnectionState.Open)
@@ -37,26 +37,26 @@ namespace beneficiaryholding
                 DataTable loDatatable = new DataTable();
 
                 //Subbroker Filter
-                string gcSubbranchselection = "";
-                string gcSubbranchselection1 = "";
+                string lcSubbranchselection = "";
+                string lcGroupselection = "";
                 if ((lobranomex.gcBranchid.Substring(0, 1) == "P" && lobranomex.gcBranchid != "PRO"))
                 {
                     if (lobranomex.gnSubho == 1)
                     {
                         int i = 0;
-                        gcSubbranchselection = ResourceStringTable.ReadString(340);
+                        lcSubbranchselection = ResourceStringTable.ReadString(340);
                         for (i = 0; i <= (lobranomex.gaSubbranchho.Length - 1); i++)
                         {
-                            gcSubbranchselection = gcSubbranchselection + ", '" + lobranomex.gaSubbranchho[i] + "'";
+                            lcSubbranchselection = lcSubbranchselection + ", '" + lobranomex.gaSubbranchho[i] + "'";
                             if (i + 1 <= (lobranomex.gaSubbranchho.Length - 1))
                             {
                                 if (lobranomex.gaSubbranchho[i + 1].Trim() != string.Empty)
                                 {
-                                    gcSubbranchselection = gcSubbranchselection + " ";
+                                    lcSubbranchselection = lcSubbranchselection + " ";
                                 }
                                 else
                                 {
-                                    gcSubbranchselection = gcSubbranchselection + ")";
+                                    lcSubbranchselection = lcSubbranchselection + ")";
                                     break;
                                 }
                             }
@@ -67,46 +67,46 @@ namespace beneficiaryholding
                         if ((lobranomex.gnFamilyfilter == 1) || (lobranomex.gnSubFamilyfilter == 1) || (lobranomex.gnDealerfilter == 1) || (lobranomex.gnTeamleaderfilter == 1) || (lobranomex.gnIntroducerfilter == 1) || (lobranomex.gnRelationshipfilter == 1) || (lobranomex.gnCurDealerfilter == 1))
                         {
                             i = 0;
-                            gcSubbranchselection1 = gcSubbranchselection1 + " and branchwise.branchcode in ";
+                            lcGroupselection = lcGroupselection + " and branchwise.branchcode in ";
                             for (i = 0; i <= (lobranomex.gaSubbranchcode.Length - 1); i++)
                             {
                                 if ((lobranomex.gnFamilyfilter == 1))
                                 {
-                                    gcSubbranchselection1 = gcSubbranchselection1 + ResourceStringTable.ReadString(416) + lobranomex.gaSubbranchcode[i] + "'";
+                                    lcGroupselection = lcGroupselection + ResourceStringTable.ReadString(416) + lobranomex.gaSubbranchcode[i] + "'";
                                 }
                                 else if ((lobranomex.gnSubFamilyfilter == 1))
                                 {
-                                    gcSubbranchselection1 = gcSubbranchselection1 + ResourceStringTable.ReadString(449) + lobranomex.gaSubbranchcode[i] + "'";
+                                    lcGroupselection = lcGroupselection + ResourceStringTable.ReadString(449) + lobranomex.gaSubbranchcode[i] + "'";
                                 }
                                 else if ((lobranomex.gnDealerfilter == 1))
                                 {
-                                    gcSubbranchselection1 = gcSubbranchselection1 + ResourceStringTable.ReadString(488) + lobranomex.gaSubbranchcode[i] + "'";
+                                    lcGroupselection = lcGroupselection + ResourceStringTable.ReadString(488) + lobranomex.gaSubbranchcode[i] + "'";
                                 }
                                 else if ((lobranomex.gnCurDealerfilter == 1))
                                 {
-                                    gcSubbranchselection1 = gcSubbranchselection1 + ResourceStringTable.ReadString(529) + lobranomex.gaSubbranchcode[i] + "'";
+                                    lcGroupselection = lcGroupselection + ResourceStringTable.ReadString(529) + lobranomex.gaSubbranchcode[i] + "'";
                                 }
                                 else if ((lobranomex.gnTeamleaderfilter == 1))
                                 {
-                                    gcSubbranchselection1 = gcSubbranchselection1 + ResourceStringTable.ReadString(578) + lobranomex.gaSubbranchcode[i] + "'";
+                                    lcGroupselection = lcGroupselection + ResourceStringTable.ReadString(578) + lobranomex.gaSubbranchcode[i] + "'";
                                 }
                                 else if ((lobranomex.gnIntroducerfilter == 1))
                                 {
-                                    gcSubbranchselection1 = gcSubbranchselection1 + ResourceStringTable.ReadString(621) + lobranomex.gaSubbranchcode[i] + "'";
+                                    lcGroupselection = lcGroupselection + ResourceStringTable.ReadString(621) + lobranomex.gaSubbranchcode[i] + "'";
                                 }
                                 else
                                 {
-                                    gcSubbranchselection1 = gcSubbranchselection1 + ResourceStringTable.ReadString(672) + lobranomex.gaSubbranchcode[i] + "'";
+                                    lcGroupselection = lcGroupselection + ResourceStringTable.ReadString(672) + lobranomex.gaSubbranchcode[i] + "'";
                                 }
                                 if (i + 1 <= (lobranomex.gaSubbranchcode.Length - 1))
                                 {
                                     if (lobranomex.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                     {
-                                        gcSubbranchselection1 = gcSubbranchselection1 + " ";
+                                        lcGroupselection = lcGroupselection + " ";
                                     }
                                     else
                                     {
-                                        gcSubbranchselection1 = gcSubbranchselection1 + ")";
+                                        lcGroupselection = lcGroupselection + ")";
                                         break;
                                     }
                                 }
@@ -118,7 +118,7 @@ namespace beneficiaryholding
                     {
                         //Subbroker wise Seperate Filter
 
-                        gcSubbranchselection = " and branchwise.branchcode in ('" + lobranomex.gcBranchcode + "'";
+                        lcSubbranchselection = " and branchwise.branchcode in ('" + lobranomex.gcBranchcode + "'";
                     }
                 }
 
@@ -225,17 +225,17 @@ namespace beneficiaryholding
             }
             catch (Exception ex)
             {
-                x = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, ".cs:line "))
                 {
                     // The stack trace holds the line number after the source file name
                     if (Regex.Match(ex.StackTrace, ".cs:line ").Index > 0)
                     {
-                        x = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
+                        lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
 
                 }
-                lobranomex.gcErrormessage = "The error reported was: " + ex.Message + Environment.NewLine + "The error came from Class: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " and line: " + x;
+                lobranomex.gcErrormessage = "The error reported was: " + ex.Message + Environment.NewLine + "The error came from Class: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " and line: " + lnLinenumber;
                 if (lobranomex.gcConn.State == ConnectionState.Open)
                 {
                     lobranomex.gcConn.Close();
