@@ -41,7 +41,7 @@ namespace beneficiaryholding
                 DataTable loDatatable = new DataTable();
 
                 string lcSubbranchstatement = "";
-                string lcSubbranchstatement1 = "";
+                string lcGroupstatement = "";
                 if (lobranomex.gcBranchid.Substring(0, 1) == "D") // Means ho user
                 {
                     if (lobranomex.gcBranchid != "D000")
@@ -71,47 +71,47 @@ namespace beneficiaryholding
                             || (lobranomex.gnRelationshipfilter == 1) || (lobranomex.gnCurDealerfilter == 1))
                             {
                                 i = 0;
-                                lcSubbranchstatement1 = lcSubbranchstatement1 + " and (1 = 0 ";
+                                lcGroupstatement = lcGroupstatement + " and (1 = 0 ";
                                 for (i = 0; (i <= lobranomex.gaSubbranchcode.Length - 1) ; i++)
                                 {
                                     if (lobranomex.gnFamilyfilter == 1)
                                     {
-                                        lcSubbranchstatement1 = lcSubbranchstatement1 + " or PPF_FAMILYCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
+                                        lcGroupstatement = lcGroupstatement + " or PPF_FAMILYCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
                                     }
                                     else if (lobranomex.gnSubFamilyfilter == 1)
                                     {
-                                        lcSubbranchstatement1 = lcSubbranchstatement1 + " or PPF_SUBFAMILYCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
+                                        lcGroupstatement = lcGroupstatement + " or PPF_SUBFAMILYCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
                                     }
                                     else if (lobranomex.gnDealerfilter == 1)
                                     {
-                                        lcSubbranchstatement1 = lcSubbranchstatement1 + " or PPD_DEALERRELATIONCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
+                                        lcGroupstatement = lcGroupstatement + " or PPD_DEALERRELATIONCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
                                     }
                                     else if (lobranomex.gnCurDealerfilter == 1)
                                     {
-                                        lcSubbranchstatement1 = lcSubbranchstatement1 + " or clients.ifn_deal_id ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
+                                        lcGroupstatement = lcGroupstatement + " or clients.ifn_deal_id ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
                                     }
                                     else if (lobranomex.gnTeamleaderfilter == 1)
                                     {
-                                        lcSubbranchstatement1 = lcSubbranchstatement1 + " or PPD_DEALTEAMCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
+                                        lcGroupstatement = lcGroupstatement + " or PPD_DEALTEAMCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
                                     }
                                     else if (lobranomex.gnIntroducerfilter == 1)
                                     {
-                                        lcSubbranchstatement1 = lcSubbranchstatement1 + " or PPD_INTBROKERCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
+                                        lcGroupstatement = lcGroupstatement + " or PPD_INTBROKERCODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
                                     }
                                     else
                                     {
-                                        lcSubbranchstatement1 = lcSubbranchstatement1 + " or clients.AMC_CLIENT_CODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
+                                        lcGroupstatement = lcGroupstatement + " or clients.AMC_CLIENT_CODE ='" + lobranomex.gaSubbranchcode[i].Replace("'", "''") + "' ";
                                     }
 
                                     if ((i + 1) <= (lobranomex.gaSubbranchcode.Length - 1))
                                     {
                                         if (lobranomex.gaSubbranchcode[(i + 1)].Trim() != string.Empty)
                                         {
-                                            lcSubbranchstatement1 = lcSubbranchstatement1 + "";
+                                            lcGroupstatement = lcGroupstatement + "";
                                         }
                                         else
                                         {
-                                            lcSubbranchstatement1 = lcSubbranchstatement1 + ")";
+                                            lcGroupstatement = lcGroupstatement + ")";
                                             break;
                                         }
                                     }
@@ -170,7 +170,7 @@ namespace beneficiaryholding
                     lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(lnPartid);
 
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(13013) + lobranomex.gcFirmnumber + "' ";
-                lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(13094) + lcSubbranchstatement1;
+                lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(13094) + lcGroupstatement;
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(13211) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(13301);
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(13370) + lobranomex.gcFirmnumber + "' ";
