@@ -11,11 +11,11 @@ namespace beneficiaryholding
         
 		public System.Data.DataTable PoolTransactionReconciliation(Int32 tnAngleselection, DateTime tdStartdate, DateTime tdEnddate, branomex lobranomex, string tcScripfilter)
 		{
-			string csurl = string.Empty;
+			string lcSql = string.Empty;
 			DataTable loDataTable;
 			string lcSubbranchho = "";
 			string lcSubbranchcode = "";
-			Int32 ln;
+			Int32 lnLinenumber;
 			Int32 li;
 
 			try
@@ -120,135 +120,135 @@ namespace beneficiaryholding
 						}
 					}
 				}
-				csurl = string.Empty;
+				lcSql = string.Empty;
 				switch (tnAngleselection)
 				{
 					case 1:
-						csurl = AppendResourceStrings(csurl, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 136207, 97414, 97489, 136282, 136385, 136484, 136587, 136650, 136796);
-						csurl += ResourceStringTable.ReadString(136875) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(136968) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(137061);
-						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 136207, 97414, 97489, 136282, 136385, 136484, 136587, 136650, 136796);
+						lcSql += ResourceStringTable.ReadString(136875) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(136968) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(137061);
+						lcSql += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 137371, 137480, 137587, 137674, 137749, 137826, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 139455, 139528, 139706);
-						csurl += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 139981, 140149);
-						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl = AppendResourceStrings(csurl, 140763, 140858, 140998, 141164);
+						lcSql = AppendResourceStrings(lcSql, 137371, 137480, 137587, 137674, 137749, 137826, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 139455, 139528, 139706);
+						lcSql += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 139981, 140149);
+						lcSql += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
+						lcSql += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql = AppendResourceStrings(lcSql, 140763, 140858, 140998, 141164);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 141490, 141527, 141612, 141705, 141843, 46908, 141985, 117191, 36063, 36138, 36205, 36284, 36359, 36444, 36545, 142074, 142238, 142406, 142495, 142592, 142689, 142772, 142847, 142928, 46831, 143025, 143106, 143197, 143292, 143383, 143474, 143555, 143632, 24933, 143705, 143901, 144101, 144355, 144482, 25179, 144521, 144560, 144611, 144664, 144737, 144869, 145001);
-						csurl += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 145082, 145246);
-						csurl += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 145323, 145430);
-						csurl += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 145588, 145689, 145808);
-						csurl += ResourceStringTable.ReadString(145891) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 145970, 146071, 91503, 16436, 146178);
+						lcSql = AppendResourceStrings(lcSql, 141490, 141527, 141612, 141705, 141843, 46908, 141985, 117191, 36063, 36138, 36205, 36284, 36359, 36444, 36545, 142074, 142238, 142406, 142495, 142592, 142689, 142772, 142847, 142928, 46831, 143025, 143106, 143197, 143292, 143383, 143474, 143555, 143632, 24933, 143705, 143901, 144101, 144355, 144482, 25179, 144521, 144560, 144611, 144664, 144737, 144869, 145001);
+						lcSql += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 145082, 145246);
+						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 145588, 145689, 145808);
+						lcSql += ResourceStringTable.ReadString(145891) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 145970, 146071, 91503, 16436, 146178);
 						break;
 					case 2:
-						csurl = AppendResourceStrings(csurl, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 146312, 97414, 97489, 136282, 136385, 136484, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147104, 147225, 147328, 147433, 147548, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147104, 147225, 147692, 136796);
-						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(137061);
-						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 146312, 97414, 97489, 136282, 136385, 136484, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147104, 147225, 147328, 147433, 147548, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147104, 147225, 147692, 136796);
+						lcSql += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(137061);
+						lcSql += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 137674, 148028, 148101, 148214, 137587, 148325, 100785, 148382, 148435, 100606, 100543, 148492, 100335, 100388, 148549, 148616, 148683, 148746, 148771, 148822, 148865, 148914, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 148941, 149016, 149105, 149247, 149391, 149533, 149683, 149829, 149987, 150135, 150277, 149016, 149105, 149247, 149391, 149533, 149683, 149829, 150453, 139528, 139706);
-						csurl += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 139981, 140149);
-						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(150625);
+						lcSql = AppendResourceStrings(lcSql, 137674, 148028, 148101, 148214, 137587, 148325, 100785, 148382, 148435, 100606, 100543, 148492, 100335, 100388, 148549, 148616, 148683, 148746, 148771, 148822, 148865, 148914, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 148941, 149016, 149105, 149247, 149391, 149533, 149683, 149829, 149987, 150135, 150277, 149016, 149105, 149247, 149391, 149533, 149683, 149829, 150453, 139528, 139706);
+						lcSql += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 139981, 140149);
+						lcSql += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
+						lcSql += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(150625);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 150720, 141490, 141527, 150858, 150949, 150964, 151102, 151252, 151325, 151467, 151633, 151773, 151911, 151986, 152071, 152158, 152229, 152292, 152367, 152438, 152519, 152616, 152721, 152780, 152847, 152942, 153096, 153161, 153240, 153388, 153528, 153593, 153676, 153697, 153845, 153991, 154129, 154156, 154187, 154234, 154327, 154378, 154465, 154576, 154687, 154802, 154913, 155032, 155164, 155338, 155492, 145001);
-						csurl += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 155638, 145246);
-						csurl += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 145323, 145430);
-						csurl += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 155804, 155966, 91503, 156142, 156259, 156314, 16436, 156433);
+						lcSql = AppendResourceStrings(lcSql, 150720, 141490, 141527, 150858, 150949, 150964, 151102, 151252, 151325, 151467, 151633, 151773, 151911, 151986, 152071, 152158, 152229, 152292, 152367, 152438, 152519, 152616, 152721, 152780, 152847, 152942, 153096, 153161, 153240, 153388, 153528, 153593, 153676, 153697, 153845, 153991, 154129, 154156, 154187, 154234, 154327, 154378, 154465, 154576, 154687, 154802, 154913, 155032, 155164, 155338, 155492, 145001);
+						lcSql += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 155638, 145246);
+						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 155804, 155966, 91503, 156142, 156259, 156314, 16436, 156433);
 						break;
 					case 3:
-						csurl = AppendResourceStrings(csurl, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 146312, 97414, 97489, 136282, 136385, 136484, 156494, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147225, 156599, 156706, 147433, 147548, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147225, 156599, 156706, 156825, 136796);
-						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(137061);
-						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 97379, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 146312, 97414, 97489, 136282, 136385, 136484, 156494, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147225, 156599, 156706, 147433, 147548, 146391, 146464, 146549, 146668, 146779, 146890, 146997, 147225, 156599, 156706, 156825, 136796);
+						lcSql += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(137061);
+						lcSql += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 137674, 148028, 148101, 148214, 156914, 148325, 100785, 148382, 148435, 100606, 100543, 148492, 100335, 100388, 148549, 157001, 148616, 148683, 148746, 148771, 148822, 148865, 148914, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 148941, 149016, 149105, 149247, 149391, 149533, 149683, 157068, 157218, 150135, 150277, 149016, 149105, 149247, 149391, 149533, 149683, 157068, 157374, 139528, 139706);
-						csurl += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 139981, 140149);
-						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(150625);
+						lcSql = AppendResourceStrings(lcSql, 137674, 148028, 148101, 148214, 156914, 148325, 100785, 148382, 148435, 100606, 100543, 148492, 100335, 100388, 148549, 157001, 148616, 148683, 148746, 148771, 148822, 148865, 148914, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 148941, 149016, 149105, 149247, 149391, 149533, 149683, 157068, 157218, 150135, 150277, 149016, 149105, 149247, 149391, 149533, 149683, 157068, 157374, 139528, 139706);
+						lcSql += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 139981, 140149);
+						lcSql += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
+						lcSql += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(150625);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 157554, 141490, 141527, 150858, 150949, 150964, 151102, 151252, 151325, 151633, 151773, 151911, 151986, 152071, 152158, 152229, 152292, 152367, 152438, 152519, 152616, 152721, 152780, 157690, 152847, 152942, 153096, 153161, 153240, 153388, 153528, 153593, 153676, 153697, 153845, 153991, 154129, 154156, 154187, 154234, 154327, 154378, 154465, 154576, 154687, 154802, 154913, 157858, 157992, 158180, 155338, 155492, 145001);
-						csurl += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 155638, 145246);
-						csurl += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 145323, 145430);
-						csurl += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 155804, 155966, 91503, 158372, 156259, 156314, 16436, 156433);
+						lcSql = AppendResourceStrings(lcSql, 157554, 141490, 141527, 150858, 150949, 150964, 151102, 151252, 151325, 151633, 151773, 151911, 151986, 152071, 152158, 152229, 152292, 152367, 152438, 152519, 152616, 152721, 152780, 157690, 152847, 152942, 153096, 153161, 153240, 153388, 153528, 153593, 153676, 153697, 153845, 153991, 154129, 154156, 154187, 154234, 154327, 154378, 154465, 154576, 154687, 154802, 154913, 157858, 157992, 158180, 155338, 155492, 145001);
+						lcSql += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 155638, 145246);
+						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 155804, 155966, 91503, 158372, 156259, 156314, 16436, 156433);
 						break;
 					case 4:
-						csurl = AppendResourceStrings(csurl, 158491, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 158526, 97414, 97489, 158611, 136282, 136385, 5194, 158716, 158860, 158996, 159132, 159264, 159396, 159542, 159669, 159799, 159939, 160115, 160188, 160297, 160443, 160581, 160719, 160853, 160987, 161135, 161265, 161425);
-						csurl += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(137061);
-						csurl += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 158491, 135958, 97959, 1465, 136041, 1287, 1370, 136124, 158526, 97414, 97489, 158611, 136282, 136385, 5194, 158716, 158860, 158996, 159132, 159264, 159396, 159542, 159669, 159799, 159939, 160115, 160188, 160297, 160443, 160581, 160719, 160853, 160987, 161135, 161265, 161425);
+						lcSql += ResourceStringTable.ReadString(147826) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(147927) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(137061);
+						lcSql += ResourceStringTable.ReadString(137227) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(137306) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 137674, 161502, 148101, 148214, 156914, 148325, 100785, 148382, 148435, 100606, 100543, 148492, 100335, 100388, 148549, 148616, 148683, 148746, 148771, 148822, 148865, 161575, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 148941, 161606, 161731, 161903, 162077, 162249, 162429, 162605, 162791, 162963, 161606, 161731, 163169, 163343, 163515, 162429, 163695, 139528, 139706);
-						csurl += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 139981, 140149);
-						csurl += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						csurl += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
-						csurl += ResourceStringTable.ReadString(140763);
+						lcSql = AppendResourceStrings(lcSql, 137674, 161502, 148101, 148214, 156914, 148325, 100785, 148382, 148435, 100606, 100543, 148492, 100335, 100388, 148549, 148616, 148683, 148746, 148771, 148822, 148865, 161575, 137863, 137970, 138093, 138208, 138319, 138426, 138533, 138656, 138771, 138894, 139021, 139128, 139167, 139292, 139351, 139396, 148941, 161606, 161731, 161903, 162077, 162249, 162429, 162605, 162791, 162963, 161606, 161731, 163169, 163343, 163515, 162429, 163695, 139528, 139706);
+						lcSql += ResourceStringTable.ReadString(139874) + lobranomex.gcFinancialyear + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 139981, 140149);
+						lcSql += ResourceStringTable.ReadString(140327) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(140428) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
+						lcSql += ResourceStringTable.ReadString(140533) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(140648) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
+						lcSql += ResourceStringTable.ReadString(140763);
 						if (!string.IsNullOrEmpty(tcScripfilter))
 						{
-							csurl += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
+							lcSql += ResourceStringTable.ReadString(141338) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(141425)) + ResourceStringTable.ReadString(1158);
 						}
-						csurl = AppendResourceStrings(csurl, 163905, 164049, 164219, 141490, 141527, 150858, 164399, 164541, 46831, 164695, 164841, 165013, 46908, 141985, 117191, 36063, 36138, 36205, 36284, 36359, 36444, 36545, 165159, 165301, 165451, 165520, 165603, 165755, 165899, 165968, 24933, 166055, 166209, 166359, 166517, 166661, 166694, 166731, 166780, 154327, 154378, 154465, 154576, 154687, 154802, 166881, 167000, 167134, 167288, 145001);
-						csurl += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 155638, 145246);
-						csurl += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 145323, 145430);
-						csurl += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
-						csurl = AppendResourceStrings(csurl, 155804, 155966, 91503, 156142, 167434, 167487, 16436, 156433);
+						lcSql = AppendResourceStrings(lcSql, 163905, 164049, 164219, 141490, 141527, 150858, 164399, 164541, 46831, 164695, 164841, 165013, 46908, 141985, 117191, 36063, 36138, 36205, 36284, 36359, 36444, 36545, 165159, 165301, 165451, 165520, 165603, 165755, 165899, 165968, 24933, 166055, 166209, 166359, 166517, 166661, 166694, 166731, 166780, 154327, 154378, 154465, 154576, 154687, 154802, 166881, 167000, 167134, 167288, 145001);
+						lcSql += ResourceStringTable.ReadString(91796) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 155638, 145246);
+						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql = AppendResourceStrings(lcSql, 155804, 155966, 91503, 156142, 167434, 167487, 16436, 156433);
 						break;
 				}
 
-				lobranomex.moDataadapter = new OracleDataAdapter(csurl, lobranomex.gcConn);
-				ln = lobranomex.moDataadapter.Fill(loDataTable);
+				lobranomex.moDataadapter = new OracleDataAdapter(lcSql, lobranomex.gcConn);
+				lobranomex.moDataadapter.Fill(loDataTable);
 				lobranomex.gcErrormessage = ResourceStringTable.ReadString(16686) + System.Convert.ToString(loDataTable.Rows.Count);
 
 				if (lobranomex.gcConn.State == ConnectionState.Open)
@@ -259,11 +259,11 @@ namespace beneficiaryholding
 			}
 			catch (Exception ex)
 			{
-				ln = 0;
+				lnLinenumber = 0;
 				if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
 				{if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
-				{ln = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));}}
-				lobranomex.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + ln;
+				{lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));}}
+				lobranomex.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLinenumber;
 
 				//checking connection already opened or not.
 				if (lobranomex.gcConn.State == ConnectionState.Open)
@@ -271,7 +271,7 @@ namespace beneficiaryholding
 					lobranomex.gcConn.Close();
 				}
 				lobranomex.WriteToErrorLog(ResourceStringTable.ReadString(167604) + System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, lobranomex.gcErrormessage
-								, lobranomex.gcFirmnumber, lobranomex.gcUserid + lobranomex.gcLoginipaddress, csurl);
+								, lobranomex.gcFirmnumber, lobranomex.gcUserid + lobranomex.gcLoginipaddress, lcSql);
 				return null;
 			}
 		}
