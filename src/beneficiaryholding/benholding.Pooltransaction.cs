@@ -22,10 +22,10 @@ namespace beneficiaryholding
             string lcAccountfilter;
             string lcTransactiontypefilter;
             int lnTransactiontype;
-            int lnBuySellselection;
-            string lcBuySellselection;
+            int lnInternaltransfertype;
+            string lcDepositoryfilter;
             string lcDirectpayoutfilter;
-            int lnError;
+            int lnErrorline;
             OracleCommand loCommand;
 
             try
@@ -199,41 +199,41 @@ namespace beneficiaryholding
                 //'= Transaction type
                 //'=============================================================
                 lnTransactiontype = 0;
-                lnBuySellselection = 0;
+                lnInternaltransfertype = 0;
                 switch (tcTransactiontype)
                 {
 
                     case "ST":
                         lnTransactiontype = 2;
-                        lnBuySellselection = -2;
+                        lnInternaltransfertype = -2;
                         break;
                     case "PT":
                         lnTransactiontype = 3;
-                        lnBuySellselection = -3;
+                        lnInternaltransfertype = -3;
                         break;
                     case "MT":
                         lnTransactiontype = 4;
-                        lnBuySellselection = -4;
+                        lnInternaltransfertype = -4;
                         break;
                     case "CR":
                         lnTransactiontype = 5;
-                        lnBuySellselection = -5;
+                        lnInternaltransfertype = -5;
                         break;
                     case "IT":
                         lnTransactiontype = 1;
-                        lnBuySellselection = -1;
+                        lnInternaltransfertype = -1;
                         break;
                     case "RC":
                         lnTransactiontype = 9;
-                        lnBuySellselection = -9;
+                        lnInternaltransfertype = -9;
                         break;
                     case "RI":
                         lnTransactiontype = 10;
-                        lnBuySellselection = -10;
+                        lnInternaltransfertype = -10;
                         break;
                     case "TO":
                         lnTransactiontype = 11;
-                        lnBuySellselection = -11;
+                        lnInternaltransfertype = -11;
                         break;
 
                 }
@@ -241,19 +241,19 @@ namespace beneficiaryholding
                 lcTransactiontypefilter = "";
                 if (tcTransactiontype != "ALL")
                 {
-                    lcTransactiontypefilter = "and (trx.transactiontype =" + lnTransactiontype + " OR trx.internaltransfertype=" + lnBuySellselection + ")";
+                    lcTransactiontypefilter = "and (trx.transactiontype =" + lnTransactiontype + " OR trx.internaltransfertype=" + lnInternaltransfertype + ")";
                 }
 
-                lcBuySellselection = "";
+                lcDepositoryfilter = "";
                 if (tcDepository != "ALL")
                 {
                     if (tcDepository == "NSDL")
                     {
-                        lcBuySellselection = "and (trx.nsdldate is not null)";
+                        lcDepositoryfilter = "and (trx.nsdldate is not null)";
                     }
                     else if (tcDepository == "CDSL")
                     {
-                        lcBuySellselection = "and (trx.cdsldate is not null)";
+                        lcDepositoryfilter = "and (trx.cdsldate is not null)";
                     }
 
                 }
@@ -286,7 +286,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where trx.firmnumber=:firmnumber ";
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is null and trx.cdsldate is null) ";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcDepositoryfilter + lcBranchfilter + lcRegionfilter;
                 lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
@@ -313,7 +313,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where trx.firmnumber = :firmnumber ";
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is not null or trx.cdsldate is not null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcDepositoryfilter + lcBranchfilter + lcRegionfilter;
                 lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
@@ -342,7 +342,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where trx.firmnumber = :firmnumber ";
                 lcSqlstatement = lcSqlstatement + " and (trx.nsdldate is null and trx.cdsldate is null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber=:firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcDepositoryfilter + lcBranchfilter + lcRegionfilter;
                 lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter + " union all";
@@ -393,7 +393,7 @@ namespace beneficiaryholding
                 lcSqlstatement = lcSqlstatement + " where trx.firmnumber=:firmnumber ";
                 lcSqlstatement = lcSqlstatement + " and ( trx.nsdldate is not null or trx.cdsldate is not null)";
                 lcSqlstatement = lcSqlstatement + " and ldmaster.firmnumber = :firmnumber ";
-                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcBuySellselection + lcBranchfilter + lcRegionfilter;
+                lcSqlstatement = lcSqlstatement + lcSubbranchselection + lcSubbranchfilter + lcSecurityfilter + lcExchangeselection + lcZonefilter + lcAccountfilter + lcTransactiontypefilter + lcDepositoryfilter + lcBranchfilter + lcRegionfilter;
                 lcSqlstatement = lcSqlstatement + " and trx.tradedate between " + "to_date('" + tdStartdate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + " and " + "to_date('" + tdEnddate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','dd/mon/yyyy') " + "";
                 lcSqlstatement = lcSqlstatement + lcDirectpayoutfilter;
@@ -452,7 +452,7 @@ namespace beneficiaryholding
                 loCommand.CommandText = lcSqlstatement;
                 loCommand.Connection = lobranomex.gcConn;
                 lobranomex.moDataadapter = new OracleDataAdapter(loCommand);
-                lnError = lobranomex.moDataadapter.Fill(loDatatable);  
+                lobranomex.moDataadapter.Fill(loDatatable);  
                 lobranomex.gcErrormessage = "ROWS Selected: " + Convert.ToString(loDatatable.Rows.Count);
                 
                 if (lobranomex.gcConn.State == ConnectionState.Open)
@@ -462,16 +462,16 @@ namespace beneficiaryholding
             }
             catch (Exception loe)
             {
-                lnError = 0;
+                lnErrorline = 0;
                 if (Regex.IsMatch(loe.StackTrace, "line "))
                 {
                     if (Regex.Match(loe.StackTrace, @"line ").Index > 0)
                     {
-                        lnError = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loe.StackTrace.Substring(loe.StackTrace.IndexOf("line ", 0) + 5)));
+                        lnErrorline = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loe.StackTrace.Substring(loe.StackTrace.IndexOf("line ", 0) + 5)));
                     }
                 }
                 
-                lobranomex.gcErrormessage = "Error#: " + loe.Message  + System.Environment.NewLine + "Program Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error @: " + lnError;
+                lobranomex.gcErrormessage = "Error#: " + loe.Message  + System.Environment.NewLine + "Program Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error @: " + lnErrorline;
                 if (lobranomex.gcConn.State == ConnectionState.Open)
                     lobranomex.gcConn.Close();
                 lobranomex.WriteToErrorLog("Program: " + System.Reflection.MethodBase.GetCurrentMethod().Name, loe.StackTrace, lobranomex.gcErrormessage, lobranomex.gcFirmnumber, lobranomex.gcUserid + lobranomex.gcLoginipaddress, lcSqlstatement);
