@@ -47,8 +47,8 @@ namespace beneficiaryholding
 
                 DataTable lotable = new DataTable();
 
-                string lcBankglFilter = "";
-                string lcBankknFilter = "";
+                string lcBranchFilter = "";
+                string lcGroupFilter = "";
                 //Cascade to Subuser Branches
                 if (
                      lobranomex.gcBranchid.Substring(0, 1) == ResourceStringTable.ReadString(326) &&
@@ -59,22 +59,22 @@ namespace beneficiaryholding
                     {
                         int lnCounterbranch = 0;
 
-                        lcBankglFilter += ResourceStringTable.ReadString(340);
+                        lcBranchFilter += ResourceStringTable.ReadString(340);
                         for (lnCounterbranch = 0; lnCounterbranch <= lobranomex.gaSubbranchho.Length - 1; lnCounterbranch++)
                         {
-                            lcBankglFilter += ResourceStringTable.ReadString(355) + System.Convert.ToString(lobranomex.gaSubbranchho[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                            lcBranchFilter += ResourceStringTable.ReadString(355) + System.Convert.ToString(lobranomex.gaSubbranchho[lnCounterbranch]) + ResourceStringTable.ReadString(386);
 
                             if (lnCounterbranch + 1 <= lobranomex.gaSubbranchho.Length - 1)
                             {
                                 if (lobranomex.gaSubbranchho[lnCounterbranch + 1].Trim() != string.Empty)
                                 {
                                     //Proceed to next element
-                                    lcBankglFilter += ResourceStringTable.ReadString(391);
+                                    lcBranchFilter += ResourceStringTable.ReadString(391);
                                 }
                                 else
                                 {
                                     //End of string array
-                                    lcBankglFilter += ResourceStringTable.ReadString(400);
+                                    lcBranchFilter += ResourceStringTable.ReadString(400);
                                     break;
                                 }
                             }
@@ -90,37 +90,37 @@ namespace beneficiaryholding
                             lobranomex.gnCurDealerfilter == 1
                           )
                         {
-                            lcBankknFilter += ResourceStringTable.ReadString(403);
+                            lcGroupFilter += ResourceStringTable.ReadString(403);
 
                             for (lnCounterbranch = 0; lnCounterbranch <= lobranomex.gaSubbranchcode.Length - 1; lnCounterbranch++)
                             {
                                 if (lobranomex.gnFamilyfilter == 1)
                                 {
-                                    lcBankknFilter += ResourceStringTable.ReadString(416) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                                    lcGroupFilter += ResourceStringTable.ReadString(416) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
                                 } //if (lobranomex.gnFamilyFilter == 1)
                                 else if (lobranomex.gnSubFamilyfilter == 1)
                                 {
-                                    lcBankknFilter += ResourceStringTable.ReadString(449) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                                    lcGroupFilter += ResourceStringTable.ReadString(449) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
                                 } //if (lobranomex.gnSubFamilyFilter == 1)
                                 else if (lobranomex.gnDealerfilter == 1)
                                 {
-                                    lcBankknFilter += ResourceStringTable.ReadString(488) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                                    lcGroupFilter += ResourceStringTable.ReadString(488) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
                                 } //if (lobranomex.gnDealerFilter == 1)
                                 else if (lobranomex.gnCurDealerfilter == 1)
                                 {
-                                    lcBankknFilter += ResourceStringTable.ReadString(529) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                                    lcGroupFilter += ResourceStringTable.ReadString(529) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
                                 } //if (lobranomex.gnCurDealerFilter == 1)
                                 else if (lobranomex.gnTeamleaderfilter == 1)
                                 {
-                                    lcBankknFilter += ResourceStringTable.ReadString(578) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                                    lcGroupFilter += ResourceStringTable.ReadString(578) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
                                 } //if (lobranomex.gnTeamLeaderFilter == 1)
                                 else if (lobranomex.gnIntroducerfilter == 1)
                                 {
-                                    lcBankknFilter += ResourceStringTable.ReadString(621) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                                    lcGroupFilter += ResourceStringTable.ReadString(621) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
                                 } //if (lobranomex.gnIntroducerFilter == 1)
                                 else
                                 {
-                                    lcBankknFilter += ResourceStringTable.ReadString(672) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
+                                    lcGroupFilter += ResourceStringTable.ReadString(672) + System.Convert.ToString(lobranomex.gaSubbranchcode[lnCounterbranch]) + ResourceStringTable.ReadString(386);
                                 } //if (lobranomex.gnRelationshipFilter == 1)
 
                                 if (lnCounterbranch + 1 <= lobranomex.gaSubbranchcode.Length - 1)
@@ -128,12 +128,12 @@ namespace beneficiaryholding
                                     if (lobranomex.gaSubbranchcode[lnCounterbranch + 1].Trim() != string.Empty)
                                     {
                                         //Proceed to next element
-                                        lcBankknFilter += ResourceStringTable.ReadString(391);
+                                        lcGroupFilter += ResourceStringTable.ReadString(391);
                                     }
                                     else
                                     {
                                         //End of string array
-                                        lcBankknFilter += ResourceStringTable.ReadString(400);
+                                        lcGroupFilter += ResourceStringTable.ReadString(400);
                                         break;
                                     }
                                 }
@@ -143,7 +143,7 @@ namespace beneficiaryholding
                     }//if (lobranomex.gnSubHO == 1)
                     else
                     {
-                        lcBankglFilter = ResourceStringTable.ReadString(727) + lobranomex.gcBranchcode + ResourceStringTable.ReadString(386);
+                        lcBranchFilter = ResourceStringTable.ReadString(727) + lobranomex.gcBranchcode + ResourceStringTable.ReadString(386);
                     } //if (lobranomex.gnSubHO == 1)
                 }//if (lobranomex.gcBranchid
 
