@@ -21,25 +21,24 @@ namespace ftpservertransfer
        //Code for Uploading a file to FTP
         public static void Serverfileupload(string tcOutputlocation, string tcSourcefile,string tcFilename,Velmera.branomex lobranomex)
         {
-                string lcPortnumber = string.Empty;
                 string lcUsername2 = string.Empty;
                 string lcPassword2 = string.Empty;
-                int lcPort=0;
-                string lcMacaddress = string.Empty;
+                int lnPort=0;
+                string lcHostaddress = string.Empty;
                 try
                 {
                 DataTable loDatatable = new DataTable();
-                string fcQuery = string.Empty;
-                fcQuery = "select fname, frmname2,frmname3, port from  cinmaster"
+                string lcQuery = string.Empty;
+                lcQuery = "select fname, frmname2,frmname3, port from  cinmaster"
                     + " where firmid in ";
-                fcQuery = fcQuery + "(select firmid from sequence where firmnumber = :firmnumber) "
+                lcQuery = lcQuery + "(select firmid from sequence where firmnumber = :firmnumber) "
                     + " and yrgroup = :yrgroup";
-                OracleCommand loCommand = new OracleCommand(fcQuery, lobranomex.gcConn);
+                OracleCommand loCommand = new OracleCommand(lcQuery, lobranomex.gcConn);
                 loCommand.BindByName = true;
                 loCommand.Parameters.Add("firmnumber", lobranomex.gcFirmnumber);
                 loCommand.Parameters.Add("yrgroup", Convert.ToString(lobranomex.gnFinancialyear));
                 lobranomex.moDataadapter = new OracleDataAdapter(loCommand);
-                int lcount = lobranomex.moDataadapter.Fill(loDatatable);
+                lobranomex.moDataadapter.Fill(loDatatable);
                 
                 if(lobranomex.gcFirmnumber.Substring(0,3)=="DIE" || lobranomex.gcFirmnumber.Substring(0,3)=="JAN" || lobranomex.gcFirmnumber.Substring(0,3)=="WHA")
                 {
@@ -55,30 +54,30 @@ namespace ftpservertransfer
                     return;
                 }
 
-                lcMacaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
+                lcHostaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
                 lcUsername2 = System.Convert.ToString(loDatatable.Rows[0]["frmname2"]).Trim();
                 lcPassword2 = System.Convert.ToString(loDatatable.Rows[0]["frmname3"]).Trim();
-                lcPort = Convert.ToInt32(loDatatable.Rows[0]["port"]);
+                lnPort = Convert.ToInt32(loDatatable.Rows[0]["port"]);
 
                 if (lobranomex.gcFirmnumber.Substring(0, 3) == "DIE" || lobranomex.gcFirmnumber.Substring(0, 3) == "JAN" || lobranomex.gcFirmnumber.Substring(0, 3) == "WHA")
                 {
                     loDatatable.Clear();
-                    fcQuery = "Select key_value as fname from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
-                    lobranomex.moDataadapter = new OracleDataAdapter(fcQuery, lobranomex.gcConn);
+                    lcQuery = "Select key_value as fname from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
+                    lobranomex.moDataadapter = new OracleDataAdapter(lcQuery, lobranomex.gcConn);
                     lobranomex.moDataadapter.Fill(loDatatable);
 
                     if (loDatatable.Rows.Count > 0)
                     {
                         if (Convert.ToString(loDatatable.Rows[0]["fname"]).Trim() != "")
                         {
-                            lcMacaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
+                            lcHostaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
                         }
                     }
                 }
 
-                if (lcPort == 22 || lcPort == 999)
+                if (lnPort == 22 || lnPort == 999)
                 {
-                    CopyFileusingSFTP(tcOutputlocation, tcSourcefile, tcOutputlocation.Trim() + "/" + tcFilename, lcPort, lcMacaddress, lcUsername2, lcPassword2, lobranomex);
+                    CopyFileusingSFTP(tcOutputlocation, tcSourcefile, tcOutputlocation.Trim() + "/" + tcFilename, lnPort, lcHostaddress, lcUsername2, lcPassword2, lobranomex);
                     if (lobranomex.gcErrormessage.Substring(0, 1) == "Y")
                     {
                         lobranomex.gcErrormessage = "Y";
@@ -87,7 +86,7 @@ namespace ftpservertransfer
                 }
                 else
                 {
-                    FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + lcMacaddress.Trim() + ":" + lcPort + tcOutputlocation.Trim() + "/" + tcFilename);
+                    FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + lcHostaddress.Trim() + ":" + lnPort + tcOutputlocation.Trim() + "/" + tcFilename);
                     request.Method = WebRequestMethods.Ftp.UploadFile;
                     request.Timeout = 600000;
                     request.Credentials = new NetworkCredential(lcUsername2, lcPassword2);
@@ -107,20 +106,20 @@ namespace ftpservertransfer
             }
             catch (Exception loError)
             {
-                int linenumber = 0;
+                int lnLinenumber = 0;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace, @":line\s+(\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                     {
-                        linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                     }
                 }
 
                 lobranomex.gcErrormessage = "Error running ftpservertransfer.Serverfileupload. Report to EvraTia. "
                   + loError.Message + Environment.NewLine + "Error in: "
                   + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error on Line "
-                  + linenumber;
+                  + lnLinenumber;
 
                 if (lobranomex.gcConn.State == System.Data.ConnectionState.Open)
                 {
@@ -199,20 +198,20 @@ namespace ftpservertransfer
            }
            catch (Exception loError)
            {
-               int linenumber = 0;
+               int lnLinenumber = 0;
 
                if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace, @":line\s+(\d+)$"))
                {
                    if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                    {
-                       linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
+                       lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                    }
                }
 
                lobranomex.gcErrormessage = "Error running ftpservertransfer.Serverfileupload. Report to EvraTia. "
                  + loError.Message + Environment.NewLine + "Error in: "
                  + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error on Line "
-                 + linenumber;
+                 + lnLinenumber;
 
                if (lobranomex.gcConn.State == System.Data.ConnectionState.Open)
                {
@@ -228,25 +227,24 @@ namespace ftpservertransfer
        #region Serverfiledownload
         public static void Serverfiledownload(string tcSourcefile, string tcFilename,string tcFilepath, string tcWritefilename,Velmera.branomex lobranomex)
         {
-            string lcPortnumber = string.Empty;
             string lcUsername2 = string.Empty;
             string lcPassword2 = string.Empty;
-            int lcPort = 0;
-                string lcMacaddress = string.Empty;
+            int lnPort = 0;
+                string lcHostaddress = string.Empty;
                 try
                 {
                     DataTable loDatatable = new DataTable();
-                    string fcQuery = string.Empty;
-                    fcQuery = "select fname, frmname2,frmname3, port from  cinmaster"
+                    string lcQuery = string.Empty;
+                    lcQuery = "select fname, frmname2,frmname3, port from  cinmaster"
                     + " where firmid in ";
-                    fcQuery = fcQuery + "(select firmid from sequence where firmnumber = :firmnumber) "
+                    lcQuery = lcQuery + "(select firmid from sequence where firmnumber = :firmnumber) "
                     + " and yrgroup = :yrgroup";
-                    OracleCommand loCommand = new OracleCommand(fcQuery, lobranomex.gcConn);
+                    OracleCommand loCommand = new OracleCommand(lcQuery, lobranomex.gcConn);
                     loCommand.BindByName = true;
                     loCommand.Parameters.Add("firmnumber", lobranomex.gcFirmnumber);
                     loCommand.Parameters.Add("yrgroup", Convert.ToString(lobranomex.gnFinancialyear));
                     lobranomex.moDataadapter = new OracleDataAdapter(loCommand);
-                    int lcount = lobranomex.moDataadapter.Fill(loDatatable);
+                    lobranomex.moDataadapter.Fill(loDatatable);
 
 
                     if (string.IsNullOrEmpty(System.Convert.ToString(loDatatable.Rows[0]["fname"])) || string.IsNullOrEmpty(System.Convert.ToString(loDatatable.Rows[0]["frmname2"])) || (string.IsNullOrEmpty(System.Convert.ToString(loDatatable.Rows[0]["frmname3"]))) || Convert.ToDouble(loDatatable.Rows[0]["port"]) == 0)
@@ -256,23 +254,23 @@ namespace ftpservertransfer
                     }
 
 
-                    lcMacaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
+                    lcHostaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
                     lcUsername2 = System.Convert.ToString(loDatatable.Rows[0]["frmname2"]).Trim();
                     lcPassword2 = System.Convert.ToString(loDatatable.Rows[0]["frmname3"]).Trim();
-                    lcPort = Convert.ToInt32(loDatatable.Rows[0]["port"]);
+                    lnPort = Convert.ToInt32(loDatatable.Rows[0]["port"]);
 
-                        if (string.IsNullOrWhiteSpace(lcMacaddress) || (lobranomex.gcFirmnumber.Substring(0, 3) == "DIE" || lobranomex.gcFirmnumber.Substring(0, 3) == "JAN" || lobranomex.gcFirmnumber.Substring(0, 3) == "WHA"))
+                        if (string.IsNullOrWhiteSpace(lcHostaddress) || (lobranomex.gcFirmnumber.Substring(0, 3) == "DIE" || lobranomex.gcFirmnumber.Substring(0, 3) == "JAN" || lobranomex.gcFirmnumber.Substring(0, 3) == "WHA"))
                         {
                             loDatatable.Clear();
-                            fcQuery = "Select key_value as fname from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
-                            lobranomex.moDataadapter = new OracleDataAdapter(fcQuery, lobranomex.gcConn);
-                            lcount = lobranomex.moDataadapter.Fill(loDatatable);
+                            lcQuery = "Select key_value as fname from sparemst where module_type='FG' and submodule_type='MAILING_FTP_ADDRESS'";
+                            lobranomex.moDataadapter = new OracleDataAdapter(lcQuery, lobranomex.gcConn);
+                            lobranomex.moDataadapter.Fill(loDatatable);
                             if (loDatatable.Rows.Count > 0)
                             {
                                 if (Convert.ToString(loDatatable.Rows[0]["fname"]).Trim() != "")
                                 {
-                                    lcMacaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
-                                    SecureCopy2(tcFilename, string.IsNullOrWhiteSpace(tcWritefilename) ? tcFilepath + tcFilename : tcWritefilename, lcMacaddress, lcPort, lcUsername2, lcPassword2,  lobranomex);
+                                    lcHostaddress = System.Convert.ToString(loDatatable.Rows[0]["fname"]);
+                                    SecureCopy2(tcFilename, string.IsNullOrWhiteSpace(tcWritefilename) ? tcFilepath + tcFilename : tcWritefilename, lcHostaddress, lnPort, lcUsername2, lcPassword2,  lobranomex);
 
 
                                 }
@@ -280,7 +278,7 @@ namespace ftpservertransfer
                         }
                         else
                         {
-                            string lcServerAddress = "ftp://" + lcMacaddress.Trim() + ":" + lcPort + "/" + tcFilename;
+                            string lcServerAddress = "ftp://" + lcHostaddress.Trim() + ":" + lnPort + "/" + tcFilename;
 
                             FtpWebRequest request = (FtpWebRequest)WebRequest.Create(lcServerAddress);
                             request.Method = WebRequestMethods.Ftp.DownloadFile;
@@ -311,20 +309,20 @@ namespace ftpservertransfer
             }
             catch (Exception loError)
             {
-                int linenumber = 0;
+                int lnLinenumber = 0;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace, @":line\s+(\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                     {
-                        linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                     }
                 }
 
                 lobranomex.gcErrormessage = "Error running ftpservertransfer.Serverfileupload. Report to EvraTia. "
                   + loError.Message + Environment.NewLine + "Error in: "
                   + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error on Line "
-                  + linenumber;
+                  + lnLinenumber;
 
                 if (lobranomex.gcConn.State == System.Data.ConnectionState.Open)
                 {
@@ -427,20 +425,20 @@ namespace ftpservertransfer
             }
             catch (Exception loError)
             {
-                int linenumber = 0;
+                int lnLinenumber = 0;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace, @":line\s+(\d+)$"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Index) > 0)
                     {
-                        linenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line\s+(\d+)$").Groups[1].Value);
                     }
                 }
 
                 lobranomex.gcErrormessage = "Error running ftpservertransfer.Serverfileupload. Report to EvraTia. "
                   + loError.Message + Environment.NewLine + "Error in: "
                   + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error on Line "
-                  + linenumber;
+                  + lnLinenumber;
 
                 if (lobranomex.gcConn.State == System.Data.ConnectionState.Open)
                 {
