@@ -45,9 +45,9 @@ namespace foopenposition
                 }
 
                 #endregion
-                DataTable lotrandate = new DataTable();
+                DataTable loSettlements = new DataTable();
 
-                lotrandate = loAldeRia.getSettlementmaster(1, 9, string.Empty, string.Empty, 0, tdTransactiondate, loVelmera);
+                loSettlements = loAldeRia.getSettlementmaster(1, 9, string.Empty, string.Empty, 0, tdTransactiondate, loVelmera);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != loVelmera.getMessage(0))
                 {
                     if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -56,7 +56,7 @@ namespace foopenposition
                     }
                     return null;
                 }
-                if (lotrandate.Rows.Count == 0)
+                if (loSettlements.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "Settlement not open !!.";
                     if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -73,13 +73,13 @@ namespace foopenposition
                 string lcCategoryfilter;
                 string lcCategoryexcept;
 
-                DataTable lotable = new DataTable();
-                lotable = loAldeRia.getClientlisttable(17, 1, string.Empty, string.Empty, " WHERE ACTIVE=1 AND PARTY_CODE = '" + (tcClientcode ?? string.Empty).Replace("'", "''") + "' ", string.Empty, "CLIENT_TYPE", loVelmera);
+                DataTable loClientlist = new DataTable();
+                loClientlist = loAldeRia.getClientlisttable(17, 1, string.Empty, string.Empty, " WHERE ACTIVE=1 AND PARTY_CODE = '" + (tcClientcode ?? string.Empty).Replace("'", "''") + "' ", string.Empty, "CLIENT_TYPE", loVelmera);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != loVelmera.getMessage(0))
                 {
                     return null;
                 }
-                if (lotable.Rows.Count == 0)
+                if (loClientlist.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "Client : " + tcClientcode + " not Active!.";
                     if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -91,7 +91,7 @@ namespace foopenposition
                 else
                 {
                     //Getting Category
-                    lcClientcategory = Convert.ToString(lotable.Rows[0]["BRANCH_CODE"]);
+                    lcClientcategory = Convert.ToString(loClientlist.Rows[0]["BRANCH_CODE"]);
 
                 }
 
@@ -100,9 +100,9 @@ namespace foopenposition
                 bool llexception = false;
                 lcCategoryexcept = string.Empty;
                 lcCategoryfilter = string.Empty;
-                for (int lnPosition = 0; lnPosition <= lotrandate.Rows.Count - 1; lnPosition++)
+                for (int lnPosition = 0; lnPosition <= loSettlements.Rows.Count - 1; lnPosition++)
                 {
-                    if (Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER2"]) == "1" || Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER2"]) == "2" || Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER2"]) == "3")
+                    if (Convert.ToString(loSettlements.Rows[lnPosition]["PARAMETER2"]) == "1" || Convert.ToString(loSettlements.Rows[lnPosition]["PARAMETER2"]) == "2" || Convert.ToString(loSettlements.Rows[lnPosition]["PARAMETER2"]) == "3")
                     {
 
                         if (llexception == true)
@@ -114,9 +114,9 @@ namespace foopenposition
                         {
                             lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(403);
                         }
-                        lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2276960) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER1"]) + ResourceStringTable.ReadString(168322);
-                        lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2277001) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER2"]) + ResourceStringTable.ReadString(168322);
-                        lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2277036) + Convert.ToString(Convert.ToDouble(lotrandate.Rows[lnPosition][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
+                        lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2276960) + Convert.ToString(loSettlements.Rows[lnPosition]["PARAMETER1"]) + ResourceStringTable.ReadString(168322);
+                        lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2277001) + Convert.ToString(loSettlements.Rows[lnPosition]["PARAMETER2"]) + ResourceStringTable.ReadString(168322);
+                        lcCategoryexcept = lcCategoryexcept + ResourceStringTable.ReadString(2277036) + Convert.ToString(Convert.ToDouble(loSettlements.Rows[lnPosition][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
                         llexception = true;
 
                     }
@@ -131,9 +131,9 @@ namespace foopenposition
                         {
                             lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(403);
                         }
-                        lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277071) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER1"]) + ResourceStringTable.ReadString(168322);
-                        lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277108) + Convert.ToString(lotrandate.Rows[lnPosition]["PARAMETER2"]) + ResourceStringTable.ReadString(168322);
-                        lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277139) + Convert.ToString(Convert.ToDouble(lotrandate.Rows[lnPosition][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
+                        lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277071) + Convert.ToString(loSettlements.Rows[lnPosition]["PARAMETER1"]) + ResourceStringTable.ReadString(168322);
+                        lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277108) + Convert.ToString(loSettlements.Rows[lnPosition]["PARAMETER2"]) + ResourceStringTable.ReadString(168322);
+                        lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(2277139) + Convert.ToString(Convert.ToDouble(loSettlements.Rows[lnPosition][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
                         llcategory = true;
 
                     }
@@ -161,31 +161,31 @@ namespace foopenposition
                     lcCategoryfilter = lcCategoryfilter + ResourceStringTable.ReadString(17334);
                 }
 
-                lotrandate.Clear();
+                loSettlements.Clear();
 
 
-                DataTable lotransactioncp = new DataTable();
-                lotransactioncp = loTranpos.cashplusfonetoutstandingposition((tlOnlySummary == true ? 13 : 1), tcClientcode, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, lcCategoryfilter, lcCategoryexcept, loVelmera, string.Empty, true);
+                DataTable loOpenposition = new DataTable();
+                loOpenposition = loTranpos.cashplusfonetoutstandingposition((tlOnlySummary == true ? 13 : 1), tcClientcode, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, lcCategoryfilter, lcCategoryexcept, loVelmera, string.Empty, true);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != loVelmera.getMessage(0))
                 {
                     return null;
                 }
 
-                return lotransactioncp.DefaultView.ToTable();
+                return loOpenposition.DefaultView.ToTable();
 
             }
             catch (Exception exc)
             {
-                string fileandlines = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(exc.StackTrace, @":line (\d+)$"))
                 {
                     if (Regex.Match(exc.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        fileandlines = Convert.ToString(exc.StackTrace.Substring(exc.StackTrace.IndexOf(@":line", 0) + 6));
+                        lcLinenumber = exc.StackTrace.Substring(exc.StackTrace.IndexOf(@":line", 0) + 6);
                     }
                 }
 
-                loVelmera.gcErrormessage = "Message : " + exc.Message + Environment.NewLine + "Method Name : " + MethodBase.GetCurrentMethod().Name + "[" + fileandlines + "]";
+                loVelmera.gcErrormessage = "Message : " + exc.Message + Environment.NewLine + "Method Name : " + MethodBase.GetCurrentMethod().Name + "[" + lcLinenumber + "]";
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, exc.StackTrace, loVelmera.gcErrormessage, "", string.Empty, lcSqlcommand);
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
