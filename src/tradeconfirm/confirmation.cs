@@ -24,12 +24,12 @@ namespace tradeconfirm
 
               tranpluspos.tranposplus loTrans = new tranpluspos.tranposplus();
 
-              DataTable ldtBrokeragemaster, ldtClientdetail;
+              DataTable loSettlements, loClientdetail;
               bool llEquity, llFo;
               string lcInclause, lcExclause;
               int lvI;
-              DataTable ldtTradedata;
-              string lvError;
+              DataTable loTradedata;
+              string lcLinenumber;
             try
             {
                 if (loVelmera.gcConn.State != ConnectionState.Open)
@@ -49,8 +49,8 @@ namespace tradeconfirm
                     }
                 }
 
-                ldtBrokeragemaster = new DataTable();
-                ldtBrokeragemaster = loAldeRia.getSettlementmaster(1, 9, "", "", 0, tdTransactiondate, loVelmera);
+                loSettlements = new DataTable();
+                loSettlements = loAldeRia.getSettlementmaster(1, 9, "", "", 0, tdTransactiondate, loVelmera);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -58,7 +58,7 @@ namespace tradeconfirm
                     return null;
                 }
 
-                if (ldtBrokeragemaster.Rows.Count == 0)
+                if (loSettlements.Rows.Count == 0)
                 {
                       loVelmera.gcErrormessage =ResourceStringTable.ReadString(2276828);
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -66,13 +66,13 @@ namespace tradeconfirm
                     return null;
                 }
 
-                ldtClientdetail = new DataTable();
-                ldtClientdetail = loAldeRia.getClientlisttable(17, 1, ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(1965578) + (tcClientcode ?? string.Empty).Replace("'", "''") + ResourceStringTable.ReadString(386), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(356258), loVelmera);
+                loClientdetail = new DataTable();
+                loClientdetail = loAldeRia.getClientlisttable(17, 1, ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(1965578) + (tcClientcode ?? string.Empty).Replace("'", "''") + ResourceStringTable.ReadString(386), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(356258), loVelmera);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
                 {
                     return null;
                 }
-                if (ldtClientdetail.Rows.Count == 0)
+                if (loClientdetail.Rows.Count == 0)
                 {
                      loVelmera.gcErrormessage = ResourceStringTable.ReadString(1965623) + tcClientcode + ResourceStringTable.ReadString(1965654);
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -80,15 +80,15 @@ namespace tradeconfirm
                     return null;
                 }
 
-                string lcClientcode = Convert.ToString(ldtClientdetail.Rows[0][ResourceStringTable.ReadString(355584)]);
+                string lcClientcode = Convert.ToString(loClientdetail.Rows[0][ResourceStringTable.ReadString(355584)]);
                 llEquity = false;
                 llFo = false;
                 lcInclause = String.Empty;
                 lcExclause = String.Empty;
-                for (lvI = 0; lvI <= ldtBrokeragemaster.Rows.Count - 1; lvI++)
+                for (lvI = 0; lvI <= loSettlements.Rows.Count - 1; lvI++)
                 {
 
-                    if (Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(2276941)]) == ResourceStringTable.ReadString(167891) || Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(2276941)]) == ResourceStringTable.ReadString(285604) || Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(2276941)]) == ResourceStringTable.ReadString(285609))
+                    if (Convert.ToString(loSettlements.Rows[lvI][ResourceStringTable.ReadString(2276941)]) == ResourceStringTable.ReadString(167891) || Convert.ToString(loSettlements.Rows[lvI][ResourceStringTable.ReadString(2276941)]) == ResourceStringTable.ReadString(285604) || Convert.ToString(loSettlements.Rows[lvI][ResourceStringTable.ReadString(2276941)]) == ResourceStringTable.ReadString(285609))
                     {
                         if (llEquity)
                         {
@@ -99,9 +99,9 @@ namespace tradeconfirm
                             lcExclause = lcExclause + ResourceStringTable.ReadString(403);
                         }
 
-                        lcExclause = lcExclause + ResourceStringTable.ReadString(2276960) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(353711)]) + ResourceStringTable.ReadString(168322);
-                        lcExclause = lcExclause + ResourceStringTable.ReadString(2277001) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(2276941)]) + ResourceStringTable.ReadString(168322);
-                        lcExclause = lcExclause + ResourceStringTable.ReadString(2277036) + Convert.ToString(Convert.ToDouble(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
+                        lcExclause = lcExclause + ResourceStringTable.ReadString(2276960) + Convert.ToString(loSettlements.Rows[lvI][ResourceStringTable.ReadString(353711)]) + ResourceStringTable.ReadString(168322);
+                        lcExclause = lcExclause + ResourceStringTable.ReadString(2277001) + Convert.ToString(loSettlements.Rows[lvI][ResourceStringTable.ReadString(2276941)]) + ResourceStringTable.ReadString(168322);
+                        lcExclause = lcExclause + ResourceStringTable.ReadString(2277036) + Convert.ToString(Convert.ToDouble(loSettlements.Rows[lvI][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
                         llEquity = true;
                     }
                     else
@@ -116,9 +116,9 @@ namespace tradeconfirm
                         }
 
 
-                        lcInclause = lcInclause + ResourceStringTable.ReadString(2277071) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(353711)]) + ResourceStringTable.ReadString(168322);
-                        lcInclause = lcInclause + ResourceStringTable.ReadString(2277108) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(2276941)]) + ResourceStringTable.ReadString(168322);
-                        lcInclause = lcInclause + ResourceStringTable.ReadString(2277139) + Convert.ToString(Convert.ToDouble(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(167962)]))+ ResourceStringTable.ReadString(17334);
+                        lcInclause = lcInclause + ResourceStringTable.ReadString(2277071) + Convert.ToString(loSettlements.Rows[lvI][ResourceStringTable.ReadString(353711)]) + ResourceStringTable.ReadString(168322);
+                        lcInclause = lcInclause + ResourceStringTable.ReadString(2277108) + Convert.ToString(loSettlements.Rows[lvI][ResourceStringTable.ReadString(2276941)]) + ResourceStringTable.ReadString(168322);
+                        lcInclause = lcInclause + ResourceStringTable.ReadString(2277139) + Convert.ToString(Convert.ToDouble(loSettlements.Rows[lvI][ResourceStringTable.ReadString(167962)]))+ ResourceStringTable.ReadString(17334);
                         llFo = true;
                     }
                     
@@ -140,32 +140,32 @@ namespace tradeconfirm
 					lcInclause = lcInclause + ResourceStringTable.ReadString(17334);
 				}
 
-                ldtBrokeragemaster.Clear();
+                loSettlements.Clear();
 
-                ldtTradedata = new DataTable();
-                ldtTradedata = loTrans.cashplusfotransaction(1, tcClientcode, ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(13298), String.Empty, String.Empty, lcInclause, lcExclause, loVelmera, 0, ResourceStringTable.ReadString(13298), 1,String.Empty,String.Empty,String.Empty,String.Empty);
+                loTradedata = new DataTable();
+                loTradedata = loTrans.cashplusfotransaction(1, tcClientcode, ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(13298), ResourceStringTable.ReadString(13298), String.Empty, String.Empty, lcInclause, lcExclause, loVelmera, 0, ResourceStringTable.ReadString(13298), 1,String.Empty,String.Empty,String.Empty,String.Empty);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
                 {
                     return null;
                 }
 
-             return      ldtTradedata.DefaultView.ToTable();
+             return      loTradedata.DefaultView.ToTable();
            
 
 
             }
             catch (Exception ex)
             {
-                lvError = String.Empty;
+                lcLinenumber = String.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lvError = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
                 }
 
-                    loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lvError;
+                    loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber;
                 
                 
                loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, string.Empty, ResourceStringTable.ReadString(13298), lcRowData);
