@@ -34,7 +34,7 @@ namespace Velmera
                     }
                 }
 
-                //Ven-00187 added since only 10 char in the database.
+                //Only 10 char in the database.
                 if (tcFirmnumber.Length > 10 || tcFirmnumber.Contains("'"))
                 {
                     gcErrormessage = "Invalid From Mumber " + tcFirmnumber + "";
@@ -71,7 +71,7 @@ namespace Velmera
                 }
 
                 //dbmodatatype
-                int rows = -1;
+                int lnMinuserid = -1;
                 System.Data.DataTable dtMaster = new System.Data.DataTable();
                 System.Data.DataTable dtDatasource = new System.Data.DataTable();
                 System.Data.DataTable dtOptions = new System.Data.DataTable();
@@ -81,7 +81,7 @@ namespace Velmera
 
                 lcQuery += Strings.ReadString(1655748);
                 lcQuery += Strings.ReadString(1655886);
-                lcQuery = lcQuery + Strings.ReadString(1656009) + rows;
+                lcQuery = lcQuery + Strings.ReadString(1656009) + lnMinuserid;
 
                 moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcQuery, gcConn);
                 moDataadapter.Fill(dtMaster);
@@ -148,8 +148,8 @@ namespace Velmera
                     gcFinancialsorting = dtOptions.Rows[0]["FINANCIALSORTING"].ToString();
                 }
 
-                int pid = 0;
-                pid = Process.GetCurrentProcess().Id;
+                int lnProcessid = 0;
+                lnProcessid = Process.GetCurrentProcess().Id;
                 if (tlOleclass == true)
                 {
                     //To check branch
@@ -1383,20 +1383,20 @@ namespace Velmera
                     }
                 }
 
-                OracleCommand mycmdh = gcConn.CreateCommand();
-                mycmdh.CommandType = System.Data.CommandType.Text;
-                OracleTransaction moOra_tranh = null;
+                OracleCommand loCommand = gcConn.CreateCommand();
+                loCommand.CommandType = System.Data.CommandType.Text;
+                OracleTransaction loTransaction = null;
 
-                moOra_tranh = gcConn.BeginTransaction();
-                mycmdh.Transaction = moOra_tranh;
-                mycmdh.CommandText = Strings.ReadString(1667696);
-                mycmdh.CommandText += Strings.ReadString(1667864);
+                loTransaction = gcConn.BeginTransaction();
+                loCommand.Transaction = loTransaction;
+                loCommand.CommandText = Strings.ReadString(1667696);
+                loCommand.CommandText += Strings.ReadString(1667864);
 
-                OracleParameter moOraParaospid = mycmdh.Parameters.Add("@ospid", pid);
-                OracleParameter moOraParafirmnumber = mycmdh.Parameters.Add("@firmnumber", gcFirmnumber);
-                OracleParameter moOraParasqluser = mycmdh.Parameters.Add("@userkey", tcSqluser);
-                mycmdh.ExecuteNonQuery();
-                moOra_tranh.Commit();
+                loCommand.Parameters.Add("@ospid", lnProcessid);
+                loCommand.Parameters.Add("@firmnumber", gcFirmnumber);
+                loCommand.Parameters.Add("@userkey", tcSqluser);
+                loCommand.ExecuteNonQuery();
+                loTransaction.Commit();
                 gcErrormessage = "LOGIN";
                 return gcErrormessage;
             }
@@ -1459,15 +1459,15 @@ namespace Velmera
             }
             catch (Exception erre)
             {
-                int lnerror = 0;
+                int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(erre.StackTrace, @":line (?<int>\d+)$"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(erre.StackTrace, @":line (?<int>\d+)$").Index > 0)
                     {
-                        lnerror = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(erre.StackTrace.Substring(erre.StackTrace.IndexOf(@":line ", 0) + 6)));
+                        lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(erre.StackTrace.Substring(erre.StackTrace.IndexOf(@":line ", 0) + 6)));
                     }
                 }
-                gcErrormessage = "FORM ERROR MESSAGE:  " + erre.Message + Environment.NewLine + "METHOD NAME: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "  String PROBLEM  " + lnerror;
+                gcErrormessage = "FORM ERROR MESSAGE:  " + erre.Message + Environment.NewLine + "METHOD NAME: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "  String PROBLEM  " + lnLinenumber;
                 WriteToErrorLog("0", erre.StackTrace, gcErrormessage, gcFirmnumber, gcUserid + gcLoginipaddress, lcQuery);
                 return null;
             }
