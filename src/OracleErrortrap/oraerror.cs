@@ -14,7 +14,7 @@ namespace OracleErrortrap
 		/// <param name="lobranomex"></param>
 		public static void Oraclegenericerror(string tcErrormessage, Velmera.branomex lobranomex)
 		{
-			string acq = string.Empty;
+			string lcErrortext = string.Empty;
 
 			#region try
 			try
@@ -409,7 +409,7 @@ namespace OracleErrortrap
 				else if (tcErrormessage.IndexOf("ORA-28557") != 0)
 				{
 					int lnPos = tcErrormessage.IndexOf("ORA-28558");
-					acq = tcErrormessage.Substring(10, lnPos - 11);
+					lcErrortext = tcErrormessage.Substring(10, lnPos - 11);
 					lobranomex.gcErrormessage = "ORA-" + tcErrormessage;
 				}
 				else
@@ -424,18 +424,18 @@ namespace OracleErrortrap
 			#region Catch
 			catch (Exception exc)
 			{
-				string stackTrace = string.Empty;
+				string lcLinenumber = string.Empty;
 				if (System.Text.RegularExpressions.Regex.IsMatch(exc.StackTrace, ":line"))
 				{
 					if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, ":line").Index > 0)
 					{
-						stackTrace = Convert.ToString(exc.StackTrace.Substring(exc.StackTrace.IndexOf("line", 0) + 6));
+						lcLinenumber = exc.StackTrace.Substring(exc.StackTrace.IndexOf("line", 0) + 6);
 					}
 				}
 
 				lobranomex.gcErrormessage = "Message: " + exc.Message + Environment.NewLine +
 					"Error raised in the class: " + System.Reflection.MethodBase.GetCurrentMethod().Name +
-						".cs at line number(" + stackTrace;
+						".cs at line number(" + lcLinenumber;
 
 				lobranomex.WriteToErrorLog("Connection_failure", exc.StackTrace, lobranomex.gcErrormessage, lobranomex.gcFirmnumber, "Generalerr", "");
 
