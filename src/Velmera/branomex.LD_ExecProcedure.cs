@@ -30,28 +30,28 @@ namespace Velmera
 
                     for (lnCtr = 0; lnCtr <= p_Parameter.Count - 1; lnCtr++)
                     {
-                        string[] ParamType = null;
-                        ParamType = p_Parameter[lnCtr].ToString().Split('|');
-                        if (ParamType[1] == "o")
+                        string[] laParameter = null;
+                        laParameter = p_Parameter[lnCtr].ToString().Split('|');
+                        if (laParameter[1] == "o")
                         {
                             Array.Resize<int>(ref laOutputParams, laOutputParams == null ? 1 : laOutputParams.Length + 1);
                             laOutputParams[(laOutputParams.Length - 1)] = lnCtr;
-                            loOraclecommand.Parameters.Add(ParamType[0], OracleDbType.Char, 5000).Direction = ParameterDirection.Output;
+                            loOraclecommand.Parameters.Add(laParameter[0], OracleDbType.Char, 5000).Direction = ParameterDirection.Output;
                         }
                         else
                         {
-                            if (ParamType[2].ToString() == "i")
+                            if (laParameter[2] == "i")
                             {
-                                loOraclecommand.Parameters.Add(ParamType[0], OracleDbType.Decimal).Value = ParamType[3];
+                                loOraclecommand.Parameters.Add(laParameter[0], OracleDbType.Decimal).Value = laParameter[3];
                             }
                             else
-                            if (ParamType[2].ToString() == "d")
+                            if (laParameter[2] == "d")
                             {
-                                loOraclecommand.Parameters.Add(ParamType[0], OracleDbType.Date).Value = ParamType[3];
+                                loOraclecommand.Parameters.Add(laParameter[0], OracleDbType.Date).Value = laParameter[3];
                             }
                             else
                             {
-                                loOraclecommand.Parameters.Add(ParamType[0], OracleDbType.Char).Value = ParamType[3];
+                                loOraclecommand.Parameters.Add(laParameter[0], OracleDbType.Char).Value = laParameter[3];
                             }
                         }
                     }
@@ -128,14 +128,14 @@ namespace Velmera
                         {
                             //Build the return string with all the out parameters
                             string lcRetVal = string.Empty;
-                            bool lcSpace = false;
+                            bool llSpace = false;
 
                             for (int i = 0; i <= laOutputParams.Length - 1; i++)
                             {
                                 if (Convert.ToString(loOraclecommand.Parameters[laOutputParams[i]].Value).StartsWith("SU", StringComparison.OrdinalIgnoreCase))
                                 {
                                     //Procedure called func and it returned Success
-                                    if (lcSpace == false) lcSpace = true;
+                                    if (llSpace == false) llSpace = true;
                                     lcRetVal += loOraclecommand.Parameters[laOutputParams[i]].Value.ToString();
                                 }
                                 else
@@ -144,19 +144,19 @@ namespace Velmera
                                     if (loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Substring(2, 5) != "MAINT")
                                     {
                                         //Error has occured return it
-                                        if (lcSpace == false) lcSpace = true;
+                                        if (llSpace == false) llSpace = true;
                                         lcRetVal += loOraclecommand.Parameters[laOutputParams[i]].Value.ToString();
                                     }
                                     else
                                     {
                                         //System is in Maintenance mode... Return message back
-                                        if (lcSpace == false) lcSpace = true;
+                                        if (llSpace == false) llSpace = true;
                                         lcRetVal += loOraclecommand.Parameters[laOutputParams[i]].Value.ToString();
                                     }
                                 }
                                 else
                                 {
-                                    if (lcSpace == false) lcSpace = true;
+                                    if (llSpace == false) llSpace = true;
                                     lcRetVal += loOraclecommand.Parameters[laOutputParams[i]].Value.ToString().Trim() + ',';
                                 }
                             }
@@ -195,7 +195,7 @@ namespace Velmera
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, " at"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, " at").Index > 0)
-                        lcMethodName = Convert.ToString(ex.StackTrace.Substring((ex.StackTrace.IndexOf("at", 0) + 6)));
+                        lcMethodName = ex.StackTrace.Substring((ex.StackTrace.IndexOf("at", 0) + 6));
                 }
                 loVelmera.gcErrormessage = "Error occured - " + ex.Message + Environment.NewLine + "Called from method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " in " + lcMethodName;
                 loVelmera.WriteToErrorLog("LD_ExecProcedure", ex.StackTrace, loVelmera.gcErrormessage, "", "Conn info - " + loVelmera.gcConn.State, "");
