@@ -11,12 +11,12 @@ namespace Velmera
     {
         public double Qtytounitconversion(double tnQuantity, string tcUnitofTrading, string tcUnitofmeasurement, double tnBaseunit, string tcOperationtype)
         {
-            double functionReturnValue = 0;
-            int linenum = 0;
+            double lnResult = 0;
+            int lnLinenumber = 0;
             try
             {
-                functionReturnValue = 0;
-                functionReturnValue = 0;
+                lnResult = 0;
+                lnResult = 0;
 
                 switch (tcUnitofTrading.Trim())
                 {
@@ -26,13 +26,13 @@ namespace Velmera
                             {
                                 case "KG":
                                     {
-                                        functionReturnValue = tnQuantity * tnBaseunit / 1000;
+                                        lnResult = tnQuantity * tnBaseunit / 1000;
                                         break;
                                     }
 
                                 case "KG COMPR":
                                     {
-                                        functionReturnValue = tnQuantity * tnBaseunit / 10;
+                                        lnResult = tnQuantity * tnBaseunit / 10;
                                         break;
                                     }
 
@@ -47,31 +47,31 @@ namespace Velmera
                             {
                                 case "KG COMPR":
                                     {
-                                        functionReturnValue = tnQuantity * tnBaseunit / 1.7;
+                                        lnResult = tnQuantity * tnBaseunit / 1.7;
                                         break;
                                     }
 
                                 case "MTS":
                                     {
-                                        functionReturnValue = tnQuantity * tnBaseunit / 500;
+                                        lnResult = tnQuantity * tnBaseunit / 500;
                                         break;
                                     }
 
                                 case "PCS":
                                     {
-                                        functionReturnValue = Math.Round(tnQuantity * 37.3242 / 170, 0);
+                                        lnResult = Math.Round(tnQuantity * 37.3242 / 170, 0);
                                         break;
                                     }
 
                                 case "PHM":
                                     {
-                                        functionReturnValue = Math.Round(tnQuantity * 355.62 / 170, 0);
+                                        lnResult = Math.Round(tnQuantity * 355.62 / 170, 0);
                                         break;
                                     }
 
                                 case "BA":
                                     {
-                                        functionReturnValue = tnQuantity / tnBaseunit;
+                                        lnResult = tnQuantity / tnBaseunit;
                                         break;
                                     }
 
@@ -86,13 +86,13 @@ namespace Velmera
                             {
                                 case "GM":
                                     {
-                                        functionReturnValue = tnQuantity * tnBaseunit / 1000;
+                                        lnResult = tnQuantity * tnBaseunit / 1000;
                                         break;
                                     }
 
                                 case "KG":
                                     {
-                                        functionReturnValue = tnQuantity / tnBaseunit;
+                                        lnResult = tnQuantity / tnBaseunit;
                                         break;
                                     }
 
@@ -107,7 +107,7 @@ namespace Velmera
                             {
                                 case "BD":
                                     {
-                                        functionReturnValue = tnQuantity * tnBaseunit / 4200;
+                                        lnResult = tnQuantity * tnBaseunit / 4200;
                                         break;
                                     }
 
@@ -122,7 +122,7 @@ namespace Velmera
                             {
                                 case "KG":
                                     {
-                                        functionReturnValue = tnQuantity / tnBaseunit;
+                                        lnResult = tnQuantity / tnBaseunit;
                                         break;
                                     }
 
@@ -133,21 +133,21 @@ namespace Velmera
 
                     default:
                         {
-                            functionReturnValue = tnQuantity * (tnBaseunit > 1 ? tnBaseunit : 1);
+                            lnResult = tnQuantity * (tnBaseunit > 1 ? tnBaseunit : 1);
                             break;
                         }
                 }
 
                 gcErrormessage = "";
-                return functionReturnValue;
+                return lnResult;
             }
             catch (Exception ex)
             {
-                linenum = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, "\\d+\\r"))
                     if (Conversion.Val(Regex.Match(ex.StackTrace, "\\d+\\r").Index) > 0)
-                        linenum = Convert.ToInt32(Regex.Match(ex.StackTrace, "\\d+\\r").Value.Trim());
-                gcErrormessage = "Error occured while Converting" + ex.Message + Environment.NewLine + " In Method : " + MethodBase.GetCurrentMethod().Name + " Line No: " + linenum;
+                        lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, "\\d+\\r").Value.Trim());
+                gcErrormessage = "Error occured while Converting" + ex.Message + Environment.NewLine + " In Method : " + MethodBase.GetCurrentMethod().Name + " Line No: " + lnLinenumber;
 
                 if (gcConn.State == ConnectionState.Open)
                     gcConn.Close();

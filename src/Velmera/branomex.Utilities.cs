@@ -51,9 +51,9 @@ namespace Velmera
         public string Inputstringsplitter(string tcInputstring, int tnAngleselection)
         {
             string lcInputstring = string.Empty;
-            char[] tDelimeter = { ';' };
-            bool lnFirsttime = true;
-            foreach (string i in (tcInputstring.Replace("'", "''")).Split(tDelimeter))
+            char[] laDelimiter = { ';' };
+            bool llFirsttime = true;
+            foreach (string i in (tcInputstring.Replace("'", "''")).Split(laDelimiter))
             {
                 if (string.IsNullOrWhiteSpace(i))
                 {
@@ -64,7 +64,7 @@ namespace Velmera
                     switch (tnAngleselection)
                     {
                         case 1:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("(('{0}', '{1}') ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -74,7 +74,7 @@ namespace Velmera
                             }
                             break;
                         case 2:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((birth_captital_city = '{0}') and (birth_captital_val = '{1}')) ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -84,7 +84,7 @@ namespace Velmera
                             }
                             break;
                         case 3:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((capital_city = '{0}') and (capital_val = '{1}'))", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -94,7 +94,7 @@ namespace Velmera
                             }
                             break;
                         case 4:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("(amortizationaccount = '{0}') ", i.Split(',')[0]);
                             }
@@ -104,7 +104,7 @@ namespace Velmera
                             }
                             break;
                         case 5:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("(accounting_date = '{0}') ", i.Split(',')[0]);
                             }
@@ -114,7 +114,7 @@ namespace Velmera
                             }
                             break;
                         case 6:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("(auditors_code = '{0}') ", i.Split(',')[0]);
                             }
@@ -124,7 +124,7 @@ namespace Velmera
                             }
                             break;
                         case 7:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("(rec_trn_type = '{0}') ", i.Split(',')[0]);
                             }
@@ -134,7 +134,7 @@ namespace Velmera
                             }
                             break;
                         case 8:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((house_city = '{0}') and (house_val = '{1}')) ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -144,7 +144,7 @@ namespace Velmera
                             }
                             break;
                         case 9:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((housepaid_city = '{0}') and (housepaid_val = '{1}'))", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -154,7 +154,7 @@ namespace Velmera
                             }
                             break;
                         case 10:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((independence_city = '{0}') and (independence_val = '{1}'))", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -164,7 +164,7 @@ namespace Velmera
                             }
                             break;
                         case 11:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((revolution_city = '{0}') and (revolution_val = '{1}'))", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -174,7 +174,7 @@ namespace Velmera
                             }
                             break;
                         case 12:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((unification_city = '{0}') and (unification_val = '{1}'))", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -184,7 +184,7 @@ namespace Velmera
                             }
                             break;
                         case 20:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((kickoff_city = '{0}') and (kickoff_val = '{1}')) ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -194,7 +194,7 @@ namespace Velmera
                             }
                             break;
                         case 21:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((isin = '{0}') and (cmhf_indicator_val = '{1}')) ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -204,7 +204,7 @@ namespace Velmera
                             }
                             break;
                         case 22:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((bbstang1 = '{0}') and (bbstang1_val = '{1}')) ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -214,7 +214,7 @@ namespace Velmera
                             }
                             break;
                         case 23:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((ownershiplayer = '{0}') and (ownershiplayer_val = '{1}')) ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -224,7 +224,7 @@ namespace Velmera
                             }
                             break;
                         case 24:
-                            if (lnFirsttime == true)
+                            if (llFirsttime == true)
                             {
                                 lcInputstring += string.Format("((NIMLASSIFICATINO = '{0}') and (cmhf_imps_nielsen_val = '{1}')) ", i.Split(',')[0], i.Split(',')[1]);
                             }
@@ -236,7 +236,7 @@ namespace Velmera
                         default:
                             break;
                     }
-                    lnFirsttime = false;
+                    llFirsttime = false;
                 }
             }
             if (tnAngleselection == 7)
