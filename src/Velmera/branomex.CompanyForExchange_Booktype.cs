@@ -19,7 +19,7 @@ namespace Velmera
             DataTable loTcode = new DataTable();
             string lcSql = string.Empty;
             string lcFullcode, lcSecuritytypecode;
-            Int32 lnError;
+            Int32 lnLinenumber;
 
             try
             {
@@ -339,16 +339,16 @@ namespace Velmera
             }
             catch (System.Exception err)
             {
-                lnError = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(err.StackTrace, @":line+(.+)"))
                 {
                     if (Regex.Match(err.StackTrace, @":line+(.+)").Index > 0)
                     {
-                        lnError = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf(":line", 0) + 6)));
+                        lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf(":line", 0) + 6)));
                     }
 
                 }
-                this.gcErrormessage = "CompanyForExchange_Booktype: " + err.Message + Environment.NewLine + "Code Line : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error Line :" + lnError + "";
+                this.gcErrormessage = "CompanyForExchange_Booktype: " + err.Message + Environment.NewLine + "Code Line : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error Line :" + lnLinenumber + "";
                 if (gcConn.State == ConnectionState.Open) gcConn.Close();
                 WriteToErrorLog("CompanyForExchange_Booktype", err.StackTrace, gcErrormessage, gcFirmnumber, gcUserid + gcLoginipaddress, lcSql);
                 return null;

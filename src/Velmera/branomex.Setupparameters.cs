@@ -13,7 +13,7 @@ namespace Velmera
             string lccommand = string.Empty;
             DataTable loDatatable;
             string lcquery;
-            int mnLineNumber;
+            int lnLinenumber;
             try
             {
                 if (gcConn.State != ConnectionState.Open)
@@ -84,15 +84,15 @@ namespace Velmera
             }
             catch (Exception ex)
             {
-                mnLineNumber = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, ":line"))
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out mnLineNumber);
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLinenumber);
                     }
                 }
-                gcErrormessage = "WARNING! - " + ex.Message + Environment.NewLine + "Error in :" + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line : " + mnLineNumber;
+                gcErrormessage = "WARNING! - " + ex.Message + Environment.NewLine + "Error in :" + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line : " + lnLinenumber;
                 WriteToErrorLog("common", ex.StackTrace, gcErrormessage, gcFirmnumber, "No Module", lccommand);
                 if (gcConn.State == ConnectionState.Open)
                 {
@@ -108,7 +108,7 @@ namespace Velmera
         {
             string lccommand = string.Empty;
             DataTable loDatatable;
-            int mnLineNumber;
+            int lnLinenumber;
             try
             {
                 //Check Database Status
@@ -180,15 +180,15 @@ namespace Velmera
             }
             catch (Exception ex)
             {
-                mnLineNumber = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, ":line"))
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out mnLineNumber);
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLinenumber);
                     }
                 }
-                gcErrormessage = "WARNING! - " + ex.Message + Environment.NewLine + "Error in :" + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line : " + mnLineNumber;
+                gcErrormessage = "WARNING! - " + ex.Message + Environment.NewLine + "Error in :" + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line : " + lnLinenumber;
                 WriteToErrorLog("Datum", ex.StackTrace, gcErrormessage, gcFirmnumber, "No Module", lccommand);
                 if (gcConn.State == ConnectionState.Open)
                 {
