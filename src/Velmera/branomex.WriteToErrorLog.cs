@@ -37,12 +37,12 @@ namespace Velmera
             try
             {
 
-                if (System.IO.Directory.Exists(AppDomain.CurrentDomain.BaseDirectory.ToString() + "logfiles") == false)
+                if (System.IO.Directory.Exists(AppDomain.CurrentDomain.BaseDirectory + "logfiles") == false)
                 {
-                    System.IO.DirectoryInfo info = System.IO.Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory.ToString() + "logfiles");
+                    System.IO.Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "logfiles");
                 }
 
-                FileStream fsl = new FileStream(AppDomain.CurrentDomain.BaseDirectory.ToString() + "logfiles\\errorlog.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                FileStream fsl = new FileStream(AppDomain.CurrentDomain.BaseDirectory + "logfiles\\errorlog.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite);
                 StreamWriter slw = new StreamWriter(fsl);
                 slw.Close();
                 fsl.Close();
@@ -55,7 +55,7 @@ namespace Velmera
 
                 long RAMUsed = System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
 
-                FileStream fs = new FileStream(AppDomain.CurrentDomain.BaseDirectory.ToString() + "logfiles\\errorlog.txt", FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+                FileStream fs = new FileStream(AppDomain.CurrentDomain.BaseDirectory + "logfiles\\errorlog.txt", FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                 StreamWriter sw = new StreamWriter(fs);
                 sw.WriteLine("-----------------------------------------------------------------------------");
                 sw.WriteLine("User Login : " + tcUserlogin);
@@ -115,7 +115,7 @@ namespace Velmera
                 {
                     if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, "line").Index > 0)
                     {
-                        lcLineno = Convert.ToString(exc.StackTrace.Substring((exc.StackTrace.IndexOf("line", 0) + 6)));
+                        lcLineno = exc.StackTrace.Substring((exc.StackTrace.IndexOf("line", 0) + 6));
                     }
                 }
 
@@ -141,7 +141,7 @@ namespace Velmera
 
 
             string lcsql = "";
-            DataTable drClosingRate;
+            DataTable loClosingrate;
             try
             {
 
@@ -165,7 +165,7 @@ namespace Velmera
                     }
                 }
               
-                drClosingRate = new DataTable();
+                loClosingrate = new DataTable();
                 if (tnAngleselection == 1)
                 {
                     if (!tlDerivatives)
@@ -249,26 +249,26 @@ namespace Velmera
                 }
 
                 moDataadapter = new OracleDataAdapter(lcsql, gcConn);
-                moDataadapter.Fill(drClosingRate);
-                gcErrormessage = "count is " + drClosingRate.Rows.Count.ToString();
+                moDataadapter.Fill(loClosingrate);
+                gcErrormessage = "count is " + loClosingrate.Rows.Count.ToString();
                 if (gcConn.State == ConnectionState.Open)
                 {
                     gcConn.Close();
                 }
-                return drClosingRate;
+                return loClosingrate;
 
             }
             catch (System.Exception exc)
             {
-                int lcLineno = 0;
+                int lnLineno = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(exc.StackTrace, "line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, "line").Index > 0)
                     {
-                        lcLineno = Convert.ToInt32(Conversion.Val(exc.StackTrace.Substring((exc.StackTrace.IndexOf("line", 0) + 5))));
+                        lnLineno = Convert.ToInt32(Conversion.Val(exc.StackTrace.Substring((exc.StackTrace.IndexOf("line", 0) + 5))));
                     }
                 }
-                gcErrormessage = "Error: " + exc.Message + Environment.NewLine + "Function Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " ; Return Code: " + lcLineno;
+                gcErrormessage = "Error: " + exc.Message + Environment.NewLine + "Function Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " ; Return Code: " + lnLineno;
                 WriteToErrorLog("Stats-VelmeRa", exc.StackTrace, gcErrormessage, gcFirmnumber, "admin", lcsql);
                 if (gcConn.State == ConnectionState.Open)
                 {
