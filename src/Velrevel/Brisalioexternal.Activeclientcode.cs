@@ -16,7 +16,7 @@ namespace Velrevel
         }
         public DataTable getActiveclientcode (int tnAngleselection,Velmera.branomex loVelmera, int tnEntireBranch, string tcBranchcode , int tnEntireRegion , string tcRegioncode, int tnEntireZone, string tcZonefilter)
         {
-            DataTable tbldata = new DataTable();
+            DataTable loDatatable = new DataTable();
             string lcQuery = string.Empty;  
 
             try
@@ -176,27 +176,27 @@ namespace Velrevel
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(tbldata);
-                loVelmera.gcErrormessage = "Number of Active Clients : " + tbldata.Rows.Count.ToString();
-                return tbldata;
+                loVelmera.moDataadapter.Fill(loDatatable);
+                loVelmera.gcErrormessage = "Number of Active Clients : " + loDatatable.Rows.Count.ToString();
+                return loDatatable;
             }
-            catch (Exception tloError)
+            catch (Exception loError)
             {
                 string lcStack = string.Empty;
-                if (Regex.IsMatch(tloError.StackTrace, "Velrevel"))
+                if (Regex.IsMatch(loError.StackTrace, "Velrevel"))
                 {
-                    if (Regex.Match(tloError.StackTrace, "Velrevel").Index > 0)
+                    if (Regex.Match(loError.StackTrace, "Velrevel").Index > 0)
                     {
-                        lcStack = tloError.StackTrace.Substring(Regex.Match(tloError.StackTrace, "Velrevel").Index + 6);
+                        lcStack = loError.StackTrace.Substring(Regex.Match(loError.StackTrace, "Velrevel").Index + 6);
                     }
                 }
-                loVelmera.gcErrormessage = "Exception in - Velrevel.Brisalioexternal.getActiveclientcode - " + tloError.Message + Environment.NewLine +
+                loVelmera.gcErrormessage = "Exception in - Velrevel.Brisalioexternal.getActiveclientcode - " + loError.Message + Environment.NewLine +
                                             "Method name : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Stack : " + lcStack;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
                 }
-                loVelmera.WriteToErrorLog (System.Reflection.MethodBase.GetCurrentMethod().Name, tloError.StackTrace , loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress , lcQuery);
+                loVelmera.WriteToErrorLog (System.Reflection.MethodBase.GetCurrentMethod().Name, loError.StackTrace , loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress , lcQuery);
                 return null;
             }
         }
