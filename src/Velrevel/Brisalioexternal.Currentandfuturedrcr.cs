@@ -205,72 +205,72 @@ namespace Velrevel
                 {
                     tdEnddate = tdEnddate.AddDays(-1);
                 }
-                DateTime currentdate = tdEnddate.AddDays(-1);
-                while (currentdate.DayOfWeek.ToString().ToUpper() == "SUNDAY" || currentdate.DayOfWeek.ToString().ToUpper() == "SATURDAY")
+                DateTime ldWorkingday = tdEnddate.AddDays(-1);
+                while (ldWorkingday.DayOfWeek.ToString().ToUpper() == "SUNDAY" || ldWorkingday.DayOfWeek.ToString().ToUpper() == "SATURDAY")
                 {
-                    currentdate = currentdate.AddDays(-1);
+                    ldWorkingday = ldWorkingday.AddDays(-1);
                 }
-                DateTime currentdate1 = currentdate;
+                DateTime ldWorkingday1 = ldWorkingday;
 
-                currentdate = currentdate.AddDays(-1);
-                while (currentdate.DayOfWeek.ToString().ToUpper() == "SUNDAY" || currentdate.DayOfWeek.ToString().ToUpper() == "SATURDAY")
+                ldWorkingday = ldWorkingday.AddDays(-1);
+                while (ldWorkingday.DayOfWeek.ToString().ToUpper() == "SUNDAY" || ldWorkingday.DayOfWeek.ToString().ToUpper() == "SATURDAY")
                 {
-                    currentdate = currentdate.AddDays(-1);
+                    ldWorkingday = ldWorkingday.AddDays(-1);
                 }
-                DateTime currentdate2 = currentdate;
+                DateTime ldWorkingday2 = ldWorkingday;
 
 
-                currentdate = currentdate.AddDays(-1);
-                while (currentdate.DayOfWeek.ToString().ToUpper() == "SUNDAY" || currentdate.DayOfWeek.ToString().ToUpper() == "SATURDAY")
+                ldWorkingday = ldWorkingday.AddDays(-1);
+                while (ldWorkingday.DayOfWeek.ToString().ToUpper() == "SUNDAY" || ldWorkingday.DayOfWeek.ToString().ToUpper() == "SATURDAY")
                 {
-                    currentdate = currentdate.AddDays(-1);
+                    ldWorkingday = ldWorkingday.AddDays(-1);
                 }
-                DateTime currentdate3 = currentdate;
+                DateTime ldWorkingday3 = ldWorkingday;
 
-                currentdate = currentdate.AddDays(-1);
-                while (currentdate.DayOfWeek.ToString().ToUpper() == "SUNDAY" || currentdate.DayOfWeek.ToString().ToUpper() == "SATURDAY")
+                ldWorkingday = ldWorkingday.AddDays(-1);
+                while (ldWorkingday.DayOfWeek.ToString().ToUpper() == "SUNDAY" || ldWorkingday.DayOfWeek.ToString().ToUpper() == "SATURDAY")
                 {
-                    currentdate = currentdate.AddDays(-1);
+                    ldWorkingday = ldWorkingday.AddDays(-1);
                 }
-                DateTime currentdate4 = currentdate;
+                DateTime ldWorkingday4 = ldWorkingday;
 
-                currentdate = currentdate.AddDays(-1);
-                while (currentdate.DayOfWeek.ToString().ToUpper() == "SUNDAY" || currentdate.DayOfWeek.ToString().ToUpper() == "SATURDAY")
+                ldWorkingday = ldWorkingday.AddDays(-1);
+                while (ldWorkingday.DayOfWeek.ToString().ToUpper() == "SUNDAY" || ldWorkingday.DayOfWeek.ToString().ToUpper() == "SATURDAY")
                 {
-                    currentdate = currentdate.AddDays(-1);
+                    ldWorkingday = ldWorkingday.AddDays(-1);
                 }
-                DateTime currentdate5 = currentdate;
+                DateTime ldWorkingday5 = ldWorkingday;
 
-                currentdate = currentdate.AddDays(-1);
-                while (currentdate.DayOfWeek.ToString().ToUpper() == "SUNDAY" || currentdate.DayOfWeek.ToString().ToUpper() == "SATURDAY")
+                ldWorkingday = ldWorkingday.AddDays(-1);
+                while (ldWorkingday.DayOfWeek.ToString().ToUpper() == "SUNDAY" || ldWorkingday.DayOfWeek.ToString().ToUpper() == "SATURDAY")
                 {
-                    currentdate = currentdate.AddDays(-1);
+                    ldWorkingday = ldWorkingday.AddDays(-1);
                 }
-                DateTime currentdate6 = currentdate;
+                DateTime ldWorkingday6 = ldWorkingday;
 
                 string lcpartstring1 = string.Empty;
                 string lcpartstring2 = string.Empty;
                 string lcpartstring3 = string.Empty;
-                string drcrstring = string.Empty;
-                string drcrstring1 = string.Empty;
-                string drcrstring3 = string.Empty;
-                string drcrstring4 = string.Empty;
+                string lcExchangefilter = string.Empty;
+                string lcBranchfilter = string.Empty;
+                string lcZonefilter = string.Empty;
+                string lcRegionfilter = string.Empty;
 
                 if (tnEntirezone == 0)
                 {
-                    drcrstring3 = " AND ZONECODE IN (" + tcZonefilter.Replace("\'", "") + ")";
+                    lcZonefilter = " AND ZONECODE IN (" + tcZonefilter.Replace("\'", "") + ")";
                 }
                 if (tnEntireregion == 0)
                 {
-                    drcrstring4 = " AND REGIONCODE IN (" + tcRegionfilter.Replace("\'", "") + ")";
+                    lcRegionfilter = " AND REGIONCODE IN (" + tcRegionfilter.Replace("\'", "") + ")";
                 }
                 if (tnEntirebranch == 0)
                 {
-                    drcrstring1 = " AND BRANCHCODE IN (" + tcBranchfilter.Replace("\'", "") + ")";
+                    lcBranchfilter = " AND BRANCHCODE IN (" + tcBranchfilter.Replace("\'", "") + ")";
                 }
                 if (tnEntireexchange == 0)
                 {
-                    drcrstring = " AND EXCHANGE IN (" + tcExchangecode.Replace("\'", "") + ")";
+                    lcExchangefilter = " AND EXCHANGE IN (" + tcExchangecode.Replace("\'", "") + ")";
                 }
 
                 lcpartstring1 = ResourceStringTable.ReadString(2359287);
@@ -311,37 +311,37 @@ namespace Velrevel
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360749);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate1.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + ldWorkingday1.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360812);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate2.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + ldWorkingday2.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360877);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate3.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + ldWorkingday3.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2360942);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate4.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + ldWorkingday4.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2361007);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate5.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + ldWorkingday5.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
                 lcsqlstring += ResourceStringTable.ReadString(2361072);
                 lcsqlstring += ResourceStringTable.ReadString(340896);
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + currentdate6.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2360559) + ldWorkingday6.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(415519);
                 lcsqlstring += ResourceStringTable.ReadString(2360650);
                 lcsqlstring += ResourceStringTable.ReadString(341206);
                 lcsqlstring += ResourceStringTable.ReadString(341245);
@@ -358,13 +358,13 @@ namespace Velrevel
                 lcsqlstring += ResourceStringTable.ReadString(2361371);
                 if (tnAngleselection == 1)
                 {
-                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2361454) + drcrstring;
+                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2361454) + lcExchangefilter;
                 }
                 else
                 {
-                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2361531) + drcrstring;
+                    lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(2361531) + lcExchangefilter;
                 }
-                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(13298) + lcpartstring3 + ResourceStringTable.ReadString(13298) + drcrstring3 + ResourceStringTable.ReadString(13298) + drcrstring4 + ResourceStringTable.ReadString(13298) + drcrstring1;
+                lcsqlstring = lcsqlstring + ResourceStringTable.ReadString(13298) + lcpartstring3 + ResourceStringTable.ReadString(13298) + lcZonefilter + ResourceStringTable.ReadString(13298) + lcRegionfilter + ResourceStringTable.ReadString(13298) + lcBranchfilter;
                 lcsqlstring += ResourceStringTable.ReadString(313858);
                 lcsqlstring += ResourceStringTable.ReadString(2361608);
 
@@ -1161,13 +1161,13 @@ namespace Velrevel
             }
             catch (Exception err)
             {
-                int vintErrorLine = 0;
+                int lnLinenumber = 0;
                 if (Regex.IsMatch(err.StackTrace, "line"))
                 {
                     if (Regex.Match(err.StackTrace, "line").Index > 0)
-                    { vintErrorLine = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 5))); }
+                    { lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 5))); }
                 }
-                loVelmera.gcErrormessage = "Error - " + err.Message + Environment.NewLine + "-In Procedure - " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line - " + vintErrorLine;
+                loVelmera.gcErrormessage = "Error - " + err.Message + Environment.NewLine + "-In Procedure - " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line - " + lnLinenumber;
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, err.StackTrace, loVelmera.gcErrormessage, tcFirmfilter, loVelmera.gcUserid, lcsqlstring);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 { loVelmera.gcConn.Close(); }
