@@ -495,16 +495,16 @@ Line No :" + lnlineno;
             }
             catch (Exception ex)
             {
-                string lnlineno1 = string.Empty;
+                string lcLineno = string.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line \d+$"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
                     {
-                        lnlineno1 = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        lcLineno = ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "Error Message  : " + ex.Message + Environment.NewLine + @"Function Name : " + System.Reflection.MethodBase.GetCurrentMethod().Name + @"
-Line No :" + lnlineno1;
+Line No :" + lcLineno;
 
                 loVelmera.WriteToErrorLog("Brisalioexternalgetrefmaster", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "", lcSqlcmd);
                 if (loVelmera.gcConn.State == ConnectionState.Open)

@@ -808,15 +808,15 @@ namespace Velrevel
 
             catch (Exception e)
             {
-                String lcErrMsg = string.Empty;
+                String lcLineno = string.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lcErrMsg = Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLineno = e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = "Procedue : " + e.Message + System.Environment.NewLine + "Stack Trace : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " In Line number : " + lcErrMsg;
+                loVelmera.gcErrormessage = "Procedue : " + e.Message + System.Environment.NewLine + "Stack Trace : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " In Line number : " + lcLineno;
                 loVelmera.WriteToErrorLog(ResourceStringTable.ReadString(1855494), e.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, ResourceStringTable.ReadString(13298), lcSqlStatement);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
