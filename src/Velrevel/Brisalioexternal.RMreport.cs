@@ -715,16 +715,16 @@ namespace Velrevel
             }
             catch (Exception ex)
             {
-                int line = 0;
+                int lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":line (\d+)$"))
                 {
                     if (Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        line = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
+                        lnLinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
 
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + System.Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + line;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + System.Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLinenumber;
 
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, tcFirmfilter, loVelmera.gcUserid, lcCommandText);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
