@@ -16,8 +16,8 @@ namespace Velrevel
                      Int32 tnEntireproduct, string tcProductfilter, string tcClientFilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, Int32 tnTurnonStrike, string tcTagtype)
         {
             string cQryhk = string.Empty; string lcExchange, lcBooktype, lcSettlement, lcFirmfilter, lcDateFilter;
-            DataTable loDatatable = null; Boolean Clientsumm; string lcAxle1, lcAxle2;
-            int loexe; string lcBranchho, lcSubbranchcli, lcSubbrancho, lcHofilter; int lnCtr;
+            DataTable loDatatable = null; Boolean llClientsumm; string lcAxle1, lcAxle2;
+            int lnLinenumber; string lcBranchho, lcSubbranchcli, lcSubbrancho, lcHofilter; int lnCtr;
             string lcProductfilter, lcCtclMain; string lcSeggr, lcDealerfilter;
             try
             {
@@ -38,7 +38,7 @@ namespace Velrevel
                 }
 
                 lcExchange = string.Empty; lcBooktype = string.Empty; lcSettlement = string.Empty; lcFirmfilter = string.Empty; lcDateFilter = string.Empty;
-                loDatatable = new DataTable(); Clientsumm = false;
+                loDatatable = new DataTable(); llClientsumm = false;
                 lcAxle1 = ResourceStringTable.ReadString(387830);
                 lcAxle2 = ResourceStringTable.ReadString(387835);
                 tcExchangecode = EscapeSql(tcExchangecode);
@@ -109,7 +109,7 @@ namespace Velrevel
                             }
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                Clientsumm = true;
+                                llClientsumm = true;
                                 lnCtr = 0;
                                 lcSubbranchcli = lcSubbranchcli + " and (";
                                 for (lnCtr = 0; lnCtr <= loVelmera.gaSubbranchcode.Length - 1; lnCtr++)
@@ -192,14 +192,14 @@ namespace Velrevel
                 cQryhk += ResourceStringTable.ReadString(392688);
                 cQryhk += ResourceStringTable.ReadString(392179);
                 cQryhk += ResourceStringTable.ReadString(465056);
-                cQryhk = cQryhk + ResourceStringTable.ReadString(393431) + (Clientsumm ? ResourceStringTable.ReadString(388548) : "");
+                cQryhk = cQryhk + ResourceStringTable.ReadString(393431) + (llClientsumm ? ResourceStringTable.ReadString(388548) : "");
                 if (tnEntireZone == 0)
                     cQryhk += ResourceStringTable.ReadString(296763);
                 if (tnEntireregion == 0 && tnEntireZone != 0)
                     cQryhk += ResourceStringTable.ReadString(389561);
                 cQryhk = cQryhk + ResourceStringTable.ReadString(343292) + lcDateFilter + lcExchange + tcMainstring + tcSubstring;
                 cQryhk = cQryhk + lcBooktype + lcSettlement + lcFirmfilter + lcBranchho;
-                if (Clientsumm)
+                if (llClientsumm)
                 {
                     cQryhk = cQryhk + ResourceStringTable.ReadString(467450) + lcSubbranchcli;
                     cQryhk = cQryhk + ResourceStringTable.ReadString(467608) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
@@ -315,7 +315,7 @@ namespace Velrevel
                             }
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                Clientsumm = true;
+                                llClientsumm = true;
                                 lnCtr = 0;
                                 lcSubbranchcli = lcSubbranchcli + " and (";
                                 for (lnCtr = 0; lnCtr <= loVelmera.gaSubbranchcode.Length - 1; lnCtr++)
@@ -409,7 +409,7 @@ namespace Velrevel
                 cQryhk += ResourceStringTable.ReadString(69357);
                 cQryhk += ResourceStringTable.ReadString(426466);
                 cQryhk += ResourceStringTable.ReadString(2267391);
-                cQryhk = cQryhk + ResourceStringTable.ReadString(2267450) + lcSeggr + (Clientsumm ? ResourceStringTable.ReadString(477195) : "");
+                cQryhk = cQryhk + ResourceStringTable.ReadString(2267450) + lcSeggr + (llClientsumm ? ResourceStringTable.ReadString(477195) : "");
                 if (tnEntireZone == 0)
                     cQryhk += ResourceStringTable.ReadString(296763);
                 if (tnEntireregion == 0 && tnEntireZone != 0)
@@ -424,7 +424,7 @@ namespace Velrevel
                 cQryhk += ResourceStringTable.ReadString(2267594);
                 cQryhk += ResourceStringTable.ReadString(477420);
                 cQryhk = cQryhk + ResourceStringTable.ReadString(477634) + lcProductfilter + ResourceStringTable.ReadString(13298);
-                if (Clientsumm)
+                if (llClientsumm)
                 {
                     cQryhk = cQryhk + ResourceStringTable.ReadString(477772) + lcSubbranchcli;
                     cQryhk = cQryhk + ResourceStringTable.ReadString(467608) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
@@ -559,7 +559,7 @@ namespace Velrevel
                             }
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                Clientsumm = true;
+                                llClientsumm = true;
                                 lnCtr = 0;
                                 lcSubbranchcli = lcSubbranchcli + " and (";
                                 for (lnCtr = 0; lnCtr <= loVelmera.gaSubbranchcode.Length - 1; lnCtr++)
@@ -622,7 +622,7 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(2267344);
                 }
                 cQryhk += ResourceStringTable.ReadString(482010);
-                cQryhk = cQryhk + ResourceStringTable.ReadString(2268981) + lcSeggr + (Clientsumm ? ResourceStringTable.ReadString(388548) : "");
+                cQryhk = cQryhk + ResourceStringTable.ReadString(2268981) + lcSeggr + (llClientsumm ? ResourceStringTable.ReadString(388548) : "");
                 if (tnEntireZone == 0)
                     cQryhk += ResourceStringTable.ReadString(296763);
                 if (tnEntireregion == 0 && tnEntireZone != 0)
@@ -632,7 +632,7 @@ namespace Velrevel
                 cQryhk += ResourceStringTable.ReadString(2269153);
                 cQryhk += ResourceStringTable.ReadString(2269270);
                 cQryhk += ResourceStringTable.ReadString(2269371);
-                if (Clientsumm)
+                if (llClientsumm)
                 {
                     cQryhk = cQryhk + ResourceStringTable.ReadString(482215) + lcSubbranchcli;
                     cQryhk = cQryhk + ResourceStringTable.ReadString(467608) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
@@ -750,7 +750,7 @@ namespace Velrevel
                             }
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                Clientsumm = true;
+                                llClientsumm = true;
                                 lnCtr = 0;
                                 lcSubbranchcli = lcSubbranchcli + " and (";
                                 for (lnCtr = 0; lnCtr <= loVelmera.gaSubbranchcode.Length - 1; lnCtr++)
@@ -813,7 +813,7 @@ namespace Velrevel
                     cQryhk += ResourceStringTable.ReadString(2270277);
                 }
                 cQryhk += ResourceStringTable.ReadString(2270332);
-                cQryhk = cQryhk + ResourceStringTable.ReadString(2270466) + (Clientsumm ? ResourceStringTable.ReadString(484885) : "");
+                cQryhk = cQryhk + ResourceStringTable.ReadString(2270466) + (llClientsumm ? ResourceStringTable.ReadString(484885) : "");
                 if (tnEntireZone == 0)
                     cQryhk += ResourceStringTable.ReadString(296763);
                 if (tnEntireregion == 0 && tnEntireZone != 0)
@@ -825,7 +825,7 @@ namespace Velrevel
                 cQryhk = cQryhk + lcExchange + lcBooktype + lcSettlement + lcFirmfilter;
                 cQryhk = cQryhk + tcMainstring + tcSubstring + lcHofilter + lcProductfilter;
                 cQryhk += ResourceStringTable.ReadString(2270903);
-                if (Clientsumm)
+                if (llClientsumm)
                 {
                     cQryhk = cQryhk + ResourceStringTable.ReadString(485130) + lcSubbranchcli;
                     cQryhk = cQryhk + ResourceStringTable.ReadString(467608) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
@@ -1222,17 +1222,17 @@ namespace Velrevel
             }
             catch (Exception ex)
             {
-                loexe = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
                     if (Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
                         string lcLine = ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                         Match loLine = Regex.Match(lcLine, @"^\d+");
                         if (loLine.Success)
-                            loexe = Convert.ToInt32(loLine.Value);
+                            lnLinenumber = Convert.ToInt32(loLine.Value);
                     }
 
-                loVelmera.gcErrormessage = "Source of error: " + ex.Message + Environment.NewLine + " Function - " + MethodBase.GetCurrentMethod().Name + "; LineNo. " + loexe;
+                loVelmera.gcErrormessage = "Source of error: " + ex.Message + Environment.NewLine + " Function - " + MethodBase.GetCurrentMethod().Name + "; LineNo. " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
                 loVelmera.WriteToErrorLog("Stacktrace: ", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, cQryhk);
