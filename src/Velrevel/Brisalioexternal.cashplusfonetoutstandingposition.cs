@@ -12,7 +12,7 @@ namespace Velrevel
         public DataTable cashplusfonetoutstandingposition(int tnAngleselection, String tcClientfilter, String tcScripfilter, String tcCashhavingfilter, String tcFohavingfilter, DateTime tdTransactiondate, int tnDatasessionid, String tcCashTransactiontype, String tcFoTransactiontype, Velmera.branomex loVelmera, String tcNotionalfilter, Boolean tlIncludebf, AldeRia.branomex loAldeRia, int tnEntireZone, string tcZonefilter, int tnEntireregion, String tcRegionfilter, int tnEntirebranch, String tcBranchfilter, String tcTagtype, int tnIgnorefirmnumber, String tcFirmfilter, String tcExchangecode)
         {
             StringBuilder sb = new StringBuilder("");
-            DataTable ldtbllastdaterate;
+            DataTable loLastdaterate;
             Boolean llFounduf = false;
             Boolean llFoundcf = false;
             String lccf = string.Empty;
@@ -30,7 +30,7 @@ namespace Velrevel
             string lcSubbranchlist;
             string lcFirmcondition;
 
-            DataTable ldtblfinalhavings = new DataTable();
+            DataTable loFinalhavings = new DataTable();
 
             try
             {
@@ -49,8 +49,8 @@ namespace Velrevel
                 }
 
                 /* ASSIGN THE SELECT COMMAND TO GET THE LAST DATE RATE */
-                ldtbllastdaterate = new DataTable();
-                ldtbllastdaterate = loAldeRia.getSettlementmaster(tnDatasessionid, 509, String.IsNullOrWhiteSpace(tcExchangecode) ? "" : tcExchangecode, "", 0, tdTransactiondate, loVelmera);
+                loLastdaterate = new DataTable();
+                loLastdaterate = loAldeRia.getSettlementmaster(tnDatasessionid, 509, String.IsNullOrWhiteSpace(tcExchangecode) ? "" : tcExchangecode, "", 0, tdTransactiondate, loVelmera);
 
                 if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                 {
@@ -58,7 +58,7 @@ namespace Velrevel
                         loVelmera.gcConn.Close();
                     return null;
                 }
-                if (ldtbllastdaterate.Rows.Count == 0)
+                if (loLastdaterate.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "INFORM.NO SETTLEMENT ID FOUND IN CURR";
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -66,17 +66,17 @@ namespace Velrevel
                     return null;
                 }
 
-                for (int lnRowno = 0; lnRowno <= ldtbllastdaterate.Rows.Count - 1; lnRowno++)
+                for (int lnRowno = 0; lnRowno <= loLastdaterate.Rows.Count - 1; lnRowno++)
                 {
-                    if ((Convert.ToString(ldtbllastdaterate.Rows[lnRowno]["segment"]) == "CSH" || (Convert.ToString(ldtbllastdaterate.Rows[lnRowno]["segment"]) == "CD" || Convert.ToString(ldtbllastdaterate.Rows[lnRowno]["segment"]) == "CUR")))
+                    if ((Convert.ToString(loLastdaterate.Rows[lnRowno]["segment"]) == "CSH" || (Convert.ToString(loLastdaterate.Rows[lnRowno]["segment"]) == "CD" || Convert.ToString(loLastdaterate.Rows[lnRowno]["segment"]) == "CUR")))
                     {
                         if (llFoundcf)
                             lccf += " or";
                         else
                             lccf += " and (";
-                        lccf += ResourceStringTable.ReadString(2276960) + Convert.ToString(ldtbllastdaterate.Rows[lnRowno]["expirydate"]) + ResourceStringTable.ReadString(168322);
-                        lccf += ResourceStringTable.ReadString(2277001) + Convert.ToString(ldtbllastdaterate.Rows[lnRowno]["segment"]) + ResourceStringTable.ReadString(168322);
-                        lccf += ResourceStringTable.ReadString(2277036) + Convert.ToString(Convert.ToDouble(ldtbllastdaterate.Rows[lnRowno]["daterate"])) + ResourceStringTable.ReadString(17334);
+                        lccf += ResourceStringTable.ReadString(2276960) + Convert.ToString(loLastdaterate.Rows[lnRowno]["expirydate"]) + ResourceStringTable.ReadString(168322);
+                        lccf += ResourceStringTable.ReadString(2277001) + Convert.ToString(loLastdaterate.Rows[lnRowno]["segment"]) + ResourceStringTable.ReadString(168322);
+                        lccf += ResourceStringTable.ReadString(2277036) + Convert.ToString(Convert.ToDouble(loLastdaterate.Rows[lnRowno]["daterate"])) + ResourceStringTable.ReadString(17334);
                         llFoundcf = true;
                     }
                     else
@@ -85,9 +85,9 @@ namespace Velrevel
                             lcuf += " or";
                         else
                             lcuf += " and (";
-                        lcuf += ResourceStringTable.ReadString(2277071) + Convert.ToString(ldtbllastdaterate.Rows[lnRowno]["expirydate"]) + ResourceStringTable.ReadString(168322);
-                        lcuf += ResourceStringTable.ReadString(2277108) + Convert.ToString(ldtbllastdaterate.Rows[lnRowno]["segment"]) + ResourceStringTable.ReadString(168322);
-                        lcuf += ResourceStringTable.ReadString(2277139) + Convert.ToString(Convert.ToDouble(ldtbllastdaterate.Rows[lnRowno]["daterate"])) + ResourceStringTable.ReadString(17334);
+                        lcuf += ResourceStringTable.ReadString(2277071) + Convert.ToString(loLastdaterate.Rows[lnRowno]["expirydate"]) + ResourceStringTable.ReadString(168322);
+                        lcuf += ResourceStringTable.ReadString(2277108) + Convert.ToString(loLastdaterate.Rows[lnRowno]["segment"]) + ResourceStringTable.ReadString(168322);
+                        lcuf += ResourceStringTable.ReadString(2277139) + Convert.ToString(Convert.ToDouble(loLastdaterate.Rows[lnRowno]["daterate"])) + ResourceStringTable.ReadString(17334);
                         llFounduf = true;
                     }
                 }
@@ -1104,9 +1104,9 @@ namespace Velrevel
 
                 /// FETCH THE DETAILS
                 loVelmera.moDataadapter = new OracleDataAdapter(sb.ToString(), loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(ldtblfinalhavings);
+                loVelmera.moDataadapter.Fill(loFinalhavings);
 
-                if (ldtblfinalhavings.Rows.Count == 0)
+                if (loFinalhavings.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "INFORM.NO RECORDS FOUND";
                     if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
@@ -1115,7 +1115,7 @@ namespace Velrevel
                 }
 
                 ///calculate service tax
-                DataTable ldtbldate = new DataTable();
+                DataTable loMailformat = new DataTable();
                 sb = new StringBuilder("");
                 string lctax;
                 sb.Append(ResourceStringTable.ReadString(1547422));
@@ -1127,9 +1127,9 @@ namespace Velrevel
                 sb.Append(ResourceStringTable.ReadString(1548017) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386));
                 sb.Append(ResourceStringTable.ReadString(1548094) + loVelmera.gcFinancialyear + ResourceStringTable.ReadString(386));
                 loVelmera.moDataadapter = new OracleDataAdapter(sb.ToString(), loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(ldtbldate);
+                loVelmera.moDataadapter.Fill(loMailformat);
 
-                switch (Convert.ToUInt32(ldtbldate.Rows[0][ResourceStringTable.ReadString(1548163)]))
+                switch (Convert.ToUInt32(loMailformat.Rows[0][ResourceStringTable.ReadString(1548163)]))
                 {
                     case 5:
                         lctax = ResourceStringTable.ReadString(1548188);
@@ -1162,9 +1162,9 @@ namespace Velrevel
                 string lcFactorcolumn = ResourceStringTable.ReadString(172377);
                 string lcDivisorcolumn = ResourceStringTable.ReadString(172412);
 
-                for (var lnRow = ldtblfinalhavings.Rows.Count - 1; lnRow >= 0; lnRow--)
+                for (var lnRow = loFinalhavings.Rows.Count - 1; lnRow >= 0; lnRow--)
                 {
-                    DataRow loRow = ldtblfinalhavings.Rows[lnRow];
+                    DataRow loRow = loFinalhavings.Rows[lnRow];
                     string lcSegment = Convert.ToString(loRow[lcSegmentcolumn]).Trim();
                     if (lcSegment == ResourceStringTable.ReadString(172131) || lcSegment == ResourceStringTable.ReadString(172134) || lcSegment == ResourceStringTable.ReadString(172139) || lcSegment == ResourceStringTable.ReadString(172142) || lcSegment == ResourceStringTable.ReadString(172147))
                     {
@@ -1212,33 +1212,33 @@ namespace Velrevel
                             lcCashsegmentpart = ResourceStringTable.ReadString(2295777) + Convert.ToDouble(loRow[ResourceStringTable.ReadString(171568)]).ToString() + ResourceStringTable.ReadString(13298) + Convert.ToString(loRow[ResourceStringTable.ReadString(171593)]);
                         }
 
-                        string[] lcParts = new string[19];
-                        lcParts[0] = ResourceStringTable.ReadString(1564011);
-                        lcParts[1] = Convert.ToString(loRow[ResourceStringTable.ReadString(171164)]);
-                        lcParts[2] = ResourceStringTable.ReadString(13298);
-                        lcParts[3] = lctax;
-                        lcParts[4] = ResourceStringTable.ReadString(2295691);
-                        lcParts[5] = Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]).Trim();
-                        lcParts[6] = ResourceStringTable.ReadString(2295706);
-                        lcParts[7] = Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]).Trim();
-                        lcParts[8] = ResourceStringTable.ReadString(2295729);
-                        lcParts[9] = Convert.ToString(loRow[ResourceStringTable.ReadString(285728)]);
-                        lcParts[10] = lctax;
-                        lcParts[11] = ResourceStringTable.ReadString(2295760);
-                        lcParts[12] = Convert.ToString(loRow[ResourceStringTable.ReadString(171631)]).Trim();
-                        lcParts[13] = ResourceStringTable.ReadString(13298);
-                        lcParts[14] = lcCashsegmentpart;
-                        lcParts[15] = lctax;
-                        lcParts[16] = ResourceStringTable.ReadString(2295796);
-                        lcParts[17] = Convert.ToString(loRow[lcQtycolumn1]);
-                        lcParts[18] = lctax;
-                        loRow[ResourceStringTable.ReadString(1563988)] = string.Concat(lcParts);
+                        string[] laParts = new string[19];
+                        laParts[0] = ResourceStringTable.ReadString(1564011);
+                        laParts[1] = Convert.ToString(loRow[ResourceStringTable.ReadString(171164)]);
+                        laParts[2] = ResourceStringTable.ReadString(13298);
+                        laParts[3] = lctax;
+                        laParts[4] = ResourceStringTable.ReadString(2295691);
+                        laParts[5] = Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]).Trim();
+                        laParts[6] = ResourceStringTable.ReadString(2295706);
+                        laParts[7] = Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]).Trim();
+                        laParts[8] = ResourceStringTable.ReadString(2295729);
+                        laParts[9] = Convert.ToString(loRow[ResourceStringTable.ReadString(285728)]);
+                        laParts[10] = lctax;
+                        laParts[11] = ResourceStringTable.ReadString(2295760);
+                        laParts[12] = Convert.ToString(loRow[ResourceStringTable.ReadString(171631)]).Trim();
+                        laParts[13] = ResourceStringTable.ReadString(13298);
+                        laParts[14] = lcCashsegmentpart;
+                        laParts[15] = lctax;
+                        laParts[16] = ResourceStringTable.ReadString(2295796);
+                        laParts[17] = Convert.ToString(loRow[lcQtycolumn1]);
+                        laParts[18] = lctax;
+                        loRow[ResourceStringTable.ReadString(1563988)] = string.Concat(laParts);
                     }
                 }
-                ldtblfinalhavings.AcceptChanges();
+                loFinalhavings.AcceptChanges();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
-                return ldtblfinalhavings;
+                return loFinalhavings;
             }
             catch (Exception loException)
             {
