@@ -28,7 +28,7 @@ namespace Turnoverdetails
             Thread loOurlageadjustthread = null;
             Thread loOurbhavcopythread;
             TurnoverReportRunner loRunner;
-            System.Data.DataTable YFresult;
+            System.Data.DataTable loResult;
 
             TurnoverRequest loRequest = new TurnoverRequest();
             loRequest.ClientFlag = tnEntireexchange;
@@ -183,27 +183,27 @@ namespace Turnoverdetails
                         cashTurnoverTable.PrimaryKey = new DataColumn[] { cashTurnoverTable.Columns["aeroflot"] };
                         break;
                 }
-                for (int tnIndex = 0; tnIndex <= (foTurnoverTable.Rows.Count - 1); tnIndex++)
+                for (int lnIndex = 0; lnIndex <= (foTurnoverTable.Rows.Count - 1); lnIndex++)
                 {
                     switch (Math.Abs(tnAngleselection))
                     {
                         case 7:
                         case 207:
-                            lodatarow = cashTurnoverTable.Rows.Find(foTurnoverTable.Rows[tnIndex]["tradercd"]);
+                            lodatarow = cashTurnoverTable.Rows.Find(foTurnoverTable.Rows[lnIndex]["tradercd"]);
                             break;
 
                         case 17:
                         case 217:
-                            lodatarow = cashTurnoverTable.Rows.Find(foTurnoverTable.Rows[tnIndex]["aeroflot"]);
+                            lodatarow = cashTurnoverTable.Rows.Find(foTurnoverTable.Rows[lnIndex]["aeroflot"]);
                             break;
                     }
                     if (lodatarow != null)
                     {
-                        lodatarow["buytrade"] = Convert.ToDouble(lodatarow["buytrade"]) + Convert.ToDouble(foTurnoverTable.Rows[tnIndex]["buytrade"]);
-                        lodatarow["buyvalue"] = Convert.ToDouble(lodatarow["buyvalue"]) + Convert.ToDouble(foTurnoverTable.Rows[tnIndex]["buyvalue"]);
-                        lodatarow["salquantity"] = Convert.ToDouble(lodatarow["salquantity"]) + Convert.ToDouble(foTurnoverTable.Rows[tnIndex]["salquantity"]);
-                        lodatarow["saltrade"] = Convert.ToDouble(lodatarow["saltrade"]) + Convert.ToDouble(foTurnoverTable.Rows[tnIndex]["saltrade"]);
-                        lodatarow["salevalue"] = Convert.ToDouble(lodatarow["salevalue"]) + Convert.ToDouble(foTurnoverTable.Rows[tnIndex]["salevalue"]);
+                        lodatarow["buytrade"] = Convert.ToDouble(lodatarow["buytrade"]) + Convert.ToDouble(foTurnoverTable.Rows[lnIndex]["buytrade"]);
+                        lodatarow["buyvalue"] = Convert.ToDouble(lodatarow["buyvalue"]) + Convert.ToDouble(foTurnoverTable.Rows[lnIndex]["buyvalue"]);
+                        lodatarow["salquantity"] = Convert.ToDouble(lodatarow["salquantity"]) + Convert.ToDouble(foTurnoverTable.Rows[lnIndex]["salquantity"]);
+                        lodatarow["saltrade"] = Convert.ToDouble(lodatarow["saltrade"]) + Convert.ToDouble(foTurnoverTable.Rows[lnIndex]["saltrade"]);
+                        lodatarow["salevalue"] = Convert.ToDouble(lodatarow["salevalue"]) + Convert.ToDouble(foTurnoverTable.Rows[lnIndex]["salevalue"]);
                     }
                     else
                     {
@@ -212,13 +212,13 @@ namespace Turnoverdetails
                             case 7:
                             case 207:
                                 lrnewrow = cashTurnoverTable.NewRow();
-                                lrnewrow["tradercd"] = foTurnoverTable.Rows[tnIndex]["tradercd"];
-                                lrnewrow["bcornls"] = foTurnoverTable.Rows[tnIndex]["bcornls"];
-                                lrnewrow["buytrade"] = foTurnoverTable.Rows[tnIndex]["buytrade"];
-                                lrnewrow["buyvalue"] = foTurnoverTable.Rows[tnIndex]["buyvalue"];
-                                lrnewrow["salquantity"] = foTurnoverTable.Rows[tnIndex]["salquantity"];
-                                lrnewrow["saltrade"] = foTurnoverTable.Rows[tnIndex]["saltrade"];
-                                lrnewrow["salevalue"] = (foTurnoverTable.Rows[tnIndex]["salevalue"]) is DBNull ? 0 : (foTurnoverTable.Rows[tnIndex]["salevalue"]);
+                                lrnewrow["tradercd"] = foTurnoverTable.Rows[lnIndex]["tradercd"];
+                                lrnewrow["bcornls"] = foTurnoverTable.Rows[lnIndex]["bcornls"];
+                                lrnewrow["buytrade"] = foTurnoverTable.Rows[lnIndex]["buytrade"];
+                                lrnewrow["buyvalue"] = foTurnoverTable.Rows[lnIndex]["buyvalue"];
+                                lrnewrow["salquantity"] = foTurnoverTable.Rows[lnIndex]["salquantity"];
+                                lrnewrow["saltrade"] = foTurnoverTable.Rows[lnIndex]["saltrade"];
+                                lrnewrow["salevalue"] = (foTurnoverTable.Rows[lnIndex]["salevalue"]) is DBNull ? 0 : (foTurnoverTable.Rows[lnIndex]["salevalue"]);
                                 lrnewrow["indpnl"] = 0;
                                 lrnewrow["notbasis"] = 0;
                                 lrnewrow["MAXLEG"] = 0;
@@ -234,13 +234,13 @@ namespace Turnoverdetails
                             case 17:
                             case 217:
                                 lrnewrow = cashTurnoverTable.NewRow();
-                                lrnewrow["aeroflot"] = foTurnoverTable.Rows[tnIndex]["aeroflot"];
-                                lrnewrow["family_name"] = foTurnoverTable.Rows[tnIndex]["family_name"];
-                                lrnewrow["buytrade"] = foTurnoverTable.Rows[tnIndex]["buytrade"];
-                                lrnewrow["buyvalue"] = foTurnoverTable.Rows[tnIndex]["buyvalue"];
-                                lrnewrow["salquantity"] = foTurnoverTable.Rows[tnIndex]["salquantity"];
-                                lrnewrow["saltrade"] = foTurnoverTable.Rows[tnIndex]["saltrade"];
-                                lrnewrow["salevalue"] = (foTurnoverTable.Rows[tnIndex]["salevalue"]) is DBNull ? 0 : (foTurnoverTable.Rows[tnIndex]["salevalue"]);
+                                lrnewrow["aeroflot"] = foTurnoverTable.Rows[lnIndex]["aeroflot"];
+                                lrnewrow["family_name"] = foTurnoverTable.Rows[lnIndex]["family_name"];
+                                lrnewrow["buytrade"] = foTurnoverTable.Rows[lnIndex]["buytrade"];
+                                lrnewrow["buyvalue"] = foTurnoverTable.Rows[lnIndex]["buyvalue"];
+                                lrnewrow["salquantity"] = foTurnoverTable.Rows[lnIndex]["salquantity"];
+                                lrnewrow["saltrade"] = foTurnoverTable.Rows[lnIndex]["saltrade"];
+                                lrnewrow["salevalue"] = (foTurnoverTable.Rows[lnIndex]["salevalue"]) is DBNull ? 0 : (foTurnoverTable.Rows[lnIndex]["salevalue"]);
                                 lrnewrow["indpnl"] = 0;
                                 lrnewrow["notbasis"] = 0;
                                 lrnewrow["MAXLEG"] = 0;
@@ -260,18 +260,18 @@ namespace Turnoverdetails
                 {
                     case 7:
                     case 207:
-                        for (int tnIndex = 0; tnIndex <= (fourthTable.Rows.Count - 1); tnIndex++)
+                        for (int lnIndex = 0; lnIndex <= (fourthTable.Rows.Count - 1); lnIndex++)
                         {
-                            lodatarow = cashTurnoverTable.Rows.Find(fourthTable.Rows[tnIndex]["tradercd"]);
+                            lodatarow = cashTurnoverTable.Rows.Find(fourthTable.Rows[lnIndex]["tradercd"]);
                             if (lodatarow != null)
                             {
-                                lodatarow["crossvalueside"] = Convert.ToDouble(lodatarow["crossvalueside"]) + Convert.ToDouble(fourthTable.Rows[tnIndex]["crossvalue"]);
+                                lodatarow["crossvalueside"] = Convert.ToDouble(lodatarow["crossvalueside"]) + Convert.ToDouble(fourthTable.Rows[lnIndex]["crossvalue"]);
                             }
                             else
                             {
                                 lrnewrow = cashTurnoverTable.NewRow();
-                                lrnewrow["tradercd"] = Convert.ToString(fourthTable.Rows[tnIndex]["tradercd"]) == null ? "" : fourthTable.Rows[tnIndex]["tradercd"];
-                                lrnewrow["bcornls"] = Convert.ToString(fourthTable.Rows[tnIndex]["bcornls"]) == null ? "" : fourthTable.Rows[tnIndex]["bcornls"];
+                                lrnewrow["tradercd"] = Convert.ToString(fourthTable.Rows[lnIndex]["tradercd"]) == null ? "" : fourthTable.Rows[lnIndex]["tradercd"];
+                                lrnewrow["bcornls"] = Convert.ToString(fourthTable.Rows[lnIndex]["bcornls"]) == null ? "" : fourthTable.Rows[lnIndex]["bcornls"];
                                 lrnewrow["buytrade"] = 0;
                                 lrnewrow["buyvalue"] = 0;
                                 lrnewrow["salquantity"] = 0;
@@ -285,7 +285,7 @@ namespace Turnoverdetails
                                 lrnewrow["lagepnl"] = 0;
                                 lrnewrow["refundadjust"] = 0;
                                 lrnewrow["lageadjust"] = 0;
-                                lrnewrow["crossvalueside"] = fourthTable.Rows[tnIndex]["crossvalue"];
+                                lrnewrow["crossvalueside"] = fourthTable.Rows[lnIndex]["crossvalue"];
                                 cashTurnoverTable.Rows.Add(lrnewrow);
                             }
                         }
@@ -294,18 +294,18 @@ namespace Turnoverdetails
 
                     case 17:
                     case 217:
-                        for (int tnIndex = 0; tnIndex <= (fourthTable.Rows.Count - 1); tnIndex++)
+                        for (int lnIndex = 0; lnIndex <= (fourthTable.Rows.Count - 1); lnIndex++)
                         {
-                            lodatarow = cashTurnoverTable.Rows.Find(fourthTable.Rows[tnIndex]["aeroflot"]);
+                            lodatarow = cashTurnoverTable.Rows.Find(fourthTable.Rows[lnIndex]["aeroflot"]);
                             if (lodatarow != null)
                             {
-                                lodatarow["crossvalueside"] = Convert.ToDouble(lodatarow["crossvalueside"]) + Convert.ToDouble(fourthTable.Rows[tnIndex]["crossvalue"]);
+                                lodatarow["crossvalueside"] = Convert.ToDouble(lodatarow["crossvalueside"]) + Convert.ToDouble(fourthTable.Rows[lnIndex]["crossvalue"]);
                             }
                             else
                             {
                                 lrnewrow = cashTurnoverTable.NewRow();
-                                lrnewrow["aeroflot"] = fourthTable.Rows[tnIndex]["aeroflot"];
-                                lrnewrow["family_name"] = fourthTable.Rows[tnIndex]["family_name"];
+                                lrnewrow["aeroflot"] = fourthTable.Rows[lnIndex]["aeroflot"];
+                                lrnewrow["family_name"] = fourthTable.Rows[lnIndex]["family_name"];
                                 lrnewrow["buytrade"] = 0;
                                 lrnewrow["buyvalue"] = 0;
                                 lrnewrow["salquantity"] = 0;
@@ -319,7 +319,7 @@ namespace Turnoverdetails
                                 lrnewrow["lagepnl"] = 0;
                                 lrnewrow["refundadjust"] = 0;
                                 lrnewrow["lageadjust"] = 0;
-                                lrnewrow["crossvalueside"] = fourthTable.Rows[tnIndex]["crossvalue"];
+                                lrnewrow["crossvalueside"] = fourthTable.Rows[lnIndex]["crossvalue"];
                                 cashTurnoverTable.Rows.Add(lrnewrow);
                             }
                         }
@@ -333,13 +333,13 @@ namespace Turnoverdetails
                     case 207:
                         {
                             refundTurnoverTable.PrimaryKey = new DataColumn[] { refundTurnoverTable.Columns["tradercd"] };
-                            for (int tnIndex = 0; tnIndex <= (cashTurnoverTable.Rows.Count - 1); tnIndex++)
+                            for (int lnIndex = 0; lnIndex <= (cashTurnoverTable.Rows.Count - 1); lnIndex++)
                             {
-                                lodrdatarow = refundTurnoverTable.Rows.Find(cashTurnoverTable.Rows[tnIndex]["tradercd"]);
+                                lodrdatarow = refundTurnoverTable.Rows.Find(cashTurnoverTable.Rows[lnIndex]["tradercd"]);
                                 if (lodrdatarow != null)
                                 {
-                                    cashTurnoverTable.Rows[tnIndex]["lageadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salevalue"]) - Convert.ToDouble(lodrdatarow["oldadjust"]);
-                                    cashTurnoverTable.Rows[tnIndex]["refundadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["refundadjust"]) + Convert.ToDouble(lodrdatarow["oldadjust"]);
+                                    cashTurnoverTable.Rows[lnIndex]["lageadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salevalue"]) - Convert.ToDouble(lodrdatarow["oldadjust"]);
+                                    cashTurnoverTable.Rows[lnIndex]["refundadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["refundadjust"]) + Convert.ToDouble(lodrdatarow["oldadjust"]);
                                 }
                             }
                         }
@@ -349,13 +349,13 @@ namespace Turnoverdetails
                     case 217:
                         {
                             refundTurnoverTable.PrimaryKey = new DataColumn[] { refundTurnoverTable.Columns["aeroflot"] };
-                            for (int tnIndex = 0; tnIndex <= (cashTurnoverTable.Rows.Count - 1); tnIndex++)
+                            for (int lnIndex = 0; lnIndex <= (cashTurnoverTable.Rows.Count - 1); lnIndex++)
                             {
-                                lodrdatarow = refundTurnoverTable.Rows.Find(cashTurnoverTable.Rows[tnIndex]["aeroflot"]);
+                                lodrdatarow = refundTurnoverTable.Rows.Find(cashTurnoverTable.Rows[lnIndex]["aeroflot"]);
                                 if (lodrdatarow != null)
                                 {
-                                    cashTurnoverTable.Rows[tnIndex]["lageadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salevalue"]) - Convert.ToDouble(lodrdatarow["oldadjust"]);
-                                    cashTurnoverTable.Rows[tnIndex]["refundadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["refundadjust"]) + Convert.ToDouble(lodrdatarow["oldadjust"]);
+                                    cashTurnoverTable.Rows[lnIndex]["lageadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salevalue"]) - Convert.ToDouble(lodrdatarow["oldadjust"]);
+                                    cashTurnoverTable.Rows[lnIndex]["refundadjust"] = Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["refundadjust"]) + Convert.ToDouble(lodrdatarow["oldadjust"]);
                                 }
                             }
                             break;
@@ -370,41 +370,41 @@ namespace Turnoverdetails
                             lnMaxcrossvalue = 0;
                             lnTotalcrossvalue = 0;
                             lnTotalpnl = 0;
-                            for (int tnIndex = 0; tnIndex <= (cashTurnoverTable.Rows.Count - 1); tnIndex++)
+                            for (int lnIndex = 0; lnIndex <= (cashTurnoverTable.Rows.Count - 1); lnIndex++)
                             {
-                                lnMaxcrossvalue = lnMaxcrossvalue + Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salquantity"]);
-                                lnTotalcrossvalue = lnTotalcrossvalue + Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salevalue"]);
-                                if (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["notbasis"]) == 0)
+                                lnMaxcrossvalue = lnMaxcrossvalue + Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salquantity"]);
+                                lnTotalcrossvalue = lnTotalcrossvalue + Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salevalue"]);
+                                if (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["notbasis"]) == 0)
                                 {
-                                    cashTurnoverTable.Rows[tnIndex]["notbasis"] = Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salevalue"]) - Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["crossvalueside"]);
+                                    cashTurnoverTable.Rows[lnIndex]["notbasis"] = Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salevalue"]) - Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["crossvalueside"]);
                                 }
                                 else
                                 {
-                                    cashTurnoverTable.Rows[tnIndex]["notbasis"] = Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["notbasis"]) - Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["crossvalueside"]);
+                                    cashTurnoverTable.Rows[lnIndex]["notbasis"] = Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["notbasis"]) - Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["crossvalueside"]);
                                 }
-                                if (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salquantity"]) > 0)
+                                if (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salquantity"]) > 0)
                                 {
-                                    cashTurnoverTable.Rows[tnIndex]["adjustpercentage"] = Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["lageadjust"]) / Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salquantity"]) * 100;
+                                    cashTurnoverTable.Rows[lnIndex]["adjustpercentage"] = Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["lageadjust"]) / Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salquantity"]) * 100;
                                 }
-                                lnTotalpnl = lnTotalpnl + Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["notbasis"]);
+                                lnTotalpnl = lnTotalpnl + Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["notbasis"]);
                             }
-                            for (int tnIndex = 0; tnIndex <= (cashTurnoverTable.Rows.Count - 1); tnIndex++)
+                            for (int lnIndex = 0; lnIndex <= (cashTurnoverTable.Rows.Count - 1); lnIndex++)
                             {
-                                cashTurnoverTable.Rows[tnIndex]["percentage"] = (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salquantity"]) / lnMaxcrossvalue) * 100;
-                                cashTurnoverTable.Rows[tnIndex]["perpnl"] = (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salevalue"]) / lnTotalcrossvalue) * 100;
+                                cashTurnoverTable.Rows[lnIndex]["percentage"] = (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salquantity"]) / lnMaxcrossvalue) * 100;
+                                cashTurnoverTable.Rows[lnIndex]["perpnl"] = (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salevalue"]) / lnTotalcrossvalue) * 100;
                                 if (lnTotalpnl != 0)
                                 {
-                                    cashTurnoverTable.Rows[tnIndex]["lagepnl"] = (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["lageadjust"]) / lnTotalpnl) * 100;
+                                    cashTurnoverTable.Rows[lnIndex]["lagepnl"] = (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["lageadjust"]) / lnTotalpnl) * 100;
                                 }
-                                if (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salquantity"]) > 0)
+                                if (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salquantity"]) > 0)
                                 {
-                                    cashTurnoverTable.Rows[tnIndex]["indpnl"] = (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salevalue"]) / Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salquantity"])) * 100;
+                                    cashTurnoverTable.Rows[lnIndex]["indpnl"] = (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salevalue"]) / Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salquantity"])) * 100;
                                 }
-                                if ((Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["buytrade"]) == 0) && (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["buyvalue"]) == 0))
+                                if ((Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["buytrade"]) == 0) && (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["buyvalue"]) == 0))
                                 {
-                                    if ((Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salquantity"]) == 0) && (Convert.ToDouble(cashTurnoverTable.Rows[tnIndex]["salevalue"]) == 0))
+                                    if ((Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salquantity"]) == 0) && (Convert.ToDouble(cashTurnoverTable.Rows[lnIndex]["salevalue"]) == 0))
                                     {
-                                        cashTurnoverTable.Rows[tnIndex].Delete();
+                                        cashTurnoverTable.Rows[lnIndex].Delete();
                                     }
                                 }
                             }
@@ -418,29 +418,29 @@ namespace Turnoverdetails
                             loVelmera.gcConn.Close();
                         }
                 loVelmera.gcErrormessage = StringTable.ResourceStringTable.ReadString(16686) + cashTurnoverTable.Rows.Count.ToString();                   
-                YFresult =  cashTurnoverTable;
+                loResult =  cashTurnoverTable;
 
             }
             catch (Exception Ex)
             {
-                Int32 loLinepos = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(Ex.StackTrace, StringTable.ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(Ex.StackTrace, StringTable.ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        loLinepos = Convert.ToInt32(Conversion.Val(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(StringTable.ResourceStringTable.ReadString(16704), 0) + 6)));
+                        lnLinenumber = Convert.ToInt32(Conversion.Val(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(StringTable.ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
-                loVelmera.gcErrormessage = StringTable.ResourceStringTable.ReadString(16717) + Ex.Message + System.Environment.NewLine + StringTable.ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.ResourceStringTable.ReadString(16783) + loLinepos;
+                loVelmera.gcErrormessage = StringTable.ResourceStringTable.ReadString(16717) + Ex.Message + System.Environment.NewLine + StringTable.ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + StringTable.ResourceStringTable.ReadString(16783) + lnLinenumber;
 
                 loVelmera.WriteToErrorLog(StringTable.ResourceStringTable.ReadString(2533791), Ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "", lcDllname);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
                 }
-                YFresult = null;
+                loResult = null;
             }
-            return YFresult;
+            return loResult;
         }
 
     }
