@@ -96,11 +96,11 @@ namespace Turnoverdetails
 
 				DataTable loClienttable = new DataTable();
 
-				string loglagencycode="";
-				string loglclientname="";
+				string lcBranchfilter="";
+				string lcSubbranchfilter="";
 
 				int i=0;
-				loglagencycode="";
+				lcBranchfilter="";
 
 				if(lobranomex.gcBranchid.Substring(0,1) == ResourceStringTable.ReadString(326))
 				{
@@ -109,20 +109,20 @@ namespace Turnoverdetails
 						if(lobranomex.gnSubho==1)
 						{
 							i=0;
-							loglagencycode = ResourceStringTable.ReadString(403);
+							lcBranchfilter = ResourceStringTable.ReadString(403);
 							for (i=0;i<=lobranomex.gaSubbranchho.Length - 1;i++)
 							{
-								loglagencycode = loglagencycode +  ResourceStringTable.ReadString(92134)  + lobranomex.gaSubbranchho[i] + ResourceStringTable.ReadString(386);
+								lcBranchfilter = lcBranchfilter +  ResourceStringTable.ReadString(92134)  + lobranomex.gaSubbranchho[i] + ResourceStringTable.ReadString(386);
 				
 								if (i+1 <= lobranomex.gaSubbranchho.Length -1 )
 								{
 									if(lobranomex.gaSubbranchho[i+1].Trim() != string.Empty)
 									{
-										loglagencycode = loglagencycode +  ResourceStringTable.ReadString(391);
+										lcBranchfilter = lcBranchfilter +  ResourceStringTable.ReadString(391);
 									}
 									else
 									{
-										loglagencycode = loglagencycode +  ResourceStringTable.ReadString(400);
+										lcBranchfilter = lcBranchfilter +  ResourceStringTable.ReadString(400);
 										break ; 
 									}
 								}				
@@ -131,47 +131,47 @@ namespace Turnoverdetails
 							if(lobranomex.gnFamilyfilter == 1 || lobranomex.gnSubFamilyfilter == 1 || lobranomex.gnDealerfilter == 1 || lobranomex.gnTeamleaderfilter == 1 || lobranomex.gnIntroducerfilter==1 || lobranomex.gnRelationshipfilter==1 || lobranomex.gnCurDealerfilter==1)
 							{
 								i=0;
-								loglclientname = loglclientname + ResourceStringTable.ReadString(403);
+								lcSubbranchfilter = lcSubbranchfilter + ResourceStringTable.ReadString(403);
 								for (i=0;i<=lobranomex.gaSubbranchcode.Length - 1;i++)
 								{
 									if (lobranomex.gnFamilyfilter == 1)
 									{
-										loglclientname = loglclientname +  ResourceStringTable.ReadString(416)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(416)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnSubFamilyfilter == 1)
 									{
-										loglclientname = loglclientname +  ResourceStringTable.ReadString(449)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(449)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnDealerfilter == 1)
 									{
-										loglclientname = loglclientname +  ResourceStringTable.ReadString(488)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(488)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnCurDealerfilter == 1)
 									{
-										loglclientname = loglclientname +  ResourceStringTable.ReadString(738069)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(738069)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnTeamleaderfilter == 1)
 									{
-										loglclientname = loglclientname +  ResourceStringTable.ReadString(578)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(578)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnIntroducerfilter == 1)
 									{
-										loglclientname = loglclientname +  ResourceStringTable.ReadString(621)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(621)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else
 									{
-										loglclientname = loglclientname +  ResourceStringTable.ReadString(672)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(672)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 			                
 									if (i+1 <= lobranomex.gaSubbranchcode.Length -1 )
 									{
 										if(lobranomex.gaSubbranchcode[i+1].Trim() != string.Empty)
 										{
-											loglclientname = loglclientname +  ResourceStringTable.ReadString(391);
+											lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(391);
 										}
 										else
 										{
-											loglclientname = loglclientname +  ResourceStringTable.ReadString(400);
+											lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(400);
 											break ; 
 										}
 									}
@@ -180,7 +180,7 @@ namespace Turnoverdetails
 						}
 						else
 						{
-							loglagencycode = loglagencycode +  ResourceStringTable.ReadString(92167)  + lobranomex.gcBranchcode + ResourceStringTable.ReadString(386);
+							lcBranchfilter = lcBranchfilter +  ResourceStringTable.ReadString(92167)  + lobranomex.gcBranchcode + ResourceStringTable.ReadString(386);
 						}
 					}  
 				}
@@ -225,7 +225,7 @@ namespace Turnoverdetails
                             clientlistperiodsql += ResourceStringTable.ReadString(1126886);
                             clientlistperiodsql += ResourceStringTable.ReadString(2612773);
 
-							clientlistperiodsql = clientlistperiodsql + loglagencycode + loglclientname + lcBackstroringcompcodes;
+							clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcSubbranchfilter + lcBackstroringcompcodes;
 
 							clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(290793);
 
@@ -270,7 +270,7 @@ namespace Turnoverdetails
 
 
                         clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(2612882);
-                        clientlistperiodsql = clientlistperiodsql + loglagencycode + loglclientname + lcBackstroringcompcodes;
+                        clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcSubbranchfilter + lcBackstroringcompcodes;
 
                         clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(290793);
 
@@ -306,7 +306,7 @@ namespace Turnoverdetails
                         clientlistperiodsql += ResourceStringTable.ReadString(1128211);
                         clientlistperiodsql += ResourceStringTable.ReadString(1128345);
 
-                        clientlistperiodsql = clientlistperiodsql + loglagencycode + loglclientname + lcBackstroringcompcodes;
+                        clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcSubbranchfilter + lcBackstroringcompcodes;
 
                         clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(290793);
                         clientlistperiodsql += ResourceStringTable.ReadString(1127020);
