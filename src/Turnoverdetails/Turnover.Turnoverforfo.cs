@@ -227,8 +227,8 @@ namespace Turnoverdetails
 
 				string lcDatestring = null;
 
-				string lnColdsebi = null;
-				string lcser = null;
+				string lcColumns = null;
+				string lcGroupby = null;
 
 				DataTable loDataTable = new DataTable();
 
@@ -281,19 +281,19 @@ namespace Turnoverdetails
 				int lnAngleselection = Math.Abs(tnAngleselection);
 				if (lnAngleselection == 7 || lnAngleselection == 207)
 				{
-					lnColdsebi = ResourceStringTable.ReadString(375473);
-					lcser = ResourceStringTable.ReadString(375794);
+					lcColumns = ResourceStringTable.ReadString(375473);
+					lcGroupby = ResourceStringTable.ReadString(375794);
 				}
 				else if (lnAngleselection == 17 || lnAngleselection == 217)
 				{
-					lnColdsebi = ResourceStringTable.ReadString(2540920);
-					lcser = ResourceStringTable.ReadString(377714);
+					lcColumns = ResourceStringTable.ReadString(2540920);
+					lcGroupby = ResourceStringTable.ReadString(377714);
 				}
 
-				lcSqlcmd = lcSqlcmd + ResourceStringTable.ReadString(150949) + lnColdsebi + ResourceStringTable.ReadString(13298);
+				lcSqlcmd = lcSqlcmd + ResourceStringTable.ReadString(150949) + lcColumns + ResourceStringTable.ReadString(13298);
 				lcSqlcmd = lcSqlcmd + ResourceStringTable.ReadString(2541001) + lcDatestring;
 				lcSqlcmd = lcSqlcmd + ResourceStringTable.ReadString(13298) + lcExchangestring + lcBooktypestring + lcSett + lcFirmnumberstring + tcMainstring + tcSubstring;
-				lcSqlcmd = lcSqlcmd + ResourceStringTable.ReadString(313858) + lcser;
+				lcSqlcmd = lcSqlcmd + ResourceStringTable.ReadString(313858) + lcGroupby;
 
 				loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
 				loVelmera.moDataadapter.Fill(loDataTable);
