@@ -27,7 +27,7 @@ namespace brokerage
             string lcSubbranchcondition = "";
             string lcSubbranchcondition1 = "";
             string lcSubbranchcondition2 = "";
-            bool lnexists = false;
+            bool llClientfilter = false;
             string lcIntermediaryFilter = "";
             string lcYearcondition = "";
             string lcTransactionsfield = string.Empty;
@@ -59,7 +59,7 @@ namespace brokerage
 
                 lccodefieldname = ResourceStringTable.ReadString(387830);
                 lcnamefieldname = ResourceStringTable.ReadString(387835);
-                lnexists = false;
+                llClientfilter = false;
                 tcZonefilter = EscapeSqlText(tcZonefilter);
                 tcRegionfilter = EscapeSqlText(tcRegionfilter);
                 tcBranchfilter = EscapeSqlText(tcBranchfilter);
@@ -160,7 +160,7 @@ namespace brokerage
                             //-- Client variations are applied with Branch / Subbranch
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)   // Any of filter Family, Subfamily etc in Client Filter
                             {
-                                lnexists = true;
+                                llClientfilter = true;
                                 lcClientcondition = lcClientcondition + ResourceStringTable.ReadString(403);
                                 for (lnCounter = 0; lnCounter <= (loVelmera.gaSubbranchcode.Length - 1); lnCounter++)
                                 {
@@ -248,7 +248,7 @@ namespace brokerage
                     lcTransactions = ResourceStringTable.ReadString(533396) + lcNetamount + ResourceStringTable.ReadString(386);
                 }
 
-                if (lnexists)
+                if (llClientfilter)
                 {
                     lcPrimaryfieldname = ResourceStringTable.ReadString(533443);
                 }
@@ -330,7 +330,7 @@ namespace brokerage
                 lcSQL += ResourceStringTable.ReadString(535948);
                 lcSQL += ResourceStringTable.ReadString(451848);
                 lcSQL += ResourceStringTable.ReadString(537257);
-                lcSQL = lcSQL + ResourceStringTable.ReadString(393431) + (lnexists ? ResourceStringTable.ReadString(537453) : "");
+                lcSQL = lcSQL + ResourceStringTable.ReadString(393431) + (llClientfilter ? ResourceStringTable.ReadString(537453) : "");
                 lcSQL = lcSQL + ResourceStringTable.ReadString(343292) + lcDatecondition + lcExchangecondition + tcMainstring + tcSubstring;
                 lcSQL = lcSQL + lcBooktypecondition + lcSettlementcondition + lcFamilycondition + lcSubbranchcondition + lcTransactions;
                 if (tnEntirebranch == 0)
@@ -342,7 +342,7 @@ namespace brokerage
                 lcSQL += ResourceStringTable.ReadString(467932);
                 lcSQL = lcSQL + ResourceStringTable.ReadString(414011) + lcnamefieldname + ResourceStringTable.ReadString(401367);
                 lcSQL = lcSQL + ResourceStringTable.ReadString(414261) + lcYearcondition + ResourceStringTable.ReadString(13298) + lcProductcondition;
-                if (lnexists)
+                if (llClientfilter)
                 {
                     lcSQL += ResourceStringTable.ReadString(414324);
                     lcSQL = lcSQL + ResourceStringTable.ReadString(414419) + lcClientcondition;
@@ -436,7 +436,7 @@ namespace brokerage
                             }
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                lnexists = true;
+                                llClientfilter = true;
                                 lcClientcondition = lcClientcondition + ResourceStringTable.ReadString(403);
                                 for (lnCounter = 0; lnCounter <= (loVelmera.gaSubbranchcode.Length - 1); lnCounter++)
                                 {
@@ -517,7 +517,7 @@ namespace brokerage
                     lcNetamount = ResourceStringTable.ReadString(533393);
                     lcTransactions = ResourceStringTable.ReadString(537901) + lcNetamount + ResourceStringTable.ReadString(386);
                 }
-                if (lnexists)
+                if (llClientfilter)
                 {
                     lcPrimaryfieldname = ResourceStringTable.ReadString(537952);
                 }
@@ -634,14 +634,14 @@ namespace brokerage
                 lcSQL += ResourceStringTable.ReadString(282405);
                 lcSQL += ResourceStringTable.ReadString(543557);
                 lcSQL += ResourceStringTable.ReadString(543749);
-                lcSQL = lcSQL + ResourceStringTable.ReadString(426978) + (lnexists ? ResourceStringTable.ReadString(537453) : "");
+                lcSQL = lcSQL + ResourceStringTable.ReadString(426978) + (llClientfilter ? ResourceStringTable.ReadString(537453) : "");
                 lcSQL = lcSQL + ResourceStringTable.ReadString(343292) + lcDatecondition + lcExchangecondition + tcMainstring.Replace(ResourceStringTable.ReadString(353032), ResourceStringTable.ReadString(353045)) + tcSubstring;
                 lcSQL = lcSQL + lcBooktypecondition + lcSettlementcondition + lcFamilycondition + lcSubbranchcondition1 + lcIntermediaryFilter + lcTransactions;
                 lcSQL = lcSQL + ResourceStringTable.ReadString(477228) + lccodefieldname + ResourceStringTable.ReadString(386);
                 lcSQL = lcSQL + ResourceStringTable.ReadString(448965) + lcnamefieldname + ResourceStringTable.ReadString(386);
                 lcSQL = lcSQL + ResourceStringTable.ReadString(477343) + lcYearcondition + ResourceStringTable.ReadString(13298);
                 lcSQL = lcSQL + ResourceStringTable.ReadString(477634) + lcProductcondition + ResourceStringTable.ReadString(543800);
-                if (lnexists)
+                if (llClientfilter)
                 {
                     lcSQL += ResourceStringTable.ReadString(543851);
                     lcSQL = lcSQL + ResourceStringTable.ReadString(543950) + lcClientcondition;
@@ -745,7 +745,7 @@ namespace brokerage
                             }
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                lnexists = true;
+                                llClientfilter = true;
                                 lcClientcondition = lcClientcondition + ResourceStringTable.ReadString(403);
                                 for (lnCounter = 0; lnCounter <= (loVelmera.gaSubbranchcode.Length - 1); lnCounter++)
                                 {
@@ -845,7 +845,7 @@ namespace brokerage
                 lcSQL += ResourceStringTable.ReadString(72388);
                 lcSQL += ResourceStringTable.ReadString(72431);
                 lcSQL += ResourceStringTable.ReadString(546472);
-                lcSQL = lcSQL + ResourceStringTable.ReadString(546537) + (lnexists ? ResourceStringTable.ReadString(537453) : "");
+                lcSQL = lcSQL + ResourceStringTable.ReadString(546537) + (llClientfilter ? ResourceStringTable.ReadString(537453) : "");
                 lcSQL = lcSQL + ResourceStringTable.ReadString(482186) + lcDatecondition + lcExchangecondition + lcBooktypecondition + lcSettlementcondition;
                 lcSQL = lcSQL + lcFamilycondition + tcMainstring.Replace(ResourceStringTable.ReadString(353032), ResourceStringTable.ReadString(353198)) + tcSubstring + lcSubbranchcondition2;
                 lcSQL = lcSQL + lcProductcondition + lcIntermediaryFilter + lcTransactions;
@@ -853,7 +853,7 @@ namespace brokerage
                 {
                     lcSQL = lcSQL + ResourceStringTable.ReadString(482470) + tcBranchfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(349127)) + ResourceStringTable.ReadString(1158);
                 }
-                if (lnexists)
+                if (llClientfilter)
                 {
                     lcSQL += ResourceStringTable.ReadString(546604);
                     lcSQL = lcSQL + ResourceStringTable.ReadString(546717) + lcClientcondition;
@@ -923,7 +923,7 @@ namespace brokerage
                             }
                             if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                lnexists = true;
+                                llClientfilter = true;
                                 lcClientcondition = lcClientcondition + ResourceStringTable.ReadString(403);
                                 for (lnCounter = 0; lnCounter <= (loVelmera.gaSubbranchcode.Length - 1); lnCounter++)
                                 {
@@ -994,7 +994,7 @@ namespace brokerage
                 lcSQL += ResourceStringTable.ReadString(483696);
                 lcSQL += ResourceStringTable.ReadString(483403);
                 lcSQL += ResourceStringTable.ReadString(484665);
-                lcSQL = lcSQL + ResourceStringTable.ReadString(547902) + (lnexists ? ResourceStringTable.ReadString(537453) : "");
+                lcSQL = lcSQL + ResourceStringTable.ReadString(547902) + (llClientfilter ? ResourceStringTable.ReadString(537453) : "");
                 lcSQL = lcSQL + ResourceStringTable.ReadString(548001) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314681);
                 lcSQL = lcSQL + ResourceStringTable.ReadString(548114) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(314563);
                 lcSQL = lcSQL + lcExchangecondition + lcBooktypecondition + lcSettlementcondition + lcFamilycondition;
@@ -1010,7 +1010,7 @@ namespace brokerage
                 {
                     lcSQL = lcSQL + ResourceStringTable.ReadString(485429) + tcBranchfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(350857)) + ResourceStringTable.ReadString(1158);
                 }
-                if (lnexists)
+                if (llClientfilter)
                 {
                     lcSQL += ResourceStringTable.ReadString(548409);
                     lcSQL += ResourceStringTable.ReadString(548541);
