@@ -39,7 +39,7 @@ namespace brokerage
             string lcsubquery10;
             DataTable loDatatable;
                         
-            int tnErrorno = 0;
+            int lnLinenumber = 0;
 
             try
             {
@@ -620,17 +620,17 @@ namespace brokerage
             }
             catch (Exception loError)
             {
-                tnErrorno = 0;
+                lnLinenumber = 0;
                 if ((Regex.IsMatch(loError.StackTrace, ResourceStringTable.ReadString(16693))))
                 {
                     if ((Regex.Match(loError.StackTrace, ResourceStringTable.ReadString(16693)).Index) > 0)
                     {
-                        int.TryParse(Regex.Match(loError.StackTrace, @"line\s+(\d+)").Groups[1].Value, out tnErrorno);
+                        int.TryParse(Regex.Match(loError.StackTrace, @"line\s+(\d+)").Groups[1].Value, out lnLinenumber);
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loError.Message + System.Environment.NewLine +
                     ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name +
-                    ResourceStringTable.ReadString(16783) + tnErrorno;
+                    ResourceStringTable.ReadString(16783) + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
