@@ -1457,15 +1457,15 @@ namespace brokerage
             }//Enging of try
             catch (Exception loE)
             {
-                int vnlinenumber = 0;
+                int lnLinenumber = 0;
                 if (Regex.IsMatch(loE.StackTrace, "Line"))
                 {
                     if (Regex.Match(loE.StackTrace, "Line").Index > 0)
                     {
-                        int.TryParse(Regex.Match(loE.StackTrace, @"line\s+(\d+)").Groups[1].Value, out vnlinenumber);
+                        int.TryParse(Regex.Match(loE.StackTrace, @"line\s+(\d+)").Groups[1].Value, out lnLinenumber);
                     }
                 } // error line no
-                loVelmera.gcErrormessage = "Error is= " + loE.Message + Environment.NewLine + "Error in Method= " + MethodBase.GetCurrentMethod().Name + "Error on Line No=  " + vnlinenumber;
+                loVelmera.gcErrormessage = "Error is= " + loE.Message + Environment.NewLine + "Error in Method= " + MethodBase.GetCurrentMethod().Name + "Error on Line No=  " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
