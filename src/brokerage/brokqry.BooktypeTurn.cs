@@ -34,7 +34,7 @@ namespace brokerage
 				}
 
 				string lcBranchcode = "", lcBranchcode1 = "", lcBranchcode2 = "";
-				string lcExchangerate = String.Empty;
+				string lcClientfilter = String.Empty;
 
 				if (loVelmera.gcBranchid.Substring(0, 1) == "S" && loVelmera.gcBranchid != "SOFTWARE")
 				{
@@ -68,56 +68,56 @@ namespace brokerage
 						}
 						if (loVelmera.gnFamilyfilter == 1 || loVelmera.gnSubFamilyfilter == 1 || loVelmera.gnDealerfilter == 1 || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1 || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
 						{
-							lcExchangerate += "(1=0";
+							lcClientfilter += "(1=0";
 							for (i = 0; i <= loVelmera.gaSubbranchcode.Length - 1; i++)
 							{
 								if (loVelmera.gnFamilyfilter == 1)
 								{
-									lcExchangerate += " or acccodes.family='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.family='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								else if (loVelmera.gnSubFamilyfilter == 1)
 								{
-									lcExchangerate += " or acccodes.subfamily='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.subfamily='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								else if (loVelmera.gnDealerfilter == 1)
 								{
-									lcExchangerate += " or acccodes.dealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.dealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								else if (loVelmera.gnCurDealerfilter == 1)
 								{
-									lcExchangerate += " or acccodes.curdealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.curdealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								else if (loVelmera.gnCrossdealerfilter == 1)
 								{
-									lcExchangerate += " or acccodes.dealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' or acccodes.curdealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.dealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' or acccodes.curdealer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								else if (loVelmera.gnTeamleaderfilter == 1)
 								{
-									lcExchangerate += " or acccodes.branchteamleader='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.branchteamleader='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								else if (loVelmera.gnIntroducerfilter == 1)
 								{
-									lcExchangerate += " or acccodes.branchintroducer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.branchintroducer='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								else
 								{
-									lcExchangerate += " or acccodes.relation='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
+									lcClientfilter += " or acccodes.relation='" + EscapeSqlValue(loVelmera.gaSubbranchcode[i]) + "' ";
 								}
 								if (i + 1 <= loVelmera.gaSubbranchcode.Length - 1)
 								{
 									if (loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)
 									{
-										lcExchangerate += " ";
+										lcClientfilter += " ";
 									}
 									else
 									{
-										lcExchangerate += ")";
+										lcClientfilter += ")";
 										break;
 									}
 								}
 							}
-							lcBranchcode += " and " + lcExchangerate;
-							lcBranchcode1 += " and " + lcExchangerate;
+							lcBranchcode += " and " + lcClientfilter;
+							lcBranchcode1 += " and " + lcClientfilter;
 						}
 					}
 					else
@@ -173,33 +173,33 @@ namespace brokerage
 					lcFirmfilter += tcExchBooktypeFilter.Replace("acccodes.", "");
 				}
 
-				string tcTrail = string.Empty;
-				string tcTrail1 = string.Empty;
-				string tcTrail2 = string.Empty;
-				string tcStyle = "style='border-right: solid 1px #000000;border-bottom: solid 1px #000000;'";
-				string tcParameter = "align='center' valign='middle' class='table_result_tr' ";
-				string tcParameter2 = "align='left' valign='middle' class='table_result_tr' ";
-				string tcParameter3 = "align='Right' valign='middle' class='table_result_tr' ";
-				string tcCommonBack = "<tr>";
+				string lcTrail = string.Empty;
+				string lcTrail1 = string.Empty;
+				string lcTrail2 = string.Empty;
+				string lcStyle = "style='border-right: solid 1px #000000;border-bottom: solid 1px #000000;'";
+				string lcParameter = "align='center' valign='middle' class='table_result_tr' ";
+				string lcParameter2 = "align='left' valign='middle' class='table_result_tr' ";
+				string lcParameter3 = "align='Right' valign='middle' class='table_result_tr' ";
+				string lcCommonBack = "<tr>";
 				string tbltag = "</table>";
 				string tdtag = "</td>";
 				string trtag = "</tr>";
-				string tcKeypress = "onkeydown='' style='width: 95px' onkeypress='return tabE(this, event)'";
-				string tcKeyup = string.Empty;
+				string lcKeypress = "onkeydown='' style='width: 95px' onkeypress='return tabE(this, event)'";
+				string lcKeyup = string.Empty;
 				string lcOptfilter = "";
 
 				if (tnOptTurn == 0)
 				{
-					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "'" + (string.IsNullOrEmpty(tcKeyup) ? "" : ",'" + tcKeyup + "'") + ") and acccodes.optiontype not in ('AP','AC','AS','AW')";
+					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(lcKeypress) + "'" + (string.IsNullOrEmpty(lcKeyup) ? "" : ",'" + lcKeyup + "'") + ") and acccodes.optiontype not in ('AP','AC','AS','AW')";
 				}
 				else
 				{
-					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(tcKeypress) + "'" + (string.IsNullOrEmpty(tcKeyup) ? "" : ",'" + tcKeyup + "'") + ") and acccodes.optiontype in ('AP','AC','AS','AW')";
+					lcOptfilter = " and nvl(acccodes.remarks,'*') not in ('" + EscapeSqlValue(lcKeypress) + "'" + (string.IsNullOrEmpty(lcKeyup) ? "" : ",'" + lcKeyup + "'") + ") and acccodes.optiontype in ('AP','AC','AS','AW')";
 				}
 
 				lcSql = string.Empty;
 				lcSql += " select record_no,rectype,datesort,voucher_no,family,trandate,deliverydate,trantype,particulars,optiontype,patype,instrument,assetcode,firmcode,";
-				lcSql += " strategy,strategyname,maturity,maturitydate,exercisedate,optionname" + tcTrail + "";
+				lcSql += " strategy,strategyname,maturity,maturitydate,exercisedate,optionname" + lcTrail + "";
 				lcSql += ",scriptname,contract_size,Buycontractqty,Buybookvalue,Sellcontractqty,Sellbookvalue,contractqty,";
 				lcSql += " Closecontractqty,close_rate,Closebookvalue,exchange_rate_difference,variation_difference,mtm_difference,";
 				lcSql += " totalbrokerage,narration,row_order,distinctord,curmaturity,matitle,mainstring,substring from ( ";
@@ -210,7 +210,7 @@ namespace brokerage
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, 0 totalbrokerage, '' narration, 1 row_order, 0 distinctord, '' curmaturity,";
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from dual ";
 				lcSql += " union all ";
-				lcSql += " select 2 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, '" + tdtag + "' family, trunc(sysdate) trandate, '' deliverydate, '" + trtag + "' trantype,";
+				lcSql += " select 2 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, '" + tdtag + "' family, trunc(sysdate) trandate, '' deliverydate, '" + trtag + "' trantype,";
 				lcSql += " '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, TO_CHAR(' ') firmcode,";
 				lcSql += " '' strategy, '' strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, '' scriptname, 0 contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -223,15 +223,15 @@ namespace brokerage
 				lcSql += " acccodes.scriptname, acccodes.contractsize contract_size, acccodes.noofcontracts Buycontractqty, acccodes.bookvalue_cur Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, acccodes.noofcontracts contractqty,";
 				lcSql += " 0 Closecontractqty, nvl(acccodes.close_rate,0) close_rate, 0 Closebookvalue, nvl(acccodes.diffvalue_cur,0) exchange_rate_difference, nvl(acccodes.pmfpmdiff_cur,0) variation_difference, nvl(acccodes.mtmvaluefor,0) mtm_difference,";
 				lcSql += " nvl(acccodes.totalbrokerage,0) totalbrokerage, acccodes.narration, 1 row_order, acccodes.seqnumber distinctord, '' curmaturity,";
-				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where acccodes.booktype<>'" + EscapeSqlValue(tcStyle) + "' and acccodes.exchange<>'" + EscapeSqlValue(tcParameter) + "'";
+				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where acccodes.booktype<>'" + EscapeSqlValue(lcStyle) + "' and acccodes.exchange<>'" + EscapeSqlValue(lcParameter) + "'";
 				lcSql += " " + lcBranchcode1;
-				lcSql += " and nvl(acccodes.orderstatus,'*')<>'" + EscapeSqlValue(tcParameter3) + "' ";
-				lcSql += " and nvl(acccodes.orderstatus,'*')<>'" + tcCommonBack + "' " + lcRptfilter;
+				lcSql += " and nvl(acccodes.orderstatus,'*')<>'" + EscapeSqlValue(lcParameter3) + "' ";
+				lcSql += " and nvl(acccodes.orderstatus,'*')<>'" + lcCommonBack + "' " + lcRptfilter;
 				lcSql += " and acccodes.audited in (0,1) ";
-				lcSql += " and acccodes.family is not null" + tcTrail2 + "";
+				lcSql += " and acccodes.family is not null" + lcTrail2 + "";
 				lcSql += " and acccodes.balanceqty>0 ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Future' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, 'Future' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, acccodes.scriptname particulars, acccodes.optiontype, acccodes.patype, acccodes.instrument, acccodes.assetcode, acccodes.firmcode,";
 				lcSql += " acccodes.strategy, acccodes.entrydescript strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, acccodes.scriptname, acccodes.contractsize contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -239,7 +239,7 @@ namespace brokerage
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
 				lcSql += " and acccodes.orderstatus<>'C' ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Option' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, 'Option' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, acccodes.scriptname particulars, acccodes.optiontype, acccodes.patype, acccodes.instrument, acccodes.assetcode, acccodes.firmcode,";
 				lcSql += " acccodes.strategy, acccodes.entrydescript strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, acccodes.scriptname, acccodes.contractsize contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -247,7 +247,7 @@ namespace brokerage
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
 				lcSql += " and acccodes.orderstatus<>'C' ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Sub Brokerage' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, 'Sub Brokerage' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, acccodes.firmcode,";
 				lcSql += " '' strategy, '' strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, '' scriptname, 0 contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -255,7 +255,7 @@ namespace brokerage
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
 				lcSql += " and acccodes.orderstatus<>'C' ";
 				lcSql += " union all ";
-				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(tcParameter2) + "' voucher_no, 'Brokerage Charges' family,";
+				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, 'Brokerage Charges' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, acccodes.firmcode,";
 				lcSql += " '' strategy, '' strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, '' scriptname, 0 contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
@@ -268,12 +268,12 @@ namespace brokerage
 				lcSql += " acccodes.strategy, acccodes.entrydescript strategyname, 0 maturity, '' maturitydate, '' exercisedate, '' optionname, acccodes.scriptname, acccodes.contractsize contract_size,";
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, vouchdetail.qty contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, nvl(vouchdetail.BROKERAGE1,0) totalbrokerage, vouchdetail.narration, 2 row_order, 777 distinctord, '' curmaturity,";
-				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes inner join vouchdetail on vouchdetail.vouchercode=acccodes.vouchercode and vouchdetail.vouchdetailno=acccodes.vouchdetailno where acccodes.booktype<>'" + EscapeSqlValue(tcStyle) + "' and acccodes.exchange<>'" + EscapeSqlValue(tcParameter) + "'";
+				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes inner join vouchdetail on vouchdetail.vouchercode=acccodes.vouchercode and vouchdetail.vouchdetailno=acccodes.vouchdetailno where acccodes.booktype<>'" + EscapeSqlValue(lcStyle) + "' and acccodes.exchange<>'" + EscapeSqlValue(lcParameter) + "'";
 				lcSql += " " + lcBranchcode;
-				lcSql += " and nvl(vouchdetail.orderstatus,'*')<>'" + EscapeSqlValue(tcParameter3) + "' ";
-				lcSql += " and nvl(vouchdetail.orderstatus,'*')<>'" + tcCommonBack + "' " + lcRptfilter2;
+				lcSql += " and nvl(vouchdetail.orderstatus,'*')<>'" + EscapeSqlValue(lcParameter3) + "' ";
+				lcSql += " and nvl(vouchdetail.orderstatus,'*')<>'" + lcCommonBack + "' " + lcRptfilter2;
 				lcSql += " and acccodes.audited in (0,1) ";
-				lcSql += " and vouchdetail.narration is not null" + tcTrail1 + "";
+				lcSql += " and vouchdetail.narration is not null" + lcTrail1 + "";
 				lcSql += " and vouchdetail.valuedate is not null ";
 				lcSql += lcFirmfilter + lcBranchcode2;
 				lcSql += " and acccodes.seqnumber in (select seqnumber from acccodes where 1=1 ";
