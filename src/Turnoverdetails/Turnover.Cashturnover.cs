@@ -131,7 +131,7 @@ namespace Turnoverdetails
                 {
                     if (Regex.Match(loe.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lcLinenum = Convert.ToString(loe.StackTrace.Substring(loe.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenum = loe.StackTrace.Substring(loe.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loe.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) +

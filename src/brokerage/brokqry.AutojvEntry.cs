@@ -104,7 +104,7 @@ namespace brokerage
                 if (Regex.IsMatch(e.StackTrace.ToString(), ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(e.StackTrace.ToString(), ResourceStringTable.ReadString(16693)).Index > 0)
-                        lcCallStack = Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcCallStack = e.StackTrace.Substring(e.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                 }
 
                 loVelmera.gcErrormessage = "[ Error line number ] :" + e.Message + Environment.NewLine + " Error Function : " + MethodBase.GetCurrentMethod().Name + " CallStack " + lcCallStack;

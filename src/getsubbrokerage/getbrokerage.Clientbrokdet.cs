@@ -119,7 +119,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchangecode)
                 {
                     if (Regex.Match(loerr.StackTrace, @":line \d+$", RegexOptions.Multiline).Index > 0)
                     {
-                        lcLinenoString = Convert.ToString(loerr.StackTrace.Substring(loerr.StackTrace.IndexOf(":line", 0) + 6));
+                        lcLinenoString = loerr.StackTrace.Substring(loerr.StackTrace.IndexOf(":line", 0) + 6);
                     }
                 }
 

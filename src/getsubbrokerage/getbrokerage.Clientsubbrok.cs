@@ -130,7 +130,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
                 {
                     if (Regex.Match(loerr.StackTrace, @":line \d+$", RegexOptions.Multiline).Index > 0)
                     {
-                        lcLinenoString = Convert.ToString(loerr.StackTrace.Substring(loerr.StackTrace.IndexOf(":line", 0) + 6));
+                        lcLinenoString = loerr.StackTrace.Substring(loerr.StackTrace.IndexOf(":line", 0) + 6);
                     }
                 }
 

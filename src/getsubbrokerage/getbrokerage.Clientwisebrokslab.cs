@@ -194,7 +194,7 @@ namespace getsubbrokerage
                 {
                     if (Regex.Match(loerr.StackTrace, @":line \d+$", RegexOptions.Multiline).Index > 0)
                     {
-                        lcLinenoString = Convert.ToString(loerr.StackTrace.Substring(loerr.StackTrace.IndexOf(":line", 0) + 6));
+                        lcLinenoString = loerr.StackTrace.Substring(loerr.StackTrace.IndexOf(":line", 0) + 6);
                     }
                 }
 
