@@ -17,7 +17,7 @@ DateTime tdStartdate, DateTime tdEnddate, Int32 tnIgnorefirmnumber, string tcTra
 string tcFirmFilter, Int32 tnEntireExchange, string tcExchangecode)
         {
             string lcSqlStrg = string.Empty;
-            System.Data.DataTable oLoDataTable = new System.Data.DataTable();
+            System.Data.DataTable loDatatable = new System.Data.DataTable();
 
             string lcFirmList = string.Empty;
 
@@ -53,10 +53,10 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchangecode)
 
                 if (!String.IsNullOrWhiteSpace(tcClientcode))
                 {
-                    System.Data.DataTable lobd;
-                    lobd = new System.Data.DataTable();
+                    System.Data.DataTable loClienttable;
+                    loClienttable = new System.Data.DataTable();
 
-                    lobd = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
+                    loClienttable = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
 
                     if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
@@ -70,7 +70,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchangecode)
 
                     }
 
-                    if (lobd.Rows.Count == 0)
+                    if (loClienttable.Rows.Count == 0)
                     {
                         loVelmera.gcErrormessage = "Provide Valid " + tcClientcode + " client as there is no other Client";
 
@@ -84,7 +84,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchangecode)
 
                     }
 
-                    lcAccfilter = tcClientcode + "|" + Convert.ToString(lobd.Rows[0]["clientlongname"]).Trim() + "|" + "3";
+                    lcAccfilter = tcClientcode + "|" + Convert.ToString(loClienttable.Rows[0]["clientlongname"]).Trim() + "|" + "3";
                 }
 
                 if (tnIgnorefirmnumber == 1)
@@ -101,14 +101,14 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchangecode)
 
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name,"TEST called1" + Convert.ToString(tnIgnorefirmnumber), lcFirmList, "", "", lcSqlStrg);
                 
-                oLoDataTable = loturn.getClientTurnplusbrok(tnEntireExchange, tcExchangecode, 1, "", 1, 9999999, tdStartdate, tdEnddate, tnIgnorefirmnumber, 501, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, lcFirmList, 1, "", 1, "", 1, "", 1, "", lcAccfilter, "", "", "", "", 0);
+                loDatatable = loturn.getClientTurnplusbrok(tnEntireExchange, tcExchangecode, 1, "", 1, 9999999, tdStartdate, tdEnddate, tnIgnorefirmnumber, 501, 1, "Nmrgn", "", "", 1, 0, 0, loVelmera, lcFirmList, 1, "", 1, "", 1, "", 1, "", lcAccfilter, "", "", "", "", 0);
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
                 }
 
-                return oLoDataTable;
+                return loDatatable;
             }
             catch (Exception loerr)
             {

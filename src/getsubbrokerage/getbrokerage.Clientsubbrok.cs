@@ -23,7 +23,7 @@ namespace getsubbrokerage
 string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
         {
             string cFilterCondition = string.Empty;
-            System.Data.DataTable oLoDataTable = new System.Data.DataTable();
+            System.Data.DataTable loDatatable = new System.Data.DataTable();
 
             string lcFirmList = string.Empty;
 
@@ -58,10 +58,10 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
           
                 if (!String.IsNullOrWhiteSpace(tcClientcode))
                 {
-                    System.Data.DataTable lobd;
-                    lobd = new System.Data.DataTable();
+                    System.Data.DataTable loClienttable;
+                    loClienttable = new System.Data.DataTable();
 
-                    lobd = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
+                    loClienttable = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
 
                     if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
@@ -75,7 +75,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
 
                     }
 
-                    if (lobd.Rows.Count == 0)
+                    if (loClienttable.Rows.Count == 0)
                     {
                         loVelmera.gcErrormessage = "Provide Valid " + tcClientcode + " client as there is no other Client";
 
@@ -105,9 +105,9 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
 
                 brokerage.brokqry loBrokqry = new brokerage.brokqry();
 
-                int tnselecttype = 1001;
+                int lnSelecttype = 1001;
 
-                oLoDataTable = loBrokqry.Levelbrok(tnEntireExchange, tcExchange, 0, "", 0, 0, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnselecttype, 0, "", "", "", "N", 1, "", 1, "", 1, "", lcFirmList, loVelmera);
+                loDatatable = loBrokqry.Levelbrok(tnEntireExchange, tcExchange, 0, "", 0, 0, tdStartdate, tdEnddate, tnIgnorefirmnumber, lnSelecttype, 0, "", "", "", "N", 1, "", 1, "", 1, "", lcFirmList, loVelmera);
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
@@ -119,7 +119,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
                     return null;
                 }
 
-                return oLoDataTable.DefaultView.ToTable();
+                return loDatatable.DefaultView.ToTable();
             }
             catch (Exception loerr)
             {

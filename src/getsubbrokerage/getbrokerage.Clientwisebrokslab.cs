@@ -26,7 +26,7 @@ namespace getsubbrokerage
             string lcInsu_policy_inc = string.Empty;
             string lcInsu_policy_exp = string.Empty;
 
-            System.Data.DataTable Lodata = new System.Data.DataTable();
+            System.Data.DataTable loDatatable = new System.Data.DataTable();
 
             string lcFirmList = string.Empty;
 
@@ -61,10 +61,10 @@ namespace getsubbrokerage
                 
                 if (!String.IsNullOrWhiteSpace(tcClientcode))
                 {
-                    System.Data.DataTable lobd;
-                    lobd = new System.Data.DataTable();
+                    System.Data.DataTable loClienttable;
+                    loClienttable = new System.Data.DataTable();
 
-                    lobd = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
+                    loClienttable = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
 
                     if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
@@ -78,7 +78,7 @@ namespace getsubbrokerage
 
                     }
 
-                    if (lobd.Rows.Count == 0)
+                    if (loClienttable.Rows.Count == 0)
                     {
                         loVelmera.gcErrormessage = "Provide Valid " + tcClientcode + " client as there is no other Client";
 
@@ -173,7 +173,7 @@ namespace getsubbrokerage
 
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStrg, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(Lodata);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
@@ -181,7 +181,7 @@ namespace getsubbrokerage
                 }
 
 
-                return Lodata.DefaultView.ToTable();
+                return loDatatable.DefaultView.ToTable();
 
 
             }
