@@ -11,7 +11,7 @@ namespace brokerage
 		{
 			String lcSql = String.Empty;
 			DataTable loDatatable;
-			DataTable lodatatable;
+			DataTable loResult;
 			bool llSwitch;
 
 			try 
@@ -23,7 +23,7 @@ namespace brokerage
 				}
 				loDatatable  = new DataTable();
 				String lcSalescolcond = string.Empty;  String lcEntireexchange = string.Empty;  String lcExchangecode = string.Empty;  String lcEntirebooktype = string.Empty;  String lcSettlementno = string.Empty;  String lcFirmfilter = string.Empty;  String lcStartdate = string.Empty;  String lcExtraconditions = string.Empty;  
-				lodatatable  = new DataTable();
+				loResult  = new DataTable();
 				String lcMainstring = string.Empty;  String lcSubstring = string.Empty;  String lcExtracolumns = string.Empty;  String lcColumnlist = string.Empty;  String lcTailclause = string.Empty;  String lcPrefix = string.Empty;  String lcExtrafilter = string.Empty;  String lcOuterfilter = string.Empty;  
 				llSwitch = false;
 				tcExchangecode = EscapeSqlText(tcExchangecode);
@@ -37,19 +37,19 @@ namespace brokerage
 				{
 					DateTime ldStartdatetemp, ldEnddatetemp;
 					TimeSpan loDaterange;
-					int lnOfffset, lnIsback;
+					int lnOffset, lnIsback;
 
 					ldStartdatetemp = tdStartdate;
 					ldEnddatetemp = tdEnddate;
 					loDaterange = ldEnddatetemp.Subtract( ldStartdatetemp );
-					lnOfffset = 0; lnIsback = 0;
-					if ( System.Convert.ToInt32( loDaterange.Days ) >= 5 )
+					lnOffset = 0; lnIsback = 0;
+					if ( loDaterange.Days >= 5 )
 					{
-						lnOfffset = 0; lnIsback = 1;
+						lnOffset = 0; lnIsback = 1;
 						lcSql = string.Empty;
 						lcSql = ResourceStringTable.ReadString(387465);
 						lcSql += ResourceStringTable.ReadString(387532);
-						lcSql = lcSql + ResourceStringTable.ReadString(387631) + lnOfffset + ResourceStringTable.ReadString(13298); 
+						lcSql = lcSql + ResourceStringTable.ReadString(387631) + lnOffset + ResourceStringTable.ReadString(13298); 
 						lcSql = lcSql + ResourceStringTable.ReadString(387710) + lnIsback + ResourceStringTable.ReadString(13298); 
 
 						loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSql,loVelmera.gcConn) ;
@@ -2095,10 +2095,10 @@ namespace brokerage
 				}
 
 				loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSql,loVelmera.gcConn) ;
-				loVelmera.moDataadapter.Fill(lodatatable);
+				loVelmera.moDataadapter.Fill(loResult);
 				table1 = new DataTable();
-				table1 = lodatatable;
-				loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + lodatatable.Rows.Count.ToString(); 
+				table1 = loResult;
+				loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + loResult.Rows.Count.ToString(); 
 			} 
 			catch ( Exception loe )
 			{
