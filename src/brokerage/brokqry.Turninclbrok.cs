@@ -84,8 +84,8 @@ namespace brokerage
                     lcProductQry = " and tp.productcode in (" + tcProductfilter.Replace("'", "''") + ") ";
                 }
 
-                int lnzNo = Math.Abs(tnAngleselection);
-                switch (lnzNo)
+                int lnAngleselection = Math.Abs(tnAngleselection);
+                switch (lnAngleselection)
                 {
                     case 7:
                     case 12:
@@ -174,7 +174,7 @@ namespace brokerage
                     case 220:
                     case 1020:
                     case 1220:
-                        if (lnzNo == 21 || lnzNo == 221 || lnzNo == 1021 || lnzNo == 1221)
+                        if (lnAngleselection == 21 || lnAngleselection == 221 || lnAngleselection == 1021 || lnAngleselection == 1221)
                         {
                             lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE";
                         }
@@ -202,7 +202,7 @@ namespace brokerage
                         lcSelectSql += "  , Nvl(TM.TPAMT,0) TPAMT, Nvl(TM.EPAMT,0) EPAMT, Nvl(TM.OCAMT,0) OCAMT, Nvl(TM.TURNOVERTAX,0) TURNOVERTAX ";
                         lcSelectSql += "  , Nvl(TM.swach,0) swach, Nvl(TM.krishna,0) krishna, Nvl(TM.pc,0) pc, Nvl(TM.iir,0) iir ";
                         lcSelectSql += "  , servicetax as SERVICETAX ";
-                        if (lnzNo == 21 || lnzNo == 221 || lnzNo == 1021 || lnzNo == 1221)
+                        if (lnAngleselection == 21 || lnAngleselection == 221 || lnAngleselection == 1021 || lnAngleselection == 1221)
                         {
                             lcOrderSql = "  order by br.branchcode,party_code, charge";
                         }
@@ -262,7 +262,7 @@ namespace brokerage
                     case 235:
                     case 1035:
                     case 1235:
-                        switch (lnzNo)
+                        switch (lnAngleselection)
                         {
                             case 8:
                             case 13:
@@ -301,12 +301,12 @@ namespace brokerage
                                 }
                                 lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                                 lcSelectSql += "  , TO_CHAR(NVL(CSD.REGCLOSEDTON,''),'DD-MM-YYYY') AS CLOSINGDATE, br.gstin as BRANCHGSTIN ";
-                                if (lnzNo == 1025 || lnzNo == 1225 || lnzNo == 1112 || lnzNo == 1312)
+                                if (lnAngleselection == 1025 || lnAngleselection == 1225 || lnAngleselection == 1112 || lnAngleselection == 1312)
                                 {
                                     lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                                 }
                                 lcOrderSql = "  order by br.branchcode,party_code, transaction_value";
-                                if (lnzNo == 1025 || lnzNo == 1225 || lnzNo == 1112 || lnzNo == 1312)
+                                if (lnAngleselection == 1025 || lnAngleselection == 1225 || lnAngleselection == 1112 || lnAngleselection == 1312)
                                 {
                                     lcOrderSql += ", charge ";
                                 }
@@ -318,12 +318,12 @@ namespace brokerage
                                 lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'STT- Tax' as CHARGE";
                                 lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE, TM.TURNOVERTAX as SERVICE_CHARGE ";
                                 lcSelectSql += "  , TO_CHAR(NVL(CSD.REGCLOSEDTON,''),'DD-MM-YYYY') AS CLOSINGDATE, br.gstin as BRANCHGSTIN ";
-                                if (lnzNo == 1056 || lnzNo == 1256)
+                                if (lnAngleselection == 1056 || lnAngleselection == 1256)
                                 {
                                     lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                                 }
                                 lcOrderSql = "  order by party_code, transaction_value";
-                                if (lnzNo == 1056 || lnzNo == 1256)
+                                if (lnAngleselection == 1056 || lnAngleselection == 1256)
                                 {
                                     lcOrderSql += ", charge ";
                                 }
@@ -335,26 +335,26 @@ namespace brokerage
                                 lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, CASE WHEN stt is null then 'STT (Impartial)' else 'STT (Partial)' end as CHARGE";
                                 lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE, TM.STT as SERVICE_CHARGE ";
                                 lcSelectSql += "  , TO_CHAR(NVL(CSD.REGCLOSEDTON,''),'DD-MM-YYYY') AS CLOSINGDATE, br.gstin as BRANCHGSTIN ";
-                                if (lnzNo == 1113 || lnzNo == 1313)
+                                if (lnAngleselection == 1113 || lnAngleselection == 1313)
                                 {
                                     lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                                 }
                                 lcOrderSql = "  order by br.branchcode, party_code, transaction_value";
-                                if (lnzNo == 1113 || lnzNo == 1313)
+                                if (lnAngleselection == 1113 || lnAngleselection == 1313)
                                 {
                                     lcOrderSql += ", charge ";
                                 }
                                 break;
                             default:
                                 lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Swach Bharat Cess' as CHARGE";
-                                if (lnzNo == 1035 || lnzNo == 1235)
+                                if (lnAngleselection == 1035 || lnAngleselection == 1235)
                                 {
                                     lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                                 }
                                 lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                                 lcSelectSql += "  , NVL(TM.swachh,0) as SERVICE_CHARGE ";
                                 lcOrderSql = "  order by party_code, charge, transaction_value";
-                                if (lnzNo == 1035 || lnzNo == 1235)
+                                if (lnAngleselection == 1035 || lnAngleselection == 1235)
                                 {
                                     lcOrderSql += ", charge ";
                                 }
@@ -401,7 +401,7 @@ namespace brokerage
                     case 233:
                     case 1033:
                     case 1233:
-                        if (lnzNo == 17 || lnzNo == 217 || lnzNo == 1017 || lnzNo == 1217)
+                        if (lnAngleselection == 17 || lnAngleselection == 217 || lnAngleselection == 1017 || lnAngleselection == 1217)
                         {
                             lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, ' ' as CHARGE";
                             if (tnAngleselection == 1017 || tnAngleselection == 1217)
@@ -420,7 +420,7 @@ namespace brokerage
                                 lcOrderSql += ", charge ";
                             }
                         }
-                        else if (lnzNo == 30 || lnzNo == 230 || lnzNo == 1030 || lnzNo == 1230)
+                        else if (lnAngleselection == 30 || lnAngleselection == 230 || lnAngleselection == 1030 || lnAngleselection == 1230)
                         {
                             lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, ' ' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME";
                             lcSelectSql += "  , TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
@@ -478,14 +478,14 @@ namespace brokerage
                         lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'SB Cess' as CHARGE";
                         lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                         lcSelectSql += "  , NVL(TM.SBCESS,0) as SERVICE_CHARGE ";
-                        if (lnzNo == 1022 || lnzNo == 1222)
+                        if (lnAngleselection == 1022 || lnAngleselection == 1222)
                         {
                             lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                         }
                         lcOrderSql = "  order by ";
                         lcOrderSql += "br.branchcode, party_code";
                         lcOrderSql += ", transaction_value";
-                        if (lnzNo == 1022 || lnzNo == 1222)
+                        if (lnAngleselection == 1022 || lnAngleselection == 1222)
                         {
                             lcOrderSql += ", charge ";
                         }
@@ -542,14 +542,14 @@ namespace brokerage
                     case 1234:
                         lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, servicetax as SERVICE_CHARGE";
                         lcSelectSql += "  , br.branchcode, br.branchdesc ";
-                        if (lnzNo == 1034 || lnzNo == 1234)
+                        if (lnAngleselection == 1034 || lnAngleselection == 1234)
                         {
                             lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                         }
                         lcSelectSql += "  , NVL(TM.SBCESS,0) as SBCESS ";
                         lcOrderSql = "  order by br.branchcode";
                         lcOrderSql += ", party_code, transaction_value";
-                        if (lnzNo == 1034 || lnzNo == 1234)
+                        if (lnAngleselection == 1034 || lnAngleselection == 1234)
                         {
                             lcOrderSql += ", charge ";
                         }
@@ -573,7 +573,7 @@ namespace brokerage
                     case 1231:
                         lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, ' ' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME";
                         lcSelectSql += "  , TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
-                        if (lnzNo == 1031 || lnzNo == 1231)
+                        if (lnAngleselection == 1031 || lnAngleselection == 1231)
                         {
                             lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                         }
@@ -582,7 +582,7 @@ namespace brokerage
                         lcOrderSql += ", party_code, transaction_value";
                         lcTableSql += ", BRANCH br ";
                         lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
-                        if (lnzNo == 1031 || lnzNo == 1231)
+                        if (lnAngleselection == 1031 || lnAngleselection == 1231)
                         {
                             lcOrderSql += ", charge ";
                         }
@@ -605,14 +605,14 @@ namespace brokerage
                     case 1226:
                         lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'SB Education Cess' as CHARGE";
                         lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
-                        if (lnzNo == 1026 || lnzNo == 1226)
+                        if (lnAngleselection == 1026 || lnAngleselection == 1226)
                         {
                             lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
                         }
                         lcSelectSql += "  , servicetax as SERVICETAX ";
                         lcOrderSql = "  order by party_code";
                         lcOrderSql += ", transaction_value";
-                        if (lnzNo == 1026 || lnzNo == 1226)
+                        if (lnAngleselection == 1026 || lnAngleselection == 1226)
                         {
                             lcOrderSql += ", charge ";
                         }
@@ -756,7 +756,7 @@ namespace brokerage
                 string lcStartdate = tdStartdate.ToString("dd/MM/yyyy");
                 string lcEnddate = tdEnddate.ToString("dd/MM/yyyy");
 
-                switch (lnzNo)
+                switch (lnAngleselection)
                 {
                     case 8:
                     case 13:
@@ -842,7 +842,7 @@ namespace brokerage
                         lcFilterBack = tcBackend == "4" ? " and nvl(back,'4') ='4' " : "";
                         lcSqlstring = "selECT " + lcSelectSql;
                         lcSqlstring += "  , servicetax as SERVICE_CHARGE ";
-                        if (lnzNo == 47 || lnzNo == 55 || lnzNo == 255 || lnzNo == 1055 || lnzNo == 1255)
+                        if (lnAngleselection == 47 || lnAngleselection == 55 || lnAngleselection == 255 || lnAngleselection == 1055 || lnAngleselection == 1255)
                         {
                             lcSqlstring += " FROM CONTRACTMEMO" + lcYearSuffix + " TM, CONTRACTEXCDETAIL" + lcYearSuffix + " T, telraria.ENDORSE_BROKREPORT" + lcYearSuffix + " CB, CLIENT2 CM, PRODUCTS TP, BRANCH br, gl_updownmacmapping GU, CLIENTS_SEBIDETAIL CSD ";
                         }
@@ -855,13 +855,13 @@ namespace brokerage
                         lcSqlstring += " AND TM.DOCNO=T.DOCNO AND TM.DOCTYPE=T.DOCTYPE AND T.PRODUCT=TP.PRODUCTCODE AND TM.PARTY_CODE = CM.PARTY_CODE ";
                         lcSqlstring += " AND TM.DOCNO = cb.endorsementnumber(+) and TM.DOCTYPE = CB.DOCTYPE(+) and NVL(TM.DELETED,0) = 0 ";
                         lcSqlstring += " AND GU.FINANCIALYEAR = " + loVelmera.gnFinancialyear + " ";
-                        if (lnzNo == 35 || lnzNo == 45 || lnzNo == 235 || lnzNo == 1035 || lnzNo == 1235)
+                        if (lnAngleselection == 35 || lnAngleselection == 45 || lnAngleselection == 235 || lnAngleselection == 1035 || lnAngleselection == 1235)
                         {
                             lcSqlstring += " and br.branchcode = gu.jvmacname(+) AND GU.JVMACCODE is not null " + lcFilterBack;
                             lcSqlstring += " and nvl(cb.refund,0)=0 " + lcFilterBack + lcExchangeSql + lcBooktypeSql;
                             lcSqlstring += lcSettlementSql + lcFilterFirm + lcProductQry + lcZoneSql + lcRegionSql + lcBranchSql + tcMainstring + tcSubstring + lcFilterSubTree + " " + lcOrderSql;
                         }
-                        else if (lnzNo == 47 || lnzNo == 55 || lnzNo == 255 || lnzNo == 1055 || lnzNo == 1255)
+                        else if (lnAngleselection == 47 || lnAngleselection == 55 || lnAngleselection == 255 || lnAngleselection == 1055 || lnAngleselection == 1255)
                         {
                             lcSqlstring += " and br.branchcode = gu.jvmacname(+) AND GU.JVMACCODE is not null and NOT (CM.STTFLAG ='0' AND TM.TURNOVERTAX>0 AND TM.SERVICETAX=0) " + lcFilterBack;
                             lcSqlstring += " and nvl(cb.refund,0)=0 " + lcFilterBack + lcExchangeSql + lcBooktypeSql;
