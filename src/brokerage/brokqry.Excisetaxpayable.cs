@@ -14,7 +14,7 @@ namespace brokerage
         {
             string lcSqlstring = string.Empty;
             string lcBranchclause, lcBranchclause1, lcBranchclause2, lcBranchclause5, lcBranchclause6, lcAccountclause = string.Empty;
-            DataTable datatable = new DataTable();
+            DataTable loDatatable = new DataTable();
             string lcExchangegroup = string.Empty;
             try
             {
@@ -265,8 +265,8 @@ namespace brokerage
                     lcSqlstring += ExcisetaxSql(726240, 290793, 726620, 97215);
                 }
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstring, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(datatable);
-                return datatable;
+                loVelmera.moDataadapter.Fill(loDatatable);
+                return loDatatable;
             }
             catch (Exception loException)
             {
