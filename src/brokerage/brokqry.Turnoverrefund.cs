@@ -92,7 +92,7 @@ namespace brokerage
                 string lcRegionfilter = string.Empty;
                 string lcBranchfilter = string.Empty;
                 string lcSubbranchfilter = string.Empty;
-                string lcsubbranchfilter = string.Empty;
+                string lcClientfilter = string.Empty;
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == StringLookup.ReadString(326))
                 {
@@ -124,50 +124,50 @@ namespace brokerage
                                  loVelmera.gnCurDealerfilter ==1 || loVelmera.gnCrossdealerfilter == 1))
                             {
                                 lnCounter = 0;
-                                lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(403);
+                                lcClientfilter = lcClientfilter + StringLookup.ReadString(403);
                                 for (lnCounter = 0; lnCounter <= loVelmera.gaSubbranchcode.Length - 1; lnCounter++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(416) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(416) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     else if (loVelmera.gnSubFamilyfilter == 1)
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(449) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(449) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(488) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(488) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(529) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(529) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(488) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(174760) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(488) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(174760) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(578) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(578) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(621) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(621) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     else
                                     {
-                                        lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(672) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
+                                        lcClientfilter = lcClientfilter + StringLookup.ReadString(672) + loVelmera.gaSubbranchcode[lnCounter] + StringLookup.ReadString(386);
                                     }
                                     if ((lnCounter + 1) <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
                                         if (loVelmera.gaSubbranchcode[lnCounter + 1].Trim() != string.Empty)
                                         {
-                                            lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(391);
+                                            lcClientfilter = lcClientfilter + StringLookup.ReadString(391);
                                         }
                                         else
                                         {
-                                            lcsubbranchfilter = lcsubbranchfilter + StringLookup.ReadString(400);
+                                            lcClientfilter = lcClientfilter + StringLookup.ReadString(400);
                                             break;
                                         }
                                     }
@@ -1166,7 +1166,7 @@ namespace brokerage
                         lcSqlquery = lcSqlquery + StringLookup.ReadString(383686) + lcFilterstring9 + StringLookup.ReadString(387038) + lcFilterstring9 + StringLookup.ReadString(387115) + lcTablestring;
                         lcSqlquery = lcSqlquery + StringLookup.ReadString(387132) + lcFilterstring5 + lcJoinstring;
                         lcSqlquery = lcSqlquery + StringLookup.ReadString(13298) + lcFilterstring1 + lcFilterstring2 + lcFilterstring3 + lcFilterstring4 + tcMainstring + tcSubstring + lcSubbranchfilter;
-                        lcSqlquery = lcSqlquery + lcZonefilter + lcRegionfilter + lcBranchfilter + lcsubbranchfilter;
+                        lcSqlquery = lcSqlquery + lcZonefilter + lcRegionfilter + lcBranchfilter + lcClientfilter;
                         lcSqlquery += StringLookup.ReadString(379470);
                         lcSqlquery = lcSqlquery + StringLookup.ReadString(379411) + loVelmera.gnFinancialyear + StringLookup.ReadString(13298);
                         lcSqlquery = lcSqlquery + StringLookup.ReadString(387145) + lcFilterstring8;
