@@ -97,7 +97,7 @@ namespace Turnoverdetails
 				DataTable loClienttable = new DataTable();
 
 				string lcBranchfilter="";
-				string lcSubbranchfilter="";
+				string lcClientfilter="";
 
 				int i=0;
 				lcBranchfilter="";
@@ -131,47 +131,47 @@ namespace Turnoverdetails
 							if(lobranomex.gnFamilyfilter == 1 || lobranomex.gnSubFamilyfilter == 1 || lobranomex.gnDealerfilter == 1 || lobranomex.gnTeamleaderfilter == 1 || lobranomex.gnIntroducerfilter==1 || lobranomex.gnRelationshipfilter==1 || lobranomex.gnCurDealerfilter==1)
 							{
 								i=0;
-								lcSubbranchfilter = lcSubbranchfilter + ResourceStringTable.ReadString(403);
+								lcClientfilter = lcClientfilter + ResourceStringTable.ReadString(403);
 								for (i=0;i<=lobranomex.gaSubbranchcode.Length - 1;i++)
 								{
 									if (lobranomex.gnFamilyfilter == 1)
 									{
-										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(416)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(416)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnSubFamilyfilter == 1)
 									{
-										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(449)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(449)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnDealerfilter == 1)
 									{
-										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(488)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(488)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnCurDealerfilter == 1)
 									{
-										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(738069)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(738069)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnTeamleaderfilter == 1)
 									{
-										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(578)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(578)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else if (lobranomex.gnIntroducerfilter == 1)
 									{
-										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(621)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(621)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 									else
 									{
-										lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(672)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
+										lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(672)  + lobranomex.gaSubbranchcode[i]+ ResourceStringTable.ReadString(386);
 									}
 			                
 									if (i+1 <= lobranomex.gaSubbranchcode.Length -1 )
 									{
 										if(lobranomex.gaSubbranchcode[i+1].Trim() != string.Empty)
 										{
-											lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(391);
+											lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(391);
 										}
 										else
 										{
-											lcSubbranchfilter = lcSubbranchfilter +  ResourceStringTable.ReadString(400);
+											lcClientfilter = lcClientfilter +  ResourceStringTable.ReadString(400);
 											break ; 
 										}
 									}
@@ -225,7 +225,7 @@ namespace Turnoverdetails
                             clientlistperiodsql += ResourceStringTable.ReadString(1126886);
                             clientlistperiodsql += ResourceStringTable.ReadString(2612773);
 
-							clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcSubbranchfilter + lcBackstroringcompcodes;
+							clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcClientfilter + lcBackstroringcompcodes;
 
 							clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(290793);
 
@@ -270,7 +270,7 @@ namespace Turnoverdetails
 
 
                         clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(2612882);
-                        clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcSubbranchfilter + lcBackstroringcompcodes;
+                        clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcClientfilter + lcBackstroringcompcodes;
 
                         clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(290793);
 
@@ -306,7 +306,7 @@ namespace Turnoverdetails
                         clientlistperiodsql += ResourceStringTable.ReadString(1128211);
                         clientlistperiodsql += ResourceStringTable.ReadString(1128345);
 
-                        clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcSubbranchfilter + lcBackstroringcompcodes;
+                        clientlistperiodsql = clientlistperiodsql + lcBranchfilter + lcClientfilter + lcBackstroringcompcodes;
 
                         clientlistperiodsql = clientlistperiodsql + ResourceStringTable.ReadString(290793);
                         clientlistperiodsql += ResourceStringTable.ReadString(1127020);
