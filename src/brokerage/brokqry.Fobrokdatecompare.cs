@@ -30,7 +30,7 @@ namespace brokerage
                 int lnI;
                 string lcBranchfilter;
                 string lcExchangecondition;
-                string lcExch;
+                string lcBooktypecondition;
                 string lcSettlementcondition;
                 string lcFirmnumbercondition;
                 string lcSaudafilter;
@@ -135,14 +135,14 @@ namespace brokerage
                 }
 
                 lcExchangecondition = string.Empty;
-                lcExch = string.Empty;
+                lcBooktypecondition = string.Empty;
                 if (!string.IsNullOrWhiteSpace(tcExchangecode))
                 {
                     lcExchangecondition = tnEntireexchange == 0 ? " and replace(csrmtrade.exchange, ' ', '')" + " in ('" + tcExchangecode.Replace("'", "''").Replace(",", "','") + "')" : "";
                 }
                 if (!string.IsNullOrWhiteSpace(tcBooktypecode))
                 {
-                    lcExch = tnEntireexchange == 0 && tnEntirebooktype == 0 ? " and replace(csrmtrade.booktype, ' ', '')" + " in ('" + tcBooktypecode.Replace("'", "''").Replace(",", "','") + "')" : "";
+                    lcBooktypecondition = tnEntireexchange == 0 && tnEntirebooktype == 0 ? " and replace(csrmtrade.booktype, ' ', '')" + " in ('" + tcBooktypecode.Replace("'", "''").Replace(",", "','") + "')" : "";
                 }
 
                 lcSettlementcondition = "";
@@ -297,7 +297,7 @@ namespace brokerage
                     lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(567917) + lcTablename + lcBranchdate3;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(568006);
 
-                    lcSqlstatement = lcSqlstatement + lcExchangecondition + lcExch + lcSettlementcondition + lcFirmnumbercondition + tcMainstring + tcSubstring;
+                    lcSqlstatement = lcSqlstatement + lcExchangecondition + lcBooktypecondition + lcSettlementcondition + lcFirmnumbercondition + tcMainstring + tcSubstring;
                     lcSqlstatement = lcSqlstatement + lcSaudafilter + lcBranchfilter + lcBranchdate4;
                 }
                 else
@@ -320,7 +320,7 @@ namespace brokerage
                     lcSqlstatement = lcSqlstatement + Brokerage.StringLookup.ReadString(568220) + lcBranchdate + lcBranchdate3;
                     lcSqlstatement += Brokerage.StringLookup.ReadString(568261);
 
-                    lcSqlstatement = lcSqlstatement + lcExchangecondition + lcExch + lcSettlementcondition + lcFirmnumbercondition;
+                    lcSqlstatement = lcSqlstatement + lcExchangecondition + lcBooktypecondition + lcSettlementcondition + lcFirmnumbercondition;
                     lcSqlstatement = lcSqlstatement + tcMainstring + tcSubstring + lcSaudafilter + lcBranchfilter + lcBranchdate4;
                 }
 
