@@ -15,7 +15,7 @@ namespace Turnoverdetails
 
         public void getCashturnover(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement, int tnEndSettlement, DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, int tnIgnoreexchange, int tnSebiturnover, int tnAdjustrefund, string tcFirmnumber, Velmera.branomex loVelmera)
         {
-            string lccomaString = string.Empty;
+            string lcSql = string.Empty;
             try
             {
                 string lcAlias = ResourceStringTable.ReadString(387804);
@@ -95,30 +95,30 @@ namespace Turnoverdetails
                 else
                     lcHeadpart = ResourceStringTable.ReadString(390228);
 
-                lccomaString += ResourceStringTable.ReadString(150949) + lcHeadpart + ResourceStringTable.ReadString(13298) + lcColumnpart;
-                lccomaString += ResourceStringTable.ReadString(2534479) + lcSubpart + ResourceStringTable.ReadString(2534586);
-                lccomaString += ResourceStringTable.ReadString(2534599);
-                lccomaString += ResourceStringTable.ReadString(2534755) + lcSubpart + ResourceStringTable.ReadString(2534586);
-                lccomaString += ResourceStringTable.ReadString(2534862);
-                lccomaString += ResourceStringTable.ReadString(2535018) + lcSubpart + ResourceStringTable.ReadString(2535075);
-                lccomaString += ResourceStringTable.ReadString(2535138);
-                lccomaString += ResourceStringTable.ReadString(2535018) + lcSubpart + ResourceStringTable.ReadString(2535235);
-                lccomaString += ResourceStringTable.ReadString(2535298);
-                lccomaString += ResourceStringTable.ReadString(2535415);
-                lccomaString += ResourceStringTable.ReadString(2535573) + lcSubpart + ResourceStringTable.ReadString(2535682);
-                lccomaString += ResourceStringTable.ReadString(2535785) + lcSubpart + ResourceStringTable.ReadString(2535931);
-                lccomaString += ResourceStringTable.ReadString(2536034);
-                lccomaString += ResourceStringTable.ReadString(2536212);
-                lccomaString += ResourceStringTable.ReadString(2536366);
-                lccomaString += ResourceStringTable.ReadString(2536506) + lcSelectpart + ResourceStringTable.ReadString(13298);
-                lccomaString += ResourceStringTable.ReadString(387132) + lcdatestring + lccodestring;
-                lccomaString += lcbooktypestring + lcothercond + lcbranchstring;
-                lccomaString += tcMainstring + tcSubstring + lcsettstring + lcGrouppart + ResourceStringTable.ReadString(396462);
-                lccomaString += ResourceStringTable.ReadString(2536609) + lcFirstpart + ResourceStringTable.ReadString(427126);
-                lccomaString += ResourceStringTable.ReadString(2536831) + lcSecondpart + ResourceStringTable.ReadString(394812) + lcJoinpart +
+                lcSql += ResourceStringTable.ReadString(150949) + lcHeadpart + ResourceStringTable.ReadString(13298) + lcColumnpart;
+                lcSql += ResourceStringTable.ReadString(2534479) + lcSubpart + ResourceStringTable.ReadString(2534586);
+                lcSql += ResourceStringTable.ReadString(2534599);
+                lcSql += ResourceStringTable.ReadString(2534755) + lcSubpart + ResourceStringTable.ReadString(2534586);
+                lcSql += ResourceStringTable.ReadString(2534862);
+                lcSql += ResourceStringTable.ReadString(2535018) + lcSubpart + ResourceStringTable.ReadString(2535075);
+                lcSql += ResourceStringTable.ReadString(2535138);
+                lcSql += ResourceStringTable.ReadString(2535018) + lcSubpart + ResourceStringTable.ReadString(2535235);
+                lcSql += ResourceStringTable.ReadString(2535298);
+                lcSql += ResourceStringTable.ReadString(2535415);
+                lcSql += ResourceStringTable.ReadString(2535573) + lcSubpart + ResourceStringTable.ReadString(2535682);
+                lcSql += ResourceStringTable.ReadString(2535785) + lcSubpart + ResourceStringTable.ReadString(2535931);
+                lcSql += ResourceStringTable.ReadString(2536034);
+                lcSql += ResourceStringTable.ReadString(2536212);
+                lcSql += ResourceStringTable.ReadString(2536366);
+                lcSql += ResourceStringTable.ReadString(2536506) + lcSelectpart + ResourceStringTable.ReadString(13298);
+                lcSql += ResourceStringTable.ReadString(387132) + lcdatestring + lccodestring;
+                lcSql += lcbooktypestring + lcothercond + lcbranchstring;
+                lcSql += tcMainstring + tcSubstring + lcsettstring + lcGrouppart + ResourceStringTable.ReadString(396462);
+                lcSql += ResourceStringTable.ReadString(2536609) + lcFirstpart + ResourceStringTable.ReadString(427126);
+                lcSql += ResourceStringTable.ReadString(2536831) + lcSecondpart + ResourceStringTable.ReadString(394812) + lcJoinpart +
                                 ResourceStringTable.ReadString(343987) + lcTailpart;
 
-                loVelmera.moDataadapter = new OracleDataAdapter(lccomaString, loVelmera.gcConn);
+                loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
                 loVelmera.moDataadapter.Fill(loResult);
                 cashTurnoverTable = loResult;
 
@@ -138,7 +138,7 @@ namespace Turnoverdetails
                                             MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenum;
 
                 loVelmera.WriteToErrorLog(ResourceStringTable.ReadString(2536868), loe.StackTrace, loVelmera.gcErrormessage,
-                                           tcFirmnumber, ResourceStringTable.ReadString(13298), lccomaString);
+                                           tcFirmnumber, ResourceStringTable.ReadString(13298), lcSql);
             }
         }
     }
