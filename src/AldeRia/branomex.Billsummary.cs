@@ -27,10 +27,10 @@ namespace AldeRia
             string lcQuery = string.Empty;
             string SubBranchFilter, Dfilter, Controlfilter;
             int SubBranchCount;
-            DataTable mportt;
+            DataTable loCompanydetails;
             string lcCellTag;
             int i;
-            string j, lcExceptionsource;
+            string lcMailtemplate, lcExceptionsource;
             try
             {
                 // Validate Connection
@@ -173,17 +173,17 @@ namespace AldeRia
                     }
                 }
 
-                mportt = new DataTable();
+                loCompanydetails = new DataTable();
                 lcQuery = ResourceStringTable.ReadString(1547422);
                 lcQuery += ResourceStringTable.ReadString(1547533) + ResourceStringTable.ReadString(1547656) + ResourceStringTable.ReadString(1547759);
                 lcQuery += ResourceStringTable.ReadString(1547891) + ResourceStringTable.ReadString(1547936);
                 lcQuery += ResourceStringTable.ReadString(1548017) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 lcQuery += ResourceStringTable.ReadString(1548094) + loVelmera.gcFinancialyear + ResourceStringTable.ReadString(386);
                 loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(mportt);
+                loVelmera.moDataadapter.Fill(loCompanydetails);
 
                 lcCellTag = string.Empty;
-                switch (mportt.Rows.Count > 0 ? Convert.ToUInt32(mportt.Rows[0][ResourceStringTable.ReadString(1548163)]) : 0u)
+                switch (loCompanydetails.Rows.Count > 0 ? Convert.ToUInt32(loCompanydetails.Rows[0][ResourceStringTable.ReadString(1548163)]) : 0u)
                 {
                     case 5:
                         lcCellTag = ResourceStringTable.ReadString(1548188);
@@ -341,7 +341,7 @@ namespace AldeRia
                             ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564218)])) + ResourceStringTable.ReadString(1564273)
                             : Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564241)])) + ResourceStringTable.ReadString(1564264);
 
-                        if (mportt.Rows.Count == 0 || string.IsNullOrWhiteSpace(Convert.ToString(mportt.Rows[0][ResourceStringTable.ReadString(1563988)])))
+                        if (loCompanydetails.Rows.Count == 0 || string.IsNullOrWhiteSpace(Convert.ToString(loCompanydetails.Rows[0][ResourceStringTable.ReadString(1563988)])))
                         {
                             string lcDebit = Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)]) > 0d
                                 ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)])) + ResourceStringTable.ReadString(1564273)
@@ -359,16 +359,16 @@ namespace AldeRia
                         }
                         else
                         {
-                            j = Convert.ToString(mportt.Rows[0][ResourceStringTable.ReadString(1563988)]).Replace(ResourceStringTable.ReadString(1564357), Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]).Trim());
-                            j = j.Replace(ResourceStringTable.ReadString(1564362), Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]).Trim());
-                            j = j.Replace(ResourceStringTable.ReadString(1564367), Convert.ToString(loRow[ResourceStringTable.ReadString(169611)]).Trim());
-                            j = j.Replace(ResourceStringTable.ReadString(1564372), lcOpeningBalance);
-                            j = j.Replace(ResourceStringTable.ReadString(1564377), Convert.ToDateTime(loRow[ResourceStringTable.ReadString(1564073)]).ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture));
-                            j = j.Replace(ResourceStringTable.ReadString(1564382), Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)]) > 0d ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)])) + ResourceStringTable.ReadString(1564273) : "");
-                            j = j.Replace(ResourceStringTable.ReadString(1564387), Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564328)]) > 0d ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564328)])) + ResourceStringTable.ReadString(1564264) : "");
-                            j = j.Replace(ResourceStringTable.ReadString(1564392), Convert.ToString(loRow[ResourceStringTable.ReadString(171086)]).Trim());
-                            j = j.Replace(ResourceStringTable.ReadString(1564397), Convert.ToString(loRow[ResourceStringTable.ReadString(1564402)]).Trim());
-                            loRow[ResourceStringTable.ReadString(1563988)] = j.Replace(ResourceStringTable.ReadString(1564345), ResourceStringTable.ReadString(1564348));
+                            lcMailtemplate = Convert.ToString(loCompanydetails.Rows[0][ResourceStringTable.ReadString(1563988)]).Replace(ResourceStringTable.ReadString(1564357), Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]).Trim());
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564362), Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]).Trim());
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564367), Convert.ToString(loRow[ResourceStringTable.ReadString(169611)]).Trim());
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564372), lcOpeningBalance);
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564377), Convert.ToDateTime(loRow[ResourceStringTable.ReadString(1564073)]).ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture));
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564382), Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)]) > 0d ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564311)])) + ResourceStringTable.ReadString(1564273) : "");
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564387), Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564328)]) > 0d ? Convert.ToString(Convert.ToDouble(loRow[ResourceStringTable.ReadString(1564328)])) + ResourceStringTable.ReadString(1564264) : "");
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564392), Convert.ToString(loRow[ResourceStringTable.ReadString(171086)]).Trim());
+                            lcMailtemplate = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564397), Convert.ToString(loRow[ResourceStringTable.ReadString(1564402)]).Trim());
+                            loRow[ResourceStringTable.ReadString(1563988)] = lcMailtemplate.Replace(ResourceStringTable.ReadString(1564345), ResourceStringTable.ReadString(1564348));
                         }
                     }
                     i++;
