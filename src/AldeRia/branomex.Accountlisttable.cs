@@ -53,7 +53,7 @@ namespace AldeRia
 							qbranch = ResourceStringTable.ReadString(403);
 							for (hoIndex = 0; hoIndex <= Velmera.gaSubbranchho.Length - 1; hoIndex++)
 							{
-								switch (Convert.ToInt32(Math.Abs(tnAngleselection)))
+								switch (Math.Abs(tnAngleselection))
 								{
 									case 1:
 									case 3:
@@ -89,7 +89,7 @@ namespace AldeRia
 								qbranch += ResourceStringTable.ReadString(403);
 								for (clientIndex = 0; clientIndex <= Velmera.gaSubbranchclient.Length - 1; clientIndex++)
 								{
-									switch (Convert.ToInt32(Math.Abs(tnAngleselection)))
+									switch (Math.Abs(tnAngleselection))
 									{
 										case 1:
 										case 3:
@@ -120,7 +120,7 @@ namespace AldeRia
 						}
 						else
 						{
-							switch (Convert.ToInt32(Math.Abs(tnAngleselection)))
+							switch (Math.Abs(tnAngleselection))
 							{
 								case 1:
 								case 3:

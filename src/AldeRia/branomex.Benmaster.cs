@@ -30,7 +30,7 @@ namespace AldeRia
                     return null;
                 }
                  
-                switch (Convert.ToInt32(tnAngleselection))
+                switch (tnAngleselection)
                     {
                         case 1:
                             lcSqlquery = "SELECT VW_BENINSTRUCTIONMASTER.INSDATE ";
