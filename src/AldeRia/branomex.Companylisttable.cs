@@ -21,7 +21,7 @@ namespace AldeRia
         public DataTable getcompanylisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring, Velmera.branomex loVelmera)
         {
             string lcSqlstring = string.Empty;
-            DataTable lcDbfCursor;
+            DataTable loDbfCursor;
             try
             {
                 if (loVelmera.gcConn.State != ConnectionState.Open)
@@ -41,7 +41,7 @@ namespace AldeRia
                     return default;
                 }
 
-                lcDbfCursor = new DataTable();
+                loDbfCursor = new DataTable();
                 int Angleselection = Math.Abs(tnAngleselection);
                 switch (Angleselection)
                 {
@@ -188,9 +188,9 @@ namespace AldeRia
                 loCommand.BindByName = true;
                 loCommand.Parameters.Add("pFirmnumber", loVelmera.gcFirmnumber);
                 loVelmera.moDataadapter = new OracleDataAdapter(loCommand);
-                loVelmera.moDataadapter.Fill(lcDbfCursor);
-                loVelmera.gcErrormessage = ("ROWS RETURNED: ") + lcDbfCursor.Rows.Count;
-                return lcDbfCursor;
+                loVelmera.moDataadapter.Fill(loDbfCursor);
+                loVelmera.gcErrormessage = ("ROWS RETURNED: ") + loDbfCursor.Rows.Count;
+                return loDbfCursor;
             }
 
             catch (Exception loError)

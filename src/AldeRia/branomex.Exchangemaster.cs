@@ -13,12 +13,12 @@ namespace AldeRia
         public DataSet getExchangemaster(int tnDatasessionid, int tnAngleselection, global::Velmera.branomex loVelmera)
         {
             DataSet loDsData = new DataSet();
-            DataTable lcDbExchange = new DataTable();
-            DataTable lcDbSector = new DataTable();
-            DataTable lcDbIndustry = new DataTable();
-            DataTable lcDbMarketEntry = new DataTable();
-            DataTable lcDbRegion = new DataTable();
-            DataTable lcDbCountry = new DataTable();
+            DataTable loDbExchange = new DataTable();
+            DataTable loDbSector = new DataTable();
+            DataTable loDbIndustry = new DataTable();
+            DataTable loDbMarketEntry = new DataTable();
+            DataTable loDbRegion = new DataTable();
+            DataTable loDbCountry = new DataTable();
             string lcWhereCondition = String.Empty;
             string lcFilter;
             string lcQuery = String.Empty;
@@ -67,8 +67,8 @@ namespace AldeRia
                 {
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
                 }
-                loVelmera.moDataadapter.Fill(lcDbExchange);
-                loDsData.Tables.Add(lcDbExchange);
+                loVelmera.moDataadapter.Fill(loDbExchange);
+                loDsData.Tables.Add(loDbExchange);
                 if (tnAngleselection == 2 || tnAngleselection == 3)
                 {
                     lcFilter = " AND exchange_master.firm_number = :firm_number";
@@ -90,8 +90,8 @@ namespace AldeRia
                 {
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
                 }
-                loVelmera.moDataadapter.Fill(lcDbSector);
-                loDsData.Tables.Add(lcDbSector);
+                loVelmera.moDataadapter.Fill(loDbSector);
+                loDsData.Tables.Add(loDbSector);
                 if (tnAngleselection == 3)
                 {
                     lcFilter = "";
@@ -104,16 +104,16 @@ namespace AldeRia
                     lcQuery = lcWhereCondition + lcFilter + " ORDER BY exchange_master.description";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    loVelmera.moDataadapter.Fill(lcDbMarketEntry);
-                    loDsData.Tables.Add(lcDbMarketEntry);
+                    loVelmera.moDataadapter.Fill(loDbMarketEntry);
+                    loDsData.Tables.Add(loDbMarketEntry);
                     lcQuery = string.Empty;
                     lcFilter = " AND exchange_master.firm_number = :firm_number";
                     lcQuery = " SELECT DISTINCT exchange_master.sector,sector_tbl.description AS description FROM exchange_master ";
                     lcQuery = lcQuery + " 	INNER JOIN sector_tbl ON exchange_master.sector = sector_tbl.sector AND sector_tbl.removal_date IS NULL " + "                          WHERE exchange_master.removal_date IS NULL " + lcFilter;
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    loVelmera.moDataadapter.Fill(lcDbRegion);
-                    loDsData.Tables.Add(lcDbRegion);
+                    loVelmera.moDataadapter.Fill(loDbRegion);
+                    loDsData.Tables.Add(loDbRegion);
                     lcFilter = "";
                     lcFilter = " AND exchange_master.firm_number = :firm_number";
                     lcWhereCondition = string.Empty;
@@ -124,16 +124,16 @@ namespace AldeRia
                     lcQuery = lcWhereCondition + lcFilter + " ORDER BY exchange_master.description";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    loVelmera.moDataadapter.Fill(lcDbIndustry);
-                    loDsData.Tables.Add(lcDbIndustry);
+                    loVelmera.moDataadapter.Fill(loDbIndustry);
+                    loDsData.Tables.Add(loDbIndustry);
                     lcFilter = " AND exchange_master.firm_number = :firm_number";
                     lcQuery = string.Empty;
                     lcQuery = " SELECT DISTINCT exchange_master.sector,sector_tbl.description AS description FROM exchange_master ";
                     lcQuery = lcQuery + " 	INNER JOIN sector_tbl ON exchange_master.sector = sector_tbl.sector AND sector_tbl.removal_date IS NULL " + "                     WHERE exchange_master.removal_date IS NULL  " + lcFilter;
                     loVelmera.moDataadapter = new OracleDataAdapter(lcQuery, loVelmera.gcConn);
                     loVelmera.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", loVelmera.gcFirmnumber));
-                    loVelmera.moDataadapter.Fill(lcDbCountry);
-                    loDsData.Tables.Add(lcDbCountry);
+                    loVelmera.moDataadapter.Fill(loDbCountry);
+                    loDsData.Tables.Add(loDbCountry);
                 }
                 loVelmera.gcErrormessage = "OK";
                 if (loVelmera.gcConn.State == ConnectionState.Open)
