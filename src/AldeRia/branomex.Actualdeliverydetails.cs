@@ -255,16 +255,16 @@ namespace AldeRia
             }
             catch (Exception ex)
             {
-                string lnErrordata = string.Empty;
+                string lcLinenumber = string.Empty;
                 if(System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line (?<line>\d+)$"))
                     {
                         if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (?<line>\d+)$").Index > 0)
                         {
-                            lnErrordata = (ex.StackTrace.Substring(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (?<line>\d+)$").Index + 6));
+                            lcLinenumber = (ex.StackTrace.Substring(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (?<line>\d+)$").Index + 6));
                         }
                     }
                 Velmera.gcErrormessage = "Error" + ex.Message + Environment.NewLine + "Position" +
-                System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lnErrordata;
+                System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber;
                 if ((Velmera.gcConn.State == ConnectionState.Open)) { Velmera.gcConn.Close(); }
                 Velmera.WriteToErrorLog("Actualdelivery-getFirmrights", ex.StackTrace, Velmera.gcErrormessage, 
                                         Velmera.gcFirmnumber,
