@@ -44,8 +44,8 @@ namespace AldeRia
                         return null;
                     }
                 }
-                string getCompleteConnectionstring = string.Empty;
-                getCompleteConnectionstring = loVelmera.Loginoperatorfilter("RB_LD_Branchmaster", "Branchcode",0, true);
+                string lcOperatorfilter = string.Empty;
+                lcOperatorfilter = loVelmera.Loginoperatorfilter("RB_LD_Branchmaster", "Branchcode",0, true);
 
                 switch (tnAngleselection)
                     {
@@ -53,14 +53,14 @@ namespace AldeRia
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10, CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster"; 
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
                             cQuery += " and isdeleted IS NULL";
-                            cQuery = cQuery + getCompleteConnectionstring + "";
+                            cQuery = cQuery + lcOperatorfilter + "";
                             cQuery += " ORDER BY branchcode";
                             break;
                         case 2:
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10,CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster";
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
                             cQuery += " and isdeleted IS NULL";
-                            cQuery +=getCompleteConnectionstring;
+                            cQuery +=lcOperatorfilter;
                             cQuery += " ORDER BY branchcode";
 
                             break;
@@ -68,37 +68,37 @@ namespace AldeRia
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10,CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster";
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
                             cQuery += " and isdeleted IS NULL";
-                            cQuery +=getCompleteConnectionstring;
+                            cQuery +=lcOperatorfilter;
                             cQuery += " ORDER BY branchcode";
 
                             break;
                         case 4:
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10,CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster";
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
-                            cQuery +=getCompleteConnectionstring;
+                            cQuery +=lcOperatorfilter;
                             cQuery += " ORDER BY branchcode";
                             break;
                         case 5:
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10,CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster";
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
-                            cQuery +=getCompleteConnectionstring;
+                            cQuery +=lcOperatorfilter;
                             cQuery += " ORDER BY branchcode";
                             break;
                         case 6:
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10,CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster";
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
-                            cQuery +=getCompleteConnectionstring;
+                            cQuery +=lcOperatorfilter;
                             break;
                         case 7:
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10,CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster";
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
-                            cQuery +=getCompleteConnectionstring;
+                            cQuery +=lcOperatorfilter;
                             cQuery += " ORDER BY branchcode";
                             break;
                         case 8:
                             cQuery = " Select Day_id,Firm_id,Branchcode,Description,Locationtype,BranchExternalCode,ExtField01,ExtField02,ExtField03,ExtField04,ExtField05,ExtField06,ExtField07,ExtField08,ExtField09,ExtField10,CreatedBy,CreatedDate,CreatedTime,IpAddress,ModifiedBy,ModifiedDate,ModifiedTime,EditStatus,SyncRowID,SyncCreatedOn,SyncLastPushedOn,SyncPulledOn,SyncJobId From RB_LD_BranchMaster";
                             cQuery += " Where FIRM_ID = " + loVelmera.gcFirmnumber;
-                            cQuery +=getCompleteConnectionstring;
+                            cQuery +=lcOperatorfilter;
                             break;
                     }
                  
@@ -112,7 +112,7 @@ namespace AldeRia
 
                 loVelmera.gcErrormessage = "datarows" + dt.Rows.Count;
 
-                return (System.Data.DataTable)dt;
+                return dt;
             }
             catch (Exception oException)
             {
