@@ -22,7 +22,7 @@ namespace AldeRia
             string lcRegion;
             string lcOwner;
             string lcPart1, lcPart2, lcPart3, lcPart4, lcPart5, lcPart6, lcPart7, lcPart8, lcPart9;
-            int voInt;
+            int lnLinenumber;
             try
             {
                 if ((loVelmera.gcConn.State != ConnectionState.Open))
@@ -1115,15 +1115,15 @@ namespace AldeRia
             }
             catch (Exception loErr)
             {
-                voInt = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(loErr.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(loErr.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        voInt = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
+                        lnLinenumber = Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
                     }
                 }
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loErr.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + voInt;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loErr.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLinenumber;
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
                 {
                     loVelmera.gcConn.Close();

@@ -72,7 +72,7 @@ namespace AldeRia
             string query = string.Empty;
             DataTable ldt;
             string errorpath;
-            DataTable table;
+            DataTable loReturnTable;
             try
             {
                 if (loVelmera.gcConn.State != ConnectionState.Open)
@@ -125,7 +125,7 @@ namespace AldeRia
                     loVelmera.gcConn.Close();
                 }
                 loVelmera.gcErrormessage = "Rows : " + ldt.Rows.Count.ToString();
-                table = ldt;
+                loReturnTable = ldt;
             }
             catch (Exception ex)
             {
@@ -143,17 +143,17 @@ namespace AldeRia
                 {
                     loVelmera.gcConn.Close();
                 }
-                table = null;
+                loReturnTable = null;
             }
-            return table;
+            return loReturnTable;
         }
 
         public DataTable getfamilysegactivate(int tnDatasessionid, int tnAngleselection, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring, Velmera.branomex loVelmera)
         {
             string query = string.Empty;
             DataTable ldt;
-            int Intcheck;
-            DataTable table;
+            int lnLinenumber;
+            DataTable loReturnTable;
             try
             {
                 if (Environment.Is64BitOperatingSystem)
@@ -171,7 +171,7 @@ namespace AldeRia
                 if (loVelmera.gcConn.State != ConnectionState.Open)
                 {
                     loVelmera.gcErrormessage = "5#SQL connection error.";
-                    table = null;
+                    loReturnTable = null;
                 }
                 else
                 {
@@ -189,28 +189,28 @@ namespace AldeRia
                     {
                         loVelmera.gcConn.Close();
                     }
-                    table = ldt;
+                    loReturnTable = ldt;
                 }
             }
             catch (Exception ex)
             {
-                Intcheck = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, ":line"))
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, ":line").Index) > 0.0)
                     {
-                        int.TryParse(ex.StackTrace.Substring(ex.StackTrace.IndexOf("\\", 0) + 6), out Intcheck);
+                        int.TryParse(ex.StackTrace.Substring(ex.StackTrace.IndexOf("\\", 0) + 6), out lnLinenumber);
                     }
                 }
-                loVelmera.gcErrormessage = "1#" + ex.Message + Environment.NewLine + "Method:" + MethodBase.GetCurrentMethod().Name + "  Line No. : " + Intcheck;
+                loVelmera.gcErrormessage = "1#" + ex.Message + Environment.NewLine + "Method:" + MethodBase.GetCurrentMethod().Name + "  Line No. : " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
                 }
                 loVelmera.WriteToErrorLog("NSA10RPTDLL", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, query);
-                table = null;
+                loReturnTable = null;
             }
-            return table;
+            return loReturnTable;
         }
     }
 }
