@@ -24,7 +24,7 @@ namespace Clientholding
             string ErrorLine;
             string ErrorReference = null;
             System.Data.DataTable ldt_Clientlist = null;
-            string tcClientCmbcode = string.Empty;
+            string lcClientCmbcode = string.Empty;
             try
             {
                 if (loVelmera.gcConn.State != System.Data.ConnectionState.Open)
@@ -66,7 +66,7 @@ namespace Clientholding
                         return null;
                     }
 
-                    tcClientCmbcode = System.Convert.ToString(ldt_Clientlist.Rows[0][Brokerage.ResourceStringTable.ReadString(355584)]);
+                    lcClientCmbcode = System.Convert.ToString(ldt_Clientlist.Rows[0][Brokerage.ResourceStringTable.ReadString(355584)]);
                 }
 
                 #region Settlement Master
@@ -122,7 +122,7 @@ namespace Clientholding
                     if (tnEntireclient == 0)
                     {
                         sqlstring = sqlstring + Brokerage.ResourceStringTable.ReadString(16979) + EscapeSqlText(tcClientcode) + Brokerage.ResourceStringTable.ReadString(386);
-                        sqlstring = sqlstring + Brokerage.ResourceStringTable.ReadString(2744951) + EscapeSqlText(tcClientCmbcode) + Brokerage.ResourceStringTable.ReadString(1158);
+                        sqlstring = sqlstring + Brokerage.ResourceStringTable.ReadString(2744951) + EscapeSqlText(lcClientCmbcode) + Brokerage.ResourceStringTable.ReadString(1158);
                     }
                 }
                 #endregion Entire Exchange
@@ -166,11 +166,11 @@ namespace Clientholding
         {
             #region Variable initialization
             string ErrorReference = null;
-            beneficiaryholding.benholding obj = new beneficiaryholding.benholding();
+            beneficiaryholding.benholding oDemat = new beneficiaryholding.benholding();
             System.Data.DataTable DLtTransaction = null;
             System.Data.DataTable ldt_Clientlist = null;
-            int loDematDataTable;
-            string tcClientCmbcode = string.Empty;
+            int lnDematflag;
+            string lcClientCmbcode = string.Empty;
             #endregion Variable initialization
 
             string ErrorLine;
@@ -215,12 +215,12 @@ namespace Clientholding
                         return null;
                     }
 
-                    tcClientCmbcode = System.Convert.ToString(ldt_Clientlist.Rows[0][Brokerage.ResourceStringTable.ReadString(355584)]);
+                    lcClientCmbcode = System.Convert.ToString(ldt_Clientlist.Rows[0][Brokerage.ResourceStringTable.ReadString(355584)]);
                 }
 
                 DLtTransaction = new System.Data.DataTable();
-                loDematDataTable = 1001;
-                DLtTransaction = obj.getDematbentransaction(loDematDataTable, tnEntireExch, tcExchange, tdStartdate, tdEnddate, loVelmera, "", 0, "", "", tnEntireClient == 1 ? "" : "'" + EscapeSqlText(tcClientcode) + "'", 1, "", 1, "", 1, "");
+                lnDematflag = 1001;
+                DLtTransaction = oDemat.getDematbentransaction(lnDematflag, tnEntireExch, tcExchange, tdStartdate, tdEnddate, loVelmera, "", 0, "", "", tnEntireClient == 1 ? "" : "'" + EscapeSqlText(tcClientcode) + "'", 1, "", 1, "", 1, "");
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
