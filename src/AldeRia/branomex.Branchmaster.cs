@@ -123,7 +123,7 @@ namespace AldeRia
                 {
                     if (System.Text.RegularExpressions.Regex.Match(oException.StackTrace, "in").Index > 0)
                     {
-                        lcCurrentMethodName = System.Convert.ToString(oException.StackTrace.Substring(oException.StackTrace.IndexOf("in", 0) + 6));
+                        lcCurrentMethodName = oException.StackTrace.Substring(oException.StackTrace.IndexOf("in", 0) + 6);
                     }
                 }
 

@@ -98,7 +98,7 @@ namespace AldeRia
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line[ ]+[0-9]+").Index > 0)
                     {
-                        lcInnerexception = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lcInnerexception = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6);
                     }
                 }
  

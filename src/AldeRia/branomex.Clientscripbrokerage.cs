@@ -134,7 +134,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        errorpath = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("\\", 0) + 6));
+                        errorpath = ex.StackTrace.Substring(ex.StackTrace.IndexOf("\\", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "1#" + ex.Message + Environment.NewLine + "Method:" + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + errorpath;

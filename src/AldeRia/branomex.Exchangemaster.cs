@@ -149,7 +149,7 @@ namespace AldeRia
                 {
                     if (Regex.Match(e.StackTrace, @"line (\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf("line ", 0) + 6));
+                        lcStackTrace = e.StackTrace.Substring(e.StackTrace.IndexOf("line ", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "Error: " + e.Message + Environment.NewLine + "Location: " + MethodBase.GetCurrentMethod().Name + ": STACK TRACE: " + lcStackTrace;

@@ -300,7 +300,7 @@ namespace AldeRia
                 {
                     if (System.Text.RegularExpressions.Regex.Match(exe.StackTrace, "line (\\d+)").Index > 0)
                     {
-                        strStackTrace = Convert.ToString(exe.StackTrace.Substring(exe.StackTrace.IndexOf(":", 0) + 6));
+                        strStackTrace = exe.StackTrace.Substring(exe.StackTrace.IndexOf(":", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "Error: " + exe.Message + Environment.NewLine + "Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " in " + strStackTrace;

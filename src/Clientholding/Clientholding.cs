@@ -150,7 +150,7 @@ namespace Clientholding
                 if (Regex.IsMatch(e.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(e.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index > 0)
-                        ErrorLine = System.Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+                        ErrorLine = e.StackTrace.Substring(e.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6);
                 }
                 loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + e.Message + System.Environment.NewLine + Brokerage.ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + Brokerage.ResourceStringTable.ReadString(629940) + ErrorLine;
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, e.StackTrace, loVelmera.gcErrormessage, "", Brokerage.ResourceStringTable.ReadString(13298), ErrorReference);
@@ -235,7 +235,7 @@ namespace Clientholding
                 if (Regex.IsMatch(e.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(e.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index > 0)
-                        ErrorLine = System.Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6));
+                        ErrorLine = e.StackTrace.Substring(e.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6);
                 }
                 loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + e.Message + System.Environment.NewLine + Brokerage.ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + Brokerage.ResourceStringTable.ReadString(629940) + ErrorLine;
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, e.StackTrace, loVelmera.gcErrormessage, "", Brokerage.ResourceStringTable.ReadString(13298), ErrorReference);

@@ -98,7 +98,7 @@ namespace Clientwisedetails
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -187,7 +187,7 @@ ORDER  BY firm_cd, Trn_Zonecd ";
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -277,7 +277,7 @@ ORDER  BY firm_cd, Trn_Zonecd ";
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -493,7 +493,7 @@ ORDER  BY firm_cd, Trn_Zonecd ";
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -687,7 +687,7 @@ AND tradebrmode.Eff_To_Dt+1 >= SYSDATE";
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -795,7 +795,7 @@ AND Brmast.br_type = Brtyp.br_cd
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -906,7 +906,7 @@ AND Cldbf_acct.Exp_Dt_Date < SYSDATE";
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -978,7 +978,7 @@ ORDER BY ISIN ";
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;
@@ -1049,7 +1049,7 @@ FROM
 
                     if (Regex.Match(loError.StackTrace, @"line\s(\d+)").Index > 0)
                     {
-                        lcStackTrace = Convert.ToString(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+                        lcStackTrace = loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6);
                     }
                 }
                 lovelmeRa.gcErrormessage = @"Error : " + loError.Message + Environment.NewLine + @"\\" + System.Reflection.MethodBase.GetCurrentMethod().Name + @"--" + lcStackTrace;

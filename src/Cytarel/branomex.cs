@@ -585,7 +585,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = Convert.ToString(ex.StackTrace.Substring(lnlastindex1));
+                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
                     }
 
                 }
@@ -1549,7 +1549,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = Convert.ToString(ex.StackTrace.Substring(lnlastindex1));
+                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
                     }
 
                 }
@@ -1638,7 +1638,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = Convert.ToString(ex.StackTrace.Substring(lnlastindex1));
+                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
                     }
 
                 }
@@ -1732,7 +1732,7 @@ namespace Cytarel
                     {
                         Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = Convert.ToString(ex.StackTrace.Substring(lnlastindex1));
+                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
                     }
 
                 }

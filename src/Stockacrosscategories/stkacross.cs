@@ -696,7 +696,7 @@ namespace Stockacrosscategories
                  {
                      if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"0x........").Index > 0)
                      {
-                         _StackTrace = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6));
+                         _StackTrace = ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6);
                      }
                  }
 
@@ -749,7 +749,7 @@ namespace Stockacrosscategories
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"0x........").Index > 0)
                     {
-                        _StackTrace = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6));
+                        _StackTrace = ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "ERROR : " + ex.Message + System.Environment.NewLine + "Error Trap On : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "-> Line No:" + _StackTrace;
