@@ -457,9 +457,9 @@ namespace Cytarel
 
                 }
 
-                String tcBranch;
+                String lcBranchfilter;
 
-                tcBranch = "";
+                lcBranchfilter = "";
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "B")
                 {
@@ -468,20 +468,20 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            tcBranch = " and exg.letter in ( ";
+                            lcBranchfilter = " and exg.letter in ( ";
                             for (I = 0; I <= loVelmera.gaSubbranchho.Length - 1; I++)
                             {
-                                tcBranch = tcBranch + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
+                                lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
                                 if (I + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[I + 1].Trim() != String.Empty)
                                     {
-                                        tcBranch = tcBranch + ",";
+                                        lcBranchfilter = lcBranchfilter + ",";
 
                                     }
                                     else
                                     {
-                                        tcBranch = tcBranch + ") ";
+                                        lcBranchfilter = lcBranchfilter + ") ";
                                         break;
                                     }
                                 }
@@ -491,7 +491,7 @@ namespace Cytarel
                         }
                         else
                         {
-                            tcBranch = " and exg.letter='" + loVelmera.gcBranchcode + "'";
+                            lcBranchfilter = " and exg.letter='" + loVelmera.gcBranchcode + "'";
                         }
                     }
                 }
@@ -510,7 +510,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " Ldl6.ldl6_exg1_stat,";
                         lcSqlcmd = lcSqlcmd + " Ldl6.stat";
                         lcSqlcmd = lcSqlcmd + " from ldl6";
-                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' " + tcBranch + "";
+                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' " + lcBranchfilter + "";
                         break;
                     case 2:
                         lcSqlcmd = "select Ldl6.family, ";
@@ -522,7 +522,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " Ldl6.ldl6_exg1_stat,";
                         lcSqlcmd = lcSqlcmd + " Ldl6.stat";
                         lcSqlcmd = lcSqlcmd + " from ldl6";
-                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + lcBranchfilter;
                         break;
                     case 3:
                         lcSqlcmd = "select Ldl6.family, ";
@@ -534,7 +534,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " Ldl6.ldl6_exg1_stat,";
                         lcSqlcmd = lcSqlcmd + " '' as stat";
                         lcSqlcmd = lcSqlcmd + " from ldl6,optemail";
-                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + lcBranchfilter;
                         break;
                     case 4:
                         lcSqlcmd = "select Ldl6.family, ";
@@ -546,7 +546,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " Ldl6.ldl6_exg1_stat,";
                         lcSqlcmd = lcSqlcmd + " '' as stat";
                         lcSqlcmd = lcSqlcmd + " from ldl6";
-                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + lcBranchfilter;
                         break;
                     case 5:
                         lcSqlcmd = "select Ldl6.family, ";
@@ -558,7 +558,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " Ldl6.ldl6_exg1_stat,";
                         lcSqlcmd = lcSqlcmd + " Ldl6.stat";
                         lcSqlcmd = lcSqlcmd + " from ldl6";
-                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " where UPPER(ldl6.effect)='Y' and Ldl6.firmcode=" + loVelmera.gcFirmnumber + "" + lcBranchfilter;
                         break;
                 }
 
@@ -1791,8 +1791,8 @@ namespace Cytarel
                     }
 
                 }
-                String tcBranch;
-                tcBranch = "";
+                String lcBranchfilter;
+                lcBranchfilter = "";
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "B")
                 {
@@ -1801,20 +1801,20 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            tcBranch = " and exg.letter in ( ";
+                            lcBranchfilter = " and exg.letter in ( ";
                             for (I = 0; I <= loVelmera.gaSubbranchho.Length - 1; I++)
                             {
-                                tcBranch = tcBranch + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
+                                lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
                                 if (I + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[I + 1].Trim() != String.Empty)
                                     {
-                                        tcBranch = tcBranch + ",";
+                                        lcBranchfilter = lcBranchfilter + ",";
 
                                     }
                                     else
                                     {
-                                        tcBranch = tcBranch + ") ";
+                                        lcBranchfilter = lcBranchfilter + ") ";
                                         break;
                                     }
                                 }
@@ -1824,7 +1824,7 @@ namespace Cytarel
                         }
                         else
                         {
-                            tcBranch = " and exg.letter='" + loVelmera.gcBranchcode + "'";
+                            lcBranchfilter = " and exg.letter='" + loVelmera.gcBranchcode + "'";
                         }
                     }
                 }
@@ -1849,7 +1849,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where pro_cli_m.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and pro_cli_m.grp_cd = 'DM'";
                         lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' ";
-                        lcSqlcmd = lcSqlcmd + tcBranch;
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter;
                         lcSqlcmd = lcSqlcmd + " order by pro_cli_m.pro_cli";
                         break;
                     case 2:
@@ -1868,7 +1868,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where client2.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and client2.cl_type = 'DM'";
                         lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' ";
-                        lcSqlcmd = lcSqlcmd + tcBranch;
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter;
                         lcSqlcmd = lcSqlcmd + " order by client2.cl_code";
                         break;
                     case 3:
@@ -1887,7 +1887,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where client1.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and client1.cl_type = 'DM'";
                         lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' ";
-                        lcSqlcmd = lcSqlcmd + tcBranch;
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter;
 
                         lcSqlcmd = lcSqlcmd + " order by client1.cl_code";
                         break;
@@ -1906,7 +1906,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from client1";
                         lcSqlcmd = lcSqlcmd + " where client1.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and client1.cl_type = 'DM'";
-                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + lcBranchfilter;
                         break;
 
                 }
@@ -2084,8 +2084,8 @@ namespace Cytarel
                     }
 
                 }
-                String tcBranch;
-                tcBranch = "";
+                String lcBranchfilter;
+                lcBranchfilter = "";
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "B")
                 {
@@ -2094,20 +2094,20 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            tcBranch = " and exg.branch_cd in ( ";
+                            lcBranchfilter = " and exg.branch_cd in ( ";
                             for (I = 0; I <= loVelmera.gaZonalfilter.Length - 1; I++)
                             {
-                                tcBranch = tcBranch + " '" + loVelmera.gaZonalfilter[I].ToString() + "'" + (I == loVelmera.gaZonalfilter.Length - 1 ? ") " : "");
+                                lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaZonalfilter[I].ToString() + "'" + (I == loVelmera.gaZonalfilter.Length - 1 ? ") " : "");
                                 if (I + 1 <= loVelmera.gaZonalfilter.Length - 1)
                                 {
                                     if (loVelmera.gaZonalfilter[I + 1].Trim() != String.Empty)
                                     {
-                                        tcBranch = tcBranch + ",";
+                                        lcBranchfilter = lcBranchfilter + ",";
 
                                     }
                                     else
                                     {
-                                        tcBranch = tcBranch + ") ";
+                                        lcBranchfilter = lcBranchfilter + ") ";
                                         break;
                                     }
                                 }
@@ -2118,7 +2118,7 @@ namespace Cytarel
                         else
                         {
                             if (!string.IsNullOrWhiteSpace(loVelmera.gcZonalcode))
-                                tcBranch = " and exg.branch_cd='" + loVelmera.gcZonalcode + "'";
+                                lcBranchfilter = " and exg.branch_cd='" + loVelmera.gcZonalcode + "'";
                         }
                     }
                 }
@@ -2137,7 +2137,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where exg.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and exg.group_cd in ('28','1','2')";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + " ";
-                        lcSqlcmd = lcSqlcmd + tcBranch;
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter;
                         lcSqlcmd = lcSqlcmd + " and exg.zflag like 'T'";
                         break;
                     case 2:
@@ -2146,7 +2146,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from exg";
                         lcSqlcmd = lcSqlcmd + " where exg.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + " ";
-                        lcSqlcmd = lcSqlcmd + tcBranch;
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter;
                         lcSqlcmd = lcSqlcmd + " and exg.zflag like 'T'";
                         break;
                     case 3:
@@ -2154,7 +2154,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + "    exg.full_name as full_name";
                         lcSqlcmd = lcSqlcmd + " from exg";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + " ";
-                        lcSqlcmd = lcSqlcmd + tcBranch;
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter;
                         lcSqlcmd = lcSqlcmd + " and exg.zflag like 'T'";
                         break;
 
@@ -2241,8 +2241,8 @@ namespace Cytarel
 
                 }
 
-                String tcBranch;
-                tcBranch = "";
+                String lcBranchfilter;
+                lcBranchfilter = "";
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "B")
                 {
@@ -2251,20 +2251,20 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            tcBranch = " and exg.hocode in ( ";
+                            lcBranchfilter = " and exg.hocode in ( ";
                             for (I = 0; I <= loVelmera.gaRegionfilter.Length - 1; I++)
                             {
-                                tcBranch = tcBranch + " '" + loVelmera.gaRegionfilter[I].ToString() + "'" + (I == loVelmera.gaRegionfilter.Length - 1 ? ") " : "");
+                                lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaRegionfilter[I].ToString() + "'" + (I == loVelmera.gaRegionfilter.Length - 1 ? ") " : "");
                                 if (I + 1 <= loVelmera.gaRegionfilter.Length - 1)
                                 {
                                     if (loVelmera.gaRegionfilter[I + 1].Trim() != String.Empty)
                                     {
-                                        tcBranch = tcBranch + ",";
+                                        lcBranchfilter = lcBranchfilter + ",";
 
                                     }
                                     else
                                     {
-                                        tcBranch = tcBranch + ") ";
+                                        lcBranchfilter = lcBranchfilter + ") ";
                                         break;
                                     }
                                 }
@@ -2275,7 +2275,7 @@ namespace Cytarel
                         else
                         {
                             if (!string.IsNullOrWhiteSpace(loVelmera.gcRegioncode))
-                                tcBranch = " and exg.hocode='" + loVelmera.gcRegioncode + "'";
+                                lcBranchfilter = " and exg.hocode='" + loVelmera.gcRegioncode + "'";
                         }
                     }
                 }
@@ -2290,7 +2290,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " exg.firmcode as firmcode";
                         lcSqlcmd = lcSqlcmd + " from exg";
                         lcSqlcmd = lcSqlcmd + " where exg.firmcode=" + loVelmera.gcFirmnumber + "";
-                        lcSqlcmd = lcSqlcmd + tcBranch + tcMainstring + " ";
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter + tcMainstring + " ";
                         lcSqlcmd = lcSqlcmd + " and exg.group_cd in ('84','81','DE','2','28')";
                         lcSqlcmd = lcSqlcmd + " and exg.flag like 'R'";
                         break;
@@ -2304,7 +2304,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " where exg.firmcode=" + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " " + tcMainstring + "";
                         lcSqlcmd = lcSqlcmd + " and exg.group_cd in ('84','81','DE','2','28')";
-                        lcSqlcmd = lcSqlcmd + tcBranch;
+                        lcSqlcmd = lcSqlcmd + lcBranchfilter;
                         break;
                     case 3:
                         lcSqlcmd = "select distinct ''||lpad(trim(exg.full_name),30,4) as filler1,";
@@ -2312,7 +2312,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " exg.bookno as bookno";
                         lcSqlcmd = lcSqlcmd + " from exg";
                         lcSqlcmd = lcSqlcmd + " where exg.group_cd in ('84','81','DE','2','28')";
-                        lcSqlcmd = lcSqlcmd + " and flag in ('R','O') " + tcMainstring + "" + tcBranch + "";
+                        lcSqlcmd = lcSqlcmd + " and flag in ('R','O') " + tcMainstring + "" + lcBranchfilter + "";
                         lcSqlcmd = lcSqlcmd + " order by ''||lpad(trim(exg.full_name),30,4)";
                         break;
 
@@ -2492,8 +2492,8 @@ namespace Cytarel
 
                 }
 
-                String tcBranch;
-                tcBranch = "";
+                String lcBranchfilter;
+                lcBranchfilter = "";
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "B")
                 {
@@ -2502,20 +2502,20 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            tcBranch = " and exg.letter in ( ";
+                            lcBranchfilter = " and exg.letter in ( ";
                             for (I = 0; I <= loVelmera.gaSubbranchho.Length - 1; I++)
                             {
-                                tcBranch = tcBranch + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
+                                lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
                                 if (I + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[I + 1].Trim() != String.Empty)
                                     {
-                                        tcBranch = tcBranch + ",";
+                                        lcBranchfilter = lcBranchfilter + ",";
 
                                     }
                                     else
                                     {
-                                        tcBranch = tcBranch + ") ";
+                                        lcBranchfilter = lcBranchfilter + ") ";
                                         break;
                                     }
                                 }
@@ -2525,7 +2525,7 @@ namespace Cytarel
                         }
                         else
                         {
-                            tcBranch = " and exg.letter='" + loVelmera.gcBranchcode + "'";
+                            lcBranchfilter = " and exg.letter='" + loVelmera.gcBranchcode + "'";
                         }
                     }
                 }
@@ -2546,7 +2546,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from pro_cli_m";
                         lcSqlcmd = lcSqlcmd + " where pro_cli_m.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and pro_cli_m.grp_cd='FM' ";
-                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + lcBranchfilter;
                         break;
                     case 2:
                         lcSqlcmd = "select client2.firmcode as firmcode,";
@@ -2562,7 +2562,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " from client2";
                         lcSqlcmd = lcSqlcmd + " where client2.firmcode = " + loVelmera.gcFirmnumber + "";
                         lcSqlcmd = lcSqlcmd + " and client2.cl_type = 'FM'";
-                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + lcBranchfilter;
                         break;
                     case 3:
                         lcSqlcmd = "select client1.firmcode as firmcode,";
@@ -2580,7 +2580,7 @@ namespace Cytarel
                         lcSqlcmd = lcSqlcmd + " and client1.cl_type = 'BR'";
                         lcSqlcmd = lcSqlcmd + " and APPLYCB = 'T'";
                         lcSqlcmd = lcSqlcmd + " and ((client1.t3_dt <> to_date('2010-01-01','yyyy-mm-dd') and client1.t3_dt > sysdate) or (client1.t3_dt = to_date('2010-01-01','yyyy-mm-dd')))";
-                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + tcBranch;
+                        lcSqlcmd = lcSqlcmd + " and finyear = '" + loVelmera.gnFinancialyear + "' " + tcMainstring + " " + lcBranchfilter;
                         break;
 
                 }
