@@ -133,7 +133,7 @@ namespace Cytarel
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
 
-                System.Int32 i = loVelmera.moDataadapter.Fill(dtDpreason);
+                loVelmera.moDataadapter.Fill(dtDpreason);
 
                 if (dtDpreason.Rows.Count == 0)
                 {
@@ -771,7 +771,7 @@ namespace Cytarel
                 }
 
                 Velmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, Velmera.gcConn);
-                Int32 i = Velmera.moDataadapter.Fill(dtBelongsto);
+                Velmera.moDataadapter.Fill(dtBelongsto);
 
                 if (dtBelongsto.Rows.Count == 0)
                 {
@@ -860,7 +860,7 @@ namespace Cytarel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtChequebook);
+                loVelmera.moDataadapter.Fill(dtChequebook);
 
                 if (dtChequebook.Rows.Count == 0)
                 {
@@ -1024,7 +1024,7 @@ namespace Cytarel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtBelongsto);
+                loVelmera.moDataadapter.Fill(dtBelongsto);
 
                 loVelmera.gcErrormessage = "No of Records fetched = " + dtBelongsto.Rows.Count;
 
@@ -1301,7 +1301,7 @@ namespace Cytarel
 
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtAccountgroup);
+                loVelmera.moDataadapter.Fill(dtAccountgroup);
 
 
                 loVelmera.gcErrormessage = "No of Records fetched = " + dtAccountgroup.Rows.Count;
@@ -1396,7 +1396,7 @@ namespace Cytarel
 
 
                 Velmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, Velmera.gcConn);
-                Int32 i = Velmera.moDataadapter.Fill(dtNbfcpoaslipbook);
+                Velmera.moDataadapter.Fill(dtNbfcpoaslipbook);
 
 
                 Velmera.gcErrormessage = "No of Records fetched = " + dtNbfcpoaslipbook.Rows.Count;
@@ -1621,7 +1621,7 @@ namespace Cytarel
 
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtPledgee);
+                loVelmera.moDataadapter.Fill(dtPledgee);
 
 
                 loVelmera.gcErrormessage = "No of Records fetched = " + dtPledgee.Rows.Count;
@@ -1912,7 +1912,7 @@ namespace Cytarel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtDealermaster);
+                loVelmera.moDataadapter.Fill(dtDealermaster);
 
                 loVelmera.gcErrormessage = "No of Records fetched = " + dtDealermaster.Rows.Count;
                 return dtDealermaster;
@@ -2161,7 +2161,7 @@ namespace Cytarel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtZonalmaster);
+                loVelmera.moDataadapter.Fill(dtZonalmaster);
 
 
                 if (dtZonalmaster.Rows.Count == 0)
@@ -2319,7 +2319,7 @@ namespace Cytarel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtRegionmaster);
+                loVelmera.moDataadapter.Fill(dtRegionmaster);
 
                 if (dtRegionmaster.Rows.Count == 0)
                 {
@@ -2414,7 +2414,7 @@ namespace Cytarel
                 lcSqlcmd = lcSqlcmd + " and exchange_cm.id_sqno=substr(pro_cli_m.pro_cli,2,7)";
                 lcSqlcmd = lcSqlcmd + " order by exchange_cm.series_type,exchange_cm.id_sqno ";
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtSeries);
+                loVelmera.moDataadapter.Fill(dtSeries);
                 if (dtSeries.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = "No data Found in the table Oneseries";
@@ -2704,7 +2704,7 @@ namespace Cytarel
                 Velmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, Velmera.gcConn);
 
 
-                Int32 i = Velmera.moDataadapter.Fill(dtAnalyst);
+                Velmera.moDataadapter.Fill(dtAnalyst);
 
                 Velmera.gcErrormessage = "No of Records fetched = " + dtAnalyst.Rows.Count;
 
@@ -3016,7 +3016,7 @@ namespace Cytarel
                 }
 
                 Velmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, Velmera.gcConn);
-                Int32 i = Velmera.moDataadapter.Fill(dtTeamleadermaster);
+                Velmera.moDataadapter.Fill(dtTeamleadermaster);
 
                 Velmera.gcErrormessage = "No of Records fetched = " + dtTeamleadermaster.Rows.Count;
                 return dtTeamleadermaster;
@@ -3132,7 +3132,7 @@ namespace Cytarel
                 lcSqlcmd = lcSqlcmd + " symbol ";
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                Int32 i = loVelmera.moDataadapter.Fill(dtDerisymposlimit);
+                loVelmera.moDataadapter.Fill(dtDerisymposlimit);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
