@@ -72,19 +72,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 loVelmera.WriteToErrorLog("ld_classlibrary/getinstrument", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid, lcSqlcmd);
 
@@ -155,19 +155,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 loVelmera.WriteToErrorLog("ld_classlibrary/getInstrument", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid, lcSqlcmd);
 
@@ -271,19 +271,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -394,19 +394,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (Velmera.gcConn.State == ConnectionState.Open)
                 {
@@ -578,20 +578,20 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                string lcLastIndex = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
+                        lcLinenumber = ex.StackTrace.Substring(lnLineposition);
                     }
 
                 }
 
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLinenumber;
 
 
                 loVelmera.WriteToErrorLog("ld_classlibrary/getfamilymaster", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "system", lcSqlcmd);
@@ -665,19 +665,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -788,19 +788,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Math.Abs(Conversion.Val(Regex.Match(ex.StackTrace, ".cs:").Index)) > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (Velmera.gcConn.State == ConnectionState.Open)
                 {
@@ -882,19 +882,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Math.Abs(Conversion.Val(Regex.Match(ex.StackTrace, ".cs:").Index)) > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -1033,19 +1033,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -1131,19 +1131,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -1225,19 +1225,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -1311,19 +1311,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -1407,19 +1407,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (Velmera.gcConn.State == ConnectionState.Open)
                 {
@@ -1542,20 +1542,20 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                string lcLastIndex = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
+                        lcLinenumber = ex.StackTrace.Substring(lnLineposition);
                     }
 
                 }
 
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLinenumber;
 
 
                 loVelmera.WriteToErrorLog("ld_classlibrary/getdpmaster", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "system", lcSqlcmd);
@@ -1631,20 +1631,20 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                string lcLastIndex = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
+                        lcLinenumber = ex.StackTrace.Substring(lnLineposition);
                     }
 
                 }
 
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLinenumber;
                 loVelmera.WriteToErrorLog("ld_classlibrary/getpledgeemaster", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "system", lcSqlcmd);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -1725,20 +1725,20 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                string lcLastIndex = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        lcLastIndex = ex.StackTrace.Substring(lnlastindex1);
+                        lcLinenumber = ex.StackTrace.Substring(lnLineposition);
                     }
 
                 }
 
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + ":" + lcLinenumber;
 
 
                 loVelmera.WriteToErrorLog("ld_classlibrary/getproductmaster", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "system", lcSqlcmd);
@@ -1919,19 +1919,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -2018,19 +2018,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -2181,19 +2181,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -2338,19 +2338,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -2428,19 +2428,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, ".cs:").Index) > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -2595,19 +2595,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
@@ -2713,19 +2713,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (Velmera.gcConn.State == ConnectionState.Open)
                 {
@@ -2863,19 +2863,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (Velmera.gcConn.State == ConnectionState.Open)
                 {
@@ -3023,19 +3023,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Regex.Match(ex.StackTrace, ".cs:").Index > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                Velmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (Velmera.gcConn.State == ConnectionState.Open)
                 {
@@ -3145,19 +3145,19 @@ namespace Cytarel
             }
             catch (Exception ex)
             {
-                Int32 lnLastIndex = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @".cs:"))
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, ".cs:").Index) > 0)
                     {
-                        Int32 lnlastindex1 = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
+                        Int32 lnLineposition = (ex.StackTrace.IndexOf("idm.cs:", 0) + 6);
 
-                        Int32.TryParse(ex.StackTrace.Substring(lnlastindex1), out lnLastIndex);
+                        Int32.TryParse(ex.StackTrace.Substring(lnLineposition), out lnLinenumber);
                     }
 
                 }
 
-                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLastIndex;
+                loVelmera.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "Method " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
