@@ -496,7 +496,7 @@ namespace Cytarel
                     }
                 }
 
-                DataTable dtBelongsto = new DataTable();
+                DataTable dtFamilymaster = new DataTable();
 
                 switch (Math.Abs(tnAngleselection))
                 {
@@ -563,7 +563,7 @@ namespace Cytarel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(dtBelongsto);
+                loVelmera.moDataadapter.Fill(dtFamilymaster);
 
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -572,9 +572,9 @@ namespace Cytarel
 
                 }
 
-                loVelmera.gcErrormessage = "No of Records fetched = " + dtBelongsto.Rows.Count;
+                loVelmera.gcErrormessage = "No of Records fetched = " + dtFamilymaster.Rows.Count;
 
-                return dtBelongsto;
+                return dtFamilymaster;
             }
             catch (Exception ex)
             {
@@ -729,7 +729,7 @@ namespace Cytarel
 
                 }
 
-                DataTable dtBelongsto = new DataTable();
+                DataTable dtBankmaster = new DataTable();
 
                 if (Math.Abs(tnAngleselection) == 1)
                 {
@@ -771,9 +771,9 @@ namespace Cytarel
                 }
 
                 Velmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, Velmera.gcConn);
-                Velmera.moDataadapter.Fill(dtBelongsto);
+                Velmera.moDataadapter.Fill(dtBankmaster);
 
-                if (dtBelongsto.Rows.Count == 0)
+                if (dtBankmaster.Rows.Count == 0)
                 {
                     Velmera.gcErrormessage = "No data found in the Bankmaster";
                     return null;
@@ -781,8 +781,8 @@ namespace Cytarel
                 else
                 {
 
-                    Velmera.gcErrormessage = "No of Records fetched = " + dtBelongsto.Rows.Count;
-                    return dtBelongsto;
+                    Velmera.gcErrormessage = "No of Records fetched = " + dtBankmaster.Rows.Count;
+                    return dtBankmaster;
                 }
 
             }
@@ -913,7 +913,7 @@ namespace Cytarel
         public DataTable getIntroducermaster(Int32 tnAngleselection, Int32 tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, Velmera.branomex loVelmera)
         {
 
-            DataTable dtBelongsto = new DataTable();
+            DataTable dtIntroducermaster = new DataTable();
             String lcSqlcmd = String.Empty;
 
             try
@@ -1024,12 +1024,12 @@ namespace Cytarel
                 }
 
                 loVelmera.moDataadapter = new Oracle.DataAccess.Client.OracleDataAdapter(lcSqlcmd, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(dtBelongsto);
+                loVelmera.moDataadapter.Fill(dtIntroducermaster);
 
-                loVelmera.gcErrormessage = "No of Records fetched = " + dtBelongsto.Rows.Count;
+                loVelmera.gcErrormessage = "No of Records fetched = " + dtIntroducermaster.Rows.Count;
 
 
-                return dtBelongsto;
+                return dtIntroducermaster;
             }
             catch (Exception ex)
             {
