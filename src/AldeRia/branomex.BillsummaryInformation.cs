@@ -16,11 +16,11 @@ namespace AldeRia
 		{
 			string lcSqlstr = string.Empty;
 			string lcCondstr1, lcCondstr2, lcCondstr3;
-			DataTable loDatafortayblsum;
+			DataTable loBillsummary;
 			string lchoofilter;
 
 			int k;
-			DataTable functionReturnValue = default(DataTable);
+			DataTable loReturnTable = default(DataTable);
 			try {
 				//Verify machine configuration - a 32 bit process on a 64 bit operating system is not supported
 				if (System.Environment.Is64BitOperatingSystem) {
@@ -43,7 +43,7 @@ namespace AldeRia
 				lcCondstr2 = string.Empty;
 				lcCondstr3 = string.Empty;
 
-				loDatafortayblsum = new DataTable();
+				loBillsummary = new DataTable();
 				lchoofilter = "";
 
 				//condition looks for selection of sub branch ho
@@ -254,28 +254,28 @@ namespace AldeRia
 				//execute the select query & hold the results into a datatable.
 				Velmera.moDataadapter = new OracleDataAdapter(lcSqlstr, Velmera.gcConn);
 
-				Velmera.moDataadapter.Fill(loDatafortayblsum);
+				Velmera.moDataadapter.Fill(loBillsummary);
 
-				Velmera.gcErrormessage = ResourceStringTable.ReadString(16686) + loDatafortayblsum.Rows.Count.ToString();
+				Velmera.gcErrormessage = ResourceStringTable.ReadString(16686) + loBillsummary.Rows.Count.ToString();
 
-				functionReturnValue = loDatafortayblsum;
+				loReturnTable = loBillsummary;
 			} catch (Exception exc) {
-				int startlnno = 0;
+				int lnLinenumber = 0;
 				if (Regex.IsMatch(exc.StackTrace, ResourceStringTable.ReadString(16693)))
 				{
 					if (Regex.Match(exc.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0) {
-						startlnno = Convert.ToInt32(Conversion.Val(exc.StackTrace.Substring(exc.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
+						lnLinenumber = Convert.ToInt32(Conversion.Val(exc.StackTrace.Substring(exc.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
 					}
 				}
-				Velmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exc.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + startlnno;
+				Velmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exc.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(16783) + lnLinenumber;
 				if (Velmera.gcConn.State == ConnectionState.Open) {
 					Velmera.gcConn.Close();
 				}
 				//LogException in a textfile
 				Velmera.WriteToErrorLog(ResourceStringTable.ReadString(1449628), exc.StackTrace, Velmera.gcErrormessage, Velmera.gcFirmnumber, Velmera.gcUserid + Velmera.gcLoginipaddress, lcSqlstr);
-				functionReturnValue = null;
+				loReturnTable = null;
 			}
-			return functionReturnValue;
+			return loReturnTable;
 		}
 		#endregion
 	}
