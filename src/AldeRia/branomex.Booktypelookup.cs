@@ -68,8 +68,7 @@ namespace AldeRia
              
 
                 Velmera.moDataadapter = new OracleDataAdapter(lcSql, Velmera.gcConn);
-                int result;
-                result = Velmera.moDataadapter.Fill(loTable);
+                Velmera.moDataadapter.Fill(loTable);
                 if (loTable.DefaultView.ToTable(true, "irecctyp").Rows.Count == loTable.Rows.Count)
                 {
                     loTable.PrimaryKey = new DataColumn[] { loTable.Columns["irecctyp"] };
@@ -80,19 +79,19 @@ namespace AldeRia
             }
             catch (Exception loError)
             {
-                string strObjects = string.Empty;
+                string lcLinenumber = string.Empty;
 
                 var match = System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @"Line:\s*([0-9]+)");
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace, @"Line:\s*([0-9]+)"))
                 {
                     if (match.Index > 0)
                     {
-                        strObjects = loError.StackTrace.Substring(match.Index + 6);
+                        lcLinenumber = loError.StackTrace.Substring(match.Index + 6);
                     }
                 }
 
                 Velmera.gcErrormessage = "Error: " + loError.Message + Environment.NewLine +
-                    "Function: " + MethodBase.GetCurrentMethod().Name + " Line:" + strObjects;
+                    "Function: " + MethodBase.GetCurrentMethod().Name + " Line:" + lcLinenumber;
 
                 //close any open connection
                 if (Velmera.gcConn.State == ConnectionState.Open)
