@@ -13,7 +13,7 @@ namespace AldeRia
         public DataTable getBranchlimit(int tnAngleselection, int tnDatasessionid, String tcDbfalias, String tcMainstring, String tcSubstring, Velmera.branomex Velmera)
         {
 
-            DataTable DtTabHstr = new  DataTable ();      
+            DataTable loBranchlimit = new  DataTable ();      
             String lcStrsql = string.Empty;
             int lnErrorlinenumber;
                                     
@@ -64,11 +64,11 @@ namespace AldeRia
                      Velmera.moDataadapter.SelectCommand.Parameters.Add("firmnumber", Velmera.gcFirmnumber);
                      Velmera.moDataadapter.SelectCommand.Parameters.Add("finyear", Velmera.gnFinancialyear);
                  }
-                  Velmera.moDataadapter.Fill(DtTabHstr);           
+                  Velmera.moDataadapter.Fill(loBranchlimit);           
 
-                  Velmera.gcErrormessage = "Total Records Selected------" + DtTabHstr.Rows.Count.ToString();
+                  Velmera.gcErrormessage = "Total Records Selected------" + loBranchlimit.Rows.Count.ToString();
                      
-                	return DtTabHstr;           
+                	return loBranchlimit;           
 
                }
 
