@@ -20,8 +20,8 @@ namespace AldeRia
         /// </summary> 
         public DataTable getslipbook(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, Velmera.branomex loVelmera)
         {
-            DataTable xoQuerycursor = new DataTable();
-            string strSQL, tcStacktrace;
+            DataTable loSlipbook = new DataTable();
+            string strSQL, lcStacktrace;
            
             try
             {
@@ -71,27 +71,27 @@ namespace AldeRia
 
                   
                     loVelmera.moDataadapter = new OracleDataAdapter(strSQL, loVelmera.gcConn);
-                    loVelmera.moDataadapter.Fill(xoQuerycursor);
+                    loVelmera.moDataadapter.Fill(loSlipbook);
 
-                    xoQuerycursor.PrimaryKey = new DataColumn[] { xoQuerycursor.Columns["CUNICODENUMBER"], xoQuerycursor.Columns["CPEILLNUMBER"], xoQuerycursor.Columns["CDEDUCTIBLEEXPLANATION"], xoQuerycursor.Columns["CRECORDTYPE"] };
+                    loSlipbook.PrimaryKey = new DataColumn[] { loSlipbook.Columns["CUNICODENUMBER"], loSlipbook.Columns["CPEILLNUMBER"], loSlipbook.Columns["CDEDUCTIBLEEXPLANATION"], loSlipbook.Columns["CRECORDTYPE"] };
 
-                    loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + xoQuerycursor.Rows.Count.ToString();
+                    loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686) + loSlipbook.Rows.Count.ToString();
 
-                    return xoQuerycursor;
+                    return loSlipbook;
          
             }
             catch (Exception loe)
             {
-                tcStacktrace = string.Empty;
+                lcStacktrace = string.Empty;
                 if (Regex.IsMatch(loe.StackTrace, @"\s+in\s+(?<file>.*)"))
                 {
                     if (Regex.Match(loe.StackTrace, @"\s+in\s+(?<file>.*)").Index > 0)
                     {
-                        tcStacktrace = loe.StackTrace.Substring(Regex.Match(loe.StackTrace, @"\s+in\s+(?<file>.*)").Index + 6);   
+                        lcStacktrace = loe.StackTrace.Substring(Regex.Match(loe.StackTrace, @"\s+in\s+(?<file>.*)").Index + 6);   
                     }
                 }
 
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loe.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + tcStacktrace;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + loe.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcStacktrace;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open) { loVelmera.gcConn.Close(); }
                 
