@@ -117,17 +117,17 @@ namespace AldeRia
             catch (Exception oException)
             {
 
-                string lcCurrentMethodName = string.Empty;
+                string lcErrorlocation = string.Empty;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(oException.StackTrace, "in"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(oException.StackTrace, "in").Index > 0)
                     {
-                        lcCurrentMethodName = oException.StackTrace.Substring(oException.StackTrace.IndexOf("in", 0) + 6);
+                        lcErrorlocation = oException.StackTrace.Substring(oException.StackTrace.IndexOf("in", 0) + 6);
                     }
                 }
 
-                loVelmera.gcErrormessage = "Exception Message:" + oException.Message + System.Environment.NewLine + "Method Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " :Num" + lcCurrentMethodName;
+                loVelmera.gcErrormessage = "Exception Message:" + oException.Message + System.Environment.NewLine + "Method Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " :Num" + lcErrorlocation;
                 //Write Stack Trace.
                 
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, oException.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "", cQuery);

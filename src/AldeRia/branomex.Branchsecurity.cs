@@ -12,7 +12,7 @@ namespace AldeRia
         {
             string lcsql = null;
             DataTable loTable;
-            String lcInnerexception;
+            String lcLinenumber;
             try
             {
                 loTable = new DataTable();
@@ -93,16 +93,16 @@ namespace AldeRia
             //Used to capture general exception
             catch (Exception ex)
             {
-                lcInnerexception = string.Empty;
+                lcLinenumber = string.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line[ ]+[0-9]+"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line[ ]+[0-9]+").Index > 0)
                     {
-                        lcInnerexception = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6);
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6);
                     }
                 }
  
-                loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "- " + lcInnerexception;
+                loVelmera.gcErrormessage = "Error: " + ex.Message + System.Environment.NewLine + "Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "- " + lcLinenumber;
 									loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, "", "Lambda Function", lcsql);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {

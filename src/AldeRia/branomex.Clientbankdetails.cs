@@ -24,7 +24,7 @@ namespace AldeRia
             string lcSqlsentence = string.Empty;
             System.Data.DataTable loDatatable;
             string lcSubbranch;
-            int lnTempsubho, lnErrornumber;
+            int lnTempsubho, lnLinenumber;
             try
             {
                 if (Environment.Is64BitOperatingSystem == true)
@@ -211,17 +211,17 @@ namespace AldeRia
             }
             catch (Exception loException)
             {
-                lnErrornumber = 0;
+                lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loException.StackTrace, @"line"))
                 {
                     if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(loException.StackTrace, @"line").Index) > 0)
                     {
-                        lnErrornumber = Convert.ToInt32(Conversion.Val(loException.StackTrace.Substring(loException.StackTrace.IndexOf(@"line", 0) + 5)));
+                        lnLinenumber = Convert.ToInt32(Conversion.Val(loException.StackTrace.Substring(loException.StackTrace.IndexOf(@"line", 0) + 5)));
                     }
                 }
                 loVelmera.gcErrormessage = "Error in: " + loException.Message + Environment.NewLine
                     + " CLASS=BRANOMEX METHOD= "
-                    + System.Reflection.MethodBase.GetCurrentMethod().Name + "\n LINE=" + lnErrornumber;
+                    + System.Reflection.MethodBase.GetCurrentMethod().Name + "\n LINE=" + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
