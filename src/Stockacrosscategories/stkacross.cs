@@ -664,7 +664,7 @@ namespace Stockacrosscategories
                 for (int lnRowCtr = 0; lnRowCtr <= lodataTable.Rows.Count - 1; lnRowCtr++)
                 {
                     DataRow[] dr = lodtClientMaster.Select("Unique_client = '" + lodataTable.Rows[lnRowCtr]["CLIENTCODE"] + "'");
-                    string lcDeleted = string.Empty;
+                    string lcPartyname = string.Empty;
 
                     if (dr.Length > 0)
                     {
@@ -672,12 +672,12 @@ namespace Stockacrosscategories
                         {
                             if (Convert.ToInt32(dr[ln]["PARTYTYPE"]) == 1)
                             {
-                                lcDeleted = Convert.ToString(dr[ln]["PARTYNAME"]);
+                                lcPartyname = Convert.ToString(dr[ln]["PARTYNAME"]);
                             }
                         }
                     }
 
-                    lodataTable.Rows[lnRowCtr]["PARTYNAME"] = lcDeleted;
+                    lodataTable.Rows[lnRowCtr]["PARTYNAME"] = lcPartyname;
 
                 }
 
@@ -691,16 +691,16 @@ namespace Stockacrosscategories
              }
              catch (Exception ex)
              {
-                 string _StackTrace = string.Empty;
+                 string lcStackTrace = string.Empty;
                  if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @"0x........"))
                  {
                      if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"0x........").Index > 0)
                      {
-                         _StackTrace = ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6);
+                         lcStackTrace = ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6);
                      }
                  }
 
-                 loVelmera.gcErrormessage = "ERROR : " + ex.Message + System.Environment.NewLine + "Error Trap On : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "-> Line No:" + _StackTrace;
+                 loVelmera.gcErrormessage = "ERROR : " + ex.Message + System.Environment.NewLine + "Error Trap On : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "-> Line No:" + lcStackTrace;
 
                  if (loVelmera.gcConn.State == ConnectionState.Open)
                  {
@@ -744,15 +744,15 @@ namespace Stockacrosscategories
             }
             catch (Exception ex)
             {
-                string _StackTrace = string.Empty;
+                string lcStackTrace = string.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @"0x........"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"0x........").Index > 0)
                     {
-                        _StackTrace = ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6);
+                        lcStackTrace = ex.StackTrace.Substring(ex.StackTrace.IndexOf("+", 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = "ERROR : " + ex.Message + System.Environment.NewLine + "Error Trap On : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "-> Line No:" + _StackTrace;
+                loVelmera.gcErrormessage = "ERROR : " + ex.Message + System.Environment.NewLine + "Error Trap On : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "-> Line No:" + lcStackTrace;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
