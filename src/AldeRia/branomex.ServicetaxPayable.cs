@@ -54,7 +54,7 @@ namespace AldeRia
                 }
                 lcSebichargesAccountCode = lcSebichargesAccountCode.Trim().Substring(0, lcSebichargesAccountCode.Trim().Length - 2);
 
-                var dtStampdetails = new DataTable();
+                var dtServicetax = new DataTable();
                 if (tcScripcharges == "SERVICETAXAGE")
                 {
                     lcSqlcommand = "";
@@ -166,7 +166,7 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1507457);
 
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
-                    loVelmera.moDataadapter.Fill(dtStampdetails);
+                    loVelmera.moDataadapter.Fill(dtServicetax);
 
                 }
 
@@ -284,13 +284,13 @@ namespace AldeRia
                     lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1507457);
 
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSqlcommand, loVelmera.gcConn);
-                    loVelmera.moDataadapter.Fill(dtStampdetails);
+                    loVelmera.moDataadapter.Fill(dtServicetax);
 
                 }
 
-                loVelmera.gcErrormessage = "Total Fetched Records Count: " + dtStampdetails.Rows.Count;
+                loVelmera.gcErrormessage = "Total Fetched Records Count: " + dtServicetax.Rows.Count;
                 if (loVelmera.gcConn.State == ConnectionState.Open) loVelmera.gcConn.Close();
-                return dtStampdetails.DefaultView.ToTable();
+                return dtServicetax.DefaultView.ToTable();
                 #endregion
             }
             catch (Exception exe)
