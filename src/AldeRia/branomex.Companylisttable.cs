@@ -42,8 +42,8 @@ namespace AldeRia
                 }
 
                 loDbfCursor = new DataTable();
-                int Angleselection = Math.Abs(tnAngleselection);
-                switch (Angleselection)
+                int lnAngleselection = Math.Abs(tnAngleselection);
+                switch (lnAngleselection)
                 {
                     case 1: // SERVICE ORDERS (01,02 service order only)
                     case 2: // CUSTOMER COMPLAINTS (02 only) 
