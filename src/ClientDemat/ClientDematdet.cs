@@ -124,7 +124,7 @@ namespace ClientDemat
                 {
                     if (System.Text.RegularExpressions.Regex.Match(pme.StackTrace, @"\.frm:[a-zA-Z0-9]*$").Index > 0)
                     {
-                        ls_lineno = Convert.ToString(pme.StackTrace.Substring(pme.StackTrace.IndexOf(".frm:", 0) + 6));
+                        ls_lineno = pme.StackTrace.Substring(pme.StackTrace.IndexOf(".frm:", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "Error at line number : " + pme.Message + System.Environment.NewLine + " @ Method : " + MethodInfo.GetCurrentMethod().Name + " :LineNo : " + ls_lineno;
