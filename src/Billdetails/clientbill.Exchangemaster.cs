@@ -14,7 +14,7 @@ namespace Billdetails
         {
             string lcSelstr = "";
 
-            DataTable ldTable;
+            DataTable loTable;
             try
             {
                 if (lobranomex.gcConn.State != ConnectionState.Open)
@@ -25,8 +25,8 @@ namespace Billdetails
 
                 if (Environment.Is64BitOperatingSystem) { if (Environment.Is64BitProcess == false) { lobranomex.gcErrormessage = "Please run OASIS Software using 64 Bit version"; if (lobranomex.gcConn.State == ConnectionState.Open) { lobranomex.gcConn.Close(); } return null; } }
 
-                ldTable = new DataTable();
-                ldTable.TableName = "Exchangemaster";
+                loTable = new DataTable();
+                loTable.TableName = "Exchangemaster";
                 lcSelstr = "";
                 lcSelstr = lcSelstr + "Select ";
                 lcSelstr = lcSelstr + "Exmcode, ";
@@ -38,11 +38,11 @@ namespace Billdetails
 
                 lobranomex.moDataadapter = new OracleDataAdapter(lcSelstr, lobranomex.gcConn);
                 lobranomex.moDataadapter.SelectCommand.Parameters.Add("Firm_nm", lobranomex.gcFirmnumber);
-                lobranomex.moDataadapter.Fill(ldTable);
+                lobranomex.moDataadapter.Fill(loTable);
                 
-                lobranomex.gcErrormessage = "No Errors. The SQL Table `Exchangemaster` Returned Rows : " + ldTable.Rows.Count.ToString();
+                lobranomex.gcErrormessage = "No Errors. The SQL Table `Exchangemaster` Returned Rows : " + loTable.Rows.Count.ToString();
 
-                return ldTable;
+                return loTable;
             }
             catch (System.Exception loerr)
             {

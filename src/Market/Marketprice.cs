@@ -124,17 +124,17 @@ namespace Market
             }
             catch (Exception exc)
             {
-                string fileandlines = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (Regex.IsMatch(exc.StackTrace, @":line (\d+)$"))
                 {
                     if (Regex.Match(exc.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        fileandlines = Convert.ToString(exc.StackTrace.Substring(exc.StackTrace.IndexOf(@":line", 0) + 6));
+                        lcLinenumber = exc.StackTrace.Substring(exc.StackTrace.IndexOf(@":line", 0) + 6);
                     }
                 }
 
 
-                loVelmera.gcErrormessage = "Message : " + exc.Message + Environment.NewLine + "Method Name : " + MethodBase.GetCurrentMethod().Name + "[" + fileandlines + "]";
+                loVelmera.gcErrormessage = "Message : " + exc.Message + Environment.NewLine + "Method Name : " + MethodBase.GetCurrentMethod().Name + "[" + lcLinenumber + "]";
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, exc.StackTrace, loVelmera.gcErrormessage, "", string.Empty, lcSqlcommand);
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {
