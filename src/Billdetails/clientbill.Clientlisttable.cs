@@ -18,10 +18,10 @@ namespace Billdetails
             string lcClientsqlquery = string.Empty;
             string lcClientfilter;
             DataTable loSpresult;
-            string lcTemp;
-            string lcSpacetemp;
+            string lcSubhofilter;
+            string lcSubbranchcodefilter;
             int lnSpcounter;
-            int lnCounter;
+            int lnLinenumber;
             string lcRejectquery;
             string lcBounceaddquery;
 
@@ -74,8 +74,8 @@ namespace Billdetails
                     }
                 }
                 loSpresult = new DataTable();
-                lcTemp = "";
-                lcSpacetemp = "";
+                lcSubhofilter = "";
+                lcSubbranchcodefilter = "";
                 lnSpcounter = 0;
 
                 if (loVelmera.gcBranchid.Substring(0, 1) == "D")
@@ -87,19 +87,19 @@ namespace Billdetails
                         if (loVelmera.gnSubho == 1)
                         {
                             lnSpcounter = 0;
-                            lcTemp = " and (";
+                            lcSubhofilter = " and (";
                             for (lnSpcounter = 0; lnSpcounter <= loVelmera.gaSubbranchho.Length - 1; lnSpcounter++)
                             {
-                                lcTemp = lcTemp + " nvl(clientdatafull.subhonumber,'1') = '" + loVelmera.gaSubbranchho[lnSpcounter] + "'";
+                                lcSubhofilter = lcSubhofilter + " nvl(clientdatafull.subhonumber,'1') = '" + loVelmera.gaSubbranchho[lnSpcounter] + "'";
                                 if ((lnSpcounter + 1) <= loVelmera.gaSubbranchho.Length - 1)
                                 {
                                     if (loVelmera.gaSubbranchho[lnSpcounter + 1].Trim() != string.Empty)
                                     {
-                                        lcTemp = lcTemp + " or";
+                                        lcSubhofilter = lcSubhofilter + " or";
                                     }
                                     else
                                     {
-                                        lcTemp = lcTemp + " )";
+                                        lcSubhofilter = lcSubhofilter + " )";
                                         break;
                                     }
                                 }
@@ -108,50 +108,50 @@ namespace Billdetails
                             if ((loVelmera.gnFamilyfilter == 1) | (loVelmera.gnSubFamilyfilter == 1) | (loVelmera.gnDealerfilter == 1) | (loVelmera.gnTeamleaderfilter == 1) | (loVelmera.gnIntroducerfilter == 1) | (loVelmera.gnRelationshipfilter == 1) | (loVelmera.gnCurDealerfilter == 1) | (loVelmera.gnCrossdealerfilter == 1))
                             {
                                 lnSpcounter = 0;
-                                lcSpacetemp = lcSpacetemp + " and (";
+                                lcSubbranchcodefilter = lcSubbranchcodefilter + " and (";
                                 for (lnSpcounter = 0; lnSpcounter <= loVelmera.gaSubbranchcode.Length - 1; lnSpcounter++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.familynumber,'*')  = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.familynumber,'*')  = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     else if (loVelmera.gnSubFamilyfilter == 1)
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.subfamilynumber,'*')  = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.subfamilynumber,'*')  = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.dealernumber,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.dealernumber,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.curdlrsmlno,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.curdlrsmlno,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.dealernumber,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "' and nvl(clientdatafull.curdlrsmlno,'*') != '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.dealernumber,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "' and nvl(clientdatafull.curdlrsmlno,'*') != '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.branchlevel2,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.branchlevel2,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.branchlevel1,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.branchlevel1,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     else
                                     {
-                                        lcSpacetemp = lcSpacetemp + " nvl(clientdatafull.branchlevel3,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
+                                        lcSubbranchcodefilter = lcSubbranchcodefilter + " nvl(clientdatafull.branchlevel3,'*') = '" + loVelmera.gaSubbranchcode[lnSpcounter] + "'";
                                     }
                                     if ((lnSpcounter + 1) <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
                                         if (loVelmera.gaSubbranchcode[lnSpcounter + 1].Trim() != string.Empty)
                                         {
-                                            lcSpacetemp = lcSpacetemp + " or";
+                                            lcSubbranchcodefilter = lcSubbranchcodefilter + " or";
                                         }
                                         else
                                         {
-                                            lcSpacetemp = lcSpacetemp + " )";
+                                            lcSubbranchcodefilter = lcSubbranchcodefilter + " )";
                                             break;
                                         }
                                     }
@@ -162,16 +162,16 @@ namespace Billdetails
                         else
                         {
                             //means normal login
-                            lcTemp = lcTemp + " and (nvl(clientdatafull.subhonumber,'1') = '" + loVelmera.gcBranchcode + "')";
+                            lcSubhofilter = lcSubhofilter + " and (nvl(clientdatafull.subhonumber,'1') = '" + loVelmera.gcBranchcode + "')";
                         }
                         //if conditions for loVelmera.gcBranchid != D000000001
                     }
                 }
 
 
-                int sw;
-                sw = Math.Abs(tnAngleselection);
-                if (sw == 1 || sw == 4)
+                int lnAngleselection;
+                lnAngleselection = Math.Abs(tnAngleselection);
+                if (lnAngleselection == 1 || lnAngleselection == 4)
                 {
                     lcRejectquery = string.Empty;
 
@@ -243,7 +243,7 @@ namespace Billdetails
                         lcClientsqlquery = lcClientsqlquery + ResourceStringTable.ReadString(290744) + lcRejectquery;
                     }
 
-                    lcClientsqlquery = lcClientsqlquery + tcBillfilter + lcTemp + lcSpacetemp;
+                    lcClientsqlquery = lcClientsqlquery + tcBillfilter + lcSubhofilter + lcSubbranchcodefilter;
                     lcClientsqlquery = lcClientsqlquery + " order by ";
 
                     switch (tcOrdercriteria)
@@ -269,15 +269,15 @@ namespace Billdetails
             }
             catch (Exception ex)
             {
-                lnCounter = 0;
+                lnLinenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, "(line \\d+)"))
                 {
                     if (Regex.Match(ex.StackTrace, "(line \\d+)").Index > 0)
                     {
-                        int.TryParse(Regex.Match(ex.StackTrace, "(line \\d+)").Value.Substring(5), out lnCounter);
+                        int.TryParse(Regex.Match(ex.StackTrace, "(line \\d+)").Value.Substring(5), out lnLinenumber);
                     }
                 }
-                loVelmera.gcErrormessage = "Message: " + ex.Message + Environment.NewLine + "Error in Function: " + MethodInfo.GetCurrentMethod().Name + "in line " + lnCounter;
+                loVelmera.gcErrormessage = "Message: " + ex.Message + Environment.NewLine + "Error in Function: " + MethodInfo.GetCurrentMethod().Name + "in line " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
