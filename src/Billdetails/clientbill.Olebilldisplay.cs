@@ -18,16 +18,16 @@ namespace Billdetails
 
             DataSet resultDataSet = new DataSet();
 
-            string laCommandParams = String.Empty, tcSqlstring;
-            DataTable loExchangetable, loCommontable, loTransactiondetails, tcBilldetailstable, loSettlementtable, loSettdistribdetail;
+            string lcSql = String.Empty, lcBooktypefilter;
+            DataTable loExchangetable, loCommontable, loTransactiondetails, loBilldetailstable, loSettlementtable, loSettdistribdetail;
             DataSet loBoth;
             DataTable loclientbill, loSettledetail;
 
             string lcStockexch;
             int lnSelect = 1;
             double lnNetqty, lnNetamt;
-            DataRow mynewRow;
-            int i;
+            DataRow loNewrow;
+            int lnLinenumber;
 
             try
             {
@@ -49,7 +49,7 @@ namespace Billdetails
                 loExchangetable = new DataTable();
                 loCommontable = new DataTable();
                 loTransactiondetails = new DataTable();
-                tcBilldetailstable = new DataTable();
+                loBilldetailstable = new DataTable();
                 loSettlementtable = new DataTable();
                 loSettdistribdetail = new DataTable();
                 loBoth = new DataSet();
@@ -120,15 +120,15 @@ namespace Billdetails
                     }
                 }
 
-                tcSqlstring = " and book_type ='" + QuoteSqlValue(tcClientcode) + "'";
+                lcBooktypefilter = " and book_type ='" + QuoteSqlValue(tcClientcode) + "'";
 
                             if (tnAngleselection == 2 || tnAngleselection == 3)
                             {
-                                tcBilldetailstable = loAldeRia.getActualdeliverydetails(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, 2, tnDatasessionid, tcBackend, "byparty", tcSqlstring, loVelmera);
+                                loBilldetailstable = loAldeRia.getActualdeliverydetails(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, 2, tnDatasessionid, tcBackend, "byparty", lcBooktypefilter, loVelmera);
                             }
                             else
                             {
-                                tcBilldetailstable = loAldeRia.getActualdeliverydetails(0, tcExchangecode, 0, tcBooktypecode, tnStartsettlement, tnEndSettlement, tnAngleselection, tnDatasessionid, tcBackend, "byparty", tcSqlstring, loVelmera);
+                                loBilldetailstable = loAldeRia.getActualdeliverydetails(0, tcExchangecode, 0, tcBooktypecode, tnStartsettlement, tnEndSettlement, tnAngleselection, tnDatasessionid, tcBackend, "byparty", lcBooktypefilter, loVelmera);
                             }
 
                             if (loVelmera.gcErrormessage.Substring(0,2) != "RE")
@@ -138,11 +138,11 @@ namespace Billdetails
 
                             if (tnAngleselection == 2 || tnAngleselection == 3)
                             {
-                                tcBilldetailstable.PrimaryKey = new DataColumn[] { tcBilldetailstable.Columns["settlement_prd"], tcBilldetailstable.Columns["book_type"], tcBilldetailstable.Columns["cl_code"], tcBilldetailstable.Columns["security_cd"], tcBilldetailstable.Columns["pay_pool_dt"] };
+                                loBilldetailstable.PrimaryKey = new DataColumn[] { loBilldetailstable.Columns["settlement_prd"], loBilldetailstable.Columns["book_type"], loBilldetailstable.Columns["cl_code"], loBilldetailstable.Columns["security_cd"], loBilldetailstable.Columns["pay_pool_dt"] };
                             }
                             else
                             {
-                                tcBilldetailstable.PrimaryKey = new DataColumn[] { tcBilldetailstable.Columns["settlement_prd"], tcBilldetailstable.Columns["book_type"] };
+                                loBilldetailstable.PrimaryKey = new DataColumn[] { loBilldetailstable.Columns["settlement_prd"], loBilldetailstable.Columns["book_type"] };
                             }
 
                              lnNetqty=0;
@@ -156,21 +156,21 @@ namespace Billdetails
                                 return null;
                             }
 
-                            laCommandParams = ResourceStringTable.ReadString(167975);
-                            laCommandParams = laCommandParams + ResourceStringTable.ReadString(168054);
-                            laCommandParams = laCommandParams + ResourceStringTable.ReadString(168135);
-                            laCommandParams = laCommandParams + ResourceStringTable.ReadString(168210);
-                            laCommandParams = laCommandParams + ResourceStringTable.ReadString(168257) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
-                            laCommandParams = laCommandParams + " and a.cl_code ='" + QuoteSqlValue(tcClientcode) + "'";
-                            loVelmera.moDataadapter = new OracleDataAdapter(laCommandParams, loVelmera.gcConn);
+                            lcSql = ResourceStringTable.ReadString(167975);
+                            lcSql = lcSql + ResourceStringTable.ReadString(168054);
+                            lcSql = lcSql + ResourceStringTable.ReadString(168135);
+                            lcSql = lcSql + ResourceStringTable.ReadString(168210);
+                            lcSql = lcSql + ResourceStringTable.ReadString(168257) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+                            lcSql = lcSql + " and a.cl_code ='" + QuoteSqlValue(tcClientcode) + "'";
+                            loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
                             loVelmera.moDataadapter.Fill(loclientbill);
                             if (lcStockexch == tcClientcode)
                             {
-                                mynewRow = loclientbill.NewRow();
-                                mynewRow[ResourceStringTable.ReadString(168396)] = "";
-                                mynewRow[ResourceStringTable.ReadString(168418)] = "";
-                                mynewRow[ResourceStringTable.ReadString(168439)] = "";
-                                loclientbill.Rows.Add(mynewRow);
+                                loNewrow = loclientbill.NewRow();
+                                loNewrow[ResourceStringTable.ReadString(168396)] = "";
+                                loNewrow[ResourceStringTable.ReadString(168418)] = "";
+                                loNewrow[ResourceStringTable.ReadString(168439)] = "";
+                                loclientbill.Rows.Add(loNewrow);
                             }
 
                             if (loclientbill.Rows.Count == 0)
@@ -184,19 +184,19 @@ namespace Billdetails
 
                                 if (tnAngleselection == 1 || tnAngleselection == 7)
                                 {
-                                    laCommandParams = ResourceStringTable.ReadString(168576);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168651);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168734);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168807);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168882);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168959);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(169034);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(169073) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(169136) + QuoteSqlValue(tcExchangecode) + "'";
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(169195) + QuoteSqlValue(tcBooktypecode) + "'";
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(169252) + tnStartsettlement;
+                                    lcSql = ResourceStringTable.ReadString(168576);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168651);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168734);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168807);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168882);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168959);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(169034);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(169073) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(169136) + QuoteSqlValue(tcExchangecode) + "'";
+                                    lcSql = lcSql + ResourceStringTable.ReadString(169195) + QuoteSqlValue(tcBooktypecode) + "'";
+                                    lcSql = lcSql + ResourceStringTable.ReadString(169252) + tnStartsettlement;
 
-                                    loVelmera.moDataadapter = new OracleDataAdapter(laCommandParams, loVelmera.gcConn);
+                                    loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
                                     loVelmera.moDataadapter.Fill(loTransactiondetails);
 
                                         if (loTransactiondetails.Rows.Count == 0)
@@ -212,16 +212,16 @@ namespace Billdetails
                                 }
                                 else
                                 {
-                                    laCommandParams = ResourceStringTable.ReadString(168576);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168651);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168734);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168807);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168882);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(168959);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(169034);
-                                    laCommandParams = laCommandParams + ResourceStringTable.ReadString(169458) + loVelmera.gcFirmnumber + "'";
+                                    lcSql = ResourceStringTable.ReadString(168576);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168651);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168734);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168807);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168882);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(168959);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(169034);
+                                    lcSql = lcSql + ResourceStringTable.ReadString(169458) + loVelmera.gcFirmnumber + "'";
 
-                                    loVelmera.moDataadapter = new OracleDataAdapter(laCommandParams, loVelmera.gcConn);
+                                    loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
                                     loVelmera.moDataadapter.Fill(loTransactiondetails);
                                     if (loTransactiondetails.Rows.Count == 0)
                                     {
@@ -240,7 +240,7 @@ namespace Billdetails
                                         loclientbill.Rows[0][ResourceStringTable.ReadString(168396)].ToString() == ResourceStringTable.ReadString(169634),
                                         loclientbill.Rows[0][ResourceStringTable.ReadString(168418)].ToString() == ResourceStringTable.ReadString(169634),
                                         loclientbill.Rows[0][ResourceStringTable.ReadString(168439)].ToString() == ResourceStringTable.ReadString(169634),
-                                        tcOperationtype, loBoth, tcBilldetailstable, loTransactiondetails, loVelmera, loAldeRia);
+                                        tcOperationtype, loBoth, loBilldetailstable, loTransactiondetails, loVelmera, loAldeRia);
                                 }
 
                                 if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
@@ -251,8 +251,8 @@ namespace Billdetails
                                     return null;
                                 }
 
-                                laCommandParams = ResourceStringTable.ReadString(169637);
-                                loVelmera.moDataadapter = new OracleDataAdapter(laCommandParams, loVelmera.gcConn);
+                                lcSql = ResourceStringTable.ReadString(169637);
+                                loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
                                 loVelmera.moDataadapter.Fill(loSettledetail);
                                 loSettledetail.Rows[0]["stt_stckex_amt"] = lnNetqty;
                                 loSettledetail.Rows[0]["stt_custom_amt"] = lnNetamt;
@@ -275,21 +275,21 @@ namespace Billdetails
             catch (Exception err)
             {
 
-                i = 0;
+                lnLinenumber = 0;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(err.StackTrace, ResourceStringTable.ReadString(16693)) == true)
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, ResourceStringTable.ReadString(16693)).Index) > 0)
                     {
-                        i = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 5)));
+                        lnLinenumber = System.Convert.ToInt32(Microsoft.VisualBasic.Conversion.Val(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 5)));
                     }
                 }
 
 
-                loVelmera.gcErrormessage = "Error: " + err.Message + System.Environment.NewLine + "Method : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line : " + i;
+                loVelmera.gcErrormessage = "Error: " + err.Message + System.Environment.NewLine + "Method : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line : " + lnLinenumber;
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
-                loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, err.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, laCommandParams);
+                loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, err.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress, lcSql);
 
                 return null;
 
