@@ -45,8 +45,8 @@ int tnEntireExchange, string tcExchange)
                     }
                 }
 
-                DataTable ldtBrokeragemaster = new DataTable(), ldtClientdetail;
-                ldtBrokeragemaster = loAldeRia.getSettlementmaster(1, 9, "", "", 0, tdTransactiondate, loVelmera);
+                DataTable ldtSettlementmaster = new DataTable(), ldtClientdetail;
+                ldtSettlementmaster = loAldeRia.getSettlementmaster(1, 9, "", "", 0, tdTransactiondate, loVelmera);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -54,7 +54,7 @@ int tnEntireExchange, string tcExchange)
                     return null;
                 }
 
-                if (ldtBrokeragemaster.Rows.Count == 0)
+                if (ldtSettlementmaster.Rows.Count == 0)
                 {
                     loVelmera.gcErrormessage = ResourceStringTable.ReadString(2276828);
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -86,14 +86,14 @@ int tnEntireExchange, string tcExchange)
                     }
                 }
 
-                bool llEquity = false;
+                bool llFirst = false;
                 string lcInclause = string.Empty;
-                int lvI;
-                for (lvI = 0; lvI <= ldtBrokeragemaster.Rows.Count - 1; lvI++)
+                int lnI;
+                for (lnI = 0; lnI <= ldtSettlementmaster.Rows.Count - 1; lnI++)
                 {
-                    if (tnEntireExchange != 1 && !string.Equals(Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(353711)]).Trim(), (tcExchange ?? "").Trim(), StringComparison.OrdinalIgnoreCase))
+                    if (tnEntireExchange != 1 && !string.Equals(Convert.ToString(ldtSettlementmaster.Rows[lnI][ResourceStringTable.ReadString(353711)]).Trim(), (tcExchange ?? "").Trim(), StringComparison.OrdinalIgnoreCase))
                         continue;
-                    if (llEquity)
+                    if (llFirst)
                     {
                         lcInclause = lcInclause + ResourceStringTable.ReadString(391);
                     }
@@ -103,23 +103,23 @@ int tnEntireExchange, string tcExchange)
                     }
 
 
-                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744836) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(353711)]) + ResourceStringTable.ReadString(168322);
-                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744877) + Convert.ToString(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(2276941)]) + ResourceStringTable.ReadString(168322);
-                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744914) + Convert.ToString(Convert.ToDouble(ldtBrokeragemaster.Rows[lvI][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
-                    llEquity = true;
+                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744836) + Convert.ToString(ldtSettlementmaster.Rows[lnI][ResourceStringTable.ReadString(353711)]) + ResourceStringTable.ReadString(168322);
+                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744877) + Convert.ToString(ldtSettlementmaster.Rows[lnI][ResourceStringTable.ReadString(2276941)]) + ResourceStringTable.ReadString(168322);
+                    lcInclause = lcInclause + ResourceStringTable.ReadString(2744914) + Convert.ToString(Convert.ToDouble(ldtSettlementmaster.Rows[lnI][ResourceStringTable.ReadString(167962)])) + ResourceStringTable.ReadString(17334);
+                    llFirst = true;
                 }
 
-                if (llEquity)
+                if (llFirst)
                 {
                     lcInclause = lcInclause + ResourceStringTable.ReadString(17334);
                 }
 
-                if (llEquity && lcClientcode.Trim().Length > 0)
+                if (llFirst && lcClientcode.Trim().Length > 0)
                     lcInclause = lcInclause + " and b.clientcode = '" + lcClientcode + ResourceStringTable.ReadString(386);
 
-                ldtBrokeragemaster.Clear();
+                ldtSettlementmaster.Clear();
 
-                int lnCentreont = 1;
+                int lnAngleselection = 1;
 
 
                 string lcInclausetmp = lcInclause.Replace(ResourceStringTable.ReadString(167839), ResourceStringTable.ReadString(773235));
@@ -128,7 +128,7 @@ int tnEntireExchange, string tcExchange)
                 lcInclausetmp = lcInclausetmp.Replace(ResourceStringTable.ReadString(353662), ResourceStringTable.ReadString(167762));
 
 
-                ldtBilldata = loAldeRia.Billsummary(String.Empty, 0, String.Empty, 0, lnCentreont, lcInclause, lcInclausetmp, tdTransactiondate, loVelmera);
+                ldtBilldata = loAldeRia.Billsummary(String.Empty, 0, String.Empty, 0, lnAngleselection, lcInclause, lcInclausetmp, tdTransactiondate, loVelmera);
                 if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
                 {
                     if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -147,15 +147,15 @@ int tnEntireExchange, string tcExchange)
             }
             catch (Exception ex)
             {
-                string lvError = String.Empty;
+                string lcLinenumber = String.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lvError = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lvError;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber;
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, string.Empty, ResourceStringTable.ReadString(13298), lcRowData);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
