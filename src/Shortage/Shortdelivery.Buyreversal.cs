@@ -18,7 +18,7 @@ namespace Shortage
          
             string lcBrwhere = null;
             string lcSbwhere = null;
-            string lcBrwlo = null;
+            string lcBrwherealias = null;
             int lnCnt = 0;
             DataTable loDatatable = new DataTable();
            
@@ -51,7 +51,7 @@ namespace Shortage
                    
                         lcBrwhere = string.Empty;
                         lcSbwhere = string.Empty;
-                        lcBrwlo = string.Empty;
+                        lcBrwherealias = string.Empty;
                         if (loVelmera.gcBranchid.Substring(0, 1)=="F")
                         {
                             if (loVelmera.gcBranchid != "F0000")
@@ -60,24 +60,24 @@ namespace Shortage
                                 {
                                     lnCnt = 1;
                                     lcBrwhere = " and (";
-                                    lcBrwlo = " and (";
+                                    lcBrwherealias = " and (";
 
 
                                     for (lnCnt = 0; lnCnt <= loVelmera.gaSubbranchho.Length - 1; lnCnt++)
                                     {
                                         lcBrwhere = lcBrwhere + " branchcode in (" + loVelmera.gaSubbranchho[lnCnt] + ") ";
-                                        lcBrwlo = lcBrwlo + " b.branchcode in (" + loVelmera.gaSubbranchho[lnCnt] + ") ";
+                                        lcBrwherealias = lcBrwherealias + " b.branchcode in (" + loVelmera.gaSubbranchho[lnCnt] + ") ";
                                         if ((lnCnt + 1) <= loVelmera.gaSubbranchho.Length - 1)
                                         {
                                             if (loVelmera.gaSubbranchho[lnCnt + 1].Trim() != string.Empty)
                                             {
                                                 lcBrwhere = lcBrwhere + " or ";
-                                                lcBrwlo = lcBrwlo + " or ";
+                                                lcBrwherealias = lcBrwherealias + " or ";
                                             }
                                             else
                                             {
                                                 lcBrwhere = lcBrwhere + ")";
-                                                lcBrwlo = lcBrwlo + ")";
+                                                lcBrwherealias = lcBrwherealias + ")";
                                                 break;
                                             }
                                         }
@@ -138,7 +138,7 @@ namespace Shortage
                                 else
                                 {
                                      lcBrwhere = " and branchcode in (" + loVelmera.gcBranchcode + ") ";
-                                     lcBrwlo = " and b.branchcode in (" + loVelmera.gcBranchcode + ") ";
+                                     lcBrwherealias = " and b.branchcode in (" + loVelmera.gcBranchcode + ") ";
                                 }
                             }
                         }
@@ -491,11 +491,11 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(2062331);
                             lcStr = lcStr + ResourceStringTable.ReadString(2062388) + Escapeliteral(loVelmera.gcFirmnumber) + ResourceStringTable.ReadString(386);
                             lcStr = lcStr + ResourceStringTable.ReadString(2062465);
-                            lcStr = lcStr + ResourceStringTable.ReadString(87733) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcBrwlo;
+                            lcStr = lcStr + ResourceStringTable.ReadString(87733) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcBrwherealias;
                             lcStr = lcStr + ResourceStringTable.ReadString(2062592);
                             lcStr = lcStr + ResourceStringTable.ReadString(2062651) + Escapeliteral(loVelmera.gcFirmnumber) + ResourceStringTable.ReadString(386);
                             lcStr = lcStr + ResourceStringTable.ReadString(2062728);
-                            lcStr = lcStr + ResourceStringTable.ReadString(2062853) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcBrwlo.Replace(ResourceStringTable.ReadString(79896), ResourceStringTable.ReadString(2062936));
+                            lcStr = lcStr + ResourceStringTable.ReadString(2062853) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcBrwherealias.Replace(ResourceStringTable.ReadString(79896), ResourceStringTable.ReadString(2062936));
                             lcStr = lcStr + ResourceStringTable.ReadString(2062953);
                             lcStr = lcStr + ResourceStringTable.ReadString(2063044);
                             lcStr = lcStr + ResourceStringTable.ReadString(2063182);
@@ -653,7 +653,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(87393);
                             lcStr = lcStr + ResourceStringTable.ReadString(2074373) + Escapeliteral(loVelmera.gcFirmnumber) + ResourceStringTable.ReadString(386);
                             lcStr = lcStr + ResourceStringTable.ReadString(2074446);
-                            lcStr = lcStr + ResourceStringTable.ReadString(39287) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcBrwlo;
+                            lcStr = lcStr + ResourceStringTable.ReadString(39287) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298) + lcBrwherealias;
                             lcStr = lcStr + ResourceStringTable.ReadString(91727);
                             lcStr = lcStr + ResourceStringTable.ReadString(2074561) + Escapeliteral(loVelmera.gcFirmnumber) + ResourceStringTable.ReadString(386);
                             lcStr = lcStr + ResourceStringTable.ReadString(2074636);
@@ -665,7 +665,7 @@ namespace Shortage
                             lcStr = lcStr + ResourceStringTable.ReadString(97215);
                         }
                         loVelmera.moDataadapter = new OracleDataAdapter(lcStr, loVelmera.gcConn);
-                        lnCnt= loVelmera.moDataadapter.Fill(loDatatable);
+                        loVelmera.moDataadapter.Fill(loDatatable);
                         if (loDatatable.Rows.Count == 0)
                         {
                             loVelmera.gcErrormessage = "No data found";
@@ -688,7 +688,7 @@ namespace Shortage
                 {
                     if (Regex.Match(tempError.StackTrace, @"RM_EXCEPTION_STR").Index > 0)
                     {
-                        lcRM_EXCEPTION_STR = Convert.ToString(tempError.StackTrace.Substring(tempError.StackTrace.IndexOf("RM_EXCEPTION_STR:", 0) + 6));
+                        lcRM_EXCEPTION_STR = tempError.StackTrace.Substring(tempError.StackTrace.IndexOf("RM_EXCEPTION_STR:", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage ="Error:" + tempError.Message + Environment.NewLine + "LINE_NO:" + MethodBase.GetCurrentMethod().Name + "CLASS:=>" + lcRM_EXCEPTION_STR;
