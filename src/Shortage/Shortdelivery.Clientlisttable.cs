@@ -20,8 +20,8 @@ namespace Shortage
 		{
 			string lcSQLselect = string.Empty;
 			System.Data.DataTable loPrimarydatatable;
-			string lcSubstr, lcSubstr1;
-			int lnSubhocnt, lnCounter;
+			string lcSubhofilter, lcSubbranchcodefilter;
+			int lnSubhocnt, lnLinenumber;
 			
 		try
 			{
@@ -48,10 +48,10 @@ namespace Shortage
 				loPrimarydatatable = new System.Data.DataTable();
 				
 				
-				lcSubstr = "" ;
-				lcSubstr1 = "" ;
+				lcSubhofilter = "" ;
+				lcSubbranchcodefilter = "" ;
 				lnSubhocnt = 0;
-				lcSubstr = "";
+				lcSubhofilter = "";
 				
 				if (loVelmera.gcBranchid.Substring( 0, 1 ) =="1")
 				{
@@ -60,20 +60,20 @@ namespace Shortage
 						if (loVelmera.gnSubho==1)
 						{
 							lnSubhocnt = 0;
-							lcSubstr = " and(" ;
+							lcSubhofilter = " and(" ;
 							lnSubhocnt = 0;
 							for (int i = lnSubhocnt; i <= Information.UBound( loVelmera.gaSubbranchho); i++)
 							{
-								lcSubstr = lcSubstr + ResourceStringTable.ReadString(92134) + loVelmera.gaSubbranchho[i] + "\' " ;
+								lcSubhofilter = lcSubhofilter + ResourceStringTable.ReadString(92134) + loVelmera.gaSubbranchho[i] + "\' " ;
 								if (i + 1 <= Information.UBound( loVelmera.gaSubbranchho))
 								{
 									if (!string.IsNullOrEmpty( loVelmera.gaSubbranchho[i + 1].Trim() ))
 									{
-										lcSubstr = lcSubstr + " OR " ;
+										lcSubhofilter = lcSubhofilter + " OR " ;
 									}
 									else
 									{
-										lcSubstr = lcSubstr + " )" ;
+										lcSubhofilter = lcSubhofilter + " )" ;
 										break; 
 									}
 								}
@@ -81,51 +81,51 @@ namespace Shortage
 							if (loVelmera.gnFamilyfilter==1 || loVelmera.gnSubFamilyfilter==1 || loVelmera.gnDealerfilter==1 || loVelmera.gnTeamleaderfilter==1 || loVelmera.gnIntroducerfilter==1 || loVelmera.gnRelationshipfilter==1 || loVelmera.gnCurDealerfilter==1 || loVelmera.gnCrossdealerfilter==1)
 							{
 								lnSubhocnt = 0;
-								lcSubstr1 = lcSubstr1 + " and(" ;
+								lcSubbranchcodefilter = lcSubbranchcodefilter + " and(" ;
 								lnSubhocnt = 0;
 								for (int i = lnSubhocnt; i <= Information.UBound( loVelmera.gaSubbranchcode); i++)
 								{
 									if (loVelmera.gnFamilyfilter==1)
 									{
-										lcSubstr1 = lcSubstr1 + " myrelationship.Familycode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " myrelationship.Familycode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									else if (loVelmera.gnSubFamilyfilter==1)
 									{
-										lcSubstr1 = lcSubstr1 + " myrelationship.Subfamilycode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " myrelationship.Subfamilycode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									else if (loVelmera.gnDealerfilter==1)
 									{
-										lcSubstr1 = lcSubstr1 + " myrelationship.Dealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " myrelationship.Dealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									else if (loVelmera.gnCurDealerfilter==1)
 									{
-										lcSubstr1 = lcSubstr1 + " mymembersfields.Dealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " mymembersfields.Dealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									else if (loVelmera.gnCrossdealerfilter==1)
 									{
-										lcSubstr1 = lcSubstr1 + " myrelationship.Dealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' OR myrelationship.Crossdealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " myrelationship.Dealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' OR myrelationship.Crossdealercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									else if (loVelmera.gnTeamleaderfilter==1)
 									{
-										lcSubstr1 = lcSubstr1 + " myrelationship.Teamleadercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " myrelationship.Teamleadercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									else if (loVelmera.gnIntroducerfilter==1)
 									{
-										lcSubstr1 = lcSubstr1 + " myrelationship.Introducercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " myrelationship.Introducercode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									else
 									{
-										lcSubstr1 = lcSubstr1 + " myrelationship.relationshipmgrcode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
+										lcSubbranchcodefilter = lcSubbranchcodefilter + " myrelationship.relationshipmgrcode=\'" + loVelmera.gaSubbranchcode[i] + "\' " ;
 									}
 									if (i + 1 <= Information.UBound( loVelmera.gaSubbranchcode ))
 									{
 										if (!string.IsNullOrEmpty( loVelmera.gaSubbranchcode[i + 1].Trim() ))
 										{
-											lcSubstr1 = lcSubstr1 + " OR " ;
+											lcSubbranchcodefilter = lcSubbranchcodefilter + " OR " ;
 										}
 										else
 										{
-											lcSubstr1 = lcSubstr1 + " )" ;
+											lcSubbranchcodefilter = lcSubbranchcodefilter + " )" ;
 											break; 
 										}
 									}
@@ -134,7 +134,7 @@ namespace Shortage
 						}
 						else
 						{
-							lcSubstr = " and branch.Branchnumber='" + loVelmera.gcBranchcode + ResourceStringTable.ReadString(737813) ;
+							lcSubhofilter = " and branch.Branchnumber='" + loVelmera.gcBranchcode + ResourceStringTable.ReadString(737813) ;
 						}
 					}
 				}
@@ -165,7 +165,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811121);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811240);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + lcSubhofilter + lcSubbranchcodefilter;
 						lcSQLselect = lcSQLselect + " union ";
 						lcSQLselect = lcSQLselect + "select ";
 						lcSQLselect = lcSQLselect + "members.membercode, ";
@@ -191,7 +191,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811121);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1811240);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
@@ -232,7 +232,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289663);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + lcSubhofilter + lcSubbranchcodefilter;
 						lcSQLselect = lcSQLselect + " union ";
 						lcSQLselect = lcSQLselect + "select ";
 						lcSQLselect = lcSQLselect + "members.membercode, ";
@@ -258,7 +258,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289663);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
@@ -300,7 +300,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289663);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						lcSQLselect = lcSQLselect + " union ";
 						lcSQLselect = lcSQLselect + "select ";
 						lcSQLselect = lcSQLselect + "members.membercode, ";
@@ -326,7 +326,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289663);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						lcSQLselect = lcSQLselect + " union ";
 						lcSQLselect = lcSQLselect + "select ";
 						lcSQLselect = lcSQLselect + "members.membercode, ";
@@ -353,7 +353,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289663);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
@@ -381,7 +381,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1814077);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1814207);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(290793);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1127020);
 						break;
@@ -397,7 +397,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1814589);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1814694);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + lcSubhofilter + lcSubbranchcodefilter;
 						lcSQLselect = lcSQLselect + " union ";
 						lcSQLselect = lcSQLselect + "select ";
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1127488);
@@ -409,7 +409,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1814886);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1814991);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(290793);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(1127020);
 						break;
@@ -439,7 +439,7 @@ namespace Shortage
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289663);
 						lcSQLselect = lcSQLselect + ResourceStringTable.ReadString(289774);
 						lcSQLselect = lcSQLselect + " and  POADATA.finyear=" + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
-						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubstr + lcSubstr1;
+						lcSQLselect = lcSQLselect + tcMainstring + tcSubstring + lcSubhofilter + lcSubbranchcodefilter;
 						switch( tcOrdercriteria ) 
 						{
 							case "Acount": 
@@ -465,15 +465,15 @@ namespace Shortage
 			catch(Exception ex)
 			{
 				
-				lnCounter = 0;
+				lnLinenumber = 0;
 				if(System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, ":line"))
 				{
 					if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace , ":line" ).Index > 0)
 					{
-						lnCounter = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0 ) + 6), "\\d+").Value);
+						lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0 ) + 6), "\\d+").Value);
 					}
 				} 
-				loVelmera.gcErrormessage = "An critical Error '" + ex.Message + Environment.NewLine + "In Module : " + System.Reflection.MethodBase.GetCurrentMethod().Name + ",Line: " + lnCounter;
+				loVelmera.gcErrormessage = "An critical Error '" + ex.Message + Environment.NewLine + "In Module : " + System.Reflection.MethodBase.GetCurrentMethod().Name + ",Line: " + lnLinenumber;
 				if (loVelmera.gcConn.State == ConnectionState.Open ) {loVelmera.gcConn.Close();}
 				loVelmera.WriteToErrorLog("Shortage--" + System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace,loVelmera.gcErrormessage ,loVelmera.gcFirmnumber, loVelmera.gcUserid + loVelmera.gcLoginipaddress,lcSQLselect );
 				
