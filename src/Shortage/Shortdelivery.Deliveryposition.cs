@@ -49,7 +49,7 @@ scripfilterqueryphy;
             string lcsubresultset;
             string lcsubresultsethoper;
             DataTable loDatatable;
-            string o;
+            string lcSource;
 
             DataTable selectdata;
             try
@@ -433,15 +433,15 @@ scripfilterqueryphy;
             }
             catch (Exception e)
             {
-                o = string.Empty;
+                lcSource = string.Empty;
                 if (Regex.IsMatch(e.StackTrace, @"FILE:|\\"))
                 {
                     if (Regex.Match(e.StackTrace, @"FILE:|\\").Index > 0)
                     {
-                        o = Convert.ToString(e.StackTrace.Substring(e.StackTrace.IndexOf("FILE:", 0) + 6));
+                        lcSource = e.StackTrace.Substring(e.StackTrace.IndexOf("FILE:", 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = "Error ( Stack Trace ) : " + e.Message + Environment.NewLine + " METHOD : " + MethodBase.GetCurrentMethod().Name + " ( SOURCE : " + o;
+                loVelmera.gcErrormessage = "Error ( Stack Trace ) : " + e.Message + Environment.NewLine + " METHOD : " + MethodBase.GetCurrentMethod().Name + " ( SOURCE : " + lcSource;
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, e.StackTrace, loVelmera.gcErrormessage, "", Sqltext(13298), lcsqlstring);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
