@@ -20,7 +20,7 @@ namespace Shortage
             string lcSubinternalfilter = "";
 
             System.Data.DataTable loMasterdata;
-            string lcStacktrace = "";
+            string lcLinenumber = "";
 
             try
             {
@@ -423,17 +423,17 @@ namespace Shortage
             }
             catch (Exception exe)
             {
-                lcStacktrace = string.Empty;
+                lcLinenumber = string.Empty;
 
                 if (Regex.IsMatch(exe.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (Regex.Match(exe.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lcStacktrace = Convert.ToString(exe.StackTrace.Substring(exe.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenumber = exe.StackTrace.Substring(exe.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
                 }
 
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exe.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcStacktrace;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exe.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber;
 
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, exe.StackTrace, loVelmera.gcErrormessage, "", ResourceStringTable.ReadString(13298), lcSqlselect);
 
