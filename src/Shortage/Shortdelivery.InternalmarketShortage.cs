@@ -18,7 +18,7 @@ namespace Shortage
         {
 
 
-            string lcSQlstring = null;
+            string lcSqlstring = null;
             DataTable loShortreconsummaryDatatable;
 
             string lcsqlWH = "";
@@ -98,7 +98,6 @@ namespace Shortage
                     loShortreconsummaryDatatable = null;
                     return loShortreconsummaryDatatable;
                 }
-                DataTable lodtSettle = new DataTable();
                 loAldeRia.getSettlementmaster(tnDatasessionid, 5,
                                                tcExchangecode,
                                                tcBooktypecode,
@@ -117,11 +116,11 @@ namespace Shortage
 
 
                 loDt = new DataTable();
-                lcSQlstring = string.Empty;
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1764047);
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1764227) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = string.Empty;
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1764047);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1764227) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
 
-                loVelmera.moDataadapter = new OracleDataAdapter(lcSQlstring, loVelmera.gcConn);
+                loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstring, loVelmera.gcConn);
                 loVelmera.moDataadapter.Fill(loDt);
 
                 if (loDt.Rows.Count == 0)
@@ -149,23 +148,23 @@ namespace Shortage
 
                         if (loVelmera.gnSubho == 1)
                         {
-                            int Pp = 1;
+                            int lnI = 1;
 
 
                             lcsqlWH = "(";
                             lcsqlDMATWH = "(";
                             lcsqlPHYWH = "(";
-                            Pp = 0;
+                            lnI = 0;
 
-                            for (Pp = 0; Pp <= loVelmera.gaSubbranchho.Length - 1; Pp++)
+                            for (lnI = 0; lnI <= loVelmera.gaSubbranchho.Length - 1; lnI++)
                             {
-                                lcsqlWH = lcsqlWH + ResourceStringTable.ReadString(332775) + loVelmera.gaSubbranchho[Pp] + ResourceStringTable.ReadString(386);
-                                lcsqlDMATWH = lcsqlDMATWH + ResourceStringTable.ReadString(355) + loVelmera.gaSubbranchho[Pp] + ResourceStringTable.ReadString(386);
-                                lcsqlPHYWH = lcsqlPHYWH + ResourceStringTable.ReadString(92134) + loVelmera.gaSubbranchho[Pp] + ResourceStringTable.ReadString(386);
+                                lcsqlWH = lcsqlWH + ResourceStringTable.ReadString(332775) + loVelmera.gaSubbranchho[lnI] + ResourceStringTable.ReadString(386);
+                                lcsqlDMATWH = lcsqlDMATWH + ResourceStringTable.ReadString(355) + loVelmera.gaSubbranchho[lnI] + ResourceStringTable.ReadString(386);
+                                lcsqlPHYWH = lcsqlPHYWH + ResourceStringTable.ReadString(92134) + loVelmera.gaSubbranchho[lnI] + ResourceStringTable.ReadString(386);
 
-                                if (Pp + 1 <= loVelmera.gaSubbranchho.Length - 1)
+                                if (lnI + 1 <= loVelmera.gaSubbranchho.Length - 1)
                                 {
-                                    if (!(loVelmera.gaSubbranchho[Pp + 1].Trim() == string.Empty))
+                                    if (!(loVelmera.gaSubbranchho[lnI + 1].Trim() == string.Empty))
                                     {
                                         lcsqlWH = lcsqlWH + " OR ";
                                         lcsqlDMATWH = lcsqlDMATWH + " OR ";
@@ -183,49 +182,49 @@ namespace Shortage
 
                             if ((loVelmera.gnFamilyfilter == 1) || (loVelmera.gnSubFamilyfilter == 1) || (loVelmera.gnDealerfilter == 1) || (loVelmera.gnTeamleaderfilter == 1) || (loVelmera.gnIntroducerfilter == 1) || (loVelmera.gnRelationshipfilter == 1) || (loVelmera.gnCurDealerfilter == 1) || (loVelmera.gnCrossdealerfilter == 1))
                             {
-                                Pp = 0;
+                                lnI = 0;
                                 lcFilteredbranch = lcFilteredbranch +  "(";
-                                Pp = 0;
+                                lnI = 0;
 
-                                for (Pp = 0; Pp <= loVelmera.gaSubbranchcode.Length - 1; Pp++)
+                                for (lnI = 0; lnI <= loVelmera.gaSubbranchcode.Length - 1; lnI++)
                                 {
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(416) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(416) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
                                     else if ((loVelmera.gnSubFamilyfilter == 1))
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(449) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(449) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
                                     else if ((loVelmera.gnDealerfilter == 1))
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(488) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(488) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
                                     else if ((loVelmera.gnCurDealerfilter == 1))
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(738069) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(738069) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
                                     else if ((loVelmera.gnCrossdealerfilter == 1))
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(488) + loVelmera.gaSubbranchcode[Pp]
-                                                         + ResourceStringTable.ReadString(174760) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(488) + loVelmera.gaSubbranchcode[lnI]
+                                                         + ResourceStringTable.ReadString(174760) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
                                     else if ((loVelmera.gnTeamleaderfilter == 1))
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(578) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(578) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
                                     else if ((loVelmera.gnIntroducerfilter == 1))
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(621) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(621) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
                                     else
                                     {
-                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(672) + loVelmera.gaSubbranchcode[Pp] + ResourceStringTable.ReadString(386);
+                                        lcFilteredbranch = lcFilteredbranch + ResourceStringTable.ReadString(672) + loVelmera.gaSubbranchcode[lnI] + ResourceStringTable.ReadString(386);
                                     }
 
-                                    if (Pp + 1 <= loVelmera.gaSubbranchcode.Length - 1)
+                                    if (lnI + 1 <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
-                                        if (!(loVelmera.gaSubbranchcode[Pp + 1].Trim() == string.Empty))
+                                        if (!(loVelmera.gaSubbranchcode[lnI + 1].Trim() == string.Empty))
                                         {
                                             lcFilteredbranch = lcFilteredbranch + " OR ";
 
@@ -253,57 +252,57 @@ namespace Shortage
 
 
                 loShortreconsummaryDatatable = new System.Data.DataTable();
-                lcSQlstring = ResourceStringTable.ReadString(1876609);
+                lcSqlstring = ResourceStringTable.ReadString(1876609);
                 foreach (int lnPart in new int[] { 656471, 870351, 656560, 656645, 1876644, 68987, 1876721, 69357, 69306, 1876877,
                                                    1877051, 68987, 1876721, 69357, 69306, 1836363, 1836458, 1877120, 1877266, 1877432,
                                                    711604, 1877505, 1877614, 72388, 1769540, 1877685, 1877748, 1877845, 1877894, 1877997,
                                                    1878098, 1878207, 1878298 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1878379) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcNodelfilter;
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1878460);
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1878575) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcSettlementfilter;
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1878379) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcNodelfilter;
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1878460);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1878575) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcSettlementfilter;
                 foreach (int lnPart in new int[] { 1878640, 1878721, 1878834, 1878941, 1879052, 1879151, 1879260, 1879323, 1879386, 1879445,
                                                    1879504, 1879567, 25758, 1879638, 1879751, 634286, 1879826, 1879881, 1879920, 1879967,
                                                    282405, 542448, 1880125, 1234174, 1836539, 1880222, 1880347, 962676, 1880404, 1880435,
                                                    1880528, 1880621, 1880712, 1880807, 1880890, 1880955, 711604, 1881056, 1881171, 1244693,
                                                    1881222, 1881273, 1881332 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1881391) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcPhysicalfilter;
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1881391) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcPhysicalfilter;
                 foreach (int lnPart in new int[] { 656101, 1881472, 1881533, 1881596, 1881655, 1881714, 1881779, 1881810, 1880528, 1880621,
                                                    1880712, 1880807, 1880890, 1880955, 711604, 1881056, 1881905, 1244693, 1881222, 1881956,
                                                    1882015 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1882072) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcPhysicalfilter;
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1882072) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcPhysicalfilter;
                 foreach (int lnPart in new int[] { 635659, 1882151, 1882212, 1882273, 1882330, 1882387, 1882450, 68720, 1882489, 1882574,
                                                    1882663, 1882740, 1882827, 1882926, 711604, 1883013, 1881171, 72388, 1881222, 1881956,
                                                    1883122 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1883197) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1883197) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
                 foreach (int lnPart in new int[] { 1883270, 1883357, 1883444, 1883533, 1883622, 1883729 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(87733) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(87733) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 foreach (int lnPart in new int[] { 1883834, 635659, 100543, 100606, 100728, 100785, 148382, 1883921, 1883984, 1884059,
                                                    68720, 1882489, 1882574, 1882663, 1882740, 1882827, 1884098, 711604, 1883013, 1881905,
                                                    1244693, 1881222, 1881956, 1883122 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1883197) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1883197) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
                 foreach (int lnPart in new int[] { 1883270, 1883357, 1883444, 1883533, 1883622, 1883729 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(87733) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(87733) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 foreach (int lnPart in new int[] { 1884185, 635659, 1884270, 1884331, 1884386, 1884441, 1884492, 1884543, 1884604, 1884679,
                                                    1884722, 1884884, 1884979, 1885072, 1885165, 1885266, 1885400, 1885493, 1885584, 1885675,
                                                    1885774, 1885904, 1886003, 1886102, 1886199, 1886286, 1886381, 1886480, 1886583, 1886688,
@@ -316,31 +315,31 @@ namespace Shortage
                                                    1893768, 1893922, 1894001, 1894229, 1894449, 1894653, 1894889, 1895101, 1895347, 1895539,
                                                    1895618, 1895892, 1896156, 1896400, 1896684, 1896938, 1897232, 1897466, 1897539, 1897711 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1897899) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1897899) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 foreach (int lnPart in new int[] { 1897984, 1898059, 1898237 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1898431) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1898431) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 foreach (int lnPart in new int[] { 1898518, 1898617, 1898795 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1899013) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1899124) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1899013) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1899124) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 foreach (int lnPart in new int[] { 1899241, 1898617, 1899312 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1899502) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(66074) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1899502) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(66074) + loVelmera.gnFinancialyear + ResourceStringTable.ReadString(13298);
                 foreach (int lnPart in new int[] { 1899585, 1899658, 1899824, 1900000, 1900190 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1900392) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1900392) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 foreach (int lnPart in new int[] { 1900473, 1900615, 1900763, 1900864, 1900961, 1901054, 1901143, 1901248, 1901337, 1901418,
                                                    1901523, 1901632, 1901713, 1901810, 1901903, 1902000, 1902097, 1902210, 1902331, 1902426,
                                                    1902515, 1112201, 1902616, 1902709, 1902788, 24933, 1902867, 25210, 30386, 25758,
@@ -367,22 +366,22 @@ namespace Shortage
                                                    1921033, 1921229, 1921423, 1921977, 1922165, 1922276, 1922434, 1922588, 1922750, 1922900,
                                                    1923064, 659880, 472410, 1923238, 1923307, 1923360, 1923411, 1923474 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1923545) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1923545) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 foreach (int lnPart in new int[] { 1923610, 1923715, 1923830, 1923937 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
-                lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(1923994) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
+                lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(1923994) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386);
                 foreach (int lnPart in new int[] { 1924057, 141490, 1924152, 1924231, 1924310, 1924385, 1924466 })
                 {
-                    lcSQlstring = lcSQlstring + ResourceStringTable.ReadString(lnPart);
+                    lcSqlstring = lcSqlstring + ResourceStringTable.ReadString(lnPart);
                 }
 
                 #region "Function Call"
 
-                loVelmera.moDataadapter = new OracleDataAdapter(lcSQlstring, loVelmera.gcConn);
+                loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstring, loVelmera.gcConn);
                 loVelmera.moDataadapter.Fill(loShortreconsummaryDatatable);
 
                 if (loShortreconsummaryDatatable.Rows.Count == 0)
@@ -413,11 +412,11 @@ namespace Shortage
                 {
                     if (Regex.Match(Excep.StackTrace, "    at ").Index > 0)
                     {
-                        lcProgramAction = Convert.ToString(Excep.StackTrace.Substring(Excep.StackTrace.IndexOf("of", 0) + 6));
+                        lcProgramAction = Excep.StackTrace.Substring(Excep.StackTrace.IndexOf("of", 0) + 6);
                     }
                 }
                 loVelmera.gcErrormessage = "Error!!! while getting - " + Excep.Message + "" + Environment.NewLine + "Called by - " + MethodBase.GetCurrentMethod().Name + ",Program Action :" + lcProgramAction;
-                loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, Excep.StackTrace, loVelmera.gcErrormessage, "", ResourceStringTable.ReadString(13298), lcSQlstring);
+                loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, Excep.StackTrace, loVelmera.gcErrormessage, "", ResourceStringTable.ReadString(13298), lcSqlstring);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
