@@ -9,7 +9,7 @@ namespace Shortage
         public DataTable NetFinaldelivery(int tnAngleselection, String tcFirmFilter, DateTime tdPoaorIlliquiddate, int tnProductgroup, String tcClientfilter, String tcScripfilter, Velmera.branomex loVelmera, int tnLoginfirm, String tcProductfilter, AldeRia.branomex loAldeRia)
         {
             DataTable dtHolding = new DataTable();
-            DataTable dt = new DataTable();
+            DataTable loDatatable = new DataTable();
             string lcSql = String.Empty;
             try
             {
@@ -18,8 +18,8 @@ namespace Shortage
                 {
 
                     loVelmera.gcErrormessage = ResourceStringTable.ReadString(1);
-                    dt = null;
-                    return dt;
+                    loDatatable = null;
+                    return loDatatable;
                 }
                 else
                 {
@@ -33,8 +33,8 @@ namespace Shortage
                             {
                                 loVelmera.gcConn.Close();
                             }
-                            dt = null;
-                            return dt;
+                            loDatatable = null;
+                            return loDatatable;
                         }
                     }
                 }
@@ -104,8 +104,8 @@ namespace Shortage
                     {
                         loVelmera.gcConn.Close();
                     }
-                    dt = null;
-                    return dt;
+                    loDatatable = null;
+                    return loDatatable;
                 }
 
                 string lcBranchHoldingquery = String.Empty;
@@ -1124,38 +1124,38 @@ namespace Shortage
                 }
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(dt);
+                loVelmera.moDataadapter.Fill(loDatatable);
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
                 }
                 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16686);
-                return dt;
+                return loDatatable;
 
             }
             catch (Exception ex)
             {
-                string lcexcdatebyrow = String.Empty;
+                string lcLinenumber = String.Empty;
 
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
 
-                        lcexcdatebyrow = System.Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcexcdatebyrow;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber;
                 loVelmera.WriteToErrorLog(ResourceStringTable.ReadString(1855494), ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, ResourceStringTable.ReadString(13298), lcSql);
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
                     loVelmera.gcConn.Close();
                 }
 
-                dt = null;
+                loDatatable = null;
             }
-            return dt;
+            return loDatatable;
         }
     }
 
