@@ -25,7 +25,7 @@ namespace Shortage
             string lcSubfamily;
             string lcDealer;
             string lcIntroducer;
-            StreamWriter loVar = null;
+            StreamWriter loWriter = null;
             try
             {
                 if (loVelmera.gcConn.State != ConnectionState.Open)
@@ -98,8 +98,7 @@ namespace Shortage
                     return null;
                 }
 
-                var setmstr = new DataTable();
-                setmstr = loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, tnStartsettlement, System.DateTime.Now, loVelmera);
+                loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, tnStartsettlement, System.DateTime.Now, loVelmera);
                 if ((loVelmera.gcErrormessage.Substring(0, 2) != "No"))
                 {
                     if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -123,7 +122,7 @@ namespace Shortage
                 {
                     try
                     {
-                        DirectoryInfo di = Directory.CreateDirectory(lcFilepath);
+                        Directory.CreateDirectory(lcFilepath);
                     }
                     catch (Exception ex)
                     {
@@ -258,7 +257,7 @@ namespace Shortage
                     }
                 }
 
-                var tblNode = new DataTable();
+                var loNodetable = new DataTable();
                 lcSqlstatement = ResourceStringTable.ReadString(1765347);
                 lcSqlstatement = Appendsqltext(lcSqlstatement, 2083828, 2083939, 1765546, 1765619, 1556996, 2084012, 1765694, 412010, 1765925, 74538, 347708, 1766071, 1766241, 71987, 1766298, 72431, 72388, 1766446, 1766533, 1766606, 1766744, 1766904, 32787, 1766967, 1767068, 166661, 1767131, 1767174, 1767225, 1767361, 1767438, 1767537, 1767634, 1767731, 1767826);
                 lcSqlstatement = lcSqlstatement + ResourceStringTable.ReadString(1767893) + Quotesql(loVelmera.gcFirmnumber) + "' ";
@@ -321,8 +320,8 @@ namespace Shortage
                 lcSqlstatement = Appendsqltext(lcSqlstatement, 1807372, 1807485, 1807526, 1808954, 1809235, 290793, 2090073);
 
                 loVelmera.moDataadapter = new OracleDataAdapter(lcSqlstatement, loVelmera.gcConn);
-                loVelmera.moDataadapter.Fill(tblNode);
-                if ((tblNode.Rows.Count == 0))
+                loVelmera.moDataadapter.Fill(loNodetable);
+                if ((loNodetable.Rows.Count == 0))
                 {
                     loVelmera.gcErrormessage = ("No Records Found.");
                     if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -337,34 +336,34 @@ namespace Shortage
                 loVelmera.moDataadapter.Fill(tblFilename);
 
                 lcFilename = string.Empty;
-                for (int lnI = 0; lnI <= tblNode.Rows.Count - 1; lnI++)
+                for (int lnI = 0; lnI <= loNodetable.Rows.Count - 1; lnI++)
                 {
-                    if ((lcFilename != Convert.ToString(tblNode.Rows[lnI]["clg_subbroker_id"])))
+                    if ((lcFilename != Convert.ToString(loNodetable.Rows[lnI]["clg_subbroker_id"])))
                     {
-                        if ((loVar != null))
+                        if ((loWriter != null))
                         {
-                            loVar.Close();
+                            loWriter.Close();
                         }
-                        string lcFullfilename = lcFilepath + "/" + Convert.ToString(tblNode.Rows[lnI]["clg_subbroker_id"]).Trim() + Convert.ToString(tblNode.Rows[lnI]["br_category"]).Trim() + (Convert.ToInt64(tblNode.Rows[lnI]["settlement_no"])).ToString().Trim() + "-N-" + loVelmera.gcUserid.Trim() + ".csv";
-                        loVar = new StreamWriter(lcFullfilename);
-                        lcFilename = Convert.ToString(tblNode.Rows[lnI]["clg_subbroker_id"]);
+                        string lcFullfilename = lcFilepath + "/" + Convert.ToString(loNodetable.Rows[lnI]["clg_subbroker_id"]).Trim() + Convert.ToString(loNodetable.Rows[lnI]["br_category"]).Trim() + (Convert.ToInt64(loNodetable.Rows[lnI]["settlement_no"])).ToString().Trim() + "-N-" + loVelmera.gcUserid.Trim() + ".csv";
+                        loWriter = new StreamWriter(lcFullfilename);
+                        lcFilename = Convert.ToString(loNodetable.Rows[lnI]["clg_subbroker_id"]);
                         DataRow loFilename = tblFilename.NewRow();
                         loFilename["filename"] = lcFullfilename;
                         tblFilename.Rows.Add(loFilename);
                     }
 
-                    if ((string.IsNullOrEmpty(Convert.ToString(tblNode.Rows[lnI]["exchange_code"]).Trim()) == false))
+                    if ((string.IsNullOrEmpty(Convert.ToString(loNodetable.Rows[lnI]["exchange_code"]).Trim()) == false))
                     {
-                        if ((string.IsNullOrEmpty(Convert.ToString(tblNode.Rows[lnI]["effective_participant_code"]).Trim()) == false))
+                        if ((string.IsNullOrEmpty(Convert.ToString(loNodetable.Rows[lnI]["effective_participant_code"]).Trim()) == false))
                         {
-                            loVar.WriteLine((lnI + 1).ToString() + ResourceStringTable.ReadString(2090160) + Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(2090171)]).Trim() + "," + ((Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(285670)]).Trim() == "S") ? (loVelmera.gcFinancialyear.Substring(2, 2) + loVelmera.gcFinancialyear.Substring(6, 2) + Convert.ToString(tblNode.Rows[lnI]["settlement_no"]).Trim().PadLeft(7, '0').Substring(4, 3)) : Convert.ToString(tblNode.Rows[lnI]["settlement_no"]).Trim()) + "," + Convert.ToString(tblNode.Rows[lnI][ResourceStringTable.ReadString(1810324)]).Trim() + "," + (lnI + 1).ToString() + "," + tdTransactiondate.ToString("dd/MM/yyyy") + "," + Convert.ToString(Math.Abs(Convert.ToDouble(tblNode.Rows[lnI]["executed_quantity"]))) + "," + Convert.ToString(tblNode.Rows[lnI]["exchange_code"]).Trim() + "," + Convert.ToString(tblNode.Rows[lnI]["effective_participant_code"]).Trim() + ",");
+                            loWriter.WriteLine((lnI + 1).ToString() + ResourceStringTable.ReadString(2090160) + Convert.ToString(loNodetable.Rows[lnI][ResourceStringTable.ReadString(2090171)]).Trim() + "," + ((Convert.ToString(loNodetable.Rows[lnI][ResourceStringTable.ReadString(285670)]).Trim() == "S") ? (loVelmera.gcFinancialyear.Substring(2, 2) + loVelmera.gcFinancialyear.Substring(6, 2) + Convert.ToString(loNodetable.Rows[lnI]["settlement_no"]).Trim().PadLeft(7, '0').Substring(4, 3)) : Convert.ToString(loNodetable.Rows[lnI]["settlement_no"]).Trim()) + "," + Convert.ToString(loNodetable.Rows[lnI][ResourceStringTable.ReadString(1810324)]).Trim() + "," + (lnI + 1).ToString() + "," + tdTransactiondate.ToString("dd/MM/yyyy") + "," + Convert.ToString(Math.Abs(Convert.ToDouble(loNodetable.Rows[lnI]["executed_quantity"]))) + "," + Convert.ToString(loNodetable.Rows[lnI]["exchange_code"]).Trim() + "," + Convert.ToString(loNodetable.Rows[lnI]["effective_participant_code"]).Trim() + ",");
                         }
                     }
                 }
 
-                if ((loVar != null))
+                if ((loWriter != null))
                 {
-                    loVar.Close();
+                    loWriter.Close();
                 }
 
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
@@ -372,29 +371,29 @@ namespace Shortage
                     loVelmera.gcConn.Close();
                 }
 
-                return tblNode.DefaultView.ToTable();
+                return loNodetable.DefaultView.ToTable();
             }
             catch (Exception ex)
             {
-                string lcLinenumberfilter = string.Empty;
+                string lcLinenumber = string.Empty;
                 if ((Regex.IsMatch(ex.StackTrace, "line ")))
                 {
                     if ((Regex.Match(ex.StackTrace, "line ").Index > 0))
                     {
-                        lcLinenumberfilter = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line ", 0) + 6));
+                        lcLinenumber = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line ", 0) + 6);
                     }
                 }
 
-                loVelmera.gcErrormessage = ("Error : " + ex.Message + Environment.NewLine + "Method : " + MethodBase.GetCurrentMethod().Name + " @Line No : " + lcLinenumberfilter);
+                loVelmera.gcErrormessage = ("Error : " + ex.Message + Environment.NewLine + "Method : " + MethodBase.GetCurrentMethod().Name + " @Line No : " + lcLinenumber);
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loVelmera.gcErrormessage, "", "", lcSqlstatement);
                 if ((loVelmera.gcConn.State == ConnectionState.Open))
                 {
                     loVelmera.gcConn.Close();
                 }
 
-                if ((loVar != null))
+                if ((loWriter != null))
                 {
-                    loVar.Close();
+                    loWriter.Close();
                 }
 
                 tblFilename = null;
