@@ -12,7 +12,7 @@ namespace Shortage // Set the namespace
         {
             string sqlStmt = null;
             DataTable loDatatable;
-            string lcSubbranchhocode, lcSubbrachcode;
+            string lcSubbranchhocode, lcSubbranchcode;
             Int32 lnCtr;
 
             try
@@ -94,39 +94,39 @@ namespace Shortage // Set the namespace
 
                                 for (lnCtr = 0; lnCtr <= loVelmera.gaSubbranchcode.Length - 1; lnCtr++)
                                 {
-                                    lcSubbrachcode = loVelmera.gaSubbranchcode[lnCtr];
+                                    lcSubbranchcode = loVelmera.gaSubbranchcode[lnCtr];
 
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(416) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(416) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
                                     else if (loVelmera.gnSubFamilyfilter == 1)
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(449) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(449) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(488) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(488) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(738069) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(738069) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(488) + lcSubbrachcode + ResourceStringTable.ReadString(174760) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(488) + lcSubbranchcode + ResourceStringTable.ReadString(174760) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(578) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(578) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(621) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(621) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
                                     else
                                     {
-                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(672) + lcSubbrachcode + ResourceStringTable.ReadString(386);
+                                        lcBranchcondition = lcBranchcondition + ResourceStringTable.ReadString(672) + lcSubbranchcode + ResourceStringTable.ReadString(386);
                                     }
 
                                     if (lnCtr + 1 <= loVelmera.gaSubbranchcode.Length - 1)
@@ -224,17 +224,17 @@ namespace Shortage // Set the namespace
             }
             catch (Exception exc)
             {
-                string lcWorkobject = string.Empty;
+                string lcLinenumber = string.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(exc.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
-                        lcWorkobject = Convert.ToString(exc.StackTrace.Substring((exc.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6)));
+                        lcLinenumber = exc.StackTrace.Substring((exc.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
                     }
                 }
 
 
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exc.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcWorkobject ;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + exc.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + System.Reflection.MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber ;
 
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, exc.StackTrace, loVelmera.gcErrormessage, "", ResourceStringTable.ReadString(13298), sqlStmt);
                 if (loVelmera.gcConn.State == ConnectionState.Open) { loVelmera.gcConn.Close(); }
