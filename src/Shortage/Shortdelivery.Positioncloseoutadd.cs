@@ -117,8 +117,8 @@ List<string> closeoutbaleno = new List<string>();
 List<string> persoccunfregister = new List<string>();
 List<string> closeoutbaleorderno = new List<string>();
 
-double lcncountno = 50000;
-double lcncountbalesetno = 50000;
+double lnCountno = 50000;
+double lnCountbalesetno = 50000;
 for (int lnCount=0;lnCount <= datatable_closeout.Rows.Count-1;lnCount++) {
 DataTable datatable_position = new DataTable();
 lcSqlcommand = ResourceStringTable.ReadString(1947097);
@@ -173,13 +173,13 @@ closeoutxmlrowno.Add(Convert.ToInt32(datatable_closeout.Rows[lnCount][ResourceSt
 closeoutxmlgridrowno.Add(Convert.ToInt32(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(1948000)]));
 
 
-persoccuntno.Add(Convert.ToString(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])+(lcncountno+Convert.ToDouble(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])).ToString()); 
-persoccunfregister.Add(Convert.ToString(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])+(lcncountbalesetno+Convert.ToDouble(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])).ToString()); 
+persoccuntno.Add(Convert.ToString(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])+(lnCountno+Convert.ToDouble(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])).ToString()); 
+persoccunfregister.Add(Convert.ToString(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])+(lnCountbalesetno+Convert.ToDouble(datatable_closeout.Rows[lnCount][ResourceStringTable.ReadString(169611)])).ToString()); 
 closeoutbaleno.Add(ResourceStringTable.ReadString(1948029));
 closeoutbaleorderno.Add(ResourceStringTable.ReadString(1948029));
 
-lcncountno += 1;
-lcncountbalesetno += 1;
+lnCountno += 1;
+lnCountbalesetno += 1;
 }
 
 lcoOracletransaction = loVelmera.gcConn.BeginTransaction();
@@ -263,7 +263,7 @@ lcoOraclecommand.Parameters.Add(lcp_idclusterflag);
 lcoOraclecommand.Parameters.Add(lcp_slipno);
 lcoOraclecommand.Parameters.Add(lcp_rowno);
 
-int lnRowInserted = lcoOraclecommand.ExecuteNonQuery();
+lcoOraclecommand.ExecuteNonQuery();
 
 lcSqlcommand = string.Empty;
 lcSqlcommand = ResourceStringTable.ReadString(1948456);
@@ -323,7 +323,7 @@ lcoOraclecommand.Parameters.Add(lcp_idclusterflag);
 lcoOraclecommand.Parameters.Add(lcp_slipno);
 lcoOraclecommand.Parameters.Add(lcp_rowno);
 
- lnRowInserted = lcoOraclecommand.ExecuteNonQuery();
+lcoOraclecommand.ExecuteNonQuery();
 
 lcSqlcommand = string.Empty;
 lcSqlcommand = ResourceStringTable.ReadString(1949521);
@@ -359,7 +359,7 @@ lcoOraclecommand.Parameters.Add(lcp_baleno);
 lcoOraclecommand.Parameters.Add(lcp_baleorderno);
 lcoOraclecommand.Parameters.Add(lcp_accountnumber);
 
-lnRowInserted = lcoOraclecommand.ExecuteNonQuery();
+lcoOraclecommand.ExecuteNonQuery();
 if (lcoOracletransaction != null)
 {
 lcoOracletransaction.Commit();
@@ -371,7 +371,7 @@ catch (System.Exception err) {
 string lserror_lineno= string.Empty;
 if (Regex.IsMatch(err.StackTrace, ResourceStringTable.ReadString(16693)) == true) {
 if (Regex.Match(err.StackTrace,ResourceStringTable.ReadString(16693)).Index > 0) {
-lserror_lineno = Convert.ToString(err.StackTrace.Substring(err.StackTrace.IndexOf(ResourceStringTable.ReadString(16704),0)+6));
+lserror_lineno = err.StackTrace.Substring(err.StackTrace.IndexOf(ResourceStringTable.ReadString(16704),0)+6);
 }
 }
 loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + err.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lserror_lineno;
