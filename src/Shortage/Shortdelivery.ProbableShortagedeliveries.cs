@@ -390,15 +390,15 @@ namespace Shortage
            }
            catch (Exception objerr)
            {
-               string loglocation = string.Empty;
+               string lcLocation = string.Empty;
                if (System.Text.RegularExpressions.Regex.IsMatch(objerr.StackTrace, @"\((.+)\)"))
                {
                    if (System.Text.RegularExpressions.Regex.Match(objerr.StackTrace, @"\((.+)\)").Index > 0)
                    {
-                       loglocation = System.Convert.ToString(objerr.StackTrace.Substring(objerr.StackTrace.IndexOf("at", 0) + 6));
+                       lcLocation = objerr.StackTrace.Substring(objerr.StackTrace.IndexOf("at", 0) + 6);
                    }
                }
-               loVelmera.gcErrormessage = "Error: " + objerr.Message + System.Environment.NewLine + "in Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at " + loglocation;
+               loVelmera.gcErrormessage = "Error: " + objerr.Message + System.Environment.NewLine + "in Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at " + lcLocation;
                loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, objerr.StackTrace, loVelmera.gcErrormessage, "", ResourceStringTable.ReadString(13298), lcSqlstrg);
                if (loVelmera.gcConn.State == System.Data.ConnectionState.Open) { loVelmera.gcConn.Close(); }
                ldtPSDDt = null;
