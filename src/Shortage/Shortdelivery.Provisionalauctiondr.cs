@@ -32,12 +32,11 @@ namespace Shortage
 
         public DataTable Provisionalauctiondr(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, int tnDratleastavg, string tcInternalsettlementfilter, string tcCashsettlementfilter, Velmera.branomex loVelmera, AldeRia.branomex loAldeRia, double tnMarkuppercentage, DateTime tdTransactiondate, int tnApplystdrate, int tnInternalshortage)
         {
-            DataTable loprovisionalauctiondr;
             string lcSql = null;
             string lcBranchnew, lcSubbranchnew, lcSubbranchcodenew;
             int lncond = 0;
             DataTable loDatatable;
-            string lcErrormsg;
+            string lcLinenumber;
             try
             {
                 if (loVelmera.gcConn.State != System.Data.ConnectionState.Open)
@@ -239,21 +238,19 @@ namespace Shortage
                 {
                     loVelmera.gcConn.Close();
                 }
-                loprovisionalauctiondr = loDatatable.DefaultView.ToTable();
-
-                return loprovisionalauctiondr;
+                return loDatatable.DefaultView.ToTable();
             }
             catch (Exception loerr)
             {
-                lcErrormsg = string.Empty;
+                lcLinenumber = string.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loerr.StackTrace, "line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loerr.StackTrace, "line").Index > 0)
                     {
-                        lcErrormsg = System.Convert.ToString(loerr.StackTrace.Substring(loerr.StackTrace.IndexOf("line", 0) + 6));
+                        lcLinenumber = loerr.StackTrace.Substring(loerr.StackTrace.IndexOf("line", 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = "Error Desc :" + loerr.Message + System.Environment.NewLine + "Function Name :" + System.Reflection.MethodBase.GetCurrentMethod().Name + " line :" + lcErrormsg;
+                loVelmera.gcErrormessage = "Error Desc :" + loerr.Message + System.Environment.NewLine + "Function Name :" + System.Reflection.MethodBase.GetCurrentMethod().Name + " line :" + lcLinenumber;
 
 
 
