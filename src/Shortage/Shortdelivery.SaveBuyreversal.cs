@@ -21,9 +21,8 @@ namespace Shortage
             #region Variable declaration
             OracleTransaction loOratransaction = null;
             OracleCommand loOracommand = loVelmera.gcConn.CreateCommand();
-            DataTable dsBuyimport = new DataTable();
+            DataTable loBuyimport = new DataTable();
             string lcSqlcommand = string.Empty;
-            string lcErrormsg = string.Empty;
             #endregion
 
             try
@@ -57,7 +56,7 @@ namespace Shortage
                     return null;
                 }
 
-                dsBuyimport.ReadXml(tcXmlFilename);
+                loBuyimport.ReadXml(tcXmlFilename);
                 DataTable dtCustvend = new DataTable();
                 if (!string.IsNullOrEmpty(tcBuyincode))
                 {
@@ -117,19 +116,19 @@ namespace Shortage
                 OracleParameter loOrabookcode = new OracleParameter("bookcode", OracleDbType.Varchar2);
                 DataTable dtInvamt = new DataTable();
 
-                for (int i = 0; i < dsBuyimport.Rows.Count; i++)
+                for (int i = 0; i < loBuyimport.Rows.Count; i++)
                 {
-                    igst.Add(!string.IsNullOrEmpty(Convert.ToString(dsBuyimport.Rows[i]["igst"])) ? Convert.ToString(dsBuyimport.Rows[i]["igst"]) : "");
-                    cgst.Add(!string.IsNullOrEmpty(Convert.ToString(dsBuyimport.Rows[i]["cgst"])) ? Convert.ToString(dsBuyimport.Rows[i]["cgst"]) : "");
-                    cess.Add(!string.IsNullOrEmpty(Convert.ToString(dsBuyimport.Rows[i]["CESS"])) ? Convert.ToString(dsBuyimport.Rows[i]["CESS"]) : "");
-                    sgst.Add(Convert.ToString(dsBuyimport.Rows[i]["userid"]));
+                    igst.Add(!string.IsNullOrEmpty(Convert.ToString(loBuyimport.Rows[i]["igst"])) ? Convert.ToString(loBuyimport.Rows[i]["igst"]) : "");
+                    cgst.Add(!string.IsNullOrEmpty(Convert.ToString(loBuyimport.Rows[i]["cgst"])) ? Convert.ToString(loBuyimport.Rows[i]["cgst"]) : "");
+                    cess.Add(!string.IsNullOrEmpty(Convert.ToString(loBuyimport.Rows[i]["CESS"])) ? Convert.ToString(loBuyimport.Rows[i]["CESS"]) : "");
+                    sgst.Add(Convert.ToString(loBuyimport.Rows[i]["userid"]));
 
-                    users.Add(Convert.ToString(dsBuyimport.Rows[i]["bbillcode"]));
-                    oldserial.Add(Convert.ToInt32(dsBuyimport.Rows[i]["bbillno"]));
-                    BuyBookCode.Add(Convert.ToString(dsBuyimport.Rows[i]["custcode"]));
+                    users.Add(Convert.ToString(loBuyimport.Rows[i]["bbillcode"]));
+                    oldserial.Add(Convert.ToInt32(loBuyimport.Rows[i]["bbillno"]));
+                    BuyBookCode.Add(Convert.ToString(loBuyimport.Rows[i]["custcode"]));
                     DataTable dtserial1 = new DataTable();
-                    dtserial1 = loAldeRia.getSettlementmaster(1, 5, Convert.ToString(dsBuyimport.Rows[i]["bbillcode"]),
-                        tcBuyBooktypecode, Convert.ToInt32(dsBuyimport.Rows[i]["bbillno"]), DateTime.Now, loVelmera);
+                    dtserial1 = loAldeRia.getSettlementmaster(1, 5, Convert.ToString(loBuyimport.Rows[i]["bbillcode"]),
+                        tcBuyBooktypecode, Convert.ToInt32(loBuyimport.Rows[i]["bbillno"]), DateTime.Now, loVelmera);
                     if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
                         if (loVelmera.gcConn.State == ConnectionState.Open)
@@ -138,8 +137,8 @@ namespace Shortage
                     }
                     if (Convert.ToDateTime(dtserial1.Rows[0]["fydatefr"]) > tdReversalDate || Convert.ToDateTime(dtserial1.Rows[0]["fydateto"]) < tdReversalDate)
                     {
-                        loVelmera.gcErrormessage = "Buy Number " + Convert.ToString(dsBuyimport.Rows[i]["bbillcode"]) +
-                            "-" + Convert.ToInt32(dsBuyimport.Rows[i]["bbillno"]) + " Booktype Code : " +
+                        loVelmera.gcErrormessage = "Buy Number " + Convert.ToString(loBuyimport.Rows[i]["bbillcode"]) +
+                            "-" + Convert.ToInt32(loBuyimport.Rows[i]["bbillno"]) + " Booktype Code : " +
                             Convert.ToString(tcBuyBooktypecode) + " Financila From Date : " +
                             Convert.ToString(dtserial1.Rows[0]["fydatefr"])
                             + " And Reverse date is not in finacial year date : " + tdReversalDate.ToString(loVelmera.gcDatepattern);
@@ -155,13 +154,13 @@ namespace Shortage
                     }
                     else
                     {
-                        userid.Add(Convert.ToString(dsBuyimport.Rows[i]["userid"]));
-                        IncodeList.Add(Convert.ToString(dsBuyimport.Rows[i]["invserial"]));
+                        userid.Add(Convert.ToString(loBuyimport.Rows[i]["userid"]));
+                        IncodeList.Add(Convert.ToString(loBuyimport.Rows[i]["invserial"]));
                     }
-                    billamount.Add(Convert.ToDouble(dsBuyimport.Rows[i]["billamount"]));
-                    nethcfcsamt.Add(Convert.ToDouble(dsBuyimport.Rows[i]["rateperunit"]));
-                    rateperunit.Add(Convert.ToDouble(dsBuyimport.Rows[i]["rateperunit"]));
-                    inserialList.Add(Convert.ToInt32(dsBuyimport.Rows[i]["invserial"]));
+                    billamount.Add(Convert.ToDouble(loBuyimport.Rows[i]["billamount"]));
+                    nethcfcsamt.Add(Convert.ToDouble(loBuyimport.Rows[i]["rateperunit"]));
+                    rateperunit.Add(Convert.ToDouble(loBuyimport.Rows[i]["rateperunit"]));
+                    inserialList.Add(Convert.ToInt32(loBuyimport.Rows[i]["invserial"]));
 
                     dtInvamt = new DataTable();
                     lcSqlcommand = " SELECT " + loVelmera.gcCompanyprefix + "_LOG1010_ID_SEQ.NEXTVAL newserial, " + loVelmera.gcCompanyprefix + "_LOG1010_ID_SEQ.NEXTVAL newserial1 FROM dual ";
@@ -169,16 +168,16 @@ namespace Shortage
                     loVelmera.moDataadapter.Fill(dtInvamt);
                     newserial.Add(Convert.ToInt64(dtInvamt.Rows[0]["newserial"]));
                     newserial1.Add(Convert.ToInt64(dtInvamt.Rows[0]["newserial1"]));
-                    users.Add(Convert.ToString(dsBuyimport.Rows[i]["bbillcode"]));
-                    oldserial.Add(Convert.ToInt32(dsBuyimport.Rows[i]["bbillno"]));
-                    BuyBookCode.Add(Convert.ToString(dsBuyimport.Rows[i]["custcode"]));
+                    users.Add(Convert.ToString(loBuyimport.Rows[i]["bbillcode"]));
+                    oldserial.Add(Convert.ToInt32(loBuyimport.Rows[i]["bbillno"]));
+                    BuyBookCode.Add(Convert.ToString(loBuyimport.Rows[i]["custcode"]));
                     status.Add("M");
-                    userid.Add(Convert.ToString(dsBuyimport.Rows[i]["custcode"]));
-                    IncodeList.Add(Convert.ToString(dsBuyimport.Rows[i]["incode"]));
-                    billamount.Add(Convert.ToDouble(dsBuyimport.Rows[i]["billamount"]));
-                    nethcfcsamt.Add(Convert.ToDouble(dsBuyimport.Rows[i]["rateperunit"]));
-                    rateperunit.Add(Convert.ToDouble(dsBuyimport.Rows[i]["rateperunit"]));
-                    inserialList.Add(Convert.ToInt32(dsBuyimport.Rows[i]["invserial"]));
+                    userid.Add(Convert.ToString(loBuyimport.Rows[i]["custcode"]));
+                    IncodeList.Add(Convert.ToString(loBuyimport.Rows[i]["incode"]));
+                    billamount.Add(Convert.ToDouble(loBuyimport.Rows[i]["billamount"]));
+                    nethcfcsamt.Add(Convert.ToDouble(loBuyimport.Rows[i]["rateperunit"]));
+                    rateperunit.Add(Convert.ToDouble(loBuyimport.Rows[i]["rateperunit"]));
+                    inserialList.Add(Convert.ToInt32(loBuyimport.Rows[i]["invserial"]));
                     newserial.Add(Convert.ToInt64(dtInvamt.Rows[0]["newserial"]));
                     oldserial1.Add(Convert.ToInt64(dtInvamt.Rows[0]["newserial"]));
 
@@ -349,8 +348,7 @@ namespace Shortage
                 }
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
-                lcErrormsg = "Success";
-                return lcErrormsg;
+                return "Success";
                 #endregion
             }
             catch (Exception ex)
