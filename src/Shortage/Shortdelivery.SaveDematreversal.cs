@@ -17,7 +17,6 @@ namespace Shortage
             string laSqlstring = string.Empty;
             try
             {
-                string lcReturn = string.Empty;
                 if (loVelmera.gcConn.State != ConnectionState.Open)
                 {
                     loVelmera.gcErrormessage = Properties.ReCaptions.getResourceString(loVelmera.GscreenCaptions,1);
@@ -113,8 +112,8 @@ namespace Shortage
                 OracleParameter clientcenter = new OracleParameter("clientcenter", OracleDbType.Char);
                 OracleParameter tran_reference = new OracleParameter("tran_reference", OracleDbType.Char);
                 OracleParameter type = new OracleParameter("type", OracleDbType.Char);
-                DataTable datatable1 = new DataTable();
-                DataTable datatable2 = new DataTable();
+                DataTable loBookdata = new DataTable();
+                DataTable loSlipdata = new DataTable();
                 string[] RevArray=tcRevExchange.Split(',');
                 string[] ReverseBookArray=tcReverseBooktype.Split(',');
                 string[] RevsettArray=tnRevSettlement.Split(',');
@@ -134,8 +133,8 @@ namespace Shortage
                         }
                         if (id < 0)
                             continue;
-                        lcdematexc.Add(Convert.ToString(RevArray[id]));
-                        lcReverseBooktype.Add(Convert.ToString(ReverseBookArray[id]));
+                        lcdematexc.Add(RevArray[id]);
+                        lcReverseBooktype.Add(ReverseBookArray[id]);
                         lnBooktype.Add((Int64)Convert.ToInt32(RevsettArray[id]));
                         lcacccode.Add(Convert.ToString(mdt.Rows[i]["accode"]));
                         lccounter_engcode.Add(Convert.ToString(mdt.Rows[i]["Accountcenter"]));
@@ -151,15 +150,15 @@ namespace Shortage
                         lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                         lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                         lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
-                        datatable1 = new DataTable();
+                        loBookdata = new DataTable();
                         laSqlstring = "select maxbooknum,lastbooknum from books";
                         loVelmera.moDataadapter = new OracleDataAdapter(laSqlstring, loVelmera.gcConn);
-                        loVelmera.moDataadapter.Fill(datatable1);
-                        lnBookkey.Add(Convert.ToInt64(datatable1.Rows[0]["MAXBOOKNUM"]));
-                        lnNewbookkey.Add(Convert.ToInt64(datatable1.Rows[0]["MAXBOOKNUM"]));
-                        lnSlipnum.Add(Convert.ToInt64(datatable1.Rows[0]["lastbooknum"]));
-                        lcdematexc.Add(Convert.ToString(RevArray[id]));
-                        lcReverseBooktype.Add(Convert.ToString(ReverseBookArray[id]));
+                        loVelmera.moDataadapter.Fill(loBookdata);
+                        lnBookkey.Add(Convert.ToInt64(loBookdata.Rows[0]["MAXBOOKNUM"]));
+                        lnNewbookkey.Add(Convert.ToInt64(loBookdata.Rows[0]["MAXBOOKNUM"]));
+                        lnSlipnum.Add(Convert.ToInt64(loBookdata.Rows[0]["lastbooknum"]));
+                        lcdematexc.Add(RevArray[id]);
+                        lcReverseBooktype.Add(ReverseBookArray[id]);
                         lnBooktype.Add((long)Convert.ToInt32(RevsettArray[id]));
                         lcacccode.Add(Convert.ToString(mdt.Rows[i]["accode"]));
                         lccounter_engcode.Add(Convert.ToString(mdt.Rows[i]["Accountcenter"]));
@@ -175,17 +174,17 @@ namespace Shortage
                         lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                         lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                         lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
-                        datatable2 = new DataTable();
+                        loSlipdata = new DataTable();
                         laSqlstring = "select maxbooknum,lastbooknum from books";
                         loVelmera.moDataadapter = new OracleDataAdapter(laSqlstring, loVelmera.gcConn);
-                        loVelmera.moDataadapter.Fill(datatable2);
-                        lnBookkey.Add(Convert.ToInt64(datatable1.Rows[0]["MAXBOOKNUM"]));
-                        lnNewbookkey.Add(Convert.ToInt64(datatable1.Rows[0]["MAXBOOKNUM"]));
-                        lnSlipnum.Add(Convert.ToInt64(datatable2.Rows[0]["lastbooknum"]));
+                        loVelmera.moDataadapter.Fill(loSlipdata);
+                        lnBookkey.Add(Convert.ToInt64(loBookdata.Rows[0]["MAXBOOKNUM"]));
+                        lnNewbookkey.Add(Convert.ToInt64(loBookdata.Rows[0]["MAXBOOKNUM"]));
+                        lnSlipnum.Add(Convert.ToInt64(loSlipdata.Rows[0]["lastbooknum"]));
                         if (Convert.ToString(mdt.Rows[i]["settlement_Type"]).Trim() == "N")
                         {
-                            lcdematexc.Add(Convert.ToString(RevArray[id]));
-                            lcReverseBooktype.Add(Convert.ToString(ReverseBookArray[id]));
+                            lcdematexc.Add(RevArray[id]);
+                            lcReverseBooktype.Add(ReverseBookArray[id]);
                             lnBooktype.Add((long)Convert.ToInt32(RevsettArray[id]));
                             lcacccode.Add(Convert.ToString(mdt.Rows[i]["accode"]));
                             lccounter_engcode.Add(Convert.ToString(mdt.Rows[i]["Accountcenter"]));
@@ -201,15 +200,15 @@ namespace Shortage
                             lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                             lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                             lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
-                            datatable1 = new DataTable();
+                            loBookdata = new DataTable();
                             laSqlstring = "select maxbooknum,lastbooknum from books";
                             loVelmera.moDataadapter = new OracleDataAdapter(laSqlstring, loVelmera.gcConn);
-                            loVelmera.moDataadapter.Fill(datatable1);
-                            lnBookkey.Add(Convert.ToInt64(datatable1.Rows[0]["MAXBOOKNUM"]));
+                            loVelmera.moDataadapter.Fill(loBookdata);
+                            lnBookkey.Add(Convert.ToInt64(loBookdata.Rows[0]["MAXBOOKNUM"]));
                             lnNewbookkey.Add(0);
-                            lnSlipnum.Add(Convert.ToInt64(datatable1.Rows[0]["lastbooknum"]));
-                            lcdematexc.Add(Convert.ToString(RevArray[id]));
-                            lcReverseBooktype.Add(Convert.ToString(ReverseBookArray[id]));
+                            lnSlipnum.Add(Convert.ToInt64(loBookdata.Rows[0]["lastbooknum"]));
+                            lcdematexc.Add(RevArray[id]);
+                            lcReverseBooktype.Add(ReverseBookArray[id]);
                             lnBooktype.Add((long)Convert.ToInt32(RevsettArray[id]));
                             lcacccode.Add(Convert.ToString(mdt.Rows[i]["accode"]));
                             lccounter_engcode.Add(Convert.ToString(mdt.Rows[i]["Accountcenter"]));
@@ -225,13 +224,13 @@ namespace Shortage
                             lctypeenglish.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                             lctransdate.Add(Convert.ToString(mdt.Rows[i]["dpid"]).StartsWith("IN", StringComparison.Ordinal) ? "1" : "0");
                             lnnotesbookflag.Add((int)Convert.ToInt16(mdt.Rows[i]["booktype"]));
-                            datatable2 = new DataTable();
+                            loSlipdata = new DataTable();
                             laSqlstring = "select maxbooknum,lastbooknum from books";
                             loVelmera.moDataadapter = new OracleDataAdapter(laSqlstring, loVelmera.gcConn);
-                            loVelmera.moDataadapter.Fill(datatable2);
-                            lnBookkey.Add(Convert.ToInt64(datatable1.Rows[0]["MAXBOOKNUM"]));
+                            loVelmera.moDataadapter.Fill(loSlipdata);
+                            lnBookkey.Add(Convert.ToInt64(loBookdata.Rows[0]["MAXBOOKNUM"]));
                             lnNewbookkey.Add(0);
-                            lnSlipnum.Add(Convert.ToInt64(datatable2.Rows[0]["lastbooknum"]));
+                            lnSlipnum.Add(Convert.ToInt64(loSlipdata.Rows[0]["lastbooknum"]));
                         }
                     }
                 }
@@ -299,8 +298,7 @@ namespace Shortage
                 }
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
-                lcReturn = Properties.ReCaptions.getResourceString(loVelmera.GscreenCaptions, 1968092);
-                return lcReturn;
+                return Properties.ReCaptions.getResourceString(loVelmera.GscreenCaptions, 1968092);
             }
             catch (Exception e)
             {
