@@ -18,14 +18,12 @@ namespace Shortage
             DataTable dt = new DataTable();
             string lcSql = String.Empty;
             string lcStockExchangeCode = string.Empty;
-            DataTable idt = new DataTable();
+            DataTable loInvsys = new DataTable();
             DateTime ldTrandate = tdReversalDate;
             OracleParameter otransactioMaxdate;
-            string p1;
+            string lcStockexchangecolumn;
             try
             {
-                string savevoucher = String.Empty;
-                DataTable daindentmas = new DataTable();
                 if (loVelmera.gcConn.State != ConnectionState.Open)
                 {
                     loVelmera.gcErrormessage = ResourceStringTable.ReadString(1);
@@ -63,13 +61,12 @@ namespace Shortage
                     return null;
                 }
 
-                System.Data.XmlReadMode xrmMode;
                 XmlReaderSettings xmlSettings = new XmlReaderSettings();
                 xmlSettings.DtdProcessing = DtdProcessing.Prohibit;
                 xmlSettings.XmlResolver = null;
                 using (XmlReader xmlReader = XmlReader.Create(tcXmlFilename, xmlSettings))
                 {
-                    xrmMode = dt.ReadXml(xmlReader);
+                    dt.ReadXml(xmlReader);
                 }
                 List<long> p1access = new List<long>();
                 List<long> p2access = new List<long>();
@@ -97,12 +94,12 @@ namespace Shortage
                     {
                         lcStockExchangeCode = "";
                     }
-                    idt = new DataTable();
+                    loInvsys = new DataTable();
                     lcSql = "Select p1,p2 from Invsys where cfieldname='SM'";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                    loVelmera.moDataadapter.Fill(idt);
-                    p1access.Add(Convert.ToInt64(idt.Rows[0]["p1"]));
-                    p2access.Add(Convert.ToInt64(idt.Rows[0]["p2"]));
+                    loVelmera.moDataadapter.Fill(loInvsys);
+                    p1access.Add(Convert.ToInt64(loInvsys.Rows[0]["p1"]));
+                    p2access.Add(Convert.ToInt64(loInvsys.Rows[0]["p2"]));
                     cbookCode.Add(Convert.ToString(dt.Rows[l]["CBOOKCODE"]));
                     cbooktypearray.Add(Convert.ToString(tcReversalbooktype));
                     lsvouchernoarray.Add(Convert.ToString(dt.Rows[l]["LSVOUCHERNO"]));
@@ -138,19 +135,19 @@ namespace Shortage
 
                 if (cbookCode.Count > 0)
                 {
-                    p1 = String.Empty;
+                    lcStockexchangecolumn = String.Empty;
                     oTrans = loVelmera.gcConn.BeginTransaction();
                     oCmd.Transaction = oTrans;
 
                     if (tnRevStockexchange == 1)
                     {
-                        p1 = "1" + " AS NSTOCKEXCHANGE ";
+                        lcStockexchangecolumn = "1" + " AS NSTOCKEXCHANGE ";
                     }
                     else
                     {
-                        p1 = "0" + " AS NSTOCKEXCHANGE ";
+                        lcStockexchangecolumn = "0" + " AS NSTOCKEXCHANGE ";
                     }
-                    lcSql = ResourceStringTable.ReadString(2035044) + p1;
+                    lcSql = ResourceStringTable.ReadString(2035044) + lcStockexchangecolumn;
                     lcSql = lcSql + ResourceStringTable.ReadString(2035071);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035219);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035361);
@@ -287,12 +284,12 @@ namespace Shortage
                     {
                         lcStockExchangeCode = "";
                     }
-                    idt = new DataTable();
+                    loInvsys = new DataTable();
                     lcSql = "Select p1,p2 from Invsys where cfieldname='SM'";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
-                    loVelmera.moDataadapter.Fill(idt);
-                    p1access.Add(Convert.ToInt64(idt.Rows[0]["p1"]));
-                    p2access.Add(Convert.ToInt64(idt.Rows[0]["p2"]));
+                    loVelmera.moDataadapter.Fill(loInvsys);
+                    p1access.Add(Convert.ToInt64(loInvsys.Rows[0]["p1"]));
+                    p2access.Add(Convert.ToInt64(loInvsys.Rows[0]["p2"]));
                     cbookCode.Add(Convert.ToString(dt.Rows[l]["CBOOKCODE"]));
                     cbooktypearray.Add(savevoucher1);
                     lsvouchernoarray.Add(Convert.ToString(dt.Rows[l]["LSVOUCHERNO"]));
@@ -310,17 +307,17 @@ namespace Shortage
                 }
                 if (cbookCode.Count > 0)
                 {
-                    p1 = String.Empty;
+                    lcStockexchangecolumn = String.Empty;
                     if (tnRevStockexchange == 1)
                     {
-                        p1 = "1" + " AS NSTOCKEXCHANGE ";
+                        lcStockexchangecolumn = "1" + " AS NSTOCKEXCHANGE ";
                     }
                     else
                     {
-                        p1 = "0" + " AS NSTOCKEXCHANGE ";
+                        lcStockexchangecolumn = "0" + " AS NSTOCKEXCHANGE ";
                     }
 
-                    lcSql = ResourceStringTable.ReadString(2035044) + p1;
+                    lcSql = ResourceStringTable.ReadString(2035044) + lcStockexchangecolumn;
                     lcSql = lcSql + ResourceStringTable.ReadString(2035071);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035219);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035361);
@@ -431,18 +428,17 @@ namespace Shortage
                 {
                     loVelmera.gcConn.Close();
                 }
-                savevoucher = ResourceStringTable.ReadString(1968092);
-                return savevoucher;
+                return ResourceStringTable.ReadString(1968092);
             }
             catch (Exception ex)
             {
-                int RowID = 0;
+                int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "<ShortageRetailData.DataSet1.workretail_Row.cs:line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "<ShortageRetailData.DataSet1.workretail_Row.cs:line").Index > 0)
-                        RowID = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), "\\d+").Value);
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6), "\\d+").Value);
                 }
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + System.Environment.NewLine + "\n\nAt " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at Line " + RowID + "";
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + ex.Message + System.Environment.NewLine + "\n\nAt " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at Line " + lnLinenumber + "";
                 if (oTrans != null)
                 {
                     oTrans.Rollback();
