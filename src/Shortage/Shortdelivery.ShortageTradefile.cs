@@ -16,7 +16,7 @@ namespace Shortage
             
             tblImportfile = null;
             String lcsqlcmd = null, lcBranchcode, lcSubbranch, lcPath, lcFile;
-            StreamWriter sw = null;
+            StreamWriter loWriter = null;
             int lnI;
             DataTable tblConndetails, dtaOutput;
             int lnDown;
@@ -24,9 +24,9 @@ namespace Shortage
             int lnRow;
             
 
-            DataRow dr;
+            DataRow loRow;
             double lnQty;
-            String lcErrmsg;
+            String lcLinenumber;
 
             List<OracleParameter> loParameters = new List<OracleParameter>();
             Func<object, string> AddParameter = loValue =>
@@ -176,11 +176,11 @@ namespace Shortage
                     lcPath = tcFilepath.Trim();
                 }
 
-                if (!System.IO.Directory.Exists(lcPath.ToString()))
+                if (!System.IO.Directory.Exists(lcPath))
                 {
                     try
                     {
-                        System.IO.DirectoryInfo LcResult = System.IO.Directory.CreateDirectory(lcPath);
+                        System.IO.Directory.CreateDirectory(lcPath);
 
                     }
                     catch (Exception exc_sub)
@@ -277,18 +277,18 @@ namespace Shortage
                     {
                         if (lcGeneratefile != Convert.ToString(dtaOutput.Rows[lnRow]["CODENO"]))
                         {
-                            if (sw != null)
+                            if (loWriter != null)
                             {
-                                sw.Close();
+                                loWriter.Close();
                             }
 
                             lcFile = lcPath + "//" + Convert.ToString(dtaOutput.Rows[lnRow]["CODENO"]).Trim() + Convert.ToString(dtaOutput.Rows[lnRow]["FIRMNO"]).Trim() + Convert.ToInt64(dtaOutput.Rows[lnRow]["COMPANY_ID"]).ToString().Trim() + "_" + loVelmera.gcUserid.Trim() + (Convert.ToString(dtaOutput.Rows[lnRow]["LOANTYPE"]).Trim() == "D" ? ".txt" : ".csv");
-                            sw = new StreamWriter(lcFile);
+                            loWriter = new StreamWriter(lcFile);
                             lcGeneratefile = Convert.ToString(dtaOutput.Rows[lnRow]["CODENO"]);
                             lnDown = 1;
-                            dr = tblConndetails.NewRow();
-                            dr["PATHNAME"] = lcFile;
-                            tblConndetails.Rows.Add(dr);
+                            loRow = tblConndetails.NewRow();
+                            loRow["PATHNAME"] = lcFile;
+                            tblConndetails.Rows.Add(loRow);
                         }
 
                         switch (Convert.ToString(dtaOutput.Rows[lnRow]["LOANTYPE"]).Trim())
@@ -297,7 +297,7 @@ namespace Shortage
 
                               
                                     lnQty = Convert.ToDouble(dtaOutput.Rows[lnRow]["CLOSINGWT"])* 10000;
-                                    sw.WriteLine(Convert.ToString(dtaOutput.Rows[lnRow]["CASENO"]).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["COMPANYREFNO"]).Trim() + "," + tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().Trim() + "," + lnQty.ToString().Trim() + "," + Convert.ToString(Math.Abs(Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]))).Trim() + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + Convert.ToString(dtaOutput.Rows[lnRow]["PLEDGED_POUCH"]).Trim() + "," + (Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]) > 0 ? "Y" : "N") + "," + tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["REGISTERFLAGACT"]));
+                                    loWriter.WriteLine(Convert.ToString(dtaOutput.Rows[lnRow]["CASENO"]).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["COMPANYREFNO"]).Trim() + "," + tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().Trim() + "," + lnQty.ToString().Trim() + "," + Convert.ToString(Math.Abs(Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]))).Trim() + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + Convert.ToString(dtaOutput.Rows[lnRow]["PLEDGED_POUCH"]).Trim() + "," + (Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]) > 0 ? "Y" : "N") + "," + tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["REGISTERFLAGACT"]));
                                     lnDown++;
                                
                                 break;
@@ -305,7 +305,7 @@ namespace Shortage
                                 
                
                                
-                                sw.WriteLine(tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().PadLeft(7, '0') + "," + Convert.ToString(dtaOutput.Rows[lnRow]["CASENO"]) + "," + Convert.ToString(dtaOutput.Rows[lnRow]["LOANIDWITHOUTSEG"]) + "," + Convert.ToString(dtaOutput.Rows[lnRow]["COMPANYREFNO"]) + "," + IsReverse + "," + (Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]) > 0 ? "REV" : "MAT") + "," + Convert.ToString(Math.Abs(Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]))).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["TORECCODE"]).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["PLEDGED_POUCH"]).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["TORECVALUE"]).Trim() + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + System.DateTime.Now.ToString("HH:mm:ss") + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + System.DateTime.Now.ToString("HH:mm:ss") + "," + tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().PadLeft(7, '0') + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + System.DateTime.Now.ToString("HH:mm:ss") + "," + Convert.ToString(dtaOutput.Rows[lnRow]["REGISTERFLAGACT"]));
+                                loWriter.WriteLine(tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().PadLeft(7, '0') + "," + Convert.ToString(dtaOutput.Rows[lnRow]["CASENO"]) + "," + Convert.ToString(dtaOutput.Rows[lnRow]["LOANIDWITHOUTSEG"]) + "," + Convert.ToString(dtaOutput.Rows[lnRow]["COMPANYREFNO"]) + "," + IsReverse + "," + (Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]) > 0 ? "REV" : "MAT") + "," + Convert.ToString(Math.Abs(Convert.ToDouble(dtaOutput.Rows[lnRow]["TOREVNO"]))).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["TORECCODE"]).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["PLEDGED_POUCH"]).Trim() + "," + Convert.ToString(dtaOutput.Rows[lnRow]["TORECVALUE"]).Trim() + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + System.DateTime.Now.ToString("HH:mm:ss") + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + System.DateTime.Now.ToString("HH:mm:ss") + "," + tdAuctiondate.ToString("dd/MM/yyyy,") + lnDown.ToString().PadLeft(7, '0') + "," + tdAuctiondate.ToString("dd/MM/yyyy") + "," + System.DateTime.Now.ToString("HH:mm:ss") + "," + Convert.ToString(dtaOutput.Rows[lnRow]["REGISTERFLAGACT"]));
                                 lnDown++;
                                 
                                 break;
@@ -313,9 +313,9 @@ namespace Shortage
                     }
                 }
 
-                if (sw != null)
+                if (loWriter != null)
                 {
-                    sw.Close();
+                    loWriter.Close();
                 }
 
                 tblImportfile = tblConndetails;
@@ -334,23 +334,23 @@ namespace Shortage
             catch (Exception exc)
             {
 
-                lcErrmsg = String.Empty;
+                lcLinenumber = String.Empty;
 
                 if (Regex.IsMatch(exc.StackTrace, @"(?<=\().+?(?=\))"))
                 {
                     if (Regex.Match(exc.StackTrace, @"(?<=\().+?(?=\))").Index > 0)
                     {
-                        lcErrmsg = Convert.ToString(exc.StackTrace.Substring(exc.StackTrace.IndexOf("line", 0) + 6));
+                        lcLinenumber = exc.StackTrace.Substring(exc.StackTrace.IndexOf("line", 0) + 6);
                     }
                 }
 
 
-                loVelmera.gcErrormessage = "Error No: " + exc.Message + "" + Environment.NewLine + "Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error In Line: " + lcErrmsg + "";
+                loVelmera.gcErrormessage = "Error No: " + exc.Message + "" + Environment.NewLine + "Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Error In Line: " + lcLinenumber + "";
                 loVelmera.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, exc.StackTrace, loVelmera.gcErrormessage, "",  "System", lcsqlcmd);
 
-                if (sw != null)
+                if (loWriter != null)
                 {
-                    sw.Close();
+                    loWriter.Close();
                 }
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                 {
