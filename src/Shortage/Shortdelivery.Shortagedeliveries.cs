@@ -58,8 +58,7 @@ namespace Shortage
 
                 if ((tnAngleselection != 31 && tnAngleselection != 32))
                 {
-                    DataTable tmpSettlementmaster = new DataTable();
-                    tmpSettlementmaster = loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, tnStartsettlement, DateTime.Now, loVelmera);
+                    loAldeRia.getSettlementmaster(tnDatasessionid, 5, tcExchangecode, tcBooktypecode, tnStartsettlement, DateTime.Now, loVelmera);
                     if (loVelmera.gcErrormessage.Substring(0, 2) != ResourceStringTable.ReadString(167779))
                     {
                         if (loVelmera.gcConn.State == System.Data.ConnectionState.Open) loVelmera.gcConn.Close();
@@ -1388,7 +1387,7 @@ namespace Shortage
                 {
                     string lcexisting = string.Empty;
                     string lcnewgroup = string.Empty;
-                    string lcsettlment = string.Empty;
+                    string lcSettlement = string.Empty;
                     int liRec = 0;
                     string lcnew = string.Empty;
                     int lnmerge = 0;
@@ -1400,7 +1399,7 @@ namespace Shortage
                             if (Convert.ToString(loRow[ResourceStringTable.ReadString(1810082)]) == ResourceStringTable.ReadString(169634))
                             {
                                 if (lcexisting != Convert.ToString(loRow[ResourceStringTable.ReadString(171164)]) || lcnewgroup != Convert.ToString(loRow[ResourceStringTable.ReadString(169592)])
-                                     || lcsettlment != Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]) || liRec != Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]))
+                                     || lcSettlement != Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]) || liRec != Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]))
                                 {
                                     if (lotmpCompanydetails.Rows.Count == 0 || string.IsNullOrWhiteSpace(Convert.ToString(lotmpCompanydetails.Rows[0][ResourceStringTable.ReadString(1563988)])))
                                     {
@@ -1414,11 +1413,11 @@ namespace Shortage
                                             lcnew = lcnew + ResourceStringTable.ReadString(1810110) + tcShortagecriteria.Trim() + lcLinebreak;
                                             lcexisting = Convert.ToString(loRow[ResourceStringTable.ReadString(171164)]);
                                         }
-                                        if (lcnewgroup != Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]) || lcsettlment != Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]) || liRec != Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]))
+                                        if (lcnewgroup != Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]) || lcSettlement != Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]) || liRec != Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]))
                                         {
                                             lcnew = lcnew + ResourceStringTable.ReadString(1810197) + Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]).Trim() + ResourceStringTable.ReadString(13298) + Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]).Trim() + ResourceStringTable.ReadString(13298) + Convert.ToString(Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)])) + lcLinebreak;
                                             lcnewgroup = Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]);
-                                            lcsettlment = Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]);
+                                            lcSettlement = Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]);
                                             liRec = Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]);
                                         }
                                     }
@@ -1435,7 +1434,7 @@ namespace Shortage
                                             lcnew = (lcnew.Replace(ResourceStringTable.ReadString(1564387), Convert.ToString(loRow[ResourceStringTable.ReadString(1564402)]).Trim()) + lcLinebreak).Replace(ResourceStringTable.ReadString(1564345), ResourceStringTable.ReadString(1564348));
                                             lcexisting = Convert.ToString(loRow[ResourceStringTable.ReadString(171164)]);
                                         }
-                                        if (lcnewgroup != Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]) || lcsettlment != Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]) || liRec != Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]))
+                                        if (lcnewgroup != Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]) || lcSettlement != Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]) || liRec != Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]))
                                         {
                                             if (lcnew.IndexOf(ResourceStringTable.ReadString(1564357)) >= 0)
                                             {
@@ -1448,7 +1447,7 @@ namespace Shortage
                                                 lcnew = lcnew + ResourceStringTable.ReadString(1810197) + Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]).Trim() + ResourceStringTable.ReadString(13298) + Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]).Trim() + ResourceStringTable.ReadString(13298) + Convert.ToString(Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)])) + lcLinebreak;
                                             }
                                             lcnewgroup = Convert.ToString(loRow[ResourceStringTable.ReadString(169592)]);
-                                            lcsettlment = Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]);
+                                            lcSettlement = Convert.ToString(loRow[ResourceStringTable.ReadString(171652)]);
                                             liRec = Convert.ToInt32(loRow[ResourceStringTable.ReadString(169611)]);
                                         }
                                     }
@@ -1499,8 +1498,8 @@ namespace Shortage
                     lotmpComp.DefaultView.Sort = ResourceStringTable.ReadString(1810385);
                     lotmpComp = lotmpComp.DefaultView.ToTable();
                 }
-                var lomethodname = new StackTrace();
-                if (lomethodname.GetFrame(1).GetMethod().Name.ToString().ToUpper().Trim() != ResourceStringTable.ReadString(1810494))
+                var loStacktrace = new StackTrace();
+                if (loStacktrace.GetFrame(1).GetMethod().Name.ToUpper().Trim() != ResourceStringTable.ReadString(1810494))
                 {
                     if (loVelmera.gcConn.State == System.Data.ConnectionState.Open) loVelmera.gcConn.Close();
                 }
@@ -1509,17 +1508,17 @@ namespace Shortage
 
             catch (Exception aerr)
             {
-                string lcStackValue;
-                lcStackValue = string.Empty;
+                string lcLinenumber;
+                lcLinenumber = string.Empty;
                 if (System.Text.RegularExpressions.Regex.IsMatch(aerr.StackTrace, ResourceStringTable.ReadString(16693)))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(aerr.StackTrace, ResourceStringTable.ReadString(16693)).Index > 0)
                     {
 
-                        lcStackValue = Convert.ToString(aerr.StackTrace.Substring(aerr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6));
+                        lcLinenumber = aerr.StackTrace.Substring(aerr.StackTrace.IndexOf(ResourceStringTable.ReadString(16704), 0) + 6);
                     }
                 }
-                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + aerr.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcStackValue;
+                loVelmera.gcErrormessage = ResourceStringTable.ReadString(16717) + aerr.Message + Environment.NewLine + ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name + ResourceStringTable.ReadString(629940) + lcLinenumber;
                 loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, aerr.StackTrace, loVelmera.gcErrormessage, "", ResourceStringTable.ReadString(13298), lcSqlstring);
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open) loVelmera.gcConn.Close();
                 return null;
