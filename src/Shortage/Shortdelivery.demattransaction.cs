@@ -25,26 +25,26 @@ namespace Shortage
             {
 
                 DataTable loDatatable = new DataTable();
-                string lcTmpclientcode = string.Empty;
-                string lcTmpscripcode = string.Empty;
+                string lcClientfilter = string.Empty;
+                string lcScripfilter = string.Empty;
 
                 if (tcClientfilter != string.Empty)
-                    lcTmpclientcode = " and dh.party_code in " + tcClientfilter.Replace(@"\'", "'") + " ";
+                    lcClientfilter = " and dh.party_code in " + tcClientfilter.Replace(@"\'", "'") + " ";
 
                 if (!string.IsNullOrEmpty(tcStartclientcode) && !string.IsNullOrEmpty(tcEndclientcode))
-                    lcTmpclientcode = lcTmpclientcode + " and dh.party_code between '" + tcStartclientcode.Replace("'", "''") + "' and '" + tcEndclientcode.Replace("'", "''") + "' ";
+                    lcClientfilter = lcClientfilter + " and dh.party_code between '" + tcStartclientcode.Replace("'", "''") + "' and '" + tcEndclientcode.Replace("'", "''") + "' ";
 
                 if (!string.IsNullOrEmpty(tcStartclientname) && !string.IsNullOrEmpty(tcEndclientname))
-                    lcTmpclientcode = lcTmpclientcode + " and ci.long_name between '" + tcStartclientname.Replace("'", "''") + "' and '" + tcEndclientname.Replace("'", "''") + "' ";
+                    lcClientfilter = lcClientfilter + " and ci.long_name between '" + tcStartclientname.Replace("'", "''") + "' and '" + tcEndclientname.Replace("'", "''") + "' ";
 
                 if (tcScripfilter != string.Empty)
-                    lcTmpscripcode = " and dd.scrip_cd in " + tcScripfilter.Replace(@"\'", "'") + " ";
+                    lcScripfilter = " and dd.scrip_cd in " + tcScripfilter.Replace(@"\'", "'") + " ";
 
                 if (!string.IsNullOrEmpty(tcStartscripcode) && !string.IsNullOrEmpty(tcEndscripcode))
-                    lcTmpscripcode = lcTmpscripcode + " and dd.scrip_cd between '" + tcStartscripcode.Replace("'", "''") + "' and '" + tcEndscripcode.Replace("'", "''") + "' ";
+                    lcScripfilter = lcScripfilter + " and dd.scrip_cd between '" + tcStartscripcode.Replace("'", "''") + "' and '" + tcEndscripcode.Replace("'", "''") + "' ";
 
                 if (!string.IsNullOrEmpty(tcStartscripname) && !string.IsNullOrEmpty(tcEndscripname))
-                    lcTmpscripcode = lcTmpscripcode + " and cs.long_name between '" + tcStartscripname.Replace("'", "''") + "' and '" + tcEndscripname.Replace("'", "''") + "' ";
+                    lcScripfilter = lcScripfilter + " and cs.long_name between '" + tcStartscripname.Replace("'", "''") + "' and '" + tcEndscripname.Replace("'", "''") + "' ";
 
                 string lcCheckbranchcode = string.Empty;
                 string lcCheckbranchcodedp = string.Empty;
@@ -122,8 +122,8 @@ namespace Shortage
 
 
 
-                int variable = Math.Abs(tnAngleselection);
-                switch (variable)
+                int lnAngleselection = Math.Abs(tnAngleselection);
+                switch (lnAngleselection)
                 {
                     case 5:
                     case 6:
@@ -151,7 +151,7 @@ namespace Shortage
 
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1968611) + ResourceStringTable.ReadString(1968734);
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1497086) + tcDematsettlementfilter;
-                        lcSqlcommand = lcSqlcommand + lcTmpclientcode + lcTmpscripcode + lcCheckbranchcode + lcCheckbranchcodedp + ResourceStringTable.ReadString(287664);
+                        lcSqlcommand = lcSqlcommand + lcClientfilter + lcScripfilter + lcCheckbranchcode + lcCheckbranchcodedp + ResourceStringTable.ReadString(287664);
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1497175) + default_cultureid + ResourceStringTable.ReadString(287664);
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1497175) + default_workflowid + ResourceStringTable.ReadString(287664);
                         lcSqlcommand += ResourceStringTable.ReadString(1968849);
@@ -171,18 +171,18 @@ namespace Shortage
             }
             catch (Exception loException)
             {
-                Int32 lnStack = 0;
+                Int32 lnLinenumber = 0;
                 if (Regex.IsMatch(loException.StackTrace, ".cs:line"))
                 {
                     if (Regex.Match(loException.StackTrace, ".cs:line").Index > 0)
                     {
                         Match loLinematch = Regex.Match(loException.StackTrace, @":line (\d+)");
                         if (loLinematch.Success)
-                            lnStack = Convert.ToInt32(loLinematch.Groups[1].Value);
+                            lnLinenumber = Convert.ToInt32(loLinematch.Groups[1].Value);
                     }
                 }
 
-                loVelmera.gcErrormessage = "Error while filling data into rsh_main in " + loException.Message + Environment.NewLine + " Stack : " + MethodBase.GetCurrentMethod().Name + " Line : " + lnStack;
+                loVelmera.gcErrormessage = "Error while filling data into rsh_main in " + loException.Message + Environment.NewLine + " Stack : " + MethodBase.GetCurrentMethod().Name + " Line : " + lnLinenumber;
 
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
