@@ -16,10 +16,10 @@ namespace Shortage
         public DataTable updateInternalMktShortage(branomex loVelmera,string tcXmlfilename, string tcFilepath, string tcInternalcode)
         {
             String lcsqlcmd = string.Empty;
-            StreamWriter lcstreamwriter = null;
+            StreamWriter loStreamwriter = null;
 
-            OracleCommand lccommand = loVelmera.gcConn.CreateCommand();
-            OracleTransaction lctransaction = null;
+            OracleCommand loCommand = loVelmera.gcConn.CreateCommand();
+            OracleTransaction loTransaction = null;
 
             try
             {
@@ -35,24 +35,24 @@ namespace Shortage
                     return null;
                 }
 
-                String lcfiletemp;
+                String lcFolderpath;
                 if (tcFilepath.Trim() == "")
                 {
-                    lcfiletemp = System.IO.Path.GetTempPath();
+                    lcFolderpath = System.IO.Path.GetTempPath();
                 }
                 else
                 {
-                    lcfiletemp = tcFilepath.Trim();
+                    lcFolderpath = tcFilepath.Trim();
                 }
-                if (!System.IO.Directory.Exists(lcfiletemp))
+                if (!System.IO.Directory.Exists(lcFolderpath))
                 {
                     try
                     {
-                        DirectoryInfo di = System.IO.Directory.CreateDirectory(lcfiletemp);
+                        System.IO.Directory.CreateDirectory(lcFolderpath);
                     }
                     catch (Exception loError)
                     {
-                        loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(1686233) + lcfiletemp + Brokerage.ResourceStringTable.ReadString(1686260);
+                        loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(1686233) + lcFolderpath + Brokerage.ResourceStringTable.ReadString(1686260);
                         loVelmera.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, loError.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, Brokerage.ResourceStringTable.ReadString(13298), lcsqlcmd);
                         if (loVelmera.gcConn.State == ConnectionState.Open)
                             loVelmera.gcConn.Close();
@@ -125,11 +125,11 @@ namespace Shortage
                             DataRow loDatarow = loCommondataset.NewRow();
                             loDatarow[Brokerage.ResourceStringTable.ReadString(293957)] = lcFilename;
                             loCommondataset.Rows.Add(loDatarow);
-                            lcstreamwriter.Close();
+                            loStreamwriter.Close();
                         }
 
-                        lcFilename = lcfiletemp + Brokerage.ResourceStringTable.ReadString(1925100) + Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(169592)]).Trim() + Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(167784)]).Trim() + Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285728)]).ToString().Trim() + loVelmera.gcUserid.Trim() + Brokerage.ResourceStringTable.ReadString(1925119);
-                        lcstreamwriter = new StreamWriter(lcFilename);
+                        lcFilename = lcFolderpath + Brokerage.ResourceStringTable.ReadString(1925100) + Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(169592)]).Trim() + Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(167784)]).Trim() + Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285728)]).ToString().Trim() + loVelmera.gcUserid.Trim() + Brokerage.ResourceStringTable.ReadString(1925119);
+                        loStreamwriter = new StreamWriter(lcFilename);
                         lcDocumentnumber = Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(169592)]);
                     }
 
@@ -137,7 +137,7 @@ namespace Shortage
                     {
                         if (Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285670)]).Equals(Brokerage.ResourceStringTable.ReadString(572227)))
                         {
-                            lcstreamwriter.WriteLine(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285670)]) + Brokerage.ResourceStringTable.ReadString(1763544) +
+                            loStreamwriter.WriteLine(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285670)]) + Brokerage.ResourceStringTable.ReadString(1763544) +
                                                      Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925018)]) + Brokerage.ResourceStringTable.ReadString(1763544) +
                                                      Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925018)]) + Brokerage.ResourceStringTable.ReadString(1763544) +
                                                     Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925128)]) + Brokerage.ResourceStringTable.ReadString(1925161) +
@@ -147,7 +147,7 @@ namespace Shortage
                         }
                         else if (Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285670)]).Equals(Brokerage.ResourceStringTable.ReadString(168415)))
                         {
-                            lcstreamwriter.WriteLine(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285670)]) + Brokerage.ResourceStringTable.ReadString(1925217) +
+                            loStreamwriter.WriteLine(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285670)]) + Brokerage.ResourceStringTable.ReadString(1925217) +
                                                      ln_odstandard.ToString().PadRight(7,' ') + Brokerage.ResourceStringTable.ReadString(1925222) +
                                                      Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925233)]) + Brokerage.ResourceStringTable.ReadString(809) +
                                                      Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925254)]) + Brokerage.ResourceStringTable.ReadString(1925275) +
@@ -165,12 +165,12 @@ namespace Shortage
                 loCommonrow[Brokerage.ResourceStringTable.ReadString(293957)] = lcFilename;
                 loCommondataset.Rows.Add(loCommonrow);
 
-                if (lcstreamwriter != null)
-                    lcstreamwriter.Close();
+                if (loStreamwriter != null)
+                    loStreamwriter.Close();
 
                 if (lcColbulkmetrictonid.Count > 0)
                 {
-                    lccommand.Parameters.Clear();
+                    loCommand.Parameters.Clear();
                     
                     lcsqlcmd = Brokerage.ResourceStringTable.ReadString(1925486);
                     lcsqlcmd += Brokerage.ResourceStringTable.ReadString(1925555) + loVelmera.gcFirmnumber + Brokerage.ResourceStringTable.ReadString(1925592);
@@ -192,13 +192,13 @@ namespace Shortage
                     lcsqlcmd += Brokerage.ResourceStringTable.ReadString(1927748);
                     lcsqlcmd += Brokerage.ResourceStringTable.ReadString(1927779);
                     lcsqlcmd += Brokerage.ResourceStringTable.ReadString(1928029);
-                    lccommand.CommandType = CommandType.Text;
-                    lccommand.CommandText = lcsqlcmd;
+                    loCommand.CommandType = CommandType.Text;
+                    loCommand.CommandText = lcsqlcmd;
 
-                    lctransaction = loVelmera.gcConn.BeginTransaction();
-                    lccommand.Transaction = lctransaction;
-                    lccommand.BindByName = true;
-                    lccommand.ArrayBindCount = lcColbulkmetrictonid.Count();
+                    loTransaction = loVelmera.gcConn.BeginTransaction();
+                    loCommand.Transaction = loTransaction;
+                    loCommand.BindByName = true;
+                    loCommand.ArrayBindCount = lcColbulkmetrictonid.Count();
 
                     var lotransactvcno = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928191), OracleDbType.Char, 4, ParameterDirection.Input);
                     var loDocnum = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928214), OracleDbType.Char, 2, ParameterDirection.Input);
@@ -211,19 +211,19 @@ namespace Shortage
                     var lounknown1 = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928403), OracleDbType.Long, 9, ParameterDirection.Input);
                     var loUom = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928434), OracleDbType.Long, 9, ParameterDirection.Input);
 
-                    lccommand.Parameters.Add(lotransactvcno).Value = lcColtransactvoucher.ToArray();
-                    lccommand.Parameters.Add(loDocnum).Value = lcColdocnum.ToArray();
-                    lccommand.Parameters.Add(lofirmnum).Value = lcColfirmnum.ToArray();
-                    lccommand.Parameters.Add(loCaseref).Value = lcColcaseref.ToArray();
-                    lccommand.Parameters.Add(loBulktonid).Value = lcColbulkmetrictonid.ToArray();
-                    lccommand.Parameters.Add(lounknown2).Value = lcColunknown2.ToArray();
-                    lccommand.Parameters.Add(lolocate).Value = lcColloccode.ToArray();
-                    lccommand.Parameters.Add(lounknown3).Value = lcColunknown3.ToArray();
-                    lccommand.Parameters.Add(lounknown1).Value = lcColunknown1.ToArray();
-                    lccommand.Parameters.Add(loUom).Value = lcColuom.ToArray();
+                    loCommand.Parameters.Add(lotransactvcno).Value = lcColtransactvoucher.ToArray();
+                    loCommand.Parameters.Add(loDocnum).Value = lcColdocnum.ToArray();
+                    loCommand.Parameters.Add(lofirmnum).Value = lcColfirmnum.ToArray();
+                    loCommand.Parameters.Add(loCaseref).Value = lcColcaseref.ToArray();
+                    loCommand.Parameters.Add(loBulktonid).Value = lcColbulkmetrictonid.ToArray();
+                    loCommand.Parameters.Add(lounknown2).Value = lcColunknown2.ToArray();
+                    loCommand.Parameters.Add(lolocate).Value = lcColloccode.ToArray();
+                    loCommand.Parameters.Add(lounknown3).Value = lcColunknown3.ToArray();
+                    loCommand.Parameters.Add(lounknown1).Value = lcColunknown1.ToArray();
+                    loCommand.Parameters.Add(loUom).Value = lcColuom.ToArray();
 
-                    lccommand.ExecuteNonQuery();
-                    lctransaction.Commit();
+                    loCommand.ExecuteNonQuery();
+                    loTransaction.Commit();
                 }
                 
                 loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16686) + loCommondataset.Rows.Count.ToString();
@@ -232,17 +232,17 @@ namespace Shortage
             }
             catch (Exception ex)
             {
-                int nErrorLine = 0;
+                int lnLinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)))
                 {
                     if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, Brokerage.ResourceStringTable.ReadString(16693)).Index) > 0)
-                        nErrorLine = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6)));
+                        lnLinenumber = Convert.ToInt32(Conversion.Val(ex.StackTrace.Substring(ex.StackTrace.IndexOf(Brokerage.ResourceStringTable.ReadString(16704), 0) + 6)));
                 }
 
                 loVelmera.gcErrormessage = Brokerage.ResourceStringTable.ReadString(16717) + ex.Message + Environment.NewLine +
                                             Brokerage.ResourceStringTable.ReadString(16764) + MethodBase.GetCurrentMethod().Name +
-                                            Brokerage.ResourceStringTable.ReadString(16783) + nErrorLine;
-                if (lctransaction != null) lctransaction.Rollback();
+                                            Brokerage.ResourceStringTable.ReadString(16783) + lnLinenumber;
+                if (loTransaction != null) loTransaction.Rollback();
                 if (loVelmera.gcConn.State == ConnectionState.Open)
                     loVelmera.gcConn.Close();
 
