@@ -33,8 +33,7 @@ namespace Datum.Tests
 
         static string Folder()
         {
-            string lcFolder = Path.Combine(Path.GetTempPath(), "i15e_" + Guid.NewGuid().ToString("N"));
-            return lcFolder;
+            return Path.Combine(Path.GetTempPath(), "focloseout_" + Guid.NewGuid().ToString("N"));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Datum.Tests
     {
         static string TempDir()
         {
-            string lcDir = Path.Combine(Path.GetTempPath(), "i15d_" + Guid.NewGuid().ToString("N"));
+            string lcDir = Path.Combine(Path.GetTempPath(), "tranposplus_files_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(lcDir);
             return lcDir;
         }

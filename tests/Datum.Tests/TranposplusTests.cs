@@ -11,7 +11,7 @@ namespace Datum.Tests
     {
         static string TempFile(string tcName, string tcText)
         {
-            string lcFile = Path.Combine(Path.GetTempPath(), "i15_" + tcName);
+            string lcFile = Path.Combine(Path.GetTempPath(), "tranposplus_" + tcName);
             File.WriteAllText(lcFile, tcText);
             return lcFile;
         }
@@ -24,7 +24,7 @@ namespace Datum.Tests
                 loTable.Columns.Add(lcColumn);
             foreach (string lcRow in taRows)
                 loTable.Rows.Add(lcRow.Split(','));
-            string lcFile = Path.Combine(Path.GetTempPath(), "i15_" + tcName);
+            string lcFile = Path.Combine(Path.GetTempPath(), "tranposplus_" + tcName);
             loTable.WriteXml(lcFile, XmlWriteMode.WriteSchema);
             return lcFile;
         }
@@ -61,9 +61,9 @@ namespace Datum.Tests
             Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "", 0, "RATE"));
             Assert.Equal("No file name. Aborting process...", loVelmera.gcErrormessage);
             loVelmera = Db.Login();
-            Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/i15_none.xml", 0, "RATE"));
-            Assert.Equal("The file /tmp/i15_none.xml was not found. Aborting process...", loVelmera.gcErrormessage);
-            Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/i15_none.xml", 0, "RATE"));
+            Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/tranposplus_none.xml", 0, "RATE"));
+            Assert.Equal("The file /tmp/tranposplus_none.xml was not found. Aborting process...", loVelmera.gcErrormessage);
+            Assert.False(loPos.Updatecommoditydeliverymarking(loVelmera, "/tmp/tranposplus_none.xml", 0, "RATE"));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
@@ -222,8 +222,8 @@ namespace Datum.Tests
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), "", lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
             Assert.Equal("Existing position file  not given. Aborting process...", loVelmera.gcErrormessage);
             loVelmera = Db.Login();
-            Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, "/tmp/i15_none.csv", new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
-            Assert.Equal("Adjusted position file /tmp/i15_none.csv was not found. Aborting process...", loVelmera.gcErrormessage);
+            Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 27), lcExisting, "/tmp/tranposplus_none.csv", new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
+            Assert.Equal("Adjusted position file /tmp/tranposplus_none.csv was not found. Aborting process...", loVelmera.gcErrormessage);
             // a file of another day; an adjusted file of 22 fields
             loVelmera = Db.Login();
             Assert.False(loPos.AutoStrikemodification(loVelmera, new DateTime(2024, 6, 28), lcExisting, lcAdjusted, new AldeRia.branomex(), "NIFTY", "NFO", "FO", 7, out loPositions));
