@@ -85,15 +85,15 @@ namespace Shortage
                 
                 var lcColtransactvoucher = new List<String>();
                 var lcColcaseref = new List<String>();
-                var lcColunknown1 = new List<Int64>();
+                var lcColbuyqty = new List<Int64>();
                 var lcColuom = new List<Int64>();
                 var lcColloccode = new List<Int64>();
-                var lcColunknown3 = new List<Int64>();
+                var lcColdeliveredqty = new List<Int64>();
                 var lcColfirmnum = new List<Int64>();
                 var lcColbulkmetrictonid = new List<String>();
                 var lcColdocnum = new List<String>();
                 var lcColtype = new List<String>();
-                var lcColunknown2 = new List<Int64>();
+                var lcColmarkettype = new List<Int64>();
 
                 String lcDocumentnumber = string.Empty;
                 String lcFilename = string.Empty;
@@ -108,15 +108,15 @@ namespace Shortage
                 {
                     lcColbulkmetrictonid.Add(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(171164)]));
                     lcColcaseref.Add(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(171224)]));
-                    lcColunknown1.Add(Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925001)]));
+                    lcColbuyqty.Add(Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925001)]));
                     lcColloccode.Add(Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925018)]));
                     lcColuom.Add(Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925033)])); 
-                    lcColunknown3.Add(Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925056)]));
+                    lcColdeliveredqty.Add(Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925056)]));
                     lcColtransactvoucher.Add(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(169592)]));
                     lcColdocnum.Add(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(167784)]));
                     lcColfirmnum.Add(Convert.ToInt64(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285728)]));
                     lcColtype.Add(Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(285670)]));
-                    lcColunknown2.Add(Convert.ToInt32(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925077)]));
+                    lcColmarkettype.Add(Convert.ToInt32(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(1925077)]));
 
                     if (lcDocumentnumber != Convert.ToString(loXmldataset.Rows[i][Brokerage.ResourceStringTable.ReadString(169592)]))
                     {
@@ -205,10 +205,10 @@ namespace Shortage
                     var lofirmnum = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928245), OracleDbType.NChar, 10, ParameterDirection.Input);
                     var loCaseref = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928264), OracleDbType.Char, 10, ParameterDirection.Input);
                     var loBulktonid = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928289), OracleDbType.Char, 10, ParameterDirection.Input);
-                    var lounknown2 = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928316), OracleDbType.NChar, 2, ParameterDirection.Input);
+                    var loMarkettype = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928316), OracleDbType.NChar, 2, ParameterDirection.Input);
                     var lolocate = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928345), OracleDbType.Long, 9, ParameterDirection.Input);
-                    var lounknown3 = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928374), OracleDbType.Long, 9, ParameterDirection.Input);
-                    var lounknown1 = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928403), OracleDbType.Long, 9, ParameterDirection.Input);
+                    var loDeliveredqty = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928374), OracleDbType.Long, 9, ParameterDirection.Input);
+                    var loBuyqty = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928403), OracleDbType.Long, 9, ParameterDirection.Input);
                     var loUom = new OracleParameter(Brokerage.ResourceStringTable.ReadString(1928434), OracleDbType.Long, 9, ParameterDirection.Input);
 
                     loCommand.Parameters.Add(lotransactvcno).Value = lcColtransactvoucher.ToArray();
@@ -216,10 +216,10 @@ namespace Shortage
                     loCommand.Parameters.Add(lofirmnum).Value = lcColfirmnum.ToArray();
                     loCommand.Parameters.Add(loCaseref).Value = lcColcaseref.ToArray();
                     loCommand.Parameters.Add(loBulktonid).Value = lcColbulkmetrictonid.ToArray();
-                    loCommand.Parameters.Add(lounknown2).Value = lcColunknown2.ToArray();
+                    loCommand.Parameters.Add(loMarkettype).Value = lcColmarkettype.ToArray();
                     loCommand.Parameters.Add(lolocate).Value = lcColloccode.ToArray();
-                    loCommand.Parameters.Add(lounknown3).Value = lcColunknown3.ToArray();
-                    loCommand.Parameters.Add(lounknown1).Value = lcColunknown1.ToArray();
+                    loCommand.Parameters.Add(loDeliveredqty).Value = lcColdeliveredqty.ToArray();
+                    loCommand.Parameters.Add(loBuyqty).Value = lcColbuyqty.ToArray();
                     loCommand.Parameters.Add(loUom).Value = lcColuom.ToArray();
 
                     loCommand.ExecuteNonQuery();
