@@ -163,7 +163,7 @@ namespace Datum.Tests
             Db.Exec(Statement_Sql);
             financialstatement.financestmt loStmt = new financialstatement.financestmt();
             DateTime ldStart = new DateTime(2024, 4, 1), ldEnd = new DateTime(2024, 6, 30);
-            string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i18digital") + "/";
+            string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datum_digital") + "/";
             System.IO.Directory.CreateDirectory(lcPath);
             System.IO.File.WriteAllText(lcPath + "Statement_20240630C2.pdf", "x");
 
@@ -217,7 +217,7 @@ namespace Datum.Tests
                 "('0001', 'C1', 'C1', 'ASHA RAO', 'RB1', 'Y', 'bill 1', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0001', 'C2', 'C2', 'BALA IYER', 'RB2', 'B', 'bill 2', '02', 'B2', 'CH2', 'S2', 'EQ'), " +
                 "('0001', 'C3', 'C3', 'OLD YEAR', 'RB3', 'N', 'bill 3', '01', 'B1', 'CH1', 'S1', 'EQ'), ('0002', 'C1', 'C1', 'OTHER FIRM', 'RB9', 'Y', 'bill 9', '01', 'B1', 'CH1', 'S1', 'EQ');\n" +
                 "insert into zdealmbr (ecode, faname) values ('S1', 'FS1'), ('S2', 'FS2');\ninsert into zbilltyp (zbilltyp, family) values ('EQ', 'F1');\n");
-            string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "i18bills");
+            string lcPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "datum_bills");
             System.IO.Directory.CreateDirectory(lcPath);
             System.IO.File.WriteAllText(lcPath + "\\C1_ASHA RAO_RB1_2024-06-28_Y.pdf", "x");
             Billdetails.clientbill loBill = new Billdetails.clientbill();

@@ -32,7 +32,7 @@ namespace Datum.Tests
         public void ShortageTradefileWritesOneFileADgliteCode()
         {
             Velmera.branomex loVelmera = TradefileSetup();
-            string lcPath = Path.Combine(Path.GetTempPath(), "i09trade" + Guid.NewGuid().ToString("N"));
+            string lcPath = Path.Combine(Path.GetTempPath(), "datum_trade" + Guid.NewGuid().ToString("N"));
             DataTable loFiles;
             DataTable loRows = new Shortage.Shortdelivery().ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 1, Jun28);
             Assert.Equal(new[] { "C1", "C2", "C3", "C4" }, Db.Column(loRows, "CASENO").OrderBy(x => x).ToArray());
@@ -51,7 +51,7 @@ namespace Datum.Tests
         public void ShortageTradefileLeavesOutInternalShortsAndChecksItsFilter()
         {
             Velmera.branomex loVelmera = TradefileSetup();
-            string lcPath = Path.Combine(Path.GetTempPath(), "i09trade" + Guid.NewGuid().ToString("N"));
+            string lcPath = Path.Combine(Path.GetTempPath(), "datum_trade" + Guid.NewGuid().ToString("N"));
             DataTable loFiles;
             Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
             DataTable loRows = loShort.ShortageTradefile(1, "", "", lcPath, " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 0, Jun28);
@@ -82,7 +82,7 @@ namespace Datum.Tests
             loVelmera.gaSubbranchho = new[] { "BR1", "" };
             loVelmera.gaSubbranchcode = new[] { "BR1", "BR2", "" };
             DataTable loFiles;
-            DataTable loRows = new Shortage.Shortdelivery().ShortageTradefile(1, "", "", Path.Combine(Path.GetTempPath(), "i41trade" + Guid.NewGuid().ToString("N")), " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 1, Jun28);
+            DataTable loRows = new Shortage.Shortdelivery().ShortageTradefile(1, "", "", Path.Combine(Path.GetTempPath(), "datum_trade" + Guid.NewGuid().ToString("N")), " AND M.INTERNALFILTER = 'I1'", loVelmera, new AldeRia.branomex(), out loFiles, 1, Jun28);
             Assert.True(loRows != null, loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1", "C2", "C3", "C4" }, Db.Column(loRows, "CASENO").OrderBy(x => x).ToArray());
         }
@@ -100,7 +100,7 @@ namespace Datum.Tests
                 loXml.Columns.Add(lcColumn);
             loXml.Rows.Add("", "", "", "U1", "BSE", "101", "CUST1", "7", "1000.50", "100.05", "INC1");
             loXml.Rows.Add("", "", "", "U1", "BSE", "102", "CUST2", "8", "250", "25", "INC2");
-            string lcFile = Path.Combine(Path.GetTempPath(), "i09buy" + Guid.NewGuid().ToString("N") + ".xml");
+            string lcFile = Path.Combine(Path.GetTempPath(), "datum_buy" + Guid.NewGuid().ToString("N") + ".xml");
             loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
             return lcFile;
         }
@@ -149,7 +149,7 @@ namespace Datum.Tests
             loXml.Rows.Add("100", "NSE", "A1", "AC1", "Holder One", "IN300001", "3", "BR1", "CC1", "N");
             loXml.Rows.Add("50", "BSE", "A2", "AC2", "Holder Two", "12000001", "4", "BR2", "CC2", "R");
             loXml.Rows.Add("0", "NSE", "A3", "AC3", "Holder Three", "IN300003", "3", "BR3", "CC3", "N");
-            string lcFile = Path.Combine(Path.GetTempPath(), "i09demat" + Guid.NewGuid().ToString("N") + ".xml");
+            string lcFile = Path.Combine(Path.GetTempPath(), "datum_demat" + Guid.NewGuid().ToString("N") + ".xml");
             loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
             return lcFile;
         }
@@ -188,7 +188,7 @@ namespace Datum.Tests
                 loXml.Columns.Add(lcColumn);
             loXml.Rows.Add("NSE", "101", "A1", "Client One", "INFY", "1500.5", "10", "4", "S1", "co.xml", "1", "3");
             loXml.Rows.Add("NSE", "102", "A2", "Client Two", "TCS", "200", "5", "5", "S2", "co.xml", "2", "4");
-            string lcFile = Path.Combine(Path.GetTempPath(), "i09closeout" + Guid.NewGuid().ToString("N") + ".xml");
+            string lcFile = Path.Combine(Path.GetTempPath(), "datum_closeout" + Guid.NewGuid().ToString("N") + ".xml");
             loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
             return lcFile;
         }
@@ -247,7 +247,7 @@ namespace Datum.Tests
             loXml.Rows.Add("B1", "LV1", "D1", "K1", "10", "2.5", "7", "19", "TFR1");
             loXml.Rows.Add("B1", "LV2", "D2", "K2", "4", "10", "7", "22", "GENV");
             loXml.Rows.Add("B2", "LV3", "D3", "K3", "1", "100", "8", "20", "TFR1");
-            string lcFile = Path.Combine(Path.GetTempPath(), "i09prov" + Guid.NewGuid().ToString("N") + ".xml");
+            string lcFile = Path.Combine(Path.GetTempPath(), "datum_prov" + Guid.NewGuid().ToString("N") + ".xml");
             loXml.WriteXml(lcFile, XmlWriteMode.WriteSchema);
             return lcFile;
         }
@@ -405,7 +405,7 @@ namespace Datum.Tests
         {
             NotionalSetup();
             Velmera.branomex loVelmera = Db.Login();
-            string lcPath = Path.Combine(Path.GetTempPath(), "i09notional" + Guid.NewGuid().ToString("N"));
+            string lcPath = Path.Combine(Path.GetTempPath(), "datum_notional" + Guid.NewGuid().ToString("N"));
             DataTable loFiles;
             DataTable loRows = new Shortage.Shortdelivery().Notionaldematfile(1, 0, "", "", "", "Y", "NSE", "N", 101, " and a.exchange = 'NSE'", " and 1 = 1", " and 1 = 1", loVelmera, " and a.recordno in (101)", new AldeRia.branomex(), out loFiles, lcPath, Jun28);
             Assert.True(loRows != null, loVelmera.gcErrormessage);

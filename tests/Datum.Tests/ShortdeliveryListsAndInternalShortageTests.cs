@@ -79,7 +79,7 @@ insert into familymaster (firmnumber, familycode, familyname) values ('0001', 'F
         [Fact]
         public void UpdateInternalMktShortage_writes_a_file_per_settlement_and_merges_the_rows()
         {
-            string lcDir = Path.Combine(Path.GetTempPath(), "i08ims" + Guid.NewGuid().ToString("N")) + "/";
+            string lcDir = Path.Combine(Path.GetTempPath(), "datum_ims" + Guid.NewGuid().ToString("N")) + "/";
             Db.Exec("delete from internalmktshortage;");
             Velmera.branomex loVelmera = Db.Login();
             string lcXml = Shortxml(Directory.CreateDirectory(lcDir).FullName);
