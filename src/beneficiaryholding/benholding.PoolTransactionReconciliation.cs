@@ -150,7 +150,7 @@ namespace beneficiaryholding
 						lcSql = AppendResourceStrings(lcSql, 145082, 145246);
 						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
-						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcSubbranchho + lcSubbranchcode;
 						lcSql = AppendResourceStrings(lcSql, 145588, 145689, 145808);
 						lcSql += ResourceStringTable.ReadString(145891) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						lcSql = AppendResourceStrings(lcSql, 145970, 146071, 91503, 16436, 146178);
@@ -182,7 +182,7 @@ namespace beneficiaryholding
 						lcSql = AppendResourceStrings(lcSql, 155638, 145246);
 						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
-						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcSubbranchho + lcSubbranchcode;
 						lcSql = AppendResourceStrings(lcSql, 155804, 155966, 91503, 156142, 156259, 156314, 16436, 156433);
 						break;
 					case 3:
@@ -212,7 +212,7 @@ namespace beneficiaryholding
 						lcSql = AppendResourceStrings(lcSql, 155638, 145246);
 						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
-						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcSubbranchho + lcSubbranchcode;
 						lcSql = AppendResourceStrings(lcSql, 155804, 155966, 91503, 158372, 156259, 156314, 16436, 156433);
 						break;
 					case 4:
@@ -242,7 +242,7 @@ namespace beneficiaryholding
 						lcSql = AppendResourceStrings(lcSql, 155638, 145246);
 						lcSql += ResourceStringTable.ReadString(87458) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
 						lcSql = AppendResourceStrings(lcSql, 145323, 145430);
-						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+						lcSql += ResourceStringTable.ReadString(145511) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcSubbranchho + lcSubbranchcode;
 						lcSql = AppendResourceStrings(lcSql, 155804, 155966, 91503, 156142, 167434, 167487, 16436, 156433);
 						break;
 				}

@@ -246,6 +246,25 @@ insert into poolopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client
             Assert.Equal(new[] { "S1|0", "S2|50" }, Rowkeys(goBen.PoolTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "S2"), "SCRIPCODE", "BOOKQTY"));
         }
 
+        // A branch login sees the pool rows of its own branch's clients, a sub-HO login those of its branches' clients and families.
+        [Fact]
+        public void PoolTransactionReconciliation_keeps_a_branch_login_to_its_branches_clients()
+        {
+            Db.Exec(@"delete from pooltran; delete from dppooltran; delete from poolopening; delete from poolscrip; delete from poolclient; delete from poolaccount;
+insert into poolscrip values ('0001', 'S1', 'Scrip one', 'Y'), ('0001', 'S2', 'Scrip two', 'Y');
+insert into poolclient (firmnumber, clientcode, clientname, branchcode, active, familycode) values ('0001', 'C1', 'Client one', '01', 'Y', 'F1'), ('0001', 'C2', 'Client two', '03', 'Y', 'F2');
+insert into poolaccount values ('0001', 'POOL1', 'POOL', 'Y');
+insert into pooltran values ('0001', date '2024-06-05', 'ST1', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', '01', 100, 10, 'C', 'A'), ('0001', date '2024-06-10', 'ST2', 'S2', 'INE2', 'Scrip two', 'C2', 'Client two', '03', 50, 20, 'C', 'A');");
+            Velmera.branomex loVelmera = Db.BranchLogin("C01", "01", 1);
+            Assert.Equal(new[] { "S1|100" }, Rowkeys(goBen.PoolTransactionReconciliation(1, gdFrom, gdTo, loVelmera, ""), "SCRIPCODE", "BOOKQTY"));
+            loVelmera = Db.BranchLogin("C01", "01", 1);
+            loVelmera.gnFamilyfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "F2", "" };
+            Assert.Empty(goBen.PoolTransactionReconciliation(2, gdFrom, gdTo, loVelmera, "").Rows);
+            loVelmera = Db.BranchLogin("C03", "03", 0);
+            Assert.Equal(new[] { "C2|50" }, Rowkeys(goBen.PoolTransactionReconciliation(4, gdFrom, gdTo, loVelmera, ""), "CLIENTCODE", "BOOKQTY"));
+        }
+
         [Fact]
         public void DematTransactionReconciliation_sets_book_deliveries_against_dp_transactions_and_openings()
         {
