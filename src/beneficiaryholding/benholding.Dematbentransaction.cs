@@ -64,16 +64,16 @@ namespace beneficiaryholding
                             lcBranchfilter2 = Brokerage.ResourceStringTable.ReadString(340);
                             for (lnCtr = 0; lnCtr <= lobranomex.gaSubbranchho.Length - 1; lnCtr++)
                             {
-                                lcBranchfilter2 = lcBranchfilter2 + "'" + lobranomex.gaSubbranchho[lnCtr] + "'" + ",";
+                                lcBranchfilter2 = lcBranchfilter2 + "a.branchcode='" + lobranomex.gaSubbranchho[lnCtr] + "'";
                                 if (lnCtr + 1 <= lobranomex.gaSubbranchho.Length - 1)
                                 {
                                     if (lobranomex.gaSubbranchho[lnCtr + 1].Trim() != string.Empty)
                                     {
-                                        lcBranchfilter2 = lcBranchfilter2 + ",";
+                                        lcBranchfilter2 = lcBranchfilter2 + " or ";
                                     }
                                     else
                                     {
-                                        lcBranchfilter2 = lcBranchfilter2 + "''";
+                                        lcBranchfilter2 = lcBranchfilter2 + ")";
                                         break;
                                     }
                                 }
@@ -89,41 +89,41 @@ namespace beneficiaryholding
                                 {
                                     if (lobranomex.gnFamilyfilter == 1)
                                     {
-                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.familyid='" + lobranomex.gaSubbranchcode[lnCtr] + "'" + ",";
+                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.familyid='" + lobranomex.gaSubbranchcode[lnCtr] + "'";
                                     }
                                     else if (lobranomex.gnSubFamilyfilter == 1)
                                     {
-                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.subfamilyid='" + lobranomex.gaSubbranchcode[lnCtr] + "'" + ",";
+                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.subfamilyid='" + lobranomex.gaSubbranchcode[lnCtr] + "'";
                                     }
                                     else if (lobranomex.gnDealerfilter == 1)
                                     {
-                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.dealercode='" + lobranomex.gaSubbranchcode[lnCtr] + "'" + ",";
+                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.dealercode='" + lobranomex.gaSubbranchcode[lnCtr] + "'";
                                     }
                                     else if (lobranomex.gnCurDealerfilter == 1)
                                     {
-                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.curdealer='" + lobranomex.gaSubbranchcode[lnCtr] + "'" + ",";
+                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.curdealer='" + lobranomex.gaSubbranchcode[lnCtr] + "'";
                                     }
                                     else if (lobranomex.gnTeamleaderfilter == 1)
                                     {
-                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.teamleaderno='" + lobranomex.gaSubbranchcode[lnCtr] + "'" + ",";
+                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.teamleaderno='" + lobranomex.gaSubbranchcode[lnCtr] + "'";
                                     }
                                     else if (lobranomex.gnIntroducerfilter == 1)
                                     {
-                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.dealerid='" + lobranomex.gaSubbranchcode[lnCtr] + "'" + ",";
+                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.dealerid='" + lobranomex.gaSubbranchcode[lnCtr] + "'";
                                     }
                                     else
                                     {
-                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.accmanager='" + lobranomex.gaSubbranchcode[lnCtr] + "'" + ",";
+                                        lcFamilyfilter2 = lcFamilyfilter2 + "a.accmanager='" + lobranomex.gaSubbranchcode[lnCtr] + "'";
                                     }
                                     if (lnCtr + 1 <= lobranomex.gaSubbranchcode.Length - 1)
                                     {
                                         if (lobranomex.gaSubbranchcode[lnCtr + 1].Trim() != string.Empty)
                                         {
-                                            lcFamilyfilter2 = lcFamilyfilter2 + ",";
+                                            lcFamilyfilter2 = lcFamilyfilter2 + " or ";
                                         }
                                         else
                                         {
-                                            lcFamilyfilter2 = lcFamilyfilter2 + "''";
+                                            lcFamilyfilter2 = lcFamilyfilter2 + ")";
                                             break;
                                         }
                                     }
@@ -135,7 +135,7 @@ namespace beneficiaryholding
                         }
                         else
                         {
-                            lcBranchfilter2 = "'" + lobranomex.gcBranchcode + "'" + ",";
+                            lcBranchfilter2 = " and a.branchcode='" + lobranomex.gcBranchcode + "'";
                         }
                     }
                 }
@@ -241,7 +241,7 @@ namespace beneficiaryholding
                 lcCommand = lcCommand + " where a.branchcode=k.branchcode and a.regioncode=l.regioncode and a.zonecode=m.zonecode ";
                 lcCommand = lcCommand + " and a.acno=d.acno and b.isin=d.isin and (b.bsecode=c.colvalue) ";
                 lcCommand = lcCommand + " and a.firmnumber='" + lobranomex.gcFirmnumber + "' " + lcClientfilter + tcBeneficiaryfilter + lcScripfilter + lcExchangefilter;
-                lcCommand = lcCommand + " " + lcZonefilter + lcRegionfilter + lcBranchfilter;
+                lcCommand = lcCommand + " " + lcZonefilter + lcRegionfilter + lcBranchfilter + lcBranchfilter2 + lcFamilyfilter2;
                 //Branch
                 lcCommand = lcCommand + " group by a.acno,a.dpid,b.isinname,b.isin,c.entityname,d.systemdate,d.trantype ";
                 lcCommand = lcCommand +" )a";
@@ -264,7 +264,7 @@ namespace beneficiaryholding
                 lcCommand = lcCommand + " ,0 plbf,0 plaf,0 gainonkit,0 lossonkit";
                 lcCommand = lcCommand + " from afacmst a,smstran f,anxmktgroup g,anxmktstruct h,branchmst k,anxrelationdetails i,aspuser j";
                 lcCommand = lcCommand + " where a.marketerid=g.marketerid and a.marketerid=h.marketerid and a.branchcode=k.branchcode";
-                lcCommand = lcCommand + " and a.marketerid=i.marketerid and a.marketerid=j.marketerid and a.firmnumber='" + lobranomex.gcFirmnumber + "' " + lcClientfilter;
+                lcCommand = lcCommand + " and a.marketerid=i.marketerid and a.marketerid=j.marketerid and a.firmnumber='" + lobranomex.gcFirmnumber + "' " + lcClientfilter + lcBranchfilter2 + lcFamilyfilter2;
                 //branch
                 lcCommand = lcCommand + " and (a.firmnumber,a.acno) in (select f.firmnumber,f.acno from fmsmsdetails f where ";
                 lcCommand = lcCommand + " f.seqno between 14 and 17 and trandate  between to_date('" + tdStartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')  ";

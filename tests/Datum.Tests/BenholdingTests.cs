@@ -109,6 +109,25 @@ insert into fmsmsdetails values ('0001', 'AC1', 15, date '2024-06-06'), ('0001',
             Assert.Equal(new[] { "DEMAT|15", "DEMAT|7" }, Rowkeys(goBen.getDematbentransaction(1, 0, "'NSE'", gdFrom, gdTo, loVelmera, "", 1, "RD", "'INE1'", "", 1, "", 1, "", 1, ""), "TYPEOFTRANASCTION", "QUANTITY"));
         }
 
+        // A "B" branch login sees the accounts (DEMAT and SMS rows) of its own branch, a sub-HO login those of its branches
+        // and families.
+        [Fact]
+        public void GetDematbentransaction_keeps_a_branch_login_to_its_branches()
+        {
+            Db.Exec(Dematbenrows + @"
+update afacmst set branchcode = '01', familyid = 'F1'; insert into branchmst values ('01', 'Branch 01'), ('03', 'Branch 03');
+insert into afacmst (firmnumber, acno, dpid, branchcode, regioncode, zonecode, marketerid, trantype) values ('0001', 'AC3', 'IN300', '03', 'R1', 'Z1', 'M1', 0);
+insert into dptran values ('0001', 'AC3', 'INE1', 'IN300', 4, 2, '2024-06-05 10:00', date '2024-06-05'); insert into fmsmsdetails values ('0001', 'AC3', 15, date '2024-06-06');");
+            Velmera.branomex loVelmera = Db.BranchLogin("B01", "01", 1);
+            Assert.Equal(new[] { "AC1|0", "AC1|15", "AC1|7" }, Rowkeys(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "RD", "", "", 1, "", 1, "", 1, ""), "ACNO", "QUANTITY"));
+            loVelmera = Db.BranchLogin("B01", "01", 1);
+            loVelmera.gnFamilyfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "F9", "" };
+            Assert.Empty(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "RD", "", "", 1, "", 1, "", 1, "").Rows);
+            loVelmera = Db.BranchLogin("B03", "03", 0);
+            Assert.Equal(new[] { "AC3|0", "AC3|4" }, Rowkeys(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "RD", "", "", 1, "", 1, "", 1, ""), "ACNO", "QUANTITY"));
+        }
+
         [Fact]
         public void DematholdingReconciliation_sets_book_holdings_against_dp_movements_and_last_statement()
         {
