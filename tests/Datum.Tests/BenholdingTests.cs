@@ -110,9 +110,9 @@ insert into fmsmsdetails values ('0001', 'AC1', 15, date '2024-06-06'), ('0001',
         }
 
         // A "B" branch login sees the accounts (DEMAT and SMS rows) of its own branch, a sub-HO login those of its branches
-        // and families.
+        // and families; a beneficiary filter holding a quoted value is shown as it was given.
         [Fact]
-        public void GetDematbentransaction_keeps_a_branch_login_to_its_branches()
+        public void GetDematbentransaction_keeps_a_branch_login_to_its_branches_and_shows_a_quoted_filter()
         {
             Db.Exec(Dematbenrows + @"
 update afacmst set branchcode = '01', familyid = 'F1'; insert into branchmst values ('01', 'Branch 01'), ('03', 'Branch 03');
@@ -126,6 +126,11 @@ insert into dptran values ('0001', 'AC3', 'INE1', 'IN300', 4, 2, '2024-06-05 10:
             Assert.Empty(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "RD", "", "", 1, "", 1, "", 1, "").Rows);
             loVelmera = Db.BranchLogin("B03", "03", 0);
             Assert.Equal(new[] { "AC3|0", "AC3|4" }, Rowkeys(goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", 0, "RD", "", "", 1, "", 1, "", 1, ""), "ACNO", "QUANTITY"));
+
+            loVelmera = Db.Login();
+            DataTable loRows = goBen.getDematbentransaction(1, 1, "", gdFrom, gdTo, loVelmera, " and systemdate >= '2024-06-06'", 1, "RD", "", "", 1, "", 1, "", 1, "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "DEMAT| and systemdate >= '2024-06-06'" }, Rowkeys(loRows, "TYPEOFTRANASCTION", "BENEFICIARYFILTER"));
         }
 
         [Fact]
