@@ -900,7 +900,7 @@ namespace Velrevel
                 sb.Append(ResourceStringTable.ReadString(2292196));
                 sb.Append(ResourceStringTable.ReadString(2292251));
                 sb.Append(ResourceStringTable.ReadString(2292306));
-                sb.Append(tcFohavingfilter + ResourceStringTable.ReadString(17334));
+                sb.Append(tcCashhavingfilter + ResourceStringTable.ReadString(17334));
                 #endregion
 
                 #region FO PART
@@ -1081,7 +1081,7 @@ namespace Velrevel
                 sb.Append(ResourceStringTable.ReadString(2292196));
                 sb.Append(ResourceStringTable.ReadString(2292251));
                 sb.Append(ResourceStringTable.ReadString(2292306));
-                sb.Append(tcCashhavingfilter + ResourceStringTable.ReadString(2294193));
+                sb.Append(tcFohavingfilter + ResourceStringTable.ReadString(2294193));
                 sb.Append(ResourceStringTable.ReadString(2294224));
                 sb.Append(ResourceStringTable.ReadString(2294315));
                 sb.Append(ResourceStringTable.ReadString(2294455) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386));

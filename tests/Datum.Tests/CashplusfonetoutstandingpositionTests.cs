@@ -46,6 +46,16 @@ namespace Datum.Tests
             }
         }
 
+        // The cash having filter (long positions) is the cash part's and the F&O having filter (short positions) the F&O part's.
+        [Fact]
+        public void cashplusfonetoutstandingposition_HavingFilterOfEachPart()
+        {
+            Db.Exec(Rows);
+            DataTable loData = new Velrevel.Brisalioexternal().cashplusfonetoutstandingposition(13, "", "", " having sum(decode(a.buysell, 'B', a.quantity, -a.quantity)) > 0", " having sum(decode(a.buysell, 'B', a.quantity, -a.quantity)) < 0",
+                new DateTime(2024, 6, 28), 1, "", "", Db.Login(), "", true, new AldeRia.branomex(), 1, "", 1, "", 1, "", "", 0, "", "");
+            Assert.Equal("C1 NSE 1 INFY 100,C2 NSE F NIFTY -25", string.Join(",", loData.Rows.Cast<DataRow>().Select(r => Db.Row(r, "clientcode", "exchange", "booktype_cd", "scripcode", "netqty").Replace("|", " "))));
+        }
+
         // The firm filter "0001?~0002" (ignore the login firm): firm 0002's NSE trade of C1 is listed under its own firm,
         // with its own firm's company name and mail format (companydetails of 0002, not of the login firm 0001).
         // (The mail line itself is still built with the login firm's separator: src/Velrevel/Brisalioexternal.cashplusfonetoutstandingposition.cs:1127/1132 read one
