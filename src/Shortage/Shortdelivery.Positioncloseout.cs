@@ -196,7 +196,7 @@ namespace Shortage // Set the namespace
                 sqlStmt = sqlStmt + Querytext(1942559, 1942680);
                 sqlStmt = sqlStmt + Querytext(1942745) + loVelmera.gcFirmnumber + Querytext(386);
                 sqlStmt = sqlStmt + Querytext(1942830, 1942949, 1943087);
-                sqlStmt = sqlStmt + Querytext(1943140) + loVelmera.gcFirmnumber + Querytext(386);
+                sqlStmt = sqlStmt + Querytext(1943140) + loVelmera.gcFirmnumber + Querytext(386) + lcBranchcondition2 + lcBranchcondition;
                 sqlStmt = sqlStmt + Querytext(1943223);
                 sqlStmt = sqlStmt + Querytext(1943353) + loVelmera.gnFinancialyear + Querytext(13298);
                 sqlStmt = sqlStmt + Querytext(1943446);

@@ -366,6 +366,27 @@ namespace Datum.Tests
             Assert.Null(loShort.Positioncloseout(1, 0, "", "", "", 1, " and 1 = 1", " and 1 = 1", loVelmera, new AldeRia.branomex(), 10, Jun28));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
+
+        // Clients C1 (branch 01, family F1), C3 (02, F1) and C4 (01, F2): a login of branch 01 sees C1 and C4 only; a sub-HO
+        // login of 01 with the family filter F1 (branches 01 and 02) sees C1 and C3 only.
+        [Fact]
+        public void PositioncloseoutOfABranchLoginKeepsToItsClients()
+        {
+            PositioncloseoutSetup();
+            Db.Exec("delete from dt_i_usermaster where clientkeyname in ('C1', 'C3', 'C4');\n" +
+                "insert into dt_i_usermaster (firmnumber, finyear, clientkeyname, branchid, familycode) values ('0001', 202400, 'C1', '01', 'F1'), ('0001', 202400, 'C3', '02', 'F1'), ('0001', 202400, 'C4', '01', 'F2')");
+            Shortage.Shortdelivery loShort = new Shortage.Shortdelivery();
+            DataTable loRows = loShort.Positioncloseout(1, 0, "", "", "", 1, " and i.internalcode = 'IC1'", " and s.settlementno in (201, 202)", Db.BranchLogin("C01", "01", 0), new AldeRia.branomex(), 10, Jun28);
+            Assert.Equal(new[] { "I|C1|15|100|110|121", "C|C4|8|0|110|121" }, Closeouts(loRows));
+
+            Db.Exec("delete from dt_branchlogin;\ndelete from dt_loginfilter;\n" +
+                "insert into dt_branchlogin (firmnumber, userkey, branchcode, subhologin, familyfilter, subfamilyfilter, dealerfilter, teamleaderfilter, introducerfilter, relationshipfilter, curdealerfilter, crossdealerfilter) values ('0001', 'datum', '01', 1, 1, 0, 0, 0, 0, 0, 0, 0);\n" +
+                "insert into dt_loginfilter (firmnumber, userkey, filtercode) values ('0001', 'datum', 'F1')");
+            Velmera.branomex loVelmera = Db.Login("C01", true);
+            loRows = loShort.Positioncloseout(1, 0, "", "", "", 1, " and i.internalcode = 'IC1'", " and s.settlementno in (201, 202)", loVelmera, new AldeRia.branomex(), 10, Jun28);
+            Db.Exec("delete from dt_branchlogin;\ndelete from dt_loginfilter;\ndelete from dt_i_usermaster where finyear = 202400 and clientkeyname in ('C1', 'C3', 'C4')");
+            Assert.Equal(new[] { "I|C1|15|100|110|121", "I|C3|2|300|250|300" }, Closeouts(loRows));
+        }
         // Deliveryposition checks its settlement and RMS filters and the connection before its SQL.
         [Fact]
         public void DeliverypositionChecksItsFilters()
