@@ -40,7 +40,7 @@ namespace brokerage
                 {
                     if (tnEntireexchange == 0)
                     {
-                        lcExchangeSql = " and tm.excode in (" + tcExchangecode.Replace("'","''") + ") ";
+                        lcExchangeSql = " and tm.excode in (" + tcExchangecode + ") ";
                     }
                 }
 
@@ -48,7 +48,7 @@ namespace brokerage
                 {
                     if (tnEntireexchange == 0 && tnEntirebooktype==0)
                     {
-                        lcBooktypeSql = " and TM.BOOKTYPE IN (" + tcBooktypecode.Replace("'", "''") + ") ";
+                        lcBooktypeSql = " and TM.BOOKTYPE IN (" + tcBooktypecode + ") ";
                     }
                 }
 
@@ -67,7 +67,7 @@ namespace brokerage
 
                 lcFilterFirm = tnIgnorefirmnumber == 0 ?
                     " and TM.FIRMNUMBER ='" + EscapeSqlText(loVelmera.gcFirmnumber) + "' " :
-                    " and TM.FIRMNUMBER in (" + tcFirmFilter.Replace("'","''") + ") ";
+                    " and TM.FIRMNUMBER in (" + tcFirmFilter + ") ";
 
                 if (tcMainstring.IndexOf("nob0.") > 0)
                 {
@@ -81,7 +81,7 @@ namespace brokerage
                 string lcZoneSql = string.Empty, lcRegionSql = string.Empty, lcBranchSql = string.Empty, lcProductQry = string.Empty;
                 if (tnEntireproduct == 0)
                 {
-                    lcProductQry = " and tp.productcode in (" + tcProductfilter.Replace("'", "''") + ") ";
+                    lcProductQry = " and tp.productcode in (" + tcProductfilter + ") ";
                 }
 
                 int lnAngleselection = Math.Abs(tnAngleselection);
@@ -149,15 +149,15 @@ namespace brokerage
                         }
                         if (tnEntireZone == 0)
                         {
-                            lcZoneSql = " and br.zonecode in (" + tcZonefilter.Replace("'", "''") + ") ";
+                            lcZoneSql = " and br.zonecode in (" + tcZonefilter + ") ";
                         }
                         if (tnEntireregion == 0)
                         {
-                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                         }
                         if (tnEntirebranch == 0)
                         {
-                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter.Replace("'", "''") + ") ";
+                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter + ") ";
                         }
                         break;
 
@@ -222,15 +222,15 @@ namespace brokerage
                         lcJoinSql += " and br.zonecode = zn.zonecode ";
                         if (tnEntireZone == 0)
                         {
-                            lcZoneSql = " and br.zonecode in (" + tcZonefilter.Replace("'", "''") + ") ";
+                            lcZoneSql = " and br.zonecode in (" + tcZonefilter + ") ";
                         }
                         if (tnEntireregion == 0)
                         {
-                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                         }
                         if (tnEntirebranch == 0)
                         {
-                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter.Replace("'", "''") + ") ";
+                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter + ") ";
                         }
                         break;
 
@@ -367,25 +367,25 @@ namespace brokerage
                             lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
                             lcJoinSql += " and tm.branchcode = Gu.parentcode(+) ";
                             lcJoinSql += " and br.zonecode = zn.zonecode ";
-                            lcZoneSql = " and br.zonecode in (" + tcZonefilter.Replace("'", "''") + ") ";
+                            lcZoneSql = " and br.zonecode in (" + tcZonefilter + ") ";
                         }
                         if (tnEntireregion == 0)
                         {
                             if (tnEntireZone == 0)
                             {
-                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                             }
                             else
                             {
                                 lcTableSql += ", BRANCH br ";
                                 lcJoinSql += " and br.branchcode = cm.branch_code ";
                                 lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
-                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                             }
                         }
                         if (tnEntirebranch == 0)
                         {
-                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter.Replace("'", "''") + ") ";
+                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter + ") ";
                         }
                         break;
 
@@ -459,15 +459,15 @@ namespace brokerage
                         lcJoinSql += " and cm.partyfirmcode = gu.parentcode(+) ";
                         if (tnEntireZone == 0)
                         {
-                            lcZoneSql = " and br.zonecode in (" + tcZonefilter.Replace("'", "''") + ") ";
+                            lcZoneSql = " and br.zonecode in (" + tcZonefilter + ") ";
                         }
                         if (tnEntireregion == 0)
                         {
-                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                         }
                         if (tnEntirebranch == 0)
                         {
-                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter.Replace("'", "''") + ") ";
+                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter + ") ";
                         }
                         break;
 
@@ -495,19 +495,19 @@ namespace brokerage
                             lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
                             lcJoinSql += " and tm.branchcode = Gu.parentcode(+) ";
                             lcJoinSql += " and br.zonecode = zn.zonecode ";
-                            lcZoneSql = " and br.zonecode in (" + tcZonefilter.Replace("'", "''") + ") ";
+                            lcZoneSql = " and br.zonecode in (" + tcZonefilter + ") ";
                         }
                         if (tnEntireregion == 0)
                         {
                             if (tnEntireZone == 0)
                             {
-                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                             }
                             else
                             {
                                 lcTableSql += ", BRANCH br ";
                                 lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
-                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                                lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                             }
                         }
                         else if (tnEntireZone != 0)
@@ -517,7 +517,7 @@ namespace brokerage
                         }
                         if (tnEntirebranch == 0)
                         {
-                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter.Replace("'", "''") + ") ";
+                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter + ") ";
                         }
                         break;
 
@@ -555,15 +555,15 @@ namespace brokerage
                         }
                         if (tnEntireZone == 0)
                         {
-                            lcZoneSql = " and br.zonecode in (" + tcZonefilter.Replace("'", "''") + ") ";
+                            lcZoneSql = " and br.zonecode in (" + tcZonefilter + ") ";
                         }
                         if (tnEntireregion == 0)
                         {
-                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter.Replace("'", "''") + ") ";
+                            lcRegionSql = " and br.regioncode in (" + tcRegionfilter + ") ";
                         }
                         if (tnEntirebranch == 0)
                         {
-                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter.Replace("'", "''") + ") ";
+                            lcBranchSql = lcBranchSql + " and cm.branch_code in (" + tcBranchfilter + ") ";
                         }
                         break;
 

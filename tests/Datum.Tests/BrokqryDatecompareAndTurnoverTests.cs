@@ -87,6 +87,19 @@ namespace Datum.Tests
             Assert.Equal("P1,P2", Values(Field(Turninclbrok(loVelmera, 17, 1), "previousPeriodTable"), "party_code"));
         }
 
+        // Quoted exchange, book type, firm, zone, region and branch lists, as the callers pass them: the notes of those.
+        [Fact]
+        public void getTurninclbrok_QuotedLists()
+        {
+            Db.Exec(Turnover_Rows + "update contractmemo set excode = 'NSE', booktype = 'CM'; delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n");
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getTurninclbrok(0, "'NSE','BSE'", 0, "'CM'", 10, 10, Start, End, 1, 17, 1, "", "", "", 0, 0, 0, 0, loVelmera, "'0001'", 0, "'Z1'", 0, "'R1'", 0, "'B1'", 0, "1");
+            DataTable loTable = Field(loBrokqry, "currentPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("P1,P2", Values(loTable, "party_code"));
+        }
+
         // Brokerage of ledger-posted cash trades of June 2024 and June 2023, joined to the month's settlements.
         const string Cash_Rows =
             "delete from vw_brokeragetransaction; delete from vw_exchange_wise_summary_m; delete from vw_exchange_wise_summary; delete from vw_exchange_wise_summary_ms;\n" +
