@@ -132,11 +132,11 @@ namespace brokerage
                 lcBooktypefilter = string.Empty;
                 if (!(String.IsNullOrWhiteSpace(tcExchangecode)))
                 {
-                    lcExchangefilter = tnEntireexchange == 0 ? " and exchangecode in( " + tcExchangecode.Replace("'", "''") + ")" : "";
+                    lcExchangefilter = tnEntireexchange == 0 ? " and exchangecode in( " + tcExchangecode + ")" : "";
                 }
                 if (!(String.IsNullOrWhiteSpace(tcBooktypecode)))
                 {
-                    lcBooktypefilter = tnEntireexchange == 0 && tnEntirebooktype == 0 ? " and booktype in(" + tcBooktypecode.Replace("'", "''") + ")" : "";
+                    lcBooktypefilter = tnEntireexchange == 0 && tnEntirebooktype == 0 ? " and booktype in(" + tcBooktypecode + ")" : "";
                 }
                 lcDatefilter = string.Empty;
                 if (tnEntireexchange == 0 && Math.Abs(tnAngleselection) != 6)
@@ -159,7 +159,7 @@ namespace brokerage
                 }
                 else
                 {
-                    lcFirmfilter = tnIgnorefirmnumber == 0 ? " and a.firmnumber='" + loVelmera.gcFirmnumber + "' " : " and a.firmnumber in(" + tcFirmFilter.Replace("'", "''") + ")";
+                    lcFirmfilter = tnIgnorefirmnumber == 0 ? " and a.firmnumber='" + loVelmera.gcFirmnumber + "' " : " and a.firmnumber in(" + tcFirmFilter + ")";
                 }
 
 

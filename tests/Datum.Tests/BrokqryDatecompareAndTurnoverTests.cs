@@ -204,6 +204,19 @@ namespace Datum.Tests
             Assert.Equal("Total Number of Rows Affected=0", loVelmera.gcErrormessage);
         }
 
+        // Quoted exchange, book type and firm lists, as the callers pass them: the rows of those.
+        [Fact]
+        public void getchargesdatecompare_QuotedLists()
+        {
+            Db.Exec(Charges_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            brokerage.brokqry loBrokqry = new brokerage.brokqry();
+            loBrokqry.getchargesdatecompare(0, "'NSE','BSE'", 0, "'CM'", 10, 11, Start, End, PrevStart, PrevEnd, 1, 1, 1, "", "", "", "", "", "", 0, 0, loVelmera, "'0001'");
+            DataTable loTable = Field(loBrokqry, "currentPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("120", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["totalcharges"]).ToString("0")).OrderBy(x => x, StringComparer.Ordinal)));
+        }
+
             // F&O trades of June 2024 and June 2023: client C1 traded in both periods, C2 only now; a trade of market type F fails the market check.
         const string Fo_Rows =
             "delete from csrmtrade; delete from clientreg; delete from fotradingdays;\n" +
