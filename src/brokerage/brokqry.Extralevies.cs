@@ -187,6 +187,7 @@ namespace brokerage
 
                 if ((string.IsNullOrWhiteSpace(tcExchangecode)) == false)
                 {
+                    tcExchangecode = EscapeSqlText(tcExchangecode);
                     if (tnAngleselection == 1 || tnAngleselection == 2)
                     {
                         lcwhere_clause3 = ResourceStringTable.ReadString(294741) + tcExchangecode.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(294798)) + ResourceStringTable.ReadString(1158);
@@ -201,6 +202,7 @@ namespace brokerage
 
                 if ((string.IsNullOrWhiteSpace(tcBooktypecode)) == false)
                 {
+                    tcBooktypecode = EscapeSqlText(tcBooktypecode);
                     if (tnAngleselection == 1 || tnAngleselection == 2)
                     {
                         lcwhere_clause4 = (tnEntireexchange == 0 && tnEntirebooktype == 0) ? ResourceStringTable.ReadString(295149) + tcBooktypecode.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(295202)) + ResourceStringTable.ReadString(1158) : "";
@@ -248,6 +250,7 @@ namespace brokerage
                 }
 
                 lcsubquery3 = string.Empty;
+                tcFirmFilter = EscapeSqlText(tcFirmFilter);
 
                 if (tnAngleselection == 1 || tnAngleselection == 2)
                 {

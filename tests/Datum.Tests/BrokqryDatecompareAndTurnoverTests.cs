@@ -352,6 +352,17 @@ namespace Datum.Tests
             Assert.Equal("P1:14", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + Convert.ToDecimal(r["lv01"]).ToString("0"))));
         }
 
+        // Codes with an apostrophe in the exchange, book type and firm lists (the code quotes each value): the query still runs.
+        [Fact]
+        public void getExtralevies_CodesWithAnApostrophe()
+        {
+            Db.Exec(Turnover_Rows + Levy_Rows + "update extralevy set booktype = 'CM'; update contractmemo set booktype = 'CM';");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new brokerage.brokqry().getExtralevies(0, "NSE?~O'NEIL", 0, "CM?~D'SOUZA", 10, 11, Start, End, 1, 1, 1, "", "", "", "", 1, "", 1, "", 1, "", "0001?~D'SOUZA", loVelmera, 1, 0);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("P1,P2", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"]).OrderBy(x => x)));
+        }
+
         // Every job on a closed connection: its own message and no query.
         [Theory]
         [InlineData("getTurninclbrok", "getTurninclbrok; Connection is not open; Please call ldConnect;")]
