@@ -54,6 +54,8 @@ namespace brokerage
                 tcZonefilter = EscapeSqlText(tcZonefilter);
                 tcRegionfilter = EscapeSqlText(tcRegionfilter);
                 tcBranchfilter = EscapeSqlText(tcBranchfilter);
+                tcExchangecode = EscapeSqlText(tcExchangecode);
+                tcBooktypecode = EscapeSqlText(tcBooktypecode);
 
                 if (!String.IsNullOrWhiteSpace(tcExchangecode))
                 { //checking for exchange code

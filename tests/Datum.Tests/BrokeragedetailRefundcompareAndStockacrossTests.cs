@@ -97,6 +97,18 @@ namespace Datum.Tests
                 Rows(loTable));
         }
 
+        // Codes with an apostrophe in the exchange and book type lists (the code quotes each value): the query still runs.
+        [Fact]
+        public void getBrokeragedetail_CodesWithAnApostrophe()
+        {
+            Db.Exec(Trades);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = new brokerage.brokqry().getBrokeragedetail(0, "NSE~O'NEIL", 0, "N~D'SOUZA", 1, 9, Start, End, 0, 4, 1, "ORACLE", "", "", "", "",
+                1, "", 1, "", 1, "", "", loVelmera, new AldeRia.branomex(), 1, "");
+            Assert.Equal("Records fetched= 5", loVelmera.gcErrormessage);
+            Assert.Equal(Expected, Rows(loTable));
+        }
+
         [Fact]
         public void getSubbrokerGrossRefundcompare_ClientSegmentRows()
         {
