@@ -148,7 +148,7 @@ namespace brokerage
                 }
                 if (!string.IsNullOrWhiteSpace(tcExchangecode)) //04/02/2019
                 {
-                    lcExchangegroup = " and brim.exchange_cd <> " + tcExchangecode.Replace("|", "','") + " ";
+                    lcExchangegroup = " and brim.exchange_cd not in (" + tcExchangecode.Replace("|", "','") + ") ";
                 }
                 if (tnAngleselection == 1)  //Group by i.e summary
                 {

@@ -97,6 +97,17 @@ namespace Datum.Tests
             Assert.Equal(new[] { "C1 EQ", "C1 FO" }, loTax.Rows.Cast<DataRow>().Select(r => r["clientcode"] + " " + r["segment"]).ToArray());
         }
 
+        // Two exchanges left out ("|" between the quoted codes): neither exchange's trades.
+        [Fact]
+        public void ExcisetaxpayableWithoutTwoExchanges()
+        {
+            Velmera.branomex loVelmera = Db.Login();
+            Db.Exec(ExciseRows);
+            DataTable loTax = Excise(1, "'BSE|NSE'", loVelmera);
+            Assert.True(loTax != null, loVelmera.gcErrormessage);
+            Assert.DoesNotContain(loTax.Rows.Cast<DataRow>(), r => Convert.ToString(r["exchange"]) == "BSE" || Convert.ToString(r["exchange"]) == "NSE");
+        }
+
         [Fact]
         public void ExcisetaxpayableOfABranchLogin()
         {
