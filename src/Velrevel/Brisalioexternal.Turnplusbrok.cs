@@ -717,7 +717,7 @@ namespace Velrevel
                     else
                         lcSettlement = ResourceStringTable.ReadString(295980) + tnStartsettlement + ResourceStringTable.ReadString(296049) + tnEndSettlement + ResourceStringTable.ReadString(13298);
                 }
-                lcFirmfilter = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(296686) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(296530) + tcFirmFilter.Replace("?~", ResourceStringTable.ReadString(296609)) + ") ";
+                lcFirmfilter = tnIgnorefirmnumber == 0 ? ResourceStringTable.ReadString(296686) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(386) : ResourceStringTable.ReadString(331860) + tcFirmFilter.Replace("?~", ResourceStringTable.ReadString(331923)) + ") ";
                 lcHofilter = string.Empty; lcSubbranchcli = string.Empty;
                 if (loVelmera.gcBranchid.Substring(0, 1) == "9")
                 {

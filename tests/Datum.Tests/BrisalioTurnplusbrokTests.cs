@@ -101,6 +101,18 @@ namespace Datum.Tests
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
 
+        // Ignoring the firm number, getclientbrokdet passes the firms of the year (Getfirm.Getfirmlist's subquery), which
+        // each of the four parts (cash, csrmtrade, F&O, refund) takes as its firm list: the same rows as for firm 0001.
+        [Fact]
+        public void getclientbrokdet_IgnoreFirmnumber()
+        {
+            Db.Exec(Trades + "delete from sequence where firmnumber = '0001';\ninsert into sequence (firmid, firmnumber, financialyear) values (1, '0001', '" + Db.Year + "');");
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loData = new getsubbrokerage.getbrokerage().getclientbrokdet(loVelmera, null, 1, "", Start, End, 1, "", "", 0, "NSE");
+            Assert.True(loData != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1 1600 12 2", "C2 500 1 0" }, loData.Rows.Cast<DataRow>().Select(r => Row(r, "clientcode", "cashturnover", "brokerage", "refundamount")));
+        }
+
         // A closed connection is refused with the code's own message.
         [Fact]
         public void getTurnplusbrok_ClosedConnection()
