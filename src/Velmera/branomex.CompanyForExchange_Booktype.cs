@@ -101,8 +101,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1680830);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680901);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + tcExchangecode + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + tcBooktypecode + ResourceStringTable.ReadString(168322);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + ":exchangecode" + ResourceStringTable.ReadString(13298);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + ":booktypecode" + ResourceStringTable.ReadString(13298);
                         lcSql = lcSql + ResourceStringTable.ReadString(1681179);
                         lcSql = lcSql + ResourceStringTable.ReadString(1681290) + tcMainstring;
                         break;
@@ -118,8 +118,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1682089);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680901);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + tcExchangecode + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682164) + tcBooktypecode + ResourceStringTable.ReadString(386);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + ":exchangecode";
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682164) + ":booktypecode";
                         lcSql = lcSql + ResourceStringTable.ReadString(1682229);
                         lcSql = lcSql + ResourceStringTable.ReadString(1681290) + tcMainstring;
                         break;
@@ -133,8 +133,8 @@ namespace Velmera
                         lcSql = ResourceStringTable.ReadString(1682340);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682417);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + tcExchangecode + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682531) + tcBooktypecode + ResourceStringTable.ReadString(386) + tcMainstring;
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + ":exchangecode";
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682531) + ":booktypecode" + tcMainstring;
                         break;
                     case 8:
                         lcSql = ResourceStringTable.ReadString(1681385);
@@ -144,8 +144,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1682677);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680901);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + tcExchangecode + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682164) + tcBooktypecode + ResourceStringTable.ReadString(386);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + ":exchangecode";
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682164) + ":booktypecode";
                         lcSql = lcSql + ResourceStringTable.ReadString(1682229);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682738) + tcMainstring;
                         break;
@@ -156,8 +156,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1682900);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682417);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + tcExchangecode + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + tcBooktypecode + ResourceStringTable.ReadString(386) + tcMainstring;
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + ":exchangecode" + ResourceStringTable.ReadString(13298);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + ":booktypecode" + tcMainstring;
                         break;
                     
                     case 10:
@@ -193,8 +193,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1680830);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680901);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + tcExchangecode + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + tcBooktypecode + ResourceStringTable.ReadString(168322);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + ":exchangecode" + ResourceStringTable.ReadString(13298);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + ":booktypecode" + ResourceStringTable.ReadString(13298);
                         lcSql = lcSql + ResourceStringTable.ReadString(1681179);
                         lcSql = lcSql + ResourceStringTable.ReadString(1681290) + tcMainstring;
                         break;
@@ -206,7 +206,7 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1683708);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680901);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + tcExchangecode + ResourceStringTable.ReadString(386);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + ":exchangecode";
                         lcSql = lcSql + ResourceStringTable.ReadString(1683785);
                         lcSql = lcSql + ResourceStringTable.ReadString(1683888) + tcMainstring;
                         break;
@@ -245,8 +245,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1684249);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680901);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + tcExchangecode + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1684348) + tcBooktypecode + ResourceStringTable.ReadString(386);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + ":exchangecode" + ResourceStringTable.ReadString(13298);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1684348) + ":booktypecode";
                         lcSql = lcSql + ResourceStringTable.ReadString(1683888);
                         lcSql = lcSql + ResourceStringTable.ReadString(1684405) + gcFirmnumber + ResourceStringTable.ReadString(386) + tcMainstring;
                         break;
@@ -283,8 +283,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1685460);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680901);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + tcExchangecode + ResourceStringTable.ReadString(386);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682164) + tcBooktypecode + ResourceStringTable.ReadString(386);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681051) + ":exchangecode";
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682164) + ":booktypecode";
                         lcSql = lcSql + ResourceStringTable.ReadString(1685561) + gcFirmnumber + ResourceStringTable.ReadString(168322);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682738) + tcMainstring;
                        break;
@@ -293,7 +293,7 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1685628);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682417);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + tcExchangecode + ResourceStringTable.ReadString(386) + tcMainstring;
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + ":exchangecode" + tcMainstring;
                         lcSql = lcSql + ResourceStringTable.ReadString(313858);
                         lcSql = lcSql + ResourceStringTable.ReadString(1685709);
                         break;
@@ -303,8 +303,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1685628);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682417);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + tcExchangecode + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + tcBooktypecode + ResourceStringTable.ReadString(386);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + ":exchangecode" + ResourceStringTable.ReadString(13298);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + ":booktypecode";
                         lcSql = lcSql + ResourceStringTable.ReadString(13298) + tcMainstring;
                         lcSql = lcSql + ResourceStringTable.ReadString(313858);
                         lcSql = lcSql + ResourceStringTable.ReadString(1685709);
@@ -314,8 +314,8 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1685833);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682417);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + tcExchangecode + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + tcBooktypecode + ResourceStringTable.ReadString(386);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + ":exchangecode" + ResourceStringTable.ReadString(13298);
+                        lcSql = lcSql + ResourceStringTable.ReadString(1681114) + ":booktypecode";
                         lcSql = lcSql + ResourceStringTable.ReadString(13298) + tcMainstring;
                         lcSql = lcSql + ResourceStringTable.ReadString(313858);
                         lcSql = lcSql + ResourceStringTable.ReadString(1685922);
@@ -327,12 +327,14 @@ namespace Velmera
                         lcSql = lcSql + ResourceStringTable.ReadString(1686048);
                         lcSql = lcSql + ResourceStringTable.ReadString(1682417);
                         lcSql = lcSql + ResourceStringTable.ReadString(1680984) + gcFirmnumber + ResourceStringTable.ReadString(168322);
-                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + tcExchangecode + ResourceStringTable.ReadString(386) + tcMainstring;
+                        lcSql = lcSql + ResourceStringTable.ReadString(1682468) + ":exchangecode" + tcMainstring;
                         lcSql = lcSql + ResourceStringTable.ReadString(313858);
                         lcSql = lcSql + ResourceStringTable.ReadString(1685709);
                         break;
                 }
                 moDataadapter = new OracleDataAdapter(lcSql, gcConn);
+                if (lcSql.Contains(":exchangecode")) moDataadapter.SelectCommand.Parameters.Add(":exchangecode", tcExchangecode);
+                if (lcSql.Contains(":booktypecode")) moDataadapter.SelectCommand.Parameters.Add(":booktypecode", tcBooktypecode);
                 moDataadapter.Fill(loTcode);
                 this.gcErrormessage = "Equity/Exchange/Booktype No : " + loTcode.Rows.Count.ToString();
                 return loTcode;

@@ -67,6 +67,17 @@ namespace Datum.Tests
         }
 
         [Fact]
+        public void CompanyForExchange_Booktype_ABooktypeCodeWithAnApostrophe()
+        {
+            Db.Exec(Companies + "insert into companymaster (firmnumber, exchangecode, booktypecode, securityfullcode, usersecuritycode, companyname, securitytypecode, tradestatus) values ('0001', 'NSE', 'T''T', 'ABC-BE', 'ABC', 'Abc Trade', 'BE', 'A');\n" +
+                "insert into booktypemaster (firmnumber, exchangecode, booktypecode, booktypename, settlementtype) values ('0001', 'NSE', 'T''T', 'Trade to trade', 'W');\n");
+            Velmera.branomex loVelmera = Db.Login();
+
+            Assert.Equal(new[] { "ABC-BE" }, Db.Column(loVelmera.CompanyForExchange_Booktype("NSE", "T'T", 1, "", 1, 1, "", 1), "securityfullcode"));
+            Assert.Equal(new[] { "Trade to trade" }, Db.Column(loVelmera.CompanyForExchange_Booktype("NSE", "T'T", 1, "", 1, 1, "", 7), "booktypename"));
+        }
+
+        [Fact]
         public void CompanyForExchange_Booktype_ClosedConnectionAndABadFilter()
         {
             Db.Exec(Companies);
