@@ -89,8 +89,8 @@ namespace AldeRia
 					}
 				}
 
-				lcCondstr1 = (tnEntireexchange == 0 ? ResourceStringTable.ReadString(1441210) + tcExchangecode + ResourceStringTable.ReadString(386) : "");
-				lcCondstr2 = ((tnEntireexchange == 0 && tnEntirebooktype == 0) || Math.Abs(tnAngleselection) == 7 ? ResourceStringTable.ReadString(1441257) + tcBooktypecode + ResourceStringTable.ReadString(386) : "");
+				lcCondstr1 = (tnEntireexchange == 0 ? ResourceStringTable.ReadString(1441210) + ":exchangecode" : "");
+				lcCondstr2 = ((tnEntireexchange == 0 && tnEntirebooktype == 0) || Math.Abs(tnAngleselection) == 7 ? ResourceStringTable.ReadString(1441257) + ":booktypecode" : "");
 
 				//for cross connect (since uses same connection table exhcode,bookkind  not added).
 				if (Math.Abs(tnAngleselection) == 6) {
@@ -117,8 +117,8 @@ namespace AldeRia
 						lcSqlstr += ResourceStringTable.ReadString(1441745);
 						lcSqlstr += ResourceStringTable.ReadString(1441824);
 						lcSqlstr += ResourceStringTable.ReadString(1441869) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(287657);
-						lcSqlstr += ResourceStringTable.ReadString(1441932) + tcExchangecode + ResourceStringTable.ReadString(386);
-						lcSqlstr += ResourceStringTable.ReadString(1441991) + tcBooktypecode + ResourceStringTable.ReadString(386);
+						lcSqlstr += ResourceStringTable.ReadString(1441932) + ":exchangecode";
+						lcSqlstr += ResourceStringTable.ReadString(1441991) + ":booktypecode";
 						lcSqlstr += ResourceStringTable.ReadString(1442046) + tnStartvallan + ResourceStringTable.ReadString(13298) + tcMainstring + lchoofilter;
 						break;
 					//bills with opening balance - group by to sum the opening balance
@@ -129,7 +129,7 @@ namespace AldeRia
 						lcSqlstr += ResourceStringTable.ReadString(1442423);
 						lcSqlstr += ResourceStringTable.ReadString(1442615);
 						lcSqlstr += ResourceStringTable.ReadString(1442751) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(287657);
-						lcSqlstr += ResourceStringTable.ReadString(1442874) + tcExchangecode + ResourceStringTable.ReadString(1442919) + tcBooktypecode + ResourceStringTable.ReadString(287657);
+						lcSqlstr += ResourceStringTable.ReadString(1442874) + ":exchangecode" + ResourceStringTable.ReadString(1442919) + ":booktypecode" + ResourceStringTable.ReadString(13298);
 						lcSqlstr += ResourceStringTable.ReadString(1442964) + tnStartvallan + ResourceStringTable.ReadString(13298) + tcMainstring;
 						lcSqlstr += ResourceStringTable.ReadString(1443003);
 						lcSqlstr += ResourceStringTable.ReadString(1419194) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lchoofilter;
@@ -141,7 +141,7 @@ namespace AldeRia
 						lcSqlstr += ResourceStringTable.ReadString(1443208);
 						lcSqlstr += ResourceStringTable.ReadString(1442615);
 						lcSqlstr += ResourceStringTable.ReadString(1443402) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(287657);
-						lcSqlstr += ResourceStringTable.ReadString(1442874) + tcExchangecode + ResourceStringTable.ReadString(1442919) + tcBooktypecode + ResourceStringTable.ReadString(287657);
+						lcSqlstr += ResourceStringTable.ReadString(1442874) + ":exchangecode" + ResourceStringTable.ReadString(1442919) + ":booktypecode" + ResourceStringTable.ReadString(13298);
 						lcSqlstr += ResourceStringTable.ReadString(1442964) + tnStartvallan + ResourceStringTable.ReadString(13298) + tcMainstring;
 						lcSqlstr += ResourceStringTable.ReadString(1443527);
 						lcSqlstr += ResourceStringTable.ReadString(1419194) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lchoofilter;
@@ -221,7 +221,7 @@ namespace AldeRia
 						lcSqlstr += ResourceStringTable.ReadString(1448853);
 						lcSqlstr += ResourceStringTable.ReadString(1448972);
 						lcSqlstr += ResourceStringTable.ReadString(1442751) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(386);
-						lcSqlstr += ResourceStringTable.ReadString(1442874) + tcExchangecode + ResourceStringTable.ReadString(1442919) + tcBooktypecode + ResourceStringTable.ReadString(386);
+						lcSqlstr += ResourceStringTable.ReadString(1442874) + ":exchangecode" + ResourceStringTable.ReadString(1442919) + ":booktypecode";
 						lcSqlstr += ResourceStringTable.ReadString(1442964) + tnStartvallan + ResourceStringTable.ReadString(13298) + tcMainstring;
 						lcSqlstr += ResourceStringTable.ReadString(1449106);
 						lcSqlstr += ResourceStringTable.ReadString(1419194) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lchoofilter;
@@ -233,7 +233,7 @@ namespace AldeRia
 						lcSqlstr += ResourceStringTable.ReadString(1443208);
 						lcSqlstr += ResourceStringTable.ReadString(1442615);
 						lcSqlstr += ResourceStringTable.ReadString(1449246) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(287657);
-						lcSqlstr += ResourceStringTable.ReadString(1442874) + tcExchangecode + ResourceStringTable.ReadString(1442919) + tcBooktypecode + ResourceStringTable.ReadString(287657);
+						lcSqlstr += ResourceStringTable.ReadString(1442874) + ":exchangecode" + ResourceStringTable.ReadString(1442919) + ":booktypecode" + ResourceStringTable.ReadString(13298);
 						lcSqlstr += ResourceStringTable.ReadString(1442964) + tnStartvallan + ResourceStringTable.ReadString(13298) + tcMainstring;
 						lcSqlstr += ResourceStringTable.ReadString(1449369) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lchoofilter;
 						break;
@@ -244,7 +244,7 @@ namespace AldeRia
 						lcSqlstr += ResourceStringTable.ReadString(1442423);
 						lcSqlstr += ResourceStringTable.ReadString(1442615);
 						lcSqlstr += ResourceStringTable.ReadString(1442751) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(287657);
-						lcSqlstr += ResourceStringTable.ReadString(1442874) + tcExchangecode + ResourceStringTable.ReadString(1442919) + tcBooktypecode + ResourceStringTable.ReadString(287657);
+						lcSqlstr += ResourceStringTable.ReadString(1442874) + ":exchangecode" + ResourceStringTable.ReadString(1442919) + ":booktypecode" + ResourceStringTable.ReadString(13298);
 						lcSqlstr += ResourceStringTable.ReadString(1442964) + tnStartvallan + ResourceStringTable.ReadString(13298) + tcMainstring;
 						lcSqlstr += ResourceStringTable.ReadString(1449557);
 						lcSqlstr += ResourceStringTable.ReadString(1419194) + Velmera.gcFirmnumber + ResourceStringTable.ReadString(386) + lchoofilter;
@@ -253,6 +253,8 @@ namespace AldeRia
 
 				//execute the select query & hold the results into a datatable.
 				Velmera.moDataadapter = new OracleDataAdapter(lcSqlstr, Velmera.gcConn);
+				if (lcSqlstr.Contains(":exchangecode")) Velmera.moDataadapter.SelectCommand.Parameters.Add(":exchangecode", tcExchangecode);
+				if (lcSqlstr.Contains(":booktypecode")) Velmera.moDataadapter.SelectCommand.Parameters.Add(":booktypecode", tcBooktypecode);
 
 				Velmera.moDataadapter.Fill(loBillsummary);
 

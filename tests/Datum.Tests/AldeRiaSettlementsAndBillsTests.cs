@@ -351,6 +351,16 @@ namespace Datum.Tests
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loVelmera.gcErrormessage);
         }
 
+        [Fact]
+        public void BillsummaryInformationOfABooktypeCodeWithAnApostrophe()
+        {
+            Velmera.branomex loVelmera = BillSetup();
+            Db.Exec("update bills set booktype = 'T''T' where firmnumber = '0001' and settlementno = 101");
+            Assert.Equal(new[] { "C1", "C2" }, Db.Column(Alderia.getBillsummaryInformation(0, "NSE", 0, "T'T", 101, 101, 1, 1, "ORACLE", "", "", loVelmera), "clientcode").OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { "C2" }, Db.Column(Alderia.getBillsummaryInformation(0, "NSE", 0, "T'T", 101, 101, 11, 1, "ORACLE", "", "", loVelmera), "clientcode"));
+            Assert.Equal(new[] { "101" }, Db.Column(Alderia.getBillsummaryInformation(0, "NSE", 0, "T'T", 101, 101, 5, 1, "ORACLE", "", "", loVelmera), "settlementno"));
+        }
+
         const string Settlement101 = " and ((b.exchange = 'NSE' and b.booktype = '1' and b.settlementno = 101))";
 
         // C1 owes 400 before 28 June (a later posting left out), C2 is owed 200.
