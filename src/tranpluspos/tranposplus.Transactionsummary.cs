@@ -106,7 +106,7 @@ namespace tranpluspos
                                             lcInsertbranchvpc = lcInsertbranchvpc + " OR ";
                                         else
                                         {
-                                            lcInsertbranchvpc = lcInsertbranchvpc + " )";
+                                            lcInsertbranchvpc = lcInsertbranchvpc + " ) and";
                                             break;
                                         }
                                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace Datum.Tests
@@ -62,6 +63,18 @@ namespace Datum.Tests
             Assert.Null(loPos.Transactionsummary(1, " and t.settlementno = 999", " and t.settlementno = 999", " and i.billno = 999", loVelmera));
             Assert.Equal("No data Found", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+
+            // A sub-HO family login (branches 01 and 02, family F2): the family condition is joined to the bill part,
+            // whose client C1 is covered by family F1 only, so C1's bill is left out.
+            Db.Exec("insert into partycoverage (firmnumber, clientcode, coveragebranchcode) values ('0001', 'C1', 'F1'), ('0001', 'C2', 'F2')");
+            loVelmera = Db.Login("P01");
+            loVelmera.gnSubho = 1;
+            loVelmera.gaSubbranchho = new[] { "01", "02", "" };
+            loVelmera.gnFamilyfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "F2", "" };
+            loTable = loPos.Transactionsummary(1, " and 1 = 1 and ", " and 1 = 1 and ", " and 1 = 1 and ", loVelmera);
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "CASH|C1", "CASH|C2", "FO|C1", "FO|C2" }, loTable.Rows.Cast<DataRow>().Select(r => Db.Row(r, "segment", "clientcode")).ToArray());
 
             loVelmera = Db.Login();
             Assert.Null(loPos.Transactionsummary(1, " and t.nosuchcolumn = 1", "", " and 1 = 1", loVelmera));
