@@ -3502,7 +3502,14 @@ create table dtrclient (
   clientcode varchar(20),
   clientname varchar(100),
   branchcode varchar(10),
-  active char(1)
+  active char(1),
+  familycode varchar(20),
+  subfamilycode varchar(20),
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  teamleadercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20)
 );
 
 create table dtrscrip (

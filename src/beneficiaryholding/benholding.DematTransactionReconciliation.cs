@@ -192,7 +192,7 @@ namespace beneficiaryholding
                         lcSqlstatement += ResourceStringTable.ReadString(16891) + tcScripfilter.Replace(ResourceStringTable.ReadString(809), ResourceStringTable.ReadString(16936)) + ResourceStringTable.ReadString(1158);
                     }
                     lcSqlstatement += ResourceStringTable.ReadString(100278);
-                    lcSqlstatement += ResourceStringTable.ReadString(100335);
+                    lcSqlstatement += ResourceStringTable.ReadString(100335) + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(100388);
                     lcSqlstatement += ResourceStringTable.ReadString(100437);
                     lcSqlstatement += ResourceStringTable.ReadString(100488);
@@ -231,7 +231,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(103159);
                     lcSqlstatement += ResourceStringTable.ReadString(103284);
                     lcSqlstatement += ResourceStringTable.ReadString(103399);
-                    lcSqlstatement += ResourceStringTable.ReadString(21713) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcBeneficiaryfilter.Replace(ResourceStringTable.ReadString(79883), ResourceStringTable.ReadString(103506));
+                    lcSqlstatement += ResourceStringTable.ReadString(21713) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcBeneficiaryfilter.Replace(ResourceStringTable.ReadString(79883), ResourceStringTable.ReadString(103506)) + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(99988);
                     lcSqlstatement += ResourceStringTable.ReadString(100057);
                     lcSqlstatement += ResourceStringTable.ReadString(103521);
@@ -320,7 +320,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(108582);
                     lcSqlstatement += ResourceStringTable.ReadString(109548);
                     lcSqlstatement += ResourceStringTable.ReadString(109714);
-                    lcSqlstatement += ResourceStringTable.ReadString(109771) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
+                    lcSqlstatement += ResourceStringTable.ReadString(109771) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(109848) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
                     lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
@@ -393,7 +393,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(114942);
                     lcSqlstatement += ResourceStringTable.ReadString(116228);
                     lcSqlstatement += ResourceStringTable.ReadString(116392);
-                    lcSqlstatement += ResourceStringTable.ReadString(116453) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
+                    lcSqlstatement += ResourceStringTable.ReadString(116453) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(109848) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
                     lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
@@ -458,7 +458,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(120202) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
                     lcSqlstatement += ResourceStringTable.ReadString(120273);
                     lcSqlstatement += ResourceStringTable.ReadString(120411);
-                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(120543);
                     lcSqlstatement += ResourceStringTable.ReadString(120636);
                     lcSqlstatement += ResourceStringTable.ReadString(120703) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
@@ -522,7 +522,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(120202) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
                     lcSqlstatement += ResourceStringTable.ReadString(120273);
                     lcSqlstatement += ResourceStringTable.ReadString(120411);
-                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(120543);
                     lcSqlstatement += ResourceStringTable.ReadString(120636);
                     lcSqlstatement += ResourceStringTable.ReadString(120703) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
@@ -557,7 +557,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(101939);
                     lcSqlstatement += ResourceStringTable.ReadString(102048);
                     lcSqlstatement += ResourceStringTable.ReadString(102161);
-                    lcSqlstatement += ResourceStringTable.ReadString(123151) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcBeneficiaryfilter;
+                    lcSqlstatement += ResourceStringTable.ReadString(123151) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcBeneficiaryfilter + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(123212);
                     lcSqlstatement += ResourceStringTable.ReadString(123291);
                     lcSqlstatement += ResourceStringTable.ReadString(123412);
@@ -604,7 +604,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(103159);
                     lcSqlstatement += ResourceStringTable.ReadString(103284);
                     lcSqlstatement += ResourceStringTable.ReadString(103399);
-                    lcSqlstatement += ResourceStringTable.ReadString(99929) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcBeneficiaryfilter.Replace(ResourceStringTable.ReadString(79883), ResourceStringTable.ReadString(103506));
+                    lcSqlstatement += ResourceStringTable.ReadString(99929) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcBeneficiaryfilter.Replace(ResourceStringTable.ReadString(79883), ResourceStringTable.ReadString(103506)) + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(99988);
                     lcSqlstatement += ResourceStringTable.ReadString(100057);
                     lcSqlstatement += ResourceStringTable.ReadString(103521);
@@ -689,7 +689,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(126991);
                     lcSqlstatement += ResourceStringTable.ReadString(128329);
                     lcSqlstatement += ResourceStringTable.ReadString(128483);
-                    lcSqlstatement += ResourceStringTable.ReadString(128536) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
+                    lcSqlstatement += ResourceStringTable.ReadString(128536) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(128609) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
                     lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
@@ -767,7 +767,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(132046);
                     lcSqlstatement += ResourceStringTable.ReadString(132720);
                     lcSqlstatement += ResourceStringTable.ReadString(132882);
-                    lcSqlstatement += ResourceStringTable.ReadString(132937) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter;
+                    lcSqlstatement += ResourceStringTable.ReadString(132937) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + tcDematfilter + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(133012) + lobranomex.gnFinancialyear + ResourceStringTable.ReadString(13298);
                     lcSqlstatement += ResourceStringTable.ReadString(109929) + tdEnddate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
                     lcSqlstatement += ResourceStringTable.ReadString(110020) + tdStartdate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(6156);
@@ -836,7 +836,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(120202) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
                     lcSqlstatement += ResourceStringTable.ReadString(120273);
                     lcSqlstatement += ResourceStringTable.ReadString(120411);
-                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(120543);
                     lcSqlstatement += ResourceStringTable.ReadString(120636);
                     lcSqlstatement += ResourceStringTable.ReadString(120703) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
@@ -897,7 +897,7 @@ namespace beneficiaryholding
                     lcSqlstatement += ResourceStringTable.ReadString(120202) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
                     lcSqlstatement += ResourceStringTable.ReadString(120273);
                     lcSqlstatement += ResourceStringTable.ReadString(120411);
-                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);
+                    lcSqlstatement += ResourceStringTable.ReadString(120474) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386) + lcBranchFilter + lcGroupFilter;
                     lcSqlstatement += ResourceStringTable.ReadString(120543);
                     lcSqlstatement += ResourceStringTable.ReadString(120636);
                     lcSqlstatement += ResourceStringTable.ReadString(120703) + lobranomex.gcFirmnumber + ResourceStringTable.ReadString(386);

@@ -345,5 +345,35 @@ insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client 
             Assert.StartsWith("Error : ", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
         }
+
+        // A branch login (C03) sees only its own clients' rows in every part of DematTransactionReconciliation (book, DP,
+        // opening), a sub-HO login (01 over 02) its branches' clients, and with a family filter only that family's.
+        [Fact]
+        public void DematTransactionReconciliation_of_a_branch_login()
+        {
+            Db.Exec(@"delete from dtrclient; delete from dtrscrip; delete from dtrbook; delete from dtrdp; delete from demopening;
+insert into dtrclient (firmcode, clientcode, clientname, branchcode, active, familycode) values ('0001', 'C1', 'Client one', '01', 'Y', 'F1'), ('0001', 'C2', 'Client two', '02', 'Y', 'F2'), ('0001', 'C3', 'Client three', '03', 'Y', 'F3');
+insert into dtrscrip values ('0001', 'S1', 'Scrip one', 'Y'), ('0001', 'S2', 'Scrip two', 'Y'), ('0001', 'S3', 'Scrip three', 'Y');
+insert into dtrbook (firmnumber, finyear, trandate, holdingdate, settlementno, scripcode, isin, scripname, clientcode, clientname, branchcode, quantity, rate, drcr, source) values
+ ('0001', 2024, date '2024-06-05', date '2024-06-30', 'ST1', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', '01', 100, 10, 'C', 'CLIENT'),
+ ('0001', 2024, date '2024-06-05', date '2024-06-30', 'ST2', 'S2', 'INE2', 'Scrip two', 'C2', 'Client two', '02', 50, 10, 'C', 'TRANSFER'),
+ ('0001', 2024, date '2024-06-05', date '2024-06-30', 'ST3', 'S3', 'INE3', 'Scrip three', 'C3', 'Client three', '03', 30, 10, 'C', 'CLIENT');
+insert into dtrdp (firmnumber, finyear, trandate, settlementno, scripcode, isin, clientcode, quantity, rate, drcr, source) values
+ ('0001', 2024, date '2024-06-05', 'ST1', 'S1', 'INE1', 'C1', 90, 10, 'C', 'CLIENT'), ('0001', 2024, date '2024-06-05', 'ST2', 'S2', 'INE2', 'C2', 40, 10, 'C', 'TRANSFER'),
+ ('0001', 2024, date '2024-06-05', 'ST3', 'S3', 'INE3', 'C3', 20, 10, 'C', 'CLIENT');
+insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', '01', 'ST0', date '2024-04-01', 5, 'A', 'CLIENT', 'N');");
+            Velmera.branomex loVelmera = Db.Login();
+            Assert.Equal(new[] { "S1|10", "S2|10", "S3|10" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "DIFFERENCEQTY"));
+            loVelmera = Db.BranchLogin("C03", "03", 0);
+            Assert.Equal(new[] { "S3|10" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "DIFFERENCEQTY"));
+            loVelmera = Db.BranchLogin("C03", "03", 0);
+            Assert.Equal(new[] { "S3|30" }, Rowkeys(goBen.DematTransactionReconciliation(2, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "BOOKQTY"));
+            loVelmera = Db.BranchLogin("C01", "01", 1);
+            Assert.Equal(new[] { "S1|5", "S2|0" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "OPENQTY"));
+            loVelmera = Db.BranchLogin("C01", "01", 1);
+            loVelmera.gnFamilyfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "F2", "" };
+            Assert.Equal(new[] { "S2|40" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "DPQTY"));
+        }
     }
 }
