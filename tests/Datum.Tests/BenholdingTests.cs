@@ -348,6 +348,7 @@ insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client 
 
         // A branch login (C03) sees only its own clients' rows in every part of DematTransactionReconciliation (book, DP,
         // opening), a sub-HO login (01 over 02) its branches' clients, and with a family filter only that family's.
+        // Angle 2 counts a transfer delivery (S2) once, in its transfer part only.
         [Fact]
         public void DematTransactionReconciliation_of_a_branch_login()
         {
@@ -364,6 +365,8 @@ insert into dtrdp (firmnumber, finyear, trandate, settlementno, scripcode, isin,
 insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client one', '01', 'ST0', date '2024-04-01', 5, 'A', 'CLIENT', 'N');");
             Velmera.branomex loVelmera = Db.Login();
             Assert.Equal(new[] { "S1|10", "S2|10", "S3|10" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "DIFFERENCEQTY"));
+            loVelmera = Db.Login();
+            Assert.Equal(new[] { "S1|100", "S2|50", "S3|30" }, Rowkeys(goBen.DematTransactionReconciliation(2, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "BOOKQTY"));
             loVelmera = Db.BranchLogin("C03", "03", 0);
             Assert.Equal(new[] { "S3|10" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "DIFFERENCEQTY"));
             loVelmera = Db.BranchLogin("C03", "03", 0);
