@@ -109,7 +109,7 @@ namespace beneficiaryholding
                     }
                         else
                         {
-                            lcClientepo = " AND (DD.FIRMNUMBER,DD.BRANCHCODE) IN (" + "(" + ",'" + lobranomex.gcBranchcode + "')";
+                            lcClientepo = " AND (CA.FIRMNUMBER,CA.DEALERCODE) IN (" + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gcBranchcode + "'))";
                         }
                     }
                 }

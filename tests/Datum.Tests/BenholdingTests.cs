@@ -378,5 +378,24 @@ insert into demopening values ('0001', 'S1', 'INE1', 'Scrip one', 'C1', 'Client 
             loVelmera.gaSubbranchcode = new[] { "F2", "" };
             Assert.Equal(new[] { "S2|40" }, Rowkeys(goBen.DematTransactionReconciliation(1, gdFrom, gdTo, loVelmera, "", "", ""), "SCRIPCODE", "DPQTY"));
         }
+
+        // A branch login of getPersonalPoatransaction (# and its dealer, not a sub-HO) gets its own dealer's voucher lines.
+        [Fact]
+        public void GetPersonalPoatransaction_of_a_branch_login()
+        {
+            Db.Exec(@"delete from ets_client; delete from identifier; delete from poatransaction; delete from countrymaster;
+insert into ets_client (firmnumber, cliacccode, name, agent, particularscode) values ('0001', 'C1', 'Client one', 'NSE', 'CLIENT');
+insert into ets_client (firmnumber, date1, particularscode, vouchnumber, quantity, reserved7, statuscode, cliacccode, dealercode, groupcode_sett, userid) values
+ ('0001', date '2024-06-10', 'TRFERINJ', '1202400001', 100, 100, 'A', 'C1', 'D1', 'Z1', 'R1'), ('0001', date '2024-06-10', 'TRFEROUT', '1202400001', 40, 40, 'A', 'C1', 'D2', 'Z1', 'R1');
+insert into identifier values ('0001', 'NSE', 'National', '05');
+insert into poatransaction values ('0001', 'TRFERINJ', 'Injection', '0', 2024), ('0001', 'TRFEROUT', 'Transfer out', '0', 2024);
+insert into countrymaster values ('0001', 'R1', 'Region one', '0');");
+            Velmera.branomex loVelmera = Db.Login();
+            loVelmera.gcBranchid = "#D2";
+            loVelmera.gcBranchcode = "D2";
+            DataTable loRows = goBen.getPersonalPoatransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", "", "", 1, "", 1, "", 1, "");
+            Assert.True(loRows != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "TRFEROUT|1202400001" }, Rowkeys(loRows, "PARTICULARSCODE", "VOUCHNUMBER"));
+        }
     }
 }
