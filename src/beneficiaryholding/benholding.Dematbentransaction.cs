@@ -227,7 +227,7 @@ namespace beneficiaryholding
                 lcCommand = lcCommand + " from (";
                 lcCommand = lcCommand + "select sum(d.quantity) quantity,'" + lobranomex.gcFirmnumber + "' scid_exchcd,nvl(c.entityname,'') scid_segment_desc";
                 lcCommand = lcCommand + " ,nvl(b.isinname,'') scrip_cd,'' sh_name,a.acno sc_no,'' sc_name";
-                lcCommand = lcCommand + " ,'DEMAT' typeoftranasction ,'' prikey,a.acno,a.dpid,'" + tcBeneficiaryfilter.Replace("'", "''") + "'beneficiaryfilter,'' transerialno,'' displ_accsync";
+                lcCommand = lcCommand + " ,'DEMAT' typeoftranasction ,'' prikey,a.acno,a.dpid,'" + QuoteLiteral(tcBeneficiaryfilter) + "'beneficiaryfilter,'' transerialno,'' displ_accsync";
                 lcCommand = lcCommand + " ,d.systemdate  trandate,b.isin sc_isin,b.isin instruction,d.trantype,0 topic_id,d.systemdate trandatetime,'' active,0 seqno,'"+lobranomex.gcFirmnumber+"' firmnumber";
                 lcCommand = lcCommand + " ,'' gcomment,0 effchrg,0 gplinterest,0 gplstcg,0 gpltcg,0 glinterest,0 glstcg,0 gltcg";
                 lcCommand = lcCommand + " ,0 plbf,0 plaf,0 gainonkit,0 lossonkit";
@@ -257,7 +257,7 @@ namespace beneficiaryholding
                     lcCommand = lcCommand + " union";
                 lcCommand = lcCommand + " select 0 quantity,'"+lobranomex.gcFirmnumber+"' scid_exchcd,'" + lobranomex.gcFirmnumber + "-" + tdStartdate.ToString("dd/MM/yyyy") + "-" + tdEnddate.ToString("dd/MM/yyyy") + "' scid_segment_desc";
                 lcCommand = lcCommand + " ,'' scrip_cd,nvl(shname,'') sh_name,'" + lobranomex.gcFirmnumber + "' sc_no,'' sc_name";
-                lcCommand = lcCommand + " ,'SMS' typeoftranasction,'' prikey,a.acno,a.dpid,'" + tcBeneficiaryfilter.Replace("'", "''") + "' beneficiaryfilter,prikey transerialno,displ_accsync displ_accsync";
+                lcCommand = lcCommand + " ,'SMS' typeoftranasction,'' prikey,a.acno,a.dpid,'" + QuoteLiteral(tcBeneficiaryfilter) + "' beneficiaryfilter,prikey transerialno,displ_accsync displ_accsync";
                 lcCommand = lcCommand + " ,'" + tdStartdate.ToString("dd/MM/yyyy") + "' trandate,'' sc_isin,'' instruction,0 trantype";
                 lcCommand = lcCommand + " ,0 topic_id,systemdate trandatetime,active,seqno seqno,firmnumber";
                 lcCommand = lcCommand + " ,gcomment,0 effchrg,0 gplinterest,0 gplstcg,0 gpltcg,0 glinterest,0 glstcg,0 gltcg";
