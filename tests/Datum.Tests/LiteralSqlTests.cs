@@ -190,11 +190,15 @@ insert into delhold values ('NSE', 'N', 99, 'C3', 'SBIN', 7)");
             OracleErrortrap.oraerror.Oraclegenericerror("ORA-00942: table or view does not exist", loVelmera);
             Assert.Equal("No_Data exists", loVelmera.gcErrormessage);
             Assert.Equal(ConnectionState.Open, loVelmera.gcConn.State);
-            // ORA-28556 goes to the ORA-28557 branch, which cuts the text before an ORA-28558 it lacks
+            // a code of a later group gets that group's text; a code in no group keeps its Oracle text
+            OracleErrortrap.oraerror.Oraclegenericerror("ORA-24372: invalid object for describe", loVelmera);
+            Assert.Equal("Need_reboot", loVelmera.gcErrormessage);
+            OracleErrortrap.oraerror.Oraclegenericerror("ORA-01403: no data found", loVelmera);
+            Assert.Equal("ORA-ORA-01403: no data found", loVelmera.gcErrormessage);
+            // ORA-28556 without an ORA-28557 keeps its Oracle text too
             OracleErrortrap.oraerror.Oraclegenericerror("ORA-28556: authorization insufficient", loVelmera);
-            Assert.StartsWith("Message: ", loVelmera.gcErrormessage);
-            Assert.Contains("Oraclegenericerror", loVelmera.gcErrormessage);
-            Assert.Equal(ConnectionState.Closed, loVelmera.gcConn.State);
+            Assert.Equal("ORA-ORA-28556: authorization insufficient", loVelmera.gcErrormessage);
+            Assert.Equal(ConnectionState.Open, loVelmera.gcConn.State);
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace Datum.Tests
             Assert.True(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 1), loVelmera.gcErrormessage);
             Assert.Equal("15 5", string.Join(" ", Db.Query("select quantity from cashtrades order by clientcode").Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0]).ToString("0.##"))));
             Assert.False(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), -1));
-            Assert.Equal("No_Data exists", loVelmera.gcErrormessage);
+            Assert.Equal("ORA-ORA-20000: PR_TRANSLASTCALL: adjust factor -1 of NIFTY must not be negative", loVelmera.gcErrormessage);
             Assert.Equal(2, Db.Query("select * from cashtrades").Rows.Count);
             // the connection is closed now
             Assert.False(loPos.CopyTradeFiletoServer("NIFTY", loVelmera, "NFO", "FO", 7, new DateTime(2024, 6, 27), 1));
