@@ -18,7 +18,7 @@ namespace globalreports
                 string SEASTR = null;
                 int SEACOUNT = 0;
                 string SEABULL = null;
-                SEEDSEA3 = Convert.ToString("0123456789");
+                SEEDSEA3 = Convert.ToString("01234567890123456789012345678901234567890123456789012345678");
                 SEEDSEA2 = Convert.ToString("abcdefghijklmnopqrstuvwxyzabcd");
                 PLACEVAL = Strings.InStr(SEEDSEA3, str.Substring(0, 1));
                 SEEDSEA3 = SEEDSEA3 + SEEDSEA3;
@@ -40,25 +40,25 @@ namespace globalreports
                 }
                 switch (Strings.Trim(SEASTR))
                 {
-                    case "t":
+                    case "T":
                         {
                             SEASTR = "C";
                             break;
                         }
 
-                    case "u":
+                    case "U":
                         {
                             SEASTR = "-";
                             break;
                         }
 
-                    case "v":
+                    case "V":
                         {
                             SEASTR = ".";
                             break;
                         }
 
-                    case "w":
+                    case "W":
                         {
                             SEASTR = "/";
                             break;
