@@ -3210,7 +3210,14 @@ create table branchwise (
   clientname varchar(100),
   branchcode varchar(10),
   active char(1),
-  closuredate char(8)
+  closuredate char(8),
+  familycode varchar(20),
+  subfamilycode varchar(20),
+  dealercode varchar(20),
+  curdealercode varchar(20),
+  teamleadercode varchar(20),
+  introducer varchar(20),
+  relationshipmgr varchar(20)
 );
 
 create table dpmovement (

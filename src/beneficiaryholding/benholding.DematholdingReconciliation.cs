@@ -47,12 +47,12 @@ namespace beneficiaryholding
                         lcSubbranchselection = ResourceStringTable.ReadString(340);
                         for (i = 0; i <= (lobranomex.gaSubbranchho.Length - 1); i++)
                         {
-                            lcSubbranchselection = lcSubbranchselection + ", '" + lobranomex.gaSubbranchho[i] + "'";
+                            lcSubbranchselection = lcSubbranchselection + "branchwise.branchcode = '" + lobranomex.gaSubbranchho[i] + "'";
                             if (i + 1 <= (lobranomex.gaSubbranchho.Length - 1))
                             {
                                 if (lobranomex.gaSubbranchho[i + 1].Trim() != string.Empty)
                                 {
-                                    lcSubbranchselection = lcSubbranchselection + " ";
+                                    lcSubbranchselection = lcSubbranchselection + " or ";
                                 }
                                 else
                                 {
@@ -67,7 +67,7 @@ namespace beneficiaryholding
                         if ((lobranomex.gnFamilyfilter == 1) || (lobranomex.gnSubFamilyfilter == 1) || (lobranomex.gnDealerfilter == 1) || (lobranomex.gnTeamleaderfilter == 1) || (lobranomex.gnIntroducerfilter == 1) || (lobranomex.gnRelationshipfilter == 1) || (lobranomex.gnCurDealerfilter == 1))
                         {
                             i = 0;
-                            lcGroupselection = lcGroupselection + " and branchwise.branchcode in ";
+                            lcGroupselection = lcGroupselection + " and (";
                             for (i = 0; i <= (lobranomex.gaSubbranchcode.Length - 1); i++)
                             {
                                 if ((lobranomex.gnFamilyfilter == 1))
@@ -102,7 +102,7 @@ namespace beneficiaryholding
                                 {
                                     if (lobranomex.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                     {
-                                        lcGroupselection = lcGroupselection + " ";
+                                        lcGroupselection = lcGroupselection + " or ";
                                     }
                                     else
                                     {
@@ -118,7 +118,7 @@ namespace beneficiaryholding
                     {
                         //Subbroker wise Seperate Filter
 
-                        lcSubbranchselection = " and branchwise.branchcode in ('" + lobranomex.gcBranchcode + "'";
+                        lcSubbranchselection = " and branchwise.branchcode in ('" + lobranomex.gcBranchcode + "')";
                     }
                 }
 
@@ -138,7 +138,7 @@ namespace beneficiaryholding
                 lcSql = lcSql + ResourceStringTable.ReadString(49091);
                 lcSql = lcSql + ResourceStringTable.ReadString(49172);
                 lcSql = lcSql + ResourceStringTable.ReadString(49255);
-                lcSql = lcSql + ResourceStringTable.ReadString(49346);
+                lcSql = lcSql + ResourceStringTable.ReadString(49346) + lcSubbranchselection + lcGroupselection;
                 lcSql = lcSql + ResourceStringTable.ReadString(49463);
                 lcSql = lcSql + ResourceStringTable.ReadString(49558);
                 lcSql = lcSql + ResourceStringTable.ReadString(49651);
@@ -169,7 +169,7 @@ namespace beneficiaryholding
                 lcSql = lcSql + ResourceStringTable.ReadString(51292);
                 lcSql = lcSql + ResourceStringTable.ReadString(51397);
                 lcSql = lcSql + ResourceStringTable.ReadString(51506);
-                lcSql = lcSql + ResourceStringTable.ReadString(51611);
+                lcSql = lcSql + ResourceStringTable.ReadString(51611) + lcSubbranchselection + lcGroupselection;
                 lcSql = lcSql + ResourceStringTable.ReadString(51789);
                 lcSql = lcSql + ResourceStringTable.ReadString(51866) + SqlLiteral(lobranomex.gcFirmnumber) + "'";
 

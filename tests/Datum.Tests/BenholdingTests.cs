@@ -154,6 +154,25 @@ insert into dpholding values ('0001', 'C1', 'S1', '20240531', 100, 'A'), ('0001'
             Assert.Equal(new[] { "C2|S2" }, Rowkeys(goBen.DematholdingReconciliation(1, gdFrom, gdTo, loVelmera, " and udiacses.clientcode = 'C2'", "'S2'"), "CLIENTCODE", "SCRIPCODE"));
         }
 
+        // A sub-broker login (P03) sees only its own branch's clients' holdings (book and DP parts), a sub-HO login
+        // (P01 over 02) its branches' clients, and with a family filter only that family's.
+        [Fact]
+        public void DematholdingReconciliation_of_a_sub_broker_login()
+        {
+            Db.Exec(@"delete from udiacses; delete from branchwise; delete from dpmovement; delete from dpholding;
+insert into branchwise (firmnumber, clientcode, clientname, branchcode, active, familycode) values ('0001', 'C1', 'Client one', '01', 'Y', 'F1'), ('0001', 'C2', 'Client two', '02', 'Y', 'F2'), ('0001', 'C3', 'Client three', '03', 'Y', 'F3');
+insert into udiacses values ('0001', 'C1', 'S1', '20240610', 10, 'N'), ('0001', 'C2', 'S2', '20240610', 20, 'N'), ('0001', 'C3', 'S3', '20240610', 30, 'N');
+insert into dpmovement values ('0001', 'C1', 'S1', '20240610', 10, 'A'), ('0001', 'C2', 'S2', '20240610', 20, 'A'), ('0001', 'C3', 'S9', '20240610', 5, 'A');");
+            Velmera.branomex loVelmera = Db.BranchLogin("P03", "03", 0);
+            Assert.Equal(new[] { "C3|S3", "C3|S9" }, Rowkeys(goBen.DematholdingReconciliation(1, gdFrom, gdTo, loVelmera, "", ""), "CLIENTCODE", "SCRIPCODE"));
+            loVelmera = Db.BranchLogin("P01", "01", 1);
+            Assert.Equal(new[] { "C1|S1", "C2|S2" }, Rowkeys(goBen.DematholdingReconciliation(1, gdFrom, gdTo, loVelmera, "", ""), "CLIENTCODE", "SCRIPCODE"));
+            loVelmera = Db.BranchLogin("P01", "01", 1);
+            loVelmera.gnFamilyfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "F2", "" };
+            Assert.Equal(new[] { "C2|S2" }, Rowkeys(goBen.DematholdingReconciliation(1, gdFrom, gdTo, loVelmera, "", ""), "CLIENTCODE", "SCRIPCODE"));
+        }
+
         [Fact]
         public void GetStockAgeing_values_holdings_and_ages_them_by_this_years_dp_credits()
         {
