@@ -2952,7 +2952,14 @@ create table ets_client (
   userid varchar(10),
   donors varchar(20),
   client2 varchar(20),
-  client3 varchar(20)
+  client3 varchar(20),
+  hofamilymembercode varchar(20),
+  hosubfamilycode varchar(20),
+  hodealercode varchar(20),
+  hocurrentdealer varchar(20),
+  hoteamleader varchar(20),
+  hointroducer varchar(20),
+  horelationshipmanager varchar(20)
 );
 
 create table identifier (

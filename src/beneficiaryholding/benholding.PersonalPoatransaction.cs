@@ -61,36 +61,36 @@ namespace beneficiaryholding
                         if ((lobranomex.gnFamilyfilter == 1) || (lobranomex.gnSubFamilyfilter == 1) || (lobranomex.gnDealerfilter == 1) || (lobranomex.gnTeamleaderfilter == 1) || (lobranomex.gnIntroducerfilter == 1) || (lobranomex.gnRelationshipfilter == 1) || (lobranomex.gnCurDealerfilter == 1))
                         {
                             lnCount = 0;
-                            lcClientho += " WHERE (CD.FIRMNUMBER,";
+                            lcClientho += " AND (C.FIRMNUMBER,";
                             for (lnCount = 0; lnCount <= lobranomex.gaSubbranchcode.Length - 1; lnCount++)
                             {
                                 if (lobranomex.gnFamilyfilter == 1)
                                 {
-                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOFAMILYMEMBERCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "C.HOFAMILYMEMBERCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnSubFamilyfilter == 1)
                                 {
-                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOSUBFAMILYCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "C.HOSUBFAMILYCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnDealerfilter == 1)
                                 {
-                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HODEALERCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "C.HODEALERCODE)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnCurDealerfilter == 1)
                                 {
-                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOCURRENTDEALER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "C.HOCURRENTDEALER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnTeamleaderfilter == 1)
                                 {
-                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOTEAMLEADER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "C.HOTEAMLEADER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else if (lobranomex.gnIntroducerfilter == 1)
                                 {
-                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HOINTRODUCER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "C.HOINTRODUCER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 else
                                 {
-                                    lcClientho = lcClientho + (lnCount == 0 ? "CD.HORELATIONSHIPMANAGER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
+                                    lcClientho = lcClientho + (lnCount == 0 ? "C.HORELATIONSHIPMANAGER)  IN (" : "") + "('" + lobranomex.gcFirmnumber + "','" + lobranomex.gaSubbranchcode[lnCount] + "')";
                                 }
                                 if ((lnCount + 1) <= lobranomex.gaSubbranchcode.Length - 1)
                                 {

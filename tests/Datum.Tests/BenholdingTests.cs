@@ -15,7 +15,7 @@ namespace Datum.Tests
         public void GetPersonalPoatransaction_lists_injection_vouchers_larger_than_their_other_line()
         {
             Db.Exec(@"delete from ets_client; delete from identifier; delete from dealer; delete from saudsecityterri; delete from poatransaction; delete from countrymaster;
-insert into ets_client (firmnumber, cliacccode, name, agent, particularscode) values ('0001', 'C1', 'Client one', 'NSE', 'CLIENT'), ('0001', 'C2', 'Client two', 'BSE', 'CLIENT');
+insert into ets_client (firmnumber, cliacccode, name, agent, particularscode, hofamilymembercode) values ('0001', 'C1', 'Client one', 'NSE', 'CLIENT', 'F1'), ('0001', 'C2', 'Client two', 'BSE', 'CLIENT', 'F2');
 insert into ets_client (firmnumber, date1, particularscode, vouchnumber, quantity, reserved7, statuscode, cliacccode, dealercode, groupcode_sett, userid) values
  ('0001', date '2024-06-10', 'TRFERINJ', '1202400001', 100, 100, 'A', 'C1', 'D1', 'Z1', 'R1'), ('0001', date '2024-06-10', 'TRFEROUT', '1202400001', 40, 40, 'A', 'C1', 'D1', 'Z1', 'R1'),
  ('0001', date '2024-06-11', 'TRFERINJ', '1202400002', 10, 10, 'A', 'C2', 'D1', 'Z1', 'R1'), ('0001', date '2024-06-11', 'TRFEROUT', '1202400002', 20, 20, 'A', 'C2', 'D1', 'Z1', 'R1'),
@@ -41,6 +41,20 @@ insert into countrymaster values ('0001', 'R1', 'Region one', '0');");
             loVelmera.gnSubho = 1;
             loVelmera.gaSubbranchho = new[] { "D1", "" };
             Assert.Equal(2, goBen.getPersonalPoatransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", "", "", 1, "", 1, "", 1, "").Rows.Count);
+
+            // The same sub-HO login with a family filter gets only the lines of its families' clients (C1 is in F1).
+            foreach (string lcFamily in new[] { "F1", "F2" })
+            {
+                loVelmera = Db.Login();
+                loVelmera.gcBranchid = "#01";
+                loVelmera.gnSubho = 1;
+                loVelmera.gaSubbranchho = new[] { "D1", "" };
+                loVelmera.gnFamilyfilter = 1;
+                loVelmera.gaSubbranchcode = new[] { lcFamily, "" };
+                loRows = goBen.getPersonalPoatransaction(1, 1, "", gdFrom, gdTo, loVelmera, "", "", "", 1, "", 1, "", 1, "");
+                Assert.True(loRows != null, loVelmera.gcErrormessage);
+                Assert.Equal(lcFamily == "F1" ? 2 : 0, loRows.Rows.Count);
+            }
         }
 
         [Fact]
