@@ -161,6 +161,11 @@ insert into sector_tbl values ('S1', 'BANKING', null), ('S2', 'METALS', null), (
             Assert.Equal(6, loFirm.Tables.Count);
             Assert.Equal(new[] { "BOMBAY", "NATIONAL" }, Db.Col(loFirm.Tables[0], "EXCH_DESC"));
             Assert.Equal(new[] { "S1", "S2" }, Db.Col(loFirm.Tables[1], "SECTOR").OrderBy(s => s).ToArray());
+            // angle 3's market entry and industry tables: each value once, not an exchange row each
+            Db.Exec("insert into exchange_master values ('0001', 'MSE', 'S2', 'METROPOLITAN', 'IND2', 'M2', null);");
+            loFirm = loAldeRia.getExchangemaster(1, 3, Db.Login());
+            Assert.Equal(new[] { "M1", "M2" }, Db.Col(loFirm.Tables[2], "MARKET_ENTRY"));
+            Assert.Equal(new[] { "IND1", "IND2" }, Db.Col(loFirm.Tables[4], "INDUSTRY"));
             Velmera.branomex loClosed = Db.Closed();
             Assert.Null(loAldeRia.getExchangemaster(1, 2, loClosed));
             Assert.Equal("Connection to the Database could not be established - ERROR:99", loClosed.gcErrormessage);
