@@ -1044,7 +1044,8 @@ create table ldl6 (
   radd1 varchar(100),
   ldl6_exg1_stat varchar(10),
   stat varchar(10),
-  effect varchar(1)
+  effect varchar(1),
+  letter varchar(10)
 );
 
 create table optemail (
@@ -1124,7 +1125,8 @@ create table pro_cli_m (
   rmaddname varchar(100),
   firm_block varchar(1),
   firm_lock varchar(1),
-  frozen_dt date
+  frozen_dt date,
+  letter varchar(10)
 );
 
 create table firmdb (
@@ -1162,7 +1164,8 @@ create table client1 (
   poaslipbleft numeric(10),
   poaslipbvalid varchar(1),
   medinet_cash_acid varchar(20),
-  medinet_cash_seg varchar(10)
+  medinet_cash_seg varchar(10),
+  letter varchar(10)
 );
 
 create table client2 (
@@ -1196,7 +1199,8 @@ create table client2 (
   subfamilycode varchar(20),
   subbroker varchar(20),
   cntlanciallead varchar(20),
-  introducer varchar(20)
+  introducer varchar(20),
+  letter varchar(10)
 );
 
 create table dpmstg (

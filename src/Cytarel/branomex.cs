@@ -468,7 +468,7 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            lcBranchfilter = " and exg.letter in ( ";
+                            lcBranchfilter = " and ldl6.letter in ( ";
                             for (I = 0; I <= loVelmera.gaSubbranchho.Length - 1; I++)
                             {
                                 lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
@@ -491,7 +491,7 @@ namespace Cytarel
                         }
                         else
                         {
-                            lcBranchfilter = " and exg.letter='" + loVelmera.gcBranchcode + "'";
+                            lcBranchfilter = " and ldl6.letter='" + loVelmera.gcBranchcode + "'";
                         }
                     }
                 }
@@ -1801,7 +1801,7 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            lcBranchfilter = " and exg.letter in ( ";
+                            lcBranchfilter = " and letter in ( ";
                             for (I = 0; I <= loVelmera.gaSubbranchho.Length - 1; I++)
                             {
                                 lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
@@ -1824,7 +1824,7 @@ namespace Cytarel
                         }
                         else
                         {
-                            lcBranchfilter = " and exg.letter='" + loVelmera.gcBranchcode + "'";
+                            lcBranchfilter = " and letter='" + loVelmera.gcBranchcode + "'";
                         }
                     }
                 }
@@ -2502,7 +2502,7 @@ namespace Cytarel
                         if ((loVelmera.gnSubho == 1))
                         {
                             Int32 I;
-                            lcBranchfilter = " and exg.letter in ( ";
+                            lcBranchfilter = " and letter in ( ";
                             for (I = 0; I <= loVelmera.gaSubbranchho.Length - 1; I++)
                             {
                                 lcBranchfilter = lcBranchfilter + " '" + loVelmera.gaSubbranchho[I].ToString() + "'";
@@ -2525,7 +2525,7 @@ namespace Cytarel
                         }
                         else
                         {
-                            lcBranchfilter = " and exg.letter='" + loVelmera.gcBranchcode + "'";
+                            lcBranchfilter = " and letter='" + loVelmera.gcBranchcode + "'";
                         }
                     }
                 }

@@ -231,6 +231,14 @@ namespace Datum.Tests
             loVelmera.gnSubho = 1;
             loVelmera.gaZonalfilter = new[] { "Z1", "Z4", "" };
             Assert.Equal("Z1,Z4", Values(Run("Zonalmaster", 2, loVelmera), "branch_cd"));
+
+            // the family, dealer and sub-family masters of a branch login: its own branch's rows, or its sub-branches'
+            Db.Exec("update ldl6 set letter = '01' where family in ('F1', 'F4'); update ldl6 set letter = '02' where family = 'F2'; update pro_cli_m set letter = '01' where pro_cli in ('D1', 'SF1');");
+            loVelmera.gaSubbranchho = new[] { "01", "02", "" };
+            Assert.Equal("F1,F2", Values(Run("Familymaster", 2, loVelmera), "family"));
+            Assert.Equal("F1", Values(Run("Familymaster", 2, Db.Login("B01")), "family"));
+            Assert.Equal("D1", Values(Run("Dealermaster", 1, Db.Login("B01")), "pro_cli"));
+            Assert.Equal("", Values(Run("Subfamily", 1, Db.Login("B02")), "pro_cli"));
         }
     }
 }
