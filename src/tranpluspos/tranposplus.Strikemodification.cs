@@ -183,6 +183,12 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
         OracleParameter lcPafcpay_flg = new OracleParameter("afcpay_flg", OracleDbType.Char, System.Data.ParameterDirection.Input);
         OracleParameter lcPafcepdcode = new OracleParameter("afcepdcode", OracleDbType.Char, System.Data.ParameterDirection.Input);
         OracleParameter lcPafcexptype = new OracleParameter("afcexptype", OracleDbType.Char, System.Data.ParameterDirection.Input);
+        // Nothing is inserted into stt_filex before the loop ends: a number taken follows the numbers taken before it
+        Action loTakennumbers = () =>
+        {
+            loEntryNoTable.Rows[0][0] = Math.Max(Convert.ToInt64(loEntryNoTable.Rows[0][0]), laVouchernumber.Concat(laSamevouchernumber).DefaultIfEmpty().Max() + 1);
+            loEntryNoTable.Rows[0][1] = Math.Max(Convert.ToInt64(loEntryNoTable.Rows[0][1]), laVouchernumbersave.Concat(laSamevouchernumbersave).DefaultIfEmpty().Max() + 1);
+        };
             for (int i = 0; i <= loPositionTable.Rows.Count - 1; i++)
         {
                     if (lcCurrexchangecode != Convert.ToString(loPositionTable.Rows[i]["fcStkexcg"]))
@@ -191,6 +197,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         // Entry No , Settlement no for STT_FILEX table
                         laVouchernumber1.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
@@ -226,9 +233,10 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         laVouchernumber.Add(lnLastvoucherno);
-                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
+                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_doc),0)+1"]));
                         lcAstrcodes.Add(Convert.ToString(loPositionTable.Rows[i]["fcBstrtypcode"]));
                         lcAseries.Add(Convert.ToString(loPositionTable.Rows[i]["fcSeriesCode"]));
                         lcAosy.Add(Convert.ToInt32(loPositionTable.Rows[i]["fnExtpflg"]));
@@ -260,6 +268,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         laVouchernumber1.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
                         laVouchernumber.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
@@ -290,9 +299,10 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         laVouchernumber.Add(lnLastvoucherno);
-                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
+                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_doc),0)+1"]));
                         lcAstrcodes.Add(Convert.ToString(loPositionTable.Rows[i]["fcBstrtypcode"]));
                         lcAseries.Add(Convert.ToString(loPositionTable.Rows[i]["fcSeriesCode"]));
                         lcAosy.Add(Convert.ToInt32(loPositionTable.Rows[i]["fnExtpflg"]));
@@ -310,6 +320,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         // Entry No , Settlement no for STT_FILEX table
                         laSamevouchernumber.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
@@ -337,9 +348,10 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         laVouchernumber.Add(lnLastvoucherno);
-                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
+                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_doc),0)+1"]));
                         lcAstrcodes.Add(Convert.ToString(loPositionTable.Rows[i]["fcBstrtypcode"]));
                         lcAseries.Add(Convert.ToString(loPositionTable.Rows[i]["fcSeriesCode"]));
                         lcAosy.Add(Convert.ToInt32(loPositionTable.Rows[i]["fnExtpflg"]));
@@ -371,6 +383,7 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         laSamevouchernumber.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
                         laSamevouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_doc),0)+1"]));
@@ -397,9 +410,10 @@ public string Strikemodification(Velmera.branomex loVelmera, DateTime tdTransact
                         lcSqlStatement = "SELECT nvl(MAX(fxdl_no),0)+1 ,nvl(MAX(fxdl_doc),0)+1 FROM stt_filex WHERE fxdl_doc>0";
                         loVelmera.moDataadapter = new OracleDataAdapter(lcSqlStatement, loVelmera.gcConn);
                         loVelmera.moDataadapter.Fill(loEntryNoTable);
+                        loTakennumbers();
 
                         laVouchernumber.Add(lnLastvoucherno);
-                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_no),0)+1"]));
+                        laVouchernumbersave.Add(Convert.ToInt64(loEntryNoTable.Rows[0]["nvl(MAX(fxdl_doc),0)+1"]));
                         lcAstrcodes.Add(Convert.ToString(loPositionTable.Rows[i]["fcBstrtypcode"]));
                         lcAseries.Add(Convert.ToString(loPositionTable.Rows[i]["fcSeriesCode"]));
                         lcAosy.Add(Convert.ToInt32(loPositionTable.Rows[i]["fnExtpflg"]));
