@@ -144,7 +144,7 @@ namespace Shortage
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1496593) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(168322);
                         lcSqlcommand = lcSqlcommand + ResourceStringTable.ReadString(1496658) + ResourceStringTable.ReadString(1496747);
 
-                        if (tnAngleselection == 7)
+                        if (lnAngleselection == 7)
                             lcSqlcommand += ResourceStringTable.ReadString(1968463);
                         else
                             lcSqlcommand += ResourceStringTable.ReadString(1968536);

@@ -26,6 +26,7 @@ insert into scrip2 (scrip_cd, long_name) values ('S1', 'ALPHA LTD'), ('S2', 'BET
             DataTable loTable = loShortage.demattransaction(" and dh.sett_no = 101", 7, "", "", loVelmera, "", "", "", "", "", "", "", "");
             Assert.Equal(new[] { "C1", "C2" }, Db.Col(loTable, "party_code"));
             Assert.Equal("Record found for Shortage Delivery Voucher Sheet : 2", loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1", "C2" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", -7, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
             Assert.Equal(new[] { "C3" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 5, "", "", loVelmera, "", "", "", "", "", "", "", ""), "party_code"));
             Assert.Equal(new[] { "C2" }, Db.Col(loShortage.demattransaction(" and dh.sett_no = 101", 7, "('C2','C3')", "", loVelmera, "", "", "", "", "S2", "S9", "BETA", "BZ"), "party_code"));
             loVelmera.gcBranchid = "S01";
