@@ -83,6 +83,7 @@ namespace Shortage
                 List<string> XCompKey = new List<string>();
                 List<string> CModuledel = new List<string>();
                 List<int> nUniqueid = new List<int>();
+                List<string> cstockexcodearray = new List<string>();
 
                 for (int l = 0; l < dt.Rows.Count; l++)
                 {
@@ -94,6 +95,7 @@ namespace Shortage
                     {
                         lcStockExchangeCode = "";
                     }
+                    cstockexcodearray.Add(lcStockExchangeCode);
                     loInvsys = new DataTable();
                     lcSql = "Select p1,p2 from Invsys where cfieldname='SM'";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
@@ -132,6 +134,7 @@ namespace Shortage
                 OracleParameter cvoucherdate = new OracleParameter("cvoucherdate", OracleDbType.Char);
                 OracleParameter nissueqty = new OracleParameter("nissueqty", OracleDbType.Double);
                 OracleParameter nuniqueid = new OracleParameter("nuniqueid", OracleDbType.NChar);
+                OracleParameter cstockexcode = new OracleParameter("cstockexcode", OracleDbType.Char);
 
                 if (cbookCode.Count > 0)
                 {
@@ -153,7 +156,7 @@ namespace Shortage
                     lcSql = lcSql + ResourceStringTable.ReadString(2035361);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035525);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035542) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(2035555) + tdReversalDate.ToString(ResourceStringTable.ReadString(6135), System.Globalization.CultureInfo.InvariantCulture) + ResourceStringTable.ReadString(1939936);
-                    lcSql = lcSql + ResourceStringTable.ReadString(2035723) + lcStockExchangeCode + ResourceStringTable.ReadString(2035766);
+                    lcSql = lcSql + ResourceStringTable.ReadString(2035723) + ResourceStringTable.ReadString(2035766);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035883);
                     oCmd.CommandType = CommandType.Text;
                     oCmd.CommandText = lcSql;
@@ -171,6 +174,7 @@ namespace Shortage
                     nvalue.Value = nrateperunitarray.ToArray();
                     ccompkey.Value = CcompKey.ToArray();
                     nissuenos.Value = nissuenosarray.ToArray();
+                    cstockexcode.Value = cstockexcodearray.ToArray();
 
                     oCmd.Parameters.Add(ip1access);
                     oCmd.Parameters.Add(ip2access);
@@ -183,6 +187,7 @@ namespace Shortage
                     oCmd.Parameters.Add(nvalue);
                     oCmd.Parameters.Add(ccompkey);
                     oCmd.Parameters.Add(nissuenos);
+                    oCmd.Parameters.Add(cstockexcode);
                     oCmd.ExecuteNonQuery();
                     lcSql = ResourceStringTable.ReadString(2035988);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035071);
@@ -236,6 +241,7 @@ namespace Shortage
                 XCompKey.Clear();
                 CModuledel.Clear();
                 nUniqueid.Clear();
+                cstockexcodearray.Clear();
                  List<string> maxdate =new  List<string>();
                 string savevoucher1 = string.Empty;
                 ldTrandate = tdReversalDate;
@@ -284,6 +290,7 @@ namespace Shortage
                     {
                         lcStockExchangeCode = "";
                     }
+                    cstockexcodearray.Add(lcStockExchangeCode);
                     loInvsys = new DataTable();
                     lcSql = "Select p1,p2 from Invsys where cfieldname='SM'";
                     loVelmera.moDataadapter = new OracleDataAdapter(lcSql, loVelmera.gcConn);
@@ -323,7 +330,7 @@ namespace Shortage
                     lcSql = lcSql + ResourceStringTable.ReadString(2035361);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035525);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035542) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(2037659);
-                    lcSql = lcSql + ResourceStringTable.ReadString(2035723) + lcStockExchangeCode + ResourceStringTable.ReadString(2037881);
+                    lcSql = lcSql + ResourceStringTable.ReadString(2035723) + ResourceStringTable.ReadString(2037881);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035883);
                     oCmd.CommandType = CommandType.Text;
                     oCmd.CommandText = lcSql;
@@ -341,6 +348,7 @@ namespace Shortage
                     nvalue.Value = nrateperunitarray.ToArray();
                     ccompkey.Value = CcompKey.ToArray();
                     nissuenos.Value = nissuenosarray.ToArray();
+                    cstockexcode.Value = cstockexcodearray.ToArray();
                     otransactioMaxdate.Value = maxdate.ToArray();
                     oCmd.Parameters.Add(ip1access);
                     oCmd.Parameters.Add(ip2access);
@@ -354,6 +362,7 @@ namespace Shortage
                     oCmd.Parameters.Add(nvalue);
                     oCmd.Parameters.Add(ccompkey);
                     oCmd.Parameters.Add(nissuenos);
+                    oCmd.Parameters.Add(cstockexcode);
                     oCmd.ExecuteNonQuery();
 
                     lcSql = ResourceStringTable.ReadString(2035988);
@@ -400,7 +409,7 @@ namespace Shortage
                     lcSql = lcSql + ResourceStringTable.ReadString(2036775);
                     lcSql = lcSql + ResourceStringTable.ReadString(2035525);
                     lcSql = lcSql + ResourceStringTable.ReadString(2036937) + loVelmera.gcFirmnumber + ResourceStringTable.ReadString(2036952);
-                    lcSql = lcSql + ResourceStringTable.ReadString(2037082) + lcStockExchangeCode + ResourceStringTable.ReadString(2037197);
+                    lcSql = lcSql + ResourceStringTable.ReadString(2037082) + ResourceStringTable.ReadString(2037197);
                     oCmd.CommandType = CommandType.Text;
                     oCmd.CommandText = lcSql;
                     oCmd.BindByName = true;
@@ -413,6 +422,7 @@ namespace Shortage
                     ciedisno.Value = XCompKey.ToArray();
                     cmoduledel.Value = CModuledel.ToArray();
                     cvoucherdate.Value = cvoucherdatearray.ToArray();
+                    cstockexcode.Value = cstockexcodearray.ToArray();
                     oCmd.Parameters.Add(ip1access);
                     oCmd.Parameters.Add(icbookcode);
                     oCmd.Parameters.Add(cbooktype);
@@ -420,6 +430,7 @@ namespace Shortage
                     oCmd.Parameters.Add(ciedisno);
                     oCmd.Parameters.Add(cmoduledel);
                     oCmd.Parameters.Add(cvoucherdate);
+                    oCmd.Parameters.Add(cstockexcode);
                     oCmd.ExecuteNonQuery();
                     oTrans.Commit();
                 }

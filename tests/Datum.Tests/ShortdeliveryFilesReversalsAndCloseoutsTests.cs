@@ -259,11 +259,11 @@ namespace Datum.Tests
             Velmera.branomex loVelmera = Db.Login();
             string lcResult = new Shortage.Shortdelivery().SaveProvauctiondr(loVelmera, lcFile, "RV", 1, Jun28, Jun28);
             Assert.True(lcResult == "Saved Successfully", loVelmera.gcErrormessage);
-            Assert.Equal(new[] { "RV|7|D1|25|2024-06-28|securities", "RV|7|D2|40|2024-06-28|securities", "RV|8|D3|100|2024-06-28|securities",
-                "20|7|D1|25|2024-06-25|securities", "21|7|D2|40|2024-06-25|securities", "20|8|D3|100|2024-06-28|securities" },
+            Assert.Equal(new[] { "RV|7|D1|25|2024-06-28|securities", "RV|7|D2|40|2024-06-28|accountwise", "RV|8|D3|100|2024-06-28|securities",
+                "20|7|D1|25|2024-06-25|securities", "21|7|D2|40|2024-06-25|accountwise", "20|8|D3|100|2024-06-28|securities" },
                 Db.Column(Db.Query("select cbooktype || '|' || nissuenos || '|' || cdocno || '|' || trim(to_char(nvalue, 'FM9999990')) || '|' || to_char(dvoucherdate, 'YYYY-MM-DD') || '|' || cstockexcode x from provauctiondr where cdocno is not null order by cbooktype = 'RV' desc, cdocno, cbooktype"), "x"));
             Assert.Equal(6, Db.Query("select * from provauctionstock where lsvoucherno like 'LV%' and p1access = 11").Rows.Count);
-            Assert.Equal(new[] { "20|70", "21|71", "20|82" }, Db.Column(Db.Query("select cbooktype || '|' || ciedisno x from provauctionmodule order by ciedisno"), "x"));
+            Assert.Equal(new[] { "20|70|securities", "21|71|accountwise", "20|82|securities" }, Db.Column(Db.Query("select cbooktype || '|' || ciedisno || '|' || cstockexcode x from provauctionmodule order by ciedisno"), "x"));
         }
 
         [Fact]
