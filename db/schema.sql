@@ -2216,7 +2216,15 @@ create table client_mst (
   firmnumber varchar(10),
   client_cd varchar(20),
   branch_cd varchar(10),
-  taxexempt char(1)
+  taxexempt char(1),
+  spare_b varchar(20),
+  spare_e varchar(20),
+  dealer_cd varchar(20),
+  spare_3 varchar(20),
+  remisier_cd varchar(20),
+  spare_a varchar(20),
+  sales_resp_cd varchar(20),
+  spare_h varchar(20)
 );
 
 create table excise_taxrate (
@@ -4401,7 +4409,7 @@ $$ language plpgsql;
 
 create sequence ldx_log1010_id_seq;
 
-create or replace view billinst_vw as select firmnumber, client_cd, branch_cd from client_mst;
+create or replace view billinst_vw as select firmnumber, client_cd, branch_cd, spare_b, spare_e, dealer_cd, spare_3, remisier_cd, spare_a, sales_resp_cd, spare_h from client_mst;
 
 create or replace function pkg_fut_demat_processing.pr_translastcall(tcfirmnumber varchar, tcfinancialyear varchar, tcsegmentcode varchar, tcbooktypecode varchar, tnvallan numeric, tcsymbol varchar, tdtransactiondate date, tnadjustfactor numeric) returns integer language plpgsql as $$
 declare

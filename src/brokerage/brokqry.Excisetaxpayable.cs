@@ -121,6 +121,7 @@ namespace brokerage
                                     {
                                         lcAccountclause = lcAccountclause + " ( spare_h = '  " + loVelmera.gaSubbranchcode[i] + "'";
                                     }
+                                    lcAccountclause = lcAccountclause + " )";
                                     if (i + 1 <= loVelmera.gaSubbranchcode.Length - 1)
                                     {
                                         if (loVelmera.gaSubbranchcode[i + 1].Trim() != string.Empty)
@@ -157,13 +158,13 @@ namespace brokerage
                     lcSqlstring += ExcisetaxSql(685242) + tdEnddate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(685335) + lcExchangegroup;
                     lcSqlstring += ExcisetaxSql(685416, 685497);
-                    lcSqlstring += ExcisetaxSql(685578) + lcBranchclause;
+                    lcSqlstring += ExcisetaxSql(685578) + lcBranchclause + lcAccountclause;
                     lcSqlstring += ExcisetaxSql(685659) + loVelmera.gcFirmnumber + ExcisetaxSql(386);
                     lcSqlstring += ExcisetaxSql(685738, 685777, 685842, 685889, 685996, 686049, 686166, 686235, 686463, 686603, 686797, 687035, 687227, 686463, 686603, 687455, 687035, 687693, 472410, 687768, 687895, 686166, 686235, 686463, 687952, 686797, 688186, 687227, 686463, 688418, 687455, 688652, 687693, 472410, 688884, 689001, 689084);
                     lcSqlstring += ExcisetaxSql(689153) + tdStartdate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(689252) + tdEnddate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(689351) + lcExchangegroup.Replace(ExcisetaxSql(353032), ExcisetaxSql(353045));
-                    lcSqlstring += ExcisetaxSql(689438) + loVelmera.gcFirmnumber + ExcisetaxSql(386) + lcBranchclause1;
+                    lcSqlstring += ExcisetaxSql(689438) + loVelmera.gcFirmnumber + ExcisetaxSql(386) + lcBranchclause1 + lcAccountclause;
                     lcSqlstring += ExcisetaxSql(689523, 689572, 689651, 682593, 682692, 682741, 682852, 682917, 683085, 683259, 683376, 683548, 683716, 683890, 684007, 689712, 687895, 689777, 689844, 690014, 690184, 690303, 690471, 690641, 690811, 690930, 689712, 691098, 685090, 691219);
                     lcSqlstring += ExcisetaxSql(691357) + loVelmera.gcFirmnumber + ExcisetaxSql(386);
                     lcSqlstring += ExcisetaxSql(691470) + loVelmera.gnFinancialyear + ExcisetaxSql(13298);
@@ -172,7 +173,7 @@ namespace brokerage
                     lcSqlstring += ExcisetaxSql(685242) + tdEnddate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(685335) + lcExchangegroup;
                     lcSqlstring += ExcisetaxSql(685416, 685497);
-                    lcSqlstring += ExcisetaxSql(685578) + lcBranchclause;
+                    lcSqlstring += ExcisetaxSql(685578) + lcBranchclause + lcAccountclause;
                     lcSqlstring += ExcisetaxSql(685659) + loVelmera.gcFirmnumber + ExcisetaxSql(386);
                     lcSqlstring += ExcisetaxSql(685738, 685777, 692221, 685889, 685996, 686049, 686166, 686235, 686463, 686603, 686797, 687035, 687227, 686463, 686603, 687455, 687035, 687693, 472410, 687768, 687895, 686166, 686235, 686463, 687952, 686797, 688186, 687227, 686463, 688418, 687455, 688652, 687693, 472410, 688884, 689001, 689084, 691219);
                     lcSqlstring += ExcisetaxSql(691357) + loVelmera.gcFirmnumber + ExcisetaxSql(386);
@@ -181,7 +182,7 @@ namespace brokerage
                     lcSqlstring += ExcisetaxSql(689153) + tdStartdate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(689252) + tdEnddate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(689351) + lcExchangegroup.Replace(ExcisetaxSql(353032), ExcisetaxSql(353045));
-                    lcSqlstring += ExcisetaxSql(689438) + loVelmera.gcFirmnumber + ExcisetaxSql(386) + lcBranchclause1;
+                    lcSqlstring += ExcisetaxSql(689438) + loVelmera.gcFirmnumber + ExcisetaxSql(386) + lcBranchclause1 + lcAccountclause;
                     lcSqlstring += ExcisetaxSql(689523, 689572, 692418, 692469, 584198, 692605, 692761, 687895, 73403, 692886, 584198, 692965, 692761, 687895, 73403, 693119, 584198, 693198, 692761, 687895, 73403, 693356, 584198, 693439, 692761, 687895, 73403, 693591, 584198, 693672, 692761, 687895, 73403, 693830, 584198, 693911, 692761, 687895, 73403, 694179, 694256);
                     lcSqlstring += ExcisetaxSql(694367) + loVelmera.gcFirmnumber + ExcisetaxSql(386);
                     lcSqlstring += ExcisetaxSql(694476) + tdStartdate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
@@ -222,13 +223,13 @@ namespace brokerage
                     lcSqlstring += ExcisetaxSql(685242) + tdEnddate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(685335) + lcExchangegroup;
                     lcSqlstring += ExcisetaxSql(685416, 685497);
-                    lcSqlstring += ExcisetaxSql(685578) + lcBranchclause;
+                    lcSqlstring += ExcisetaxSql(685578) + lcBranchclause + lcAccountclause;
                     lcSqlstring += ExcisetaxSql(685659) + loVelmera.gcFirmnumber + ExcisetaxSql(386);
                     lcSqlstring += ExcisetaxSql(685738, 716965, 685777, 685842, 685889, 717028, 685996, 686049, 686166, 686235, 686463, 686603, 686797, 687035, 687227, 686463, 686603, 687455, 687035, 687693, 472410, 687768, 687895, 686166, 686235, 686463, 687952, 686797, 688186, 687227, 686463, 688418, 687455, 688652, 687693, 472410, 688884, 689001, 689084);
                     lcSqlstring += ExcisetaxSql(689153) + tdStartdate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(689252) + tdEnddate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);
                     lcSqlstring += ExcisetaxSql(689351) + lcExchangegroup.Replace(ExcisetaxSql(353032), ExcisetaxSql(353045));
-                    lcSqlstring += ExcisetaxSql(689438) + loVelmera.gcFirmnumber + ExcisetaxSql(386) + lcBranchclause1;
+                    lcSqlstring += ExcisetaxSql(689438) + loVelmera.gcFirmnumber + ExcisetaxSql(386) + lcBranchclause1 + lcAccountclause;
                     lcSqlstring += ExcisetaxSql(689523, 717125, 689572, 692418, 692469, 717202, 584198, 692605, 692761, 687895, 73403, 692886, 584198, 692965, 692761, 687895, 73403, 693119, 584198, 693198, 692761, 687895, 73403, 693356, 584198, 693439, 692761, 687895, 73403, 693591, 584198, 693672, 692761, 687895, 73403, 693830, 584198, 693911, 692761, 687895, 73403, 694179, 694256);
                     lcSqlstring += ExcisetaxSql(694367) + loVelmera.gcFirmnumber + ExcisetaxSql(386);
                     lcSqlstring += ExcisetaxSql(694476) + tdStartdate.ToString(ExcisetaxSql(6135)) + ExcisetaxSql(314563);

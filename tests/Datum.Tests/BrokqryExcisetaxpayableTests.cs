@@ -116,6 +116,19 @@ namespace Datum.Tests
             DataTable loTax = Excise(1, "", loVelmera);
             Assert.True(loTax != null, loVelmera.gcErrormessage);
             Assert.Equal(new[] { "02 BSE EQ" }, loTax.Rows.Cast<DataRow>().Select(r => r["branchcode"] + " " + r["exchange"] + " " + r["segment"]).ToArray());
+
+            // a sub-HO login (01 and its sub-branch 02) kept to current dealers D1 and D3: C1's trades (dealer D1), not C2's (D2)
+            Db.Exec("update client_mst set spare_3 = case client_cd when 'C1' then 'D1' else 'D2' end;\n" +
+                "insert into excise_brfo (firmnumber, exchange_cd, client_cd, trade_date, brokerage, servicetax, educess) values ('0001', 'BSE', 'C2', date '2024-06-14', 30, 5.4, 0);\n");
+            loVelmera = Db.BranchLogin("501", "01", 1);
+            loVelmera.gnCurDealerfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "D1", "D3", "" };
+            loTax = Excise(1, "", loVelmera);
+            Assert.True(loTax != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "01 NSE EQ", "01 NSE FO" }, loTax.Rows.Cast<DataRow>().Select(r => r["branchcode"] + " " + r["exchange"] + " " + r["segment"]).ToArray());
+            loTax = Excise(0, "", loVelmera);
+            Assert.True(loTax != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C1 EQ", "C1 FO" }, loTax.Rows.Cast<DataRow>().Select(r => r["clientcode"] + " " + r["segment"]).ToArray());
         }
 
         [Fact]
