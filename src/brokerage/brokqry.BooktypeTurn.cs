@@ -237,7 +237,7 @@ namespace brokerage
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, nvl(acccodes.totalbrokerage,0) totalbrokerage, '' narration, 2 row_order, acccodes.seqnumber distinctord, '' curmaturity,";
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
-				lcSql += " and acccodes.orderstatus<>'C' ";
+				lcSql += " and acccodes.orderstatus<>'C' " + lcBranchcode1 + lcRptfilter;
 				lcSql += " union all ";
 				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, 'Option' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, acccodes.scriptname particulars, acccodes.optiontype, acccodes.patype, acccodes.instrument, acccodes.assetcode, acccodes.firmcode,";
@@ -245,7 +245,7 @@ namespace brokerage
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, nvl(acccodes.totalbrokerage,0) totalbrokerage, '' narration, 2 row_order, acccodes.seqnumber distinctord, '' curmaturity,";
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
-				lcSql += " and acccodes.orderstatus<>'C' ";
+				lcSql += " and acccodes.orderstatus<>'C' " + lcBranchcode1 + lcRptfilter;
 				lcSql += " union all ";
 				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, 'Sub Brokerage' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, acccodes.firmcode,";
@@ -253,7 +253,7 @@ namespace brokerage
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, nvl(acccodes.totalbrokerage,0) totalbrokerage, '' narration, 2 row_order, 777 distinctord, '' curmaturity,";
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
-				lcSql += " and acccodes.orderstatus<>'C' ";
+				lcSql += " and acccodes.orderstatus<>'C' " + lcBranchcode1 + lcRptfilter;
 				lcSql += " union all ";
 				lcSql += " select 3 as record_no, 2 as rectype, 1 datesort, '" + EscapeSqlValue(lcParameter2) + "' voucher_no, 'Brokerage Charges' family,";
 				lcSql += " acccodes.authoriseddate trandate, '' deliverydate, '' trantype, '' particulars, TO_CHAR(' ') optiontype, TO_CHAR(' ') patype, '' instrument, '' assetcode, acccodes.firmcode,";
@@ -261,7 +261,7 @@ namespace brokerage
 				lcSql += " 0 Buycontractqty, 0 Buybookvalue, 0 Sellcontractqty, 0 Sellbookvalue, 0 contractqty, 0 Closecontractqty, 0 close_rate, 0 Closebookvalue,";
 				lcSql += " 0 exchange_rate_difference, 0 variation_difference, 0 mtm_difference, nvl(acccodes.totalbrokerage,0) totalbrokerage, acccodes.narration, 2 row_order, 777 distinctord, '' curmaturity,";
 				lcSql += " to_char(sysdate,'dd/mm/yyyy hh12:MI AM') matitle, '' mainstring, '' substring from acccodes where 1=1 " + lcOptfilter;
-				lcSql += " and acccodes.orderstatus<>'C' ";
+				lcSql += " and acccodes.orderstatus<>'C' " + lcBranchcode1 + lcRptfilter;
 				lcSql += " union all ";
 				lcSql += " select 10 as record_no, 2 as rectype, 1 datesort, vouchdetail.vouchercode voucher_no, 'Brokerage Charges for '||(case when acccodes.audited=0 then 'Executed' else 'Closed' end) family,";
 				lcSql += " vouchdetail.voucherdate trandate, vouchdetail.deliverydate, vouchdetail.hddcbuysell trantype, acccodes.scriptname particulars, acccodes.optiontype, acccodes.patype, acccodes.instrument, acccodes.assetcode, acccodes.firmcode,";

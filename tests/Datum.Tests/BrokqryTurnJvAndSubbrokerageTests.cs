@@ -35,16 +35,16 @@ namespace Datum.Tests
             Db.Exec(BooktypeRows);
             DataTable loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
             Assert.True(loTurn != null, loVelmera.gcErrormessage);
-            Assert.Equal(17, loTurn.Rows.Count);
+            Assert.Equal(9, loTurn.Rows.Count);
             Assert.Equal(new[] { "V1", "V2" }, loTurn.Select("record_no = 4", "voucher_no").Select(r => (string)r["voucher_no"]).ToArray());
-            Assert.Equal(12, Count(loTurn, "record_no = 3"));
+            Assert.Equal(4, Count(loTurn, "record_no = 3"));     // the June future V1 of firm 0001, once a section (V2 is an option)
             DataRow loBrok = loTurn.Select("record_no = 10").Single();
             Assert.Equal("Brokerage Charges for Executed", loBrok["family"]);
             Assert.Equal(12.5m, Convert.ToDecimal(loBrok["totalbrokerage"]));
 
-            // options only; another firm picked through the firm filter ("P" + firm)
+            // options only; another firm picked through the firm filter ("P" + firm): firm 0002 has no option
             loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 1, "P0002", 1, 0, 1, "", "", loVelmera);
-            Assert.Equal(4, Count(loTurn, "record_no = 3"));
+            Assert.Equal(0, Count(loTurn, "record_no = 3"));
             Assert.Equal("Other firm", loTurn.Select("record_no = 10").Single()["narration"]);
             Assert.Equal("V3", loTurn.Select("record_no = 4").Single()["voucher_no"]);
         }
@@ -177,13 +177,14 @@ namespace Datum.Tests
             Assert.True(loTurn != null, loVelmera.gcErrormessage);
             Assert.Equal("V1", loTurn.Select("record_no = 4").Single()["voucher_no"]);
             Assert.Equal("V1", loTurn.Select("record_no = 10").Single()["voucher_no"]);
-            Assert.Equal(12, Count(loTurn, "record_no = 3"));
+            Assert.Equal(4, Count(loTurn, "record_no = 3"));      // V1's sections only
 
             // a family-filtered login sees only its families' contracts (V1 is family F1)
             loVelmera.gnFamilyfilter = 1;
             loVelmera.gaSubbranchcode = new[] { "F9", "" };
             loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
             Assert.Equal(0, Count(loTurn, "record_no = 4"));
+            Assert.Equal(0, Count(loTurn, "record_no = 3"));
 
             loVelmera = Db.BranchLogin("S03", "03", 0);
             loTurn = Brokqry.getBooktypeTurn("", 0, Jun01, Jun30, 0, "", 1, 0, 0, "", "", loVelmera);
