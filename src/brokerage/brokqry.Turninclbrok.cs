@@ -666,7 +666,7 @@ namespace brokerage
                         if (loVelmera.gnSubho == 1)
                         {
                             int lnI;
-                            lcFilterSubTree = " and TM.FIRMNUMBER in (";
+                            lcFilterSubTree = " and CM.BRANCH_CODE in (";
                             for (lnI = 0; lnI <= loVelmera.gaSubbranchho.Length - 1; lnI++)
                             {
                                 lcFilterSubTree = lcFilterSubTree + "'" + EscapeSqlText(loVelmera.gaSubbranchho[lnI]) + "',";
@@ -742,7 +742,7 @@ namespace brokerage
                         }
                         else
                         {
-                            lcFilterSubTree = " and TM.FIRMNUMBER = '" + EscapeSqlText(loVelmera.gcBranchcode) + "' ";
+                            lcFilterSubTree = " and CM.BRANCH_CODE = '" + EscapeSqlText(loVelmera.gcBranchcode) + "' ";
                         }
                     }
                 }

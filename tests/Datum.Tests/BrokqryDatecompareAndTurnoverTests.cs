@@ -70,6 +70,18 @@ namespace Datum.Tests
             Assert.Equal("P1:Service Tax:02-01-2024:1000.0000,P2:Service Tax:02-01-2024:500.0000", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + r["charge"] + ":" + r["sebidate"] + ":" + r["transaction_value"])));
         }
 
+        // Angle 21 for a login of branch B1: its branch's notes.
+        [Fact]
+        public void getTurninclbrok_BranchLogin()
+        {
+            Db.Exec(Turnover_Rows + "update contractmemo set branchcode = 'F1'; delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n" +
+                "insert into clients_sebidetail (party_code, sebiregndate) values ('P1', date '2024-01-02');\n");
+            Velmera.branomex loVelmera = Db.BranchLogin("BB1", "B1", 0);
+            DataTable loTable = Field(Turninclbrok(loVelmera, 21, 0), "currentPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("P1,P2", Values(loTable, "party_code"));
+        }
+
         // Angle 1008 of the previous year reads the _PREVYEAR notes into the previous period and tags STT.
         [Fact]
         public void getTurninclbrok_PreviousYearSttTag()
