@@ -688,41 +688,41 @@ namespace brokerage
                                    || loVelmera.gnTeamleaderfilter == 1 || loVelmera.gnIntroducerfilter == 1 || loVelmera.gnRelationshipfilter == 1
                                    || loVelmera.gnCurDealerfilter == 1 || loVelmera.gnCrossdealerfilter == 1)
                             {
-                                lcFilterEmployee = " and TM.FIRMNUMBER in (";
+                                lcFilterEmployee = " and (1=0";
                                 for (lnI = 0; lnI <= loVelmera.gaSubbranchcode.Length - 1; lnI++)
                                 {
                                     string lcSubbranchcode = EscapeSqlText(loVelmera.gaSubbranchcode[lnI]);
                                     if (loVelmera.gnFamilyfilter == 1)
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "nvl(CM.FAMILYCODE,cm.subbroker)='" + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or nvl(CM.FAMILYCODE,cm.subbroker)='" + lcSubbranchcode + "'";
                                     }
                                     else if (loVelmera.gnSubFamilyfilter == 1)
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "nvl(cm.SUBFAMILYCODE,cm.subbroker) ='" + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or nvl(cm.SUBFAMILYCODE,cm.subbroker) ='" + lcSubbranchcode + "'";
                                     }
                                     else if (loVelmera.gnDealerfilter == 1)
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "cm.subbroker='" + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or cm.subbroker='" + lcSubbranchcode + "'";
                                     }
                                     else if (loVelmera.gnCurDealerfilter == 1)
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "decode(tm.BROKER,cm.subbroker,tm.sharesubbrok,cm.subbroker) ='" + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or decode(tm.BROKER,cm.subbroker,tm.sharesubbrok,cm.subbroker) ='" + lcSubbranchcode + "'";
                                     }
                                     else if (loVelmera.gnCrossdealerfilter == 1)
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "cm.subbroker='" + lcSubbranchcode + "'||decode(tm.BROKER,cm.subbroker,'','||tm.sharesubbrok) " + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or cm.subbroker='" + lcSubbranchcode + "' or decode(tm.BROKER,cm.subbroker,'',tm.sharesubbrok) ='" + lcSubbranchcode + "'";
                                     }
                                     else if (loVelmera.gnTeamleaderfilter == 1)
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "cm.CNTLANCIALLEAD='" + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or cm.CNTLANCIALLEAD='" + lcSubbranchcode + "'";
                                     }
                                     else if (loVelmera.gnIntroducerfilter == 1)
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "cm.introducer='" + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or cm.introducer='" + lcSubbranchcode + "'";
                                     }
                                     else
                                     {
-                                        lcFilterEmployee = lcFilterEmployee + "tM.subbroker='" + lcSubbranchcode + "',";
+                                        lcFilterEmployee = lcFilterEmployee + " or tM.subbroker='" + lcSubbranchcode + "'";
                                     }
 
                                     if (lnI + 1 <= loVelmera.gaSubbranchcode.Length - 1)
@@ -733,7 +733,7 @@ namespace brokerage
                                         }
                                         else
                                         {
-                                            lcFilterEmployee = lcFilterEmployee + "'')";
+                                            lcFilterEmployee = lcFilterEmployee + ")";
                                             break;
                                         }
                                     }

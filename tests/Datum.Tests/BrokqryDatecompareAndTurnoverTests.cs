@@ -70,16 +70,23 @@ namespace Datum.Tests
             Assert.Equal("P1:Service Tax:02-01-2024:1000.0000,P2:Service Tax:02-01-2024:500.0000", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + r["charge"] + ":" + r["sebidate"] + ":" + r["transaction_value"])));
         }
 
-        // Angle 21 for a login of branch B1: its branch's notes.
+        // Angle 21 for a login of branch B1: its branch's notes; for a sub-HO login kept to cross dealer S1: the notes of S1's client P1 (P2 is S2's).
         [Fact]
         public void getTurninclbrok_BranchLogin()
         {
-            Db.Exec(Turnover_Rows + "update contractmemo set branchcode = 'F1'; delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one');\n" +
-                "insert into clients_sebidetail (party_code, sebiregndate) values ('P1', date '2024-01-02');\n");
+            Db.Exec(Turnover_Rows + "update contractmemo set branchcode = 'F1', broker = 'S2'; update client2 set subbroker = case party_code when 'P1' then 'S1' else 'S2' end;\n" +
+                "delete from zone; insert into zone (zonecode, zonedesc) values ('Z1', 'Zone one'); insert into clients_sebidetail (party_code, sebiregndate) values ('P1', date '2024-01-02');\n");
             Velmera.branomex loVelmera = Db.BranchLogin("BB1", "B1", 0);
             DataTable loTable = Field(Turninclbrok(loVelmera, 21, 0), "currentPeriodTable");
             Assert.True(loTable != null, loVelmera.gcErrormessage);
             Assert.Equal("P1,P2", Values(loTable, "party_code"));
+
+            loVelmera = Db.BranchLogin("BB1", "B1", 1);
+            loVelmera.gnCrossdealerfilter = 1;
+            loVelmera.gaSubbranchcode = new[] { "S1", "" };
+            loTable = Field(Turninclbrok(loVelmera, 21, 0), "currentPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("P1", Values(loTable, "party_code"));
         }
 
         // Angle 1008 of the previous year reads the _PREVYEAR notes into the previous period and tags STT.
