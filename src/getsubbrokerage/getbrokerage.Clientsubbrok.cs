@@ -55,13 +55,14 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
 
                 }
 
-          
+                string lcClientfilter = string.Empty;
+
                 if (!String.IsNullOrWhiteSpace(tcClientcode))
                 {
                     System.Data.DataTable loClienttable;
                     loClienttable = new System.Data.DataTable();
 
-                    loClienttable = loaldeRia.getClientlisttable(17, (1), "", "", " AND a.party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
+                    loClienttable = loaldeRia.getClientlisttable(17, (1), "", "", " AND party_code='" + tcClientcode.Replace("'", "''") + "' ", "", "", loVelmera);
 
                     if (loVelmera.gcErrormessage.Substring(0, 2) != "No")
                     {
@@ -88,6 +89,8 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
                         return null;
 
                     }
+
+                    lcClientfilter = " and cm.clientcode = '" + tcClientcode.Replace("'", "''") + "'";
                 }
 
 
@@ -107,7 +110,7 @@ string tcFirmFilter, Int32 tnEntireExchange, string tcExchange)
 
                 int lnSelecttype = 1001;
 
-                loDatatable = loBrokqry.Levelbrok(tnEntireExchange, tcExchange, 0, "", 0, 0, tdStartdate, tdEnddate, tnIgnorefirmnumber, lnSelecttype, 0, "", "", "", "N", 1, "", 1, "", 1, "", lcFirmList, loVelmera);
+                loDatatable = loBrokqry.Levelbrok(tnEntireExchange, tcExchange, 0, "", 0, 0, tdStartdate, tdEnddate, tnIgnorefirmnumber, lnSelecttype, 0, "", lcClientfilter, "", "N", 1, "", 1, "", 1, "", lcFirmList, loVelmera);
 
                 if (loVelmera.gcConn.State == System.Data.ConnectionState.Open)
                 {

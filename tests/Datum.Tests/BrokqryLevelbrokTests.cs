@@ -93,6 +93,13 @@ namespace Datum.Tests
             Assert.True(loBrok != null, loVelmera.gcErrormessage);
             Assert.Equal("OK", loVelmera.gcErrormessage);
             Assert.Equal(new[] { "C1", "C2" }, loBrok.Rows.Cast<DataRow>().Select(r => (string)r["groupcode"]).ToArray());
+
+            // one client (C2, found in the client list): only its row
+            Db.Exec("delete from clientmst; insert into clientmst (cstfirmnumber, cstfinyear, cstaccno, cstname1, cststatus) values ('0001', 2024, 'C2', 'Client two', 'A')");
+            loVelmera = Db.Login();
+            loBrok = new getsubbrokerage.getbrokerage().getclientsubbrok(loVelmera, new AldeRia.branomex(), 0, "C2", Jun01, Jun30, 0, "N", "", 1, "");
+            Assert.True(loBrok != null, loVelmera.gcErrormessage);
+            Assert.Equal(new[] { "C2" }, loBrok.Rows.Cast<DataRow>().Select(r => (string)r["groupcode"]).ToArray());
         }
     }
 }
