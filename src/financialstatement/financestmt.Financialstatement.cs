@@ -291,7 +291,6 @@ namespace financialstatement
                         {
                             lcCommand = lcCommand + " ";
                         }
-                        lcCommand = lcCommand + lcFinanceview;
                         break;
                     case 13:
                     case 18:
@@ -350,7 +349,6 @@ namespace financialstatement
                         }
                         lcCommand = lcCommand + ") order by 5,1,2";
                         lcCommand = lcCommand + " desc ";
-                        lcCommand = lcCommand + lcFinanceview;
                         break;
                     case 23:
                         lcFinanceview = (lcFinancialsorting == "ORIGINALORDER") ? "incmstmtviewall" : "incmstmtviewallsorted";
@@ -390,7 +388,6 @@ namespace financialstatement
                         }
                         lcCommand = lcCommand + ") order by 5,1,2";
                         lcCommand = lcCommand + " ";
-                        lcCommand = lcCommand + lcFinanceview;
                         break;
                     default:
                         break;
