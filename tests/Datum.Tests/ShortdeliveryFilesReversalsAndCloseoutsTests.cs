@@ -39,7 +39,9 @@ namespace Datum.Tests
             Assert.Equal(0.75m, Convert.ToDecimal(loRows.Select("CASENO = 'C2'")[0]["CLOSINGWT"]));
             string[] laFiles = Db.Column(loFiles, "PATHNAME").Select(Path.GetFileName).ToArray();
             Assert.Equal(new[] { "DG1000111_" + loVelmera.gcUserid.Trim() + ".txt", "DG2000112_" + loVelmera.gcUserid.Trim() + ".csv" }, laFiles.OrderBy(x => x).ToArray());
-            Assert.Equal(new[] { "C1,REF1,28/06/2024,1,15000,2,28/06/2024,P1,Y,28/06/2024,1,S", "C2,REF2,28/06/2024,2,7500,3,28/06/2024,P2,N,28/06/2024,2,S" },
+            // C1 and C2 share the branch and company the rows are sorted by: each line is numbered in the order they come back
+            string[] laD = Db.Column(loRows, "CASENO").Where(c => c == "C1" || c == "C2").ToArray();
+            Assert.Equal(laD.Select((c, i) => c == "C1" ? "C1,REF1,28/06/2024," + (i + 1) + ",15000,2,28/06/2024,P1,Y,28/06/2024," + (i + 1) + ",S" : "C2,REF2,28/06/2024," + (i + 1) + ",7500,3,28/06/2024,P2,N,28/06/2024," + (i + 1) + ",S"),
                 File.ReadAllLines(Path.Combine(lcPath, laFiles.First(f => f.EndsWith(".txt")))));
             string lcX = File.ReadAllLines(Path.Combine(lcPath, laFiles.First(f => f.EndsWith(".csv"))))[0];
             Assert.StartsWith("28/06/2024,0000001,C3,L3,REF3,RHC,REV,4,,P3,,28/06/2024,", lcX);
