@@ -184,7 +184,7 @@ namespace brokerage
                         }
                         if (tnAngleselection == 1021 || tnAngleselection == 1221 || tnAngleselection == 1020 || tnAngleselection == 1220)
                         {
-                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS " + (tnAngleselection == 1020 || tnAngleselection == 1220 ? "CHARGE " : "BROKERAGE_HEAD ");
                         }
                         lcSelectSql += "  , T.PARTY_CODE, cm.Party_code AS CLIENTID, CM.PARTY_NAME ";
                         lcSelectSql += "  , TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
@@ -303,12 +303,12 @@ namespace brokerage
                                 lcSelectSql += "  , TO_CHAR(NVL(CSD.REGCLOSEDTON,''),'DD-MM-YYYY') AS CLOSINGDATE, br.gstin as BRANCHGSTIN ";
                                 if (lnAngleselection == 1025 || lnAngleselection == 1225 || lnAngleselection == 1112 || lnAngleselection == 1312)
                                 {
-                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                                 }
                                 lcOrderSql = "  order by br.branchcode,party_code, transaction_value";
                                 if (lnAngleselection == 1025 || lnAngleselection == 1225 || lnAngleselection == 1112 || lnAngleselection == 1312)
                                 {
-                                    lcOrderSql += ", charge ";
+                                    lcOrderSql += ", brokerage_head ";
                                 }
                                 break;
                             case 56:
@@ -320,12 +320,12 @@ namespace brokerage
                                 lcSelectSql += "  , TO_CHAR(NVL(CSD.REGCLOSEDTON,''),'DD-MM-YYYY') AS CLOSINGDATE, br.gstin as BRANCHGSTIN ";
                                 if (lnAngleselection == 1056 || lnAngleselection == 1256)
                                 {
-                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                                 }
                                 lcOrderSql = "  order by party_code, transaction_value";
                                 if (lnAngleselection == 1056 || lnAngleselection == 1256)
                                 {
-                                    lcOrderSql += ", charge ";
+                                    lcOrderSql += ", brokerage_head ";
                                 }
                                 break;
                             case 113:
@@ -337,26 +337,26 @@ namespace brokerage
                                 lcSelectSql += "  , TO_CHAR(NVL(CSD.REGCLOSEDTON,''),'DD-MM-YYYY') AS CLOSINGDATE, br.gstin as BRANCHGSTIN ";
                                 if (lnAngleselection == 1113 || lnAngleselection == 1313)
                                 {
-                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                                 }
                                 lcOrderSql = "  order by br.branchcode, party_code, transaction_value";
                                 if (lnAngleselection == 1113 || lnAngleselection == 1313)
                                 {
-                                    lcOrderSql += ", charge ";
+                                    lcOrderSql += ", brokerage_head ";
                                 }
                                 break;
                             default:
                                 lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Swach Bharat Cess' as CHARGE";
                                 if (lnAngleselection == 1035 || lnAngleselection == 1235)
                                 {
-                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                                    lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                                 }
                                 lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                                 lcSelectSql += "  , NVL(TM.swachh,0) as SERVICE_CHARGE ";
                                 lcOrderSql = "  order by party_code, charge, transaction_value";
                                 if (lnAngleselection == 1035 || lnAngleselection == 1235)
                                 {
-                                    lcOrderSql += ", charge ";
+                                    lcOrderSql += ", brokerage_head ";
                                 }
                                 break;
                         }
@@ -406,7 +406,7 @@ namespace brokerage
                             lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, ' ' as CHARGE";
                             if (tnAngleselection == 1017 || tnAngleselection == 1217)
                             {
-                                lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                                lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                             }
                             lcSelectSql += "  , DECODE(TP.PRODUCTCODE, 2, CM.COMMODITY_INVSTYPE, CM.INVSTMENT_PRIORITY) AS INVESTORTYPE ";
                             lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME ";
@@ -417,7 +417,7 @@ namespace brokerage
                             lcOrderSql += "party_code, transaction_value";
                             if (tnAngleselection == 1017 || tnAngleselection == 1217)
                             {
-                                lcOrderSql += ", charge ";
+                                lcOrderSql += ", brokerage_head ";
                             }
                         }
                         else if (lnAngleselection == 30 || lnAngleselection == 230 || lnAngleselection == 1030 || lnAngleselection == 1230)
@@ -426,7 +426,7 @@ namespace brokerage
                             lcSelectSql += "  , TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                             if (tnAngleselection == 1030 || tnAngleselection == 1230)
                             {
-                                lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                                lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                             }
                             lcSelectSql += "  , TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, servicetax as SERVICE_CHARGE";
                             lcSelectSql += "  , br.branchcode, br.branchdesc ";
@@ -434,23 +434,23 @@ namespace brokerage
                             lcOrderSql += "br.branchcode, ";
                             if (tnAngleselection == 1030 || tnAngleselection == 1230)
                             {
-                                lcOrderSql += "charge, ";
+                                lcOrderSql += "brokerage_head, ";
                             }
                             lcOrderSql += "party_code, transaction_value ";
                         }
                         else
                         {
-                            lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, servicetax as SERVICE_CHARGE";
+                            lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE, servicetax as SERVICE_CHARGE";
                             lcSelectSql += "  , br.branchcode, br.branchdesc ";
                             if (tnAngleselection == 1033 || tnAngleselection == 1233)
                             {
-                                lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                                lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                             }
                             lcOrderSql += "  order by ";
                             lcOrderSql += "party_code, transaction_value ";
                             if (tnAngleselection == 1033 || tnAngleselection == 1233)
                             {
-                                lcOrderSql += ", charge ";
+                                lcOrderSql += ", brokerage_head ";
                             }
                         }
                         lcTableSql = ", BRANCH br ";
@@ -480,14 +480,14 @@ namespace brokerage
                         lcSelectSql += "  , NVL(TM.SBCESS,0) as SERVICE_CHARGE ";
                         if (lnAngleselection == 1022 || lnAngleselection == 1222)
                         {
-                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                         }
                         lcOrderSql = "  order by ";
                         lcOrderSql += "br.branchcode, party_code";
                         lcOrderSql += ", transaction_value";
                         if (lnAngleselection == 1022 || lnAngleselection == 1222)
                         {
-                            lcOrderSql += ", charge ";
+                            lcOrderSql += ", brokerage_head ";
                         }
                         if (tnEntireZone == 0)
                         {
@@ -540,18 +540,18 @@ namespace brokerage
                     case 234:
                     case 1034:
                     case 1234:
-                        lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, servicetax as SERVICE_CHARGE";
+                        lcSelectSql = "TP.PRODUCTDESCRIPTION AS CONTRACTTYPE, NVL(PROFESSIONALTAG,'') AS GROUPTYPE, 'Service Tax' as CHARGE, T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE, servicetax as SERVICE_CHARGE";
                         lcSelectSql += "  , br.branchcode, br.branchdesc ";
                         if (lnAngleselection == 1034 || lnAngleselection == 1234)
                         {
-                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                         }
                         lcSelectSql += "  , NVL(TM.SBCESS,0) as SBCESS ";
                         lcOrderSql = "  order by br.branchcode";
                         lcOrderSql += ", party_code, transaction_value";
                         if (lnAngleselection == 1034 || lnAngleselection == 1234)
                         {
-                            lcOrderSql += ", charge ";
+                            lcOrderSql += ", brokerage_head ";
                         }
                         if (tnEntireZone == 0)
                         {
@@ -575,7 +575,7 @@ namespace brokerage
                         lcSelectSql += "  , TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                         if (lnAngleselection == 1031 || lnAngleselection == 1231)
                         {
-                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                         }
                         lcSelectSql += "  , NVL(TM.SBCESS,0) as SBCESS ";
                         lcOrderSql = "  order by party_code";
@@ -584,7 +584,7 @@ namespace brokerage
                         lcJoinSql += " and br.branchcode = gu.jvmacname(+) ";
                         if (lnAngleselection == 1031 || lnAngleselection == 1231)
                         {
-                            lcOrderSql += ", charge ";
+                            lcOrderSql += ", brokerage_head ";
                         }
                         break;
 
@@ -607,14 +607,14 @@ namespace brokerage
                         lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                         if (lnAngleselection == 1026 || lnAngleselection == 1226)
                         {
-                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                         }
                         lcSelectSql += "  , servicetax as SERVICETAX ";
                         lcOrderSql = "  order by party_code";
                         lcOrderSql += ", transaction_value";
                         if (lnAngleselection == 1026 || lnAngleselection == 1226)
                         {
-                            lcOrderSql += ", charge ";
+                            lcOrderSql += ", brokerage_head ";
                         }
                         break;
 
@@ -638,9 +638,9 @@ namespace brokerage
                         lcSelectSql += "  , T.PARTY_CODE, CM.PARTY_NAME, TM.SALES_TURNOVER AS TRANSACTION_VALUE ";
                         if (tnAngleselection == 1055 || tnAngleselection == 1255)
                         {
-                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS CHARGE ";
+                            lcSelectSql += "  , CASE WHEN TP.FRONTOFFICETAG= 'BROK' THEN '1.BROKERAGE ' END AS BROKERAGE_HEAD ";
                             lcOrderSql = "  order by ";
-                            lcOrderSql += "charge, ";
+                            lcOrderSql += "brokerage_head, ";
                             lcOrderSql += "party_code, transaction_value ";
                         }
                         else

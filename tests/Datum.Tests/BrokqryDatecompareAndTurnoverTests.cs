@@ -58,6 +58,22 @@ namespace Datum.Tests
             Assert.Equal("Branch one,Branch one", Values(loTable, "branchdesc"));
         }
 
+        // Angle 1017 keeps its blank charge and adds the brokerage head it sorts by; angle 33 sorts by the turnover it now selects.
+        [Fact]
+        public void getTurninclbrok_BrokerageHeadAndServiceTaxAngles()
+        {
+            Db.Exec(Turnover_Rows);
+            Velmera.branomex loVelmera = Db.Login();
+            DataTable loTable = Field(Turninclbrok(loVelmera, 1017, 0), "currentPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("P1: :1.BROKERAGE ,P2: :1.BROKERAGE ", string.Join(",", loTable.Rows.Cast<DataRow>().Select(r => r["party_code"] + ":" + r["charge"] + ":" + r["brokerage_head"])));
+
+            loVelmera = Db.Login();
+            loTable = Field(Turninclbrok(loVelmera, 33, 0), "currentPeriodTable");
+            Assert.True(loTable != null, loVelmera.gcErrormessage);
+            Assert.Equal("1000.0000,500.0000", Values(loTable, "transaction_value"));
+        }
+
         // Angle 21 (service tax, by branch and zone): the SEBI registration date comes through NVL(date, '') as in Oracle.
         [Fact]
         public void getTurninclbrok_ServiceTaxWithSebiDate()
