@@ -1,6 +1,6 @@
 namespace spanmargin
 {
-    // Constants of the span margin import: the contract-id range of derivative instruments,
+    // Constants of the span margin import: the range of instrument types that derivative contract ids begin with,
     // the MVM product type and the date formats handed to TO_DATE.
     internal static class ClassConstants
     {

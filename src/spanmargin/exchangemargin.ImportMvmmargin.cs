@@ -90,7 +90,7 @@ namespace spanmargin
                 lcSql = "SELECT PERIOD_VALUE, DRCR, CONTRACTID, MARGINCODE, CUSTOM_FILE ";
                 lcSql = lcSql + "FROM MM_EXCMARGINVIEW WHERE FIRMNUMBER = :lcFirmnumber";
                 lcSql = lcSql + " AND EXCHANGECODE = :lcExchangecode AND BOOKTYPEID = :lcBooktypecode";
-                lcSql = lcSql + " AND CONTRACTID BETWEEN '" + ClassConstants.InstrumentTypeOption + "' AND '" + ClassConstants.InstrumentTypeFuture + "'";
+                lcSql = lcSql + " AND SUBSTR(CONTRACTID, 1, 6) BETWEEN '" + ClassConstants.InstrumentTypeOption + "' AND '" + ClassConstants.InstrumentTypeFuture + "'";
                 lcSql = lcSql + " AND DRCR = 'C' ";
                 loVelmeRa.moDataadapter = new OracleDataAdapter(lcSql, loVelmeRa.gcConn);
                 loVelmeRa.moDataadapter.SelectCommand.BindByName = true;
@@ -105,7 +105,7 @@ namespace spanmargin
                 tblForreturn= new DataTable();
                 
                 lcSql = "SELECT CONTRACTID,PRODUCTTYPE, EXPIRYDATE, OPTIONTYPE, EXERCISEPRICE, UNDERLYINGCODE,custom_file  FROM MD_CONTRACTMASTER  WHERE ";
-                lcSql = lcSql + " CONTRACTID BETWEEN '" + ClassConstants.InstrumentTypeOption + "' AND '" + ClassConstants.InstrumentTypeFuture + "'";
+                lcSql = lcSql + " SUBSTR(CONTRACTID, 1, 6) BETWEEN '" + ClassConstants.InstrumentTypeOption + "' AND '" + ClassConstants.InstrumentTypeFuture + "'";
                 loVelmeRa.moDataadapter = new OracleDataAdapter(lcSql, loVelmeRa.gcConn);
                 loVelmeRa.moDataadapter.Fill(tblForreturn);
                 
