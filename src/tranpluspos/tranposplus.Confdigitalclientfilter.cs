@@ -474,8 +474,8 @@ namespace tranpluspos
                 lcSql = lcSql + " Pran_No, XX6.Calc_Type, XX10.Branch_Cd ";
                 if (tnEntirecontract == 0)
                 {
-                    lcSql = lcSql + " And trcash_settlement_norms.sett_no >='" + tnStartcontractno.ToString() + "' ";
-                    lcSql = lcSql + " And trcash_settlement_norms.sett_no <='" + tnEndcontractno.ToString() + "' ";
+                    lcSql = lcSql + " And trcash_settlement_norms.sett_no >=" + tnStartcontractno.ToString() + " ";
+                    lcSql = lcSql + " And trcash_settlement_norms.sett_no <=" + tnEndcontractno.ToString() + " ";
                 }
                 if (tnMergecontract == 1)
                 {
